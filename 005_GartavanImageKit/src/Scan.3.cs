@@ -1,0 +1,1006 @@
+namespace Gartavan.ImageKit
+{
+    using System;
+    using System.Diagnostics;
+    using System.Drawing;
+    using System.Runtime.InteropServices;
+    using System.Text;
+
+    public partial class Scan
+    {
+        public bool Execute(int[] index)
+        {
+            l.n.MSG msg;
+            ushort capability = 0;
+            bool cancel = false;
+            Error error;
+            ManufacturerNumber mn;
+            l.av arg = new l.av();
+            bool drScanner = false;
+            bool ready = false;
+            this.de = 0;
+            if (!this.ez())
+            {
+                return false;
+            }
+            if (!this.cp)
+            {
+                this.cq = Error.NotInitialized;
+                return false;
+            }
+            this.ev(ref arg);
+            if ((arg.nb < ScanUserInterface.NoUi) || (arg.nb > ScanUserInterface.SetOnly))
+            {
+                this.cq = Error.ParameterInvalid;
+                return false;
+            }
+            if ((arg.nf < ScanTransfer.Native) || (arg.nf > ScanTransfer.Memory))
+            {
+                this.cq = Error.ParameterInvalid;
+                return false;
+            }
+            if (!this.eu(arg.nf, arg.nm))
+            {
+                this.cq = Error.ParameterInvalid;
+                return false;
+            }
+            // SetOnly, and Suppress with InformationFile, both need a settings-file path; it must
+            // be non-empty and shorter than 260 characters.
+            if (((arg.nb == ScanUserInterface.SetOnly) || ((arg.nb == ScanUserInterface.Suppress) && (arg.mz == ScanMode.InformationFile))) && (string.IsNullOrEmpty(arg.nv) || (arg.nv.Length >= 260)))
+            {
+                this.cq = Error.ParameterInvalid;
+                return false;
+            }
+            if (arg.nb == ScanUserInterface.Suppress)
+            {
+                // InformationFile sits outside the contiguous ScanMode range and is accepted as
+                // its own case.
+                if ((arg.mz < ScanMode.NoImage) || ((arg.mz > ScanMode.IBMFExtendfFormat) && (arg.mz != ScanMode.InformationFile)))
+                {
+                    this.cq = Error.ParameterInvalid;
+                    return false;
+                }
+                // Above RGB only the three combined or automatic pixel types are accepted.
+                if ((arg.mi < ScanPixelType.BW) || ((arg.mi > ScanPixelType.RGB) && ((arg.mi != ScanPixelType.Automation) && ((arg.mi != ScanPixelType.GrayAndBW) && (arg.mi != ScanPixelType.RGBAndBW)))))
+                {
+                    this.cq = Error.ParameterInvalid;
+                    return false;
+                }
+                // The user-defined area is checked only for modes outside the
+                // DocumentPlateEx..ADFDuplexFlatbed range, the same modes for which the area is
+                // later sent.
+                if ((arg.nh == ScanPaperSize.UserSize) && ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile))))
+                {
+                    // Left must not exceed right and top must not exceed bottom; a zero-width or
+                    // zero-height area still passes.
+                    if ((arg.mj > arg.ml) || (arg.mk > arg.mm))
+                    {
+                        this.cq = Error.ParameterInvalid;
+                        return false;
+                    }
+                }
+                if ((arg.mi == ScanPixelType.BW) && (arg.ni == ScanBitDepthReduction.CustomHalftone))
+                {
+                    this.cq = Error.ParameterInvalid;
+                    return false;
+                }
+            }
+            if (!this.co.AppId.mf)
+            {
+                this.cq = Error.ScannerNotOpen;
+                return false;
+            }
+            bool open = false;
+            if (!this.eu(arg.na, ref open))
+            {
+                return false;
+            }
+            mn = this.co.ManufacturerNumber;
+            drScanner = this.co.IsDrScanner;
+            // Three set-up paths: Suppress with an information file, Suppress with explicit
+            // settings, and every other UI mode.
+            if (arg.nb == ScanUserInterface.Suppress)
+            {
+                if (arg.mz == ScanMode.InformationFile)
+                {
+                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    {
+                        this.cq = this.co.le(TwRC.CustomBase);
+                    }
+                    else if (!this.co.le(258, TwTy.Uint16, (int) arg.nc))
+                    {
+                        this.cq = this.co.le(TwRC.CustomBase);
+                    }
+                    else
+                    {
+                        this.cq = this.co.lg(arg.nv);
+                        if (this.cq == Error.Success)
+                        {
+                            // A page count below 1 is sent as -1.
+                            this.eu(arg.mz, (arg.nd < 1) ? -1 : arg.nd, false);
+                            ready = true;
+                        }
+                    }
+                }
+                else if (((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)) && ((mn != ManufacturerNumber.Panasonic) && (mn != ManufacturerNumber.PFU) && !drScanner && (mn != ManufacturerNumber.Epson)))
+                {
+                    this.cq = Error.NotSupported;
+                }
+                else
+                {
+                    this.eu(ref arg, out cancel, mn, drScanner);
+                    bool bothImages = false;
+                    if (((mn == ManufacturerNumber.PFU) || drScanner || (mn == ManufacturerNumber.Epson)) && ((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)))
+                    {
+                        bothImages = true;
+                    }
+                    // Mode and page count are sent after normalisation, so the count is already
+                    // rounded to an even number for duplex and two-image scans.
+                    this.eu(arg.mz, arg.nd, bothImages);
+                    bool all = false;
+                    if ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile)))
+                    {
+                        all = true;
+                    }
+                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, all, capability))
+                    {
+                        this.cq = this.co.le(TwRC.CustomBase);
+                    }
+                    else
+                    {
+                        // For DR scanners with D equal to -1 or 1, the area is sent before the
+                        // image settings and is not sent again afterwards.
+                        bool group = drScanner && ((arg.D == -1) || (arg.D == 1));
+                        if (group && !this.fe(arg, cancel))
+                        {
+                            this.cq = this.co.le(TwRC.CustomBase);
+                        }
+                        else
+                        {
+                            error = this.eu(ref arg, index);
+                            if (error != Error.Success)
+                            {
+                                this.cq = error;
+                            }
+                            else if (((arg.mz >= ScanMode.DocumentPlateEx) && ((arg.mz <= ScanMode.ADFDuplexFlatbed) || (arg.mz == ScanMode.InformationFile))) || group || this.fe(arg, cancel))
+                            {
+                                ready = true;
+                            }
+                            else
+                            {
+                                this.cq = this.co.le(TwRC.CustomBase);
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // Capability 0x102 is set to 0 before the UI modes, and its result is ignored.
+                this.co.le(0x102, TwTy.Uint16, 0);
+                bool prepared = true;
+                if (mn == ManufacturerNumber.Epson)
+                {
+                    int pVal = 0;
+                    // The Epson value is written only when the driver answers a read of 0x800f, so
+                    // drivers without that capability do not fail the scan.
+                    if (this.co.le(0x800f, TwMsg.Get, ref pVal) && !this.co.le(0x800f, TwTy.Uint16, arg.C))
+                    {
+                        this.cq = this.co.le(TwRC.CustomBase);
+                        prepared = false;
+                    }
+                }
+                else if (drScanner)
+                {
+                    this.co.le(0x8049, TwTy.Int32, 1);
+                    this.co.le(0x804a, TwTy.Int32, 1);
+                }
+                else if ((mn == ManufacturerNumber.PFU) && ((arg.nf != ScanTransfer.Native) && (arg.ng != ScanCompression.None)))
+                {
+                    int num4 = 0;
+                    if (this.co.le(0x80f2, TwMsg.Get, ref num4) && (num4 != 0))
+                    {
+                        this.co.le(0x80f2, TwTy.Uint16, 0);
+                    }
+                }
+                if (prepared)
+                {
+                    // In the UI modes the capability value is 1. It selects a different settings
+                    // path and is also passed when the source is enabled.
+                    capability = 1;
+                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    {
+                        this.cq = this.co.le(TwRC.CustomBase);
+                    }
+                    else
+                    {
+                        if (arg.nb == ScanUserInterface.SetOnly)
+                        {
+                            if (mn == ManufacturerNumber.PFU)
+                            {
+                                this.co.le(0xa01d, TwTy.Uint32, 0);
+                            }
+                            // The result of loading the settings file is ignored here, unlike the
+                            // Suppress path.
+                            this.co.lg(arg.nv);
+                        }
+                        ready = true;
+                    }
+                }
+            }
+            if (ready)
+            {
+                if (!this.co.le(capability, this.dc == ScanUserInterface.SetOnly))
+                {
+                    this.cq = this.co.ErrorStatus;
+                }
+                else
+                {
+                    msg = new l.n.MSG();
+                    Error status = Error.Success;
+                    this.oy(arg, cancel);
+                    // Pumps window messages for the whole session; the loop ends only when a
+                    // handler sets the done flag or GetMessage returns false on WM_QUIT.
+                    while (l.n.GetMessage(ref msg, IntPtr.Zero, 0, 0))
+                    {
+                        // Every message goes to the data source first; only messages it does not
+                        // claim are translated and dispatched as ordinary window messages.
+                        if (!this.eu(ref msg))
+                        {
+                            l.n.TranslateMessage(ref msg);
+                            l.n.DispatchMessage(ref msg);
+                        }
+                        if (this.en)
+                        {
+                            this.co.lp();
+                            // A session without SetOnly, or one that ended in error, stops here. A
+                            // successful SetOnly session still has to write the settings out to
+                            // the file named in the path before it stops.
+                            if ((this.dc != ScanUserInterface.SetOnly) || (this.el != Error.Success))
+                            {
+                                break;
+                            }
+                            status = this.co.pb(arg.nv);
+                            break;
+                        }
+                    }
+                    // An error from writing the settings file takes priority over the status
+                    // recorded while the messages were pumped.
+                    if (status == Error.Success)
+                    {
+                        this.cq = this.el;
+                    }
+                    else
+                    {
+                        this.cq = status;
+                    }
+                    this.de = this.k;
+                    // The adjusted settings are copied back into the properties only after a
+                    // successful scan, so a failed run leaves what the caller set unchanged.
+                    if (this.cq == Error.Success)
+                    {
+                        this.pa(this.eo);
+                    }
+                    // The unmanaged message buffer made for this session is freed on every path
+                    // past a successful enable. The enable call and this free must stay paired.
+                    this.fa();
+                }
+            }
+            // The source is closed only when this call opened it; a source that was already open
+            // is left open for the caller.
+            this.a(open);
+            return (this.cq == Error.Success);
+        }
+
+        public void ClearProperty()
+        {
+            this.dz = RectangleF.Empty;
+            this.f = 100;
+            this.F = 100;
+            this.df = 0x18;
+            this.dv = true;
+            this.da = ScanUnit.Inch;
+            this.dd = ScanPixelType.RGB;
+            this.db = ScanMode.DocumentPlate;
+            this.dc = ScanUserInterface.Show;
+            this.dx = ScanOrientation.Rotate0;
+            this.cw = ScanTransfer.Native;
+            this.cx = ScanCompression.None;
+            this.cz = ScanFileFormat.Bmp;
+            this.dj = 0;
+            this.dl = 0;
+            this.dr = 2.2f;
+            this.A = 0xff;
+            this.ec = 0x80;
+            this.ea = 0;
+            this.cs = "";
+            this.ed = 1f;
+            this.ee = 1f;
+            this.c = -1;
+            this.dy = ScanPaperSize.UserSize;
+            this.dh = ScanBitDepthReduction.Threshold;
+            this.ds = "";
+            this.b = 0x4b;
+            this.cy = "";
+            this.du = ScanImageFilter.None;
+            this.dw = ScanNoiseFilter.None;
+            this.dn = ScanDropoutColor.None;
+            this.di = false;
+            this.dm = 0;
+            this.d = 0;
+            this.B = 0;
+            this.eb = 0;
+            this.C = 0;
+            this.dq = 0;
+            this.dp = 0;
+            this.dk = 1f;
+            this.dt = false;
+            this.ef = ScanOverScan.None;
+            this.g = 0;
+            this.eg = 1f;
+            this.G = 0;
+            this.h = 0;
+            this.H = 0;
+            this.i = 0;
+            this.eh = string.Empty;
+            this.ei = string.Empty;
+            this.I = 0;
+            this.j = 0;
+            this.J = 0;
+            this.ej = ScanImageMerge.None;
+            this.ek = false;
+        }
+
+        private bool eu(string sourceName, ref bool opened)
+        {
+            bool flag = true;
+            if (!this.co.SrcId.mf)
+            {
+                flag = this.co.c(sourceName);
+                if (!flag)
+                {
+                    this.cq = this.co.ErrorStatus;
+                }
+                else
+                {
+                    opened = true;
+                }
+            }
+            return flag;
+        }
+
+        private void a(bool close)
+        {
+            if (close)
+            {
+                this.co.G(false);
+            }
+        }
+
+        private void eu(ref l.av settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
+        {
+            // Values below -1 are clamped to -1, and scale factors below 0.001 become 1, so a zero
+            // or negative scale never reaches the driver.
+            if (settings.mn < -1)
+            {
+                settings.mn = -1;
+            }
+            if (settings.mo < -1)
+            {
+                settings.mo = -1;
+            }
+            if (settings.mp < 0.001)
+            {
+                settings.mp = 1f;
+            }
+            if (settings.mq < 0.001)
+            {
+                settings.mq = 1f;
+            }
+            if ((settings.mz >= ScanMode.DocumentPlateEx) && (settings.mz <= ScanMode.ADFDuplexFlatbed))
+            {
+                // The DocumentPlateEx..ADFDuplexFlatbed modes force both values to 0.
+                settings.mn = settings.mo = 0;
+            }
+            if (settings.nd < 1)
+            {
+                settings.nd = -1;
+            }
+            else if ((settings.mi == ScanPixelType.GrayAndBW) || (settings.mi == ScanPixelType.RGBAndBW))
+            {
+                if (manufacturer == ManufacturerNumber.Panasonic)
+                {
+                    settings.nd = -1;
+                }
+                else if ((settings.nd % 2) != 0)
+                {
+                    settings.nd++;
+                }
+            }
+            else if ((settings.mz == ScanMode.ADFBothSide) && ((settings.nd % 2) != 0))
+            {
+                settings.nd++;
+            }
+            // Values outside -1000..1000 are reset to 0, not clamped; for example 1200 becomes 0.
+            if ((settings.ms < -1000) || (settings.ms > 0x3e8))
+            {
+                settings.ms = 0;
+            }
+            if ((settings.mt < -1000) || (settings.mt > 0x3e8))
+            {
+                settings.mt = 0;
+            }
+            // Out-of-range 0..255 values fall back to each field's ClearProperty default: 255, 128
+            // and 0.
+            if ((settings.mv < 0) || (settings.mv > 0xff))
+            {
+                settings.mv = 0xff;
+            }
+            if ((settings.mw < 0) || (settings.mw > 0xff))
+            {
+                settings.mw = 0x80;
+            }
+            if ((settings.mx < 0) || (settings.mx > 0xff))
+            {
+                settings.mx = 0;
+            }
+            if (settings.nh == ScanPaperSize.UndefinedSize)
+            {
+                hasArea = false;
+            }
+            else if ((settings.mj < 0.0001) && (settings.mk < 0.0001) && (settings.ml < 0.0001) && (settings.mm < 0.0001))
+            {
+                hasArea = false;
+            }
+            else
+            {
+                hasArea = true;
+            }
+            // A bit depth of 0 is passed on unchanged.
+            if (settings.mr == 0)
+            {
+                return;
+            }
+            switch (settings.mi)
+            {
+                case ScanPixelType.BW:
+                    settings.mr = 1;
+                    break;
+
+                // Gray depths are rounded up to 4, 8, 12, 14 or 16; for example 10 becomes 12 and
+                // 13 becomes 14.
+                case ScanPixelType.Gray:
+                    if (settings.mr <= 4)
+                    {
+                        settings.mr = 4;
+                    }
+                    else if (settings.mr >= 0x10)
+                    {
+                        settings.mr = 0x10;
+                    }
+                    else if (settings.mr > 12)
+                    {
+                        settings.mr = 14;
+                    }
+                    else if (settings.mr > 8)
+                    {
+                        settings.mr = 12;
+                    }
+                    else
+                    {
+                        settings.mr = 8;
+                    }
+                    break;
+
+                case ScanPixelType.RGB:
+                    // Epson and Canon TWAIN drivers (not WIA) take the depth per channel, so 48
+                    // becomes 16, 42 becomes 14, 36 becomes 12 and anything less becomes 8.
+                    if (((manufacturer == ManufacturerNumber.Epson) || (manufacturer == ManufacturerNumber.Canon)) && !this.co.Wia)
+                    {
+                        if (settings.mr >= 0x30)
+                        {
+                            settings.mr = 0x10;
+                        }
+                        else if (settings.mr >= 0x2a)
+                        {
+                            settings.mr = 14;
+                        }
+                        else if (settings.mr >= 0x24)
+                        {
+                            settings.mr = 12;
+                        }
+                        else
+                        {
+                            settings.mr = 8;
+                        }
+                    }
+                    else if (settings.mr >= 0x30)
+                    {
+                        settings.mr = 0x30;
+                    }
+                    else if (settings.mr >= 0x2a)
+                    {
+                        settings.mr = 0x2a;
+                    }
+                    else if (settings.mr >= 0x24)
+                    {
+                        settings.mr = 0x24;
+                    }
+                    else
+                    {
+                        settings.mr = 0x18;
+                    }
+                    break;
+
+                case ScanPixelType.Palette:
+                    if (settings.mr < 4)
+                    {
+                        settings.mr = 4;
+                    }
+                    else if (settings.mr > 8)
+                    {
+                        settings.mr = 8;
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Converts to inches. A pixel value needs a positive resolution; with 0 it is left
+        /// unchanged. For example 254 mm gives 10 inches, and 600 pixels at 300 dpi gives 2 inches.
+        /// </summary>
+        private void eu(ref float value, ScanUnit unit, int resolution)
+        {
+            if (unit != ScanUnit.Inch)
+            {
+                switch (unit)
+                {
+                    case ScanUnit.Pixel:
+                        if (resolution > 0)
+                        {
+                            value /= (float) resolution;
+                        }
+                        break;
+
+                    case ScanUnit.Centimeter:
+                        value = (float) (value / 2.54);
+                        break;
+
+                    case ScanUnit.Millimeter:
+                        value = (float) (value / 25.4);
+                        break;
+
+                    case ScanUnit.Pica:
+                        value /= 6f;
+                        break;
+
+                    case ScanUnit.Point:
+                        value /= 72f;
+                        break;
+
+                    case ScanUnit.Twip:
+                        value /= 1440f;
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Converts from inches, the inverse of the conversion above. Pixels are rounded half up,
+        /// so 2.5 inches at 300 dpi gives 750.5, stored as a float that is not truncated.
+        /// </summary>
+        private void ev(ref float value, ScanUnit unit, int resolution)
+        {
+            if (unit != ScanUnit.Inch)
+            {
+                switch (unit)
+                {
+                    case ScanUnit.Pixel:
+                        value = (float) (value * resolution + 0.5);
+                        break;
+
+                    case ScanUnit.Centimeter:
+                        value = (float) (value * 2.54);
+                        break;
+
+                    case ScanUnit.Millimeter:
+                        value = (float) (value * 25.4);
+                        break;
+
+                    case ScanUnit.Pica:
+                        value *= 6f;
+                        break;
+
+                    case ScanUnit.Point:
+                        value *= 72f;
+                        break;
+
+                    case ScanUnit.Twip:
+                        value *= 1440f;
+                        break;
+                }
+            }
+        }
+
+        private bool eu(ScanTransfer transfer, string fileName)
+        {
+            if (transfer != ScanTransfer.File)
+            {
+                return true;
+            }
+            if (string.IsNullOrEmpty(fileName))
+            {
+                return false;
+            }
+            // The name is limited to 255 bytes in the system ANSI code page, not 255 characters.
+            if (Encoding.Default.GetByteCount(fileName) > 0xff)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        private void ev(ref l.av settings)
+        {
+            settings.nf = this.cw;
+            settings.ng = this.cx;
+            settings.nm = this.cy;
+            settings.nk = this.cz;
+            settings.nc = this.da;
+            settings.nb = this.dc;
+            settings.mi = this.dd;
+            settings.mr = this.df;
+            settings.ni = this.dh;
+            settings.nq = this.di;
+            settings.ms = this.dj;
+            settings.nr = this.dk;
+            settings.mt = this.dl;
+            settings.a = this.dm;
+            settings.np = this.dn;
+            settings.d = this.dp;
+            settings.C = this.dq;
+            settings.mu = this.dr;
+            settings.nj = this.ds;
+            settings.mv = this.A;
+            settings.ns = this.dt;
+            settings.nn = this.du;
+            settings.my = this.dv;
+            settings.nl = this.b;
+            settings.b = this.B;
+            settings.no = this.dw;
+            settings.ne = this.dx;
+            settings.nd = this.c;
+            settings.nh = this.dy;
+            settings.mj = this.dz.Left;
+            settings.mk = this.dz.Top;
+            settings.ml = this.dz.Right;
+            settings.mm = this.dz.Bottom;
+            settings.c = this.C;
+            settings.mz = this.db;
+            settings.na = this.cs;
+            settings.A = this.d;
+            settings.mx = this.ea;
+            settings.B = this.eb;
+            settings.mw = this.ec;
+            settings.mn = this.f;
+            settings.mo = this.F;
+            settings.mp = this.ed;
+            settings.mq = this.ee;
+            settings.nt = this.ef;
+            settings.D = this.g;
+            settings.nu = this.eg;
+            settings.e = this.G;
+            settings.E = this.h;
+            settings.f = this.H;
+            settings.F = this.i;
+            settings.nv = this.ei;
+            settings.g = this.I;
+            settings.G = this.j;
+            settings.h = this.J;
+            settings.nw = this.ej;
+        }
+
+        private void pa(l.av settings)
+        {
+            this.dd = settings.mi;
+            this.f = settings.mn;
+            this.F = settings.mo;
+            // The RectangleF is built from left, top, right and bottom, so the stored width and
+            // height hold the right and bottom edges, matching how they are read in ev.
+            this.dz = new RectangleF(settings.mj, settings.mk, settings.ml, settings.mm);
+            this.df = settings.mr;
+            this.da = settings.nc;
+            this.cx = settings.ng;
+            this.cz = settings.nk;
+        }
+
+        private bool eu(float width, float height, int xResolution, int yResolution, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        {
+            BeforeScanEventArgs e = new BeforeScanEventArgs(width, height, xResolution, yResolution, bitDepth, pixelType, compression, page);
+            this.OnBeforeScan(e);
+            return e.Cancel;
+        }
+
+        private bool eu(uint done, uint current, int total)
+        {
+            // A total of -1 means no progress is reported. A total of 0 reports 0%, and the result
+            // is capped at 100%.
+            double num = 0.0;
+            if (total == -1)
+            {
+                return false;
+            }
+            if (total != 0)
+            {
+                // For example, with 3 done, 2 current and a total of 10, this gives 50%.
+                num = ((1.0 * (done + current)) / ((double) total)) * 100.0;
+            }
+            short percentage = (short) num;
+            if (percentage > 100)
+            {
+                percentage = 100;
+            }
+            ProgressEventArgs e = new ProgressEventArgs(percentage);
+            this.OnScanning(e);
+            return e.Cancel;
+        }
+
+        private bool eu(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose)
+        {
+            AfterScanEventArgs e = new AfterScanEventArgs(image, secondImage, data, page, bitDepth, fileName);
+            this.OnAfterScan(e);
+            dispose = e.Dispose;
+            return e.Cancel;
+        }
+
+        private bool ez()
+        {
+            // The trial check runs only while a debugger is attached.
+            if (Debugger.IsAttached && !TrialLicense.ActivationCheck())
+            {
+                this.cq = Error.TrialVersion;
+                return false;
+            }
+            return true;
+        }
+
+        private void oy(l.av settings, bool hasArea)
+        {
+            this.k = 0;
+            this.eo = settings;
+            this.em = hasArea;
+            this.en = false;
+            this.el = Error.Success;
+            this.ep = new l.v();
+            // The buffer holds one MSG for the data source event call and must be freed by fa.
+            this.ep.hf = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(l.n.MSG)));
+        }
+
+        private void fa()
+        {
+            Marshal.FreeHGlobal(this.ep.hf);
+            this.ep.hf = IntPtr.Zero;
+        }
+
+        private bool eu(ref l.n.MSG message)
+        {
+            TwRC rc = TwRC.NotDSEvent;
+            // The message field is cleared first, so a leftover value from an earlier event is
+            // never acted on.
+            this.ep.hg = 0;
+            Marshal.StructureToPtr(message, this.ep.hf, false);
+            rc = this.co.le(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.ep);
+            switch (((TwMsg) this.ep.hg))
+            {
+                case TwMsg.XferReady:
+                    switch (this.eo.nf)
+                    {
+                        case ScanTransfer.Native:
+                            this.fb();
+                            break;
+
+                        case ScanTransfer.File:
+                            this.fd();
+                            break;
+
+                        case ScanTransfer.Memory:
+                            this.fc();
+                            break;
+                    }
+                    // With NoUi the session stays open after a transfer; in the other modes a
+                    // completed transfer ends the loop.
+                    if (this.eo.nb != ScanUserInterface.NoUi)
+                    {
+                        this.en = true;
+                    }
+                    break;
+
+                case TwMsg.CloseDSReq:
+                    // When the user closes the dialog in SetOnly mode, this counts as a user
+                    // cancel, so no settings file is written.
+                    if (this.dc == ScanUserInterface.SetOnly)
+                    {
+                        this.el = Error.User;
+                    }
+                    this.en = true;
+                    break;
+
+                case TwMsg.CloseDSOK:
+                    this.en = true;
+                    break;
+            }
+            return (rc == TwRC.DSEvent);
+        }
+
+        private void fb()
+        {
+            l.ad pending = new l.ad();
+            TwRC rc;
+            bool cancelled = false;
+            IntPtr handle = IntPtr.Zero;
+            IntPtr hDIB;
+            IntPtr converted;
+            l.z info = new l.z();
+            TW_FRAME frame = default(TW_FRAME);
+            this.el = Error.Success;
+            hDIB = converted = IntPtr.Zero;
+            // Transfers one page per pass while the source reports more pages pending.
+            do
+            {
+                this.el = this.eu(info, ref frame);
+                if (this.el != Error.Success)
+                {
+                    break;
+                }
+                if (this.eu(info.hp.gy(), info.hq.gy(), info.hr, info.hs, (int) info.hv, (ScanPixelType) info.hx, (ScanCompression) info.hy, this.k + 1))
+                {
+                    cancelled = true;
+                    this.el = Error.User;
+                    // A Reset is sent only while pages remain, so that the rest of the batch is
+                    // discarded.
+                    if (pending.ir != 0)
+                    {
+                        this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                    }
+                    break;
+                }
+                rc = this.co.le(TwDG.Image, TwDAT.ImageNativeXfer, TwMsg.Get, ref handle);
+                if (rc == TwRC.Cancel)
+                {
+                    cancelled = true;
+                    hDIB = handle;
+                    if (hDIB != IntPtr.Zero)
+                    {
+                        // A cancelled transfer may still return a handle; it is released so that
+                        // it does not leak.
+                        this.co.le(hDIB);
+                        hDIB = IntPtr.Zero;
+                        handle = IntPtr.Zero;
+                    }
+                    this.el = this.co.le(rc);
+                }
+                else if (rc == TwRC.XferDone)
+                {
+                    hDIB = handle;
+                    this.el = Error.Success;
+                    this.eu(hDIB, (ScanPixelType) info.hx, info.hv, ScanTransfer.Native);
+                }
+                else
+                {
+                    this.el = this.co.le(rc);
+                }
+                // EndXfer must follow every transfer attempt; it also updates the pending count
+                // that the loop tests.
+                this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, pending);
+                if (hDIB != IntPtr.Zero)
+                {
+                    IntPtr firstHandle;
+                    IntPtr secondHandle;
+                    int num;
+                    Bitmap first;
+                    Bitmap second;
+                    bool dispose;
+                    // Returns either a second converted image, the original handle, or zero. Each
+                    // case decides which bitmap is first and which is second.
+                    converted = this.eu(hDIB, info, out num, this.eo);
+                    if (converted != IntPtr.Zero)
+                    {
+                        secondHandle = hDIB;
+                        if (converted == hDIB)
+                        {
+                            firstHandle = IntPtr.Zero;
+                        }
+                        else
+                        {
+                            firstHandle = converted;
+                        }
+                    }
+                    else
+                    {
+                        firstHandle = hDIB;
+                        secondHandle = converted;
+                    }
+                    // The page number is increased only after a handle was actually received.
+                    this.k++;
+                    first = this.eu(firstHandle, (ScanPixelType) info.hx);
+                    second = this.eu(secondHandle, (ScanPixelType) info.hx);
+                    if ((first == null) && (second == null))
+                    {
+                        this.el = Error.ImageConvert;
+                        if (hDIB != IntPtr.Zero)
+                        {
+                            this.co.le(hDIB);
+                        }
+                        if (converted != IntPtr.Zero)
+                        {
+                            this.co.le(converted);
+                        }
+                        hDIB = converted = IntPtr.Zero;
+                        if (pending.ir != 0)
+                        {
+                            this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                        }
+                        break;
+                    }
+                    // Both unmanaged handles are released once the bitmaps exist, before the
+                    // event, so event handlers own only the managed bitmaps.
+                    if (hDIB != IntPtr.Zero)
+                    {
+                        this.co.le(hDIB);
+                    }
+                    if (converted != IntPtr.Zero)
+                    {
+                        this.co.le(converted);
+                    }
+                    hDIB = converted = IntPtr.Zero;
+                    handle = IntPtr.Zero;
+                    if (this.eu(first, second, null, this.k, num, "", out dispose))
+                    {
+                        if (dispose)
+                        {
+                            if (first != null)
+                            {
+                                first.Dispose();
+                            }
+                            if (second != null)
+                            {
+                                second.Dispose();
+                            }
+                        }
+                        cancelled = true;
+                        this.el = Error.User;
+                        if (pending.ir != 0)
+                        {
+                            this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                        }
+                        break;
+                    }
+                    if (dispose)
+                    {
+                        if (first != null)
+                        {
+                            first.Dispose();
+                        }
+                        if (second != null)
+                        {
+                            second.Dispose();
+                        }
+                    }
+                    // In Suppress mode the batch stops once the requested page count is reached;
+                    // with a count of -1 this never matches.
+                    if ((pending.ir != 0) && (this.eo.nb == ScanUserInterface.Suppress) && (this.k == this.eo.nd))
+                    {
+                        this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                    }
+                }
+                else if (cancelled)
+                {
+                    break;
+                }
+            }
+            while (pending.ir != 0);
+            // This always runs after the loop, whatever way the loop ended.
+            this.eu(info, frame, 0x3e8);
+        }
+    }
+}

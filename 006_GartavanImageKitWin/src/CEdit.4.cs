@@ -1,0 +1,1078 @@
+using Gartavan.ImageKit.Effect;
+using Gartavan.ImageKit.Effect.Win;
+
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.ComponentModel;
+
+namespace Gartavan.ImageKit.Win {
+	#region class CEdit
+	/// <summary>
+	/// Implements tools to allow edit on current image. This class is accessed through CEdit property.
+	/// Note: Not Thread-Safe
+	/// </summary>
+	public partial class CEdit : IDisposable
+	{
+		#region methods
+		#region private bool SetDrawPoints(Point[] drawPoints)
+		/// <summary>
+		/// Applies new draw points to the selected object. Returns false when no edit is active or
+		/// the points fail validation. Brush-type kinds keep the whole point list. Other kinds use
+		/// only drawPoints[0] and drawPoints[1], so they need at least two points.
+		/// </summary>
+		private bool SetDrawPoints(Point[] drawPoints)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (!agr(
+				drawPoints, uk.Kind, uk.AspectRatio, uk.WordWrap)) {
+				// A point set that fails validation is reported as InvalidColor, not as a geometry
+				// error.
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidColor;
+				return false;
+			}
+
+			I();
+
+			RectangleF bounds = new RectangleF();
+			float offsetX = 0;
+			float offsetY = 0;
+
+			// Brush-type kinds replace the stored point list completely. It is cleared and trimmed
+			// first, so no points from the previous shape survive.
+			if (brm(uk.Kind)) {
+				ty.Clear();
+				ty.TrimExcess();
+
+				// When any of these flags is set, the shape's bounds are moved back inside the
+				// image. Every point is shifted by the same offset, so the shape's form stays the
+				// same.
+				if (yo || yq || yr) {
+					brf(drawPoints);
+					bounds = agr(
+						ug, uh, ui, uj,
+						uk.PenWidth, ve, uk.Kind);
+
+					// Only one side per axis is corrected. Left takes precedence over right, and
+					// top over bottom. If a shape is larger than the image, only one edge ends up
+					// inside.
+					if (bounds.Left < 0) {
+						// The offset is negative here, and subtracting it moves the points right.
+						// Example: bounds.Left = -5 gives offsetX = -5, and X = 10 becomes 15.
+						offsetX = bounds.Left;
+					}
+					else if (bounds.Right > tp.ow.Width) {
+						// Example: Right = 820 with an image width of 800 gives offsetX = 20, so
+						// every X moves 20 pixels left.
+						offsetX = bounds.Right - tp.ow.Width;
+					}
+
+					if (bounds.Top < 0) {
+						offsetY = bounds.Y;
+					}
+					else if (bounds.Bottom > tp.ow.Height) {
+						offsetY = bounds.Bottom - tp.ow.Height;
+					}
+
+					for (int i = 0; i < drawPoints.Length; i++) {
+						// Convert.ToInt32 rounds half to even. A shifted X of 12.5 becomes 12, and
+						// 13.5 becomes 14.
+						ty.Add(new Point(
+							Convert.ToInt32(drawPoints[i].X - offsetX),
+							Convert.ToInt32(drawPoints[i].Y - offsetY)));
+					}
+				}
+				else {
+					for (int i = 0; i < drawPoints.Length; i++) {
+						ty.Add(drawPoints[i]);
+					}
+				}
+			}
+			else {
+				// Two-point kinds store their start and end corners in ub/ud (start) and uc/ue
+				// (end).
+				ub = drawPoints[0].X;
+				ud = drawPoints[0].Y;
+				uc = drawPoints[1].X;
+				ue = drawPoints[1].Y;
+
+				// Images that keep their aspect ratio, and text or stamps without word wrap, have
+				// their end point recomputed from the previous points. The drag therefore cannot
+				// set the size freely.
+				if ((uk.Kind == KindOfEdit.Image && uk.AspectRatio)
+					|| ((uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
+					&& !uk.WordWrap)) {
+					Point point = agr(
+						uk.DrawPoints, ub, uc, ud, ue);
+
+					uc = point.X;
+					ue = point.Y;
+				}
+
+				if (yo || yq || yr) {
+					// Lines have their own bounds calculation that takes the double-line setting
+					// into account. Other kinds use the angle ve instead.
+					if (uk.Kind == KindOfEdit.Line) {
+						bounds = agr(
+							ub, uc, ud, ue,
+							uk.PenWidth, uk.DoubleLine);
+					}
+					else {
+						bounds = agr(
+							ub, uc, ud, ue,
+							uk.PenWidth, ve, uk.Kind);
+					}
+
+					if (bounds.Left < 0) {
+						offsetX = bounds.Left;
+					}
+					else if (bounds.Right > tp.ow.Width) {
+						offsetX = bounds.Right - tp.ow.Width;
+					}
+
+					if (bounds.Top < 0) {
+						offsetY = bounds.Y;
+					}
+					else if (bounds.Bottom > tp.ow.Height) {
+						offsetY = bounds.Bottom - tp.ow.Height;
+					}
+
+					// The correction starts again from the raw drawPoints, not from uc/ue. When an
+					// offset applies, it discards the end point that was adjusted for aspect ratio
+					// or text size above.
+					if (offsetX != 0 || offsetY != 0) {
+						ub = Convert.ToInt32(drawPoints[0].X - offsetX);
+						ud = Convert.ToInt32(drawPoints[0].Y - offsetY);
+						uc = Convert.ToInt32(drawPoints[1].X - offsetX);
+						ue = Convert.ToInt32(drawPoints[1].Y - offsetY);
+					}
+				}
+			}
+
+			// The redraw runs only after all coordinates are final, so a half-shifted shape is
+			// never painted.
+			j();
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectDoubleLine(bool setDouble)
+		/// <summary>
+		/// This setter and the ones after it follow one pattern. They return false quietly when no
+		/// edit is active. They set tp.ou and return false when the selected kind does not support
+		/// the property. Otherwise I() runs before the change, and j() runs only when the value
+		/// actually differs.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectDoubleLine(
+			bool setDouble)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (!brm(
+				uk.Kind)) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			// Setting the same value again returns true but does not redraw.
+			if (uk.DoubleLine != setDouble) {
+				uk.DoubleLine = setDouble;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetDashStyle(DashStyle dashStyle)
+		private bool SetDashStyle(System.Drawing.Drawing2D.DashStyle dashStyle)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (!brm(
+				uk.Kind)) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.DashStyle != dashStyle) {
+				uk.DashStyle = dashStyle;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetDashPattern(float[] pattern)
+		private bool SetDashPattern(float[] pattern)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (!brm(
+				uk.Kind)) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			// This compares array references, not their contents. Passing the same array after
+			// changing it in place skips the redraw.
+			if (uk.DashPattern != pattern) {
+				uk.DashPattern = pattern;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetStartLineCap(LineCap lineCap)
+		private bool SetStartLineCap(System.Drawing.Drawing2D.LineCap lineCap)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline
+				&& uk.Kind != KindOfEdit.Pen) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.StartLineCap != lineCap) {
+				uk.StartLineCap = lineCap;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetEndLineCap(LineCap lineCap)
+		private bool SetEndLineCap(System.Drawing.Drawing2D.LineCap lineCap)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline
+				&& uk.Kind != KindOfEdit.Pen) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.EndLineCap != lineCap) {
+				uk.EndLineCap = lineCap;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetLineJoin(LineJoin lineJoin)
+		private bool SetLineJoin(System.Drawing.Drawing2D.LineJoin lineJoin)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (!ags(
+				uk.Kind)) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.LineJoin != lineJoin) {
+				uk.LineJoin = lineJoin;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetStartArrowCap(bool startArrowCap)
+		private bool SetStartArrowCap(bool startArrowCap)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			// Unlike most setters, the arrow on/off flags always redraw, even when the value does
+			// not change.
+			uk.StartArrowCap = startArrowCap;
+			j();
+			return true;
+		}
+		#endregion
+		#region private bool SetStartArrowCapFilled(bool startArrowCapFilled)
+		private bool SetStartArrowCapFilled(bool startArrowCapFilled)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.StartArrowCapFilled != startArrowCapFilled) {
+				uk.StartArrowCapFilled = startArrowCapFilled;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetStartArrowCapSize(int startArrowCapSize)
+		private bool SetStartArrowCapSize(int startArrowCapSize)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.StartArrowCapSize != startArrowCapSize) {
+				uk.StartArrowCapSize = startArrowCapSize;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetEndArrowCap(bool endArrowCap)
+		private bool SetEndArrowCap(bool endArrowCap)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			uk.EndArrowCap = endArrowCap;
+			j();
+			return true;
+		}
+		#endregion
+		#region private bool SetEndArrowCapFilled(bool endArrowCapFilled)
+		private bool SetEndArrowCapFilled(bool endArrowCapFilled)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.EndArrowCapFilled != endArrowCapFilled) {
+				uk.EndArrowCapFilled = endArrowCapFilled;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetEndArrowCapSize(int endArrowCapSize)
+		private bool SetEndArrowCapSize(int endArrowCapSize)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.EndArrowCapSize != endArrowCapSize) {
+				uk.EndArrowCapSize = endArrowCapSize;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetClosePenLine(bool closePenLine)
+		private bool SetClosePenLine(bool closePenLine)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Pen) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.ClosePenLine != closePenLine) {
+				uk.ClosePenLine = closePenLine;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetRoundRectangleRadius(int radius)
+		private bool SetRoundRectangleRadius(int radius)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.RoundRectangle && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.RoundRectangleRadius != radius) {
+				uk.RoundRectangleRadius = radius;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectFont(Font setFont)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectFont(
+			Font setFont)
+		{
+			// Font parts are applied one at a time and stop at the first failure. A failure
+			// partway through leaves the earlier parts applied. A null font throws before any
+			// check is made.
+			if (!SetFontName(setFont.Name)) {
+				return false;
+			}
+
+			if (!SetFontSize(setFont.Size)) {
+				return false;
+			}
+
+			if (!SetFontBold(setFont.Bold)) {
+				return false;
+			}
+
+			if (!SetFontItalic(setFont.Italic)) {
+				return false;
+			}
+
+			if (!SetFontStrikeout(setFont.Strikeout)) {
+				return false;
+			}
+
+			return SetFontUnderline(setFont.Underline)
+				;
+		}
+		#endregion
+		#region private bool SetFontBold(bool fontBold)
+		private bool SetFontBold(bool fontBold)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.FontBold != fontBold) {
+				uk.FontBold = fontBold;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetFontItalic(bool fontItalic)
+		private bool SetFontItalic(bool fontItalic)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.FontItalic != fontItalic) {
+				uk.FontItalic = fontItalic;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetFontName(string fontName)
+		private bool SetFontName(string fontName)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.FontName != fontName) {
+				uk.FontName = fontName;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetFontSize(float fontSize)
+		private bool SetFontSize(float fontSize)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.FontSize != fontSize) {
+				uk.FontSize = fontSize;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetFontStrikeout(bool fontStrikeout)
+		private bool SetFontStrikeout(bool fontStrikeout)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.FontStrikeout != fontStrikeout) {
+				uk.FontStrikeout = fontStrikeout;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetFontUnderline(bool fontUnderline)
+		private bool SetFontUnderline(bool fontUnderline)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.FontUnderline != fontUnderline) {
+				uk.FontUnderline = fontUnderline;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectText(string setText)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectText(
+			string setText)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			// When afs is set, an unchanged text still redraws so that pending typed changes get
+			// rendered.
+			if (uk.Text != setText) {
+				uk.Text = setText;
+				j();
+			}
+			else if (afs) {
+				j();
+			}
+
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectWordWrap(bool setWwrap)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectWordWrap(
+			bool setWwrap)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.WordWrap != setWwrap) {
+				uk.WordWrap = setWwrap;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectBorder(bool setBorder)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectBorder(
+			bool setBorder)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.Border != setBorder) {
+				uk.Border = setBorder;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetBorderColor(Color borderColor)
+		private bool SetBorderColor(Color borderColor)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.BorderColor != borderColor) {
+				uk.BorderColor = borderColor;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetBorderColorOpacity(int borderColorOpacity)
+		private bool SetBorderColorOpacity(int borderColorOpacity)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.BorderColorOpacity != borderColorOpacity) {
+				uk.BorderColorOpacity = borderColorOpacity;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetBorderShape(Shape borderShape)
+		// For Stamp
+		private bool SetBorderShape(Shape borderShape)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.BorderShape != borderShape) {
+				uk.BorderShape = borderShape;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetTextAlign(Align alignment)
+		private bool SetTextAlign(Align alignment)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.TextAlign != alignment) {
+				uk.TextAlign = alignment;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetVerticalText(bool vertical)
+		private bool SetVerticalText(bool vertical)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.VerticalText != vertical) {
+				uk.VerticalText = vertical;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetRightToLeft(bool setRightToLeft)
+		private bool SetRightToLeft(bool setRightToLeft)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.RightToLeft != setRightToLeft) {
+				uk.RightToLeft = setRightToLeft;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectImage(string setImageFile)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectImage(
+			string setImageFile)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			// This is also allowed for kinds other than Image while adw is set.
+			if (uk.Kind != KindOfEdit.Image && !adw) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			// The file name is always assigned and va is raised, even when the name is the same.
+			// This forces the image to reload on the next redraw.
+			uk.ImageFileName = setImageFile;
+
+			va = true;
+
+			j();
+
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectAspectRatio(bool setARatio)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectAspectRatio(
+			bool setARatio)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Image) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.AspectRatio != setARatio) {
+				uk.AspectRatio = setARatio;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region [EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectRefinePasteImage(bool setRefine)
+		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectRefinePasteImage(
+			bool setRefine)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			if (uk.Kind != KindOfEdit.Image) {
+				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				return false;
+			}
+
+			I();
+
+			if (uk.RefinePasteImage != setRefine) {
+				uk.RefinePasteImage = setRefine;
+				j();
+			}
+			return true;
+		}
+		#endregion
+		#region private bool SetNotes(string notes)
+		/// <summary>
+		/// Notes apply to every kind, so there is no kind check here.
+		/// </summary>
+		private bool SetNotes(string notes)
+		{
+			if (!D()) { // If no editing is active, no settings required (Not an error)
+				return false;
+			}
+
+			I();
+
+			uk.Notes = notes;
+			j();
+			return true;
+		}
+		#endregion
+		#endregion
+		#region private method CEdit
+
+		void ClearEditObject()
+		{
+			// The default struct is not guaranteed to have Kind None, so Kind is set explicitly
+			// after the reset.
+			uk = default(EDIT_OBJECT);
+			uk.Kind = KindOfEdit.None;
+
+			wo = 0; // textBox or image control tag
+		}
+
+		internal void ResetEditState()
+		{
+			ua = false;
+
+			// reset context menu
+			if (wq != KindOfEdit.MultiSelect) {
+				// The first context-menu item's text is reset according to tp.la. Multi-select
+				// leaves the menu as it is.
+				if (tp.la)
+				{
+					wf.Items[0].Text = aa.ag.bjk();
+				}
+				else
+				{
+					wf.Items[0].Text = aa.ag.bjl();
+				}
+			}
+
+			// End text and image
+
+			if (wq == KindOfEdit.Text || wq == KindOfEdit.Stamp) {
+				EndTextEdit();
+				vz = false;
+			}
+			// No tool is active, but a text or stamp object is selected. Its typed text is
+			// committed only when a key was pressed, the text changed, and wb exists.
+			if (wq == KindOfEdit.None) {
+				if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp) {
+					if (wz && afs && wb != null)	//Key_Pressed && Set_TextChanged
+					{
+						EndTextEdit();
+					}
+				}
+			}
+
+			if (brm(wq)) //TypeIsBrush
+			{
+				ClearDrawPoints();
+			}
+
+			tp.mk = false;
+			acy = false;
+			acz = false;
+			adl = false;
+			adm = false;
+			// The cursor is restored last, after every flag has been cleared.
+			tp.Cursor = tp.oo;
+		}
+
+		internal void ClearTextFileAndPoints()
+		{
+			xf = ""; // newTextFile
+			ub = 0; // newStartPoint.X
+			uc = 0; // newEndPoint.X
+			ud = 0; // newStartPoint.Y
+			ue = 0; // newEndPoint.Y
+		}
+
+		internal void ClearPoints()
+		{
+			ub = 0; // newStartPoint.X
+			uc = 0; // newEndPoint.X
+			ud = 0; // newStartPoint.Y
+			ue = 0; // newEndPoint.Y
+		}
+
+		void ClearSelection()
+		{
+			// -99999 marks that no mouse-down point is recorded.
+			ul = new Point(-99999, -99999); // MouseDownPoint
+			um = new RectangleF(); // imageRectangleF
+			un = new Rectangle(); // imageRectangle
+			// Kind is set to None before the text check below, so that check cannot succeed here.
+			// Pending text is not committed by this method.
+			uk.Kind = KindOfEdit.None; // objectSelected
+			xp = 0; // count
+			if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp) {
+				if (wz && afs && wb != null)	// Key_Pressed && Set_TextChanged
+				{
+					EndTextEdit();
+				}
+			}
+			// The value 100 is kept. Any other value goes back to 0.
+			if (ux != 100) {
+				ux = 0; // checkState
+			}
+			wo = 0; // imgControlTag
+			wn = 0; // imgControlTopLeft
+			ve = 0; // imgControlAngle
+			vf = 0; // savedControlAngle
+			// ClearEditObject resets uk again and also clears wo, so the earlier changes to those
+			// fields are overwritten.
+			ClearEditObject();
+			tp.Refresh(); // Refresh
+		}
+
+		internal void ResetMouseState()
+		{
+			ul = new Point(-99999, -99999); // MouseDownPoint
+			// While vy is set, the stored points survive a mouse reset. ClearDrawPoints is the
+			// call that clears vy.
+			if (!vy) {
+				ClearPoints();
+			}
+
+			um = new RectangleF(); // imageRectangleF
+			un = new Rectangle(); // imageRectangle
+			ur.Clear(); // closedPolyLineStartPointPos
+			ur.TrimExcess();
+			ut = false; // includeWhenWriting
+			abx = false; // Set_Edit_Convert
+			tp.Refresh(); // Refresh
+		}
+
+		internal void ClearDrawPoints()
+		{
+			ty.Clear(); // drawPoints
+			ty.TrimExcess();
+			ClearPoints();
+			vy = false;
+			acy = false;
+			acz = false;
+			adl = false;
+			adm = false;
+
+			// Refresh errors are swallowed so that clearing the state always completes, even when
+			// the control can no longer paint.
+			try {
+				tp.Refresh();
+			} catch {
+			}
+		}
+
+		void EndTextEdit()
+		{
+			// p() runs before the points are cleared, because it still needs them to render the
+			// final text.
+			p(); // Show_R_Text
+			ClearPoints();
+
+			wa = false; // Set_Refresh_Text
+			aft = false; // Set_Delete_Text
+			agd = 0; // Count_Delete_Text
+
+			try {
+				tp.Refresh();
+			} catch {
+			}
+		}
+		#endregion
+	}
+	#endregion
+}

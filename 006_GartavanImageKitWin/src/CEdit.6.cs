@@ -1,0 +1,855 @@
+namespace Gartavan.ImageKit.Win
+{
+    using System;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+    using System.Drawing.Imaging;
+    using System.Drawing.Text;
+
+    public partial class CEdit : IDisposable
+    {
+        /// <summary>
+        /// Draws one text or stamp object: optional fill, then the text, then the border, inside
+        /// left/top/right/bottom, rotated by angle about the object's centre. The caller's
+        /// transform is saved first and restored at the end, so rotations applied here never leak
+        /// into later objects.
+        /// </summary>
+        private void DrawTextObject(Graphics g, EDIT_OBJECT editObject, float left, float right, float top, float bottom, float angle, bool isPreview, int objectIndex)
+        {
+            // Font size, border radius, pen widths and text effects all scale by this factor.
+            // Original-size output uses 1.0. A synchronized preview uses the mean of the two zooms
+            // times the sync scale; for example ZoomX 2, ZoomY 1 and SyncScale 0.5 give (2 + 1) /
+            // 2 * 0.5 = 0.75.
+            double scale = this.viewer.ZoomY;
+            if (this.drawAtOriginalSize)
+            {
+                scale = 1.0;
+            }
+            else if (isPreview)
+            {
+                if (this.viewer.IsSynchronized)
+                {
+                    scale = (this.viewer.ZoomX + this.viewer.ZoomY) / 2.0 * this.viewer.SyncScale;
+                }
+                else
+                {
+                    scale = this.viewer.Preview.Scale;
+                }
+            }
+            Font font = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, scale);
+            Matrix savedTransform = g.Transform;
+            Matrix matrix = new Matrix();
+            // The transform is reset before rotating, so the object's rotation replaces the
+            // caller's transform instead of stacking on it.
+            if (angle != 0f)
+            {
+                PointF center = new PointF(left + (right - left) / 2f, top + (bottom - top) / 2f);
+                g.ResetTransform();
+                matrix.RotateAt(angle, center, MatrixOrder.Append);
+                g.Transform = matrix;
+            }
+            PointF viewCenter = PointF.Empty;
+            float viewAngle = 0f;
+            // The display rotation is appended to the same matrix, so it is applied after the
+            // object's own rotation. The order of the two RotateAt calls matters.
+            if (this.GetDisplayRotation(isPreview, ref viewAngle, ref viewCenter))
+            {
+                g.ResetTransform();
+                matrix.RotateAt(viewAngle, viewCenter, MatrixOrder.Append);
+                g.Transform = matrix;
+            }
+            float width = right - left;
+            float height = bottom - top;
+            // Opacity is a percentage mapped to alpha: 100 gives 255, 50 gives 127 (truncated).
+            Brush backBrush = new SolidBrush(Color.FromArgb((int)(255 * editObject.BackColorOpacity / 100.0), (int)editObject.BackColor.R, (int)editObject.BackColor.G, (int)editObject.BackColor.B));
+            string textureFileName = "";
+            if (this.useCustomBrush)
+            {
+                backBrush = this.CreateCustomBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isPreview);
+                if (editObject.BrushKind == Win.KindOfBrush.TextureBrush)
+                {
+                    textureFileName = editObject.ImageFileName;
+                }
+                // Falls back to the plain back colour when no custom brush could be built, so the
+                // fill below always has a brush.
+                if (backBrush == null)
+                {
+                    backBrush = new SolidBrush(Color.FromArgb((int)(255 * editObject.BackColorOpacity / 100.0), (int)editObject.BackColor.R, (int)editObject.BackColor.G, (int)editObject.BackColor.B));
+                }
+            }
+            float fillLeft = left;
+            float fillTop = top;
+            float fillWidth = width;
+            float fillHeight = height;
+            // With a border wider than one pixel, the fill grows by one pixel on each side. This
+            // keeps a gap from showing between the fill and the border stroke, which is centred on
+            // the edge.
+            if (editObject.Border && editObject.PenWidth > 1)
+            {
+                fillLeft = left - 1f;
+                fillTop = top - 1f;
+                fillWidth = width + 2f;
+                fillHeight = height + 2f;
+            }
+            RectangleF fillRect = new RectangleF(fillLeft, fillTop, fillWidth, fillHeight);
+            if (this.antiAlias)
+            {
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+            }
+            if (editObject.Fill)
+            {
+                if (editObject.Kind == Win.KindOfEdit.Stamp && editObject.BorderShape == Win.Shape.RoundRectangle)
+                {
+                    // The radius is scaled for the view, but the zero test uses the unscaled
+                    // value. A radius of zero or less falls back to a square-cornered fill.
+                    float radius = (float)(editObject.RoundRectangleRadius * scale);
+                    if (editObject.RoundRectangleRadius <= 0)
+                    {
+                        g.FillRectangle(backBrush, fillRect);
+                    }
+                    else
+                    {
+                        GraphicsPath roundPath = new GraphicsPath();
+                        roundPath.StartFigure();
+                        // The four quarter arcs, top-left, top-right, bottom-right and
+                        // bottom-left, are 2*radius boxes taken clockwise from 180 degrees. With
+                        // the closing figure they form the rounded outline. A radius greater than
+                        // half the width or height makes the arcs overlap.
+                        RectangleF arcRect = new RectangleF(fillLeft, fillTop, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 180f, 90f);
+                        arcRect = new RectangleF(fillLeft + fillWidth - radius * 2f, fillTop, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 270f, 90f);
+                        arcRect = new RectangleF(fillLeft + fillWidth - radius * 2f, fillTop + fillHeight - radius * 2f, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 0f, 90f);
+                        arcRect = new RectangleF(fillLeft, fillTop + fillHeight - radius * 2f, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 90f, 90f);
+                        roundPath.CloseFigure();
+                        if (editObject.Fill)
+                        {
+                            g.FillPath(backBrush, roundPath);
+                        }
+                        if (roundPath != null)
+                        {
+                            roundPath.Dispose();
+                        }
+                        roundPath = null;
+                    }
+                }
+                else if (editObject.Kind == Win.KindOfEdit.Stamp && editObject.BorderShape == Win.Shape.Ellipse)
+                {
+                    g.FillEllipse(backBrush, fillRect);
+                }
+                else
+                {
+                    g.FillRectangle(backBrush, fillRect);
+                }
+                // The back brush is disposed only here, so it is released only when Fill is set.
+                backBrush.Dispose();
+            }
+            Color foreColor = Color.FromArgb((int)(255 * editObject.ForeColorOpacity / 100.0), (int)editObject.ForeColor.R, (int)editObject.ForeColor.G, (int)editObject.ForeColor.B);
+            Brush textBrush = new SolidBrush(foreColor);
+            Color foreColor2 = Color.FromArgb((int)(255 * editObject.ForeColorOpacity / 100.0), (int)editObject.ForeColor2.R, (int)editObject.ForeColor2.G, (int)editObject.ForeColor2.B);
+            // A gradient text brush is used only when the two fore colours differ. In a preview,
+            // the sync source's textEffect setting also counts.
+            if ((this.textEffect && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this.viewer.SyncSource != null && this.viewer.SyncSource.Editor.textEffect && editObject.ForeColor != editObject.ForeColor2))
+            {
+                textBrush = new LinearGradientBrush(fillRect, foreColor, foreColor2, editObject.TextLinearGradientMode);
+            }
+            float borderOffset = 0f;
+            if (editObject.Border)
+            {
+                // Half the pen width, scaled, so the text starts inside the border stroke rather
+                // than under it.
+                borderOffset = (float)(editObject.PenWidth / 2.0 * scale);
+            }
+            StringFormat stringFormat = new StringFormat();
+            float textBorderWidth = 0f;
+            float shadowX = 0f;
+            float shadowY = 0f;
+            if (this.textEffect)
+            {
+                textBorderWidth = (float)(editObject.TextBorderWidth * scale);
+                // The shadow extent is offset plus blur, scaled. For example, offset 3, blur 2 and
+                // scale 1.5 give 7.5.
+                shadowX = (float)((editObject.TextShadowOffsetX + editObject.TextShadowBlur) * scale);
+                shadowY = (float)((editObject.TextShadowOffsetY + editObject.TextShadowBlur) * scale);
+            }
+            if (editObject.WordWrap)
+            {
+                float offsetX = 0f;
+                float offsetY = 0f;
+                if (editObject.VerticalText)
+                {
+                    // Assigns the flags instead of or-ing them, so this clears any earlier flags.
+                    // The right-to-left flag below is or-ed on afterwards.
+                    stringFormat.FormatFlags = StringFormatFlags.DirectionVertical;
+                }
+                if (editObject.RightToLeft)
+                {
+                    stringFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+                }
+                // Each alignment moves the text inward by borderOffset on the sides it hugs: plus
+                // for top or left, minus for bottom or right, and zero on centred axes.
+                if (editObject.Kind == Win.KindOfEdit.Stamp)
+                {
+                    switch (editObject.TextAlign)
+                    {
+                        case Win.Align.TopLeft:
+                            stringFormat.Alignment = StringAlignment.Near;
+                            stringFormat.LineAlignment = StringAlignment.Near;
+                            offsetX = borderOffset;
+                            offsetY = borderOffset;
+                            break;
+                        case Win.Align.MiddleLeft:
+                            stringFormat.Alignment = StringAlignment.Near;
+                            stringFormat.LineAlignment = StringAlignment.Center;
+                            offsetX = borderOffset;
+                            offsetY = 0f;
+                            break;
+                        case Win.Align.BottomLeft:
+                            stringFormat.Alignment = StringAlignment.Near;
+                            stringFormat.LineAlignment = StringAlignment.Far;
+                            offsetX = borderOffset;
+                            offsetY = -borderOffset;
+                            break;
+                        case Win.Align.TopCenter:
+                            stringFormat.Alignment = StringAlignment.Center;
+                            stringFormat.LineAlignment = StringAlignment.Near;
+                            offsetX = 0f;
+                            offsetY = borderOffset;
+                            break;
+                        case Win.Align.Center:
+                        case Win.Align.None:
+                            stringFormat.Alignment = StringAlignment.Center;
+                            stringFormat.LineAlignment = StringAlignment.Center;
+                            offsetX = 0f;
+                            offsetY = 0f;
+                            break;
+                        case Win.Align.BottomCenter:
+                            stringFormat.Alignment = StringAlignment.Center;
+                            stringFormat.LineAlignment = StringAlignment.Far;
+                            offsetX = 0f;
+                            offsetY = -borderOffset;
+                            break;
+                        case Win.Align.TopRight:
+                            stringFormat.Alignment = StringAlignment.Far;
+                            stringFormat.LineAlignment = StringAlignment.Near;
+                            offsetX = -borderOffset;
+                            offsetY = borderOffset;
+                            break;
+                        case Win.Align.MiddleRight:
+                            stringFormat.Alignment = StringAlignment.Far;
+                            stringFormat.LineAlignment = StringAlignment.Center;
+                            offsetX = -borderOffset;
+                            offsetY = 0f;
+                            break;
+                        case Win.Align.BottomRight:
+                            stringFormat.Alignment = StringAlignment.Far;
+                            stringFormat.LineAlignment = StringAlignment.Far;
+                            offsetX = -borderOffset;
+                            offsetY = -borderOffset;
+                            break;
+                        default:
+                            stringFormat.Alignment = StringAlignment.Near;
+                            stringFormat.LineAlignment = StringAlignment.Near;
+                            offsetX = borderOffset;
+                            offsetY = borderOffset;
+                            break;
+                    }
+                }
+                else
+                {
+                    stringFormat.Alignment = StringAlignment.Near;
+                    stringFormat.LineAlignment = StringAlignment.Near;
+                }
+                float verticalShift = 0f;
+                // Vertically centred vertical text is shifted left by a fifth of the font height.
+                if (editObject.VerticalText && (editObject.TextAlign == Win.Align.Center || editObject.TextAlign == Win.Align.MiddleLeft || editObject.TextAlign == Win.Align.MiddleRight))
+                {
+                    verticalShift = font.Height / 5f;
+                }
+                // The extra 5 in width gives wrapped text a little slack at the right edge of the
+                // object.
+                RectangleF layoutRectangle = new RectangleF(left + borderOffset - verticalShift, top + borderOffset, width + 5f, height);
+                if (editObject.Kind == Win.KindOfEdit.Stamp)
+                {
+                    layoutRectangle = new RectangleF(left + offsetX - verticalShift, top + offsetY, width + 5f, height);
+                }
+                if (this.textEffect || (isPreview && this.viewer.SyncSource != null && this.viewer.SyncSource.Editor.textEffect))
+                {
+                    Color textBorderColor = Color.FromArgb((int)(255 * editObject.TextBorderColorOpacity / 100.0), (int)editObject.TextBorderColor.R, (int)editObject.TextBorderColor.G, (int)editObject.TextBorderColor.B);
+                    GraphicsPath textPath = new GraphicsPath();
+                    Font baseFont = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1.0);
+                    // A single character's width, taken from the first character, serves as the
+                    // column unit. For one-character text, the whole string's width is used.
+                    double charWidth = g.MeasureString(editObject.Text, baseFont).Width;
+                    if (editObject.Text.Length > 1)
+                    {
+                        charWidth = g.MeasureString(editObject.Text.Remove(1), baseFont).Width;
+                    }
+                    // Counts how many whole columns and rows fit after removing the outline width
+                    // and the vertical shadow extent. Both counts are floored at 1.2, so the text
+                    // box is never narrower than about one character or one line. For example,
+                    // width 100, outline 4, shadow 6 and a 9-pixel character at scale 1 give
+                    // floor(90 / 9) = 10 columns.
+                    float columns = (float)Math.Floor((layoutRectangle.Width - textBorderWidth - shadowY) / (charWidth * scale));
+                    if (columns < 1.2)
+                    {
+                        columns = 1.2f;
+                    }
+                    float textWidth = (float)(charWidth * scale * columns);
+                    float rows = (float)Math.Floor((layoutRectangle.Height - textBorderWidth - shadowY) / (baseFont.Height * scale));
+                    if (rows < 1.2)
+                    {
+                        rows = 1.2f;
+                    }
+                    float textHeight = (float)(baseFont.Height * scale * rows);
+                    g.SmoothingMode = SmoothingMode.AntiAlias;
+                    // Insets by half the outline width so the stroke, which is centred on the
+                    // glyph edge, stays within the layout box. The per-alignment cases below add
+                    // further inset on the right or bottom sides.
+                    RectangleF textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 0.5f, layoutRectangle.Top + textBorderWidth * 0.5f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 0.5f);
+                    if (editObject.Kind == Win.KindOfEdit.Stamp)
+                    {
+                        switch (editObject.TextAlign)
+                        {
+                            case Win.Align.TopLeft:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 0.5f, layoutRectangle.Top + textBorderWidth * 0.5f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 0.5f);
+                                break;
+                            case Win.Align.TopCenter:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth, layoutRectangle.Top + textBorderWidth * 0.5f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 0.5f);
+                                break;
+                            case Win.Align.TopRight:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 1.5f, layoutRectangle.Top + textBorderWidth * 0.5f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 0.5f);
+                                break;
+                            case Win.Align.MiddleLeft:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 0.5f, layoutRectangle.Top + textBorderWidth, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth);
+                                break;
+                            case Win.Align.MiddleRight:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 1.5f, layoutRectangle.Top + textBorderWidth, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth);
+                                break;
+                            case Win.Align.BottomLeft:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 0.5f, layoutRectangle.Top + textBorderWidth * 2f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 1.5f);
+                                break;
+                            case Win.Align.BottomCenter:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth, layoutRectangle.Top + textBorderWidth * 2f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 1.5f);
+                                break;
+                            case Win.Align.BottomRight:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth * 1.5f, layoutRectangle.Top + textBorderWidth * 2f, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth * 1.5f);
+                                break;
+                            default:
+                                textRect = new RectangleF(layoutRectangle.Left + textBorderWidth, layoutRectangle.Top + textBorderWidth, textWidth - textBorderWidth * 0.5f, textHeight - textBorderWidth);
+                                break;
+                        }
+                        // A negative height, from a large outline on a small box, is replaced with
+                        // two scaled lines less 1.5 outline widths.
+                        if (textRect.Height < 0f)
+                        {
+                            textRect = new RectangleF(textRect.Left, textRect.Top, textRect.Width, (float)(baseFont.Height * scale * 2.0 - textBorderWidth * 1.5f));
+                        }
+                    }
+                    // Path rendering is used while an object is being modified, when it is forced,
+                    // or when drawTextAsPath is set, unless textEffectMode is 20. Otherwise the
+                    // effect renderer draws the text and its image may be cached.
+                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.isModifyingObject || this.forceTextPath || (isPreview && this.viewer.SyncSource != null && (this.viewer.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
+                    {
+                        if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
+                        {
+                            // A blurred shadow bitmap is drawn first, so the text lands on top of
+                            // it. This happens only when path mode comes from modifying or forcing
+                            // rather than from drawTextAsPath.
+                            if (!this.drawTextAsPath || (isPreview && this.viewer.SyncSource != null && !this.viewer.SyncSource.Editor.drawTextAsPath))
+                            {
+                                Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
+                                using (Bitmap shadowBitmap = this.CreateTextShadowBitmap(g, editObject, font, shadowRect, stringFormat, isPreview))
+                                {
+                                    if (shadowBitmap != null)
+                                    {
+                                        g.DrawImage(shadowBitmap, Convert.ToInt32(shadowRect.Left - textBorderWidth * 0.5), Convert.ToInt32(shadowRect.Top - textBorderWidth * 0.5));
+                                    }
+                                }
+                            }
+                        }
+                        textPath.AddString(editObject.Text, font.FontFamily, (int)font.Style, (float)(editObject.FontSize * scale), textRect, stringFormat);
+                        // The outline is stroked before the fill, so the fill covers the inner
+                        // half of the stroke and only the outer half shows. Round joins avoid
+                        // spikes at sharp glyph corners.
+                        if (editObject.TextBorderWidth > 0)
+                        {
+                            Pen outlinePen = new Pen(textBorderColor, (float)(editObject.TextBorderWidth * scale));
+                            outlinePen.LineJoin = LineJoin.Round;
+                            g.DrawPath(outlinePen, textPath);
+                            outlinePen.Dispose();
+                        }
+                        g.FillPath(textBrush, textPath);
+                        textPath.Dispose();
+                    }
+                    else
+                    {
+                        // The effect area extends by the shadow extent to the right and down, so
+                        // the shadow is not clipped.
+                        RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
+                        bool drawn = this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
+                        // Non-short-circuit &; both operands are plain booleans, so it behaves
+                        // like &&. The rendered effect is cached per object only for the main
+                        // view, and only on a full redraw, for the object being modified, or in
+                        // modes 999 or 100. Mode 20 is a one-shot mode and returns to 0 after its
+                        // image is stored.
+                        if (!isPreview & drawn)
+                        {
+                            if (this.viewer.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100)
+                            {
+                                this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
+                                if (this.textEffectMode == 20)
+                                {
+                                    this.textEffectMode = 0;
+                                }
+                            }
+                        }
+                    }
+                    baseFont.Dispose();
+                }
+                else
+                {
+                    g.TextRenderingHint = TextRenderingHint.AntiAlias;
+                    g.DrawString(editObject.Text, font, textBrush, layoutRectangle, stringFormat);
+                }
+            }
+            else
+            {
+                // Without word wrap, text always starts at the top. Only the horizontal alignment
+                // follows TextAlign.
+                stringFormat.LineAlignment = StringAlignment.Near;
+                float alignOffset = 0f;
+                if (editObject.Kind == Win.KindOfEdit.Stamp)
+                {
+                    switch (editObject.TextAlign)
+                    {
+                        case Win.Align.TopLeft:
+                        case Win.Align.MiddleLeft:
+                        case Win.Align.BottomLeft:
+                        case Win.Align.None:
+                            stringFormat.Alignment = StringAlignment.Near;
+                            alignOffset = borderOffset;
+                            break;
+                        case Win.Align.TopCenter:
+                        case Win.Align.Center:
+                        case Win.Align.BottomCenter:
+                            stringFormat.Alignment = StringAlignment.Center;
+                            alignOffset = 0f;
+                            break;
+                        case Win.Align.TopRight:
+                        case Win.Align.MiddleRight:
+                        case Win.Align.BottomRight:
+                            stringFormat.Alignment = StringAlignment.Far;
+                            alignOffset = -borderOffset;
+                            break;
+                        default:
+                            stringFormat.Alignment = StringAlignment.Near;
+                            break;
+                    }
+                }
+                else
+                {
+                    stringFormat.Alignment = StringAlignment.Near;
+                    stringFormat.LineAlignment = StringAlignment.Near;
+                }
+                if (this.textEffect || (isPreview && this.viewer.SyncSource != null && this.viewer.SyncSource.Editor.textEffect))
+                {
+                    Font baseFont = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1.0);
+                    SizeF textSize = g.MeasureString(editObject.Text, baseFont);
+                    // The line count is the number of newline-separated pieces. A trailing newline
+                    // adds an empty line to the height.
+                    int lineCount = editObject.Text.Split(new char[]
+                    {
+                        '\n'
+                    }).Length;
+                    // The unscaled measured size is multiplied by the view scale, plus one outline
+                    // width, so the box holds the outlined text.
+                    float textWidth = (float)(textSize.Width * scale + textBorderWidth);
+                    float textHeight = (float)(baseFont.Height * lineCount * scale + textBorderWidth);
+                    RectangleF textRect = new RectangleF(left + borderOffset + textBorderWidth * 0.5f, top + borderOffset + textBorderWidth * 0.5f, textWidth, textHeight);
+                    Color textBorderColor = Color.FromArgb((int)(255 * editObject.TextBorderColorOpacity / 100.0), (int)editObject.TextBorderColor.R, (int)editObject.TextBorderColor.G, (int)editObject.TextBorderColor.B);
+                    GraphicsPath textPath = new GraphicsPath();
+                    g.SmoothingMode = SmoothingMode.AntiAlias;
+                    RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
+                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.forceTextPath || (isPreview && this.viewer.SyncSource != null && (this.viewer.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
+                    {
+                        if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
+                        {
+                            if (!this.drawTextAsPath || (isPreview && this.viewer.SyncSource != null && !this.viewer.SyncSource.Editor.drawTextAsPath))
+                            {
+                                Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
+                                using (Bitmap shadowBitmap = this.CreateTextShadowBitmap(g, editObject, font, shadowRect, stringFormat, isPreview))
+                                {
+                                    if (shadowBitmap != null)
+                                    {
+                                        g.DrawImage(shadowBitmap, Convert.ToInt32(shadowRect.Left - textBorderWidth * 0.5), Convert.ToInt32(shadowRect.Top - textBorderWidth * 0.5));
+                                    }
+                                }
+                            }
+                        }
+                        if (editObject.Kind == Win.KindOfEdit.Stamp)
+                        {
+                            // A stamp lays text out in its box with the chosen alignment. Other
+                            // kinds place it at a point with default formatting.
+                            textPath.AddString(editObject.Text, font.FontFamily, (int)font.Style, (float)(editObject.FontSize * scale), textRect, stringFormat);
+                        }
+                        else
+                        {
+                            textPath.AddString(editObject.Text, font.FontFamily, (int)font.Style, (float)(editObject.FontSize * scale), new PointF(textRect.X, textRect.Y), StringFormat.GenericDefault);
+                        }
+                        if (editObject.TextBorderWidth > 0)
+                        {
+                            Pen outlinePen = new Pen(textBorderColor, (float)(editObject.TextBorderWidth * scale));
+                            outlinePen.LineJoin = LineJoin.Round;
+                            g.DrawPath(outlinePen, textPath);
+                            outlinePen.Dispose();
+                        }
+                        g.FillPath(textBrush, textPath);
+                    }
+                    else if (!isPreview && this.isModifyingObject)
+                    {
+                        if (this.textEffectImages[objectIndex] == null)
+                        {
+                            if (this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview))
+                            {
+                                this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
+                            }
+                        }
+                        else if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
+                        {
+                            g.DrawImage(this.textEffectImages[objectIndex], effectRect);
+                        }
+                        else
+                        {
+                            g.DrawImage(this.textEffectImages[objectIndex], textRect);
+                        }
+                    }
+                    else
+                    {
+                        bool drawn = this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
+                        if (!isPreview & drawn && (this.viewer.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100))
+                        {
+                            this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
+                            if (this.textEffectMode == 20)
+                            {
+                                this.textEffectMode = 0;
+                            }
+                        }
+                    }
+                    baseFont.Dispose();
+                }
+                else
+                {
+                    g.TextRenderingHint = TextRenderingHint.AntiAlias;
+                    if (editObject.Kind == Win.KindOfEdit.Text)
+                    {
+                        // Plain text is drawn at a point, so it is neither wrapped nor aligned. A
+                        // stamp uses its rectangle with a 2-pixel margin.
+                        g.DrawString(editObject.Text, font, textBrush, left + borderOffset, top + borderOffset);
+                    }
+                    else
+                    {
+                        float margin = 2f;
+                        RectangleF stampRect = new RectangleF(left + alignOffset - margin, top + borderOffset + 2f, width + margin, height);
+                        g.DrawString(editObject.Text, font, textBrush, stampRect, stringFormat);
+                    }
+                }
+            }
+            textBrush.Dispose();
+            if (editObject.Border)
+            {
+                // The pen width is scaled and then truncated to a whole number. For example, width
+                // 3 at scale 0.5 gives 1, and at scale 0.3 gives 0.
+                Pen borderPen = new Pen(Color.FromArgb((int)(255 * editObject.BorderColorOpacity / 100.0), (int)editObject.BorderColor.R, (int)editObject.BorderColor.G, (int)editObject.BorderColor.B), (float)((int)(editObject.PenWidth * scale)));
+                // The border uses the unexpanded bounds, while the fill was expanded by one pixel,
+                // so the stroke covers the fill edge.
+                if (editObject.Kind == Win.KindOfEdit.Stamp && editObject.BorderShape == Win.Shape.RoundRectangle)
+                {
+                    float radius = (float)(editObject.RoundRectangleRadius * scale);
+                    if (editObject.RoundRectangleRadius <= 0)
+                    {
+                        g.DrawRectangle(borderPen, left, top, width, height);
+                    }
+                    else
+                    {
+                        GraphicsPath roundPath = new GraphicsPath();
+                        roundPath.StartFigure();
+                        RectangleF arcRect = new RectangleF(left, top, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 180f, 90f);
+                        arcRect = new RectangleF(left + width - radius * 2f, top, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 270f, 90f);
+                        arcRect = new RectangleF(left + width - radius * 2f, top + height - radius * 2f, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 0f, 90f);
+                        arcRect = new RectangleF(left, top + height - radius * 2f, radius * 2f, radius * 2f);
+                        roundPath.AddArc(arcRect, 90f, 90f);
+                        roundPath.CloseFigure();
+                        g.DrawPath(borderPen, roundPath);
+                        if (roundPath != null)
+                        {
+                            roundPath.Dispose();
+                        }
+                        roundPath = null;
+                    }
+                }
+                else if (editObject.Kind == Win.KindOfEdit.Stamp && editObject.BorderShape == Win.Shape.Ellipse)
+                {
+                    g.DrawEllipse(borderPen, left, top, width, height);
+                }
+                else
+                {
+                    g.DrawRectangle(borderPen, left, top, width, height);
+                }
+                borderPen.Dispose();
+            }
+            matrix.Dispose();
+            g.Transform = savedTransform;
+        }
+
+        /// <summary>
+        /// Draws a pasted image stretched into the object's bounds with its opacity. Rotation works
+        /// as for text: the object's angle first, then the display rotation, with the caller's
+        /// transform restored at the end.
+        /// </summary>
+        private void DrawImageObject(Graphics g, EDIT_OBJECT editObject, int imageIndex, float left, float right, float top, float bottom, float angle, bool isPreview)
+        {
+            Matrix savedTransform = g.Transform;
+            Matrix matrix = new Matrix();
+            PointF center = new PointF((float)(left + (right - left) / 2.0), (float)(top + (bottom - top) / 2.0));
+            if (angle != 0f)
+            {
+                g.ResetTransform();
+                matrix.RotateAt(angle, center, MatrixOrder.Append);
+                g.Transform = matrix;
+            }
+            PointF viewCenter = PointF.Empty;
+            float viewAngle = 0f;
+            if (this.GetDisplayRotation(isPreview, ref viewAngle, ref viewCenter))
+            {
+                g.ResetTransform();
+                matrix.RotateAt(viewAngle, viewCenter, MatrixOrder.Append);
+                g.Transform = matrix;
+            }
+            ColorMatrix colorMatrix = new ColorMatrix();
+            colorMatrix.Matrix00 = 1f;
+            colorMatrix.Matrix11 = 1f;
+            colorMatrix.Matrix22 = 1f;
+            // Only alpha is scaled. For example, opacity 40 multiplies each pixel's alpha by 0.4.
+            colorMatrix.Matrix33 = editObject.ForeColorOpacity / 100f;
+            colorMatrix.Matrix44 = 1f;
+            ImageAttributes imageAttributes = new ImageAttributes();
+            imageAttributes.SetColorMatrix(colorMatrix);
+            // Three destination points, top-left, top-right and bottom-left, define the
+            // parallelogram the image maps into. The fourth corner is implied.
+            PointF[] destPoints = new PointF[3];
+            destPoints[0].X = left;
+            destPoints[0].Y = top;
+            destPoints[1].X = right;
+            destPoints[1].Y = top;
+            destPoints[2].X = left;
+            destPoints[2].Y = bottom;
+            // Unrefined pastes use nearest-neighbour sampling with a half-pixel offset, which
+            // keeps hard pixel edges when scaled. These graphics settings are not restored
+            // afterwards.
+            if (!editObject.RefinePasteImage)
+            {
+                g.PixelOffsetMode = PixelOffsetMode.Half;
+                g.InterpolationMode = InterpolationMode.NearestNeighbor;
+            }
+            g.DrawImage(this.pasteImageHolders[imageIndex].Image, destPoints, new RectangleF(0f, 0f, (float)this.pasteImageHolders[imageIndex].Image.Width, (float)this.pasteImageHolders[imageIndex].Image.Height), GraphicsUnit.Pixel, imageAttributes);
+            matrix.Dispose();
+            g.Transform = savedTransform;
+        }
+
+        /// <summary>
+        /// Copies the editor's current drawing settings into the object used to preview the shape
+        /// being drawn. Arrow caps apply only to lines and polylines; other kinds get the defaults
+        /// (no caps, size 10). The corner radius is kept only for round rectangles.
+        /// </summary>
+        private void UpdateCurrentEditObject()
+        {
+            this.currentEditObject.Kind = this.editKind;
+            this.currentEditObject.PenWidth = this.penWidth;
+            this.currentEditObject.Fill = this.fill;
+            this.currentEditObject.BrushKind = this.brushKind;
+            this.currentEditObject.HatchStyle = this.hatchStyle;
+            this.currentEditObject.CustomBrushColor1 = this.customBrushColor1;
+            this.currentEditObject.CustomBrushColor2 = this.customBrushColor2;
+            this.currentEditObject.LinearGradientMode = this.linearGradientMode;
+            if (this.useCustomBrush)
+            {
+                this.currentEditObject.ImageFileName = this.brushImageFileName;
+            }
+            this.currentEditObject.ForeColor = this.foreColor;
+            this.currentEditObject.BackColor = this.backColor;
+            this.currentEditObject.ForeColorOpacity = this.foreColorOpacity;
+            this.currentEditObject.BackColorOpacity = this.backColorOpacity;
+            this.currentEditObject.DashStyle = this.dashStyle;
+            this.currentEditObject.DashPattern = this.dashPattern;
+            this.currentEditObject.DoubleLine = this.doubleLine;
+            this.currentEditObject.StartLineCap = this.startLineCap;
+            this.currentEditObject.EndLineCap = this.endLineCap;
+            this.currentEditObject.LineJoin = this.lineJoin;
+            if (this.currentEditObject.Kind == Win.KindOfEdit.Line || this.currentEditObject.Kind == Win.KindOfEdit.Polyline)
+            {
+                this.currentEditObject.StartArrowCap = this.startArrowCap;
+                this.currentEditObject.StartArrowCapFilled = this.startArrowCapFilled;
+                this.currentEditObject.StartArrowCapSize = this.startArrowCapSize;
+                this.currentEditObject.EndArrowCap = this.endArrowCap;
+                this.currentEditObject.EndArrowCapFilled = this.endArrowCapFilled;
+                this.currentEditObject.EndArrowCapSize = this.endArrowCapSize;
+            }
+            else
+            {
+                this.currentEditObject.StartArrowCap = false;
+                this.currentEditObject.StartArrowCapFilled = false;
+                this.currentEditObject.StartArrowCapSize = 10;
+                this.currentEditObject.EndArrowCap = false;
+                this.currentEditObject.EndArrowCapFilled = false;
+                this.currentEditObject.EndArrowCapSize = 10;
+            }
+            if (this.currentEditObject.Kind == Win.KindOfEdit.RoundRectangle)
+            {
+                this.currentEditObject.RoundRectangleRadius = this.roundRectangleRadius;
+            }
+            else
+            {
+                this.currentEditObject.RoundRectangleRadius = 0;
+            }
+            this.currentEditObject.FontBold = this.fontBold;
+            this.currentEditObject.FontItalic = this.fontItalic;
+            this.currentEditObject.FontName = this.fontName;
+            this.currentEditObject.FontSize = this.fontSize;
+            this.currentEditObject.FontStrikeout = this.fontStrikeout;
+            this.currentEditObject.FontUnderline = this.fontUnderline;
+            this.currentEditObject.Text = this.text;
+            this.currentEditObject.VerticalText = this.verticalText;
+            this.currentEditObject.RightToLeft = this.rightToLeft;
+            this.currentEditObject.TextAlign = this.textAlign;
+            this.currentEditObject.WordWrap = this.wordWrap;
+            this.currentEditObject.Border = this.border;
+            this.currentEditObject.BorderColor = this.borderColor;
+            this.currentEditObject.BorderColorOpacity = this.borderColorOpacity;
+            this.currentEditObject.BorderShape = this.borderShape;
+            this.currentEditObject.DoubleLineWidth1 = this.doubleLineWidth1;
+            this.currentEditObject.DoubleLineWidth2 = this.doubleLineWidth2;
+            this.currentEditObject.CurveTension = this.curveTension;
+        }
+
+        /// <summary>
+        /// The first call records the start point. Later calls add the current point unless it
+        /// equals the start point, so repeated identical positions are not filtered against each
+        /// other.
+        /// </summary>
+        internal void AddTrackingPoint()
+        {
+            if (this.trackPoints.Count == 0)
+            {
+                this.trackPoints.Add(new Point(this.startX, this.startY));
+                return;
+            }
+            if (this.currentX != this.startX || this.currentY != this.startY)
+            {
+                this.trackPoints.Add(new Point(this.currentX, this.currentY));
+            }
+        }
+
+        /// <summary>
+        /// Draws the track being drawn or modified and updates minX, maxX, minY and maxY from the
+        /// image-space points. Returns false when nothing was drawn: the edit is locked, no drawing
+        /// or modifying is in progress, or there are fewer than two points. A synchronized view
+        /// draws whatever the source editor has.
+        /// </summary>
+        internal bool DrawTrackingPoints(Graphics g, bool isPreview)
+        {
+            Point[] points = new Point[this.trackPoints.Count];
+            // Tracks always scale with the view, so any original-size setting from earlier drawing
+            // is cleared.
+            this.drawAtOriginalSize = false;
+            if ((this.viewer.SyncSource != null && this.viewer.IsSynchronized) || (!this.viewer.IsEditLocked && (this.isPenDrawing || this.isPolylineDrawing || this.isModifyingObject) && this.trackPoints.Count >= 2))
+            {
+                if (this.viewer.SyncSource != null && this.viewer.IsSynchronized)
+                {
+                    // A synchronized view shares the source editor's point list and modified
+                    // object by reference, and the array is resized to match.
+                    this.trackPoints = this.viewer.SyncSource.Editor.trackPoints;
+                    points = new Point[this.trackPoints.Count];
+                    this.modifyingObject = this.viewer.SyncSource.Editor.modifyingObject;
+                }
+                for (int i = 0; i < this.trackPoints.Count; i++)
+                {
+                    if (isPreview)
+                    {
+                        if (this.viewer.IsSynchronized)
+                        {
+                            // Conversion failures in a synchronized preview are ignored, which
+                            // leaves that point at (0,0).
+                            try
+                            {
+                                points[i].X = this.converter.ImageToClientX(Convert.ToInt32(this.trackPoints[i].X * this.viewer.SyncScale));
+                                points[i].Y = this.converter.ImageToClientY(Convert.ToInt32(this.trackPoints[i].Y * this.viewer.SyncScale));
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            points[i].X = this.converter.ImageToPreviewX(this.trackPoints[i].X, this.viewer.Preview.Scale);
+                            points[i].Y = this.converter.ImageToPreviewY(this.trackPoints[i].Y, this.viewer.Preview.Scale);
+                        }
+                    }
+                    else
+                    {
+                        points[i].X = this.converter.ImageToClientX(this.trackPoints[i].X);
+                        points[i].Y = this.converter.ImageToClientY(this.trackPoints[i].Y);
+                    }
+                    // The bounds are kept in image coordinates, not the converted screen
+                    // coordinates, and are reset from the first point on each call.
+                    if (i == 0)
+                    {
+                        this.minX = (this.maxX = this.trackPoints[0].X);
+                        this.minY = (this.maxY = this.trackPoints[0].Y);
+                    }
+                    if (this.minX > this.trackPoints[i].X)
+                    {
+                        this.minX = this.trackPoints[i].X;
+                    }
+                    if (this.maxX < this.trackPoints[i].X)
+                    {
+                        this.maxX = this.trackPoints[i].X;
+                    }
+                    if (this.minY > this.trackPoints[i].Y)
+                    {
+                        this.minY = this.trackPoints[i].Y;
+                    }
+                    if (this.maxY < this.trackPoints[i].Y)
+                    {
+                        this.maxY = this.trackPoints[i].Y;
+                    }
+                }
+                if (this.isModifyingObject)
+                {
+                    // The stored index is 1-based, and DrawEditObject takes it 0-based. A new,
+                    // unsaved object passes -1.
+                    this.DrawEditObject(g, this.modifyingObject, points, this.modifyingObject.Kind, this.modifyingAngle, false, false, false, isPreview, this.modifyingObjectNumber - 1);
+                }
+                else
+                {
+                    this.UpdateCurrentEditObject();
+                    if (this.editKind == Win.KindOfEdit.Pen)
+                    {
+                        this.DrawEditObject(g, this.currentEditObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
+                    }
+                    else
+                    {
+                        this.DrawEditObject(g, this.currentEditObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
+                    }
+                }
+                return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,369 @@
+using System;
+using System.Drawing;
+
+namespace CropTools
+{
+	/// <summary>
+	/// control功能扩展：image自动滚动
+	/// </summary>
+	internal class ScrollBarController : IDisposable
+	{
+		/// <summary>
+		/// 变量：是否需要释放资源
+		/// </summary>
+		private bool disposed;
+
+		/// <summary>
+		/// 变量：控件主体
+		/// </summary>
+		private Gartavan.ImageKit.Win.ImageKit imageKit;
+
+		/// <summary>
+		/// 常量：滚动方向
+		/// </summary>
+		private const int ScrollDown = -1;
+		/// <summary>
+		/// These values match the style cases in ScrollVertical and ScrollHorizontal.
+		/// </summary>
+		private const int ScrollUp = 1;
+		private const int PageDown = 2;
+		private const int PageUp = 3;
+
+		private const int DirectionCode0 = 0;
+		private const int DirectionCode1 = 1;
+		private const int DirectionCode2 = 2;
+		private const int DirectionCode3 = 3;
+		private const int DirectionCode5 = 5;
+		private const int DirectionCode6 = 6;
+		private const int DirectionCode7 = 7;
+
+		//===============================================================
+		/// <summary>
+		/// 构造函数：事件
+		/// </summary>
+		/// <param name="ik">控件主体</param>
+		internal ScrollBarController(Gartavan.ImageKit.Win.ImageKit ik)
+		{
+			this.imageKit = ik;
+		}
+
+
+		/// <summary>
+		/// 析构函数：事件
+		/// </summary>
+		~ScrollBarController()
+		{
+		}
+
+
+		//===============================================================
+		/// <summary>
+		/// Dispose方式实现者：释放资源
+		/// </summary>
+		/// <param name="disposing">是否释放非托管资源</param>
+		protected virtual void Dispose(bool disposing)
+		{
+			if (!this.disposed)
+			{
+				this.disposed = true;
+			}
+		}
+
+
+		/// <summary>
+		/// Dispose方式实现：释放资源
+		/// </summary>
+		public void Dispose()
+		{
+			// 释放非托管资源
+			Dispose(true);
+			// 释放后不再调用析构
+			GC.SuppressFinalize(this);
+		}
+
+
+		//===============================================================
+		/// <summary>
+		/// 函数：滚动条可视化设置
+		/// </summary>
+		internal void SyncScrollBars()
+		{
+			Rectangle imageRect = imageKit.lf.cg;
+
+			// When j is less than the view width the horizontal bar is hidden and its value reset
+			// to 0. The vertical block below follows the same rule with J.
+			if (imageKit.j < imageRect.Width)
+			{
+				if (imageKit.ls)
+					imageKit.lh.Hide();
+				imageKit.ls = false;
+				imageKit.lh.Value = 0;
+			}
+
+			if (imageKit.J < imageRect.Height)
+			{
+				if (imageKit.lt)
+					imageKit.lg.Hide();
+				imageKit.lt = false;
+				imageKit.lg.Value = 0;
+			}
+
+			int tempX = imageKit.pm;
+			int tempY = imageKit.pn;
+
+			if (imageKit.ls)
+			{
+				// Maximum adds Z*5 - 1 so that, once LargeChange is Z*5, the highest value a user
+				// can reach (Maximum - LargeChange + 1) equals j minus the view width. Example:
+				// j=1000, width 600, Z=10 gives Maximum 449, LargeChange 50, top value 400.
+				imageKit.lh.Maximum = imageKit.j - imageRect.Width + (imageKit.Z * 5) - 1;
+				// pm is written back and the bar moved only when the old position still fits under
+				// the new Maximum. A larger position leaves both pm and Value as they were.
+				if (tempX <= imageKit.lh.Maximum)
+				{
+					imageKit.pm = tempX;
+					if (tempX < 0)
+						imageKit.lh.Value = 0;
+					else if (tempX > imageKit.lh.Maximum)
+						imageKit.lh.Value = imageKit.lh.Maximum;
+					else
+						imageKit.lh.Value = tempX;
+				}
+			}
+
+			// LargeChange is kept between 1 and Maximum. SmallChange falls back to 10 when Z is
+			// not positive.
+			imageKit.lh.LargeChange = imageKit.Z * 5;
+			if (imageKit.lh.LargeChange <= 0)
+				imageKit.lh.LargeChange = 1;
+			if (imageKit.lh.LargeChange > imageKit.lh.Maximum)
+				imageKit.lh.LargeChange = imageKit.lh.Maximum;
+			if (imageKit.Z > 0)
+				imageKit.lh.SmallChange = imageKit.Z;
+			else
+				imageKit.lh.SmallChange = 10;
+
+
+			if (imageKit.lt)
+			{
+				imageKit.lg.Maximum = imageKit.J - imageRect.Height + (imageKit.pi * 5) - 1;
+				if (tempY <= imageKit.lg.Maximum)
+				{
+					imageKit.pn = tempY;
+					if (tempY < 0)
+						imageKit.lg.Value = 0;
+					else if (tempY > imageKit.lg.Maximum)
+						imageKit.lg.Value = imageKit.lg.Maximum;
+					else
+						imageKit.lg.Value = tempY;
+				}
+			}
+			imageKit.lg.LargeChange = imageKit.pi * 5;
+			if (imageKit.lg.LargeChange <= 0)
+				imageKit.lg.LargeChange = 1;
+			if (imageKit.lg.LargeChange > imageKit.lg.Maximum)
+				imageKit.lg.LargeChange = imageKit.lg.Maximum;
+			if (imageKit.pi > 0)
+				imageKit.lg.SmallChange = imageKit.pi;
+			else
+				imageKit.lg.SmallChange = 10;
+
+
+			// This pulls Value down into the range a user can reach by dragging, which can be
+			// smaller than Maximum. pm and pn are not updated here.
+			if (imageKit.lh.Value > imageKit.lh.Maximum - imageKit.lh.LargeChange + 1)
+				imageKit.lh.Value = imageKit.lh.Maximum - imageKit.lh.LargeChange + 1;
+			if (imageKit.lg.Value > imageKit.lg.Maximum - imageKit.lg.LargeChange + 1)
+				imageKit.lg.Value = imageKit.lg.Maximum - imageKit.lg.LargeChange + 1;
+		}
+
+		/// <summary>
+		/// 函数：滚动条控制:相对
+		/// </summary>
+		/// <param name="style">拖动方向</param>
+		internal void ScrollVertical(int style)
+		{
+			int size = 0;
+			imageKit.lt = true;
+
+			// 1 steps back by pi and -1 steps forward by pi. 2 and 3 page forward and back by m.
+			// Any other value leaves the bar where it is but still syncs pn and repaints.
+			switch (style)
+			{
+				case 1:
+					size = imageKit.lg.Value - imageKit.pi;
+					// Every step is clamped to Minimum and Maximum because ScrollBar.Value throws
+					// ArgumentOutOfRangeException outside that range.
+					if (size < imageKit.lg.Minimum)
+						imageKit.lg.Value = imageKit.lg.Minimum;
+					else
+						imageKit.lg.Value = size;
+					break;
+				case -1:
+					size = imageKit.lg.Value + imageKit.pi;
+					if (size > imageKit.lg.Maximum)
+						imageKit.lg.Value = imageKit.lg.Maximum;
+					else
+						imageKit.lg.Value = size;
+					break;
+				case 2:
+					size = imageKit.lg.Value + imageKit.m;
+					if (size > imageKit.lg.Maximum)
+						imageKit.lg.Value = imageKit.lg.Maximum;
+					else
+						imageKit.lg.Value = size;
+					break;
+				case 3:
+					size = imageKit.lg.Value - imageKit.m;
+					if (size < imageKit.lg.Minimum)
+						imageKit.lg.Value = imageKit.lg.Minimum;
+					else
+						imageKit.lg.Value = size;
+					break;
+			}
+
+			// pn is copied from the bar after clamping, so it never leaves the bar's range.
+			imageKit.pn = imageKit.lg.Value;
+			imageKit.Refresh();
+		}
+
+
+		/// <summary>
+		/// 函数：滚动条控制:相对
+		/// </summary>
+		/// <param name="style">移动方向</param>
+		internal void ScrollHorizontal(int style)
+		{
+			int size = 0;
+			imageKit.ls = true;
+
+			// Same step rules as ScrollVertical, using Z for single steps and M for pages.
+			switch (style)
+			{
+				case 1:
+					size = imageKit.lh.Value - imageKit.Z;
+					if (size < imageKit.lh.Minimum)
+						imageKit.lh.Value = imageKit.lh.Minimum;
+					else
+						imageKit.lh.Value = size;
+					break;
+				case -1:
+					size = imageKit.lh.Value + imageKit.Z;
+					if (size > imageKit.lh.Maximum)
+						imageKit.lh.Value = imageKit.lh.Maximum;
+					else
+						imageKit.lh.Value = size;
+					break;
+				case 2:
+					size = imageKit.lh.Value + imageKit.M;
+					if (size > imageKit.lh.Maximum)
+						imageKit.lh.Value = imageKit.lh.Maximum;
+					else
+						imageKit.lh.Value = size;
+					break;
+				case 3:
+					size = imageKit.lh.Value - imageKit.M;
+					if (size < imageKit.lh.Minimum)
+						imageKit.lh.Value = imageKit.lh.Minimum;
+					else
+						imageKit.lh.Value = size;
+					break;
+			}
+
+			imageKit.pm = imageKit.lh.Value;
+			imageKit.Refresh();
+		}
+
+
+		/// <summary>
+		/// 函数：滚动条控制:沿主对角线同时滚动
+		/// </summary>
+		/// <param name="accuracy">相应的方向</param>
+		internal void ScrollDiagonal(int accuracy)
+		{
+			int size = 0;
+			imageKit.ls = true;
+			imageKit.lt = true;
+			// -1 steps both bars forward. Any other value steps both back.
+			if (accuracy == -1)
+			{
+				size = imageKit.lg.Value + imageKit.pi;
+				if (size > imageKit.lg.Maximum)
+					imageKit.lg.Value = imageKit.lg.Maximum;
+				else
+					imageKit.lg.Value = size;
+
+				size = imageKit.lh.Value + imageKit.Z;
+				if (size > imageKit.lh.Maximum)
+					imageKit.lh.Value = imageKit.lh.Maximum;
+				else
+					imageKit.lh.Value = size;
+			}
+			else
+			{
+				size = imageKit.lg.Value - imageKit.pi;
+				if (size < imageKit.lg.Minimum)
+					imageKit.lg.Value = imageKit.lg.Minimum;
+				else
+					imageKit.lg.Value = size;
+
+				size = imageKit.lh.Value - imageKit.Z;
+				if (size < imageKit.lh.Minimum)
+					imageKit.lh.Value = imageKit.lh.Minimum;
+				else
+					imageKit.lh.Value = size;
+			}
+
+			imageKit.pm = imageKit.lh.Value;
+			imageKit.pn = imageKit.lg.Value;
+			imageKit.Refresh();
+		}
+
+
+		/// <summary>
+		/// 函数：滚动条控制:沿副对角线同时滚动
+		/// </summary>
+		/// <param name="accuracy">相应的方向</param>
+		internal void ScrollAntiDiagonal(int accuracy)
+		{
+			int size = 0;
+			imageKit.ls = true;
+			imageKit.lt = true;
+
+			// -1 steps vertically forward and horizontally back. Any other value does the reverse.
+			if (accuracy == -1)
+			{
+				size = imageKit.lg.Value + imageKit.pi;
+				if (size > imageKit.lg.Maximum)
+					imageKit.lg.Value = imageKit.lg.Maximum;
+				else
+					imageKit.lg.Value = size;
+
+				size = imageKit.lh.Value - imageKit.Z;
+				if (size < imageKit.lh.Minimum)
+					imageKit.lh.Value = imageKit.lh.Minimum;
+				else
+					imageKit.lh.Value = size;
+			}
+			else
+			{
+				size = imageKit.lg.Value - imageKit.pi;
+				if (size < imageKit.lg.Minimum)
+					imageKit.lg.Value = imageKit.lg.Minimum;
+				else
+					imageKit.lg.Value = size;
+
+				size = imageKit.lh.Value + imageKit.Z;
+				if (size > imageKit.lh.Maximum)
+					imageKit.lh.Value = imageKit.lh.Maximum;
+				else
+					imageKit.lh.Value = size;
+			}
+
+			imageKit.pm = imageKit.lh.Value;
+			imageKit.pn = imageKit.lg.Value;
+			imageKit.Refresh();
+		}
+
+	}//class
+}//namespace
