@@ -107,6 +107,8 @@ namespace ImageEffects
 
 									if (memAlpheMore != 0)
 									{
+										// Channels left out keep the pixel's own value.
+										accessor.ReadPixelIndex(x, y, ref DynBInf);
 										//	 Matrix type computation
 										int red = 0, green = 0, blue = 0;
 

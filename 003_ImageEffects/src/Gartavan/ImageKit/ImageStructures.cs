@@ -13,6 +13,7 @@ namespace Gartavan.ImageKit
 				EffectAll = 1,
 				EffectPolygon = 2,
 				EffectEllipse = 3,
+				Rectangle = EffectPolygon,
 		}
 
 		/// <summary>
