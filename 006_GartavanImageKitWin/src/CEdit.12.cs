@@ -6,7 +6,6 @@ using System.Resources;
 using Gartavan.ImageKit;
 using Gartavan.ImageKit.Common;
 using Gartavan.ImageKit.Common.Edit.Effect;
-using Gartavan.ImageKit.Effect;
 namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.Effect;
 using Gartavan.ImageKit.Common;
 using Gartavan.ImageKit.Scan;
 namespace Gartavan.ImageKit.Win

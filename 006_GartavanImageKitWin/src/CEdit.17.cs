@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using Gartavan.ImageKit.Common;
 using Gartavan.ImageKit.Scan;
-using Gartavan.ImageKit.Effect;
 namespace Gartavan.ImageKit.Win {
     public partial class CEdit : IDisposable {
         /// <summary>

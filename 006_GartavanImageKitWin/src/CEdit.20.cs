@@ -1,7 +1,6 @@
 namespace Gartavan.ImageKit.Win
 {
     using Gartavan.ImageKit;
-    using Gartavan.ImageKit.Effect;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -1,4 +1,3 @@
-using Gartavan.ImageKit.Effect;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Gartavan.ImageKit.Common.Win;
 using Gartavan.ImageKit.Scan;
-using Gartavan.ImageKit.Effect.Win;
 
 namespace Gartavan.ImageKit.Win
 {

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using Gartavan.ImageKit.Common;
 using Gartavan.ImageKit.Scan;
-using Gartavan.ImageKit.Effect;
 namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable

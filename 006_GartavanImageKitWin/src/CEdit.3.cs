@@ -9,7 +9,6 @@ using System.IO;
 using aa;
 using System.ComponentModel;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.Effect;
 
 namespace Gartavan.ImageKit.Win
 {

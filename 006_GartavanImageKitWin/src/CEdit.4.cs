@@ -1,5 +1,3 @@
-using Gartavan.ImageKit.Effect;
-using Gartavan.ImageKit.Effect.Win;
 
 using System;
 using System.Drawing;

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Effect;
 
 namespace Gartavan.ImageKit.Win
 {

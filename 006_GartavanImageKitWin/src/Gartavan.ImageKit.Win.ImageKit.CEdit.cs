@@ -1,4 +1,3 @@
-using Gartavan.ImageKit.Effect;
 using Gartavan.ImageKit.Win.save;
 using System;
 using System.Drawing;

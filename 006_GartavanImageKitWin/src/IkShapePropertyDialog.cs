@@ -5,7 +5,6 @@ using System.Drawing;
 
 using Gartavan.ImageKit;
 using Gartavan.ImageKit.File;
-using Gartavan.ImageKit.Effect;
 using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win

@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Effect;
 
 namespace Gartavan.ImageKit.Win
 {
