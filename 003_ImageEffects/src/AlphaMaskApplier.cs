@@ -119,6 +119,7 @@ namespace ImageEffects
                         bmiYIQ.AlphaValue = ((bGray == true) ?
                                                 bmiTarget.PaletteIndex : by_YiqGray[bmiTarget.PaletteIndex]);
 
+                        _ImageKitColor.KeepAlpha = true;
                         _ImageKitColor.WritePixel(x, y, ref bmiYIQ);
                     }
                     // Progress is reported once per row. A false return from Process means the

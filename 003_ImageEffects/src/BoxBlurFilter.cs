@@ -107,11 +107,9 @@ namespace ImageEffects
 							{
 								windowTop = area.Top;
 							}
-							// The bottom edge is clamped to Bottom, not Bottom - 1, so the window
-							// can include one row beyond the area.
-							if (windowBottom > area.Bottom)
+							if (windowBottom > area.Bottom - 0x01)
 							{
-								windowBottom = area.Bottom;
+								windowBottom = area.Bottom - 0x01;
 							}
 
 							windowRow = windowTop;
