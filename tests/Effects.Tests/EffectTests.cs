@@ -286,4 +286,146 @@ public class EffectTests
 		}
 		Assert.True(longest > 100, longest.ToString());
 	}
+
+	[Fact]
+	public void AffineStraightensFourPickedCorners()
+	{
+		Image upright = Run(Halves(), e => { e.Point = new[] { new Point(4, 4), new Point(27, 2), new Point(28, 29), new Point(3, 27) }; return e.Affine(); }).DestinationImage;
+		Assert.True(upright.Width > 20 && upright.Height > 20);
+		Assert.True(Same(Px(upright, 2, upright.Height / 2), Dark));
+		Assert.True(Same(Px(upright, upright.Width - 3, upright.Height / 2), Warm));
+	}
+
+	[Fact]
+	public void SecretImageHidesTextThatTheCheckReveals()
+	{
+		Bitmap plain = Make(48, 32, (x, y) => Color.FromArgb(120, 120, 120));
+		Effect effect = new Effect();
+		Assert.True(effect.SetSecretImage(plain, null, "AB", new Font(FontFamily.GenericSansSerif, 14), new Rectangle(0, 0, 48, 32), 10));
+		Image secret = effect.DestinationImage;
+		Assert.True(effect.CheckSecretImage(plain, secret, 5));
+		int marked = 0;
+		for (int y = 0; y < 32; y++)
+			for (int x = 0; x < 48; x++)
+				if (Px(effect.DestinationImage, x, y).R != Px(effect.DestinationImage, 0, 0).R)
+					marked++;
+		Assert.InRange(marked, 10, 48 * 32 / 2);
+	}
+
+	[Fact]
+	public void PixelAccessReadsAndWritesTheSourceAsCEditDoes()
+	{
+		Bitmap shadow = Make(4, 4, (x, y) => Color.FromArgb(0, 0, 0, 0), PixelFormat.Format32bppArgb);
+		Effect effect = new Effect();
+		effect.SourceImage = shadow;
+		byte index = 0, a = 1, r = 0, g = 0, b = 0;
+		Assert.False(effect.GetBitmapPixel(0, 1, 1, ref index, ref a, ref r, ref g, ref b));
+		Assert.Equal(Error.SequenceError, effect.ErrorStatus);
+		Assert.True(effect.StartBitmapAccess(0));
+		Assert.True(effect.GetBitmapPixel(0, 1, 1, ref index, ref a, ref r, ref g, ref b));
+		Assert.Equal(0, a);
+		Assert.True(effect.SetBitmapPixel(0, 1, 1, 0, 128, 10, 20, 30));
+		Assert.True(effect.EndBitmapAccess(0));
+		Assert.Equal(Color.FromArgb(128, 10, 20, 30), shadow.GetPixel(1, 1));
+
+		// Indexed images take the palette index.
+		Image indexed = Run(Make(4, 4, (x, y) => Color.Red), e => e.ConvertColor(8, false, false, 0)).DestinationImage;
+		effect.SourceImage = indexed;
+		Assert.True(effect.StartBitmapAccess(0));
+		Assert.True(effect.SetBitmapPixel(0, 1, 1, 3, 0, 0, 0));
+		Assert.True(effect.EndBitmapAccess(0));
+		Assert.Equal(indexed.Palette.Entries[3], Px(indexed, 1, 1));
+	}
+
+	[Fact]
+	public void RemoveNoiseReplacesOnlyPixelsThatStandOutMoreThanTheLevelAllows()
+	{
+		Bitmap speck = Make(16, 16, (x, y) => x == 8 && y == 8 ? Color.FromArgb(130, 130, 130) : Color.FromArgb(100, 100, 100));
+		Assert.Equal(100, Px(Run(speck, e => e.RemoveNoise(0, 90)).DestinationImage, 8, 8).R);
+		Assert.Equal(130, Px(Run(speck, e => e.RemoveNoise(1, 80)).DestinationImage, 8, 8).R);
+		// A 3x3 blot survives the 3x3 median and not the 5x5 one.
+		Bitmap blot = Make(16, 16, (x, y) => x >= 8 && x <= 10 && y >= 8 && y <= 10 ? Color.White : Color.Black);
+		Assert.Equal(255, Px(Run(blot, e => e.RemoveNoise(0, 100)).DestinationImage, 9, 9).R);
+		Assert.Equal(0, Px(Run(blot, e => e.RemoveNoise(1, 100)).DestinationImage, 9, 9).R);
+	}
+
+	[Fact]
+	public void OutlineTracesTheChosenPlaneOnly()
+	{
+		// Only red changes across the middle.
+		Bitmap redStep = Make(16, 16, (x, y) => Color.FromArgb(x < 8 ? 0 : 255, 100, 100));
+		Image red = Run(redStep, e => e.Outline(1, 0, 50)).DestinationImage;
+		Assert.Equal(Color.FromArgb(0, 0, 0), Px(red, 8, 4));
+		Assert.Equal(Color.FromArgb(255, 255, 255), Px(red, 3, 4));
+		Image blue = Run(redStep, e => e.Outline(3, 0, 50)).DestinationImage;
+		Assert.Equal(Color.FromArgb(255, 255, 255), Px(blue, 8, 4));
+		// Mode 1 draws the lines over the image.
+		Image over = Run(redStep, e => e.Outline(1, 1, 50)).DestinationImage;
+		Assert.Equal(Color.FromArgb(0, 0, 0), Px(over, 8, 4));
+		Assert.Equal(Color.FromArgb(255, 100, 100), Px(over, 12, 4));
+	}
+
+	[Fact]
+	public void EmbossLightsTheSlopeFacingThePatternsLightAndBlurWidensIt()
+	{
+		Assert.True(Px(Run(Halves(), e => e.Emboss(0, 25, 0)).DestinationImage, 15, 4).R > 128);
+		Assert.True(Px(Run(Halves(), e => e.Emboss(8, 25, 0)).DestinationImage, 15, 4).R < 128);
+		Assert.Equal(128, Px(Run(Halves(), e => e.Emboss(0, 25, 0)).DestinationImage, 12, 4).R);
+		Assert.True(Px(Run(Halves(), e => e.Emboss(0, 25, 100)).DestinationImage, 12, 4).R > 128);
+	}
+
+	[Fact]
+	public void OilPaintKeepsEdgesAndPaintsOverLonePixels()
+	{
+		Image painted = Run(Halves(), e => e.OilPaint(0, 2)).DestinationImage;
+		Assert.True(Same(Px(painted, 15, 4), Dark) && Same(Px(painted, 16, 4), Warm));
+		Bitmap lone = Make(16, 16, (x, y) => x == 8 && y == 8 ? Color.White : Dark);
+		Assert.True(Same(Px(Run(lone, e => e.OilPaint(1, 1)).DestinationImage, 8, 8), Dark));
+	}
+
+	[Fact]
+	public void ABadParameterFailsWithNoResultAndTheNextCallStartsClean()
+	{
+		Effect effect = Run(Halves(), e => e.SetGray());
+		Assert.False(effect.Canvas(9, 3));
+		Assert.Equal(Error.InvalidValue, effect.ErrorStatus);
+		Assert.Null(effect.DestinationImage);
+		Assert.False(effect.OilPaint(2, 3));
+		Assert.Equal(Error.InvalidValue, effect.ErrorStatus);
+		Assert.True(effect.Canvas(1, 3));
+		Assert.Equal(Error.Success, effect.ErrorStatus);
+	}
+
+	[Fact]
+	public void AnUnsupportedPixelFormatIsRefused()
+	{
+		// Deskew works on 1bpp scans only.
+		Effect effect = new Effect();
+		effect.SourceImage = Halves();
+		Assert.False(effect.Deskew(true));
+		Assert.Equal(Error.NotSupported, effect.ErrorStatus);
+		Assert.Null(effect.DestinationImage);
+	}
+
+	[Fact]
+	public void ProgressReportsPercentAndAHandlerCanCancel()
+	{
+		Effect effect = new Effect();
+		effect.SourceImage = Halves();
+		List<int> percents = new List<int>();
+		ProgressEventHandler record = (sender, e) => percents.Add(e.Percent);
+		effect.Progress += record;
+		Assert.True(effect.SetGray());
+		Assert.Equal(0, percents[0]);
+		Assert.Equal(100, percents[percents.Count - 1]);
+		effect.Progress -= record;
+
+		effect.Progress += (sender, e) => e.Cancel = true;
+		Assert.False(effect.SetGray());
+		Assert.Equal(Error.Cancelled, effect.ErrorStatus);
+		Assert.Null(effect.DestinationImage);
+		// The GDI+ effects report under their own name.
+		Assert.False(effect.SetBrightness(20));
+		Assert.Equal(Error.Cancelled, effect.ErrorStatus);
+	}
 }
