@@ -1,0 +1,24 @@
+using System;
+
+namespace Gartavan.ImageKit
+{
+    /// <summary>
+    /// The PDF object of the Win control's file front class (CFile.Pdf). Its callers only build and
+    /// dispose it; PDF pages are not rendered in this build (IkFile answers NotSupported for PDF).
+    /// </summary>
+    public class PdfFile : IDisposable
+    {
+        private object m_File;
+
+        /// <param name="file">the owning file front class</param>
+        public PdfFile(object file)
+        {
+            m_File = file;
+        }
+
+        public void Dispose()
+        {
+            m_File = null;
+        }
+    }
+}
