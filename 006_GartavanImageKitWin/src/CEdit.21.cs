@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.File;
 using Gartavan.ImageKit.Effect;
 
 namespace Gartavan.ImageKit.Win

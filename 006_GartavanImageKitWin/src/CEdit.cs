@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
-using Gartavan.ImageKit.File;
 
 namespace Gartavan.ImageKit.Win
 {

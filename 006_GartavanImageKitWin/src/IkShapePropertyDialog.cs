@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.File;
 using Gartavan.ImageKit.Effect;
 using Gartavan.ImageKit.Common;
 

@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using System.Xml;
 using App.Controls;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.File;
 using Gartavan.ImageKit.Common;
 using Gartavan.ImageKit.Web.Common;
 using Gartavan.ImageKit.Web.Data;
