@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Twainsource;
 
 namespace Gartavan.ImageKit
 {
@@ -266,7 +265,7 @@ namespace Gartavan.ImageKit
 		/// <param name="BitOrder"></param>
 		/// <param name="Settings"></param>
 		/// <returns></returns>
-		private IntPtr GetBmpHandle(IntPtr BmpHandle, Twainsource.TW_IMAGEINFO ImageInfo, out int BitOrder, Twainsource.ScanSettings Settings)
+		private IntPtr GetBmpHandle(IntPtr BmpHandle, TW_IMAGEINFO ImageInfo, out int BitOrder, ScanSettings Settings)
 		{
 			uint Bpfx, Size;
 			IntPtr CopyBmpHandle;
@@ -350,7 +349,7 @@ namespace Gartavan.ImageKit
 			if (CopyBmpHandle == IntPtr.Zero)
 				return IntPtr.Zero;
 
-			Win32.BITMAPINFOHEADER BmpHeader = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(CopyBmpHandle, typeof(Win32.BITMAPINFOHEADER));
+			NativeMethods.BITMAPINFOHEADER BmpHeader = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(CopyBmpHandle, typeof(NativeMethods.BITMAPINFOHEADER));
 
 			// biSizeImage is recalculated from the padded row length times the height. Resolution
 			// fields are filled only when the driver left them at 0.
@@ -438,7 +437,7 @@ namespace Gartavan.ImageKit
 		/// <returns></returns>
 		private IntPtr GetBmpHead1(IntPtr hDIB, int XResolution, int YResolution, TwBO Order)
 		{
-			Win32.BITMAPINFOHEADER HeaderNew = new Win32.BITMAPINFOHEADER(), Header, HeaderRest;
+			NativeMethods.BITMAPINFOHEADER HeaderNew = new NativeMethods.BITMAPINFOHEADER(), Header, HeaderRest;
 			IntPtr hNewDIB, ToSource, Target;
 			int BmpInfoHeaderSize, Offset, SourcePixelBits, TargetPixelBits;
 			int TargetLineByteCount, TargetOffset, i, j, k;
@@ -449,9 +448,9 @@ namespace Gartavan.ImageKit
 			if (ToSource == IntPtr.Zero)
 				return IntPtr.Zero;
 
-			Header = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(ToSource, typeof(Win32.BITMAPINFOHEADER));
+			Header = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(ToSource, typeof(NativeMethods.BITMAPINFOHEADER));
 
-			BmpInfoHeaderSize = Marshal.SizeOf(typeof(Win32.BITMAPINFOHEADER));
+			BmpInfoHeaderSize = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 			// Pixel data starts after the header and any colour table or bitfield masks. The new
 			// DIB has no table, so its pixels start right after the header.
 			Offset = BmpInfoHeaderSize + GetNumPaletteColors(ToSource);
@@ -567,7 +566,7 @@ namespace Gartavan.ImageKit
 		/// <returns></returns>
 		private IntPtr GetBmpHead2(IntPtr hDIB, int XResolution, int YResolution, TwBO Order)
 		{
-			Win32.BITMAPINFOHEADER HeaderNew = new Win32.BITMAPINFOHEADER(), Header, HeaderRest;
+			NativeMethods.BITMAPINFOHEADER HeaderNew = new NativeMethods.BITMAPINFOHEADER(), Header, HeaderRest;
 			IntPtr hNewDIB, ToSource, Target;
 			int BmpInfoHeaderSize, Offset, SourcePixelBits, TargetPixelBits;
 			int TargetLineByteCount, TargetOffset, i, j, k;
@@ -578,9 +577,9 @@ namespace Gartavan.ImageKit
 				return IntPtr.Zero;
 			}
 
-			Header = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(ToSource, typeof(Win32.BITMAPINFOHEADER));
+			Header = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(ToSource, typeof(NativeMethods.BITMAPINFOHEADER));
 
-			BmpInfoHeaderSize = Marshal.SizeOf(typeof(Win32.BITMAPINFOHEADER));
+			BmpInfoHeaderSize = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 			Offset = BmpInfoHeaderSize + GetNumPaletteColors(ToSource);
 			SourcePixelBits = Convert(Header.biWidth * Header.biBitCount);
 			HeaderNew.biSize = (uint)BmpInfoHeaderSize;
@@ -694,7 +693,7 @@ namespace Gartavan.ImageKit
 				return;
 			}
 
-			Win32.BITMAPINFOHEADER pInfo = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(pDIB, typeof(Win32.BITMAPINFOHEADER));
+			NativeMethods.BITMAPINFOHEADER pInfo = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(pDIB, typeof(NativeMethods.BITMAPINFOHEADER));
 
 			#region " Flip "
 
@@ -712,7 +711,7 @@ namespace Gartavan.ImageKit
 			int nOffset1, nOffset2, nOffset3, HeaderSize, nNewPixelCounter;
 			uint lpwRead;
 
-			HeaderSize = Marshal.SizeOf(typeof(Win32.BITMAPINFOHEADER));
+			HeaderSize = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 			nOffset1 = HeaderSize + GetNumPaletteColors(pDIB);
 
 			nNewPixelCounter = Convert(pInfo.biWidth * pInfo.biBitCount);
@@ -743,9 +742,9 @@ namespace Gartavan.ImageKit
 			for (i = 0; i < nMoveToDx; i++)
 			{
 
-				Win32.CopyMemory(lpread, pStart1, (uint)nNewPixelCounter);
-				Win32.CopyMemory(pStart1, pStart2, (uint)nNewPixelCounter);
-				Win32.CopyMemory(pStart2, lpread, (uint)nNewPixelCounter);
+				NativeMethods.CopyMemory(lpread, pStart1, (uint)nNewPixelCounter);
+				NativeMethods.CopyMemory(pStart1, pStart2, (uint)nNewPixelCounter);
+				NativeMethods.CopyMemory(pStart2, lpread, (uint)nNewPixelCounter);
 
 				pStart1 = IntPtr.Add(pStart1, nNewPixelCounter);
 				pStart2 = IntPtr.Subtract(pStart2, nNewPixelCounter);
@@ -757,7 +756,7 @@ namespace Gartavan.ImageKit
 				// differ from the offset used for the flip when the palette count is implied.
 				nOffset = HeaderSize;
 				//应该调色板的大小
-				nOffset += (int)pInfo.biClrUsed * Marshal.SizeOf(typeof(Win32.RGBQUAD));
+				nOffset += (int)pInfo.biClrUsed * Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
 
 				nPixelWidth = (ushort)pInfo.biWidth;
 
@@ -822,7 +821,7 @@ namespace Gartavan.ImageKit
 			if (i == -1)
 			{
 				strResultPath = strFileName;
-				strResultExtName = Twainsource.ScanText.DefaultExtension();
+				strResultExtName = ScanText.DefaultExtension();
 			}
 			else
 			{
@@ -872,12 +871,12 @@ namespace Gartavan.ImageKit
 		{
 			int nBitCount;
 
-			Win32.BITMAPINFOHEADER Header = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(hDIB, typeof(Win32.BITMAPINFOHEADER));
-			Win32.BITMAPCOREHEADER HeaderCore = (Win32.BITMAPCOREHEADER)Marshal.PtrToStructure(hDIB, typeof(Win32.BITMAPCOREHEADER));
+			NativeMethods.BITMAPINFOHEADER Header = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(hDIB, typeof(NativeMethods.BITMAPINFOHEADER));
+			NativeMethods.BITMAPCOREHEADER HeaderCore = (NativeMethods.BITMAPCOREHEADER)Marshal.PtrToStructure(hDIB, typeof(NativeMethods.BITMAPCOREHEADER));
 
 			// A header whose size equals BITMAPCOREHEADER is the old core format, where only the
 			// bit count matters. For newer headers, a non-zero biClrUsed takes priority.
-			if (Header.biSize != Marshal.SizeOf(typeof(Win32.BITMAPCOREHEADER)))
+			if (Header.biSize != Marshal.SizeOf(typeof(NativeMethods.BITMAPCOREHEADER)))
 			{
 				if (Header.biClrUsed != 0)
 				{
@@ -906,27 +905,27 @@ namespace Gartavan.ImageKit
 		private int GetNumPaletteColors(IntPtr hDIB)
 		{
 			int nNumPaletteColors = 0;
-			Win32.BITMAPINFOHEADER Header = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(hDIB, typeof(Win32.BITMAPINFOHEADER));
+			NativeMethods.BITMAPINFOHEADER Header = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(hDIB, typeof(NativeMethods.BITMAPINFOHEADER));
 
 			nNumPaletteColors = GetPaletteColorCount(hDIB);
 
-			nNumPaletteColors = nNumPaletteColors * Marshal.SizeOf(typeof(Win32.RGBQUAD));
+			nNumPaletteColors = nNumPaletteColors * Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
 			// Bitfield DIBs carry three 32-bit masks, 12 bytes, before any colours. Core headers
 			// use 3-byte RGBTRIPLE entries instead of 4-byte RGBQUAD.
 			if (Header.biBitCount == 16 || Header.biBitCount == 32)
 			{
-				if (Header.biSize != Marshal.SizeOf(typeof(Win32.BITMAPCOREHEADER)))
+				if (Header.biSize != Marshal.SizeOf(typeof(NativeMethods.BITMAPCOREHEADER)))
 				{
 					// BI_BITFIELDS
 					if (Header.biCompression == 3u)
 					{
-						nNumPaletteColors = Marshal.SizeOf(typeof(uint)) * 3 + GetPaletteColorCount(hDIB) * Marshal.SizeOf(typeof(Win32.RGBQUAD));
+						nNumPaletteColors = Marshal.SizeOf(typeof(uint)) * 3 + GetPaletteColorCount(hDIB) * Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
 					}
 					else
-						nNumPaletteColors = GetPaletteColorCount(hDIB) * Marshal.SizeOf(typeof(Win32.RGBQUAD));
+						nNumPaletteColors = GetPaletteColorCount(hDIB) * Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
 				}
 				else
-					nNumPaletteColors = GetPaletteColorCount(hDIB) * Marshal.SizeOf(typeof(Win32.RGBTRIPLE));
+					nNumPaletteColors = GetPaletteColorCount(hDIB) * Marshal.SizeOf(typeof(NativeMethods.RGBTRIPLE));
 			}
 
 			return nNumPaletteColors;
@@ -938,7 +937,7 @@ namespace Gartavan.ImageKit
 		/// <param name="hDIB"></param>
 		/// <param name="Header16"></param>
 		/// <returns></returns>
-		private int Is16bpp(IntPtr hDIB, Win32.BITMAPINFOHEADER Header16)
+		private int Is16bpp(IntPtr hDIB, NativeMethods.BITMAPINFOHEADER Header16)
 		{
 			// Returns 1 for 5-5-5 masks, 2 for 5-6-5, 3 for uncompressed 16-bit, and -1 otherwise.
 			if (Header16.biBitCount == 16)
@@ -947,7 +946,7 @@ namespace Gartavan.ImageKit
 				if (Header16.biCompression == 3u)
 				{
 					uint[] mask = new uint[3];
-					int size = Marshal.SizeOf(typeof(Win32.BITMAPINFOHEADER));
+					int size = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 					int[] temp = new int[3];
 					Marshal.Copy(IntPtr.Add(hDIB, size), temp, 0, 3);					
 					for (int i = 0; i < 3; i++)
@@ -970,7 +969,7 @@ namespace Gartavan.ImageKit
 		/// <param name="hDIB"></param>
 		/// <param name="Header32"></param>
 		/// <returns></returns>
-		private int Is32bpp(IntPtr hDIB, Win32.BITMAPINFOHEADER Header32)
+		private int Is32bpp(IntPtr hDIB, NativeMethods.BITMAPINFOHEADER Header32)
 		{
 			if (Header32.biBitCount == 32)
 			{
@@ -978,7 +977,7 @@ namespace Gartavan.ImageKit
 				if (Header32.biCompression == 3u)
 				{
 					uint[] mask = new uint[3];
-					int size = Marshal.SizeOf(typeof(Win32.BITMAPINFOHEADER));
+					int size = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 					int[] temp = new int[3];
 					Marshal.Copy(IntPtr.Add(hDIB, size), temp, 0, 3);
 					for (int i = 0; i < 3; i++)
@@ -1019,7 +1018,7 @@ namespace Gartavan.ImageKit
 			IntPtr pDIB = co.GlobalLock(hDIB);
 			if (pDIB == IntPtr.Zero) return null;
 			//头
-			Win32.BITMAPINFOHEADER pInfo = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(pDIB, typeof(Win32.BITMAPINFOHEADER));
+			NativeMethods.BITMAPINFOHEADER pInfo = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(pDIB, typeof(NativeMethods.BITMAPINFOHEADER));
 			int PixelBits = Convert(pInfo.biWidth * pInfo.biBitCount);
 			IntPtr pStart;
 			// A positive height means bottom-up rows. The copy then starts at the last stored row
@@ -1078,13 +1077,13 @@ namespace Gartavan.ImageKit
 			// A top-down DIB is copied in one block of biSizeImage bytes. This assumes the GDI+
 			// stride matches the DIB's padded row length.
 			if (PixelBits > 0)
-				Win32.CopyMemory(pData.Scan0, pStart, pInfo.biSizeImage);
+				NativeMethods.CopyMemory(pData.Scan0, pStart, pInfo.biSizeImage);
 			else
 			{
 				int Count = 0;
 				for (int i = 0; i < pData.Height; i++)
 				{
-					Win32.CopyMemory(IntPtr.Add(pData.Scan0, Count), IntPtr.Subtract(pStart, Count), (uint)pData.Stride);
+					NativeMethods.CopyMemory(IntPtr.Add(pData.Scan0, Count), IntPtr.Subtract(pStart, Count), (uint)pData.Stride);
 					Count += pData.Stride;
 				}
 			}
@@ -1102,11 +1101,11 @@ namespace Gartavan.ImageKit
 			if (ColorCont != 0)
 			{
 				//--获取调色板的值
-				IntPtr pPaletteSize = IntPtr.Add(pDIB, Marshal.SizeOf(typeof(Win32.BITMAPINFOHEADER)));
+				IntPtr pPaletteSize = IntPtr.Add(pDIB, Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER)));
 
-				Win32.RGBQUAD pBltColor;
-				pBltColor = new Win32.RGBQUAD();
-				int Size = Marshal.SizeOf(typeof(Win32.RGBQUAD));
+				NativeMethods.RGBQUAD pBltColor;
+				pBltColor = new NativeMethods.RGBQUAD();
+				int Size = Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
 
 				ColorPalette cp = bmp.Palette;
 				byte[] temp = new byte[3];
@@ -1141,7 +1140,7 @@ namespace Gartavan.ImageKit
 		/// <param name="BitOrder"></param>
 		/// <param name="Settings"></param>
 		/// <returns></returns>
-		private IntPtr GetBmpHandle(Twainsource.TwainSession Session, IntPtr BmpHandle, IntPtr DataHandle, Twainsource.TW_IMAGEINFO ImageInfo, out int BitOrder, Twainsource.ScanSettings Settings)
+		private IntPtr GetBmpHandle(WiaTwain Session, IntPtr BmpHandle, IntPtr DataHandle, TW_IMAGEINFO ImageInfo, out int BitOrder, ScanSettings Settings)
 		{
 			uint Bpfx, Size;
 			IntPtr CopyBmpHandle;
@@ -1202,7 +1201,7 @@ namespace Gartavan.ImageKit
 			if (CopyBmpHandle == IntPtr.Zero)
 				return IntPtr.Zero;
 
-			Win32.BITMAPINFOHEADER BmpHeader = (Win32.BITMAPINFOHEADER)Marshal.PtrToStructure(CopyBmpHandle, typeof(Win32.BITMAPINFOHEADER));
+			NativeMethods.BITMAPINFOHEADER BmpHeader = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(CopyBmpHandle, typeof(NativeMethods.BITMAPINFOHEADER));
 
 			// Width and height come from the image info before the size is recomputed. Pixel
 			// conversion in this overload works on DataHandle, not BmpHandle.

@@ -11,7 +11,7 @@ namespace Gartavan.ImageKit
 
 
         private const ushort CAP_DONT_CARE = 68;
-        private ImageKitAPI scanAPI;
+        private WiaTwain scanAPI { get { return co; } }
         private bool stopSource;
         private Error lastErrorCode;
         private int maxImagesPerBatch;
@@ -79,7 +79,7 @@ namespace Gartavan.ImageKit
         private Error lastThreadUCNCode;
         private bool keepOriginalMESavedFile;
         private bool ifSavedFileExistIsNotDelete;
-        private TW_SETUPFILEXFER lastSavedImageFileInfo;
+        private ScanFileSettings lastSavedImageFileInfo;
         private CapabilityBoolean lastOpenPrinter;
         private const ushort TMP_X_FIX32_POS_INF = 777;
         private const ushort TWON_ARRAY_TEMP = 6;
@@ -261,7 +261,7 @@ namespace Gartavan.ImageKit
             // The container starts with a 16-bit item type, which fixes the byte width of each
             // item read below.
             TwTy itemType = (TwTy) Marshal.ReadInt16(handle);
-            int itemBytes = DSImage.GetItemBytes(itemType);
+            int itemBytes = TwainType.SizeOfTwType(itemType);
             switch ((TwOn) tw_capability.ContainerType)
             {
                 case TwOn.Array:
@@ -270,7 +270,7 @@ namespace Gartavan.ImageKit
                     num = (uint) Marshal.ReadInt32(handle, 2);
                     for (int i = 0; i < num; i++)
                     {
-                        int ii = DSContainer.GetData(itemType, handle, 6 + (i * itemBytes));
+                        int ii = (int)TwainMemory.ExtractTypeFromIntPtr(itemType, handle, 6 + (i * itemBytes));
                         intlist.Add((float) (ii + reverse));
                     }
                     break;
@@ -282,7 +282,7 @@ namespace Gartavan.ImageKit
                     num = (uint) Marshal.ReadInt32(handle, 2);
                     for (int i = 0; i < num; i++)
                     {
-                        int ii = DSContainer.GetData(itemType, handle, 14 + (i * itemBytes));
+                        int ii = (int)TwainMemory.ExtractTypeFromIntPtr(itemType, handle, 14 + (i * itemBytes));
                         intlist.Add((float) (ii + reverse));
                     }
                     // currentIndex stays 0 when the plain id reported 0, so the caller sees no
@@ -299,7 +299,7 @@ namespace Gartavan.ImageKit
 
                 case TwOn.OneValue:
                     {
-                        int val2 = DSContainer.GetData(itemType, handle, 2);
+                        int val2 = (int)TwainMemory.ExtractTypeFromIntPtr(itemType, handle, 2);
                         // A single value is always shifted by +1 here, regardless of reverse.
                         intlist.Add((float) (val2 + 1));
                         break;
@@ -315,7 +315,7 @@ namespace Gartavan.ImageKit
                         for (int i = 1; i < 5; i++)
                         {
                             int rangeData = Marshal.ReadInt32(handle, 2 + (i * 4));
-                            intlist.Add(DSImage.ConvertFixed((uint) rangeData, itemType) + (i == 2 ? 0 : reverse));
+                            intlist.Add(TwainType.ExtractTypeFromUInt32((uint) rangeData, itemType) + (i == 2 ? 0 : reverse));
                         }
                         // For a range, value and currentIndex are fixed positions in the returned
                         // list (3 and 4), not indices into a value set.
@@ -380,7 +380,7 @@ namespace Gartavan.ImageKit
         /// was applied. Returns false on the first required step that fails, and some optional
         /// steps ignore their result.
         /// </summary>
-        private bool SetFile(TW_SETUPFILEXFER file, bool force)
+        private bool SetFile(ScanFileSettings file, bool force)
         {
             int cap = 0;
             int cropMode;
@@ -962,7 +962,7 @@ namespace Gartavan.ImageKit
         /// page-selection, pixel-type and quality-table steps can fail it; the tone values ignore
         /// their result until the final gamma.
         /// </summary>
-        private bool SetPageTwo(TW_SETUPFILEXFER file, int funtype)
+        private bool SetPageTwo(ScanFileSettings file, int funtype)
         {
             TW_FIX32 num32;
             num32 = default(TW_FIX32);
@@ -1156,7 +1156,7 @@ namespace Gartavan.ImageKit
             intlist.Add(0f);
             IntPtr handle = scanAPI.GetHandle(tw_capability.ContainerData);
             TwTy itemType = (TwTy) Marshal.ReadInt16(handle);
-            int itemBytes = DSImage.GetItemBytes(itemType);
+            int itemBytes = TwainType.SizeOfTwType(itemType);
             switch (tw_capability.ContainerType)
             {
                 // 3, 4 and 5 are the array, enumeration and one-value container types, matching
@@ -1165,7 +1165,7 @@ namespace Gartavan.ImageKit
                     num = (uint) Marshal.ReadInt32(handle, 2);
                     for (int i = 0; i < num; i++)
                     {
-                        int ii = DSContainer.GetData(itemType, handle, 6 + (i * itemBytes));
+                        int ii = (int)TwainMemory.ExtractTypeFromIntPtr(itemType, handle, 6 + (i * itemBytes));
                         intlist.Add((float) (ii + 1));
                     }
                     break;
@@ -1174,7 +1174,7 @@ namespace Gartavan.ImageKit
                     num = (uint) Marshal.ReadInt32(handle, 2);
                     for (int i = 0; i < num; i++)
                     {
-                        int ii = DSContainer.GetData(itemType, handle, 14 + (i * itemBytes));
+                        int ii = (int)TwainMemory.ExtractTypeFromIntPtr(itemType, handle, 14 + (i * itemBytes));
                         intlist.Add((float) (ii + 1));
                     }
                     if (capGetCode != 0)
@@ -1185,7 +1185,7 @@ namespace Gartavan.ImageKit
 
                 case 5:
                     {
-                        int val2 = DSContainer.GetData(itemType, handle, 2);
+                        int val2 = (int)TwainMemory.ExtractTypeFromIntPtr(itemType, handle, 2);
                         intlist.Add((float) (val2 + 1));
                         break;
                     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using l;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.IO;
@@ -20,7 +19,7 @@ namespace Gartavan.ImageKit
         /// <param name="source">変換対象のイメージデータ</param>
         /// <param name="info">イメージ情報</param>
         /// <param name="order">バイト順序</param>
-        private IntPtr To24bit16(IntPtr source, z info, TwBO order)
+        private IntPtr To24bit16(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
             // Source stride in bytes for one row, from width times source bit depth (hv) through
             // E. If E pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
@@ -94,7 +93,7 @@ namespace Gartavan.ImageKit
         /// <param name="source">変換対象のイメージデータ</param>
         /// <param name="info">イメージ情報</param>
         /// <param name="order">バイト順序</param>
-        private IntPtr To16bit(IntPtr source, z info, TwBO order)
+        private IntPtr To16bit(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
             // Source stride for 48-bit data, 6 bytes per pixel before padding.
             int lineByte48 = E(info.hr * info.hv);
@@ -159,7 +158,7 @@ namespace Gartavan.ImageKit
         /// </summary>
         /// <param name="source">変換対象のイメージデータ</param>
         /// <param name="info">イメージ情報</param>
-        private void VReverse(IntPtr source, z info)
+        private void VReverse(IntPtr source, TW_IMAGEINFO info)
         {
             IntPtr p, s;
             IntPtr dummy = IntPtr.Zero;
@@ -184,9 +183,9 @@ namespace Gartavan.ImageKit
                 times = h / 2;
                 for (int line = 0; line < times; line++)
                 {
-                    n.CopyMemory(dummy, p, (uint)lineByte);
-                    n.CopyMemory(p, s, (uint)lineByte);
-                    n.CopyMemory(s, dummy, (uint)lineByte);
+                    NativeMethods.CopyMemory(dummy, p, (uint)lineByte);
+                    NativeMethods.CopyMemory(p, s, (uint)lineByte);
+                    NativeMethods.CopyMemory(s, dummy, (uint)lineByte);
 
                     p += lineByte;
                     s -= lineByte;
@@ -248,7 +247,7 @@ namespace Gartavan.ImageKit
         /// <param name="width">イメージの幅</param>
         /// <param name="size">複写先のデータサイズ</param>
         /// <returns>複写先のイメージデータ</returns>
-        private IntPtr CopyImageData(IntPtr source, z srcInfo, z destInfo, int width, uint size)
+        private IntPtr CopyImageData(IntPtr source, TW_IMAGEINFO srcInfo, TW_IMAGEINFO destInfo, int width, uint size)
         {
             IntPtr dest;
             try
@@ -278,7 +277,7 @@ namespace Gartavan.ImageKit
                 // positive.
                 for (line = 0; line < destInfo.hs; line++)
                 {
-                    n.CopyMemory(dst, src, (uint)destLineByte);
+                    NativeMethods.CopyMemory(dst, src, (uint)destLineByte);
                     src += srcLineByte;
                     dst += destLineByte;
                 }
@@ -287,7 +286,7 @@ namespace Gartavan.ImageKit
             {
                 // At the same depth the source is taken to share the destination layout, and size
                 // bytes are copied in one block.
-                n.CopyMemory(dest, source, size);
+                NativeMethods.CopyMemory(dest, source, size);
             }
 
             // source is freed here, so callers must not use it after this call.
@@ -302,7 +301,7 @@ namespace Gartavan.ImageKit
         /// <param name="info">イメージ情報</param>
         /// <param name="imageSize">イメージデータのサイズ</param>
         /// <returns>生成した DIB ハンドル</returns>
-        private IntPtr CreateDIB(IntPtr hdib, z info, uint imageSize)
+        private IntPtr CreateDIB(IntPtr hdib, TW_IMAGEINFO info, uint imageSize)
         {
             IntPtr hNew, pSrc;
             // co.pf is used as the lock step that gives a pointer for the handle. If it fails,
@@ -313,10 +312,10 @@ namespace Gartavan.ImageKit
             }
 
             IntPtr pNew;
-            n.BITMAPINFOHEADER srcHeader = (n.BITMAPINFOHEADER)Marshal.PtrToStructure(pSrc, typeof(n.BITMAPINFOHEADER));
-            n.BITMAPINFOHEADER header;
+            NativeMethods.BITMAPINFOHEADER srcHeader = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(pSrc, typeof(NativeMethods.BITMAPINFOHEADER));
+            NativeMethods.BITMAPINFOHEADER header;
             uint size, i;
-            int quadLength = Marshal.SizeOf(typeof(n.RGBQUAD));
+            int quadLength = Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
 
             // カラーテーブルのエントリ数を決める
             uint entries = 0;
@@ -351,7 +350,7 @@ namespace Gartavan.ImageKit
 
             // The new block holds only the header and the color table. The pixel data is kept
             // apart and its size is recorded in biSizeImage.
-            size = (uint)(Marshal.SizeOf(typeof(n.BITMAPINFOHEADER)) + entries * quadLength);
+            size = (uint)(Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER)) + entries * quadLength);
             if ((hNew = co.le(size)) == IntPtr.Zero)
             {
                 // On failure the source DIB is still released, so ownership of hdib always passes
@@ -368,7 +367,7 @@ namespace Gartavan.ImageKit
                 return IntPtr.Zero;
             }
 
-            header = (n.BITMAPINFOHEADER)Marshal.PtrToStructure(pNew, typeof(n.BITMAPINFOHEADER));
+            header = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(pNew, typeof(NativeMethods.BITMAPINFOHEADER));
             header.biClrUsed = entries;
             // biSize is copied from the source header, and the color table is written at that
             // offset below, right after the header.
@@ -382,10 +381,10 @@ namespace Gartavan.ImageKit
             header.biSizeImage = imageSize;
 
             // カラーテーブルの作成
-            n.RGBQUAD[] quads = null;
+            NativeMethods.RGBQUAD[] quads = null;
             if (entries > 0)
             {
-                quads = new n.RGBQUAD[entries];
+                quads = new NativeMethods.RGBQUAD[entries];
             }
             switch ((ScanPixelType)info.hx)
             {
@@ -474,7 +473,7 @@ namespace Gartavan.ImageKit
                 eu(fileName, out path, out ext, true);
                 StringBuilder sb = new StringBuilder() { Length = 0 };
                 sb.Append(path);
-                sb.Append(page.ToString(bk.ob()));
+                sb.Append(page.ToString(CultureHelper.GetCulture()));
                 sb.Append(ext);
                 // FileMode.Create replaces any earlier file for the same page number.
                 using (FileStream f = new FileStream(sb.ToString(), FileMode.Create, FileAccess.Write, FileShare.Write))
@@ -514,7 +513,7 @@ namespace Gartavan.ImageKit
                 return null;
             }
 
-            n.BITMAPINFOHEADER bmih = (n.BITMAPINFOHEADER)Marshal.PtrToStructure(hdib, typeof(n.BITMAPINFOHEADER));
+            NativeMethods.BITMAPINFOHEADER bmih = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(hdib, typeof(NativeMethods.BITMAPINFOHEADER));
             // イメージデータは伏せてるので１ラインの byte 数はサイズから算出
             int lineByte = E(bmih.biWidth * bitDepth);
 
@@ -596,7 +595,7 @@ namespace Gartavan.ImageKit
             {
                 // A top-down image is copied in one block of biSizeImage bytes. This assumes the
                 // GDI+ stride matches the DIB stride.
-                n.CopyMemory(bd.Scan0, top, bmih.biSizeImage);
+                NativeMethods.CopyMemory(bd.Scan0, top, bmih.biSizeImage);
             }
             else
             {
@@ -606,7 +605,7 @@ namespace Gartavan.ImageKit
                 {
                     // For a bottom-up image, one row of Stride bytes is copied at a time, reading
                     // backward from the last source row.
-                    n.CopyMemory(bd.Scan0 + pos, top - pos, (uint)bd.Stride);
+                    NativeMethods.CopyMemory(bd.Scan0 + pos, top - pos, (uint)bd.Stride);
                     pos += bd.Stride;
                 }
             }
@@ -624,9 +623,9 @@ namespace Gartavan.ImageKit
 
             if (entry != 0)
             {
-                IntPtr pQuad = hdib + Marshal.SizeOf(typeof(n.BITMAPINFOHEADER));
-                n.RGBQUAD quad = new n.RGBQUAD();
-                int quadLength = Marshal.SizeOf(typeof(n.RGBQUAD));
+                IntPtr pQuad = hdib + Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
+                NativeMethods.RGBQUAD quad = new NativeMethods.RGBQUAD();
+                int quadLength = Marshal.SizeOf(typeof(NativeMethods.RGBQUAD));
                 ColorPalette pal = bmp.Palette;
 
                 byte[] temp = new byte[3];
@@ -663,7 +662,7 @@ namespace Gartavan.ImageKit
 
         public Scan()
         {
-            co = new ap();
+            co = new WiaTwain();
             ClearProperty();
         }
 

@@ -10,12 +10,12 @@ namespace Gartavan.ImageKit
     {
         public bool Execute(int[] index)
         {
-            l.n.MSG msg;
+            NativeMethods.MSG msg;
             ushort capability = 0;
             bool cancel = false;
             Error error;
             ManufacturerNumber mn;
-            l.av arg = new l.av();
+            ScanSettings arg = new ScanSettings();
             bool drScanner = false;
             bool ready = false;
             this.de = 0;
@@ -236,19 +236,19 @@ namespace Gartavan.ImageKit
                 }
                 else
                 {
-                    msg = new l.n.MSG();
+                    msg = new NativeMethods.MSG();
                     Error status = Error.Success;
                     this.oy(arg, cancel);
                     // Pumps window messages for the whole session; the loop ends only when a
                     // handler sets the done flag or GetMessage returns false on WM_QUIT.
-                    while (l.n.GetMessage(ref msg, IntPtr.Zero, 0, 0))
+                    while (NativeMethods.GetMessage(ref msg, IntPtr.Zero, 0, 0))
                     {
                         // Every message goes to the data source first; only messages it does not
                         // claim are translated and dispatched as ordinary window messages.
                         if (!this.eu(ref msg))
                         {
-                            l.n.TranslateMessage(ref msg);
-                            l.n.DispatchMessage(ref msg);
+                            NativeMethods.TranslateMessage(ref msg);
+                            NativeMethods.DispatchMessage(ref msg);
                         }
                         if (this.en)
                         {
@@ -377,7 +377,7 @@ namespace Gartavan.ImageKit
             }
         }
 
-        private void eu(ref l.av settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
+        private void eu(ref ScanSettings settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
         {
             // Values below -1 are clamped to -1, and scale factors below 0.001 become 1, so a zero
             // or negative scale never reaches the driver.
@@ -640,7 +640,7 @@ namespace Gartavan.ImageKit
             return true;
         }
 
-        private void ev(ref l.av settings)
+        private void ev(ref ScanSettings settings)
         {
             settings.nf = this.cw;
             settings.ng = this.cx;
@@ -700,7 +700,7 @@ namespace Gartavan.ImageKit
             settings.nw = this.ej;
         }
 
-        private void pa(l.av settings)
+        private void pa(ScanSettings settings)
         {
             this.dd = settings.mi;
             this.f = settings.mn;
@@ -764,16 +764,16 @@ namespace Gartavan.ImageKit
             return true;
         }
 
-        private void oy(l.av settings, bool hasArea)
+        private void oy(ScanSettings settings, bool hasArea)
         {
             this.k = 0;
             this.eo = settings;
             this.em = hasArea;
             this.en = false;
             this.el = Error.Success;
-            this.ep = new l.v();
+            this.ep = new TW_EVENT();
             // The buffer holds one MSG for the data source event call and must be freed by fa.
-            this.ep.hf = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(l.n.MSG)));
+            this.ep.hf = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
         }
 
         private void fa()
@@ -782,7 +782,7 @@ namespace Gartavan.ImageKit
             this.ep.hf = IntPtr.Zero;
         }
 
-        private bool eu(ref l.n.MSG message)
+        private bool eu(ref NativeMethods.MSG message)
         {
             TwRC rc = TwRC.NotDSEvent;
             // The message field is cleared first, so a leftover value from an earlier event is
@@ -834,13 +834,13 @@ namespace Gartavan.ImageKit
 
         private void fb()
         {
-            l.ad pending = new l.ad();
+            TW_PENDINGXFERS pending = new TW_PENDINGXFERS();
             TwRC rc;
             bool cancelled = false;
             IntPtr handle = IntPtr.Zero;
             IntPtr hDIB;
             IntPtr converted;
-            l.z info = new l.z();
+            TW_IMAGEINFO info = new TW_IMAGEINFO();
             TW_FRAME frame = default(TW_FRAME);
             this.el = Error.Success;
             hDIB = converted = IntPtr.Zero;

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit
 {
@@ -210,7 +209,7 @@ namespace Gartavan.ImageKit
 		/// Turns the lamp capability on or off. Only when it is on and the call succeeds are the
 		/// lamp settings read, edited and written back.
 		/// </summary>
-		private bool EnableLampControl(ImageInfo info, ref TW_IDENTITY_SUB scanner)
+		private bool EnableLampControl(ImageInfo info, ref EpTwainData scanner)
 		{
 			bool success = co.Invoke((ushort)32857, TwTy.Bool, info.LampControl != 0 ? 1 : 0);
 			if (success && info.LampControl != 0)
@@ -276,10 +275,10 @@ namespace Gartavan.ImageKit
 		/// Sends a single image layout block that carries duplex, lamp, tone and filter settings
 		/// together.
 		/// </summary>
-		private TwRC StartImageSetting(ImageInfo info, TW_IDENTITY_SUB scanner)
+		private TwRC StartImageSetting(ImageInfo info, EpTwainData scanner)
 		{
 			ushort duplex = (ushort)(info.DuplexType != 0 ? 1 : 0);
-			TW_IMAGE_LAYOUT imageLayout = new TW_IMAGE_LAYOUT();
+			EpTwainDataEx imageLayout = new EpTwainDataEx();
 			TW_FIX32 fix32;
 			fix32 = new TW_FIX32();
 			imageLayout.FrameNumber = 1;

@@ -322,6 +322,8 @@ namespace Gartavan.ImageKit
         /// The explicit 4 follows Diffusion at 3, so the numbering stays continuous.
         /// </summary>
         DynamicThreshold = 4,
+
+        None = -1,
     }
 
     /// <summary>
@@ -636,7 +638,15 @@ namespace Gartavan.ImageKit
         /// <summary>
         ///アドバンストガンマ
         /// </summary>
-        AdjustGamma = 61456
+        AdjustGamma = 61456,
+
+        ImagePixelType = PixelType,
+
+        Overscan = OverScan,
+
+        ImageControlFlag = ScanningSpeed,
+
+        UserInterface = ExtendedUserInterface,
     }
 
     /// <summary>
@@ -677,6 +687,10 @@ namespace Gartavan.ImageKit
         Zip = 13,
 
         Jpeg2000 = 14,
+
+        NoCompression = None,
+
+        Group3 = Group3_1D,
     }
 
     /// <summary>
@@ -766,6 +780,22 @@ namespace Gartavan.ImageKit
         PositiveFilm2 = 8,
 
         InformationFile = 100,
+
+        NoImage = -1,
+
+        Normal = DocumentPlate,
+
+        Flatbed = 9,
+
+        Manual = 10,
+
+        DocumentPlateEx = 11,
+
+        ADFDuplexFlatbed = 12,
+
+        ArakawaPhotoRear = 13,
+
+        IBMFExtendfFormat = 14,
     }
 
     /// <summary>
@@ -799,6 +829,8 @@ namespace Gartavan.ImageKit
         Portrait = 0,
 
         Landscape = 3,
+
+        Tall = Portrait,
 
         /// <summary>
         /// At 1000, TextOrientationRecognition lies outside the rotation values 0 to 3.
@@ -863,6 +895,10 @@ namespace Gartavan.ImageKit
         /// Millimeter takes 6 by position, after Pixel at 5.
         /// </summary>
         Millimeter,
+
+        Inches = Inch,
+
+        Pixels = Pixel,
     }
 
     /// <summary>
@@ -878,5 +914,11 @@ namespace Gartavan.ImageKit
         ShowandClose,
         Suppress,
         SetOnly,
+
+        NoUi = -1,
+
+        Suppressed = Suppress,
+
+        UIControllable = Show,
     }
 }

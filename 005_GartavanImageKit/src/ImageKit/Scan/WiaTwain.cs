@@ -6,12 +6,12 @@ using System.Runtime.InteropServices;
 using System.Text;
 using Gartavan.ImageKit;
 
-namespace ImageKit.Scan
+namespace Gartavan.ImageKit
 {
     /// <summary>
     /// 트와인 데이터 소스 매니저(DSM) 라이브러리를 통해 스캐너 드라이버와 통신한다.
     /// </summary>
-    internal sealed class WiaTwain
+    internal sealed partial class WiaTwain
     {
         private IntPtr m_hLibTwdsm;
         private String m_pszDsmFilePath;

@@ -1,0 +1,247 @@
+using System;
+using System.Drawing;
+
+namespace Gartavan.ImageKit
+{
+    public partial class Scan
+    {
+        /// <summary>
+        /// Applies the settings of one Suppress scan before the transfer: the maker's setting
+        /// routine (Canon DR or the generic one used by the others) sends resolution, pixel type
+        /// and bit depth, scaling, binarization, file format, compression and skew correction.
+        /// </summary>
+        private Error eu(ref ScanSettings settings, int[] index)
+        {
+            ImageInfo info = new ImageInfo();
+            info.ScanMode = settings.Mode;
+            info.TransferMethod = settings.Transfer;
+            info.CompressionFormat = settings.Compression;
+            info.CompressionQuality = settings.JpegQuality;
+            info.FileFormat = settings.FileFormat;
+            info.Unit = settings.Unit;
+            info.SupportedPixelType = settings.PixelType;
+            info.BitDepth = settings.BitDepth;
+            info.XResolution = settings.XResolution;
+            info.YResolution = settings.YResolution;
+            info.XScaling = settings.XScaling;
+            info.YScaling = settings.YScaling;
+            info.PaperSize = settings.PaperSize;
+            info.LeftTransferArea = settings.Left;
+            info.TopTransferArea = settings.Top;
+            info.RightTransferArea = settings.Right;
+            info.BottomTransferArea = settings.Bottom;
+            info.Orientation = settings.Orientation;
+            info.Rotation = settings.Rotation;
+            info.DuplexType = settings.Mode == ScanMode.ADFBothSide ? 1 : 0;
+            info.Halftone = settings.Halftone;
+            info.Threshold = settings.Threshold;
+            info.Brightness = settings.Brightness;
+            info.Contrast = settings.Contrast;
+            info.Gamma = settings.Gamma;
+            info.Highlight = settings.Highlight;
+            info.Shadow = settings.Shadow;
+            info.DropoutColor = settings.DropoutColor;
+            info.ImageFilter = settings.ImageFilter;
+            info.NoiseFilter = settings.NoiseFilter;
+            info.Overscan = settings.OverScan;
+            info.SkewCorrection = settings.Deskew;
+            info.AutomaticBorderDetection = settings.BorderDetection;
+            info.Sharpness = settings.Sharpness;
+            info.TextEnhancement = settings.TextEnhancement;
+            info.DiscardBlankPages = settings.SkipBlankPage;
+            info.BlankPageSensitivity = settings.SkipBlankThreshold;
+            info.AutoColorSensitivity = settings.ColorBWRatio;
+            bool duplex = settings.Mode == ScanMode.ADFBothSide;
+            bool success = co.IsDrScanner ? SetDrImageInfo(info, duplex) : SetImageInfo(info, duplex);
+            return success ? Error.Success : co.le(TwRC.CustomBase);
+        }
+
+        /// <summary>
+        /// Sends the scan area; without an area of its own the source's default frame is sent.
+        /// </summary>
+        private bool fe(ScanSettings settings, bool hasArea)
+        {
+            return co.SetImageLayout(settings.Left, settings.Top, settings.Right, settings.Bottom, hasArea);
+        }
+
+        /// <summary>
+        /// Sets the transfer mechanism and, for file and memory transfers, the compression and the
+        /// file format. In the UI modes (option 1) the source keeps its own format when it refuses.
+        /// </summary>
+        private bool eu(ScanTransfer transfer, ScanCompression compression, int quality, ScanFileFormat format, ScanPixelType pixelType, bool all, ushort option)
+        {
+            if (!co.le((ushort)0x103, TwTy.UInt16, (int)transfer))
+            {
+                return false;
+            }
+            if (!SetImageCompression(transfer, compression, quality, pixelType, option))
+            {
+                return false;
+            }
+            if (transfer == ScanTransfer.File && !SetFileFormat(format, pixelType, option))
+            {
+                return option != 0;
+            }
+            return true;
+        }
+
+        private bool SetPixelTypeWithBitDepth(ScanPixelType pixelType, int bitDepth, bool strict)
+        {
+            ScanPixelType type = pixelType;
+            if (type == ScanPixelType.GrayAndBW)
+            {
+                type = ScanPixelType.Gray;
+            }
+            else if (type == ScanPixelType.RGBAndBW || type == ScanPixelType.Automation)
+            {
+                type = ScanPixelType.RGB;
+            }
+            if (!co.le((ushort)0x101, TwTy.UInt16, (int)type))
+            {
+                return false;
+            }
+            bool success = co.le((ushort)0x112B, TwTy.UInt16, bitDepth);
+            return success || !strict;
+        }
+
+        /// <summary>
+        /// Black-and-white settings: halftone pattern (or threshold when none is named), dropout
+        /// colour, brightness and contrast.
+        /// </summary>
+        private bool SetBinarization(string halftone, int threshold, ScanDropoutColor dropoutColor, int brightness, int contrast, int duplexType)
+        {
+            TW_FIX32 fix32 = new TW_FIX32();
+            if (!string.IsNullOrEmpty(halftone))
+            {
+                byte[] name = new byte[34];
+                System.Text.Encoding.Default.GetBytes(halftone, 0, Math.Min(halftone.Length, 33), name, 0);
+                co.le((ushort)0x1109, TwTy.Str32, name);
+            }
+            else
+            {
+                fix32.SetValue(threshold);
+                if (!co.Invoke((ushort)0x1123, TwTy.Fix32, fix32))
+                {
+                    return false;
+                }
+            }
+            if (dropoutColor != ScanDropoutColor.None)
+            {
+                co.Invoke((ushort)0x1106, TwTy.UInt16, (int)dropoutColor);
+            }
+            fix32.SetValue(brightness);
+            co.Invoke((ushort)0x1101, TwTy.Fix32, fix32);
+            fix32.SetValue(contrast);
+            co.Invoke((ushort)0x1103, TwTy.Fix32, fix32);
+            return true;
+        }
+
+        private bool GetImageQualityTable(string halftone, int threshold, ScanDropoutColor dropoutColor, float brightness, float contrast, int duplexType)
+        {
+            return SetBinarization(halftone, threshold, dropoutColor, (int)brightness, (int)contrast, duplexType);
+        }
+
+        /// <summary>
+        /// Sets one resolution; index receives the resolution sent, which a later scaling
+        /// adjustment starts from. Zero or less keeps the source's value.
+        /// </summary>
+        private bool SetResolutionValue(ushort capability, int resolution, out int index)
+        {
+            index = resolution;
+            if (resolution <= 0)
+            {
+                return true;
+            }
+            TW_FIX32 fix32 = new TW_FIX32();
+            fix32.SetValue(resolution);
+            return co.Invoke(capability, TwTy.Fix32, fix32);
+        }
+
+        /// <summary>
+        /// 0: scaling not needed or set by the source; 1: the source cannot scale, so the
+        /// resolution must be scaled instead.
+        /// </summary>
+        private int SetScalingValue(ushort capability, float scaling)
+        {
+            if (Math.Abs(scaling - 1f) < 0.0001f)
+            {
+                return 0;
+            }
+            TW_FIX32 fix32 = new TW_FIX32();
+            fix32.SetValue(scaling);
+            return co.Invoke(capability, TwTy.Fix32, fix32) ? 0 : 1;
+        }
+
+        private bool AdjustScaledResolution(ushort resolutionCap, ushort scalingCap, int resolution, float scaling)
+        {
+            int index;
+            return SetResolutionValue(resolutionCap, (int)(resolution * scaling + 0.5f), out index);
+        }
+
+        private bool SetFileFormat(ScanFileFormat format, ScanPixelType pixelType, int option)
+        {
+            return co.le((ushort)0x110C, TwTy.UInt16, (int)format);
+        }
+
+        /// <summary>
+        /// Native transfers take no compression; a JPEG compression also sends its quality.
+        /// </summary>
+        private bool SetImageCompression(ScanTransfer transfer, ScanCompression compression, int quality, ScanPixelType pixelType, int option)
+        {
+            if (transfer == ScanTransfer.Native)
+            {
+                return true;
+            }
+            if (!co.le((ushort)0x100, TwTy.UInt16, (int)compression))
+            {
+                return compression == ScanCompression.None;
+            }
+            if (compression == ScanCompression.Jpeg && quality > 0)
+            {
+                co.le((ushort)0x1153, TwTy.Int16, quality);
+            }
+            return true;
+        }
+
+        private bool SetSkewCorrection(int skewCorrection)
+        {
+            return co.Invoke(CapabilityId.AutomaticDeskew, TwTy.Bool, skewCorrection != 0 ? 1 : 0);
+        }
+
+        /// <summary>
+        /// Feeder and duplex follow the scan mode; a flatbed source without a feeder accepts the
+        /// document-plate mode as it is.
+        /// </summary>
+        private bool SetScanMode(ScanMode scanMode)
+        {
+            bool feeder = scanMode == ScanMode.ADFOneSide || scanMode == ScanMode.ADFBothSide;
+            bool success = co.Invoke(CapabilityId.FeederEnabled, TwTy.Bool, feeder ? 1 : 0) || !feeder;
+            if (success && (feeder || co.f(0x1013) == 1))
+            {
+                success = co.Invoke((ushort)0x1013, TwTy.Bool, scanMode == ScanMode.ADFBothSide ? 1 : 0) || scanMode != ScanMode.ADFBothSide;
+            }
+            return success;
+        }
+
+        private void SetAutomaticBorderDetectionEdgeType(bool enable)
+        {
+            co.Invoke(CapabilityId.AutomaticBorderDetection, TwTy.Bool, enable ? 1 : 0);
+        }
+
+        private bool SetImageLayout(RectangleF window)
+        {
+            return co.SetImageLayout(window.Left, window.Top, window.Right, window.Bottom, !window.IsEmpty);
+        }
+
+        /// <summary>
+        /// The container type, current index and item count of the last capability list read.
+        /// </summary>
+        private bool GetCapabilityValues(out int currentIndex, out ushort itemType, out ushort numItems)
+        {
+            currentIndex = ct;
+            itemType = (ushort)cr;
+            numItems = (ushort)cu;
+            return cr != 0;
+        }
+    }
+}

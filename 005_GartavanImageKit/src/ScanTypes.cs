@@ -1,0 +1,399 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Runtime.InteropServices;
+
+namespace Gartavan.ImageKit
+{
+    /// <summary>
+    /// One data source as the DSM lists it.
+    /// </summary>
+    public class DataSourceInformation
+    {
+        public string Manufacturer;
+        public string ProductFamily;
+        public string ProductName;
+        public int ProtocolMajor;
+        public int ProtocolMinor;
+        public int MajorNum;
+        public int MinorNum;
+        public string Info;
+    }
+
+    /// <summary>
+    /// Value range of a capability: minimum, maximum, step, default and current value.
+    /// </summary>
+    public class CapabilityRange
+    {
+        internal float minValue;
+        internal float maxValue;
+        internal float step;
+        internal float defValue;
+        internal float curValue;
+
+        public CapabilityRange()
+        {
+        }
+
+        public CapabilityRange(float minimum, float maximum, float step, float defaultValue, float currentValue)
+        {
+            minValue = minimum;
+            maxValue = maximum;
+            this.step = step;
+            defValue = defaultValue;
+            curValue = currentValue;
+        }
+
+        public int NumberOfItems { get; set; }
+        public int CapabilityCode { get; set; }
+        public float Minimum { get { return minValue; } set { minValue = value; } }
+        public float MinValue { get { return minValue; } set { minValue = value; } }
+        public float Maximum { get { return maxValue; } set { maxValue = value; } }
+        public float Step { get { return step; } set { step = value; } }
+        public float DefaultValue { get { return defValue; } set { defValue = value; } }
+        public float CurrentValue { get { return curValue; } set { curValue = value; } }
+        internal float bz { get { return minValue; } set { minValue = value; } }
+        internal float ca { get { return maxValue; } set { maxValue = value; } }
+        internal float cb { get { return step; } set { step = value; } }
+    }
+
+    public enum CapabilityBoolean
+    {
+        False = 0,
+        True = 1,
+    }
+
+    /// <summary>
+    /// TWPT codes, sent as they are; the last three are the library's own.
+    /// </summary>
+    public enum ScanPixelType
+    {
+        BW = 0,
+        Gray = 1,
+        RGB = 2,
+        Palette = 3,
+        Automation = 100,
+        GrayAndBW = 101,
+        RGBAndBW = 102,
+    }
+
+    /// <summary>
+    /// TWFF codes, sent as they are.
+    /// </summary>
+    public enum ScanFileFormat
+    {
+        Tiff = 0, Pict, Bmp, Xbm, Jfif, Fpx, TiffMulti, Png, Spiff, Exif, Pdf, Jp2,
+        Jpx = 13, Dejavu, PdfA, PdfA2,
+        Bitmap = Bmp,
+    }
+
+    /// <summary>
+    /// TWSS codes, sent as they are. UserSize uses the frame; UndefinedSize asks for an undefined
+    /// image size (1000 and above, the remainder being a TWSS code).
+    /// </summary>
+    public enum ScanPaperSize
+    {
+        UserSize = 0, A4Letter = 1, B5Letter = 2, USLetter = 3, USLegal = 4, A5 = 5, B4 = 6, B6 = 7,
+        USLedger = 9, USExecutive = 10, A3 = 11, A6 = 13, C4 = 14, C5 = 15, C6 = 16, A7 = 22, A8 = 23,
+        ISOB5 = 29, JISB4 = 38, JISB6 = 39, JISB7 = 40, JISB8 = 41, USStatement = 52, BusinessCard = 53,
+        UndefinedSize = 1000,
+    }
+
+    public class BeforeScanEventArgs : EventArgs
+    {
+        public BeforeScanEventArgs(float width, float height, int xResolution, int yResolution, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        {
+            Width = width;
+            Height = height;
+            XResolution = xResolution;
+            YResolution = yResolution;
+            BitDepth = bitDepth;
+            PixelType = pixelType;
+            Compression = compression;
+            Page = page;
+        }
+
+        public float Width { get; private set; }
+        public float Height { get; private set; }
+        public int XResolution { get; private set; }
+        public int YResolution { get; private set; }
+        public int BitDepth { get; private set; }
+        public ScanPixelType PixelType { get; private set; }
+        public ScanCompression Compression { get; private set; }
+        public int Page { get; private set; }
+        public bool Cancel { get; set; }
+    }
+
+    public class AfterScanEventArgs : EventArgs
+    {
+        public AfterScanEventArgs(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName)
+        {
+            Image = image;
+            SecondImage = secondImage;
+            Data = data;
+            Page = page;
+            BitDepth = bitDepth;
+            FileName = fileName;
+        }
+
+        public Bitmap Image { get; private set; }
+        public Bitmap SecondImage { get; private set; }
+        public byte[] Data { get; private set; }
+        public int Page { get; private set; }
+        public int BitDepth { get; private set; }
+        public string FileName { get; private set; }
+        public bool Cancel { get; set; }
+        /// <summary>
+        /// True: the scanner disposes the bitmaps after the handlers ran.
+        /// </summary>
+        public bool Dispose { get; set; }
+    }
+
+    public delegate void BeforeScanEventHandler(object sender, BeforeScanEventArgs e);
+    public delegate void AfterScanEventHandler(object sender, AfterScanEventArgs e);
+
+    internal enum DSKind
+    {
+        None, AppHandle, SrcHandle
+    }
+
+    /// <summary>
+    /// An identity with the state the wrapper keeps for it.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 2)]
+    internal class DsIdentity
+    {
+        internal UInt32 Size;
+        internal TwIdentity Id = new TwIdentity();
+        internal IntPtr ParentHwnd;
+        internal DSKind MemType;
+        internal bool IsIdUsed;
+        internal bool IsDSEnabled;
+
+        internal bool mf { get { return IsIdUsed; } set { IsIdUsed = value; } }
+        internal TwIdentity Identity { get { return Id; } }
+    }
+
+    /// <summary>
+    /// Settings of one scan, copied from the properties when Execute starts.
+    /// </summary>
+    internal struct ScanSettings
+    {
+        internal ScanPixelType PixelType;
+        internal float Left;
+        internal float Top;
+        internal float Right;
+        internal float Bottom;
+        internal int XResolution;
+        internal int YResolution;
+        internal float XScaling;
+        internal float YScaling;
+        internal int BitDepth;
+        internal int Brightness;
+        internal int Contrast;
+        internal float Gamma;
+        internal int Highlight;
+        internal int Threshold;
+        internal int Shadow;
+        internal bool Indicator;
+        internal ScanMode Mode;
+        internal string DataSourceName;
+        internal ScanUserInterface UserInterface;
+        internal ScanUnit Unit;
+        internal int PageCount;
+        internal ScanOrientation Orientation;
+        internal ScanTransfer Transfer;
+        internal ScanCompression Compression;
+        internal ScanPaperSize PaperSize;
+        internal ScanBitDepthReduction BitDepthReduction;
+        internal string Halftone;
+        internal ScanFileFormat FileFormat;
+        internal int JpegQuality;
+        internal string FileName;
+        internal ScanImageFilter ImageFilter;
+        internal ScanNoiseFilter NoiseFilter;
+        internal ScanDropoutColor DropoutColor;
+        internal bool BorderDetection;
+        internal float ColorBWRatio;
+        internal bool IgnoreBackColor;
+        internal ScanOverScan OverScan;
+        internal float SkipBlankThreshold;
+        internal string InformationFileName;
+        internal ScanImageMerge ImageMerge;
+        internal int Deskew;
+        internal int MoireFilter;
+        internal int RotateBack;
+        internal int DynamicThreshold;
+        internal int ScanningSpeed;
+        internal int Sharpness;
+        internal int ExtendedUserInterface;
+        internal int SkipBlankPage;
+        internal int RemoveHole;
+        internal int AdjustGamma;
+        internal int FocusPosition;
+        internal int Rotation;
+        internal int TextEnhancement;
+        internal int Border;
+        internal int BorderColor;
+
+        internal ScanPixelType mi { get { return PixelType; } set { PixelType = value; } }
+        internal ScanPixelType Pix { get { return PixelType; } set { PixelType = value; } }
+        internal float mj { get { return Left; } set { Left = value; } }
+        internal float mk { get { return Top; } set { Top = value; } }
+        internal float ml { get { return Right; } set { Right = value; } }
+        internal float mm { get { return Bottom; } set { Bottom = value; } }
+        internal int mn { get { return XResolution; } set { XResolution = value; } }
+        internal int mo { get { return YResolution; } set { YResolution = value; } }
+        internal float mp { get { return XScaling; } set { XScaling = value; } }
+        internal float mq { get { return YScaling; } set { YScaling = value; } }
+        internal int mr { get { return BitDepth; } set { BitDepth = value; } }
+        internal int iBit { get { return BitDepth; } set { BitDepth = value; } }
+        internal int ms { get { return Brightness; } set { Brightness = value; } }
+        internal int mt { get { return Contrast; } set { Contrast = value; } }
+        internal float mu { get { return Gamma; } set { Gamma = value; } }
+        internal int mv { get { return Highlight; } set { Highlight = value; } }
+        internal int mw { get { return Threshold; } set { Threshold = value; } }
+        internal int mx { get { return Shadow; } set { Shadow = value; } }
+        internal bool my { get { return Indicator; } set { Indicator = value; } }
+        internal ScanMode mz { get { return Mode; } set { Mode = value; } }
+        internal ScanMode ADF { get { return Mode; } set { Mode = value; } }
+        internal ScanMode ScanMode { get { return Mode; } set { Mode = value; } }
+        internal string na { get { return DataSourceName; } set { DataSourceName = value; } }
+        internal ScanUserInterface nb { get { return UserInterface; } set { UserInterface = value; } }
+        internal ScanUserInterface UI { get { return UserInterface; } set { UserInterface = value; } }
+        internal ScanUnit nc { get { return Unit; } set { Unit = value; } }
+        internal int nd { get { return PageCount; } set { PageCount = value; } }
+        internal ScanOrientation ne { get { return Orientation; } set { Orientation = value; } }
+        internal ScanTransfer nf { get { return Transfer; } set { Transfer = value; } }
+        internal ScanCompression ng { get { return Compression; } set { Compression = value; } }
+        internal ScanPaperSize nh { get { return PaperSize; } set { PaperSize = value; } }
+        internal ScanBitDepthReduction ni { get { return BitDepthReduction; } set { BitDepthReduction = value; } }
+        internal string nj { get { return Halftone; } set { Halftone = value; } }
+        internal ScanFileFormat nk { get { return FileFormat; } set { FileFormat = value; } }
+        internal ScanFileFormat ImgFormat { get { return FileFormat; } set { FileFormat = value; } }
+        internal int nl { get { return JpegQuality; } set { JpegQuality = value; } }
+        internal string nm { get { return FileName; } set { FileName = value; } }
+        internal string SavePath { get { return FileName; } set { FileName = value; } }
+        internal ScanImageFilter nn { get { return ImageFilter; } set { ImageFilter = value; } }
+        internal ScanNoiseFilter no { get { return NoiseFilter; } set { NoiseFilter = value; } }
+        internal ScanDropoutColor np { get { return DropoutColor; } set { DropoutColor = value; } }
+        internal bool nq { get { return BorderDetection; } set { BorderDetection = value; } }
+        internal float nr { get { return ColorBWRatio; } set { ColorBWRatio = value; } }
+        internal bool ns { get { return IgnoreBackColor; } set { IgnoreBackColor = value; } }
+        internal ScanOverScan nt { get { return OverScan; } set { OverScan = value; } }
+        internal float nu { get { return SkipBlankThreshold; } set { SkipBlankThreshold = value; } }
+        internal string nv { get { return InformationFileName; } set { InformationFileName = value; } }
+        internal ScanImageMerge nw { get { return ImageMerge; } set { ImageMerge = value; } }
+        internal int a { get { return Deskew; } set { Deskew = value; } }
+        internal int b { get { return MoireFilter; } set { MoireFilter = value; } }
+        internal int c { get { return RotateBack; } set { RotateBack = value; } }
+        internal int d { get { return DynamicThreshold; } set { DynamicThreshold = value; } }
+        internal int A { get { return ScanningSpeed; } set { ScanningSpeed = value; } }
+        internal int B { get { return Sharpness; } set { Sharpness = value; } }
+        internal int C { get { return ExtendedUserInterface; } set { ExtendedUserInterface = value; } }
+        internal int D { get { return SkipBlankPage; } set { SkipBlankPage = value; } }
+        internal int e { get { return RemoveHole; } set { RemoveHole = value; } }
+        internal int E { get { return AdjustGamma; } set { AdjustGamma = value; } }
+        internal int f { get { return FocusPosition; } set { FocusPosition = value; } }
+        internal int F { get { return Rotation; } set { Rotation = value; } }
+        internal int g { get { return TextEnhancement; } set { TextEnhancement = value; } }
+        internal int G { get { return Border; } set { Border = value; } }
+        internal int h { get { return BorderColor; } set { BorderColor = value; } }
+    }
+
+    /// <summary>
+    /// The image settings the per-maker setting routines send to the source.
+    /// </summary>
+    internal struct ImageInfo
+    {
+        internal ScanMode ScanMode;
+        internal ScanTransfer TransferMethod;
+        internal ScanCompression CompressionFormat;
+        internal int CompressionQuality;
+        internal ScanFileFormat FileFormat;
+        internal ScanUnit Unit;
+        internal ScanPixelType SupportedPixelType;
+        internal int BitDepth;
+        internal int XResolution;
+        internal int YResolution;
+        internal float XScaling;
+        internal float YScaling;
+        internal ScanPaperSize PaperSize;
+        internal float LeftTransferArea;
+        internal float TopTransferArea;
+        internal float RightTransferArea;
+        internal float BottomTransferArea;
+        internal ScanOrientation Orientation;
+        internal int Rotation;
+        internal int DuplexType;
+        internal string Halftone;
+        internal int Threshold;
+        internal int Brightness;
+        internal int Contrast;
+        internal float Gamma;
+        internal int Highlight;
+        internal int Shadow;
+        internal ScanDropoutColor DropoutColor;
+        internal ScanImageFilter ImageFilter;
+        internal ScanNoiseFilter NoiseFilter;
+        internal ScanOverScan Overscan;
+        internal int SkewCorrection;
+        internal bool AutomaticBorderDetection;
+        internal int LightSource;
+        internal int LampControl;
+        internal int LampBrightness;
+        internal int Sharpness;
+        internal int Smoothing;
+        internal int TextEnhancement;
+        internal int MultiFeedDetection;
+        internal int BackgroundRemoval;
+        internal int DiscardBlankPages;
+        internal float BlankPageSensitivity;
+        internal float AutoColorSensitivity;
+        internal bool AutoColorIncludeGray;
+    }
+
+    /// <summary>
+    /// The settings the file-based setting routine (SetFile) sends to the source.
+    /// </summary>
+    internal class ScanFileSettings
+    {
+        internal ScanPixelType FileType;
+        internal int DepthValue;
+        internal ScanFileFormat FilePath;
+        internal ScanTransfer TransferType;
+        internal ScanCompression ImageInfoPreFix;
+        internal int ImageInfoSuffix;
+        internal ScanMode DuplexType;
+        internal string Halftones;
+        internal int Threshold;
+        internal ScanDropoutColor Halftone;
+        internal float Brightness;
+        internal float Contrast;
+        internal int QualityTable;
+        internal float Gamma;
+        internal float Highlight;
+        internal float Shadow;
+        internal ScanDropoutColor DropoutColor;
+        internal ScanImageFilter BrightnessIndex;
+        internal ScanNoiseFilter Unit;
+        internal ScanUnit MeasureUnits;
+        internal int OutputResolutionWH;
+        internal ScanOrientation PageRotate;
+        internal float UserOrientation;
+        internal int RotationAngle;
+        internal ScanPaperSize PaperSize;
+        internal float PaperWidth;
+        internal float PaperHeight;
+        internal float PaperOffsetX;
+        internal float PaperOffsetY;
+        internal int Quality;
+        internal RectangleF ScannerPreferedWindow;
+        internal int UseImageEdit;
+        internal bool UseMinResolution;
+        internal int XResolution;
+        internal int YResolution;
+        internal float XScaling;
+        internal float YScaling;
+    }
+}
