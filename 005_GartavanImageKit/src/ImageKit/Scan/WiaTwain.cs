@@ -220,7 +220,11 @@ namespace Gartavan.ImageKit
                 // When any other path does not exist, the 64-bit manager in the system folder is
                 // tried instead.
                 fRet = File.Exists(pszFilePath);
-                if (!fRet)
+                if (fRet)
+                {
+                    m_pszDsmFilePath = pszFilePath;
+                }
+                else
                 {
                     strFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
                     DirectorySeparatorChar = Path.DirectorySeparatorChar;
