@@ -1072,7 +1072,7 @@ namespace Gartavan.ImageKit
 				return null;
 			}
 			bmp.SetResolution(i1000PerInchtomm(pInfo.biXPelsPerMeter), i1000PerInchtomm(pInfo.biYPelsPerMeter));
-			BitmapData pData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, bmp.PixelFormat);
+			BitmapData pData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
 
 			// A top-down DIB is copied in one block of biSizeImage bytes. This assumes the GDI+
 			// stride matches the DIB's padded row length.

@@ -590,7 +590,7 @@ namespace Gartavan.ImageKit
             // DIB resolution is given in pixels per meter; e converts it to the dots per inch that
             // SetResolution expects.
             bmp.SetResolution((float)e(bmih.biXPelsPerMeter), (float)e(bmih.biYPelsPerMeter));
-            BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, bmp.PixelFormat);
+            BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
             if (lineByte > 0)
             {
                 // A top-down image is copied in one block of biSizeImage bytes. This assumes the

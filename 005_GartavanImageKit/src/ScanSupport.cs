@@ -81,8 +81,13 @@ namespace Gartavan.ImageKit
         [DllImport("kernel32.dll", ExactSpelling = true)]
         internal static extern IntPtr GlobalFree(IntPtr hMem);
 
-        [DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory", ExactSpelling = true)]
-        internal static extern void CopyMemory(IntPtr dest, IntPtr src, uint count);
+        /// <summary>
+        /// RtlMoveMemory: copies count bytes; the areas may overlap.
+        /// </summary>
+        internal static unsafe void CopyMemory(IntPtr dest, IntPtr src, uint count)
+        {
+            Buffer.MemoryCopy(src.ToPointer(), dest.ToPointer(), count, count);
+        }
 
         [DllImport("user32.dll", EntryPoint = "GetMessageW", ExactSpelling = true)]
         internal static extern bool GetMessage(ref MSG msg, IntPtr hWnd, uint wMsgFilterMin, uint wMsgFilterMax);

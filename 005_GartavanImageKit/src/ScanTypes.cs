@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Runtime.InteropServices;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Scan.Tests")]
+
 namespace Gartavan.ImageKit
 {
     /// <summary>
