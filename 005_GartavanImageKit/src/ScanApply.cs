@@ -105,8 +105,9 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// Black-and-white settings: halftone pattern (or threshold when none is named), dropout
-        /// colour, brightness and contrast.
+        /// Black-and-white settings: a named halftone pattern, or else the threshold, as the bit
+        /// depth reduction; the dropout colour (TWFT codes, None included); brightness and
+        /// contrast. A source without halftones or dropout keeps its own.
         /// </summary>
         private bool SetBinarization(string halftone, int threshold, ScanDropoutColor dropoutColor, int brightness, int contrast, int duplexType)
         {
@@ -115,20 +116,19 @@ namespace Gartavan.ImageKit
             {
                 byte[] name = new byte[34];
                 System.Text.Encoding.Default.GetBytes(halftone, 0, Math.Min(halftone.Length, 33), name, 0);
+                co.le((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Halftone);
                 co.le((ushort)0x1109, TwTy.Str32, name);
             }
             else
             {
+                co.le((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Threshold);
                 fix32.SetValue(threshold);
                 if (!co.Invoke((ushort)0x1123, TwTy.Fix32, fix32))
                 {
                     return false;
                 }
             }
-            if (dropoutColor != ScanDropoutColor.None)
-            {
-                co.Invoke((ushort)0x1106, TwTy.UInt16, (int)dropoutColor);
-            }
+            co.Invoke((ushort)0x1106, TwTy.UInt16, (int)dropoutColor);
             fix32.SetValue(brightness);
             co.Invoke((ushort)0x1101, TwTy.Fix32, fix32);
             fix32.SetValue(contrast);
@@ -234,13 +234,14 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// The container type, current index and item count of the last capability list read.
+        /// Whether the last capability read gave a container (its type is kept in the container
+        /// type property); the index and item count are those of the last value list read.
         /// </summary>
         private bool GetCapabilityValues(out int currentIndex, out ushort itemType, out ushort numItems)
         {
             currentIndex = ct;
             itemType = (ushort)cr;
-            numItems = (ushort)cu;
+            numItems = 0;
             return cr != 0;
         }
     }
