@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
-using Gartavan.ImageKit.Scan;
+using ijkEffect = Gartavan.ImageKit;
 namespace Gartavan.ImageKit.Win
 {
 	/// <summary>
@@ -1895,7 +1895,7 @@ namespace Gartavan.ImageKit.Win
 			if(bl && imageKit.oc!=IntPtr.Zero && imageKit.mx.Visible)
 			{
 				imageKit.lz=true;
-				imageKit.mx.apo();
+				imageKit.mx.PWDraw();
 			}
 
 			// This step runs whether or not the copy succeeded.

@@ -255,9 +255,9 @@ namespace Gartavan.ImageKit.Win
 				// refreshed.
 				mIK.mProgressDraw = true;
 				mIK.RefreshPanWindowAllImage(true);
-				if (mIK.mPanWindow != null && mIK.mPanWindow.isShowing)
+				if (mIK.mPanWindow != null && mIK.mPanWindow.Visible)
 				{
-					mIK.mPanWindow.ShowPanWindow(mIK, true);
+					mIK.mPanWindow.Show(true);
 					mIK.Refresh();
 				}
 			}

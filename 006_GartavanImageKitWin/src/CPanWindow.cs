@@ -770,7 +770,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// Resource is cleared after the unlock, so a second close does not unlock it again.
 			if (Resource != IntPtr.Zero) {
-				WindowsAPI.GlobalUnlock(Resource);
+				Interop.NativeMethods.GlobalUnlock(Resource);
 				Resource = IntPtr.Zero;
 			}
 

@@ -1,7 +1,5 @@
 using System;
 
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Scan;
 using System.Drawing;
 
 namespace Gartavan.ImageKit.Win

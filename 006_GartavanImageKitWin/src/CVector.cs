@@ -15,7 +15,7 @@ namespace Gartavan.ImageKit.Win
 			r=ik;
             // This handler stays subscribed for the life of the converter it attaches to, and it
             // keeps this object reachable for that long.
-            r.mr.hk.Progress += new ProgressEventHandler(file_Progress);
+            r.File.nativeFile.Progress += new ProgressEventHandler(file_Progress);
 		}
 
 		#region - 成员 -
@@ -64,21 +64,21 @@ namespace Gartavan.ImageKit.Win
             EventArgs e = new EventArgs();
             r.OnStartRasterToVector(e);
 
-            Image bm = r.mr.hk.RasterToVector(IntPtr.Zero, BlackOnWhite, Tolerance, TimeOutSeconds);
+            Image bm = r.File.nativeFile.RasterToVector(IntPtr.Zero, BlackOnWhite, Tolerance, TimeOutSeconds);
 
             if (bm != null)
             {
                 // A negative page index means the result replaces the main image; otherwise it
                 // replaces the page at that index.
-                if (r.pd < 0)
+                if (r.m_nIndex < 0)
                 {
                     r.Image = bm;
                 }
                 else
                 {
-                    r.mx[r.pd] = bm;
+                    r.mi_Image[r.m_nIndex] = bm;
                 }
-                r.mr.hk.m_IkDllExist = true;
+                r.File.nativeFile.m_IkDllExist = true;
                 return true;
             }
             else
@@ -94,19 +94,19 @@ namespace Gartavan.ImageKit.Win
 
             // The casts to byte are unchecked by default, so channel values outside 0-255 wrap
             // rather than clamp; for example 300 becomes 44 and -1 becomes 255.
-            Image bm = r.mr.hk.VectorToRaster(IntPtr.Zero, BitCount, DxfBlack, (byte)BackRed, (byte)BackGreen, (byte)BackBlue);
+            Image bm = r.File.nativeFile.VectorToRaster(IntPtr.Zero, BitCount, DxfBlack, (byte)BackRed, (byte)BackGreen, (byte)BackBlue);
 
             if (bm != null)
             {
                 // For an int this is the same test as the one in the raster-to-vector path, so
                 // both directions store the result the same way.
-                if (r.pd <= -1)
+                if (r.m_nIndex <= -1)
                 {
                     r.Image = bm;
                 }
                 else
                 {
-                    r.mx[r.pd] = bm;
+                    r.mi_Image[r.m_nIndex] = bm;
                 }
                 // The end event is raised only on success; when the conversion returns null,
                 // callers see the start event with no matching end.

@@ -15,5 +15,6 @@ namespace Gartavan.ImageKit.Win
         NonHatch,
         ShowHatch,
         TransparentHatch,
+        None = NonHatch,
     }
 }

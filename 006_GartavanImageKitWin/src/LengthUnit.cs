@@ -11,5 +11,6 @@ namespace Gartavan.ImageKit.Win
         Pixel,
         mm,
         Inch,
+        Undefine = None,
     }
 }

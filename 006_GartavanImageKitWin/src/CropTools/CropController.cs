@@ -310,7 +310,7 @@ namespace CropTools
 
 						if (imageKit.rn)
 						{
-							imageKit.Cursor = imageKit.mx.ape;
+							imageKit.Cursor = imageKit.mx.RectMouseCursor;
 							this.roiJumped = false;
 							// The start point is stored in rl coordinates. ToRoiX and ToRoiY give
 							// 0 when ro is not positive or rl is null.
@@ -470,7 +470,7 @@ namespace CropTools
 			// roiJumped.
 			if (imageKit.rl != null && imageKit.rj && imageKit.rn && imageKit.p == ImageKitEnumState.ROI)				//ROI框区框选
 			{
-				imageKit.Cursor = imageKit.mx.ape;
+				imageKit.Cursor = imageKit.mx.RectMouseCursor;
 				imageKit.rl.lr = true;
 
 				imageKit.rl.lo = new Point(ToRoiX(x), ToRoiY(y));
@@ -494,7 +494,7 @@ namespace CropTools
 				if (imageKit.p < ImageKitEnumState.Strich && x > imageKit.X + dx && y > imageKit.y + dy && x < imageKit.Y - dx && y < imageKit.z - dy)
 				{
 					if (imageKit.rn)
-						imageKit.Cursor = imageKit.mx.ape;
+						imageKit.Cursor = imageKit.mx.RectMouseCursor;
 					else
 						imageKit.Cursor = imageKit.pg;
 				}

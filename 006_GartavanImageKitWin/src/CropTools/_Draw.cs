@@ -17,7 +17,7 @@ namespace CropTools
     internal class ImageCanvas : IDisposable
     {
         private bool disposed = false;
-        private ImageKit owner;
+        private Gartavan.ImageKit.Win.ImageKit owner;
         private CoordinateMapper mapper;
         private FramePainter framePainter;
         internal Rectangle ViewArea;
@@ -35,7 +35,7 @@ namespace CropTools
         private const short Xframe = 20;
         private double ImagePortionRatio = 1;
 
-        internal ImageCanvas(ImageKit obj)
+        internal ImageCanvas(Gartavan.ImageKit.Win.ImageKit obj)
         {
             this.owner = obj;
             mapper = new CoordinateMapper(this.owner);
