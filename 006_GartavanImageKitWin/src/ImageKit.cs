@@ -269,10 +269,8 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		internal bool bqy(Image img)
 		{
-			if (ow != null && !object.ReferenceEquals(ow, img))
-			{
-				ow.Dispose();
-			}
+			// The old image is not disposed here: CEffect and CFile still hold it and dispose it
+			// themselves.
 			ow = img;
 			PreDisplayPositX = 0;
 			PreDisplayPositY = 0;
@@ -305,15 +303,13 @@ namespace Gartavan.ImageKit.Win
 			mi_MultiPageHeight = new int[mcMAX_PAGE];
 		}
 
+		internal bool sw(Image img, int index) { return StoreMultiImage(img, index); }
+
 		internal bool StoreMultiImage(Image img, int index)
 		{
 			if (index < 0 || index >= mi_Image.Length)
 			{
 				return false;
-			}
-			if (mi_Image[index] != null && !object.ReferenceEquals(mi_Image[index], img))
-			{
-				mi_Image[index].Dispose();
 			}
 			mi_Image[index] = img;
 			mi_ImageMemLocated[index] = img == null ? 0 : 1;
@@ -441,11 +437,6 @@ namespace Gartavan.ImageKit.Win
 			canvas.PaintImage(e);
 			DrawLayers(e.Graphics);
 			base.OnPaint(e);
-		}
-
-		protected override void OnPaintBackground(PaintEventArgs e)
-		{
-			// PaintImage fills the background itself.
 		}
 
 		private static void SetScrollRange(ScrollBar bar, int drawn, int view)
