@@ -1,7 +1,10 @@
 using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using Gartavan.ImageKit;
 using Gartavan.ImageKit.Win;
@@ -156,6 +159,56 @@ public class ImageKitTests : IDisposable
         kit.Drag(110, 100);
         kit.Release(110, 100);
         Assert.Equal(Rectangle.FromLTRB(10, 20, 60, 50), kit.CropRectangle);
+    }
+
+    // A JPEG whose APP1 block holds one IFD0 entry: Make (0x010F, ASCII) = "Gartavan".
+    string WriteJpegWithMake()
+    {
+        MemoryStream jpeg = new MemoryStream();
+        using (Bitmap bm = new Bitmap(16, 16)) bm.Save(jpeg, ImageFormat.Jpeg);
+        byte[] main = jpeg.ToArray();
+        byte[] make = Encoding.ASCII.GetBytes("Gartavan\0");
+        MemoryStream app1 = new MemoryStream();
+        BinaryWriter w = new BinaryWriter(app1);
+        w.Write(Encoding.ASCII.GetBytes("Exif\0\0II*\0"));
+        w.Write(8u);
+        w.Write((ushort)1);
+        w.Write((ushort)0x010F); w.Write((ushort)2); w.Write((uint)make.Length); w.Write(26u);
+        w.Write(0u);
+        w.Write(make);
+        byte[] block = app1.ToArray();
+        string path = Path.Combine(dir, "exif.jpg");
+        using (FileStream f = File.Create(path))
+        {
+            f.Write(main, 0, 2);
+            f.WriteByte(0xFF); f.WriteByte(0xE1);
+            f.WriteByte((byte)((block.Length + 2) >> 8)); f.WriteByte((byte)(block.Length + 2));
+            f.Write(block, 0, block.Length);
+            f.Write(main, 2, main.Length - 2);
+        }
+        return path;
+    }
+
+    [Fact]
+    public void ExifOfTheLoadedFileIsRead()
+    {
+        Load(WriteJpegWithMake());
+        Assert.Equal("Gartavan", kit.Exif.MainMake);
+    }
+
+    [Fact]
+    public void RefusedLicenceMakesFileRefuse()
+    {
+        // At design time the provider wants the registry entry, which is absent here.
+        LicenseContext saved = LicenseManager.CurrentContext;
+        ImageKit refused;
+        LicenseManager.CurrentContext = new DesigntimeLicenseContext();
+        try { refused = new ImageKit(); }
+        finally { LicenseManager.CurrentContext = saved; }
+        refused.File.FileName = WriteImage("a.png", ImageFormat.Png);
+        Assert.False(refused.File.LoadImageFromFile());
+        Assert.Equal(Error.ERROR_LICENSED, refused.ErrorStatus);
+        refused.Dispose();
     }
 
     [Fact]
