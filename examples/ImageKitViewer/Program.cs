@@ -4,6 +4,9 @@ using Gartavan.ImageKit.Win;
 
 namespace ImageKitViewer
 {
+	// Inside the namespace, so that it wins over the namespace ImageKit.Scan of the scan library.
+	using ImageKit = Gartavan.ImageKit.Win.ImageKit;
+
 	/// <summary>
 	/// Shows the image file named on the command line in an ImageKit control that fills the window.
 	/// </summary>
