@@ -4,8 +4,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Resources;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Common.Edit.Effect;
 namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable
@@ -116,7 +114,7 @@ namespace Gartavan.ImageKit.Win
                                 top = vi.Y - height / 2.0D;
                                 bottom = vi.Y + height / 2.0D;
 
-                                agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = um.Right - uc;
                                 marginY = (um.Height - height) / 2.0D;
@@ -132,7 +130,7 @@ namespace Gartavan.ImageKit.Win
                             top = vi.Y - height / 2.0D;
                             bottom = vi.Y + height / 2.0D;
 
-                            agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                            agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                             marginX = um.Right - uc;
@@ -205,7 +203,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr(left, (double)uc, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr(left, (double)uc, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginY = um.Bottom - ue;
                         if (ags(ud, marginY, yr) && ags(ue, marginY, yr))
                         {
@@ -251,7 +249,7 @@ namespace Gartavan.ImageKit.Win
                                 top = vi.Y - height / 2.0D;
                                 bottom = vi.Y + height / 2.0D;
 
-                                agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = um.Right - uc;
                                 marginY = (um.Height - height) / 2.0D;
@@ -266,7 +264,7 @@ namespace Gartavan.ImageKit.Win
                             top = vi.Y - height / 2.0D;
                             bottom = vi.Y + height / 2.0D;
 
-                            agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                            agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                             marginX = um.Right - uc;
                             marginY = (um.Height - height) / 2.0D;
@@ -329,7 +327,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr((double)ub, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr((double)ub, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginY = um.Bottom - ue;
                         if (ags(ud, marginY, yr) && ags(ue, marginY, yr))
                         {
@@ -379,7 +377,7 @@ namespace Gartavan.ImageKit.Win
                                 left = vi.X - width / 2.0D;
                                 right = vi.X + width / 2.0D;
 
-                                agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = (um.Width - width) / 2.0D;
                                 marginY = um.Bottom - ue;
@@ -394,7 +392,7 @@ namespace Gartavan.ImageKit.Win
                             left = vi.X - width / 2.0D;
                             right = vi.X + width / 2.0D;
 
-                            agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                            agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                             marginX = (um.Width - width) / 2.0D;
                             marginY = um.Bottom - ue;
@@ -461,7 +459,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr((double)ub, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr((double)ub, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginX = um.Right - uc;
                         if (agr(ub, marginX, yr) && agr(uc, marginX, yr))
                         {
@@ -506,7 +504,7 @@ namespace Gartavan.ImageKit.Win
                                 left = vi.X - width / 2.0D;
                                 right = vi.X + width / 2.0D;
 
-                                agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = (um.Width - width) / 2.0D;
                                 marginY = um.Bottom - ue;
@@ -520,7 +518,7 @@ namespace Gartavan.ImageKit.Win
                             left = vi.X - width / 2.0D;
                             right = vi.X + width / 2.0D;
 
-                            agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                            agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                             marginX = (um.Width - width) / 2.0D;
                             marginY = um.Bottom - ue;
@@ -580,7 +578,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr((double)ub, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr((double)ub, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginX = um.Right - uc;
                         if (agr(ub, marginX, yr) && agr(uc, marginX, yr))
                         {
@@ -665,7 +663,7 @@ namespace Gartavan.ImageKit.Win
                                     bottom = ue;
                                 }
 
-                                agr((double)ub, right, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr((double)ub, right, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = um.Right - right;
                                 marginY = um.Bottom - bottom;
@@ -702,7 +700,7 @@ namespace Gartavan.ImageKit.Win
                                 top = ts.bv(origin.Y) + marginY;
                                 bottom = top + height;
 
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = um.Right - right;
                                 marginY = um.Bottom - bottom;
@@ -744,7 +742,7 @@ namespace Gartavan.ImageKit.Win
                                 left = ts.bu(origin.X) + marginX;
                                 right = left + width;
 
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                                 marginX = um.Right - right;
@@ -785,7 +783,7 @@ namespace Gartavan.ImageKit.Win
                             left = right - width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                         // With rotation, the margins are re-read from um after agr has seen the
@@ -896,7 +894,7 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 // After this resync the vertical margin is measured at the top,
                                 // because top is the fixed edge for this handle.
-                                agr((double)ub, right, top, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr((double)ub, right, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 marginX = um.Right - right;
                                 marginY = top - um.Top;
                             }
@@ -925,7 +923,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 bottom = ts.bv(origin.Y) - marginY;
                                 top = bottom - height;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = um.Right - right;
                                 marginY = top - um.Top;
@@ -966,7 +964,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 left = ts.bu(origin.X) + marginX;
                                 right = left + width;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = um.Right - right;
                                 marginY = top - um.Top;
@@ -1003,7 +1001,7 @@ namespace Gartavan.ImageKit.Win
                             left = right - width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                         if (ve != 0.0F)
                         {
@@ -1107,7 +1105,7 @@ namespace Gartavan.ImageKit.Win
                                     left = uc - width;
                                     bottom = ue;
                                 }
-                                agr(left, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 // The horizontal margin is taken at the left here, because left is
                                 // the fixed edge for this corner.
                                 marginX = left - um.Left;
@@ -1137,7 +1135,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 top = ts.bv(origin.Y) + marginY;
                                 bottom = top + height;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - um.Left;
                                 marginY = um.Bottom - bottom;
@@ -1178,7 +1176,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 right = ts.bu(origin.X) - marginX;
                                 left = right - width;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - um.Left;
                                 marginY = um.Bottom - bottom;
@@ -1214,7 +1212,7 @@ namespace Gartavan.ImageKit.Win
                             right = left + width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                         if (ve != 0.0F)
@@ -1318,7 +1316,7 @@ namespace Gartavan.ImageKit.Win
                                     left = uc - width;
                                     top = ud;
                                 }
-                                agr(left, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 marginX = left - um.Left;
                                 marginY = top - um.Top;
                             }
@@ -1347,7 +1345,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 bottom = ts.bv(origin.Y) - marginY;
                                 top = bottom - height;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - um.Left;
                                 marginY = top - um.Top;
@@ -1389,7 +1387,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 right = ts.bu(origin.X) - marginX;
                                 left = right - width;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - um.Left;
                                 marginY = top - um.Top;
@@ -1425,7 +1423,7 @@ namespace Gartavan.ImageKit.Win
                             right = left + width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Common.KindOfEdit.Image, false);
+                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                         if (ve != 0.0F)
                         {

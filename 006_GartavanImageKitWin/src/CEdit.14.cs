@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using Gartavan.ImageKit.Scan;
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win
 {

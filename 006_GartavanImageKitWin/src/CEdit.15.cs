@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Gartavan.ImageKit.Common;
 using System.Collections.Generic;
 
 

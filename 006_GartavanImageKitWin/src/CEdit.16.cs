@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Scan;
 namespace Gartavan.ImageKit.Win
 {
 	public partial class CEdit : IDisposable

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Scan;
 namespace Gartavan.ImageKit.Win {
     public partial class CEdit : IDisposable {
         /// <summary>

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Windows.Forms;
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Scan;
 
 namespace Gartavan.ImageKit.Win
 {

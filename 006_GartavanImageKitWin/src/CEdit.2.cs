@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using aa;
 using System.IO;
 using System.ComponentModel;
 using System.CodeDom.Compiler;

@@ -6,8 +6,6 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Gartavan.ImageKit.Common.Win;
-using Gartavan.ImageKit.Scan;
 
 namespace Gartavan.ImageKit.Win
 {

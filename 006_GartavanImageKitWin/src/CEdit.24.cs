@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Scan;
 namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable

@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win {
 				drawPoints, uk.Kind, uk.AspectRatio, uk.WordWrap)) {
 				// A point set that fails validation is reported as InvalidColor, not as a geometry
 				// error.
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidColor;
+				tp.ou = Gartavan.ImageKit.Error.InvalidColor;
 				return false;
 			}
 
@@ -172,7 +172,7 @@ namespace Gartavan.ImageKit.Win {
 
 			if (!brm(
 				uk.Kind)) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -195,7 +195,7 @@ namespace Gartavan.ImageKit.Win {
 
 			if (!brm(
 				uk.Kind)) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -217,7 +217,7 @@ namespace Gartavan.ImageKit.Win {
 
 			if (!brm(
 				uk.Kind)) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -241,7 +241,7 @@ namespace Gartavan.ImageKit.Win {
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline
 				&& uk.Kind != KindOfEdit.Pen) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -263,7 +263,7 @@ namespace Gartavan.ImageKit.Win {
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline
 				&& uk.Kind != KindOfEdit.Pen) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -285,7 +285,7 @@ namespace Gartavan.ImageKit.Win {
 
 			if (!ags(
 				uk.Kind)) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -306,7 +306,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -327,7 +327,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -348,7 +348,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -369,7 +369,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -388,7 +388,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -409,7 +409,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -430,7 +430,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Pen) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -451,7 +451,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.RoundRectangle && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -503,7 +503,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -524,7 +524,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -545,7 +545,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -566,7 +566,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -587,7 +587,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -608,7 +608,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -630,7 +630,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -658,7 +658,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -680,7 +680,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -701,7 +701,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -722,7 +722,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -744,7 +744,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -765,7 +765,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -786,7 +786,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -807,7 +807,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -830,7 +830,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// This is also allowed for kinds other than Image while adw is set.
 			if (uk.Kind != KindOfEdit.Image && !adw) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -856,7 +856,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Image) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
@@ -878,7 +878,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (uk.Kind != KindOfEdit.Image) {
-				tp.ou = Gartavan.ImageKit.Win.Error.InvalidSetMethod;
+				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Gartavan.ImageKit.Win;
-using Gartavan.ImageKit.Common;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;

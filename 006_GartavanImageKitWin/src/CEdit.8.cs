@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win
 {

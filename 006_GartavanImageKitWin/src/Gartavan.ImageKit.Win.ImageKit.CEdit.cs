@@ -1,4 +1,3 @@
-using Gartavan.ImageKit.Win.save;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win
 {
@@ -16,7 +15,7 @@ namespace Gartavan.ImageKit.Win
     public class IkShapePropertyDialog : System.Windows.Forms.Form
     {
         private Gartavan.ImageKit.Win.ImageKit iik;
-        private Gartavan.ImageKit.EDIT_OBJECT useri;
+        private Gartavan.ImageKit.Win.EDIT_OBJECT useri;
         private string imgfile;
         private System.ComponentModel.IContainer components;
 

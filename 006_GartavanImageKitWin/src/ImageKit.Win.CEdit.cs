@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win
 {
