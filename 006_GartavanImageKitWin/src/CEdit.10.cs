@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					// Text and Stamp get pen padding only when they have a border, because a
 					// borderless one draws no stroke outside its box. Image never gets it.
-					if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || uk.Border == true)
+					if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || selectedObject.Border == true)
 					{
 						padX += (float)(penWidth / 2.0 * tp.ll);
 						padY += (float)(penWidth / 2.0 * tp.lm);
@@ -70,7 +70,7 @@ namespace Gartavan.ImageKit.Win
 
 			//考虑到笔画的向外延伸，扩大定界矩形范围
 			//无边框的文字图元、图章图元不考虑该问题
-			if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || uk.Border == true)
+			if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || selectedObject.Border == true)
 			{
 				left -= padX;
 				right += padX;
@@ -93,7 +93,7 @@ namespace Gartavan.ImageKit.Win
 			float halfHeight = 0;
 			//矩形、圆角矩形、文字、封包图元及矩形边框的图章按对角线计算
 			bool byDiagonal = kind == KindOfEdit.Rectangle || kind == KindOfEdit.RoundRectangle || kind == KindOfEdit.Text || kind == KindOfEdit.Image
-				|| (kind == KindOfEdit.Stamp && (uk.BorderShape == Shape.Rectangle || uk.BorderShape == Shape.RoundRectangle));
+				|| (kind == KindOfEdit.Stamp && (selectedObject.BorderShape == Shape.Rectangle || selectedObject.BorderShape == Shape.RoundRectangle));
 			if (byDiagonal)
 			{
 				if (right - left != 0)
@@ -135,7 +135,7 @@ namespace Gartavan.ImageKit.Win
 				}
 			}
 			//椭圆
-			else if (kind == KindOfEdit.Ellipse || (kind == KindOfEdit.Stamp && uk.BorderShape == Shape.Ellipse))
+			else if (kind == KindOfEdit.Ellipse || (kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse))
 			{
 				double sweep = 90;
 				double semiX = right - center.X;
@@ -334,10 +334,10 @@ namespace Gartavan.ImageKit.Win
 				if (xp == 0) { return;}
 				int index = xp - 1;
 				double slope = 0;
-				uk = tx[index];
+				selectedObject = tx[index];
 				ve = tx[index].Angle;
 				//椭圆图元和椭圆图章的定界矩形角度
-				if ((uk.Kind == KindOfEdit.Stamp && uk.BorderShape == Shape.Ellipse) || (uk.Kind == KindOfEdit.Ellipse && uk.BrushKind != KindOfBrush.Hollow))
+				if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.Hollow))
 				{
 					// An ellipse looks the same after a 180 degree turn, so angles in (180, 270]
 					// and [-270, -180) are folded back by 180 before vg is reduced mod 360. For
@@ -351,21 +351,21 @@ namespace Gartavan.ImageKit.Win
 					vg = vg % 360;
 				}
 				
-				if (brm(uk.Kind) == false) {
+				if (brm(selectedObject.Kind) == false) {
 					//直接使用图元坐标系中的坐标值，可不经单位转化
-					vw = new Rectangle(uk.DrawPoints[0].X,uk.DrawPoints[0].Y,uk.DrawPoints[1].X-uk.DrawPoints[0].X,uk.DrawPoints[1].Y - uk.DrawPoints[0].Y);
+					backScreenRect = new Rectangle(selectedObject.DrawPoints[0].X,selectedObject.DrawPoints[0].Y,selectedObject.DrawPoints[1].X-selectedObject.DrawPoints[0].X,selectedObject.DrawPoints[1].Y - selectedObject.DrawPoints[0].Y);
 					 
 					// slope stays 0 when the two draw points share an X, which avoids dividing by
 					// zero. A Text or Stamp shape then gets vj = 0.
-					if (uk.DrawPoints[0].X != uk.DrawPoints[1].X) {
-						slope = (uk.DrawPoints[1].Y - uk.DrawPoints[0].Y) * 1.0 / (uk.DrawPoints[1].X - uk.DrawPoints[0].X);	
+					if (selectedObject.DrawPoints[0].X != selectedObject.DrawPoints[1].X) {
+						slope = (selectedObject.DrawPoints[1].Y - selectedObject.DrawPoints[0].Y) * 1.0 / (selectedObject.DrawPoints[1].X - selectedObject.DrawPoints[0].X);	
 					}
 				}
 				//图元中心锚
-				vi = new PointF((float)uk.DrawPoints[0].X + (float)(uk.DrawPoints[1].X - uk.DrawPoints[0].X) / 2,
-								(float)uk.DrawPoints[0].Y + (float)(uk.DrawPoints[1].Y - uk.DrawPoints[0].Y) / 2);
+				workPointF1 = new PointF((float)selectedObject.DrawPoints[0].X + (float)(selectedObject.DrawPoints[1].X - selectedObject.DrawPoints[0].X) / 2,
+								(float)selectedObject.DrawPoints[0].Y + (float)(selectedObject.DrawPoints[1].Y - selectedObject.DrawPoints[0].Y) / 2);
 
-				if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp) {
+				if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp) {
 					vj = (float)(Math.Atan(Math.Abs(slope)) * 180 / Math.PI);
 				}
 
@@ -424,10 +424,10 @@ namespace Gartavan.ImageKit.Win
 			int offsetX = 0;
 			int offsetY = 0;
 
-			// offsetX and offsetY hold the gap between the shape edge and um at the start of the
+			// offsetX and offsetY hold the gap between the shape edge and m_CursorBounds at the start of the
 			// drag. The range limits below are raised by this gap so the margin is kept.
-			offsetX = ub - System.Convert.ToInt32(um.Left);
-			offsetY = ud - System.Convert.ToInt32(um.Top);
+			offsetX = ub - System.Convert.ToInt32(m_CursorBounds.Left);
+			offsetY = ud - System.Convert.ToInt32(m_CursorBounds.Top);
 			//图元宽度
 			int width = uc - ub;
 			//图元高度
@@ -485,17 +485,17 @@ namespace Gartavan.ImageKit.Win
 			};
 			//多边形和折线需更改图元的每个角点以达到更改区域的目的
 			//存储最初图元的每个角点对于定界矩形的右下角的差值
-			if (brm(uk.Kind))
+			if (brm(selectedObject.Kind))
 			{
 				int dx = 0;
 				int dy = 0;
-				// Each point is stored by its distance from vw's bottom-right corner, so the whole
-				// shape moves rigidly. For example, with vw.Right = 200 and a point at X 150, dx =
+				// Each point is stored by its distance from backScreenRect's bottom-right corner, so the whole
+				// shape moves rigidly. For example, with backScreenRect.Right = 200 and a point at X 150, dx =
 				// 50, so with newRight = 300 the point lands at 250.
 				for (int i = 0; i < tx[xp - 1].DrawPoints.Length; i++)
 				{
-					dx = vw.Right - tx[xp - 1].DrawPoints[i].X;
-					dy = vw.Bottom - tx[xp - 1].DrawPoints[i].Y;
+					dx = backScreenRect.Right - tx[xp - 1].DrawPoints[i].X;
+					dy = backScreenRect.Bottom - tx[xp - 1].DrawPoints[i].Y;
 					//求出实际值还要取决于本次的移动量
 					ty.Add(new Point(newRight - dx, newBottom - dy));
 				}
@@ -511,7 +511,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void A(int x, int y)
         {
-            switch (uk.Kind)
+            switch (selectedObject.Kind)
             {
                 case KindOfEdit.Line:
                 case KindOfEdit.Polyline:
@@ -524,7 +524,7 @@ namespace Gartavan.ImageKit.Win
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    if (uk.WordWrap==false && xr==false)
+                    if (selectedObject.WordWrap==false && xr==false)
                     {
                         d(x, y);
                     }
@@ -553,24 +553,24 @@ namespace Gartavan.ImageKit.Win
             if (tp.ll > 0 && tp.lm > 0)
             {
                 //宽度
-                penHalfX = (float)(uk.PenWidth / 2.0 * tp.ll);
+                penHalfX = (float)(selectedObject.PenWidth / 2.0 * tp.ll);
                 //高度
-                penHalfY = (float)(uk.PenWidth / 2.0 * tp.lm);
+                penHalfY = (float)(selectedObject.PenWidth / 2.0 * tp.lm);
             }
             //修改宽度左右鼠标拖动产生的量
-            double dragX = ub - (um.Left + penHalfX);
+            double dragX = ub - (m_CursorBounds.Left + penHalfX);
             // dragX and dragY record how far the grabbed edge sits from the pointer, so the edge
             // does not jump to the cursor on the first move. When ub > uc, the offset is taken
-            // from um's right side instead.
+            // from m_CursorBounds's right side instead.
             if (ub > uc)
             {
-                dragX = um.Right - penHalfX - ub;
+                dragX = m_CursorBounds.Right - penHalfX - ub;
             }
             //修改高度上下鼠标拖动产生的量
-            double dragY = ud - (um.Top + penHalfY);
+            double dragY = ud - (m_CursorBounds.Top + penHalfY);
             if (ud > ue)
             {
-                dragY = um.Bottom - penHalfY - ud;
+                dragY = m_CursorBounds.Bottom - penHalfY - ud;
             };
             //越过对边时的坐标
             int mirrored = 0;
@@ -988,7 +988,7 @@ namespace Gartavan.ImageKit.Win
             {
                 //使用旋转后的定界矩形判断图元是否超出视口，
                 //超出视口的编辑恢复到编辑前的定界矩形
-                RectangleF bounds = agr(ub, uc, ud, ue, uk.PenWidth, ve, uk.Kind);
+                RectangleF bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
                 //90度倍数的角度逐边处理
                 if (ve % 90 == 0 && (xe == false || tp.mj == false))
                 {

@@ -20,7 +20,7 @@ namespace Gartavan.ImageKit.Win
             // side from it so the proportions stay fixed. For example, 200 wide and 50 high gives
             // 4.0, and a new width of 120 then means a height of 30. A zero-height box makes this
             // infinite.
-            double mdLineRate = Math.Abs(vw.Right - vw.Left) / (Math.Abs(vw.Bottom - vw.Top) * 1.0);
+            double mdLineRate = Math.Abs(backScreenRect.Right - backScreenRect.Left) / (Math.Abs(backScreenRect.Bottom - backScreenRect.Top) * 1.0);
             // Coordinates before the drag. They are written back if the new box would leave the
             // picture, so the object never ends up half outside.
             int nSaveStartX = ub;
@@ -30,24 +30,24 @@ namespace Gartavan.ImageKit.Win
 
             // Font size at the start of the drag. The new size is this value scaled by the height
             // ratio.
-            vh = uk.FontSize;
+            vh = selectedObject.FontSize;
             float dDiffX = 0.0F;
             float dDiffY = 0.0F;
 
             double dModify_mdDistance = 0.0;
             bool bOnly2Out = false;
 
-            // Gap between the handle-side edge and the bounds held in um, taken from whichever of
+            // Gap between the handle-side edge and the bounds held in m_CursorBounds, taken from whichever of
             // ub/uc is the larger, so the mouse position can be turned back into an edge
             // coordinate in the absolute-position branches.
-            double dEditStartCorner = (ub - um.Left);
+            double dEditStartCorner = (ub - m_CursorBounds.Left);
                 if (ub > uc)
-                    dEditStartCorner = (um.Right - ub);
+                    dEditStartCorner = (m_CursorBounds.Right - ub);
 
                 // Same gap for the vertical edge, chosen by comparing ud with ue.
-                double dEditEndCorner = (ud - um.Top);
+                double dEditEndCorner = (ud - m_CursorBounds.Top);
                 if (ud > ue)
-                    dEditEndCorner = (um.Bottom - ud);
+                    dEditEndCorner = (m_CursorBounds.Bottom - ud);
            
             //reduce the angle to one turn
 
@@ -73,7 +73,7 @@ namespace Gartavan.ImageKit.Win
                             if (bOnly2Out)
                             {
                                 dDiffX = ts.bu((float)mpPointOut.X) - ts.bu((float)_nMovePointX);
-                                dMdLeft = vw.Left - dDiffX;
+                                dMdLeft = backScreenRect.Left - dDiffX;
                             }
                             else
                                 dMdLeft = (double)ts.bu((float)_nMovePointX) + dEditStartCorner;
@@ -84,7 +84,7 @@ namespace Gartavan.ImageKit.Win
                             // When the box is wider than high, the mouse delta is halved, because
                             // height is derived from width and the box grows about its centre
                             // vertically.
-                            dMdLeft = vw.Left - dDiffX/2.0;
+                            dMdLeft = backScreenRect.Left - dDiffX/2.0;
                         }
                         else
                             dMdLeft = (double)ts.bu((float)_nMovePointX) + dEditStartCorner;
@@ -96,9 +96,9 @@ namespace Gartavan.ImageKit.Win
                             dMdLeft = dMdRight - 2;
                   
                         dModify_mdHeight = (uc - dMdLeft) / mdLineRate;
-                        // The height is split evenly above and below the centre vi.Y, so a side
+                        // The height is split evenly above and below the centre workPointF1.Y, so a side
                         // handle scales the box about its vertical middle.
-                        dLinePointY = vi.Y - dModify_mdHeight/2;
+                        dLinePointY = workPointF1.Y - dModify_mdHeight/2;
                         dBottom = dLinePointY + dModify_mdHeight;
 
                         break;
@@ -111,7 +111,7 @@ namespace Gartavan.ImageKit.Win
                             if (bOnly2Out)
                             {
                                 dDiffX = ts.bu((float)_nMovePointX) - ts.bu((float)mpPointOut.X);
-                                dMdRight = vw.Right + dDiffX;
+                                dMdRight = backScreenRect.Right + dDiffX;
                             }
                             else
                             {
@@ -121,7 +121,7 @@ namespace Gartavan.ImageKit.Win
                         else if(bOnly2Out)
 	                    {
 		                    dDiffX = ts.bu((float)_nMovePointX) - ts.bu((float)mpPointOut.X);
-                            dMdRight = vw.Right + dDiffX / 2.0;
+                            dMdRight = backScreenRect.Right + dDiffX / 2.0;
 	                    }
                         else
                         {
@@ -134,7 +134,7 @@ namespace Gartavan.ImageKit.Win
                             dMdRight = dMdLeft + 2;
                     
                         dModify_mdHeight = (dMdRight - ub) / mdLineRate;
-                        dLinePointY = vi.Y - dModify_mdHeight/2;
+                        dLinePointY = workPointF1.Y - dModify_mdHeight/2;
                         dBottom = dLinePointY + dModify_mdHeight;
 
                         break;
@@ -148,7 +148,7 @@ namespace Gartavan.ImageKit.Win
                                 if (bOnly2Out)
                                 {
                                     dDiffY = ts.bv((float)mpPointOut.Y) - ts.bv((float)_nMovePointY);
-                                    dLinePointY = vw.Top - dDiffY / 2.0;
+                                    dLinePointY = backScreenRect.Top - dDiffY / 2.0;
                                 }
                                 else
                                 {
@@ -160,7 +160,7 @@ namespace Gartavan.ImageKit.Win
                             else
                             {
                                 dDiffY = ts.bv((float)mpPointOut.Y) - ts.bv((float)_nMovePointY);
-                                dLinePointY = vw.Top - dDiffY;
+                                dLinePointY = backScreenRect.Top - dDiffY;
                             }
 
                             dBottom = ue;
@@ -171,9 +171,9 @@ namespace Gartavan.ImageKit.Win
                                 dLinePointY = ue - 2;
 
                             dModify_mdWidth = (dBottom - dLinePointY) * mdLineRate;
-                            // The width is centred on vi.X, so a top or bottom drag scales
+                            // The width is centred on workPointF1.X, so a top or bottom drag scales
                             // symmetrically left and right.
-                            dMdLeft = vi.X - dModify_mdWidth / 2;
+                            dMdLeft = workPointF1.X - dModify_mdWidth / 2;
 
                             dMdRight = dMdLeft + dModify_mdWidth;
                         
@@ -191,7 +191,7 @@ namespace Gartavan.ImageKit.Win
                                     if (bOnly2Out)
                                     {
                                         dDiffY = ts.bv((float)_nMovePointY) - ts.bv((float)mpPointOut.Y);
-                                        dBottom = vw.Bottom + dDiffY / 2.0;
+                                        dBottom = backScreenRect.Bottom + dDiffY / 2.0;
                                     }
                                     else
                                     {
@@ -204,7 +204,7 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     dDiffY = ts.bv((float)_nMovePointY) - ts.bv((float)mpPointOut.Y);
 
-                                    dBottom = vw.Bottom + dDiffY;
+                                    dBottom = backScreenRect.Bottom + dDiffY;
                                 }
 
                                 // The bottom must stay at least 2 units below the top.
@@ -212,7 +212,7 @@ namespace Gartavan.ImageKit.Win
                                     dBottom = dLinePointY + 2;
 
                                 dModify_mdWidth = (dBottom - dLinePointY) * mdLineRate;
-                                dMdLeft = vi.X - dModify_mdWidth / 2;
+                                dMdLeft = workPointF1.X - dModify_mdWidth / 2;
 
                                 dMdRight = dMdLeft + dModify_mdWidth;
                             break;
@@ -240,7 +240,7 @@ namespace Gartavan.ImageKit.Win
                         if (mdLineRate >= 1.0f)
                         {
                             //change left or top corner,so as to make long or high
-                            dMdLeft = vw.Left - dModify_mdDistance;
+                            dMdLeft = backScreenRect.Left - dModify_mdDistance;
                             // Corner drags keep a minimum of 5 units on the driven side, so the
                             // derived side cannot collapse or flip.
                             if (dMdLeft >= (dMdRight - 5))
@@ -254,7 +254,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            dLinePointY = vw.Top - dModify_mdDistance;
+                            dLinePointY = backScreenRect.Top - dModify_mdDistance;
                             if (dLinePointY >= (dBottom - 5))
                                 dLinePointY = dBottom - 5;
 
@@ -285,7 +285,7 @@ namespace Gartavan.ImageKit.Win
 
                         if (mdLineRate >= 1.0f)
                         {
-                            dMdLeft = vw.Left - dModify_mdDistance;
+                            dMdLeft = backScreenRect.Left - dModify_mdDistance;
                             if (dMdLeft >= (dMdRight - 5))
                                 dMdLeft = dMdRight - 5;
 
@@ -296,7 +296,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Growing downward: the delta is added to the old bottom, while the
                             // top stays where it was.
-                            dBottom = vw.Bottom + dModify_mdDistance;
+                            dBottom = backScreenRect.Bottom + dModify_mdDistance;
                             if (dBottom <= (dLinePointY + 5))
                                 dBottom = dLinePointY + 5;
                         
@@ -328,7 +328,7 @@ namespace Gartavan.ImageKit.Win
 
                         if (mdLineRate >= 1.0f)
                         {
-                            dMdRight = vw.Right + dModify_mdDistance;
+                            dMdRight = backScreenRect.Right + dModify_mdDistance;
                             if (dMdRight <= (dMdLeft + 5))
                                 dMdRight = dMdLeft + 5;
 
@@ -337,7 +337,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            dLinePointY = vw.Top - dModify_mdDistance;
+                            dLinePointY = backScreenRect.Top - dModify_mdDistance;
                             if (dLinePointY >= (dBottom - 5))
                                 dLinePointY = dBottom - 5;
 
@@ -367,7 +367,7 @@ namespace Gartavan.ImageKit.Win
 
                         if (mdLineRate >= 1.0f)
                         {
-                            dMdRight = vw.Right + dModify_mdDistance;
+                            dMdRight = backScreenRect.Right + dModify_mdDistance;
 
                             if (dMdRight <= (dMdLeft + 5))
                                 dMdRight = dMdLeft + 5;
@@ -376,7 +376,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            dBottom = vw.Bottom + dModify_mdDistance;
+                            dBottom = backScreenRect.Bottom + dModify_mdDistance;
                             if (dBottom <= (dLinePointY + 5))
                                 dBottom = dLinePointY + 5;
 
@@ -396,14 +396,14 @@ namespace Gartavan.ImageKit.Win
             // With a rotation, the edge offsets are taken again from the new left and top.
             if (ve != 0)
             {
-                dEditStartCorner = dMdLeft - um.Left;
-                dEditEndCorner = dLinePointY - um.Top;
+                dEditStartCorner = dMdLeft - m_CursorBounds.Left;
+                dEditEndCorner = dLinePointY - m_CursorBounds.Top;
             }
 
          
 
             //calculate font size
-            float FModify_NewFontSize = (float)(vh * ((dBottom - dLinePointY) * 1.0f / Math.Abs(vw.Bottom - vw.Top)));
+            float FModify_NewFontSize = (float)(vh * ((dBottom - dLinePointY) * 1.0f / Math.Abs(backScreenRect.Bottom - backScreenRect.Top)));
             // Clamped at 1 so that a very small box still gives a valid, measurable font.
             if (FModify_NewFontSize < 1.0f)
                 FModify_NewFontSize = 1.0f;
@@ -415,17 +415,17 @@ namespace Gartavan.ImageKit.Win
 
             // With a border or text effects, the box is rebuilt from the measured text size plus
             // the extra widths, so the decorations are not clipped.
-            if (uk.Border || aeq)
+            if (selectedObject.Border || aeq)
             {
-                Font ModifyFont = agr(uk.FontName, FModify_NewFontSize, uk.FontBold, uk.FontItalic, uk.FontStrikeout, uk.FontUnderline, 1.0f);
+                Font ModifyFont = agr(selectedObject.FontName, FModify_NewFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
                 SizeF mdModify_TextSize = new Size();
-                mdModify_TextSize = this.tp.CreateGraphics().MeasureString(uk.Text, ModifyFont);
+                mdModify_TextSize = this.tp.CreateGraphics().MeasureString(selectedObject.Text, ModifyFont);
 
                 // The border pen width is added once to both width and height.
                 double FModify_BorderWidth = 0;
-                if (uk.Border)
+                if (selectedObject.Border)
                 {
-                    FModify_BorderWidth = uk.PenWidth;
+                    FModify_BorderWidth = selectedObject.PenWidth;
                 }
 
                 double FModify_AppendWidth = 0;
@@ -434,23 +434,23 @@ namespace Gartavan.ImageKit.Win
                 {
                     // The outline adds to both sides. A shadow offset adds only along its own
                     // axis, and blur adds to both. Only positive values count.
-                    if (uk.TextBorderWidth > 0)
+                    if (selectedObject.TextBorderWidth > 0)
                     {
-                        FModify_AppendWidth = uk.TextBorderWidth;
-                        FModify_AppendHeight = uk.TextBorderWidth;
+                        FModify_AppendWidth = selectedObject.TextBorderWidth;
+                        FModify_AppendHeight = selectedObject.TextBorderWidth;
                     }
-                    if (uk.TextShadowOffsetX > 0)
+                    if (selectedObject.TextShadowOffsetX > 0)
                     {
-                        FModify_AppendWidth += uk.TextShadowOffsetX;
+                        FModify_AppendWidth += selectedObject.TextShadowOffsetX;
                     }
-                    if (uk.TextShadowOffsetY > 0)
+                    if (selectedObject.TextShadowOffsetY > 0)
                     {
-                        FModify_AppendHeight += uk.TextShadowOffsetY;
+                        FModify_AppendHeight += selectedObject.TextShadowOffsetY;
                     }
-                    if (uk.TextShadowBlur > 0)
+                    if (selectedObject.TextShadowBlur > 0)
                     {
-                        FModify_AppendWidth += uk.TextShadowBlur;
-                        FModify_AppendHeight += uk.TextShadowBlur;
+                        FModify_AppendWidth += selectedObject.TextShadowBlur;
+                        FModify_AppendHeight += selectedObject.TextShadowBlur;
                     }
 
 
@@ -464,19 +464,19 @@ namespace Gartavan.ImageKit.Win
                             // centre, and recompute the rest.
                             dMdLeft = dMdRight - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth);
                             // The height is the font line height times the number of lines in the
-                            // text, plus the extra widths, split evenly about vi.Y. For example, 3
+                            // text, plus the extra widths, split evenly about workPointF1.Y. For example, 3
                             // lines at 20 px with 4 px of extras give 64, which is 32 above and 32
                             // below.
-                            dLinePointY = vi.Y - ModifyFont.Height * uk.Text.Split('\n').Length * 0.5 - (FModify_BorderWidth + FModify_AppendHeight) / 2;
-                            dBottom = vi.Y + ModifyFont.Height * uk.Text.Split('\n').Length * 0.5 + (FModify_BorderWidth + FModify_AppendHeight) / 2;
+                            dLinePointY = workPointF1.Y - ModifyFont.Height * selectedObject.Text.Split('\n').Length * 0.5 - (FModify_BorderWidth + FModify_AppendHeight) / 2;
+                            dBottom = workPointF1.Y + ModifyFont.Height * selectedObject.Text.Split('\n').Length * 0.5 + (FModify_BorderWidth + FModify_AppendHeight) / 2;
                             break;
                         }
                     case 22:  //right
                         {
 
                             dMdRight = dMdLeft + mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth;
-                            dLinePointY = vi.Y - ModifyFont.Height * uk.Text.Split('\n').Length * 0.5 - (FModify_BorderWidth + FModify_AppendHeight) / 2;
-                            dBottom = vi.Y + ModifyFont.Height * uk.Text.Split('\n').Length * 0.5 + (FModify_BorderWidth + FModify_AppendHeight) / 2;
+                            dLinePointY = workPointF1.Y - ModifyFont.Height * selectedObject.Text.Split('\n').Length * 0.5 - (FModify_BorderWidth + FModify_AppendHeight) / 2;
+                            dBottom = workPointF1.Y + ModifyFont.Height * selectedObject.Text.Split('\n').Length * 0.5 + (FModify_BorderWidth + FModify_AppendHeight) / 2;
                             break;
                         }
                     case 31://top 
@@ -484,19 +484,19 @@ namespace Gartavan.ImageKit.Win
 
                             // The top and bottom handles keep the horizontal centre and the edge
                             // opposite the handle.
-                            dMdLeft = vi.X - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
-                            dMdRight = vi.X + (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
+                            dMdLeft = workPointF1.X - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
+                            dMdRight = workPointF1.X + (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
 
-                            dLinePointY = dBottom - (ModifyFont.Height * uk.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight);
+                            dLinePointY = dBottom - (ModifyFont.Height * selectedObject.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight);
                             break;
                         }
                     case 32://bottom                        
                         {
 
-                            dMdLeft = vi.X - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
-                            dMdRight = vi.X + (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
+                            dMdLeft = workPointF1.X - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
+                            dMdRight = workPointF1.X + (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth) / 2;
 
-                            dBottom = dLinePointY + ModifyFont.Height * uk.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight;
+                            dBottom = dLinePointY + ModifyFont.Height * selectedObject.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight;
                             break;
                         }
                     case 41://left top offset 
@@ -504,7 +504,7 @@ namespace Gartavan.ImageKit.Win
 
                             // Corner handles keep the two edges opposite the handle.
                             dMdLeft = dMdRight - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth);
-                            dLinePointY = dBottom - (ModifyFont.Height * uk.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight);
+                            dLinePointY = dBottom - (ModifyFont.Height * selectedObject.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight);
                             break;
                         }
                     case 42://left bottom offset 
@@ -512,21 +512,21 @@ namespace Gartavan.ImageKit.Win
 
 
                             dMdLeft = dMdRight - (mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth);
-                            dBottom = dLinePointY + ModifyFont.Height * uk.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight;
+                            dBottom = dLinePointY + ModifyFont.Height * selectedObject.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight;
                             break;
                         }
                     case 43://right top offset 
                         {
 
                             dMdRight = dMdLeft + mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth;
-                            dLinePointY = dBottom - (ModifyFont.Height * uk.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight);
+                            dLinePointY = dBottom - (ModifyFont.Height * selectedObject.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight);
                             break;
                         }
                     case 44://right bottom offset 
                         {
 
                             dMdRight = dMdLeft + mdModify_TextSize.Width + FModify_BorderWidth + FModify_AppendWidth;
-                            dBottom = dLinePointY + ModifyFont.Height * uk.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight;
+                            dBottom = dLinePointY + ModifyFont.Height * selectedObject.Text.Split('\n').Length + FModify_BorderWidth + FModify_AppendHeight;
                             break;
                         }
                     default:
@@ -536,7 +536,7 @@ namespace Gartavan.ImageKit.Win
 
             // Rounds to whole pixels and obtains the screen rectangle with pen width and rotation
             // applied. That rotated rectangle is the one checked against the picture.
-            scrNewLine = agr(Convert.ToInt32(dMdLeft), Convert.ToInt32(dMdRight), Convert.ToInt32(dLinePointY), Convert.ToInt32(dBottom), uk.PenWidth, ve, uk.Kind);
+            scrNewLine = agr(Convert.ToInt32(dMdLeft), Convert.ToInt32(dMdRight), Convert.ToInt32(dLinePointY), Convert.ToInt32(dBottom), selectedObject.PenWidth, ve, selectedObject.Kind);
 
             bool bRollBack = false;
 
@@ -568,9 +568,9 @@ namespace Gartavan.ImageKit.Win
                 uf = FModify_NewFontSize;
             }
 
-            // uk.FontSize is always written, even after a rollback, so the object matches the
+            // selectedObject.FontSize is always written, even after a rollback, so the object matches the
             // stored size.
-            uk.FontSize = uf;
+            selectedObject.FontSize = uf;
         }
 
         /// <summary>
@@ -581,7 +581,7 @@ namespace Gartavan.ImageKit.Win
         void TextChangeRoutePointer(double _nRoutePointLong)
         {
             // The length along the rotation axis is split into half-width (cosine) and half-height
-            // (sine) about the centre vi. For example, at 0 degrees, a length of 80 gives a box
+            // (sine) about the centre workPointF1. For example, at 0 degrees, a length of 80 gives a box
             // 160 wide and 0 high.
             double dDiffX = Math.Abs(Math.Cos(vj * (Math.PI / 180)) * _nRoutePointLong);
             double dDiffY = Math.Abs(Math.Sin(vj * (Math.PI / 180)) * _nRoutePointLong);
@@ -599,63 +599,63 @@ namespace Gartavan.ImageKit.Win
             try
             {
                 //change the width
-                ub = Convert.ToInt32(vi.X - dDiffX);
+                ub = Convert.ToInt32(workPointF1.X - dDiffX);
                 uc = Convert.ToInt32(ub + dDiffX * 2);
                 //change the height
-                ud = Convert.ToInt32(vi.Y - dDiffY);
+                ud = Convert.ToInt32(workPointF1.Y - dDiffY);
                 ue = Convert.ToInt32(ud + dDiffY * 2);
 
                 //change the font size
-                dFontSize = (float)(vh * (dDiffY * 2 / Math.Abs(vw.Bottom - vw.Top)));
+                dFontSize = (float)(vh * (dDiffY * 2 / Math.Abs(backScreenRect.Bottom - backScreenRect.Top)));
 
                 // A lower limit of 1.2 keeps the font valid when the sine term is near zero.
                 if (dFontSize < 1.2)
                     dFontSize = 1.2f;
 
-                Font font = agr(uk.FontName, dFontSize, uk.FontBold, uk.FontItalic, uk.FontStrikeout, uk.FontUnderline, 1.0f);
+                Font font = agr(selectedObject.FontName, dFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
                 SizeF ModifyFontSize = new Size();
-                ModifyFontSize = tp.CreateGraphics().MeasureString(uk.Text, font);
+                ModifyFontSize = tp.CreateGraphics().MeasureString(selectedObject.Text, font);
 
                 //if we don't use auto wrap ,we should keep the text in one line
-                if (!uk.WordWrap && dDiffX * 2 < ModifyFontSize.Width)
+                if (!selectedObject.WordWrap && dDiffX * 2 < ModifyFontSize.Width)
                 {
                     dDiffX = ModifyFontSize.Width / 2;
                 }
 
                 RectangleF NewLine;
                 //make the edit line bigger,so that have place for border and text border and text shadow
-                if (uk.Border || aeq)
+                if (selectedObject.Border || aeq)
                 {
                     double dModify_Width = ModifyFontSize.Width;
                     // The height is the font line height times the line count, and is an integer;
                     // the extra widths are added below.
-                    int nModify_Height = font.Height * uk.Text.Split('\n').Length;
+                    int nModify_Height = font.Height * selectedObject.Text.Split('\n').Length;
 
-                    if (uk.Border)
+                    if (selectedObject.Border)
                     {
-                        dModify_Width += uk.PenWidth;
-                        nModify_Height += uk.PenWidth;
+                        dModify_Width += selectedObject.PenWidth;
+                        nModify_Height += selectedObject.PenWidth;
                     }
 
                     if (aeq)
                     {
-                        if (uk.TextBorderWidth > 0)
+                        if (selectedObject.TextBorderWidth > 0)
                         {
-                            dModify_Width += uk.TextBorderWidth;
-                            nModify_Height += uk.TextBorderWidth;
+                            dModify_Width += selectedObject.TextBorderWidth;
+                            nModify_Height += selectedObject.TextBorderWidth;
                         }
-                        if (uk.TextShadowOffsetX > 0)
+                        if (selectedObject.TextShadowOffsetX > 0)
                         {
-                            dModify_Width += uk.TextShadowOffsetX;
+                            dModify_Width += selectedObject.TextShadowOffsetX;
                         }
-                        if (uk.TextShadowOffsetY > 0)
+                        if (selectedObject.TextShadowOffsetY > 0)
                         {
-                            nModify_Height += uk.TextShadowOffsetY;
+                            nModify_Height += selectedObject.TextShadowOffsetY;
                         }
-                        if (uk.TextShadowBlur > 0)
+                        if (selectedObject.TextShadowBlur > 0)
                         {
-                            dModify_Width += uk.TextShadowBlur;
-                            nModify_Height += uk.TextShadowBlur;
+                            dModify_Width += selectedObject.TextShadowBlur;
+                            nModify_Height += selectedObject.TextShadowBlur;
                         }
 
                     }
@@ -670,7 +670,7 @@ namespace Gartavan.ImageKit.Win
                     ue = Convert.ToInt32(change_LineCenterPoint.Y + nModify_Height / 2.0);
                 }
 
-                NewLine = agr(ub, uc, ud, ue, uk.PenWidth, ve, uk.Kind);
+                NewLine = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
 
                 bool bRollBack = false;
 
@@ -685,8 +685,8 @@ namespace Gartavan.ImageKit.Win
                         ud = nTempStartY;
                         ue = nTempEndY;
 
-                        dDiffX = Convert.ToInt32(vi.X - ub);
-                        dDiffY = Convert.ToInt32(vi.Y - ud);
+                        dDiffX = Convert.ToInt32(workPointF1.X - ub);
+                        dDiffY = Convert.ToInt32(workPointF1.Y - ud);
 
                         bRollBack = true;
                     }
@@ -704,14 +704,14 @@ namespace Gartavan.ImageKit.Win
                 ud = nTempStartY;
                 ue = nTempEndY;
 
-                dDiffX = Convert.ToInt32(vi.X - ub);
-                dDiffY = Convert.ToInt32(vi.Y - ud);
+                dDiffX = Convert.ToInt32(workPointF1.X - ub);
+                dDiffY = Convert.ToInt32(workPointF1.Y - ud);
             }
 
 
             // Always written back, so the object's font size matches uf whether the change was
             // applied or not.
-            uk.FontSize = uf;
+            selectedObject.FontSize = uf;
 
         }
     }

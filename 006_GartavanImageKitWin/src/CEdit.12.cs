@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win
             // the frame is handled as rotated, so dragging one edge grows the frame about its
             // centre in both directions. The modulo keeps the sign of ve, which is why Math.Abs is
             // applied before the range checks.
-            if (uk.Kind == KindOfEdit.Image && Math.Abs(ve % 360.0F) > 45.0F && Math.Abs(ve % 360.0F) < 135.0F || Math.Abs(ve % 360.0F) > 225.0F && Math.Abs(ve % 360.0F) < 315.0F)
+            if (selectedObject.Kind == KindOfEdit.Image && Math.Abs(ve % 360.0F) > 45.0F && Math.Abs(ve % 360.0F) < 135.0F || Math.Abs(ve % 360.0F) > 225.0F && Math.Abs(ve % 360.0F) < 315.0F)
             {
                 isRotated = true;
             }
@@ -37,20 +37,20 @@ namespace Gartavan.ImageKit.Win
             double marginX = 0.0D;
             double marginY = 0.0D;
             // These margins are only measured when ve is not zero. Each one is taken from the side
-            // of um that lies nearer to the current ub/uc or ud/ue, depending on which of the pair
+            // of m_CursorBounds that lies nearer to the current ub/uc or ud/ue, depending on which of the pair
             // is greater. With ve at zero they stay 0, and the bound checks below then test
             // against zero margins.
             if (ve != 0.0F)
             {
-                marginX = ub - um.Left;
+                marginX = ub - m_CursorBounds.Left;
                 if (ub > uc)
                 {
-                    marginX = um.Right - ub;
+                    marginX = m_CursorBounds.Right - ub;
                 }
-                marginY = ud - um.Top;
+                marginY = ud - m_CursorBounds.Top;
                 if (ud > ue)
                 {
-                    marginY = um.Bottom - ud;
+                    marginY = m_CursorBounds.Bottom - ud;
                 }
             }
             // Each case handles one drag handle. Cases 21 and 22 move a vertical edge, 31 and 32
@@ -58,18 +58,18 @@ namespace Gartavan.ImageKit.Win
             switch (ux)
             {
                 case 21:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         // Free drag of a rotated frame from this handle. The horizontal drag
                         // distance is split in half between top and bottom, so the frame grows
                         // symmetrically. Dragging 20 units left moves top up by 10 and bottom down
                         // by 10. ub then shifts left by the same 10 and uc follows it, keeping
-                        // vw.Width.
-                        top = vw.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
-                        bottom = vw.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                        // backScreenRect.Width.
+                        top = backScreenRect.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                        bottom = backScreenRect.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
                         // Keeps at least 5 units between the two moving edges. Once the drag would
                         // collapse them, the else branch pins them to a band 5 units tall centred
-                        // on vi.Y: 2.5 above it and 2.5 below.
+                        // on workPointF1.Y: 2.5 above it and 2.5 below.
                         if (top < bottom - 5.0D)
                         {
                             // At exact multiples of 90 degrees, one axis check via agr decides. At
@@ -80,20 +80,20 @@ namespace Gartavan.ImageKit.Win
                             {
                                 ud = System.Convert.ToInt32(top);
                                 ue = System.Convert.ToInt32(bottom);
-                                ub = vw.Left - System.Convert.ToInt32((ts.bu(origin.X) - ts.bu(x)) / 2.0D);
-                                uc = ub + vw.Width;
+                                ub = backScreenRect.Left - System.Convert.ToInt32((ts.bu(origin.X) - ts.bu(x)) / 2.0D);
+                                uc = ub + backScreenRect.Width;
                                 return;
                             }
                         }
                         else
                         {
-                            ud = System.Convert.ToInt32(vi.Y - 2.5D);
-                            ue = System.Convert.ToInt32(vi.Y + 2.5D);
+                            ud = System.Convert.ToInt32(workPointF1.Y - 2.5D);
+                            ue = System.Convert.ToInt32(workPointF1.Y + 2.5D);
                             return;
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud)
                         {
@@ -107,34 +107,34 @@ namespace Gartavan.ImageKit.Win
                             if (System.Convert.ToInt32((uc - ub) * 1.0D / (ue - ud) * 10.0D) != System.Convert.ToInt32(ratio * 10.0D))
                             {
                                 // The frame has drifted from the ratio, so the height is rebuilt
-                                // from the current width and centred on vi.Y. The call to agr
-                                // refreshes um, and the margins are then re-read from it. This
+                                // from the current width and centred on workPointF1.Y. The call to agr
+                                // refreshes m_CursorBounds, and the margins are then re-read from it. This
                                 // keeps later bound checks in step with the corrected frame.
                                 height = (uc - ub) / ratio;
-                                top = vi.Y - height / 2.0D;
-                                bottom = vi.Y + height / 2.0D;
+                                top = workPointF1.Y - height / 2.0D;
+                                bottom = workPointF1.Y + height / 2.0D;
 
                                 agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = um.Right - uc;
-                                marginY = (um.Height - height) / 2.0D;
+                                marginX = m_CursorBounds.Right - uc;
+                                marginY = (m_CursorBounds.Height - height) / 2.0D;
                             }
                         }
-                        // When agr rejects the right side of um, uc is pulled in by marginX
+                        // When agr rejects the right side of m_CursorBounds, uc is pulled in by marginX
                         // through agq. Height and the vertical centring are then rebuilt so the
                         // ratio still holds before the drag itself is applied.
-                        if (!agr(System.Convert.ToInt32(um.Right), 0.0D, yr))
+                        if (!agr(System.Convert.ToInt32(m_CursorBounds.Right), 0.0D, yr))
                         {
                             uc = agq(uc, marginX);
                             height = (uc - ub) * 1.0D / ratio;
-                            top = vi.Y - height / 2.0D;
-                            bottom = vi.Y + height / 2.0D;
+                            top = workPointF1.Y - height / 2.0D;
+                            bottom = workPointF1.Y + height / 2.0D;
 
                             agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
-                            marginX = um.Right - uc;
-                            marginY = (um.Height - height) / 2.0D;
+                            marginX = m_CursorBounds.Right - uc;
+                            marginY = (m_CursorBounds.Height - height) / 2.0D;
                         }
                     }
                     // The drag offset is carried by marginX, so the edge follows the pointer plus
@@ -143,7 +143,7 @@ namespace Gartavan.ImageKit.Win
                     // Minimum width under a fixed ratio wider than 1 is 5 times the ratio. This
                     // keeps the derived height at 5 or more. With ratio 2, left is held at uc -
                     // 10, which leaves a height of 5.
-                    if ((uk.AspectRatio && ratio > 1.0D))
+                    if ((selectedObject.AspectRatio && ratio > 1.0D))
                     {
                         if (left >= uc - 5.0D * ratio)
                         {
@@ -157,15 +157,15 @@ namespace Gartavan.ImageKit.Win
                             left = uc - 5;
                         }
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         // Under a fixed ratio, moving this edge changes the height too, and the
-                        // height stays centred on vi.Y. If the new top or bottom fails ags, that
+                        // height stays centred on workPointF1.Y. If the new top or bottom fails ags, that
                         // edge is clamped by brx. The height is then rebuilt from the unchanged uc
                         // - ub, so ub is not moved in those branches. Only when both pass is the
                         // new left accepted.
                         height = (uc - left) / ratio;
-                        top = vi.Y - height / 2.0D;
+                        top = workPointF1.Y - height / 2.0D;
                         bottom = top + height;
                         if (!ags(top, marginY, yr))
                         {
@@ -190,8 +190,8 @@ namespace Gartavan.ImageKit.Win
                         return;
                     }
                     // At angles that are multiples of 180 the plain agr check suffices. At any
-                    // other angle, agr is first called with the prospective frame so that um
-                    // reflects it, and then marginY is taken from um.Bottom. Both vertical edges
+                    // other angle, agr is first called with the prospective frame so that m_CursorBounds
+                    // reflects it, and then marginY is taken from m_CursorBounds.Bottom. Both vertical edges
                     // must pass before ub moves.
                     if (ve % 180.0F == 0.0F)
                     {
@@ -204,7 +204,7 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         agr(left, (double)uc, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
-                        marginY = um.Bottom - ue;
+                        marginY = m_CursorBounds.Bottom - ue;
                         if (ags(ud, marginY, yr) && ags(ue, marginY, yr))
                         {
                             ub = System.Convert.ToInt32(left);
@@ -213,67 +213,67 @@ namespace Gartavan.ImageKit.Win
                     }
                     return;
                 case 22:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         // Mirror of the left-handle rotated case with the drag sign reversed. A
                         // rightward drag grows the frame, and ub is rebuilt from uc so the width
-                        // stays vw.Width.
-                        top = vw.Top - (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
-                        bottom = vw.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                        // stays backScreenRect.Width.
+                        top = backScreenRect.Top - (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                        bottom = backScreenRect.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
                         if (top < bottom - 5.0D)
                         {
                             if ((ve % 90.0F == 0.0F && agr(right, 0.0D, yr) || ve % 90.0F != 0.0F && ags(top, marginY, yr) && ags(bottom, marginY, yr)))
                             {
                                 ud = System.Convert.ToInt32(top);
                                 ue = System.Convert.ToInt32(bottom);
-                                uc = vw.Right + System.Convert.ToInt32((ts.bu(x) - ts.bu(origin.X)) / 2.0F);
-                                ub = uc - vw.Width;
+                                uc = backScreenRect.Right + System.Convert.ToInt32((ts.bu(x) - ts.bu(origin.X)) / 2.0F);
+                                ub = uc - backScreenRect.Width;
                                 return;
                             }
                         }
                         else
                         {
-                            ud = System.Convert.ToInt32(vi.Y - 2.5D);
-                            ue = System.Convert.ToInt32(vi.Y + 2.5D);
+                            ud = System.Convert.ToInt32(workPointF1.Y - 2.5D);
+                            ue = System.Convert.ToInt32(workPointF1.Y + 2.5D);
                             return;
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud)
                         {
                             if (System.Convert.ToInt32((uc - ub) * 1.0D / (ue - ud) * 10.0D) != System.Convert.ToInt32(ratio * 10.0D))
                             {
                                 height = (uc - ub) / ratio;
-                                top = vi.Y - height / 2.0D;
-                                bottom = vi.Y + height / 2.0D;
+                                top = workPointF1.Y - height / 2.0D;
+                                bottom = workPointF1.Y + height / 2.0D;
 
                                 agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = um.Right - uc;
-                                marginY = (um.Height - height) / 2.0D;
+                                marginX = m_CursorBounds.Right - uc;
+                                marginY = (m_CursorBounds.Height - height) / 2.0D;
                             }
                         }
-                        // Mirrors the right-side check of the left handle, but tests um.Left and
+                        // Mirrors the right-side check of the left handle, but tests m_CursorBounds.Left and
                         // pulls ub in through agq.
-                        if (!agr(System.Convert.ToInt32(um.Left), 0.0D, yr))
+                        if (!agr(System.Convert.ToInt32(m_CursorBounds.Left), 0.0D, yr))
                         {
                             ub = agq(ub, marginX);
                             height = (uc - ub) * 1.0D / ratio;
-                            top = vi.Y - height / 2.0D;
-                            bottom = vi.Y + height / 2.0D;
+                            top = workPointF1.Y - height / 2.0D;
+                            bottom = workPointF1.Y + height / 2.0D;
 
                             agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                            marginX = um.Right - uc;
-                            marginY = (um.Height - height) / 2.0D;
+                            marginX = m_CursorBounds.Right - uc;
+                            marginY = (m_CursorBounds.Height - height) / 2.0D;
                         }
                     }
                     right = ts.bu(x) - marginX;
                     // Same minimum-width rule as the left handle: 5 times the ratio when the ratio
                     // exceeds 1, otherwise 5.
-                    if ((uk.AspectRatio && ratio > 1.0D))
+                    if ((selectedObject.AspectRatio && ratio > 1.0D))
                     {
                         if (right <= ub + 5.0D * ratio)
                         {
@@ -287,13 +287,13 @@ namespace Gartavan.ImageKit.Win
                             right = ub + 5;
                         }
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
-                        // Height follows the new right edge and stays centred on vi.Y. If top or
+                        // Height follows the new right edge and stays centred on workPointF1.Y. If top or
                         // bottom is clamped, the width used is the current uc - ub, so uc keeps
                         // its old value.
                         height = (right - ub) / ratio;
-                        top = vi.Y - height / 2.0D;
+                        top = workPointF1.Y - height / 2.0D;
                         bottom = top + height;
                         if (!ags(top, marginY, yr))
                         {
@@ -328,7 +328,7 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         agr((double)ub, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
-                        marginY = um.Bottom - ue;
+                        marginY = m_CursorBounds.Bottom - ue;
                         if (ags(ud, marginY, yr) && ags(ue, marginY, yr))
                         {
                             uc = System.Convert.ToInt32(right);
@@ -337,72 +337,72 @@ namespace Gartavan.ImageKit.Win
                     }
                     return;
                 case 31:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         // Rotated free drag from this handle. The vertical drag distance is split
                         // between left and right, so the frame widens about its centre while ud
-                        // shifts and ue keeps vw.Height.
-                        left = vw.Left - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
-                        right = vw.Right + (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
+                        // shifts and ue keeps backScreenRect.Height.
+                        left = backScreenRect.Left - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
+                        right = backScreenRect.Right + (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
                         // Minimum 5 units between left and right. On collapse the else branch pins
-                        // them to a band 5 units wide around vi.X.
+                        // them to a band 5 units wide around workPointF1.X.
                         if (left < right - 5.0D)
                         {
                             if ((ve % 90.0F == 0.0F && ags(top, 0.0D, yr) || ve % 90.0F != 0.0F && agr(left, marginX, yr) && agr(right, marginX, yr)))
                             {
                                 ub = System.Convert.ToInt32(left);
                                 uc = System.Convert.ToInt32(right);
-                                ud = vw.Top - System.Convert.ToInt32((ts.bv(origin.Y) - ts.bv(y)) / 2.0F);
-                                ue = ud + vw.Height;
+                                ud = backScreenRect.Top - System.Convert.ToInt32((ts.bv(origin.Y) - ts.bv(y)) / 2.0F);
+                                ue = ud + backScreenRect.Height;
                                 return;
                             }
                         }
                         else
                         {
-                            ub = System.Convert.ToInt32(vi.X - 2.5D);
-                            uc = System.Convert.ToInt32(vi.X + 2.5D);
+                            ub = System.Convert.ToInt32(workPointF1.X - 2.5D);
+                            uc = System.Convert.ToInt32(workPointF1.X + 2.5D);
                             return;
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud)
                         {
                             if (System.Convert.ToInt32((uc - ub) * 1.0D / (ue - ud) * 10.0D) != System.Convert.ToInt32(ratio * 10.0D))
                             {
                                 // Vertical handles resync the ratio from the height: width =
-                                // height times ratio, centred on vi.X.
+                                // height times ratio, centred on workPointF1.X.
                                 width = (ue - ud) * ratio;
-                                left = vi.X - width / 2.0D;
-                                right = vi.X + width / 2.0D;
+                                left = workPointF1.X - width / 2.0D;
+                                right = workPointF1.X + width / 2.0D;
 
                                 agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = (um.Width - width) / 2.0D;
-                                marginY = um.Bottom - ue;
+                                marginX = (m_CursorBounds.Width - width) / 2.0D;
+                                marginY = m_CursorBounds.Bottom - ue;
                             }
                         }
-                        // When the bottom of um fails ags, ue is pulled in by marginY through agw.
+                        // When the bottom of m_CursorBounds fails ags, ue is pulled in by marginY through agw.
                         // The width is then rebuilt so the ratio holds before the drag is applied.
-                        if (!ags(System.Convert.ToInt32(um.Bottom), 0.0D, yr))
+                        if (!ags(System.Convert.ToInt32(m_CursorBounds.Bottom), 0.0D, yr))
                         {
                             ue = agw(ue, marginY);
                             width = (ue - ud) * 1.0D * ratio;
-                            left = vi.X - width / 2.0D;
-                            right = vi.X + width / 2.0D;
+                            left = workPointF1.X - width / 2.0D;
+                            right = workPointF1.X + width / 2.0D;
 
                             agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                            marginX = (um.Width - width) / 2.0D;
-                            marginY = um.Bottom - ue;
+                            marginX = (m_CursorBounds.Width - width) / 2.0D;
+                            marginY = m_CursorBounds.Bottom - ue;
                         }
                     }
                     top = ts.bv(y) + marginY;
                     // For tall ratios below 1, the minimum height is 5 divided by the ratio, so
                     // the derived width stays at 5 or more. With ratio 0.5, top is held at ue -
                     // 10.
-                    if ((uk.AspectRatio && ratio < 1.0D))
+                    if ((selectedObject.AspectRatio && ratio < 1.0D))
                     {
                         if (top >= ue - 5.0D / ratio)
                         {
@@ -416,13 +416,13 @@ namespace Gartavan.ImageKit.Win
                             top = ue - 5;
                         }
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
-                        // Width follows the new top edge, centred on vi.X. A side that fails agr
+                        // Width follows the new top edge, centred on workPointF1.X. A side that fails agr
                         // is clamped by brw, and the width is then rebuilt from the unchanged ue -
                         // ud, so ud is not moved in that case.
                         width = (ue - top) * ratio;
-                        left = vi.X - width / 2.0D;
+                        left = workPointF1.X - width / 2.0D;
                         right = left + width;
                         if (!agr(left, marginX, yr))
                         {
@@ -447,7 +447,7 @@ namespace Gartavan.ImageKit.Win
                         return;
                     }
                     // Same angle split as the horizontal handles: a direct ags check at multiples
-                    // of 180 degrees. At other angles um is refreshed first and both horizontal
+                    // of 180 degrees. At other angles m_CursorBounds is refreshed first and both horizontal
                     // edges must pass.
                     if (ve % 180.0F == 0.0F)
                     {
@@ -460,7 +460,7 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         agr((double)ub, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
-                        marginX = um.Right - uc;
+                        marginX = m_CursorBounds.Right - uc;
                         if (agr(ub, marginX, yr) && agr(uc, marginX, yr))
                         {
                             ud = System.Convert.ToInt32(top);
@@ -469,65 +469,65 @@ namespace Gartavan.ImageKit.Win
                     }
                     return;
                 case 32:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         // Mirror of the previous rotated case for the opposite vertical handle. A
                         // downward drag widens the frame, and ud is rebuilt from ue.
-                        left = vw.Left - (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
-                        right = vw.Right + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
+                        left = backScreenRect.Left - (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
+                        right = backScreenRect.Right + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                         if (left < right - 5.0D)
                         {
                             if ((ve % 90.0F == 0.0F && ags(bottom, 0.0D, yr) || ve % 90.0F != 0.0F && agr(left, marginX, yr) && agr(right, marginX, yr)))
                             {
                                 ub = System.Convert.ToInt32(left);
                                 uc = System.Convert.ToInt32(right);
-                                ue = vw.Bottom + System.Convert.ToInt32((ts.bv(y) - ts.bv(origin.Y)) / 2.0F);
-                                ud = ue - vw.Height;
+                                ue = backScreenRect.Bottom + System.Convert.ToInt32((ts.bv(y) - ts.bv(origin.Y)) / 2.0F);
+                                ud = ue - backScreenRect.Height;
                                 return;
                             }
                         }
                         else
                         {
-                            ub = System.Convert.ToInt32(vi.X - 2.5D);
-                            uc = System.Convert.ToInt32(vi.X + 2.5D);
+                            ub = System.Convert.ToInt32(workPointF1.X - 2.5D);
+                            uc = System.Convert.ToInt32(workPointF1.X + 2.5D);
                             return;
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud)
                         {
                             if (System.Convert.ToInt32((uc - ub) * 1.0D / (ue - ud) * 10.0D) != System.Convert.ToInt32(ratio * 10.0D))
                             {
                                 width = (ue - ud) * ratio;
-                                left = vi.X - width / 2.0D;
-                                right = vi.X + width / 2.0D;
+                                left = workPointF1.X - width / 2.0D;
+                                right = workPointF1.X + width / 2.0D;
 
                                 agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = (um.Width - width) / 2.0D;
-                                marginY = um.Bottom - ue;
+                                marginX = (m_CursorBounds.Width - width) / 2.0D;
+                                marginY = m_CursorBounds.Bottom - ue;
                             }
                         }
-                        // Tests the top of um and pulls ud in through agw when it fails.
-                        if (!ags(System.Convert.ToInt32(um.Top), 0.0D, yr))
+                        // Tests the top of m_CursorBounds and pulls ud in through agw when it fails.
+                        if (!ags(System.Convert.ToInt32(m_CursorBounds.Top), 0.0D, yr))
                         {
                             ud = agw(ud, marginY);
                             width = (ue - ud) * 1.0D * ratio;
-                            left = vi.X - width / 2.0D;
-                            right = vi.X + width / 2.0D;
+                            left = workPointF1.X - width / 2.0D;
+                            right = workPointF1.X + width / 2.0D;
 
                             agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                            marginX = (um.Width - width) / 2.0D;
-                            marginY = um.Bottom - ue;
+                            marginX = (m_CursorBounds.Width - width) / 2.0D;
+                            marginY = m_CursorBounds.Bottom - ue;
                         }
                     }
                     bottom = ts.bv(y) - marginY;
                     // The minimum height rule matches the other vertical handle: 5 divided by the
                     // ratio below 1, otherwise 5.
-                    if ((uk.AspectRatio && ratio < 1.0D))
+                    if ((selectedObject.AspectRatio && ratio < 1.0D))
                     {
                         if (bottom <= ud + 5.0D / ratio)
                         {
@@ -541,10 +541,10 @@ namespace Gartavan.ImageKit.Win
                             bottom = ud + 5;
                         }
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         width = (bottom - ud) * ratio;
-                        left = vi.X - width / 2.0D;
+                        left = workPointF1.X - width / 2.0D;
                         right = left + width;
                         if (!agr(left, marginX, yr))
                         {
@@ -579,7 +579,7 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         agr((double)ub, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
-                        marginX = um.Right - uc;
+                        marginX = m_CursorBounds.Right - uc;
                         if (agr(ub, marginX, yr) && agr(uc, marginX, yr))
                         {
                             ue = System.Convert.ToInt32(bottom);
@@ -588,7 +588,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     return;
                 case 41:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         // When tp.mj is true the corner drag forces a square. The larger of the
                         // horizontal and vertical drag distances is applied to both top and left,
@@ -597,18 +597,18 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (origin.X - x >= origin.Y - y)
                             {
-                                top = vw.Top - (ts.bu(origin.X) - ts.bu(x));
-                                bottom = vw.Bottom;
+                                top = backScreenRect.Top - (ts.bu(origin.X) - ts.bu(x));
+                                bottom = backScreenRect.Bottom;
                                 height = bottom - top;
-                                left = vw.Left - (ts.bu(origin.X) - ts.bu(x));
+                                left = backScreenRect.Left - (ts.bu(origin.X) - ts.bu(x));
                                 right = left + height;
                             }
                             else
                             {
-                                top = vw.Top - (ts.bv(origin.Y) - ts.bv(y));
-                                bottom = vw.Bottom;
+                                top = backScreenRect.Top - (ts.bv(origin.Y) - ts.bv(y));
+                                bottom = backScreenRect.Bottom;
                                 height = bottom - top;
-                                left = vw.Left - (ts.bv(origin.Y) - ts.bv(y));
+                                left = backScreenRect.Left - (ts.bv(origin.Y) - ts.bv(y));
                                 right = left + height;
                             }
                         }
@@ -616,11 +616,11 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Without tp.mj, each drag component is split in half across both
                             // opposite edges, so the frame grows about its centre on both axes.
-                            top = vw.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
-                            bottom = vw.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                            top = backScreenRect.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                            bottom = backScreenRect.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
                             height = bottom - top;
-                            left = vw.Left - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
-                            right = left + vw.Width;
+                            left = backScreenRect.Left - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                            right = left + backScreenRect.Width;
                             left = left - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
                             right = right + (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
                             top = top - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
@@ -638,7 +638,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         // The ratio is only resynced when the pointer has moved less than 3 pixels
                         // from origin on both axes, which is at the start of the drag. This keeps
@@ -665,8 +665,8 @@ namespace Gartavan.ImageKit.Win
 
                                 agr((double)ub, right, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = um.Right - right;
-                                marginY = um.Bottom - bottom;
+                                marginX = m_CursorBounds.Right - right;
+                                marginY = m_CursorBounds.Bottom - bottom;
                             }
                         }
                         right = uc;
@@ -677,7 +677,7 @@ namespace Gartavan.ImageKit.Win
                         if (ratio >= 1.0D)
                         {
                             // When wm is true the edge is measured from the pointer origin plus
-                            // the margin. Otherwise it is measured from vw minus the drag
+                            // the margin. Otherwise it is measured from backScreenRect minus the drag
                             // distance.
                             if (wm == true)
                             {
@@ -685,7 +685,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                left = vw.Left - delta;
+                                left = backScreenRect.Left - delta;
                             }
                             if (left >= right - 5.0D * ratio)
                             {
@@ -693,7 +693,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             height = (right - left) / ratio;
                             // The same start-of-drag resync condition is repeated here. In that
-                            // case the frame is re-anchored at the origin and refitted inside um
+                            // case the frame is re-anchored at the origin and refitted inside m_CursorBounds
                             // on the right and bottom before any further clamping.
                             if (ue > ud && Math.Abs(x - origin.X) < 3 && Math.Abs(y - origin.Y) < 3 && System.Convert.ToInt32((uc - ub) * 1.0D / (ue - ud) * 10.0D) != System.Convert.ToInt32(ratio * 10.0D))
                             {
@@ -702,15 +702,15 @@ namespace Gartavan.ImageKit.Win
 
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = um.Right - right;
-                                marginY = um.Bottom - bottom;
-                                if (!agr(um.Right, 0.0D, yr))
+                                marginX = m_CursorBounds.Right - right;
+                                marginY = m_CursorBounds.Bottom - bottom;
+                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
                                 {
                                     right = brw(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(um.Bottom, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
                                     bottom = brx(bottom, marginY);
                                     height = (right - left) / ratio;
@@ -730,7 +730,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                top = vw.Top - delta;
+                                top = backScreenRect.Top - delta;
                             }
                             if (top >= bottom - 5.0D / ratio)
                             {
@@ -745,15 +745,15 @@ namespace Gartavan.ImageKit.Win
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
-                                marginX = um.Right - right;
-                                marginY = um.Bottom - bottom;
-                                if (!agr(um.Right, 0.0D, yr))
+                                marginX = m_CursorBounds.Right - right;
+                                marginY = m_CursorBounds.Bottom - bottom;
+                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
                                 {
                                     right = brw(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(um.Bottom, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
                                     bottom = brx(bottom, marginY);
                                     height = (right - left) / ratio;
@@ -786,12 +786,12 @@ namespace Gartavan.ImageKit.Win
                         agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
-                        // With rotation, the margins are re-read from um after agr has seen the
+                        // With rotation, the margins are re-read from m_CursorBounds after agr has seen the
                         // final frame, so the last acceptance test uses current bounds.
                         if (ve != 0.0F)
                         {
-                            marginX = um.Right - right;
-                            marginY = um.Bottom - bottom;
+                            marginX = m_CursorBounds.Right - right;
+                            marginY = m_CursorBounds.Bottom - bottom;
                         }
                         if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
                         {
@@ -827,7 +827,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     return;
                 case 42:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         if (tp.mj == true)
                         {
@@ -835,18 +835,18 @@ namespace Gartavan.ImageKit.Win
                             // and to the left. The fixed edge is top rather than bottom.
                             if (origin.X - x >= y - origin.Y)
                             {
-                                top = vw.Top;
-                                bottom = vw.Bottom + (ts.bu(origin.X) - ts.bu(x));
+                                top = backScreenRect.Top;
+                                bottom = backScreenRect.Bottom + (ts.bu(origin.X) - ts.bu(x));
                                 height = bottom - top;
-                                left = vw.Left - (ts.bu(origin.X) - ts.bu(x));
+                                left = backScreenRect.Left - (ts.bu(origin.X) - ts.bu(x));
                                 right = left + height;
                             }
                             else
                             {
-                                top = vw.Top;
-                                bottom = vw.Bottom + (ts.bv(y) - ts.bv(origin.Y));
+                                top = backScreenRect.Top;
+                                bottom = backScreenRect.Bottom + (ts.bv(y) - ts.bv(origin.Y));
                                 height = bottom - top;
-                                left = vw.Left - (ts.bv(y) - ts.bv(origin.Y));
+                                left = backScreenRect.Left - (ts.bv(y) - ts.bv(origin.Y));
                                 right = left + height;
                             }
                         }
@@ -854,11 +854,11 @@ namespace Gartavan.ImageKit.Win
                         {
                             // As in the other corner, the split is by halves, but the vertical
                             // half is taken from bottom and top is rebuilt to keep the height.
-                            top = vw.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
-                            bottom = vw.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                            top = backScreenRect.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                            bottom = backScreenRect.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
                             height = bottom - top;
-                            left = vw.Left - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
-                            right = left + vw.Width;
+                            left = backScreenRect.Left - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
+                            right = left + backScreenRect.Width;
                             left = left - (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                             right = right + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                             bottom = bottom + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
@@ -874,7 +874,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud && Math.Abs(x - origin.X) < 3 && Math.Abs(y - origin.Y) < 3)
                         {
@@ -895,8 +895,8 @@ namespace Gartavan.ImageKit.Win
                                 // After this resync the vertical margin is measured at the top,
                                 // because top is the fixed edge for this handle.
                                 agr((double)ub, right, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
-                                marginX = um.Right - right;
-                                marginY = top - um.Top;
+                                marginX = m_CursorBounds.Right - right;
+                                marginY = top - m_CursorBounds.Top;
                             }
                         }
                         right = uc;
@@ -912,7 +912,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                left = vw.Left - delta;
+                                left = backScreenRect.Left - delta;
                             }
                             if (left >= right - 5.0D * ratio)
                             {
@@ -925,15 +925,15 @@ namespace Gartavan.ImageKit.Win
                                 top = bottom - height;
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = um.Right - right;
-                                marginY = top - um.Top;
-                                if (!agr(um.Right, 0.0D, yr))
+                                marginX = m_CursorBounds.Right - right;
+                                marginY = top - m_CursorBounds.Top;
+                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
                                 {
                                     right = brw(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(um.Top, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
                                 {
                                     top = brx(top, marginY);
                                     height = (right - left) / ratio;
@@ -953,7 +953,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                bottom = vw.Bottom + delta;
+                                bottom = backScreenRect.Bottom + delta;
                             }
                             if (bottom <= top + 5.0D / ratio)
                             {
@@ -966,15 +966,15 @@ namespace Gartavan.ImageKit.Win
                                 right = left + width;
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = um.Right - right;
-                                marginY = top - um.Top;
-                                if (!agr(um.Right, 0.0D, yr))
+                                marginX = m_CursorBounds.Right - right;
+                                marginY = top - m_CursorBounds.Top;
+                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
                                 {
                                     right = brw(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(um.Top, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
                                 {
                                     top = brx(top, marginY);
                                     height = (right - left) / ratio;
@@ -1005,8 +1005,8 @@ namespace Gartavan.ImageKit.Win
 
                         if (ve != 0.0F)
                         {
-                            marginX = um.Right - right;
-                            marginY = top - um.Top;
+                            marginX = m_CursorBounds.Right - right;
+                            marginY = top - m_CursorBounds.Top;
                         }
                         if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
                         {
@@ -1042,7 +1042,7 @@ namespace Gartavan.ImageKit.Win
 
                     return;
                 case 43:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         if (tp.mj == true)
                         {
@@ -1050,28 +1050,28 @@ namespace Gartavan.ImageKit.Win
                             // left is set back by the height.
                             if (x - origin.X >= origin.Y - y)
                             {
-                                top = vw.Top - (ts.bu(x) - ts.bu(origin.X));
-                                bottom = vw.Bottom;
+                                top = backScreenRect.Top - (ts.bu(x) - ts.bu(origin.X));
+                                bottom = backScreenRect.Bottom;
                                 height = bottom - top;
-                                right = vw.Right + (ts.bu(x) - ts.bu(origin.X));
+                                right = backScreenRect.Right + (ts.bu(x) - ts.bu(origin.X));
                                 left = right - height;
                             }
                             else
                             {
-                                top = vw.Top - (ts.bv(origin.Y) - ts.bv(y));
-                                bottom = vw.Bottom;
+                                top = backScreenRect.Top - (ts.bv(origin.Y) - ts.bv(y));
+                                bottom = backScreenRect.Bottom;
                                 height = bottom - top;
-                                right = vw.Right + (ts.bv(origin.Y) - ts.bv(y));
+                                right = backScreenRect.Right + (ts.bv(origin.Y) - ts.bv(y));
                                 left = right - height;
                             }
                         }
                         else
                         {
-                            top = vw.Top - (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
-                            bottom = vw.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                            top = backScreenRect.Top - (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                            bottom = backScreenRect.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
                             height = bottom - top;
-                            right = vw.Right + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
-                            left = right - vw.Width;
+                            right = backScreenRect.Right + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                            left = right - backScreenRect.Width;
                             left = left - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
                             right = right + (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
                             top = top - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
@@ -1087,7 +1087,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud && Math.Abs(x - origin.X) < 3 && Math.Abs(y - origin.Y) < 3)
                         {
@@ -1108,8 +1108,8 @@ namespace Gartavan.ImageKit.Win
                                 agr(left, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 // The horizontal margin is taken at the left here, because left is
                                 // the fixed edge for this corner.
-                                marginX = left - um.Left;
-                                marginY = um.Bottom - bottom;
+                                marginX = left - m_CursorBounds.Left;
+                                marginY = m_CursorBounds.Bottom - bottom;
                             }
                         }
                         left = ub;
@@ -1124,7 +1124,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                right = vw.Right + delta;
+                                right = backScreenRect.Right + delta;
                             }
                             if (right <= left + 5.0D * ratio)
                             {
@@ -1137,15 +1137,15 @@ namespace Gartavan.ImageKit.Win
                                 bottom = top + height;
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = left - um.Left;
-                                marginY = um.Bottom - bottom;
-                                if (!agr(um.Left, 0.0D, yr))
+                                marginX = left - m_CursorBounds.Left;
+                                marginY = m_CursorBounds.Bottom - bottom;
+                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
                                 {
                                     left = brw(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(um.Bottom, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
                                     bottom = brx(bottom, marginY);
                                     height = (right - left) / ratio;
@@ -1165,7 +1165,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                top = vw.Top - delta;
+                                top = backScreenRect.Top - delta;
                             }
                             if (top >= bottom - 5.0D / ratio)
                             {
@@ -1178,15 +1178,15 @@ namespace Gartavan.ImageKit.Win
                                 left = right - width;
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = left - um.Left;
-                                marginY = um.Bottom - bottom;
-                                if (!agr(um.Left, 0.0D, yr))
+                                marginX = left - m_CursorBounds.Left;
+                                marginY = m_CursorBounds.Bottom - bottom;
+                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
                                 {
                                     left = brw(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(um.Bottom, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
                                     bottom = brx(bottom, marginY);
                                     height = (right - left) / ratio;
@@ -1217,8 +1217,8 @@ namespace Gartavan.ImageKit.Win
 
                         if (ve != 0.0F)
                         {
-                            marginX = left - um.Left;
-                            marginY = um.Bottom - bottom;
+                            marginX = left - m_CursorBounds.Left;
+                            marginY = m_CursorBounds.Bottom - bottom;
                         }
                         if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
                         {
@@ -1253,7 +1253,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     return;
                 case 44:
-                    if ((isRotated && !uk.AspectRatio))
+                    if ((isRotated && !selectedObject.AspectRatio))
                     {
                         if (tp.mj == true)
                         {
@@ -1261,28 +1261,28 @@ namespace Gartavan.ImageKit.Win
                             // and bottom and right grow by the larger drag distance.
                             if (x - origin.X >= y - origin.Y)
                             {
-                                top = vw.Top;
-                                bottom = vw.Bottom + (ts.bu(x) - ts.bu(origin.X));
+                                top = backScreenRect.Top;
+                                bottom = backScreenRect.Bottom + (ts.bu(x) - ts.bu(origin.X));
                                 height = bottom - top;
-                                right = vw.Right + (ts.bu(x) - ts.bu(origin.X));
+                                right = backScreenRect.Right + (ts.bu(x) - ts.bu(origin.X));
                                 left = right - height;
                             }
                             else
                             {
-                                top = vw.Top;
-                                bottom = vw.Bottom + (ts.bv(y) - ts.bv(origin.Y));
+                                top = backScreenRect.Top;
+                                bottom = backScreenRect.Bottom + (ts.bv(y) - ts.bv(origin.Y));
                                 height = bottom - top;
-                                right = vw.Right + (ts.bv(y) - ts.bv(origin.Y));
+                                right = backScreenRect.Right + (ts.bv(y) - ts.bv(origin.Y));
                                 left = right - height;
                             }
                         }
                         else
                         {
-                            top = vw.Top - (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
-                            bottom = vw.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                            top = backScreenRect.Top - (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                            bottom = backScreenRect.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
                             height = bottom - top;
-                            right = vw.Right + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
-                            left = right - vw.Width;
+                            right = backScreenRect.Right + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
+                            left = right - backScreenRect.Width;
                             left = left - (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                             right = right + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                             bottom = bottom + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
@@ -1298,7 +1298,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         return;
                     }
-                    if (uk.AspectRatio)
+                    if (selectedObject.AspectRatio)
                     {
                         if (ue > ud && Math.Abs(x - origin.X) < 3 && Math.Abs(y - origin.Y) < 3)
                         {
@@ -1317,8 +1317,8 @@ namespace Gartavan.ImageKit.Win
                                     top = ud;
                                 }
                                 agr(left, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
-                                marginX = left - um.Left;
-                                marginY = top - um.Top;
+                                marginX = left - m_CursorBounds.Left;
+                                marginY = top - m_CursorBounds.Top;
                             }
                         }
                         left = ub;
@@ -1333,7 +1333,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                right = vw.Right + delta;
+                                right = backScreenRect.Right + delta;
                             }
                             if (right <= left + 5.0D * ratio)
                             {
@@ -1347,15 +1347,15 @@ namespace Gartavan.ImageKit.Win
                                 top = bottom - height;
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = left - um.Left;
-                                marginY = top - um.Top;
-                                if (!agr(um.Left, 0.0D, yr))
+                                marginX = left - m_CursorBounds.Left;
+                                marginY = top - m_CursorBounds.Top;
+                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
                                 {
                                     left = brw(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(um.Top, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
                                 {
                                     top = brx(top, marginY);
                                     height = (right - left) / ratio;
@@ -1375,7 +1375,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             else
                             {
-                                bottom = vw.Bottom + delta;
+                                bottom = backScreenRect.Bottom + delta;
                             }
                             if (bottom <= top + 5.0D / ratio)
                             {
@@ -1389,15 +1389,15 @@ namespace Gartavan.ImageKit.Win
                                 left = right - width;
                                 agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
-                                marginX = left - um.Left;
-                                marginY = top - um.Top;
-                                if (!agr(um.Left, 0.0D, yr))
+                                marginX = left - m_CursorBounds.Left;
+                                marginY = top - m_CursorBounds.Top;
+                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
                                 {
                                     left = brw(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(um.Top, 0.0D, yr))
+                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
                                 {
                                     top = brx(top, marginY);
                                     height = (right - left) / ratio;
@@ -1427,8 +1427,8 @@ namespace Gartavan.ImageKit.Win
 
                         if (ve != 0.0F)
                         {
-                            marginX = left - um.Left;
-                            marginY = top - um.Top;
+                            marginX = left - m_CursorBounds.Left;
+                            marginY = top - m_CursorBounds.Top;
                         }
                         if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
                         {

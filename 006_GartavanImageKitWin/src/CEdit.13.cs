@@ -21,7 +21,7 @@ namespace Gartavan.ImageKit.Win
             double startAngle = 90D;
             double currentAngle = 90D;
             PointF center;
-            if (brm(uk.Kind))
+            if (brm(selectedObject.Kind))
             {
                 // Objects handled by brm are centred on the bounding box ub..uc by ud..ue. The
                 // rest are centred on the midpoint of their first two draw points.
@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                center = new PointF(Convert.ToSingle(Convert.ToDouble(uk.DrawPoints[0].X) + (Convert.ToDouble(uk.DrawPoints[1].X) - Convert.ToDouble(uk.DrawPoints[0].X)) / 2D), Convert.ToSingle(Convert.ToDouble(uk.DrawPoints[0].Y) + (Convert.ToDouble(uk.DrawPoints[1].Y) - Convert.ToDouble(uk.DrawPoints[0].Y)) / 2D));
+                center = new PointF(Convert.ToSingle(Convert.ToDouble(selectedObject.DrawPoints[0].X) + (Convert.ToDouble(selectedObject.DrawPoints[1].X) - Convert.ToDouble(selectedObject.DrawPoints[0].X)) / 2D), Convert.ToSingle(Convert.ToDouble(selectedObject.DrawPoints[0].Y) + (Convert.ToDouble(selectedObject.DrawPoints[1].Y) - Convert.ToDouble(selectedObject.DrawPoints[0].Y)) / 2D));
             }
             if (center.X != ts.bu(start.X))
             {
@@ -44,12 +44,12 @@ namespace Gartavan.ImageKit.Win
                 // crossed to the other side from the press point, 180 is added so the sweep stays
                 // continuous. For example, a press at slope 45 and a mouse on the far side at
                 // slope 45 becomes 225, a half turn.
-                if ((uk.Kind == KindOfEdit.Image || uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp || (uk.BrushKind != KindOfBrush.Empty && uk.Kind != KindOfEdit.Polygon && uk.Kind != KindOfEdit.Pen)) && Math.Sign(Convert.ToDouble(ts.bu(start.X)) - Convert.ToDouble(center.X)) != Math.Sign(Convert.ToDouble(ts.bu(mouseX)) - Convert.ToDouble(center.X)))
+                if ((selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp || (selectedObject.BrushKind != KindOfBrush.Empty && selectedObject.Kind != KindOfEdit.Polygon && selectedObject.Kind != KindOfEdit.Pen)) && Math.Sign(Convert.ToDouble(ts.bu(start.X)) - Convert.ToDouble(center.X)) != Math.Sign(Convert.ToDouble(ts.bu(mouseX)) - Convert.ToDouble(center.X)))
                 {
                     currentAngle += 180D;
                 }
             }
-            else if (uk.Kind == KindOfEdit.Image || uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp || uk.BrushKind != KindOfBrush.Empty)
+            else if (selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp || selectedObject.BrushKind != KindOfBrush.Empty)
             {
                 // The mouse is exactly on the vertical through the centre, so the quadrant is
                 // taken from the press side and the mouse's vertical side.
@@ -67,7 +67,7 @@ namespace Gartavan.ImageKit.Win
             vf = currentAngle - startAngle;
             // Point-based objects are rotated by moving each vertex rather than by keeping an
             // angle.
-            if (brm(uk.Kind))
+            if (brm(selectedObject.Kind))
             {
                 RotatePoints(mouseX, mouseY);
                 return;
@@ -77,7 +77,7 @@ namespace Gartavan.ImageKit.Win
             if (yo || ys)
             {
                 RectangleF bounds = new RectangleF(0, 0, 0, 0);
-                if (uk.Kind == KindOfEdit.Stamp && uk.BorderShape == Shape.Ellipse || uk.Kind == KindOfEdit.Ellipse && uk.BrushKind != KindOfBrush.Empty)
+                if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.Empty)
                 {
                     // For elliptical shapes, angles past a half turn are folded back by 180, since
                     // an ellipse rotated by 180 looks the same. For example, 200 becomes 20 and
@@ -95,11 +95,11 @@ namespace Gartavan.ImageKit.Win
                         vg = ve;
                     }
                     vg = vg % 360;
-                    bounds = agr(ub, uc, ud, ue, uk.PenWidth, vg + Convert.ToSingle(vf), uk.Kind);
+                    bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, vg + Convert.ToSingle(vf), selectedObject.Kind);
                 }
                 else
                 {
-                    bounds = agr(ub, uc, ud, ue, uk.PenWidth, ve + Convert.ToSingle(vf), uk.Kind);
+                    bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
                 }
                 // tp.i and tp.I are used as the right and bottom image limits.
                 if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.i || bounds.Bottom > tp.I)
@@ -109,7 +109,7 @@ namespace Gartavan.ImageKit.Win
             }
             ve += (float)vf;
             // vg is recomputed from the updated ve so it always matches the stored angle.
-            if (uk.Kind == KindOfEdit.Stamp && uk.BorderShape == Shape.Ellipse || uk.Kind == KindOfEdit.Ellipse && uk.BrushKind != KindOfBrush.Empty)
+            if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.Empty)
             {
                 if (ve > 180 && ve <= 270)
                 {
@@ -133,7 +133,7 @@ namespace Gartavan.ImageKit.Win
         private void RotatePoints(int mouseX, int mouseY)
         {
             List<Point> original = new List<Point>();
-            for (int i = 0; i < uk.DrawPoints.Length; i++)
+            for (int i = 0; i < selectedObject.DrawPoints.Length; i++)
             {
                 // When ty already holds points, they are the rollback copy. The loop indexes ty by
                 // the DrawPoints index, so ty must have at least as many entries.
@@ -143,7 +143,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    original.Add(new Point(uk.DrawPoints[i].X, uk.DrawPoints[i].Y));
+                    original.Add(new Point(selectedObject.DrawPoints[i].X, selectedObject.DrawPoints[i].Y));
                 }
             }
             Point start = tp.lo;
@@ -153,23 +153,23 @@ namespace Gartavan.ImageKit.Win
             float newY = 0F;
             PointF center = new PointF(Convert.ToSingle(ub + (uc - ub) / 2), Convert.ToSingle(ud + (ue - ud) / 2));
             ty.Clear();
-            if (uk.DrawPoints.Length != 0)
+            if (selectedObject.DrawPoints.Length != 0)
             {
-                for (int i = 0; i < uk.DrawPoints.Length; i++)
+                for (int i = 0; i < selectedObject.DrawPoints.Length; i++)
                 {
                     // A point straight above or below the centre has no finite slope, so it is
                     // treated as 90 degrees with its signed Y offset as the distance.
-                    if (uk.DrawPoints[i].X == center.X)
+                    if (selectedObject.DrawPoints[i].X == center.X)
                     {
                         pointAngle = 90D;
-                        distance = Convert.ToDouble(uk.DrawPoints[i].Y) - Convert.ToDouble(center.Y);
+                        distance = Convert.ToDouble(selectedObject.DrawPoints[i].Y) - Convert.ToDouble(center.Y);
                     }
                     else
                     {
-                        pointAngle = (float)(Math.Atan((Convert.ToDouble(uk.DrawPoints[i].Y) - Convert.ToDouble(center.Y)) / (Convert.ToDouble(uk.DrawPoints[i].X) - Convert.ToDouble(center.X))) * 180D / Math.PI);
+                        pointAngle = (float)(Math.Atan((Convert.ToDouble(selectedObject.DrawPoints[i].Y) - Convert.ToDouble(center.Y)) / (Convert.ToDouble(selectedObject.DrawPoints[i].X) - Convert.ToDouble(center.X))) * 180D / Math.PI);
                         // The distance keeps its sign, so points left of the centre end up on the
                         // correct side once combined with their Atan angle.
-                        distance = (Convert.ToDouble(uk.DrawPoints[i].X) - Convert.ToDouble(center.X)) / Math.Cos(pointAngle * (Math.PI / 180D));
+                        distance = (Convert.ToDouble(selectedObject.DrawPoints[i].X) - Convert.ToDouble(center.X)) / Math.Cos(pointAngle * (Math.PI / 180D));
                     }
                     float offsetX = (float)(Math.Cos((vf + pointAngle) * (Math.PI / 180D)) * distance);
                     float offsetY = (float)(Math.Sin((vf + pointAngle) * (Math.PI / 180D)) * distance);
@@ -207,9 +207,9 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
             }
-            // uk.PenWidth / 2 is computed before it is stored as a double, so an integer pen width
+            // selectedObject.PenWidth / 2 is computed before it is stored as a double, so an integer pen width
             // loses its half. For example, a width of 3 gives 1.
-            double halfPen = uk.PenWidth / 2;
+            double halfPen = selectedObject.PenWidth / 2;
             if (yo || ys)
             {
                 if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.i || Convert.ToDouble(uj) + halfPen > tp.I)
@@ -220,7 +220,7 @@ namespace Gartavan.ImageKit.Win
                     ty = original;
                 }
             }
-            if (uk.Kind == KindOfEdit.Line)
+            if (selectedObject.Kind == KindOfEdit.Line)
             {
                 // The line's angle is taken from the last point's angle plus the delta, rounded
                 // through the format string from aa.ag.bjh().
@@ -289,20 +289,20 @@ namespace Gartavan.ImageKit.Win
             float y1 = 0F;
             float x2 = 0F;
             float y2 = 0F;
-            PointF center = new PointF(Convert.ToSingle(Convert.ToDouble(uk.DrawPoints[0].X) + (Convert.ToDouble(uk.DrawPoints[1].X) - Convert.ToDouble(uk.DrawPoints[0].X)) / 2D), Convert.ToSingle(Convert.ToDouble(uk.DrawPoints[0].Y) + (Convert.ToDouble(uk.DrawPoints[1].Y) - Convert.ToDouble(uk.DrawPoints[0].Y)) / 2D));
-            if (uk.DrawPoints[1].X != uk.DrawPoints[0].X)
+            PointF center = new PointF(Convert.ToSingle(Convert.ToDouble(selectedObject.DrawPoints[0].X) + (Convert.ToDouble(selectedObject.DrawPoints[1].X) - Convert.ToDouble(selectedObject.DrawPoints[0].X)) / 2D), Convert.ToSingle(Convert.ToDouble(selectedObject.DrawPoints[0].Y) + (Convert.ToDouble(selectedObject.DrawPoints[1].Y) - Convert.ToDouble(selectedObject.DrawPoints[0].Y)) / 2D));
+            if (selectedObject.DrawPoints[1].X != selectedObject.DrawPoints[0].X)
             {
-                lineAngle = (float)(Math.Atan((Convert.ToDouble(uk.DrawPoints[1].Y) - Convert.ToDouble(uk.DrawPoints[0].Y)) / (Convert.ToDouble(uk.DrawPoints[1].X) - Convert.ToDouble(uk.DrawPoints[0].X))) * 180D / Math.PI);
+                lineAngle = (float)(Math.Atan((Convert.ToDouble(selectedObject.DrawPoints[1].Y) - Convert.ToDouble(selectedObject.DrawPoints[0].Y)) / (Convert.ToDouble(selectedObject.DrawPoints[1].X) - Convert.ToDouble(selectedObject.DrawPoints[0].X))) * 180D / Math.PI);
             }
-            if (uk.DrawPoints[0].X == uk.DrawPoints[1].X)
+            if (selectedObject.DrawPoints[0].X == selectedObject.DrawPoints[1].X)
             {
-                radius = Math.Abs(Convert.ToDouble(uk.DrawPoints[1].Y) - Convert.ToDouble(center.Y));
+                radius = Math.Abs(Convert.ToDouble(selectedObject.DrawPoints[1].Y) - Convert.ToDouble(center.Y));
             }
             else
             {
                 // This is half the line's length, found from the X offset divided by the cosine of
                 // the line's slope.
-                radius = Math.Abs((Convert.ToDouble(uk.DrawPoints[1].X) - Convert.ToDouble(center.X)) / Math.Cos(lineAngle * (Math.PI / 180D)));
+                radius = Math.Abs((Convert.ToDouble(selectedObject.DrawPoints[1].X) - Convert.ToDouble(center.X)) / Math.Cos(lineAngle * (Math.PI / 180D)));
             }
             // The modulo keeps the sign, so the angle stays in -360..360 and the quadrant tests
             // below cover both signs.
@@ -357,19 +357,19 @@ namespace Gartavan.ImageKit.Win
             angle = (float)(angle % 360D);
             PointF center = new PointF(Convert.ToSingle(ub + (uc - ub) / 2), Convert.ToSingle(ud + (ue - ud) / 2));
             ty.Clear();
-            if (uk.DrawPoints.Length != 0)
+            if (selectedObject.DrawPoints.Length != 0)
             {
-                for (int i = 0; i < uk.DrawPoints.Length; i++)
+                for (int i = 0; i < selectedObject.DrawPoints.Length; i++)
                 {
-                    if (uk.DrawPoints[i].X == center.X)
+                    if (selectedObject.DrawPoints[i].X == center.X)
                     {
                         pointAngle = 90D;
-                        distance = Convert.ToDouble(uk.DrawPoints[i].Y) - Convert.ToDouble(center.Y);
+                        distance = Convert.ToDouble(selectedObject.DrawPoints[i].Y) - Convert.ToDouble(center.Y);
                     }
                     else
                     {
-                        pointAngle = (float)(Math.Atan((Convert.ToDouble(uk.DrawPoints[i].Y) - Convert.ToDouble(center.Y)) / (Convert.ToDouble(uk.DrawPoints[i].X) - Convert.ToDouble(center.X))) * 180D / Math.PI);
-                        distance = (Convert.ToDouble(uk.DrawPoints[i].X) - Convert.ToDouble(center.X)) / Math.Cos(pointAngle * (Math.PI / 180D));
+                        pointAngle = (float)(Math.Atan((Convert.ToDouble(selectedObject.DrawPoints[i].Y) - Convert.ToDouble(center.Y)) / (Convert.ToDouble(selectedObject.DrawPoints[i].X) - Convert.ToDouble(center.X))) * 180D / Math.PI);
+                        distance = (Convert.ToDouble(selectedObject.DrawPoints[i].X) - Convert.ToDouble(center.X)) / Math.Cos(pointAngle * (Math.PI / 180D));
                     }
                     float offsetX = (float)(Math.Cos((angle + pointAngle) * (Math.PI / 180D)) * distance);
                     float offsetY = (float)(Math.Sin((angle + pointAngle) * (Math.PI / 180D)) * distance);
@@ -583,12 +583,12 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         va = true;
-                        // The group frame is taken once per drag from un, inset by 10 on each
+                        // The group frame is taken once per drag from m_CursorRect, inset by 10 on each
                         // side, and its aspect ratio is cached. ach turns on if any member must
                         // keep its proportions.
                         if (acb == Rectangle.Empty)
                         {
-                            acb = new Rectangle(un.Left + 10, un.Top + 10, un.Width - 20, un.Height - 20);
+                            acb = new Rectangle(m_CursorRect.Left + 10, m_CursorRect.Top + 10, m_CursorRect.Width - 20, m_CursorRect.Height - 20);
                             aci = acb.Width * 1D / acb.Height;
                             int objectIndex = 0;
                             for (int i = 0; i < ur.Count; i++)

@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit.Win
             int CurrTop = 0;
             int CurrBottom = 0;
             // CurrWidth and CurrHeight come from the object's own DrawPoints. The scaling below
-            // uses the CurrEditObject rectangle instead, so the two must describe the same object
+            // uses the acb rectangle instead, so the two must describe the same object
             // for the minimum-size checks to match the stretch.
             GetEditObjectRegion(editObj.DrawPoints, ref CurrLeft, ref CurrRight, ref CurrTop, ref CurrBottom);
 
@@ -78,13 +78,13 @@ namespace Gartavan.ImageKit.Win
                     // BorderMaxWidth=150, calcX is capped at 200, the current Left.
                     if (!this.BeyondBound)
                     {
-                        if (CurrEditObject.Width < BorderMaxWidth && calcX >= CurrEditObject.Right - CurrEditObject.Width)
+                        if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
                         {
-                            calcX = CurrEditObject.Right - CurrEditObject.Width;
+                            calcX = acb.Right - acb.Width;
                         }
-                        else if (CurrEditObject.Width >= BorderMaxWidth && calcX >= CurrEditObject.Right - BorderMaxWidth)
+                        else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
                         {
-                            calcX = CurrEditObject.Right - BorderMaxWidth;
+                            calcX = acb.Right - BorderMaxWidth;
                         }
                     }
 
@@ -95,7 +95,7 @@ namespace Gartavan.ImageKit.Win
                         // X=150, calcX=80. The new width is 120, so X becomes 200 - 50/100*120 =
                         // 140. A zero Width makes the ratio NaN or infinite, and Convert.ToInt32
                         // then throws OverflowException. Convert.ToInt32 rounds halves to even.
-                        pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * (CurrEditObject.Right - calcX));//可以设置参数
+                        pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * (acb.Right - calcX));//可以设置参数
                         adjustedPoints.Add(new System.Drawing.Point(pointerX, PointArray[i].Y));
                     }
                     GetEditObjectRegion(adjustedPoints, ref AdjustLeft, ref AdjustRight, ref AdjustTop, ref AdjustBottom);
@@ -149,13 +149,13 @@ namespace Gartavan.ImageKit.Win
                     // BorderMaxWidth.
                     if (!this.BeyondBound)
                     {
-                        if (CurrEditObject.Width < BorderMaxWidth && calcX <= CurrEditObject.Left + CurrEditObject.Width)
+                        if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
                         {
-                            calcX = CurrEditObject.Left + CurrEditObject.Width;
+                            calcX = acb.Left + acb.Width;
                         }
-                        else if (CurrEditObject.Width >= BorderMaxWidth && calcX <= CurrEditObject.Left + BorderMaxWidth)
+                        else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
                         {
-                            calcX = CurrEditObject.Left + BorderMaxWidth;
+                            calcX = acb.Left + BorderMaxWidth;
                         }
                     }
 
@@ -163,7 +163,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         // Linear stretch anchored at Left. Example: Left=100, Width=100, X=150,
                         // calcX=220. The new width is 120, so X becomes 0.5*120 + 100 = 160.
-                        pointerX = Convert.ToInt32((PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (calcX - CurrEditObject.Left) + CurrEditObject.Left);//可以设置参数
+                        pointerX = Convert.ToInt32((PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (calcX - acb.Left) + acb.Left);//可以设置参数
                         adjustedPoints.Add(new System.Drawing.Point(pointerX, PointArray[i].Y));
                     }
                     GetEditObjectRegion(adjustedPoints, ref AdjustLeft, ref AdjustRight, ref AdjustTop, ref AdjustBottom);
@@ -203,13 +203,13 @@ namespace Gartavan.ImageKit.Win
                     calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) + 10;
                     if (!this.BeyondBound)
                     {
-                        if (CurrEditObject.Height < BorderMaxHeight && calcY >= CurrEditObject.Bottom - CurrEditObject.Height)
+                        if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
                         {
-                            calcY = CurrEditObject.Bottom - CurrEditObject.Height;
+                            calcY = acb.Bottom - acb.Height;
                         }
-                        else if (CurrEditObject.Height >= BorderMaxHeight && calcY >= CurrEditObject.Bottom - BorderMaxHeight)
+                        else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
                         {
-                            calcY = CurrEditObject.Bottom - BorderMaxHeight;
+                            calcY = acb.Bottom - BorderMaxHeight;
                         }
                     }
                     for (int i = 0; i < PointArray.Length; i++)
@@ -217,7 +217,7 @@ namespace Gartavan.ImageKit.Win
                         // Each point keeps its fractional distance from Bottom. Example:
                         // Bottom=300, Height=100, Y=250, calcY=180. The new height is 120, so Y
                         // becomes 300 - 0.5*120 = 240.
-                        pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * (CurrEditObject.Bottom - calcY));//可以设置参数
+                        pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (acb.Bottom - calcY));//可以设置参数
                         adjustedPoints.Add(new System.Drawing.Point(PointArray[i].X, pointerY));
                     }
                     GetEditObjectRegion(adjustedPoints, ref AdjustLeft, ref AdjustRight, ref AdjustTop, ref AdjustBottom);
@@ -259,13 +259,13 @@ namespace Gartavan.ImageKit.Win
                     calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) - 10;
                     if (!this.BeyondBound)
                     {
-                        if (CurrEditObject.Height < BorderMaxHeight && calcY <= CurrEditObject.Top + CurrEditObject.Height)
+                        if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
                         {
-                            calcY = CurrEditObject.Top + CurrEditObject.Height;
+                            calcY = acb.Top + acb.Height;
                         }
-                        else if (CurrEditObject.Height >= BorderMaxHeight && calcY <= CurrEditObject.Top + BorderMaxHeight)
+                        else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
                         {
-                            calcY = CurrEditObject.Top + BorderMaxHeight;
+                            calcY = acb.Top + BorderMaxHeight;
                         }
                     }
 
@@ -273,7 +273,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         // Linear stretch anchored at Top, the same form as the right handle's X
                         // stretch.
-                        pointerY = Convert.ToInt32((PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * (calcY - CurrEditObject.Top) + CurrEditObject.Top);//可以设置参数
+                        pointerY = Convert.ToInt32((PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * (calcY - acb.Top) + acb.Top);//可以设置参数
                         adjustedPoints.Add(new System.Drawing.Point(PointArray[i].X, pointerY));
                     }
                     GetEditObjectRegion(adjustedPoints, ref AdjustLeft, ref AdjustRight, ref AdjustTop, ref AdjustBottom);
@@ -322,28 +322,28 @@ namespace Gartavan.ImageKit.Win
                             // Each clamp moves calcX and calcY together, so the capped corner
                             // still lies on the ratio line. Here the new width is min(Width,
                             // BorderMaxWidth) and the height is that width divided by the ratio.
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX >= CurrEditObject.Right - CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
                             {
-                                calcX = CurrEditObject.Right - CurrEditObject.Width;
-                                calcY = (float)(CurrEditObject.Bottom - CurrEditObject.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - acb.Width;
+                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX >= CurrEditObject.Right - BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Right - BorderMaxWidth;
-                                calcY = (float)(CurrEditObject.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - BorderMaxWidth;
+                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
                             }
                             // The second clamp checks Y against the same limit. Dragging only
                             // vertically past the limit therefore also snaps X, keeping the pair
                             // consistent.
-                            if (CurrEditObject.Width < BorderMaxWidth && calcY >= Convert.ToInt32(CurrEditObject.Bottom - CurrEditObject.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - acb.Width / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Bottom - CurrEditObject.Width / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Right - CurrEditObject.Width;
+                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcY >= Convert.ToInt32(CurrEditObject.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Right - BorderMaxWidth;
+                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - BorderMaxWidth;
                             }
                             // Converted back to canvas coordinates, with the inward 10 removed, so
                             // the drag can be compared with oldCtrlPoint in the same space.
@@ -354,14 +354,14 @@ namespace Gartavan.ImageKit.Win
                             // drag counts both axes in proportion. Example: Width=200, Height=100,
                             // zoom 1, a drag of 30 left and 15 up. This gives 30*2/3 + 15*1/3 =
                             // 25.
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             // The new width is the old width plus the weighted drag, for example
                             // 200 + 25 = 225. The height is derived from it (225/2 = 112.5 at
                             // ratio 2), so the ratio holds up to rounding.
-                            adjdtedWdith = CurrEditObject.Width + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
 
@@ -369,8 +369,8 @@ namespace Gartavan.ImageKit.Win
                             {
                                 // Both axes are stretched from the fixed bottom-right corner, by
                                 // the new width and by the derived height.
-                                pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * adjustHeightTmp);//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * adjustHeightTmp);//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                             }
                         }
@@ -379,46 +379,46 @@ namespace Gartavan.ImageKit.Win
                             // With a ratio below 1, height drives the resize: the limit is
                             // min(Height, BorderMaxHeight) and the matching X is that height times
                             // the ratio.
-                            if (CurrEditObject.Height < BorderMaxHeight && calcX >= Convert.ToInt32(CurrEditObject.Right - CurrEditObject.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - acb.Height * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Right - CurrEditObject.Height * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Bottom - CurrEditObject.Height;
+                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcX >= Convert.ToInt32(CurrEditObject.Right - BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Bottom - BorderMaxHeight;
+                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - BorderMaxHeight;
                             }
 
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY >= CurrEditObject.Bottom - CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
                             {
-                                calcY = CurrEditObject.Bottom - CurrEditObject.Height;
-                                calcX = (float)(CurrEditObject.Right - CurrEditObject.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - acb.Height;
+                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY >= CurrEditObject.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Bottom - BorderMaxHeight;
-                                calcX = (float)(CurrEditObject.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - BorderMaxHeight;
+                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
                             }
 
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             // In this branch adjdtedWdith holds the new height and adjustHeightTmp
                             // the new width (height * ratio). The names do not match their roles
                             // here.
-                            adjdtedWdith = CurrEditObject.Height + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // Y is stretched by the new height and X by the derived width,
                                 // both anchored at Bottom and Right.
-                                pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * adjustHeightTmp);//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * adjustHeightTmp);//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                             }
                         }
@@ -429,33 +429,33 @@ namespace Gartavan.ImageKit.Win
                         // handles, and the aspect ratio is not kept.
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX >= CurrEditObject.Right - CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
                             {
-                                calcX = CurrEditObject.Right - CurrEditObject.Width;
+                                calcX = acb.Right - acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX >= CurrEditObject.Right - BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Right - BorderMaxWidth;
+                                calcX = acb.Right - BorderMaxWidth;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY >= CurrEditObject.Bottom - CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
                             {
-                                calcY = CurrEditObject.Bottom - CurrEditObject.Height;
+                                calcY = acb.Bottom - acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY >= CurrEditObject.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Bottom - BorderMaxHeight;
+                                calcY = acb.Bottom - BorderMaxHeight;
                             }
                         }
                         for (int i = 0; i < PointArray.Length; i++)
                         {
                             // Both axes are stretched independently from the fixed bottom-right
                             // corner.
-                            pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * (CurrEditObject.Right - calcX));//可以设置参数
-                            pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * (CurrEditObject.Bottom - calcY));//可以设置参数
+                            pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * (acb.Right - calcX));//可以设置参数
+                            pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (acb.Bottom - calcY));//可以设置参数
                             adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }
                     }
@@ -530,44 +530,44 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (this.ActualEditOffSetRatio >= 1)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX >= CurrEditObject.Right - CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
                             {
-                                calcX = CurrEditObject.Right - CurrEditObject.Width;
-                                calcY = (float)(CurrEditObject.Top + CurrEditObject.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - acb.Width;
+                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX >= CurrEditObject.Right - BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Right - BorderMaxWidth;
-                                calcY = (float)(CurrEditObject.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - BorderMaxWidth;
+                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
                             }
-                            if (CurrEditObject.Width < BorderMaxWidth && calcY <= Convert.ToInt32(CurrEditObject.Top + CurrEditObject.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + acb.Width / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Top + CurrEditObject.Width / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Right - CurrEditObject.Width;
+                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcY <= Convert.ToInt32(CurrEditObject.Top + BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Right - BorderMaxWidth;
+                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - BorderMaxWidth;
                             }
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
                             // The Y drag is measured as sideY minus the old point, because here
                             // growth in Y is downward. The X term keeps the left-handle sign.
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
-                            adjdtedWdith = CurrEditObject.Width + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
 
                             for (int i = 0; i < PointArray.Length; i++)
                             {
-                                pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * (adjdtedWdith));//可以设置参数
                                 // Y is stretched from Top by the derived height, matching the Top
                                 // anchor of this case.
-                                pointerY = Convert.ToInt32(CurrEditObject.Top + (PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * adjustHeightTmp);//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Top + (PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * adjustHeightTmp);//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                             }
 
@@ -576,42 +576,42 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Height-driven variant. Y is capped downward from Top, and X follows
                             // through the ratio.
-                            if (CurrEditObject.Height < BorderMaxHeight && calcX >= Convert.ToInt32(CurrEditObject.Right - CurrEditObject.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - acb.Height * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Right - CurrEditObject.Height * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Top + CurrEditObject.Height;
+                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcX >= Convert.ToInt32(CurrEditObject.Right - BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Top + BorderMaxHeight;
+                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + BorderMaxHeight;
                             }
 
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY <= CurrEditObject.Top + CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
                             {
-                                calcY = CurrEditObject.Top + CurrEditObject.Height;
-                                calcX = (float)(CurrEditObject.Right - CurrEditObject.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + acb.Height;
+                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY <= CurrEditObject.Top + BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Top + BorderMaxHeight;
-                                calcX = (float)(CurrEditObject.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + BorderMaxHeight;
+                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
                             }
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
-                            adjdtedWdith = CurrEditObject.Height + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // Y is stretched from Top by the new height, and X from Right by
                                 // the width derived through the ratio.
-                                pointerY = Convert.ToInt32(CurrEditObject.Top + (PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * (adjustHeightTmp));//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Top + (PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * (adjustHeightTmp));//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
 
                             }
@@ -621,13 +621,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX >= CurrEditObject.Right - CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
                             {
-                                calcX = CurrEditObject.Right - CurrEditObject.Width;
+                                calcX = acb.Right - acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX >= CurrEditObject.Right - BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Right - BorderMaxWidth;
+                                calcX = acb.Right - BorderMaxWidth;
                             }
                         }
 
@@ -635,22 +635,22 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Y may not go below Top plus min(Height, BorderMaxHeight). This is
                             // the same rule as for the bottom handle.
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY <= CurrEditObject.Top + CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
                             {
-                                calcY = CurrEditObject.Top + CurrEditObject.Height;
+                                calcY = acb.Top + acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY <= CurrEditObject.Top + BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Top + BorderMaxHeight;
+                                calcY = acb.Top + BorderMaxHeight;
                             }
                         }
 
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            pointerX = Convert.ToInt32(CurrEditObject.Right - (CurrEditObject.Right - PointArray[i].X) / ((CurrEditObject.Width * 1.0)) * (CurrEditObject.Right - calcX));//可以设置参数
+                            pointerX = Convert.ToInt32(acb.Right - (acb.Right - PointArray[i].X) / ((acb.Width * 1.0)) * (acb.Right - calcX));//可以设置参数
                             // Y is anchored at Top, in the same form as the bottom handle's
                             // stretch.
-                            pointerY = Convert.ToInt32((PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * (calcY - CurrEditObject.Top) + CurrEditObject.Top);//可以设置参数
+                            pointerY = Convert.ToInt32((PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * (calcY - acb.Top) + acb.Top);//可以设置参数
                             adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }
                     }
@@ -717,44 +717,44 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (this.ActualEditOffSetRatio >= 1)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX <= CurrEditObject.Left + CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
                             {
-                                calcX = CurrEditObject.Left + CurrEditObject.Width;
-                                calcY = (float)(CurrEditObject.Bottom - CurrEditObject.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + acb.Width;
+                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX <= CurrEditObject.Left + BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Left + BorderMaxWidth;
-                                calcY = (float)(CurrEditObject.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + BorderMaxWidth;
+                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
                             }
-                            if (CurrEditObject.Width < BorderMaxWidth && calcY >= Convert.ToInt32(CurrEditObject.Bottom - CurrEditObject.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - acb.Width / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Bottom - CurrEditObject.Width / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Left + CurrEditObject.Width;
+                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcY >= Convert.ToInt32(CurrEditObject.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Left + BorderMaxWidth;
+                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + BorderMaxWidth;
                             }
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
 
                             // The X drag is sideX minus the old point, so moving right grows the
                             // object. The Y drag keeps the top-handle sign.
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
-                            adjdtedWdith = CurrEditObject.Width + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // X is stretched from Left by the new width, and Y from Bottom by
                                 // the derived height.
-                                pointerX = Convert.ToInt32(CurrEditObject.Left + (PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * (adjustHeightTmp));//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Left + (PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (adjustHeightTmp));//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
 
                             }
@@ -763,40 +763,40 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Height-driven variant. X is capped at Left plus the height times the
                             // ratio.
-                            if (CurrEditObject.Height < BorderMaxHeight && calcX <= Convert.ToInt32(CurrEditObject.Left + CurrEditObject.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + acb.Height * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Left + CurrEditObject.Height * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Bottom - CurrEditObject.Height;
+                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcX <= Convert.ToInt32(CurrEditObject.Left + BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Bottom - BorderMaxHeight;
+                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - BorderMaxHeight;
                             }
 
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY >= CurrEditObject.Bottom - CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
                             {
-                                calcY = CurrEditObject.Bottom - CurrEditObject.Height;
-                                calcX = (float)(CurrEditObject.Left + CurrEditObject.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - acb.Height;
+                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY >= CurrEditObject.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Bottom - BorderMaxHeight;
-                                calcX = (float)(CurrEditObject.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - BorderMaxHeight;
+                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
                             }
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
 
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
-                            adjdtedWdith = CurrEditObject.Height + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
                             adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
-                                pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerX = Convert.ToInt32(CurrEditObject.Left + (PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (adjustHeightTmp));//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Left + (PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (adjustHeightTmp));//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
 
                             }
@@ -806,25 +806,25 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX <= CurrEditObject.Left + CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
                             {
-                                calcX = CurrEditObject.Left + CurrEditObject.Width;
+                                calcX = acb.Left + acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX <= CurrEditObject.Left + BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Left + BorderMaxWidth;
+                                calcX = acb.Left + BorderMaxWidth;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY >= CurrEditObject.Bottom - CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
                             {
-                                calcY = CurrEditObject.Bottom - CurrEditObject.Height;
+                                calcY = acb.Bottom - acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY >= CurrEditObject.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Bottom - BorderMaxHeight;
+                                calcY = acb.Bottom - BorderMaxHeight;
                             }
                         }
 
@@ -832,8 +832,8 @@ namespace Gartavan.ImageKit.Win
                         {
                             // X is anchored at Left and Y at Bottom, each clamped on its own
                             // earlier.
-                            pointerX = Convert.ToInt32((PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (calcX - CurrEditObject.Left) + CurrEditObject.Left);//可以设置参数
-                            pointerY = Convert.ToInt32(CurrEditObject.Bottom - (CurrEditObject.Bottom - PointArray[i].Y) / ((CurrEditObject.Height * 1.0)) * (CurrEditObject.Bottom - calcY));//可以设置参数
+                            pointerX = Convert.ToInt32((PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (calcX - acb.Left) + acb.Left);//可以设置参数
+                            pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (acb.Bottom - calcY));//可以设置参数
                             adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
 
                         }
@@ -901,44 +901,44 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (this.ActualEditOffSetRatio >= 1)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX <= CurrEditObject.Left + CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
                             {
-                                calcX = CurrEditObject.Left + CurrEditObject.Width;
-                                calcY = (float)(CurrEditObject.Top + CurrEditObject.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + acb.Width;
+                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX <= CurrEditObject.Left + BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Left + BorderMaxWidth;
-                                calcY = (float)(CurrEditObject.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + BorderMaxWidth;
+                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
                             }
-                            if (CurrEditObject.Width < BorderMaxWidth && calcY <= Convert.ToInt32(CurrEditObject.Top + CurrEditObject.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + acb.Width / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Top + CurrEditObject.Width / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Left + CurrEditObject.Width;
+                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcY <= Convert.ToInt32(CurrEditObject.Top + BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio))
                             {
-                                calcY = (float)(CurrEditObject.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = CurrEditObject.Left + BorderMaxWidth;
+                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + BorderMaxWidth;
                             }
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
 
                             // Both drag terms are positive when moving right and down, which is
                             // the growth direction for this corner.
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
-                            adjdtedWdith = CurrEditObject.Width + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
 
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // Both axes are stretched from the fixed top-left corner.
-                                pointerX = Convert.ToInt32(CurrEditObject.Left + (PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerY = Convert.ToInt32(CurrEditObject.Top + (PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * adjustHeightTmp);//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Left + (PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Top + (PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * adjustHeightTmp);//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
 
                             }
@@ -948,41 +948,41 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Height-driven variant. X is held at no less than Left plus the
                             // height times the ratio, and Y follows.
-                            if (CurrEditObject.Height < BorderMaxHeight && calcX <= Convert.ToInt32(CurrEditObject.Left + CurrEditObject.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + acb.Height * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Left + CurrEditObject.Height * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Top + CurrEditObject.Height;
+                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcX <= Convert.ToInt32(CurrEditObject.Left + BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio))
                             {
-                                calcX = (float)(CurrEditObject.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = CurrEditObject.Top + BorderMaxHeight;
+                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + BorderMaxHeight;
                             }
 
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY <= CurrEditObject.Top + CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
                             {
-                                calcY = CurrEditObject.Top + CurrEditObject.Height;
-                                calcX = (float)(CurrEditObject.Left + CurrEditObject.Height * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + acb.Height;
+                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY <= CurrEditObject.Top + BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Top + BorderMaxHeight;
-                                calcX = (float)(CurrEditObject.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + BorderMaxHeight;
+                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
                             }
                             sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
                             sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
 
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (CurrEditObject.Width * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (CurrEditObject.Height * 1.0 / (CurrEditObject.Width + CurrEditObject.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
-                            adjdtedWdith = CurrEditObject.Height + calcOffSetX + calcOffSetY;
+                            adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
                             adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
-                                pointerY = Convert.ToInt32(CurrEditObject.Top + (PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * (adjdtedWdith));//可以设置参数
-                                pointerX = Convert.ToInt32(CurrEditObject.Left + (PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (adjustHeightTmp));//可以设置参数
+                                pointerY = Convert.ToInt32(acb.Top + (PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * (adjdtedWdith));//可以设置参数
+                                pointerX = Convert.ToInt32(acb.Left + (PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (adjustHeightTmp));//可以设置参数
                                 adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
 
                             }
@@ -992,33 +992,33 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Width < BorderMaxWidth && calcX <= CurrEditObject.Left + CurrEditObject.Width)
+                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
                             {
-                                calcX = CurrEditObject.Left + CurrEditObject.Width;
+                                calcX = acb.Left + acb.Width;
                             }
-                            else if (CurrEditObject.Width >= BorderMaxWidth && calcX <= CurrEditObject.Left + BorderMaxWidth)
+                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
                             {
-                                calcX = CurrEditObject.Left + BorderMaxWidth;
+                                calcX = acb.Left + BorderMaxWidth;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            if (CurrEditObject.Height < BorderMaxHeight && calcY <= CurrEditObject.Top + CurrEditObject.Height)
+                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
                             {
-                                calcY = CurrEditObject.Top + CurrEditObject.Height;
+                                calcY = acb.Top + acb.Height;
                             }
-                            else if (CurrEditObject.Height >= BorderMaxHeight && calcY <= CurrEditObject.Top + BorderMaxHeight)
+                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
                             {
-                                calcY = CurrEditObject.Top + BorderMaxHeight;
+                                calcY = acb.Top + BorderMaxHeight;
                             }
                         }
 
                         for (int i = 0; i < PointArray.Length; i++)
                         {
                             // Both axes are stretched independently from Left and Top.
-                            pointerX = Convert.ToInt32((PointArray[i].X - CurrEditObject.Left) / ((CurrEditObject.Width * 1.0)) * (calcX - CurrEditObject.Left) + CurrEditObject.Left);//可以设置参数
-                            pointerY = Convert.ToInt32((PointArray[i].Y - CurrEditObject.Top) / ((CurrEditObject.Height * 1.0)) * (calcY - CurrEditObject.Top) + CurrEditObject.Top);//可以设置参数
+                            pointerX = Convert.ToInt32((PointArray[i].X - acb.Left) / ((acb.Width * 1.0)) * (calcX - acb.Left) + acb.Left);//可以设置参数
+                            pointerY = Convert.ToInt32((PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * (calcY - acb.Top) + acb.Top);//可以设置参数
                             adjustedPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }
                     }

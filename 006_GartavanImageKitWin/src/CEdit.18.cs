@@ -65,13 +65,13 @@ namespace Gartavan.ImageKit.Win
                    // When the panel is narrower than m_MinWidth, the limit is Right - Width, which
                    // is the panel's left edge. Otherwise the limit keeps at least m_MinWidth
                    // between curX and the right edge.
-                   if (m_PanelRectangle.Width < m_MinWidth && _curX >= m_PanelRectangle.Right - m_PanelRectangle.Width)
+                   if (acb.Width < m_MinWidth && _curX >= acb.Right - acb.Width)
                    {
-                       _curX = m_PanelRectangle.Right - m_PanelRectangle.Width;
+                       _curX = acb.Right - acb.Width;
                    }
-                   else if (m_PanelRectangle.Width >= m_MinWidth && _curX >= m_PanelRectangle.Right - m_MinWidth)
+                   else if (acb.Width >= m_MinWidth && _curX >= acb.Right - m_MinWidth)
                    {
-                       _curX = m_PanelRectangle.Right - m_MinWidth;
+                       _curX = acb.Right - m_MinWidth;
                    }
 
 
@@ -82,8 +82,8 @@ namespace Gartavan.ImageKit.Win
                        // curX 150 give 500 - 300/400*350 = 237.5. Convert.ToInt32 rounds halves to
                        // even, so that becomes 238. A zero panel width gives an infinite or NaN
                        // value here, and the conversion throws OverflowException.
-                       _x1 = Convert.ToInt32((m_PanelRectangle.Right) - ((m_PanelRectangle.Right - _pts[0].X) / ((m_PanelRectangle.Width) * 1.0)) * ((m_PanelRectangle.Right) - _curX));
-                       _x2 = Convert.ToInt32((m_PanelRectangle.Right) - ((m_PanelRectangle.Right - _pts[1].X) / ((m_PanelRectangle.Width) * 1.0)) * ((m_PanelRectangle.Right) - _curX));
+                       _x1 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[0].X) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX));
+                       _x2 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[1].X) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX));
                        // This is the minimum-size rule used by every branch. An area already
                        // smaller than the minimum may not shrink below its current size. An area
                        // at or above the minimum may not shrink below the minimum. Only the
@@ -117,20 +117,20 @@ namespace Gartavan.ImageKit.Win
                            // is how far the centre moved, and both x values shift by that same
                            // amount, so the x span keeps its length and only travels with the
                            // drag.
-                           _dx = (m_PanelRectangle.Right - (m_PanelRectangle.Right - _centerPoint.X) / ((m_PanelRectangle.Width) * 1.0) * ((m_PanelRectangle.Right) - _curX));
+                           _dx = (acb.Right - (acb.Right - _centerPoint.X) / ((acb.Width) * 1.0) * ((acb.Right) - _curX));
                            _dw = _centerPoint.X - _dx;
 
                            _x1 = Convert.ToInt32((_pts[0].X) - _dw);
                            _x2 = Convert.ToInt32((_pts[1].X) - _dw);
 
-                           _dy = (m_PanelRectangle.Right - (m_PanelRectangle.Right - _centerPoint.Y) / ((m_PanelRectangle.Width) * 1.0) * ((m_PanelRectangle.Right) - _curX));
+                           _dy = (acb.Right - (acb.Right - _centerPoint.Y) / ((acb.Width) * 1.0) * ((acb.Right) - _curX));
                            _dh = _centerPoint.Y - _dy;
 
                            // The y span is scaled by the same factor as the x drag, then shifted
                            // by _dh. _dh is the centre's own scaled offset, so the scaled span
                            // stays centred on the original centre Y.
-                           _y1 = Convert.ToInt32((m_PanelRectangle.Right) - ((m_PanelRectangle.Right - _pts[0].Y) / ((m_PanelRectangle.Width) * 1.0)) * ((m_PanelRectangle.Right) - _curX) + _dh);
-                           _y2 = Convert.ToInt32((m_PanelRectangle.Right) - ((m_PanelRectangle.Right - _pts[1].Y) / ((m_PanelRectangle.Width) * 1.0)) * ((m_PanelRectangle.Right) - _curX) + _dh);
+                           _y1 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[0].Y) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX) + _dh);
+                           _y2 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[1].Y) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX) + _dh);
 
                            // In the quarter-turn branches, a span that would get too small is
                            // rebuilt symmetrically around the old centre rather than pinned to one
@@ -148,8 +148,8 @@ namespace Gartavan.ImageKit.Win
                        }
                        else
                        {
-                           _x1 = Convert.ToInt32((m_PanelRectangle.Right) - ((m_PanelRectangle.Right - _pts[0].X) / ((m_PanelRectangle.Width) * 1.0)) * ((m_PanelRectangle.Right) - _curX));
-                           _x2 = Convert.ToInt32((m_PanelRectangle.Right) - ((m_PanelRectangle.Right - _pts[1].X) / ((m_PanelRectangle.Width) * 1.0)) * ((m_PanelRectangle.Right) - _curX));
+                           _x1 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[0].X) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX));
+                           _x2 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[1].X) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX));
 
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
@@ -175,13 +175,13 @@ namespace Gartavan.ImageKit.Win
                    // The offset is -10 and the clamp keeps curX at least m_MinWidth, or the panel
                    // width, to the right of Left.
                    _curX = txts.GetX(_mousePointX) - 10;
-                   if (m_PanelRectangle.Width < m_MinWidth && _curX <= m_PanelRectangle.Left + m_PanelRectangle.Width)
+                   if (acb.Width < m_MinWidth && _curX <= acb.Left + acb.Width)
                    {
-                       _curX = m_PanelRectangle.Left + m_PanelRectangle.Width;
+                       _curX = acb.Left + acb.Width;
                    }
-                   else if (m_PanelRectangle.Width >= m_MinWidth && _curX <= m_PanelRectangle.Left + m_MinWidth)
+                   else if (acb.Width >= m_MinWidth && _curX <= acb.Left + m_MinWidth)
                    {
-                       _curX = m_PanelRectangle.Left + m_MinWidth;
+                       _curX = acb.Left + m_MinWidth;
                    }
 
 
@@ -190,8 +190,8 @@ namespace Gartavan.ImageKit.Win
                        // Scaling away from the left edge: new = Left + (p - Left) / Width * (curX
                        // - Left). Example: Left 100, Width 400, p 300, curX 300 gives 100 +
                        // 200/400*200 = 200.
-                       _x1 = Convert.ToInt32(((((_pts[0].X) - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left))) + (m_PanelRectangle.Left));
-                       _x2 = Convert.ToInt32(((((_pts[1].X) - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left))) + (m_PanelRectangle.Left));
+                       _x1 = Convert.ToInt32(((((_pts[0].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
+                       _x2 = Convert.ToInt32(((((_pts[1].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
                        // With the left side anchored, the minimum-size fix moves _x2 instead of
                        // _x1.
                        if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
@@ -217,16 +217,16 @@ namespace Gartavan.ImageKit.Win
                            // Same centre-shift idea as the quarter-turn left-edge branch, but
                            // scaled from Left. Here _dw is measured as new minus old, so the x
                            // values are added to rather than subtracted from.
-                           _dx = ((_centerPoint.X - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left)) + (m_PanelRectangle.Left);
+                           _dx = ((_centerPoint.X - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left)) + (acb.Left);
                            _dw = _dx - _centerPoint.X;
 
                            _x1 = Convert.ToInt32((_pts[0].X) + _dw);
                            _x2 = Convert.ToInt32((_pts[1].X) + _dw);
 
-                           _dy = ((_centerPoint.Y - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left)) + (m_PanelRectangle.Left);
+                           _dy = ((_centerPoint.Y - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left)) + (acb.Left);
                            _dh = (_centerPoint.Y) - _dy;
-                           _y1 = Convert.ToInt32((((_pts[0].Y) - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left)) + (m_PanelRectangle.Left) + _dh);
-                           _y2 = Convert.ToInt32((((_pts[1].Y) - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left)) + (m_PanelRectangle.Left) + _dh);
+                           _y1 = Convert.ToInt32((((_pts[0].Y) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left)) + (acb.Left) + _dh);
+                           _y2 = Convert.ToInt32((((_pts[1].Y) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left)) + (acb.Left) + _dh);
 
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
@@ -241,8 +241,8 @@ namespace Gartavan.ImageKit.Win
                        }
                        else
                        {
-                           _x1 = Convert.ToInt32(((((_pts[0].X) - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left))) + (m_PanelRectangle.Left));
-                           _x2 = Convert.ToInt32(((((_pts[1].X) - (m_PanelRectangle.Left)) / ((m_PanelRectangle.Width) * 1.0)) * ((_curX) - (m_PanelRectangle.Left))) + (m_PanelRectangle.Left));
+                           _x1 = Convert.ToInt32(((((_pts[0].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
+                           _x2 = Convert.ToInt32(((((_pts[1].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
 
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
@@ -266,20 +266,20 @@ namespace Gartavan.ImageKit.Win
                    // divisor, so a zero height fails the same way a zero width does.
                    _curY = txts.GetY(_mousePointY) + 10;
 
-                   if (m_PanelRectangle.Height < m_MinHeight && _curY >= m_PanelRectangle.Bottom - m_PanelRectangle.Height)
+                   if (acb.Height < m_MinHeight && _curY >= acb.Bottom - acb.Height)
                    {
-                       _curY = m_PanelRectangle.Bottom - m_PanelRectangle.Height;
+                       _curY = acb.Bottom - acb.Height;
                    }
-                   else if (m_PanelRectangle.Height >= m_MinHeight && _curY >= m_PanelRectangle.Bottom - m_MinHeight)
+                   else if (acb.Height >= m_MinHeight && _curY >= acb.Bottom - m_MinHeight)
                    {
-                       _curY = m_PanelRectangle.Bottom - m_MinHeight;
+                       _curY = acb.Bottom - m_MinHeight;
                    }
 
 
                    if (_eo.AspectRatio)
                    {
-                       _y1 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[0].Y) / ((m_PanelRectangle.Height) * 1.0) * (m_PanelRectangle.Bottom - _curY));
-                       _y2 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[1].Y) / ((m_PanelRectangle.Height) * 1.0) * (m_PanelRectangle.Bottom - _curY));
+                       _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
+                       _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
                        // Vertical spans are checked against m_MinAspectWidth and horizontal ones
                        // against m_MinAspectHeight. The pairing is used consistently across all
                        // the non-corner cases, so keep it when editing.
@@ -308,17 +308,17 @@ namespace Gartavan.ImageKit.Win
                            // In the quarter-turn case, a vertical drag shifts the y span as a
                            // whole and scales the x span about the centre. This is the transpose
                            // of the left-edge quarter-turn branch.
-                           _dy = m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _centerPoint.Y) / ((m_PanelRectangle.Height) * 1.0) * (m_PanelRectangle.Bottom - _curY);
+                           _dy = acb.Bottom - (acb.Bottom - _centerPoint.Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY);
                            _dh = _centerPoint.Y - _dy;
 
                            _y1 = Convert.ToInt32((_pts[0].Y) - _dh);
                            _y2 = Convert.ToInt32((_pts[1].Y) - _dh);
 
 
-                           _dx = (m_PanelRectangle.Bottom - ((m_PanelRectangle.Bottom - _centerPoint.X) / ((m_PanelRectangle.Height) * 1.0)) * ((m_PanelRectangle.Bottom - _curY)));
+                           _dx = (acb.Bottom - ((acb.Bottom - _centerPoint.X) / ((acb.Height) * 1.0)) * ((acb.Bottom - _curY)));
                            _dw = (_centerPoint.X) - _dx;
-                           _x1 = Convert.ToInt32((m_PanelRectangle.Bottom - ((m_PanelRectangle.Bottom - _pts[0].X) / ((m_PanelRectangle.Height) * 1.0)) * ((m_PanelRectangle.Bottom - _curY)) + _dw));
-                           _x2 = Convert.ToInt32((m_PanelRectangle.Bottom - ((m_PanelRectangle.Bottom - _pts[1].X) / ((m_PanelRectangle.Height) * 1.0)) * ((m_PanelRectangle.Bottom - _curY)) + _dw));
+                           _x1 = Convert.ToInt32((acb.Bottom - ((acb.Bottom - _pts[0].X) / ((acb.Height) * 1.0)) * ((acb.Bottom - _curY)) + _dw));
+                           _x2 = Convert.ToInt32((acb.Bottom - ((acb.Bottom - _pts[1].X) / ((acb.Height) * 1.0)) * ((acb.Bottom - _curY)) + _dw));
 
 
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
@@ -335,8 +335,8 @@ namespace Gartavan.ImageKit.Win
                        }
                        else
                        {
-                           _y1 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[0].Y) / ((m_PanelRectangle.Height) * 1.0) * (m_PanelRectangle.Bottom - _curY));
-                           _y2 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[1].Y) / ((m_PanelRectangle.Height) * 1.0) * (m_PanelRectangle.Bottom - _curY));
+                           _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
+                           _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
 
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
@@ -355,21 +355,21 @@ namespace Gartavan.ImageKit.Win
                    // The vertical counterpart of the right-edge case, with the panel top as the
                    // anchor and the scale factor (curY - Top) / Height.
                    _curY = txts.GetY(_mousePointY) - 10;
-                   if (m_PanelRectangle.Height < m_MinHeight && _curY <= m_PanelRectangle.Top + m_PanelRectangle.Height)
+                   if (acb.Height < m_MinHeight && _curY <= acb.Top + acb.Height)
                    {
-                       _curY = m_PanelRectangle.Top + m_PanelRectangle.Height;
+                       _curY = acb.Top + acb.Height;
                    }
-                   else if (m_PanelRectangle.Height >= m_MinHeight && _curY <= m_PanelRectangle.Top + m_MinHeight)
+                   else if (acb.Height >= m_MinHeight && _curY <= acb.Top + m_MinHeight)
                    {
-                       _curY = m_PanelRectangle.Top + m_MinHeight;
+                       _curY = acb.Top + m_MinHeight;
                    }
 
                    if (_eo.AspectRatio)
                    {
                        // Scaling away from the top edge: new = Top + (p - Top) / Height * (curY -
                        // Top).
-                       _y1 = Convert.ToInt32((((_pts[0].Y) - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0)) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top));
-                       _y2 = Convert.ToInt32((((_pts[1].Y) - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0)) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top));
+                       _y1 = Convert.ToInt32((((_pts[0].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
+                       _y2 = Convert.ToInt32((((_pts[1].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
                        if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                        {
                            _y2 = Convert.ToInt32(_y1 + (_pts[1].Y - _pts[0].Y));
@@ -396,16 +396,16 @@ namespace Gartavan.ImageKit.Win
 
                        if (_wh)
                        {
-                           _dy = ((_centerPoint.Y - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0)) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top);
+                           _dy = ((_centerPoint.Y - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top);
                            _dh = _dy - _centerPoint.Y;
                            _y1 = Convert.ToInt32((_pts[0].Y) + _dh);
                            _y2 = Convert.ToInt32((_pts[1].Y) + _dh);
 
 
-                           _dx = ((_centerPoint.X - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0)) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top);
+                           _dx = ((_centerPoint.X - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top);
                            _dw = _centerPoint.X - _dx;
-                           _x1 = Convert.ToInt32(((_pts[0].X) - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top) + _dw);
-                           _x2 = Convert.ToInt32(((_pts[1].X) - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top) + _dw);
+                           _x1 = Convert.ToInt32(((_pts[0].X) - (acb.Top)) / ((acb.Height) * 1.0) * ((_curY) - (acb.Top)) + (acb.Top) + _dw);
+                           _x2 = Convert.ToInt32(((_pts[1].X) - (acb.Top)) / ((acb.Height) * 1.0) * ((_curY) - (acb.Top)) + (acb.Top) + _dw);
 
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
@@ -421,8 +421,8 @@ namespace Gartavan.ImageKit.Win
                        }
                        else
                        {
-                           _y1 = Convert.ToInt32((((_pts[0].Y) - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0)) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top));
-                           _y2 = Convert.ToInt32((((_pts[1].Y) - (m_PanelRectangle.Top)) / ((m_PanelRectangle.Height) * 1.0)) * ((_curY) - (m_PanelRectangle.Top)) + (m_PanelRectangle.Top));
+                           _y1 = Convert.ToInt32((((_pts[0].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
+                           _y2 = Convert.ToInt32((((_pts[1].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
 
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
@@ -453,22 +453,22 @@ namespace Gartavan.ImageKit.Win
                        // and minimum rule, before either is used.
                        _curX = txts.GetX(_mousePointX) + 10;
                        _curY = txts.GetY(_mousePointY) + 10;
-                       if (m_PanelRectangle.Width < m_MinWidth && _curX >= m_PanelRectangle.Right - m_PanelRectangle.Width)
+                       if (acb.Width < m_MinWidth && _curX >= acb.Right - acb.Width)
                        {
-                           _curX = m_PanelRectangle.Right - m_PanelRectangle.Width;
+                           _curX = acb.Right - acb.Width;
                        }
-                       else if (m_PanelRectangle.Width >= m_MinWidth && _curX >= m_PanelRectangle.Right - m_MinWidth)
+                       else if (acb.Width >= m_MinWidth && _curX >= acb.Right - m_MinWidth)
                        {
-                           _curX = m_PanelRectangle.Right - m_MinWidth;
+                           _curX = acb.Right - m_MinWidth;
                        }
 
-                       if (m_PanelRectangle.Height < m_MinHeight && _curY >= m_PanelRectangle.Bottom - m_PanelRectangle.Height)
+                       if (acb.Height < m_MinHeight && _curY >= acb.Bottom - acb.Height)
                        {
-                           _curY = m_PanelRectangle.Bottom - m_PanelRectangle.Height;
+                           _curY = acb.Bottom - acb.Height;
                        }
-                       else if (m_PanelRectangle.Height >= m_MinHeight && _curY >= m_PanelRectangle.Bottom - m_MinHeight)
+                       else if (acb.Height >= m_MinHeight && _curY >= acb.Bottom - m_MinHeight)
                        {
-                           _curY = m_PanelRectangle.Bottom - m_MinHeight;
+                           _curY = acb.Bottom - m_MinHeight;
                        }
 
                        if (_wh)
@@ -479,25 +479,25 @@ namespace Gartavan.ImageKit.Win
                            // centre correction, and the x span gets the same two passes. The order
                            // matters because the second _dh or _dw is measured from the original
                            // centre, not from the result of the first pass.
-                           _dy = (m_PanelRectangle.Right - (m_PanelRectangle.Right - _centerPoint.Y) / (m_PanelRectangle.Width * 1.0) * ((m_PanelRectangle.Right) - _curX));
+                           _dy = (acb.Right - (acb.Right - _centerPoint.Y) / (acb.Width * 1.0) * ((acb.Right) - _curX));
                            _dh = _centerPoint.Y - _dy;
 
-                           _y1 = Convert.ToInt32(m_PanelRectangle.Right - (m_PanelRectangle.Right - _pts[0].Y) / (m_PanelRectangle.Width * 1.0) * (m_PanelRectangle.Right - _curX) + _dh);
-                           _y2 = Convert.ToInt32(m_PanelRectangle.Right - (m_PanelRectangle.Right - _pts[1].Y) / (m_PanelRectangle.Width * 1.0) * (m_PanelRectangle.Right - _curX) + _dh);
+                           _y1 = Convert.ToInt32(acb.Right - (acb.Right - _pts[0].Y) / (acb.Width * 1.0) * (acb.Right - _curX) + _dh);
+                           _y2 = Convert.ToInt32(acb.Right - (acb.Right - _pts[1].Y) / (acb.Width * 1.0) * (acb.Right - _curX) + _dh);
 
-                           _dy = (m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _centerPoint.Y) / (m_PanelRectangle.Height * 1.0) * ((m_PanelRectangle.Bottom) - _curY));
+                           _dy = (acb.Bottom - (acb.Bottom - _centerPoint.Y) / (acb.Height * 1.0) * ((acb.Bottom) - _curY));
                            _dh = _centerPoint.Y - _dy;
 
                            _y1 = Convert.ToInt32(_y1 - _dh);
                            _y2 = Convert.ToInt32(_y2 - _dh);
 
 
-                           _dx = (m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _centerPoint.X) / (m_PanelRectangle.Height * 1.0) * ((m_PanelRectangle.Bottom) - _curY));
+                           _dx = (acb.Bottom - (acb.Bottom - _centerPoint.X) / (acb.Height * 1.0) * ((acb.Bottom) - _curY));
                            _dw = (_centerPoint.X) - _dx;
 
-                           _x1 = Convert.ToInt32((m_PanelRectangle.Bottom) - (((m_PanelRectangle.Bottom) - _pts[0].X) / (m_PanelRectangle.Height * 1.0)) * ((m_PanelRectangle.Bottom) - _curY) + _dw);
-                           _x2 = Convert.ToInt32((m_PanelRectangle.Bottom) - (((m_PanelRectangle.Bottom) - _pts[1].X) / (m_PanelRectangle.Height * 1.0)) * ((m_PanelRectangle.Bottom) - _curY) + _dw);
-                           _dx = (m_PanelRectangle.Right - (m_PanelRectangle.Right - _centerPoint.X) / (m_PanelRectangle.Width * 1.0) * ((m_PanelRectangle.Right) - _curX));
+                           _x1 = Convert.ToInt32((acb.Bottom) - (((acb.Bottom) - _pts[0].X) / (acb.Height * 1.0)) * ((acb.Bottom) - _curY) + _dw);
+                           _x2 = Convert.ToInt32((acb.Bottom) - (((acb.Bottom) - _pts[1].X) / (acb.Height * 1.0)) * ((acb.Bottom) - _curY) + _dw);
+                           _dx = (acb.Right - (acb.Right - _centerPoint.X) / (acb.Width * 1.0) * ((acb.Right) - _curX));
                            _dw = (_centerPoint.X) - _dx;
                            _x1 = Convert.ToInt32(_x1 - _dw);
                            _x2 = Convert.ToInt32(_x2 - _dw);
@@ -527,8 +527,8 @@ namespace Gartavan.ImageKit.Win
                            // Without rotation, a corner drag is simply the horizontal edge scaling
                            // and the vertical edge scaling applied independently, each with its
                            // own minimum check.
-                           _x1 = Convert.ToInt32(m_PanelRectangle.Right - (m_PanelRectangle.Right - _pts[0].X) / (m_PanelRectangle.Width * 1.0) * (m_PanelRectangle.Right - _curX));
-                           _x2 = Convert.ToInt32(m_PanelRectangle.Right - (m_PanelRectangle.Right - _pts[1].X) / (m_PanelRectangle.Width * 1.0) * (m_PanelRectangle.Right - _curX));
+                           _x1 = Convert.ToInt32(acb.Right - (acb.Right - _pts[0].X) / (acb.Width * 1.0) * (acb.Right - _curX));
+                           _x2 = Convert.ToInt32(acb.Right - (acb.Right - _pts[1].X) / (acb.Width * 1.0) * (acb.Right - _curX));
 
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
@@ -538,8 +538,8 @@ namespace Gartavan.ImageKit.Win
                            {
                                _x1 = _x2 - m_MinAspectHeight;
                            }
-                           _y1 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[0].Y) / (m_PanelRectangle.Height * 1.0) * (m_PanelRectangle.Bottom - _curY));
-                           _y2 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[1].Y) / (m_PanelRectangle.Height * 1.0) * (m_PanelRectangle.Bottom - _curY));
+                           _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
+                           _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = Convert.ToInt32(_y2 - (_pts[1].Y - _pts[0].Y));
@@ -566,47 +566,47 @@ namespace Gartavan.ImageKit.Win
                        // In this corner, x is anchored at the right edge and y at the top edge, so
                        // the offsets are +10 for x and -10 for y.
                        _curY = txts.GetY(_mousePointY) - 10;
-                       if (m_PanelRectangle.Width < m_MinWidth && _curX >= m_PanelRectangle.Right - m_PanelRectangle.Width)
+                       if (acb.Width < m_MinWidth && _curX >= acb.Right - acb.Width)
                        {
-                           _curX = m_PanelRectangle.Right - m_PanelRectangle.Width;
+                           _curX = acb.Right - acb.Width;
                        }
-                       else if (m_PanelRectangle.Width >= m_MinWidth && _curX >= m_PanelRectangle.Right - m_MinWidth)
+                       else if (acb.Width >= m_MinWidth && _curX >= acb.Right - m_MinWidth)
                        {
-                           _curX = m_PanelRectangle.Right - m_MinWidth;
+                           _curX = acb.Right - m_MinWidth;
                        }
 
 
-                       if (m_PanelRectangle.Height < m_MinHeight && _curY <= m_PanelRectangle.Top + m_PanelRectangle.Height)
+                       if (acb.Height < m_MinHeight && _curY <= acb.Top + acb.Height)
                        {
-                           _curY = m_PanelRectangle.Top + m_PanelRectangle.Height;
+                           _curY = acb.Top + acb.Height;
                        }
-                       else if (m_PanelRectangle.Height >= m_MinHeight && _curY <= m_PanelRectangle.Top + m_MinHeight)
+                       else if (acb.Height >= m_MinHeight && _curY <= acb.Top + m_MinHeight)
                        {
-                           _curY = m_PanelRectangle.Top + m_MinHeight;
+                           _curY = acb.Top + m_MinHeight;
                        }
 
 
 
                        if (_wh)
                        {
-                           _dy = (m_PanelRectangle.Right - (m_PanelRectangle.Right - _centerPoint.Y) / (m_PanelRectangle.Width * 1.0) * ((m_PanelRectangle.Right) - _curX));
+                           _dy = (acb.Right - (acb.Right - _centerPoint.Y) / (acb.Width * 1.0) * ((acb.Right) - _curX));
                            _dh = _centerPoint.Y - _dy;
 
-                           _y1 = Convert.ToInt32(m_PanelRectangle.Right - (m_PanelRectangle.Right - _pts[0].Y) / (m_PanelRectangle.Width * 1.0) * (m_PanelRectangle.Right - _curX) + _dh);
-                           _y2 = Convert.ToInt32(m_PanelRectangle.Right - (m_PanelRectangle.Right - _pts[1].Y) / (m_PanelRectangle.Width * 1.0) * (m_PanelRectangle.Right - _curX) + _dh);
+                           _y1 = Convert.ToInt32(acb.Right - (acb.Right - _pts[0].Y) / (acb.Width * 1.0) * (acb.Right - _curX) + _dh);
+                           _y2 = Convert.ToInt32(acb.Right - (acb.Right - _pts[1].Y) / (acb.Width * 1.0) * (acb.Right - _curX) + _dh);
 
-                           _dy = ((_centerPoint.Y - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top);
+                           _dy = ((_centerPoint.Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top);
                            _dh = _centerPoint.Y - _dy;
 
                            _y1 = Convert.ToInt32(_y1 - _dh);
                            _y2 = Convert.ToInt32(_y2 - _dh);
 
-                           _dx = ((_centerPoint.X - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top);
+                           _dx = ((_centerPoint.X - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top);
                            _dw = _centerPoint.X - _dx;
 
-                           _x1 = Convert.ToInt32((((_pts[0].X) - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0)) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top + _dw);
-                           _x2 = Convert.ToInt32((((_pts[1].X) - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0)) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top + _dw);
-                           _dx = (m_PanelRectangle.Right - (m_PanelRectangle.Right - _centerPoint.X) / (m_PanelRectangle.Width * 1.0) * ((m_PanelRectangle.Right) - _curX));
+                           _x1 = Convert.ToInt32((((_pts[0].X) - acb.Top) / (acb.Height * 1.0)) * (_curY - acb.Top) + acb.Top + _dw);
+                           _x2 = Convert.ToInt32((((_pts[1].X) - acb.Top) / (acb.Height * 1.0)) * (_curY - acb.Top) + acb.Top + _dw);
+                           _dx = (acb.Right - (acb.Right - _centerPoint.X) / (acb.Width * 1.0) * ((acb.Right) - _curX));
                            _dw = (_centerPoint.X) - _dx;
                            _x1 = Convert.ToInt32(_x1 - _dw);
                            _x2 = Convert.ToInt32(_x2 - _dw);
@@ -632,8 +632,8 @@ namespace Gartavan.ImageKit.Win
                        }
                        else
                        {
-                           _x1 = Convert.ToInt32((m_PanelRectangle.Right - (m_PanelRectangle.Right - (_pts[0].X)) / (m_PanelRectangle.Width * 1.0) * ((m_PanelRectangle.Right) - _curX)));
-                           _x2 = Convert.ToInt32((m_PanelRectangle.Right - (m_PanelRectangle.Right - (_pts[1].X)) / (m_PanelRectangle.Width * 1.0) * ((m_PanelRectangle.Right) - _curX)));
+                           _x1 = Convert.ToInt32((acb.Right - (acb.Right - (_pts[0].X)) / (acb.Width * 1.0) * ((acb.Right) - _curX)));
+                           _x2 = Convert.ToInt32((acb.Right - (acb.Right - (_pts[1].X)) / (acb.Width * 1.0) * ((acb.Right) - _curX)));
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = _x2 - (_pts[1].X - _pts[0].X);
@@ -642,8 +642,8 @@ namespace Gartavan.ImageKit.Win
                            {
                                _x1 = _x2 - m_MinAspectHeight;
                            }
-                           _y1 = Convert.ToInt32(((_pts[0].Y - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top));
-                           _y2 = Convert.ToInt32((_pts[1].Y - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top);
+                           _y1 = Convert.ToInt32(((_pts[0].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top));
+                           _y2 = Convert.ToInt32((_pts[1].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top);
 
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
@@ -678,48 +678,48 @@ namespace Gartavan.ImageKit.Win
                        // so the offsets are -10 for x and +10 for y.
                        _curX = txts.GetX(_mousePointX) - 10;
                        _curY = txts.GetY(_mousePointY) + 10;
-                       if (m_PanelRectangle.Width < m_MinWidth && _curX <= m_PanelRectangle.Left + m_PanelRectangle.Width)
+                       if (acb.Width < m_MinWidth && _curX <= acb.Left + acb.Width)
                        {
-                           _curX = m_PanelRectangle.Left + m_PanelRectangle.Width;
+                           _curX = acb.Left + acb.Width;
                        }
-                       else if (m_PanelRectangle.Width >= m_MinWidth && _curX <= m_PanelRectangle.Left + m_MinWidth)
+                       else if (acb.Width >= m_MinWidth && _curX <= acb.Left + m_MinWidth)
                        {
-                           _curX = m_PanelRectangle.Left + m_MinWidth;
+                           _curX = acb.Left + m_MinWidth;
                        }
-                       if (m_PanelRectangle.Height < m_MinHeight && _curY >= m_PanelRectangle.Bottom - m_PanelRectangle.Height)
+                       if (acb.Height < m_MinHeight && _curY >= acb.Bottom - acb.Height)
                        {
 
-                           _curY = m_PanelRectangle.Bottom - m_PanelRectangle.Height;
+                           _curY = acb.Bottom - acb.Height;
 
                        }
-                       else if (m_PanelRectangle.Height >= m_MinHeight && _curY >= m_PanelRectangle.Bottom - m_MinHeight)
+                       else if (acb.Height >= m_MinHeight && _curY >= acb.Bottom - m_MinHeight)
                        {
-                           _curY = m_PanelRectangle.Bottom - m_MinHeight;
+                           _curY = acb.Bottom - m_MinHeight;
                        }
 
 
                        if (_wh)
                        {
 
-                           _dy = ((_centerPoint.Y - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left);
+                           _dy = ((_centerPoint.Y - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left);
                            _dh = _centerPoint.Y - _dy;
 
-                           _y1 = Convert.ToInt32((_pts[0].Y - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left + _dh);
-                           _y2 = Convert.ToInt32((_pts[1].Y - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left + _dh);
+                           _y1 = Convert.ToInt32((_pts[0].Y - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left + _dh);
+                           _y2 = Convert.ToInt32((_pts[1].Y - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left + _dh);
 
-                           _dy = (m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _centerPoint.Y) / (m_PanelRectangle.Height * 1.0) * ((m_PanelRectangle.Bottom) - _curY));
+                           _dy = (acb.Bottom - (acb.Bottom - _centerPoint.Y) / (acb.Height * 1.0) * ((acb.Bottom) - _curY));
                            _dh = _centerPoint.Y - _dy;
 
                            _y1 = Convert.ToInt32(_y1 - _dh);
                            _y2 = Convert.ToInt32(_y2 - _dh);
 
 
-                           _dx = (m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _centerPoint.X) / (m_PanelRectangle.Height * 1.0) * ((m_PanelRectangle.Bottom) - _curY));
+                           _dx = (acb.Bottom - (acb.Bottom - _centerPoint.X) / (acb.Height * 1.0) * ((acb.Bottom) - _curY));
                            _dw = (_centerPoint.X) - _dx;
 
-                           _x1 = Convert.ToInt32((m_PanelRectangle.Bottom) - (((m_PanelRectangle.Bottom) - _pts[0].X) / (m_PanelRectangle.Height * 1.0)) * ((m_PanelRectangle.Bottom) - _curY) + _dw);
-                           _x2 = Convert.ToInt32((m_PanelRectangle.Bottom) - (((m_PanelRectangle.Bottom) - _pts[1].X) / (m_PanelRectangle.Height * 1.0)) * ((m_PanelRectangle.Bottom) - _curY) + _dw);
-                           _dx = ((_centerPoint.X - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left);
+                           _x1 = Convert.ToInt32((acb.Bottom) - (((acb.Bottom) - _pts[0].X) / (acb.Height * 1.0)) * ((acb.Bottom) - _curY) + _dw);
+                           _x2 = Convert.ToInt32((acb.Bottom) - (((acb.Bottom) - _pts[1].X) / (acb.Height * 1.0)) * ((acb.Bottom) - _curY) + _dw);
+                           _dx = ((_centerPoint.X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left);
                            _dw = (_centerPoint.X) - _dx;
                            _x1 = Convert.ToInt32(_x1 - _dw);
                            _x2 = Convert.ToInt32(_x2 - _dw);
@@ -746,8 +746,8 @@ namespace Gartavan.ImageKit.Win
                        else
                        {
 
-                           _x1 = Convert.ToInt32(((_pts[0].X - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left));
-                           _x2 = Convert.ToInt32(((_pts[1].X - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left));
+                           _x1 = Convert.ToInt32(((_pts[0].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
+                           _x2 = Convert.ToInt32(((_pts[1].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x2 = Convert.ToInt32(_x1 + (_pts[1].X - _pts[0].X));
@@ -756,8 +756,8 @@ namespace Gartavan.ImageKit.Win
                            {
                                _x2 = Convert.ToInt32(_x1 + m_MinAspectHeight);
                            }
-                           _y1 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[0].Y) / (m_PanelRectangle.Height * 1.0) * (m_PanelRectangle.Bottom - _curY));
-                           _y2 = Convert.ToInt32(m_PanelRectangle.Bottom - (m_PanelRectangle.Bottom - _pts[1].Y) / (m_PanelRectangle.Height * 1.0) * (m_PanelRectangle.Bottom - _curY));
+                           _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
+                           _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
 
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
@@ -790,49 +790,49 @@ namespace Gartavan.ImageKit.Win
                        // the minimum fixes extend _x2 and _y2.
                        _curX = txts.GetX(_mousePointX) - 10;
                        _curY = txts.GetY(_mousePointY) - 10;
-                       if (m_PanelRectangle.Width < m_MinWidth && _curX <= m_PanelRectangle.Left + m_PanelRectangle.Width)
+                       if (acb.Width < m_MinWidth && _curX <= acb.Left + acb.Width)
                        {
-                           _curX = m_PanelRectangle.Left + m_PanelRectangle.Width;
+                           _curX = acb.Left + acb.Width;
                        }
-                       else if (m_PanelRectangle.Width >= m_MinWidth && _curX <= m_PanelRectangle.Left + m_MinWidth)
+                       else if (acb.Width >= m_MinWidth && _curX <= acb.Left + m_MinWidth)
                        {
-                           _curX = m_PanelRectangle.Left + m_MinWidth;
+                           _curX = acb.Left + m_MinWidth;
                        }
 
-                       if (m_PanelRectangle.Height < m_MinHeight && _curY <= m_PanelRectangle.Top + m_PanelRectangle.Height)
+                       if (acb.Height < m_MinHeight && _curY <= acb.Top + acb.Height)
                        {
 
-                           _curY = m_PanelRectangle.Top + m_PanelRectangle.Height;
+                           _curY = acb.Top + acb.Height;
 
                        }
-                       else if (m_PanelRectangle.Height >= m_MinHeight && _curY <= m_PanelRectangle.Top + m_MinHeight)
+                       else if (acb.Height >= m_MinHeight && _curY <= acb.Top + m_MinHeight)
                        {
-                           _curY = m_PanelRectangle.Top + m_MinHeight;
+                           _curY = acb.Top + m_MinHeight;
                        }
 
 
                        if (_wh)
                        {
 
-                           _dy = ((_centerPoint.Y - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left);
+                           _dy = ((_centerPoint.Y - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left);
                            _dh = _centerPoint.Y - _dy;
 
-                           _y1 = Convert.ToInt32((_pts[0].Y - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left + _dh);
-                           _y2 = Convert.ToInt32((_pts[1].Y - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left + _dh);
+                           _y1 = Convert.ToInt32((_pts[0].Y - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left + _dh);
+                           _y2 = Convert.ToInt32((_pts[1].Y - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left + _dh);
 
-                           _dy = ((_centerPoint.Y - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top);
+                           _dy = ((_centerPoint.Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top);
                            _dh = _centerPoint.Y - _dy;
 
                            _y1 = Convert.ToInt32(_y1 - _dh);
                            _y2 = Convert.ToInt32(_y2 - _dh);
 
-                           _dx = ((_centerPoint.X - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top);
+                           _dx = ((_centerPoint.X - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top);
                            _dw = _centerPoint.X - _dx;
 
-                           _x1 = Convert.ToInt32(((_pts[0].X - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top + _dw));
-                           _x2 = Convert.ToInt32(((_pts[1].X - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top + _dw));
+                           _x1 = Convert.ToInt32(((_pts[0].X - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top + _dw));
+                           _x2 = Convert.ToInt32(((_pts[1].X - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top + _dw));
 
-                           _dx = ((_centerPoint.X - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left);
+                           _dx = ((_centerPoint.X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left);
                            _dw = (_centerPoint.X) - _dx;
                            _x1 = Convert.ToInt32((_x1 - _dw));
                            _x2 = Convert.ToInt32((_x2 - _dw));
@@ -856,8 +856,8 @@ namespace Gartavan.ImageKit.Win
                        }
                        else
                        {
-                           _x1 = Convert.ToInt32(((_pts[0].X - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left));
-                           _x2 = Convert.ToInt32(((_pts[1].X - m_PanelRectangle.Left) / (m_PanelRectangle.Width * 1.0) * (_curX - m_PanelRectangle.Left) + m_PanelRectangle.Left));
+                           _x1 = Convert.ToInt32(((_pts[0].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
+                           _x2 = Convert.ToInt32(((_pts[1].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
                            if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x2 = Convert.ToInt32(_x1 + (_pts[1].X - _pts[0].X));
@@ -866,8 +866,8 @@ namespace Gartavan.ImageKit.Win
                            {
                                _x2 = Convert.ToInt32(_x1 + m_MinAspectHeight);
                            }
-                           _y1 = Convert.ToInt32(((_pts[0].Y - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top));
-                           _y2 = Convert.ToInt32(((_pts[1].Y - m_PanelRectangle.Top) / (m_PanelRectangle.Height * 1.0) * (_curY - m_PanelRectangle.Top) + m_PanelRectangle.Top));
+                           _y1 = Convert.ToInt32(((_pts[0].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top));
+                           _y2 = Convert.ToInt32(((_pts[1].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top));
 
                            if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {

@@ -30,8 +30,8 @@ namespace Gartavan.ImageKit.Win
             // The offsets are taken from the bottom-right corner of the object's bounding box
             // relative to the drag start, so the grabbed point keeps its distance from the cursor
             // while moving.
-            imageKit.OffsetX = rightDownMostPointX - this.startX;
-            imageKit.OffsetY = rightDownMostPointY - this.startY;
+            _ik.OffsetX = rightDownMostPointX - this.startX;
+            _ik.OffsetY = rightDownMostPointY - this.startY;
 
             List<Point> drawPoints = new List<Point>();
             int leftX = rightDownMostPointX - leftUpMostPointX;
@@ -40,14 +40,14 @@ namespace Gartavan.ImageKit.Win
             // The new bottom-right corner is the cursor position in image units plus the stored
             // offset; the top-left is derived from it by subtracting the box size, so the size
             // never changes during a move.
-            int left = coordinate.GetWidthX(X) + imageKit.OffsetX;
+            int left = ts.GetWidthX(X) + _ik.OffsetX;
 
             // For example, a box from (10,20) to (60,50) with the cursor mapping to 100 and an
             // offset of 5 gives left 105, so the new X range is 55..105.
             int leftUpMostNewPoint = left - leftX;
             int rightDownMostNewPoint = left;
 
-            int top = coordinate.GetHeightY(Y) + imageKit.OffsetY;
+            int top = ts.GetHeightY(Y) + _ik.OffsetY;
 
             int leftUpNewPoint = top - leftY;
             int rightDownNewPoint = top;
@@ -90,20 +90,20 @@ namespace Gartavan.ImageKit.Win
             }
             Refresh();
 
-            switch (currentObject.Kind)
+            switch (selectedObject.Kind)
             {
                 case KindOfEdit.Line:
                 case KindOfEdit.Polyline:
                 case KindOfEdit.Polygon:
                 case KindOfEdit.Pen:
-                    DrawPenAndFigure(index - 1, currentObject.Kind);
+                    DrawPenAndFigure(index - 1, selectedObject.Kind);
                     break;
 
                 case KindOfEdit.Rectangle:
                 case KindOfEdit.Ellipse:
                 case KindOfEdit.Image:
                 case KindOfEdit.RoundRectangle:
-                    DrawRectangleEllipseImage(index - 1, currentObject.Kind);
+                    DrawRectangleEllipseImage(index - 1, selectedObject.Kind);
                     break;
 
                 case KindOfEdit.Text:
@@ -119,7 +119,7 @@ namespace Gartavan.ImageKit.Win
             EventArgs e = new EventArgs();
             // The begin-draw event is raised after the object is stored and the creating flags are
             // cleared, so handlers see the committed state.
-            imageKit.OnBeginDraw(e); 
+            _ik.OnBeginDraw(e); 
         }
 
 
@@ -130,7 +130,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void DrawPenAndFigure(int index, KindOfEdit kind)
         {
-            EDIT_OBJECT eo = currentObject;
+            EDIT_OBJECT eo = selectedObject;
             isDrawing = false;
             // Fewer than two points cannot form a line or stroke, so the gesture is dropped and
             // the buffer released without touching editObjects.
@@ -275,7 +275,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void DrawRectangleEllipseImage(int index, KindOfEdit kind)
         {
-            EDIT_OBJECT eo = currentObject;
+            EDIT_OBJECT eo = selectedObject;
             int tempValue = 0;
             if (drawLeft > drawRight)
             {
@@ -398,7 +398,7 @@ namespace Gartavan.ImageKit.Win
                     using (Image img = Image.FromStream(fs))
                     {
                         ia_temp.AspectRatio = img.Width * 1.0 / img.Height;
-                        if (currentObject.RefinePasteImage == true)
+                        if (selectedObject.RefinePasteImage == true)
                         {
                             // A refined paste scales the picture to the object size; a zero width
                             // or height makes the Bitmap constructor throw, and the catch below
@@ -450,14 +450,14 @@ namespace Gartavan.ImageKit.Win
                 {
                     // Image objects are read through a stream and copied; other objects load their
                     // file only when a background image is in use and the name is not empty.
-                    if (currentObject.Kind == KindOfEdit.Image && editMode != 999)
+                    if (selectedObject.Kind == KindOfEdit.Image && editMode != 999)
                     {
                         using (FileStream fs = System.IO.File.OpenRead(fileName))
                         {
                             using (Image img = Image.FromStream(fs))
                             {
                                 ia_temp.AspectRatio = img.Width * 1.0 / img.Height;
-                                if (currentObject.RefinePasteImage == true)
+                                if (selectedObject.RefinePasteImage == true)
                                 {
                                     ia_temp.Image = new Bitmap(img, new Size(drawImageWidth, drawImageHeight));
                                 }
@@ -492,9 +492,9 @@ namespace Gartavan.ImageKit.Win
 
             // The rendered text picture is stored whenever the object, the current object or the
             // selected object is text or a stamp, or the mode is 100 or 999.
-            if (textEffectEnabled && imageKit.TextAsImage && (editObjects[index].Kind == KindOfEdit.Text || editObjects[index].Kind == KindOfEdit.Stamp)
+            if (textEffectEnabled && _ik.TextAsImage && (editObjects[index].Kind == KindOfEdit.Text || editObjects[index].Kind == KindOfEdit.Stamp)
                 || (editMode == 100 || editMode == 999
-                || currentObject.Kind == KindOfEdit.Text || currentObject.Kind == KindOfEdit.Stamp
+                || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp
                 || editObjects[selectedIndices[selected]].Kind == KindOfEdit.Text || editObjects[selectedIndices[selected]].Kind == KindOfEdit.Stamp))
             {
                 textImages.RemoveAt(index);
@@ -537,9 +537,9 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void DrawText(int i)
         {
-            if (currentObject.Text.Length > 0)
+            if (selectedObject.Text.Length > 0)
             {
-                EDIT_OBJECT eo = currentObject;
+                EDIT_OBJECT eo = selectedObject;
                 Font f_temp;
 
                 if (drawRight < drawLeft)
@@ -555,36 +555,36 @@ namespace Gartavan.ImageKit.Win
                     drawBottom = temp;
                 }
 
-                eo.Kind = currentObject.Kind;
+                eo.Kind = selectedObject.Kind;
                 eo.DrawPoints = new Point[2];
 
-                f_temp = GetFont(currentObject.FontName, currentObject.FontSize, currentObject.FontBold, currentObject.FontItalic, currentObject.FontStrikeout, currentObject.FontUnderline, 1);
+                f_temp = GetFont(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1);
                 // Without word wrap the box is fitted to the measured text: width from the
                 // measured string, height as one font line per text line.
-                if (currentObject.WordWrap == false)
+                if (selectedObject.WordWrap == false)
                 {
-                    using (Graphics g = imageKit.CreateGraphics())
+                    using (Graphics g = _ik.CreateGraphics())
                     {
-                        SizeF sf = g.MeasureString(currentObject.Text, f_temp);
+                        SizeF sf = g.MeasureString(selectedObject.Text, f_temp);
                         drawRight = (int)(drawLeft + sf.Width);
                     }
 
                     // For example, a font 20 pixels high and the text "a\nb" gives a box 40 pixels
                     // tall.
-                    drawBottom = drawTop + f_temp.Height * currentObject.Text.Split('\n').Length;
+                    drawBottom = drawTop + f_temp.Height * selectedObject.Text.Split('\n').Length;
 
-                    if (currentObject.Border == true)
+                    if (selectedObject.Border == true)
                     {
-                        drawRight += currentObject.PenWidth;
-                        drawBottom += currentObject.PenWidth;
+                        drawRight += selectedObject.PenWidth;
+                        drawBottom += selectedObject.PenWidth;
                     }
 
                     // Outline, shadow offset and shadow blur all add room on the right and bottom
                     // so the effects are not cut off.
                     if (textEffectEnabled)
                     {
-                        drawRight += currentObject.TextBorderWidth + currentObject.TextShadowOffsetX + currentObject.TextShadowBlur;
-                        drawBottom += currentObject.TextBorderWidth + currentObject.TextShadowOffsetY + currentObject.TextShadowBlur;
+                        drawRight += selectedObject.TextBorderWidth + selectedObject.TextShadowOffsetX + selectedObject.TextShadowBlur;
+                        drawBottom += selectedObject.TextBorderWidth + selectedObject.TextShadowOffsetY + selectedObject.TextShadowBlur;
                     }
                 }
                 else
@@ -593,12 +593,12 @@ namespace Gartavan.ImageKit.Win
                     // character plus borders wide or one font line plus borders high.
                     int borderWidth = 0;
                     int borderHeight = 0;
-                    if (currentObject.Border == true)
+                    if (selectedObject.Border == true)
                     {
-                        borderWidth += currentObject.PenWidth;
-                        borderHeight += currentObject.PenWidth;
+                        borderWidth += selectedObject.PenWidth;
+                        borderHeight += selectedObject.PenWidth;
                     }
-                    using (Graphics g = imageKit.CreateGraphics())
+                    using (Graphics g = _ik.CreateGraphics())
                     {
                         g.MeasureString(eo.Text, f_temp);
                         Double eachWidth = g.MeasureString(eo.Text, f_temp).Width;
@@ -612,17 +612,17 @@ namespace Gartavan.ImageKit.Win
                         // branch which adds them as they are.
                         if (textEffectEnabled)
                         {
-                            if (currentObject.TextBorderWidth > 0)
+                            if (selectedObject.TextBorderWidth > 0)
                             {
-                                borderWidth += currentObject.TextBorderWidth;
+                                borderWidth += selectedObject.TextBorderWidth;
                             }
-                            if (currentObject.TextShadowOffsetX > 0)
+                            if (selectedObject.TextShadowOffsetX > 0)
                             {
-                                borderWidth += currentObject.TextShadowOffsetX;
+                                borderWidth += selectedObject.TextShadowOffsetX;
                             }
-                            if (currentObject.TextShadowBlur > 0)
+                            if (selectedObject.TextShadowBlur > 0)
                             {
-                                borderWidth += currentObject.TextShadowBlur;
+                                borderWidth += selectedObject.TextShadowBlur;
                             }
                         }
                         if (drawRight - drawLeft < eachWidth + borderWidth)
@@ -633,17 +633,17 @@ namespace Gartavan.ImageKit.Win
 
                     if (textEffectEnabled)
                     {
-                        if (currentObject.TextBorderWidth > 0)
+                        if (selectedObject.TextBorderWidth > 0)
                         {
-                            borderHeight += currentObject.TextBorderWidth;
+                            borderHeight += selectedObject.TextBorderWidth;
                         }
-                        if (currentObject.TextShadowOffsetY > 0)
+                        if (selectedObject.TextShadowOffsetY > 0)
                         {
-                            borderHeight += currentObject.TextShadowOffsetY;
+                            borderHeight += selectedObject.TextShadowOffsetY;
                         }
-                        if (currentObject.TextShadowBlur > 0)
+                        if (selectedObject.TextShadowBlur > 0)
                         {
-                            borderHeight += currentObject.TextShadowBlur;
+                            borderHeight += selectedObject.TextShadowBlur;
                         }
                     }
 
@@ -721,7 +721,7 @@ namespace Gartavan.ImageKit.Win
             // them see the same value.
             pointsChanged = false;
             EventArgs e = new EventArgs();
-            imageKit.OnBeginDraw(e); 
+            _ik.OnBeginDraw(e); 
         }
         #endregion
 
@@ -910,23 +910,23 @@ namespace Gartavan.ImageKit.Win
                 {
                     eo.FontSize = fontSizes[selectedIndices[i]];
                     Font f_temp = GetFont(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, 1);
-                    SizeF sf = (imageKit.CreateGraphics()).MeasureString(eo.Text, f_temp);
+                    SizeF sf = (_ik.CreateGraphics()).MeasureString(eo.Text, f_temp);
                     maxX = (int)(minX + sf.Width);
                     maxY = minY + f_temp.Height * eo.Text.Split('\n').Length;
 
                     // A text that would run past the image edge is moved back so it ends at the
                     // edge while keeping its measured size.
-                    if (maxX > imageKit.ImageWidth)
+                    if (maxX > _ik.ImageWidth)
                     {
-                        maxX = imageKit.ImageWidth;
+                        maxX = _ik.ImageWidth;
                         minX = (int)(maxX - sf.Width);
                     }
-                    if (maxY > imageKit.ImageHeight)
+                    if (maxY > _ik.ImageHeight)
                     {
-                        maxY = imageKit.ImageHeight;
+                        maxY = _ik.ImageHeight;
                         // The height here counts lines of the current object's text, not of the
                         // selected object's text.
-                        minY = maxY - f_temp.Height * currentObject.Text.Split('\n').Length;
+                        minY = maxY - f_temp.Height * selectedObject.Text.Split('\n').Length;
                     }
 
                     if (eo.Border == true)
@@ -979,10 +979,10 @@ namespace Gartavan.ImageKit.Win
                 objectWidth = 4;
             }
 
-            eleft = coordinate.GetLeftX(X1);
-            eright = coordinate.GetLeftX(X2);
-            etop = coordinate.GetTopY(Y1);
-            ebottom = coordinate.GetTopY(Y2);
+            eleft = ts.GetLeftX(X1);
+            eright = ts.GetLeftX(X2);
+            etop = ts.GetTopY(Y1);
+            ebottom = ts.GetTopY(Y2);
             if (eleft > eright)
             {
                 float temp = eleft;
@@ -1008,10 +1008,10 @@ namespace Gartavan.ImageKit.Win
                 float opposite1 = 0.5F;
                 float adjoin1 = 0.5F;
 
-                eleft += (float)(opposite1 * Math.Sin(lineAngle) * imageKit.ZoomX);
-                etop += (float)(adjoin1 * Math.Cos(lineAngle) * imageKit.ZoomY);
-                eright += (float)(opposite1 * Math.Sin(lineAngle) * imageKit.ZoomX);
-                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * imageKit.ZoomY);
+                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ZoomX);
+                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.ZoomY);
+                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ZoomX);
+                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.ZoomY);
             }
 
             // The half-width is split across the line's angle: for a 45-degree line of width 10,
@@ -1025,8 +1025,8 @@ namespace Gartavan.ImageKit.Win
                 adjoin = Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0)));
             }
 
-            opposite = (float)(opposite * imageKit.ZoomX);
-            adjoin = (float)(adjoin * imageKit.ZoomY);
+            opposite = (float)(opposite * _ik.ZoomX);
+            adjoin = (float)(adjoin * _ik.ZoomY);
             // At least one screen pixel is added on each side, so even a thin or axis-aligned line
             // gets a frame with some width.
             if (opposite < 1)
@@ -1065,7 +1065,7 @@ namespace Gartavan.ImageKit.Win
             drawX = eleft - opposite;
             drawWidth = eright + opposite;
 
-            selectRectangle = new RectangleF(coordinate.GetWidthX(drawX), coordinate.GetHeightY(drawY), coordinate.GetWidthX(drawWidth) - coordinate.GetWidthX(drawX), coordinate.GetHeightY(drawHeight) - coordinate.GetHeightY(drawY));
+            selectRectangle = new RectangleF(ts.GetWidthX(drawX), ts.GetHeightY(drawY), ts.GetWidthX(drawWidth) - ts.GetWidthX(drawX), ts.GetHeightY(drawHeight) - ts.GetHeightY(drawY));
         }
         #endregion
 
@@ -1086,16 +1086,16 @@ namespace Gartavan.ImageKit.Win
             {
                 // This reads tempPoints[1], so the buffer must hold at least two points whenever
                 // it is not empty.
-                GetDrawRectangle(tempPoints[0].X, tempPoints[1].X, tempPoints[0].Y, tempPoints[1].Y, currentObject.PenWidth, currentObject.DoubleLine);
+                GetDrawRectangle(tempPoints[0].X, tempPoints[1].X, tempPoints[0].Y, tempPoints[1].Y, selectedObject.PenWidth, selectedObject.DoubleLine);
             }
             else
             {
-                GetDrawRectangle(drawLeft, drawRight, drawTop, drawBottom, currentObject.PenWidth, currentObject.DoubleLine);
+                GetDrawRectangle(drawLeft, drawRight, drawTop, drawBottom, selectedObject.PenWidth, selectedObject.DoubleLine);
             }
-            float left = coordinate.GetLeftX(selectRectangle.Left);
-            float right = coordinate.GetLeftX(selectRectangle.Right);
-            float top = coordinate.GetTopY(selectRectangle.Top);
-            float bottom = coordinate.GetTopY(selectRectangle.Bottom);
+            float left = ts.GetLeftX(selectRectangle.Left);
+            float right = ts.GetLeftX(selectRectangle.Right);
+            float top = ts.GetTopY(selectRectangle.Top);
+            float bottom = ts.GetTopY(selectRectangle.Bottom);
 
             DrawPolyline(g, KindOfEdit.Line, left, right, top, bottom);
         }
@@ -1154,15 +1154,15 @@ namespace Gartavan.ImageKit.Win
                 // at all vertically.
                 if (X1 == X2)
                 {
-                    opposite = (float)(objectWidth / 2.0 * imageKit.ZoomX + 1);
+                    opposite = (float)(objectWidth / 2.0 * _ik.ZoomX + 1);
                     adjoin = 0;
                 }
                 else
                 {
                     double lineAngle = Math.Atan((Y2 - Y1) * 1.0 / (X2 - X1));
 
-                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * imageKit.ZoomX);
-                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * imageKit.ZoomY);
+                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.ZoomX);
+                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.ZoomY);
                 }
                 #endregion
             }
@@ -1170,10 +1170,10 @@ namespace Gartavan.ImageKit.Win
             {
                 // Text and stamps get pen-width padding only when they have a border; images never
                 // do.
-                if ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || currentObject.Border == true)
+                if ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || selectedObject.Border == true)
                 {
-                    opposite += (float)(objectWidth / 2.0 * imageKit.ZoomX);
-                    adjoin += (float)(objectWidth / 2.0 * imageKit.ZoomY);
+                    opposite += (float)(objectWidth / 2.0 * _ik.ZoomX);
+                    adjoin += (float)(objectWidth / 2.0 * _ik.ZoomY);
                 }
             }
             #endregion
@@ -1182,17 +1182,17 @@ namespace Gartavan.ImageKit.Win
             // the default one.
             if (refresh == true)
             {
-                eleft = coordinate.GetLeftX((float)(X1 + visionCorrection), imageKit.Display.Zoom);
-                eright = coordinate.GetLeftX((float)(X2 + visionCorrection), imageKit.Display.Zoom);
-                etop = coordinate.GetTopY((float)(Y1 + visionCorrection), imageKit.Display.Zoom);
-                ebottom = coordinate.GetTopY((float)(Y2 + visionCorrection), imageKit.Display.Zoom);
+                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.Display.Zoom);
+                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.Display.Zoom);
+                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.Display.Zoom);
+                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.Display.Zoom);
             }
             else
             {
-                eleft = coordinate.GetLeftX((float)(X1 + visionCorrection));
-                eright = coordinate.GetLeftX((float)(X2 + visionCorrection));
-                etop = coordinate.GetTopY((float)(Y1 + visionCorrection));
-                ebottom = coordinate.GetTopY((float)(Y2 + visionCorrection));
+                eleft = ts.GetLeftX((float)(X1 + visionCorrection));
+                eright = ts.GetLeftX((float)(X2 + visionCorrection));
+                etop = ts.GetTopY((float)(Y1 + visionCorrection));
+                ebottom = ts.GetTopY((float)(Y2 + visionCorrection));
             }
             if (eleft > eright)
             {
@@ -1210,7 +1210,7 @@ namespace Gartavan.ImageKit.Win
             // innerRectangle is taken before any padding, so it stays the object's own box.
             innerRectangle = new RectangleF(eleft, etop, eright - eleft, ebottom - etop);
 
-            if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || currentObject.Border == true)
+            if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || selectedObject.Border == true)
             {
                 eleft -= opposite;
                 etop -= adjoin;
@@ -1235,7 +1235,7 @@ namespace Gartavan.ImageKit.Win
                 // frame's half-width and half-height.
                 if ((kind == KindOfEdit.Rectangle)
                     || (kind == KindOfEdit.RoundRectangle)
-                    || ((kind == KindOfEdit.Text || kind == KindOfEdit.Stamp && currentObject.BorderShape == Shape.Rectangle) || (kind == KindOfEdit.Stamp && currentObject.BorderShape == Shape.RoundRectangle)
+                    || ((kind == KindOfEdit.Text || kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Rectangle) || (kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.RoundRectangle)
                     || kind == KindOfEdit.Image))
                 {
                     if ((eright - eleft) != 0)
@@ -1277,7 +1277,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     #endregion
                 }
-                else if (kind == KindOfEdit.Ellipse || (kind == KindOfEdit.Stamp && currentObject.BorderShape == Shape.Ellipse))
+                else if (kind == KindOfEdit.Ellipse || (kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse))
                 {
                     double tempr = 90;
                     double trueRadiusX = eright - centerPoint.X;
@@ -1353,7 +1353,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    selectRectangle = new RectangleF(coordinate.GetWidthX(eleft), coordinate.GetHeightY(etop), coordinate.GetWidthX(eright) - coordinate.GetWidthX(eleft), coordinate.GetHeightY(ebottom) - coordinate.GetHeightY(etop));
+                    selectRectangle = new RectangleF(ts.GetWidthX(eleft), ts.GetHeightY(etop), ts.GetWidthX(eright) - ts.GetWidthX(eleft), ts.GetHeightY(ebottom) - ts.GetHeightY(etop));
                 }
             }
         }
@@ -1373,45 +1373,45 @@ namespace Gartavan.ImageKit.Win
 
             // A line being rotated in modes 51 to 59 is framed from its buffered points with the
             // current angle.
-            if (currentObject.Kind == KindOfEdit.Line && (editMode > 50 && editMode < 60))
+            if (selectedObject.Kind == KindOfEdit.Line && (editMode > 50 && editMode < 60))
             {
-                DrawPolyline(tempPoints[0].X, tempPoints[1].X, tempPoints[0].Y, tempPoints[1].Y, currentObject.PenWidth, currentAngle, currentObject.Kind, refresh);
+                DrawPolyline(tempPoints[0].X, tempPoints[1].X, tempPoints[0].Y, tempPoints[1].Y, selectedObject.PenWidth, currentAngle, selectedObject.Kind, refresh);
             }
-            else if ((currentObject.Kind == KindOfEdit.Stamp && currentObject.BorderShape == Shape.Ellipse) || (currentObject.Kind == KindOfEdit.Ellipse && currentObject.BrushKind != BrushKind.None))
+            else if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != BrushKind.None))
             {
-                DrawPolyline(drawLeft, drawRight, drawTop, drawBottom, currentObject.PenWidth, ellipseAngle, currentObject.Kind, refresh);
+                DrawPolyline(drawLeft, drawRight, drawTop, drawBottom, selectedObject.PenWidth, ellipseAngle, selectedObject.Kind, refresh);
             }
             else
             {
-                DrawPolyline(drawLeft, drawRight, drawTop, drawBottom, currentObject.PenWidth, currentAngle, currentObject.Kind, refresh);
+                DrawPolyline(drawLeft, drawRight, drawTop, drawBottom, selectedObject.PenWidth, currentAngle, selectedObject.Kind, refresh);
             }
 
             // Text and picture layout needs innerRectangle, so it must run after the frame is
             // computed; modes 99 and 10 skip it.
-            if (currentObject.Kind == KindOfEdit.Text || currentObject.Kind == KindOfEdit.Stamp)
+            if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
                 if (editMode != 99 && editMode != 10)
                 {
-                    ResizeText(g, currentObject, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, currentAngle, refresh, objectCount - 1);
+                    ResizeText(g, selectedObject, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, currentAngle, refresh, objectCount - 1);
                 }
             }
-            if (currentObject.Kind == KindOfEdit.Image)
+            if (selectedObject.Kind == KindOfEdit.Image)
             {
                 if (editMode != 99 && editMode != 10)
                 {
-                    DrawRectangleEllipseImage(g, currentObject, objectCount - 1, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, currentAngle, refresh);
+                    DrawRectangleEllipseImage(g, selectedObject, objectCount - 1, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, currentAngle, refresh);
                 }
             }
 
             // The frame is turned back to screen coordinates before it is drawn.
-            float left = coordinate.GetLeftX(selectRectangle.Left);
-            float right = coordinate.GetLeftX(selectRectangle.Right);
-            float top = coordinate.GetTopY(selectRectangle.Top);
-            float bottom = coordinate.GetTopY(selectRectangle.Bottom);
+            float left = ts.GetLeftX(selectRectangle.Left);
+            float right = ts.GetLeftX(selectRectangle.Right);
+            float top = ts.GetTopY(selectRectangle.Top);
+            float bottom = ts.GetTopY(selectRectangle.Bottom);
 
             if (refresh == false && hideFrame == false)
             {
-                DrawPolyline(g, currentObject.Kind, left, right, top, bottom);
+                DrawPolyline(g, selectedObject.Kind, left, right, top, bottom);
             }
         }
         #endregion

@@ -531,13 +531,13 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // Reads from _RAnnot, the selected object's style, not from the default styles
+                // Reads from selectedObject, the selected object's style, not from the default styles
                 // above.
-                return _RAnnot.BackColorOpacity;
+                return selectedObject.BackColorOpacity;
             }
             set
             {
-                // The setter goes through the annotation update method rather than writing _RAnnot
+                // The setter goes through the annotation update method rather than writing selectedObject
                 // directly.
                 Annotation_Backcolor_Image(value);
             }
@@ -553,7 +553,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.ForeColorOpacity;
+                return selectedObject.ForeColorOpacity;
             }
             set
             {
@@ -571,7 +571,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.DashStyle;
+                return selectedObject.DashStyle;
             }
             set
             {
@@ -589,7 +589,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.DashPattern;
+                return selectedObject.DashPattern;
             }
             set
             {
@@ -607,7 +607,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartLineCap;
+                return selectedObject.StartLineCap;
             }
             set
             {
@@ -625,7 +625,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndLineCap;
+                return selectedObject.EndLineCap;
             }
             set
             {
@@ -643,7 +643,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.LineJoin;
+                return selectedObject.LineJoin;
             }
             set
             {
@@ -661,7 +661,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartArrowCap;
+                return selectedObject.StartArrowCap;
             }
             set
             {
@@ -679,7 +679,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartArrowCapFilled;
+                return selectedObject.StartArrowCapFilled;
             }
             set
             {
@@ -697,7 +697,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartArrowCapSize;
+                return selectedObject.StartArrowCapSize;
             }
             set
             {
@@ -715,7 +715,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndArrowCap;
+                return selectedObject.EndArrowCap;
             }
             set
             {
@@ -733,7 +733,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndArrowCapFilled;
+                return selectedObject.EndArrowCapFilled;
             }
             set
             {
@@ -751,7 +751,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndArrowCapSize;
+                return selectedObject.EndArrowCapSize;
             }
             set
             {
@@ -771,7 +771,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.ClosePenLine;
+                return selectedObject.ClosePenLine;
             }
             set
             {
@@ -790,7 +790,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.ClosePenLine;
+                return selectedObject.ClosePenLine;
             }
             set
             {
@@ -808,7 +808,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.RoundRectangleRadius;
+                return selectedObject.RoundRectangleRadius;
             }
             set
             {
@@ -826,7 +826,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.BorderColorOpacity;
+                return selectedObject.BorderColorOpacity;
             }
             set
             {
@@ -844,7 +844,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.VerticalText;
+                return selectedObject.VerticalText;
             }
             set
             {
@@ -862,7 +862,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.RightToLeft;
+                return selectedObject.RightToLeft;
             }
             set
             {
@@ -880,7 +880,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.TextAlign;
+                return selectedObject.TextAlign;
             }
             set
             {
@@ -898,7 +898,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.BorderShape;
+                return selectedObject.BorderShape;
             }
             set
             {
@@ -916,7 +916,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.RefinePasteImage;
+                return selectedObject.RefinePasteImage;
             }
             set
             {
@@ -2385,7 +2385,7 @@ namespace Gartavan.ImageKit.Win
             get
             {
                 // Reads the selected object's notes, not the editor-wide Notes.
-                return _RAnnot.Notes;
+                return selectedObject.Notes;
             }
             set
             {
@@ -2488,7 +2488,7 @@ namespace Gartavan.ImageKit.Win
                 _AntiAlias = value;
                 // The edit panel is repainted at once so the new smoothing setting is visible
                 // immediately.
-                _EditPanel.Refresh();
+                _ik.Refresh();
             }
         }
         #endregion
@@ -2501,9 +2501,9 @@ namespace Gartavan.ImageKit.Win
         {
             // History cannot be cleared during a transaction; the request is refused and the error
             // is left in _MsgBox_OK.
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
@@ -2515,7 +2515,7 @@ namespace Gartavan.ImageKit.Win
 
             EventArgs EventT = new System.EventArgs();
             // Raised so the UI can update its undo and redo state after the stacks are emptied.
-            _EditPanel.OnUndoLimitChanged(EventT);
+            _ik.OnUndoLimitChanged(EventT);
         }
 
         #endregion
@@ -2529,7 +2529,7 @@ namespace Gartavan.ImageKit.Win
         {
             // Resets every piece of editing state to "nothing drawn, nothing selected". Callers
             // rely on this leaving the editor as if it were freshly opened.
-            _EditPanel._PanelOffset = new Point(0, 0);
+            _ik._PanelOffset = new Point(0, 0);
             _IfDrawing = false;
 
             // The count is recorded before clearing, so the forced collection at the end runs only
@@ -2550,7 +2550,7 @@ namespace Gartavan.ImageKit.Win
             _Yb = 0;
             _Yd = 0;
             _SelectRect = RectangleF.Empty;
-            _RAnnot.Kind = KindOfEdit.None;
+            selectedObject.Kind = KindOfEdit.None;
             // _Cn is 1-based, so 0 means no single object is selected.
             _Cn = 0;
             _MultiSelectedObjectsNumbers.Clear();
@@ -2586,7 +2586,7 @@ namespace Gartavan.ImageKit.Win
 
             // The menu goes back to "Select All", matching the cleared _ProcessCancel toggle
             // above.
-            if (_EditPanel._IsEnglish)
+            if (_ik._IsEnglish)
             {
                 _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
             }
@@ -2650,25 +2650,25 @@ namespace Gartavan.ImageKit.Win
         {
             // The checks run in this order: transaction, then target file, then editability. Each
             // failure leaves its own error in _MsgBox_OK.
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return;
             }
 
             // The error is reset to success before the editability check, so a stale error does
             // not survive a successful clear.
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
@@ -2677,8 +2677,8 @@ namespace Gartavan.ImageKit.Win
 
             // History was emptied by Clear_Annotation, so the undo state must be re-published.
             EventArgs EventT = new System.EventArgs();
-            _EditPanel.OnUndoLimitChanged(EventT);
-			_EditPanel.Refresh();
+            _ik.OnUndoLimitChanged(EventT);
+			_ik.Refresh();
         }
         #endregion
 
@@ -2691,15 +2691,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawLine(Point[] draw_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
@@ -2718,15 +2718,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawPolyline(Point[] draw_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
@@ -2743,15 +2743,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawPolygon(Point[] draw_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
@@ -2768,34 +2768,34 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawRectangle(Rectangle draw_rect)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // The current tool kind is saved and restored around the call, so drawing through the
             // API does not change the user's selected tool.
-            KindOfEdit TempKind = _Kind;
-            _Kind = KindOfEdit.Rectangle;
-            // Annotation3 reads _Kind, so it must be set before this call.
-            Annotation3(draw_rect, _Kind);
-            _Kind = TempKind;
-            _EditPanel.Refresh();
+            KindOfEdit TempKind = editKind;
+            editKind = KindOfEdit.Rectangle;
+            // Annotation3 reads editKind, so it must be set before this call.
+            Annotation3(draw_rect, editKind);
+            editKind = TempKind;
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2809,31 +2809,31 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawRoundRectangle(Rectangle draw_rect)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
-            _Kind = KindOfEdit.RoundRectangle;
-            Annotation3(draw_rect, _Kind);
-            _Kind = TempKind;
-            _EditPanel.Refresh();
+            KindOfEdit TempKind = editKind;
+            editKind = KindOfEdit.RoundRectangle;
+            Annotation3(draw_rect, editKind);
+            editKind = TempKind;
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2847,31 +2847,31 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawEllipse(Rectangle draw_rect)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
-            _Kind = KindOfEdit.Ellipse;
-            Annotation3(draw_rect, _Kind);
-            _Kind = TempKind;
-            _EditPanel.Refresh();
+            KindOfEdit TempKind = editKind;
+            editKind = KindOfEdit.Ellipse;
+            Annotation3(draw_rect, editKind);
+            editKind = TempKind;
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2886,42 +2886,42 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawText(Point txt_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // The tool kind and the auto-notes flag are both saved and restored around Writing().
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             // _IfWritable is not restored afterwards and stays false after this call.
             _IfWritable = false;
-            _Kind = KindOfEdit.Text;
+            editKind = KindOfEdit.Text;
             // A point is stored as a zero-size box with begin and end set to the same coordinates.
             _Xb = _Xd = txt_pt.X;
             _Yb = _Yd = txt_pt.Y;
             // Auto-notes are forced off for the point overload, but on for the rectangle overload.
             _AutoEditingNotes = false;
             Writing();
-            _Kind = TempKind;
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2936,31 +2936,31 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawText(RectangleF txt_rct)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             _IfWritable = false;
-            _Kind = KindOfEdit.Text;
+            editKind = KindOfEdit.Text;
             // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and 3.5 becomes 4. Fractional
             // edges can therefore shift by one pixel.
             _Xb = Convert.ToInt32(txt_rct.Left);
@@ -2970,9 +2970,9 @@ namespace Gartavan.ImageKit.Win
             // The rectangle overload turns auto-notes on for this call only.
             _AutoEditingNotes = true;
             Writing();
-            _Kind = TempKind;
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2987,38 +2987,38 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawStamp(Point txt_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             _IfWritable = false;
-            _Kind = KindOfEdit.Stamp;
+            editKind = KindOfEdit.Stamp;
             _Xb = _Xd = txt_pt.X;
             _Yb = _Yd = txt_pt.Y;
             _AutoEditingNotes = false;
             Writing();
-            _Kind = TempKind;
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -3033,31 +3033,31 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawStamp(RectangleF txt_rct)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             _IfWritable = false;
-            _Kind = KindOfEdit.Stamp;
+            editKind = KindOfEdit.Stamp;
             _Xb = Convert.ToInt32(txt_rct.Left);
             _Xd = Convert.ToInt32(txt_rct.Right);
             _Yb = Convert.ToInt32(txt_rct.Top);
@@ -3066,9 +3066,9 @@ namespace Gartavan.ImageKit.Win
             // off.
             _AutoEditingNotes = true;
             Writing();
-            _Kind = TempKind;
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -3084,47 +3084,47 @@ namespace Gartavan.ImageKit.Win
         /// <returns></returns>
         public bool PasteImage(string fname, System.Drawing.Rectangle draw_rect)
         {
-			if (_EditPanel._TransactionState)
+			if (_ik._TransactionState)
 			{
-				_EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+				_ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
 				return false;
 			}
 
-			if (!_EditPanel.Target_File_Exist())
+			if (!_ik.Target_File_Exist())
 			{
-				_EditPanel.No_ifo_File_Error();
+				_ik.No_ifo_File_Error();
 				return false;
 			}
 
-			_EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+			_ik._MsgBox_OK = Error.ERR_0_No_Error;
 
 			if (_Editable == false)
 			{
-				_EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+				_ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
 				return false;
 			}
 
 			// The file type is checked before any state changes, so an unreadable file leaves the
 			// current kind and _Bmpfile untouched.
-			bool IfGetFormatType = _EditPanel._ImageProcessor.FileInfo.GetImageFileType(fname, 0);
+			bool IfGetFormatType = _ik._ImageProcessor.FileInfo.GetImageFileType(fname, 0);
 
-			_EditPanel._ImageProcessor.GetImageFileType();
+			_ik._ImageProcessor.GetImageFileType();
 
 			if (!IfGetFormatType)
 			{
 				// Error_48 is reported when the image file type cannot be determined.
-				_EditPanel._MsgBox_OK = Error.Error_48;
+				_ik._MsgBox_OK = Error.Error_48;
 				return false;
 			}
 
-			KindOfEdit TempKind = _Kind;
-			_Kind = KindOfEdit.Image;
+			KindOfEdit TempKind = editKind;
+			editKind = KindOfEdit.Image;
 			// _Bmpfile must be set before Annotation3, which loads the image from it; it is not
 			// reset afterwards.
 			_Bmpfile = fname;
-			Annotation3(draw_rect, _Kind);
-			_Kind = TempKind;
-			_EditPanel.Refresh();
+			Annotation3(draw_rect, editKind);
+			editKind = TempKind;
+			_ik.Refresh();
 			return true;
         }
         #endregion
@@ -3138,23 +3138,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool SelectObject(int index)
         {
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3162,7 +3162,7 @@ namespace Gartavan.ImageKit.Win
             // 3 are accepted and 0 or 4 are rejected.
             if (index > 0 && index <= _ENote.Count)
             {
-                _EditPanel._ProcessBar = false;
+                _ik._ProcessBar = false;
                 EditKind = KindOfEdit.Select;
                 _Lp = Point.Empty;
                 _Cn = index;
@@ -3170,7 +3170,7 @@ namespace Gartavan.ImageKit.Win
 
                 // _OldPreKind is kept only while a text or stamp object is being edited and its
                 // value is 20; in every other case it is reset.
-                if ((_RAnnot.Kind != KindOfEdit.Text && _RAnnot.Kind != KindOfEdit.Stamp) || (_IfTextEditing != true || _OldPreKind != 20))
+                if ((selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) || (_IfTextEditing != true || _OldPreKind != 20))
                 {
                     _OldPreKind = 0;
                 }
@@ -3180,7 +3180,7 @@ namespace Gartavan.ImageKit.Win
                 // Single selection clears any multi-selection first; the refresh below may
                 // repopulate the list.
                 _MultiSelectedObjectsNumbers.TrimExcess();
-                _EditPanel.Refresh();
+                _ik.Refresh();
 
                 // The count is checked after Refresh because painting can repopulate the
                 // multi-selection list.
@@ -3197,7 +3197,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     _BackupCount = _Cn;
                     EventArgs EventT = new System.EventArgs();
-                    _EditPanel.OnSelectedObjectChanged(EventT);
+                    _ik.OnSelectedObjectChanged(EventT);
                 }
 
                 return true;
@@ -3208,9 +3208,9 @@ namespace Gartavan.ImageKit.Win
                 _Cn = 0;
                 _CurIndex = 0;
                 _IfClickActive = false;
-                _EditPanel.Refresh();
+                _ik.Refresh();
                 Refresh_Info_IfNoClickActive();
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
         }
@@ -3232,23 +3232,23 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         private bool Select_Multi_objects(int[] indexes)
         {
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3259,7 +3259,7 @@ namespace Gartavan.ImageKit.Win
             if (indexes != null && indexes.Length != 0)
             {
                 EditKind = KindOfEdit.MultiSelect;
-                _EditPanel._ProcessBar = false;
+                _ik._ProcessBar = false;
                 _Lp = Point.Empty;
                 // The new array is replaced at once by the caller's array, so _SelA shares the
                 // caller's array; later changes the caller makes to it are seen here.
@@ -3272,7 +3272,7 @@ namespace Gartavan.ImageKit.Win
                 _MultiSelectedObjectsNumbers.TrimExcess();
                 // The selection list is rebuilt from _SelA during this refresh. If it stays empty,
                 // none of the indexes was valid.
-                _EditPanel.Refresh();
+                _ik.Refresh();
                 if (_MultiSelectedObjectsNumbers.Count < 1)
                 {
                     Annotation_1st_Pen_Rect(null, false);
@@ -3285,23 +3285,23 @@ namespace Gartavan.ImageKit.Win
                     _IfClickActive = false;
                     _IfNoClickActive = false;
                     Refresh_Info_IfNoClickActive();
-                    _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                    _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                     return false;
                 }
 
                 EventArgs EventT = new System.EventArgs();
                 // The event fires only when at least one object ended up selected.
-                _EditPanel.OnMultiSelectedObjectsChanged(EventT);
+                _ik.OnMultiSelectedObjectsChanged(EventT);
                 return true;
             }
             else
             {
                 _CurIndex = 0;
                 _IfClickActive = false;
-                _EditPanel.Refresh();
+                _ik.Refresh();
                 _IfNoClickActive = false;
                 Refresh_Info_IfNoClickActive();
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
         }
@@ -3333,17 +3333,17 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public void DeselectObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
@@ -3352,7 +3352,7 @@ namespace Gartavan.ImageKit.Win
             ClearMultiSelect();
             _ProcessCancel = false;
 
-            if (_EditPanel._IsEnglish)
+            if (_ik._IsEnglish)
             {
                 _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
             }
@@ -3373,33 +3373,33 @@ namespace Gartavan.ImageKit.Win
         /// <returns>process's result</returns>
         public bool SelectAllObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
             // The edit kind is switched to multi-select before the editability check, so it
             // changes even when the call then fails.
             EditKind = KindOfEdit.MultiSelect;
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // If switching did not take effect, the selection is cleared and failure is reported.
-            if (_Kind != KindOfEdit.MultiSelect)
+            if (editKind != KindOfEdit.MultiSelect)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 ClearMultiSelect();
                 RefreshSelectedObjectInfo();
                 return false;
@@ -3411,7 +3411,7 @@ namespace Gartavan.ImageKit.Win
             {
                 _ProcessCancel = false;
 
-                if (_EditPanel._IsEnglish)
+                if (_ik._IsEnglish)
                 {
                     _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
                 }
@@ -3424,7 +3424,7 @@ namespace Gartavan.ImageKit.Win
             {
                 _ProcessCancel = true;
 
-                if (_EditPanel._IsEnglish)
+                if (_ik._IsEnglish)
                 {
                     _MultiSelectMenu.Items[0].Text = MenuText.DeselectAllEnglish();
                 }
@@ -3438,7 +3438,7 @@ namespace Gartavan.ImageKit.Win
             // refresh that follows.
             ClearMultiSelect();
             RefreshSelectedObjectInfo();
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -3474,35 +3474,35 @@ namespace Gartavan.ImageKit.Win
             // clipboard refers to.
             _Tempfile = TempDir.TempDir + _EditTempFile;
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.Target_File_Exist())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.No_ifo_File_Error();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik._MsgBox_OK = Error.ERR_0_No_Error;
 
             if (_ENote.Count == 0)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                _ik._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
                 return false;
             }
 
             // In multi-select mode an empty selection list means there is nothing to copy, even
             // when annotations exist.
-            if (_Kind == KindOfEdit.MultiSelect && _MultiSelectedObjectsNumbers.Count == 0)
+            if (editKind == KindOfEdit.MultiSelect && _MultiSelectedObjectsNumbers.Count == 0)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                _ik._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
                 return false;
             }
 
             // In single-select mode _Cn is a 1-based object number: 0 means nothing is selected,
             // and a number above _ENote.Count is out of range.
-            if (_Kind != KindOfEdit.MultiSelect)
+            if (editKind != KindOfEdit.MultiSelect)
             {
                 if (_Cn == 0 || _Cn > _ENote.Count)
                 {
-                    _EditPanel._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                    _ik._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
                     return false;
                 }
             }
@@ -3541,9 +3541,9 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         public bool CopySelectedObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3551,7 +3551,7 @@ namespace Gartavan.ImageKit.Win
 
             // The undo-limit event is raised on failure as well as success.
             EventArgs EventT = new System.EventArgs();
-            _EditPanel.OnUndoLimitChanged(EventT);
+            _ik.OnUndoLimitChanged(EventT);
             return result;
         }
 
@@ -3567,9 +3567,9 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         public bool CutSelectedObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik._TransactionState)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3592,7 +3592,7 @@ namespace Gartavan.ImageKit.Win
 
             // Listeners are told the undo limit changed even when the cut failed.
             EventArgs EventT = new System.EventArgs();
-            _EditPanel.OnUndoLimitChanged(EventT);
+            _ik.OnUndoLimitChanged(EventT);
             return Copied;
         }
         #endregion

@@ -18,9 +18,9 @@ namespace Gartavan.ImageKit.Win
                 if ((this.tz != null) && (this.tz.Count != 0))
                 {
                     // ur maps a selection slot to an index into tx, so tz[index] holds the points
-                    // of tx[ur[index]]. editObject and uk refer to the same element.
+                    // of tx[ur[index]]. editObject and selectedObject refer to the same element.
                     EDIT_OBJECT editObject = this.tx[this.ur[index]];
-                    this.uk = this.tx[this.ur[index]];
+                    this.selectedObject = this.tx[this.ur[index]];
                     int minX = 0;
                     int maxX = 0;
                     int minY = 0;
@@ -32,12 +32,12 @@ namespace Gartavan.ImageKit.Win
                     {
                         float halfPen = (float) (editObject.PenWidth / 2.0);
                         this.agr(this.tz[index], ref minX, ref maxX, ref minY, ref maxY);
-                        this.um = new RectangleF((float) (((float) minX) - halfPen), (float) (((float) minY) - halfPen), (float) ((((float) maxX) - ((float) minX)) + (halfPen * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPen * 2f)));
+                        this.m_CursorBounds = new RectangleF((float) (((float) minX) - halfPen), (float) (((float) minY) - halfPen), (float) ((((float) maxX) - ((float) minX)) + (halfPen * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPen * 2f)));
                     }
                     else
                     {
                         // Other kinds are framed from the two corner points, the pen width and the
-                        // rotation angle. This call sets um and ux.
+                        // rotation angle. This call sets m_CursorBounds and ux.
                         this.agr(this.tz[index][0].X, this.tz[index][1].X, this.tz[index][0].Y, (double) this.tz[index][1].Y, editObject.PenWidth, (double) editObject.Angle, editObject.Kind, skipHandles);
                         // For ux from 0x32 up to 59 the frame is rebuilt from the acp points
                         // instead, using the same half-pen padding.
@@ -49,7 +49,7 @@ namespace Gartavan.ImageKit.Win
                             minY = 0;
                             maxY = 0;
                             this.agr(this.acp[index], ref minX, ref maxX, ref minY, ref maxY);
-                            this.um = new RectangleF((float) (((float) minX) - halfPenWidth), (float) (((float) minY) - halfPenWidth), (float) ((((float) maxX) - ((float) minX)) + (halfPenWidth * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPenWidth * 2f)));
+                            this.m_CursorBounds = new RectangleF((float) (((float) minX) - halfPenWidth), (float) (((float) minY) - halfPenWidth), (float) ((((float) maxX) - ((float) minX)) + (halfPenWidth * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPenWidth * 2f)));
                         }
                     }
                     // Grows the union box ug..uj. Callers must seed it before the first object,
@@ -80,32 +80,32 @@ namespace Gartavan.ImageKit.Win
                         {
                             // A zero-height reference box or a zero-height object would divide by
                             // zero, so the font size falls back to 1.
-                            if ((this.vw.Bottom == this.vw.Top) || (this.tz[index][1].Y == this.tz[index][0].Y))
+                            if ((this.backScreenRect.Bottom == this.backScreenRect.Top) || (this.tz[index][1].Y == this.tz[index][0].Y))
                             {
-                                this.uk.FontSize = 1f;
+                                this.selectedObject.FontSize = 1f;
                             }
                             else
                             {
                                 // Scales the base font size vh by the ratio of the object height
                                 // to the reference height. Example: vh 12, object height 40 and
                                 // reference height 20 give 24.
-                                this.uk.FontSize = (float) (this.vh * (Math.Abs((double) (this.tz[index][1].Y - this.tz[index][0].Y)) / Math.Abs((double) (this.vw.Bottom - this.vw.Top))));
+                                this.selectedObject.FontSize = (float) (this.vh * (Math.Abs((double) (this.tz[index][1].Y - this.tz[index][0].Y)) / Math.Abs((double) (this.backScreenRect.Bottom - this.backScreenRect.Top))));
                             }
                             // Rounding can still give 0 here, and a font size of 0 is replaced
                             // with 1.
-                            if (this.uk.FontSize == 0f)
+                            if (this.selectedObject.FontSize == 0f)
                             {
-                                this.uk.FontSize = 1f;
+                                this.selectedObject.FontSize = 1f;
                             }
                             // Drawing uses the stored per-object size in acg, not the scaled size
-                            // written to uk above.
+                            // written to selectedObject above.
                             editObject.FontSize = this.acg[this.ur[index]];
-                            this.agt(graphics, editObject, this.vd.Left, this.vd.Right, this.vd.Top, this.vd.Bottom, editObject.Angle, skipHandles, this.ur[index]);
+                            this.agt(graphics, editObject, this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles, this.ur[index]);
                         }
                     }
                     else if (((editObject.Kind == KindOfEdit.Image) && (this.ux != 0x63)) && (this.ux != 10))
                     {
-                        this.agr(graphics, editObject, this.ur[index], this.vd.Left, this.vd.Right, this.vd.Top, this.vd.Bottom, editObject.Angle, skipHandles);
+                        this.agr(graphics, editObject, this.ur[index], this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles);
                     }
                     if (!skipHandles)
                     {
@@ -199,8 +199,8 @@ namespace Gartavan.ImageKit.Win
                                     this.agz(i);
                                 }
                                 this.agr(this.tx[i].DrawPoints[0].X, this.tx[i].DrawPoints[1].X, this.tx[i].DrawPoints[0].Y, this.tx[i].DrawPoints[1].Y, this.tx[i].PenWidth, this.tx[i].Angle, this.tx[i].Kind, false);
-                                this.ty.Add(new Point(Convert.ToInt32(this.um.Left), Convert.ToInt32(this.um.Top)));
-                                this.ty.Add(new Point(Convert.ToInt32(this.um.Right), Convert.ToInt32(this.um.Bottom)));
+                                this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Left), Convert.ToInt32(this.m_CursorBounds.Top)));
+                                this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Right), Convert.ToInt32(this.m_CursorBounds.Bottom)));
                             }
                             if (((this.tx[i].Kind == KindOfEdit.Text) || (this.tx[i].Kind == KindOfEdit.Stamp)) && this.tx[i].Border)
                             {
@@ -569,14 +569,14 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Pastes at the point stored in tp.mi, then clears yn so later pastes do not reuse that
+        /// Pastes at the point stored in tp.mi, then clears mouseBlockPoint so later pastes do not reuse that
         /// position.
         /// </summary>
         private void K(object sender, EventArgs e)
         {
-            this.yn = this.tp.mi;
+            this.mouseBlockPoint = this.tp.mi;
             this.PasteCopiedObjects();
-            this.yn = Point.Empty;
+            this.mouseBlockPoint = Point.Empty;
         }
 
         private void l(object sender, EventArgs e)
@@ -783,7 +783,7 @@ namespace Gartavan.ImageKit.Win
             int penWidth = this.wr;
             if (this.wq == KindOfEdit.Edit)
             {
-                penWidth = this.uk.PenWidth;
+                penWidth = this.selectedObject.PenWidth;
             }
             double marginX = 0.0;
             double marginY = 0.0;
@@ -811,7 +811,7 @@ namespace Gartavan.ImageKit.Win
                     marginY = Math.Abs((float) (Math.Cos(angle) * (this.wr / 2.0))) * this.tp.lm;
                 }
             }
-            else if ((((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp)) && !this.xn) || ((this.EditKind == KindOfEdit.Image) || (this.uk.Kind == KindOfEdit.Image) || ((this.ux >= 20) && (this.ux < 50))))
+            else if ((((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp)) && !this.xn) || ((this.EditKind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Image) || ((this.ux >= 20) && (this.ux < 50))))
             {
                 marginX = this.tp.lf.cj;
                 marginY = this.tp.lf.cj;
@@ -827,7 +827,7 @@ namespace Gartavan.ImageKit.Win
             Rectangle bounds = this.tp.ln;
             // Clamping is skipped when no bound applies to the current mode, or when a handle
             // moves an object that is neither a picture nor a kind accepted by brm.
-            if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.uk.Kind != KindOfEdit.Image) && !this.brm(this.uk.Kind))))
+            if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.brm(this.selectedObject.Kind))))
             {
                 adjustedX = x;
                 adjustedY = y;
@@ -844,11 +844,11 @@ namespace Gartavan.ImageKit.Win
             bool rotated = false;
             // A shape rotated near 90 or 270 degrees swaps its axes, so it is not given the square
             // constraint below.
-            if (((((this.uk.Kind == KindOfEdit.Image) || (this.uk.Kind == KindOfEdit.Ellipse)) || ((this.uk.Kind == KindOfEdit.Rectangle) || (this.uk.Kind == KindOfEdit.RoundRectangle))) && ((Math.Abs((float) (this.ve % 360f)) > 45f) && (Math.Abs((float) (this.ve % 360f)) < 135f))) || ((Math.Abs((float) (this.ve % 360f)) > 225f) && (Math.Abs((float) (this.ve % 360f)) < 315f)))
+            if (((((this.selectedObject.Kind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Ellipse)) || ((this.selectedObject.Kind == KindOfEdit.Rectangle) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle))) && ((Math.Abs((float) (this.ve % 360f)) > 45f) && (Math.Abs((float) (this.ve % 360f)) < 135f))) || ((Math.Abs((float) (this.ve % 360f)) > 225f) && (Math.Abs((float) (this.ve % 360f)) < 315f)))
             {
                 rotated = true;
             }
-            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.xm && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.uk.Kind == KindOfEdit.Line) || ((((this.uk.Kind == KindOfEdit.Ellipse) || (this.uk.Kind == KindOfEdit.Rectangle)) || (this.uk.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.uk.Kind == KindOfEdit.Image) && !rotated) || (this.uk.WordWrap && ((this.uk.Kind == KindOfEdit.Text) || (this.uk.Kind == KindOfEdit.Stamp)))))))
+            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.xm && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
             {
                 if (this.wq.Equals(KindOfEdit.Edit))
                 {

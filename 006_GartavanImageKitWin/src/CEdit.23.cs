@@ -25,7 +25,7 @@ namespace Gartavan.ImageKit.Win
             }
             // A vertical base line makes the slope below divide by zero, and a horizontal one
             // gives a base angle of 0, so both are rejected before any geometry is stored.
-            if (m_InputPoints[0].X == m_InputPoints[1].X || m_InputPoints[0].Y == m_InputPoints[1].Y)
+            if (tempCurvePoints[0].X == tempCurvePoints[1].X || tempCurvePoints[0].Y == tempCurvePoints[1].Y)
             {
                 return false;
             }
@@ -33,20 +33,20 @@ namespace Gartavan.ImageKit.Win
             // The base line is always stored top to bottom (smaller Y first). m_FanReversed
             // records that the input points were swapped, so the created lines can be given back
             // in the user's drawing direction.
-            if (m_InputPoints[0].Y < m_InputPoints[1].Y)
+            if (tempCurvePoints[0].Y < tempCurvePoints[1].Y)
             {
-                startX = m_InputPoints[0].X;
-                startY = m_InputPoints[0].Y;
-                endX = m_InputPoints[1].X;
-                endY = m_InputPoints[1].Y;
+                startX = tempCurvePoints[0].X;
+                startY = tempCurvePoints[0].Y;
+                endX = tempCurvePoints[1].X;
+                endY = tempCurvePoints[1].Y;
                 m_FanReversed = false;
             }
             else
             {
-                startX = m_InputPoints[1].X;
-                startY = m_InputPoints[1].Y;
-                endX = m_InputPoints[0].X;
-                endY = m_InputPoints[0].Y;
+                startX = tempCurvePoints[1].X;
+                startY = tempCurvePoints[1].Y;
+                endX = tempCurvePoints[0].X;
+                endY = tempCurvePoints[0].Y;
                 m_FanReversed = true;
             }
             m_FanBaseLine = new Point[] { new Point(startX, startY), new Point(endX, endY) };
@@ -97,7 +97,7 @@ namespace Gartavan.ImageKit.Win
         {
             // With no input points there is no base line to build from, so both fan flags are
             // cleared and nothing is created.
-            if (m_InputPoints == null || m_InputPoints.Count == 0)
+            if (tempCurvePoints == null || tempCurvePoints.Count == 0)
             {
                 m_FanPending = false;
                 m_FanPreviewing = false;
@@ -129,7 +129,7 @@ namespace Gartavan.ImageKit.Win
         {
             // A null graphics means commit rather than preview. The early exits clear the flags so
             // the fan mode does not stay active with unusable input.
-            if (m_InputPoints == null || m_InputPoints.Count == 0)
+            if (tempCurvePoints == null || tempCurvePoints.Count == 0)
             {
                 m_FanPending = false;
                 m_FanPreviewing = false;
@@ -250,7 +250,7 @@ namespace Gartavan.ImageKit.Win
             double step = m_FanSweepAngle * 1d / (m_FanLineCount - 1);
             // The base line is added first from the raw input points, in the order the user drew
             // it.
-            DrawLine(new Point[] { new Point(m_InputPoints[0].X, m_InputPoints[0].Y), new Point(m_InputPoints[1].X, m_InputPoints[1].Y) });
+            DrawLine(new Point[] { new Point(tempCurvePoints[0].X, tempCurvePoints[0].Y), new Point(tempCurvePoints[1].X, tempCurvePoints[1].Y) });
             double startAngle = GetFanStartAngle(ref step);
             // The loop starts at 1 because index 0 would repeat the base line added above.
             // Together they make m_FanLineCount lines.
@@ -299,7 +299,7 @@ namespace Gartavan.ImageKit.Win
                     // When committing, the preview lines are removed before the real line objects
                     // are added.
                     ClearPreviewLines();
-                    DrawLine(new Point[] { new Point(m_InputPoints[0].X, m_InputPoints[0].Y), new Point(m_InputPoints[1].X, m_InputPoints[1].Y) });
+                    DrawLine(new Point[] { new Point(tempCurvePoints[0].X, tempCurvePoints[0].Y), new Point(tempCurvePoints[1].X, tempCurvePoints[1].Y) });
                     // After DrawLine the object count equals the 1-based number of the new base
                     // line, so it is recorded as the first member of the group.
                     lineNumbers.Add(m_EditObjects.Count);
@@ -423,9 +423,9 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // The selected-object getters read m_SelectedObject directly with no selection
+                // The selected-object getters read selectedObject directly with no selection
                 // check, while the setters go through CheckSelectedObject.
-                return m_SelectedObject.BrushKind;
+                return selectedObject.BrushKind;
             }
             set
             {
@@ -439,7 +439,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.HatchStyle;
+                return selectedObject.HatchStyle;
             }
             set
             {
@@ -454,7 +454,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor1;
+                return selectedObject.CustomBrushColor1;
             }
             set
             {
@@ -469,7 +469,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor2;
+                return selectedObject.CustomBrushColor2;
             }
             set
             {
@@ -483,7 +483,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor1;
+                return selectedObject.CustomBrushColor1;
             }
             set
             {
@@ -497,7 +497,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor2;
+                return selectedObject.CustomBrushColor2;
             }
             set
             {
@@ -511,7 +511,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.LinearGradientMode;
+                return selectedObject.LinearGradientMode;
             }
             set
             {
@@ -542,7 +542,7 @@ namespace Gartavan.ImageKit.Win
                         return Path.GetFileName(fileName.Remove(length - 4));
                     }
                 }
-                return m_SelectedObject.ImageFileName;
+                return selectedObject.ImageFileName;
             }
             set
             {
@@ -666,9 +666,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.BrushKind != brushKind)
+            if (selectedObject.BrushKind != brushKind)
             {
-                m_SelectedObject.BrushKind = brushKind;
+                selectedObject.BrushKind = brushKind;
                 UpdateSelectedObject();
             }
             return true;
@@ -680,9 +680,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.HatchStyle != hatchStyle)
+            if (selectedObject.HatchStyle != hatchStyle)
             {
-                m_SelectedObject.HatchStyle = hatchStyle;
+                selectedObject.HatchStyle = hatchStyle;
                 UpdateSelectedObject();
             }
             return true;
@@ -694,9 +694,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.CustomBrushColor1 != color)
+            if (selectedObject.CustomBrushColor1 != color)
             {
-                m_SelectedObject.CustomBrushColor1 = color;
+                selectedObject.CustomBrushColor1 = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -708,9 +708,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.CustomBrushColor2 != color)
+            if (selectedObject.CustomBrushColor2 != color)
             {
-                m_SelectedObject.CustomBrushColor2 = color;
+                selectedObject.CustomBrushColor2 = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -722,9 +722,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.LinearGradientMode != gradientMode)
+            if (selectedObject.LinearGradientMode != gradientMode)
             {
-                m_SelectedObject.LinearGradientMode = gradientMode;
+                selectedObject.LinearGradientMode = gradientMode;
                 UpdateSelectedObject();
             }
             return true;
@@ -959,7 +959,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextBorderWidth;
+                return selectedObject.TextBorderWidth;
             }
             set
             {
@@ -973,7 +973,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextBorderColor;
+                return selectedObject.TextBorderColor;
             }
             set
             {
@@ -987,7 +987,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextBorderColorOpacity;
+                return selectedObject.TextBorderColorOpacity;
             }
             set
             {
@@ -1001,7 +1001,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowColor;
+                return selectedObject.TextShadowColor;
             }
             set
             {
@@ -1015,7 +1015,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowColorOpacity;
+                return selectedObject.TextShadowColorOpacity;
             }
             set
             {
@@ -1029,7 +1029,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowOffsetX;
+                return selectedObject.TextShadowOffsetX;
             }
             set
             {
@@ -1043,7 +1043,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowOffsetY;
+                return selectedObject.TextShadowOffsetY;
             }
             set
             {
@@ -1057,7 +1057,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowBlur;
+                return selectedObject.TextShadowBlur;
             }
             set
             {
@@ -1071,7 +1071,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.ForeColor2;
+                return selectedObject.ForeColor2;
             }
             set
             {
@@ -1085,7 +1085,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextLinearGradientMode;
+                return selectedObject.TextLinearGradientMode;
             }
             set
             {
@@ -1350,13 +1350,13 @@ namespace Gartavan.ImageKit.Win
             }
             // Text styling applies only to text and stamp objects. Any other kind sets LastError
             // and leaves the object and the undo state untouched.
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextBorderWidth != width)
+            if (selectedObject.TextBorderWidth != width)
             {
                 // The clamp to 0 sits inside the change check, so a negative width is compared
                 // before it is clamped.
@@ -1364,7 +1364,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     width = 0;
                 }
-                m_SelectedObject.TextBorderWidth = width;
+                selectedObject.TextBorderWidth = width;
                 UpdateSelectedObject();
             }
             return true;
@@ -1375,15 +1375,15 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextBorderColor != color)
+            if (selectedObject.TextBorderColor != color)
             {
-                m_SelectedObject.TextBorderColor = color;
+                selectedObject.TextBorderColor = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -1394,13 +1394,13 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextBorderColorOpacity != opacity)
+            if (selectedObject.TextBorderColorOpacity != opacity)
             {
                 // Opacity is clamped to 0..100 after the change check, in the same way as the
                 // TextBorderColorOpacity property.
@@ -1415,7 +1415,7 @@ namespace Gartavan.ImageKit.Win
                         opacity = 100;
                     }
                 }
-                m_SelectedObject.TextBorderColorOpacity = opacity;
+                selectedObject.TextBorderColorOpacity = opacity;
                 UpdateSelectedObject();
             }
             return true;
@@ -1426,15 +1426,15 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowColor != color)
+            if (selectedObject.TextShadowColor != color)
             {
-                m_SelectedObject.TextShadowColor = color;
+                selectedObject.TextShadowColor = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -1445,13 +1445,13 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowColorOpacity != opacity)
+            if (selectedObject.TextShadowColorOpacity != opacity)
             {
                 if (opacity < 0)
                 {
@@ -1464,7 +1464,7 @@ namespace Gartavan.ImageKit.Win
                         opacity = 100;
                     }
                 }
-                m_SelectedObject.TextShadowColorOpacity = opacity;
+                selectedObject.TextShadowColorOpacity = opacity;
                 UpdateSelectedObject();
             }
             return true;
@@ -1475,13 +1475,13 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowOffsetX != offset)
+            if (selectedObject.TextShadowOffsetX != offset)
             {
                 // Negative offsets are stored as 0, matching the TextShadowOffsetX property. The
                 // blur of the selected object is not re-capped here.
@@ -1489,7 +1489,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     offset = 0;
                 }
-                m_SelectedObject.TextShadowOffsetX = offset;
+                selectedObject.TextShadowOffsetX = offset;
                 UpdateSelectedObject();
             }
             return true;
@@ -1500,19 +1500,19 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowOffsetY != offset)
+            if (selectedObject.TextShadowOffsetY != offset)
             {
                 if (offset < 0)
                 {
                     offset = 0;
                 }
-                m_SelectedObject.TextShadowOffsetY = offset;
+                selectedObject.TextShadowOffsetY = offset;
                 UpdateSelectedObject();
             }
             return true;
@@ -1523,15 +1523,15 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.ForeColor2 != color)
+            if (selectedObject.ForeColor2 != color)
             {
-                m_SelectedObject.ForeColor2 = color;
+                selectedObject.ForeColor2 = color;
                 UpdateSelectedObject();
             }
             return true;

@@ -14,9 +14,9 @@ namespace Gartavan.ImageKit.Win
             if (!this.D()) return false;
             this.I();
 
-            if (this.uk.TextLinearGradientMode != mode)
+            if (this.selectedObject.TextLinearGradientMode != mode)
             {
-                this.uk.TextLinearGradientMode = mode;
+                this.selectedObject.TextLinearGradientMode = mode;
                 this.j();
             }
             return true;
@@ -26,7 +26,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (!this.D()) return false;
 
-            if (this.uk.Kind != KindOfEdit.Text && this.uk.Kind != KindOfEdit.Stamp)
+            if (this.selectedObject.Kind != KindOfEdit.Text && this.selectedObject.Kind != KindOfEdit.Stamp)
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
@@ -34,18 +34,18 @@ namespace Gartavan.ImageKit.Win
 
             this.I();
 
-            if (this.uk.TextShadowBlur != shadow)
+            if (this.selectedObject.TextShadowBlur != shadow)
             {
                 if (shadow < 0)
                 {
                     shadow = 0;
                 }
-                else if (shadow > Math.Min(this.uk.TextShadowOffsetX, this.uk.TextShadowOffsetY))
+                else if (shadow > Math.Min(this.selectedObject.TextShadowOffsetX, this.selectedObject.TextShadowOffsetY))
                 {
-                    shadow = Math.Min(this.uk.TextShadowOffsetX, this.uk.TextShadowOffsetY);
+                    shadow = Math.Min(this.selectedObject.TextShadowOffsetX, this.selectedObject.TextShadowOffsetY);
                 }
 
-                this.uk.TextShadowBlur = shadow;
+                this.selectedObject.TextShadowBlur = shadow;
                 j();
             }
             return true;
@@ -498,7 +498,7 @@ namespace Gartavan.ImageKit.Win
                 if (agr(i, (float)x, (float)y, tx[i].Kind, false))
                 {
                     tp.Cursor = this.tp.pg;
-                    this.uk.Kind = tx[i].Kind;
+                    this.selectedObject.Kind = tx[i].Kind;
                     this.xp = i + 1;
                     if (!isMark && this.ux == 99)
                     {
@@ -514,7 +514,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Dispatches hit-testing by object kind. Ellipses, and stamps with an elliptical border,
-        /// use the ellipse test. On a miss, the cached hit data (ub..ue, um) is cleared so stale
+        /// use the ellipse test. On a miss, the cached hit data (ub..ue, m_CursorBounds) is cleared so stale
         /// values are not reused.
         /// </summary>
         private bool agr(int index, float x, float y, KindOfEdit type, bool checkOnly)
@@ -576,7 +576,7 @@ namespace Gartavan.ImageKit.Win
                 this.uc = 0;
                 this.ud = 0;
                 this.ue = 0;
-                this.um = RectangleF.Empty;
+                this.m_CursorBounds = RectangleF.Empty;
                 return false;
             }
         }
@@ -588,7 +588,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal void U()
         {
-            if (this.xp == 0 || (this.uk.Kind != KindOfEdit.Text && this.uk.Kind != KindOfEdit.Stamp))
+            if (this.xp == 0 || (this.selectedObject.Kind != KindOfEdit.Text && this.selectedObject.Kind != KindOfEdit.Stamp))
             {
                 return;
             }
@@ -602,7 +602,7 @@ namespace Gartavan.ImageKit.Win
             this.wb.MouseMove += new MouseEventHandler(this.ags);
             this.wb.BorderStyle = BorderStyle.None;
             this.wb.ScrollBars = RichTextBoxScrollBars.None;
-            this.wb.Location = new Point(this.ts.bw(this.uk.DrawPoints[0].X), this.ts.bx(this.uk.DrawPoints[0].Y));
+            this.wb.Location = new Point(this.ts.bw(this.selectedObject.DrawPoints[0].X), this.ts.bx(this.selectedObject.DrawPoints[0].Y));
 			this.wb.ImeMode = this.wx;
 
             this.wb.WordWrap = false;
@@ -614,19 +614,19 @@ namespace Gartavan.ImageKit.Win
             else
             {
                 this.wb.ForeColor = this.wt;
-                if (this.uk.Fill)
+                if (this.selectedObject.Fill)
                 {
-                    this.wb.BackColor = this.uk.BackColor;
+                    this.wb.BackColor = this.selectedObject.BackColor;
                 }
                 else
                 {
-                    this.wb.BackColor = bre(this.uk.ForeColor);
+                    this.wb.BackColor = bre(this.selectedObject.ForeColor);
                 }
             }
 
 			// The font is built with tp.lm, so the editor text matches the on-screen zoom.
-			this.wb.Font = this.agr(this.uk.FontName, this.uk.FontSize, this.uk.FontBold, this.uk.FontItalic, this.uk.FontStrikeout, this.xl, scale);
-			this.wb.Text = this.uk.Text;
+			this.wb.Font = this.agr(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
+			this.wb.Text = this.selectedObject.Text;
 
 			this.wb.Size = this.brz(this.wb.Text);
 
@@ -780,7 +780,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			get
 			{
-				return this.uk.DoubleLineWidth1;
+				return this.selectedObject.DoubleLineWidth1;
 			}
 			set
 			{
@@ -792,7 +792,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			get
 			{
-				return this.uk.DoubleLineWidth2;
+				return this.selectedObject.DoubleLineWidth2;
 			}
 			set
 			{
@@ -808,7 +808,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (!this.D()) return false;
 
-            if (!brm(this.uk.Kind))
+            if (!brm(this.selectedObject.Kind))
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
@@ -816,19 +816,19 @@ namespace Gartavan.ImageKit.Win
 
             this.I();
 
-            if (this.uk.DoubleLineWidth1 != tension)
+            if (this.selectedObject.DoubleLineWidth1 != tension)
             {
                 if (tension < 10)
                 {
-                    this.uk.DoubleLineWidth1 = 10;
+                    this.selectedObject.DoubleLineWidth1 = 10;
                 }
                 else if (tension > 80)
                 {
-                    this.uk.DoubleLineWidth1 = 80;
+                    this.selectedObject.DoubleLineWidth1 = 80;
                 }
                 else
                 {
-                    this.uk.DoubleLineWidth1 = tension;
+                    this.selectedObject.DoubleLineWidth1 = tension;
                 }
                 j();
             }
@@ -839,7 +839,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (!this.D()) return false;
 
-            if (!brm(this.uk.Kind))
+            if (!brm(this.selectedObject.Kind))
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
@@ -847,19 +847,19 @@ namespace Gartavan.ImageKit.Win
 
             this.I();
 
-            if (this.uk.DoubleLineWidth2 != width)
+            if (this.selectedObject.DoubleLineWidth2 != width)
             {
                 if (width < 10)
                 {
-                    this.uk.DoubleLineWidth2 = 10;
+                    this.selectedObject.DoubleLineWidth2 = 10;
                 }
                 else if (width > 80)
                 {
-                    this.uk.DoubleLineWidth2 = 80;
+                    this.selectedObject.DoubleLineWidth2 = 80;
                 }
                 else
                 {
-                    this.uk.DoubleLineWidth2 = width;
+                    this.selectedObject.DoubleLineWidth2 = width;
                 }
                 j();
             }
@@ -895,7 +895,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			get
 			{
-				return this.uk.CurveTension;
+				return this.selectedObject.CurveTension;
 			}
 			set
 			{
@@ -911,16 +911,16 @@ namespace Gartavan.ImageKit.Win
         {
             if (!this.D()) return false;
 
-            if (this.uk.Kind != KindOfEdit.Polyline)
+            if (this.selectedObject.Kind != KindOfEdit.Polyline)
             {
                 return false;
             }
 
             this.I();
 
-            if (this.uk.CurveTension != tension)
+            if (this.selectedObject.CurveTension != tension)
             {
-                this.uk.CurveTension = tension;
+                this.selectedObject.CurveTension = tension;
                 j();
             }
             return true;
@@ -1247,15 +1247,15 @@ namespace Gartavan.ImageKit.Win
 			this.vy = false;
 			this.tp.ou = Error.OK;
 			if (this.xs == false || !this.agn || this.xp == 0 ||
-				((this.uk.Kind != KindOfEdit.Polyline &&
-				this.uk.Kind != KindOfEdit.Polygon &&
-				this.uk.Kind != KindOfEdit.Pen)))
+				((this.selectedObject.Kind != KindOfEdit.Polyline &&
+				this.selectedObject.Kind != KindOfEdit.Polygon &&
+				this.selectedObject.Kind != KindOfEdit.Pen)))
 			{
 				this.tp.ou = Error.ObjectLocked;
 				return false;
 			}
 
-			if (del_num < 1 || del_num > this.uk.DrawPoints.Length)
+			if (del_num < 1 || del_num > this.selectedObject.DrawPoints.Length)
 			{
 				this.tp.ou = Error.ParameterOutOfRange;
 				return false;
@@ -1264,16 +1264,16 @@ namespace Gartavan.ImageKit.Win
 
 			try
 			{
-                System.Drawing.Point[] ta = new System.Drawing.Point[this.uk.DrawPoints.Length - 1];
-				for (int i = 0; i < this.uk.DrawPoints.Length; i++)
+                System.Drawing.Point[] ta = new System.Drawing.Point[this.selectedObject.DrawPoints.Length - 1];
+				for (int i = 0; i < this.selectedObject.DrawPoints.Length; i++)
 				{
 					if (i < del_num - 1)
 					{
-						ta[i] = this.uk.DrawPoints[i];
+						ta[i] = this.selectedObject.DrawPoints[i];
 					}
 					else if (i > del_num - 1)
 					{
-						ta[i - 1] = this.uk.DrawPoints[i];
+						ta[i - 1] = this.selectedObject.DrawPoints[i];
 					}
 				}
 				result = agr(ta);
@@ -1293,9 +1293,9 @@ namespace Gartavan.ImageKit.Win
         internal void G(int addX, int addY)
         {
             if (this.xs == false || !this.agn || this.xp == 0 ||
-                ((this.uk.Kind != KindOfEdit.Polyline &&
-                this.uk.Kind != KindOfEdit.Polygon &&
-                this.uk.Kind != KindOfEdit.Pen)))
+                ((this.selectedObject.Kind != KindOfEdit.Polyline &&
+                this.selectedObject.Kind != KindOfEdit.Polygon &&
+                this.selectedObject.Kind != KindOfEdit.Pen)))
             {
                 this.tp.ou = Error.ObjectLocked;
                 return;
@@ -1303,9 +1303,9 @@ namespace Gartavan.ImageKit.Win
 
             
             this.ty.Clear();
-			for (int i = 0; i < this.uk.DrawPoints.Length; i++)
+			for (int i = 0; i < this.selectedObject.DrawPoints.Length; i++)
 			{
-				this.ty.Add(new System.Drawing.Point(this.uk.DrawPoints[i].X, this.uk.DrawPoints[i].Y));
+				this.ty.Add(new System.Drawing.Point(this.selectedObject.DrawPoints[i].X, this.selectedObject.DrawPoints[i].Y));
 			}
 			
             int newX = Convert.ToInt32(ts.bu((float)addX));
@@ -1319,9 +1319,9 @@ namespace Gartavan.ImageKit.Win
             bool result = false;
             this.tp.ou = Error.OK;
             if (this.xs == false || !this.agn || this.xp == 0 ||
-                ((this.uk.Kind != KindOfEdit.Polyline &&
-                this.uk.Kind != KindOfEdit.Polygon &&
-                this.uk.Kind != KindOfEdit.Pen)))
+                ((this.selectedObject.Kind != KindOfEdit.Polyline &&
+                this.selectedObject.Kind != KindOfEdit.Polygon &&
+                this.selectedObject.Kind != KindOfEdit.Pen)))
             {
                 this.tp.ou = Error.ObjectLocked;
                 return false;

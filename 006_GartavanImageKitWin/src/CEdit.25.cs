@@ -27,22 +27,22 @@ namespace Gartavan.ImageKit.Win
 			tp.ou = 0;
 
 			if( !xs || !agn || xp == 0 ||
-				(uk.Kind != KindOfEdit.Polyline && 
-				 uk.Kind != KindOfEdit.Polygon &&
-				 uk.Kind != KindOfEdit.Pen ) )
+				(selectedObject.Kind != KindOfEdit.Polyline && 
+				 selectedObject.Kind != KindOfEdit.Polygon &&
+				 selectedObject.Kind != KindOfEdit.Pen ) )
 			{
 				tp.ou = Error.iki_ErrorEditObject_NotExisting;
 				return false;
 			}
 			// ins_num must be from 1 to DrawPoints.Length-1, so that a following point always
 			// exists for the midpoint.
-			if( ins_num < 1 || ins_num >= uk.DrawPoints.Length )
+			if( ins_num < 1 || ins_num >= selectedObject.DrawPoints.Length )
 			{
 				tp.ou = Error.iki_NumberOutOfRange;
 				return false;
 			}
 
-			Point[] disparr = new Point[uk.DrawPoints.Length + 1];
+			Point[] disparr = new Point[selectedObject.DrawPoints.Length + 1];
 			
 			try
 			{
@@ -50,19 +50,19 @@ namespace Gartavan.ImageKit.Win
 				{
 					if( k < ins_num - 1 )
 					{
-						disparr[k] = uk.DrawPoints[k];
+						disparr[k] = selectedObject.DrawPoints[k];
 					}
 					else if( k == ins_num - 1 )
 					{
-						disparr[k] = uk.DrawPoints[k];
+						disparr[k] = selectedObject.DrawPoints[k];
 						// The new point is the rounded midpoint of points ins_num-1 and ins_num.
 						// Convert.ToInt32 rounds halves to even, so (0,0) and (10,5) give (5,2).
-						disparr[k + 1].X = Convert.ToInt32( uk.DrawPoints[k].X + (uk.DrawPoints[k+1].X - uk.DrawPoints[k].X) / 2.0 );
-						disparr[k + 1].Y = Convert.ToInt32( uk.DrawPoints[k].Y + (uk.DrawPoints[k+1].Y - uk.DrawPoints[k].Y) / 2.0 );
+						disparr[k + 1].X = Convert.ToInt32( selectedObject.DrawPoints[k].X + (selectedObject.DrawPoints[k+1].X - selectedObject.DrawPoints[k].X) / 2.0 );
+						disparr[k + 1].Y = Convert.ToInt32( selectedObject.DrawPoints[k].Y + (selectedObject.DrawPoints[k+1].Y - selectedObject.DrawPoints[k].Y) / 2.0 );
 					}
 					else if( k > (ins_num - 1 + 1) )
 					{
-						disparr[k] = uk.DrawPoints[k-1];
+						disparr[k] = selectedObject.DrawPoints[k-1];
 					}
 				}
 				Op = agr(disparr);
@@ -78,7 +78,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			// Only the last point gets item 0 enabled and item 1 disabled. Every other point gets
 			// the reverse.
-			if( vc == uk.DrawPoints.Length - 1 )
+			if( vc == selectedObject.DrawPoints.Length - 1 )
 			{
 				agj.Items[0].Enabled = true;
 				agj.Items[1].Enabled = false;

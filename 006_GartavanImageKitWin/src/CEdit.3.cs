@@ -98,8 +98,8 @@ namespace Gartavan.ImageKit.Win
             #region SHIFT
             // The paste offset is the distance from the requested position to the current left and
             // top bounds.
-            int extrax = yn.X - ug;
-            int extray = yn.Y - ui;
+            int extrax = mouseBlockPoint.X - ug;
+            int extray = mouseBlockPoint.Y - ui;
             if (tp.rn)
             {
                 wq = KindOfEdit.None;
@@ -159,8 +159,8 @@ namespace Gartavan.ImageKit.Win
             
             // The per-object flag array is resized to the new object count and reset to false for
             // every entry.
-            Array.Resize(ref us, tx.Count);
-            Array.Clear(us, 0, tx.Count);
+            Array.Resize(ref histObject, tx.Count);
+            Array.Clear(histObject, 0, tx.Count);
             
             // A single pasted object is selected on its own, using the 1-based position of the
             // last object.
@@ -186,7 +186,7 @@ namespace Gartavan.ImageKit.Win
             if (tp.rn) { tp.ou = Error.ReadOnlyImage; return false; }
             // The position is stored first; the parameterless overload reads it to compute the
             // paste offset.
-            yn = new Point(x, y);
+            mouseBlockPoint = new Point(x, y);
             return PasteCopiedObjects();
         }
         /// <summary>
@@ -357,7 +357,7 @@ namespace Gartavan.ImageKit.Win
             if (tp.rn) { tp.ou = Error.ReadOnlyImage; return false; }
             if (!tp.b()) { tp.__n4b227777d4dd1fc61c6f884f(); return false; }
 
-            if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
+            if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
                 if (wz && afs && wb != null) n();
             }
@@ -379,7 +379,7 @@ namespace Gartavan.ImageKit.Win
             // The object, image-array and image lists are moved the same way so they stay aligned
             // by index.
             tx.RemoveAt(xp - 1);
-            tx.Add(uk);
+            tx.Add(selectedObject);
             IMAGE_ARRAY copy_array = wk[xp - 1];
             wk.RemoveAt(xp - 1); wk.Add(copy_array);
             Image copy_image = wl[xp - 1];
@@ -409,7 +409,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
+            if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
                 if (wz && afs && wb != null) n();
             }
@@ -429,7 +429,7 @@ namespace Gartavan.ImageKit.Win
             tx.RemoveAt(xp - 1);
             // After the removal, index xp is one place above the old position. Example: xp = 2
             // takes the object from index 1 to index 2.
-            tx.Insert(xp, uk);
+            tx.Insert(xp, selectedObject);
             IMAGE_ARRAY copy_array = wk[xp - 1];
             wk.RemoveAt(xp - 1); wk.Insert(xp, copy_array);
             Image copy_image = wl[xp - 1];
@@ -459,7 +459,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
+            if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
                 if (wz && afs && wb != null) n();
             }
@@ -471,7 +471,7 @@ namespace Gartavan.ImageKit.Win
             }
             q();
             tx.RemoveAt(xp - 1);
-            tx.Insert(0, uk);
+            tx.Insert(0, selectedObject);
             IMAGE_ARRAY copy_array = wk[xp - 1];
             wk.RemoveAt(xp - 1); wk.Insert(0, copy_array);
             Image copy_image = wl[xp - 1];
@@ -500,7 +500,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
+            if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
                 if (wz && afs && wb != null) n();
             }
@@ -515,7 +515,7 @@ namespace Gartavan.ImageKit.Win
             tx.RemoveAt(xp - 1);
             // After the removal, index xp - 2 is one place below the old position. Example: xp = 3
             // takes the object from index 2 to index 1.
-            tx.Insert(xp - 2, uk);
+            tx.Insert(xp - 2, selectedObject);
             IMAGE_ARRAY copy_array = wk[xp - 1];
             wk.RemoveAt(xp - 1); wk.Insert(xp - 2, copy_array);
             Image copy_image = wl[xp - 1];
@@ -602,7 +602,7 @@ namespace Gartavan.ImageKit.Win
                         wk.TrimExcess();
                         wl.Clear();
                         wl.TrimExcess();
-                        ul = new System.Drawing.Point(-99999, -99999);
+                        moused_on_control = new System.Drawing.Point(-99999, -99999);
                         ub = 0;uc = 0;ud = 0;ue = 0;ve = 0;vf = 0;
                         
                         M(); K ();
@@ -696,7 +696,7 @@ namespace Gartavan.ImageKit.Win
             if (tp.rn) { tp.ou = Error.ReadOnlyImage; return false; }
             if (!tp.b()) { tp.__n4b227777d4dd1fc61c6f884f(); return false; }
             tp.ou = Error.Success;
-            if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
+            if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
                 if (wz == true && afs == true && wb != null) n();
             }
@@ -725,7 +725,7 @@ namespace Gartavan.ImageKit.Win
             else
             {
                 DialogResult flag = DialogResult.Cancel;
-                switch (uk.Kind)
+                switch (selectedObject.Kind)
                 {
                     case KindOfEdit.Rectangle:
                     case KindOfEdit.Ellipse:
@@ -743,14 +743,14 @@ namespace Gartavan.ImageKit.Win
                     case KindOfEdit.Image:
                         // The file name and refine flag are kept before the dialog so a change to
                         // either can be detected afterwards.
-                        string fs = uk.ImageFileName;
-                        bool fq = uk.RefinePasteImage;
+                        string fs = selectedObject.ImageFileName;
+                        bool fq = selectedObject.RefinePasteImage;
                         tw = new IkImagePropertyDialog(tp);
                         flag = tw.ShowDialog();
                         tw.Dispose();
                         if (flag == DialogResult.OK)
                         {
-                            if (uk.ImageFileName != fs || uk.RefinePasteImage != fq) va = true;
+                            if (selectedObject.ImageFileName != fs || selectedObject.RefinePasteImage != fq) va = true;
                             else va = false;
                         }
                         break;
@@ -764,7 +764,7 @@ namespace Gartavan.ImageKit.Win
                             // the changed object.
                             ty.Clear();
                             ty.TrimExcess();
-                            for (int i = 0; i < uk.DrawPoints.Length; i++) ty.Add(new System.Drawing.Point(uk.DrawPoints[i].X, uk.DrawPoints[i].Y));
+                            for (int i = 0; i < selectedObject.DrawPoints.Length; i++) ty.Add(new System.Drawing.Point(selectedObject.DrawPoints[i].X, selectedObject.DrawPoints[i].Y));
                         }
                         break;
                 }
@@ -772,7 +772,7 @@ namespace Gartavan.ImageKit.Win
                 if (flag == DialogResult.OK)
                 {
                     ux = 20;
-                    ve = uk.Angle;
+                    ve = selectedObject.Angle;
                     brg(xp);
                     SelectObject(xp);
                     tp.Refresh();
@@ -821,7 +821,7 @@ namespace Gartavan.ImageKit.Win
             vx = false;
 
             tp.mg = true;
-            ul = new System.Drawing.Point(-99999, -99999);
+            moused_on_control = new System.Drawing.Point(-99999, -99999);
             bool flag = tr.ajm (wv, false, false);
             // Loaded objects are appended to the existing ones, not used to replace them.
             for (int i = 0; i < tr.aji.Count; i++)
@@ -891,32 +891,32 @@ namespace Gartavan.ImageKit.Win
                 J();
                 return;
             }
-            uk = tx[xp - 1];
+            selectedObject = tx[xp - 1];
             // A horizontal first segment would divide by zero, so the slope is set to 0.
-            if (uk.DrawPoints[1].Y == uk.DrawPoints[0].Y)
+            if (selectedObject.DrawPoints[1].Y == selectedObject.DrawPoints[0].Y)
             {
                 abz = 0;
                 return;
             }
             // This is the change in x per unit change in y. Example: points (0,0) and (6,3) give
             // 2.
-            abz = (uk.DrawPoints[1].X - uk.DrawPoints[0].X) * 1d / (uk.DrawPoints[1].Y - uk.DrawPoints[0].Y);
+            abz = (selectedObject.DrawPoints[1].X - selectedObject.DrawPoints[0].X) * 1d / (selectedObject.DrawPoints[1].Y - selectedObject.DrawPoints[0].Y);
         }
         private void SetEditKind()
         {
-            ve = uk.Angle;
+            ve = selectedObject.Angle;
             string s = tx[xp - 1].ImageFileName;
             int l = s.Length;
             // A four-character suffix matching the known extension is removed and the rest becomes
             // a full path.
             if (l > 4 && s.Remove(0, l - 4) == aa.ag.ayv()) s = Path.GetFullPath(s.Remove(l - 4));
-            uk.ImageFileName = s;
+            selectedObject.ImageFileName = s;
 
-            if (brm(uk.Kind))
+            if (brm(selectedObject.Kind))
             {
                 ty.Clear();
                 ty.TrimExcess();
-                for (int i = 0; i < uk.DrawPoints.Length; i++) ty.Add(new System.Drawing.Point(uk.DrawPoints[i].X, uk.DrawPoints[i].Y));
+                for (int i = 0; i < selectedObject.DrawPoints.Length; i++) ty.Add(new System.Drawing.Point(selectedObject.DrawPoints[i].X, selectedObject.DrawPoints[i].Y));
             }
         }
         private bool CheckEditObjects()
@@ -1016,13 +1016,13 @@ namespace Gartavan.ImageKit.Win
             SetEditKind();
             // Lines rotate through one path and point-list shapes through another; other kinds
             // only store the angle.
-            if (uk.Angle != setAngle)
+            if (selectedObject.Angle != setAngle)
             {
-                if (uk.Kind == KindOfEdit.Line)
+                if (selectedObject.Kind == KindOfEdit.Line)
                 {
                     bri(setAngle);
                 }
-                else if (brm(uk.Kind))
+                else if (brm(selectedObject.Kind))
                 {
                     
                         ags(setAngle);
@@ -1071,11 +1071,11 @@ namespace Gartavan.ImageKit.Win
         private bool SetSelectedObjectColor(System.Drawing.Color setColor)
         {
             if (!CheckEditObjects()) return false;
-            if (uk.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
+            if (selectedObject.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
             SetEditKind();
-            if (uk.ForeColor != setColor)
+            if (selectedObject.ForeColor != setColor)
             {
-                uk.ForeColor = setColor;
+                selectedObject.ForeColor = setColor;
                 EditObjectChanged();
             }
             return true;
@@ -1089,9 +1089,9 @@ namespace Gartavan.ImageKit.Win
         {
             if (!CheckEditObjects()) return false;
             SetEditKind();
-            if (uk.ForeColorOpacity != setOpacity)
+            if (selectedObject.ForeColorOpacity != setOpacity)
             {
-                uk.ForeColorOpacity = setOpacity;
+                selectedObject.ForeColorOpacity = setOpacity;
                 EditObjectChanged();
             }
             return true;
@@ -1104,11 +1104,11 @@ namespace Gartavan.ImageKit.Win
         private bool SetSelectedObjectBackColor(System.Drawing.Color setBCol)
         {
             if (!CheckEditObjects()) return false;
-            if (uk.Kind == KindOfEdit.Line || uk.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
+            if (selectedObject.Kind == KindOfEdit.Line || selectedObject.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
             SetEditKind();
-            if (uk.BackColor != setBCol)
+            if (selectedObject.BackColor != setBCol)
             {
-                uk.BackColor = setBCol;
+                selectedObject.BackColor = setBCol;
                 EditObjectChanged();
             }
             return true;
@@ -1121,11 +1121,11 @@ namespace Gartavan.ImageKit.Win
         private bool SetSelectedObjectBackColorOpacity(int setOpacity)
         {
             if (!CheckEditObjects()) return false;
-            if (uk.Kind == KindOfEdit.Line || uk.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
+            if (selectedObject.Kind == KindOfEdit.Line || selectedObject.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
             SetEditKind();
-            if (uk.BackColorOpacity != setOpacity)
+            if (selectedObject.BackColorOpacity != setOpacity)
             {
-                uk.BackColorOpacity = setOpacity;
+                selectedObject.BackColorOpacity = setOpacity;
                 EditObjectChanged();
             }
             return true;
@@ -1141,11 +1141,11 @@ namespace Gartavan.ImageKit.Win
         public bool SetSelectedObjectPenWidth(int setWidth)
         {
             if (!CheckEditObjects()) return false;
-            if (uk.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
+            if (selectedObject.Kind == KindOfEdit.Image) { tp.ou = Error.NotApplicableForImage; return false; }
             SetEditKind();
-            if (uk.PenWidth != setWidth)
+            if (selectedObject.PenWidth != setWidth)
             {
-                uk.PenWidth = setWidth;
+                selectedObject.PenWidth = setWidth;
                 EditObjectChanged();
             }
             return true;
@@ -1160,11 +1160,11 @@ namespace Gartavan.ImageKit.Win
         public bool SetSelectedObjectFill(bool setFill)
         {
             if (!CheckEditObjects()) return false;
-            if (uk.Kind == KindOfEdit.Image || uk.Kind == KindOfEdit.Line || uk.Kind == KindOfEdit.Polyline) { tp.ou = Error.NotApplicableForImage; return false; }
+            if (selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Line || selectedObject.Kind == KindOfEdit.Polyline) { tp.ou = Error.NotApplicableForImage; return false; }
             SetEditKind();
-            if (uk.Fill != setFill)
+            if (selectedObject.Fill != setFill)
             {
-                uk.Fill = setFill;
+                selectedObject.Fill = setFill;
                 EditObjectChanged();
             }
             return true;

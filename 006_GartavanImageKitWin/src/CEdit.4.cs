@@ -26,7 +26,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (!agr(
-				drawPoints, uk.Kind, uk.AspectRatio, uk.WordWrap)) {
+				drawPoints, selectedObject.Kind, selectedObject.AspectRatio, selectedObject.WordWrap)) {
 				// A point set that fails validation is reported as InvalidColor, not as a geometry
 				// error.
 				tp.ou = Gartavan.ImageKit.Error.InvalidColor;
@@ -41,7 +41,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// Brush-type kinds replace the stored point list completely. It is cleared and trimmed
 			// first, so no points from the previous shape survive.
-			if (brm(uk.Kind)) {
+			if (brm(selectedObject.Kind)) {
 				ty.Clear();
 				ty.TrimExcess();
 
@@ -52,7 +52,7 @@ namespace Gartavan.ImageKit.Win {
 					brf(drawPoints);
 					bounds = agr(
 						ug, uh, ui, uj,
-						uk.PenWidth, ve, uk.Kind);
+						selectedObject.PenWidth, ve, selectedObject.Kind);
 
 					// Only one side per axis is corrected. Left takes precedence over right, and
 					// top over bottom. If a shape is larger than the image, only one edge ends up
@@ -100,11 +100,11 @@ namespace Gartavan.ImageKit.Win {
 				// Images that keep their aspect ratio, and text or stamps without word wrap, have
 				// their end point recomputed from the previous points. The drag therefore cannot
 				// set the size freely.
-				if ((uk.Kind == KindOfEdit.Image && uk.AspectRatio)
-					|| ((uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp)
-					&& !uk.WordWrap)) {
+				if ((selectedObject.Kind == KindOfEdit.Image && selectedObject.AspectRatio)
+					|| ((selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
+					&& !selectedObject.WordWrap)) {
 					Point point = agr(
-						uk.DrawPoints, ub, uc, ud, ue);
+						selectedObject.DrawPoints, ub, uc, ud, ue);
 
 					uc = point.X;
 					ue = point.Y;
@@ -113,15 +113,15 @@ namespace Gartavan.ImageKit.Win {
 				if (yo || yq || yr) {
 					// Lines have their own bounds calculation that takes the double-line setting
 					// into account. Other kinds use the angle ve instead.
-					if (uk.Kind == KindOfEdit.Line) {
+					if (selectedObject.Kind == KindOfEdit.Line) {
 						bounds = agr(
 							ub, uc, ud, ue,
-							uk.PenWidth, uk.DoubleLine);
+							selectedObject.PenWidth, selectedObject.DoubleLine);
 					}
 					else {
 						bounds = agr(
 							ub, uc, ud, ue,
-							uk.PenWidth, ve, uk.Kind);
+							selectedObject.PenWidth, ve, selectedObject.Kind);
 					}
 
 					if (bounds.Left < 0) {
@@ -171,7 +171,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (!brm(
-				uk.Kind)) {
+				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
@@ -179,8 +179,8 @@ namespace Gartavan.ImageKit.Win {
 			I();
 
 			// Setting the same value again returns true but does not redraw.
-			if (uk.DoubleLine != setDouble) {
-				uk.DoubleLine = setDouble;
+			if (selectedObject.DoubleLine != setDouble) {
+				selectedObject.DoubleLine = setDouble;
 				j();
 			}
 			return true;
@@ -194,15 +194,15 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (!brm(
-				uk.Kind)) {
+				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.DashStyle != dashStyle) {
-				uk.DashStyle = dashStyle;
+			if (selectedObject.DashStyle != dashStyle) {
+				selectedObject.DashStyle = dashStyle;
 				j();
 			}
 			return true;
@@ -216,7 +216,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (!brm(
-				uk.Kind)) {
+				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
@@ -225,8 +225,8 @@ namespace Gartavan.ImageKit.Win {
 
 			// This compares array references, not their contents. Passing the same array after
 			// changing it in place skips the redraw.
-			if (uk.DashPattern != pattern) {
-				uk.DashPattern = pattern;
+			if (selectedObject.DashPattern != pattern) {
+				selectedObject.DashPattern = pattern;
 				j();
 			}
 			return true;
@@ -239,16 +239,16 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline
-				&& uk.Kind != KindOfEdit.Pen) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline
+				&& selectedObject.Kind != KindOfEdit.Pen) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.StartLineCap != lineCap) {
-				uk.StartLineCap = lineCap;
+			if (selectedObject.StartLineCap != lineCap) {
+				selectedObject.StartLineCap = lineCap;
 				j();
 			}
 			return true;
@@ -261,16 +261,16 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline
-				&& uk.Kind != KindOfEdit.Pen) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline
+				&& selectedObject.Kind != KindOfEdit.Pen) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.EndLineCap != lineCap) {
-				uk.EndLineCap = lineCap;
+			if (selectedObject.EndLineCap != lineCap) {
+				selectedObject.EndLineCap = lineCap;
 				j();
 			}
 			return true;
@@ -284,15 +284,15 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			if (!ags(
-				uk.Kind)) {
+				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.LineJoin != lineJoin) {
-				uk.LineJoin = lineJoin;
+			if (selectedObject.LineJoin != lineJoin) {
+				selectedObject.LineJoin = lineJoin;
 				j();
 			}
 			return true;
@@ -305,7 +305,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
@@ -314,7 +314,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// Unlike most setters, the arrow on/off flags always redraw, even when the value does
 			// not change.
-			uk.StartArrowCap = startArrowCap;
+			selectedObject.StartArrowCap = startArrowCap;
 			j();
 			return true;
 		}
@@ -326,15 +326,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.StartArrowCapFilled != startArrowCapFilled) {
-				uk.StartArrowCapFilled = startArrowCapFilled;
+			if (selectedObject.StartArrowCapFilled != startArrowCapFilled) {
+				selectedObject.StartArrowCapFilled = startArrowCapFilled;
 				j();
 			}
 			return true;
@@ -347,15 +347,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.StartArrowCapSize != startArrowCapSize) {
-				uk.StartArrowCapSize = startArrowCapSize;
+			if (selectedObject.StartArrowCapSize != startArrowCapSize) {
+				selectedObject.StartArrowCapSize = startArrowCapSize;
 				j();
 			}
 			return true;
@@ -368,14 +368,14 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			uk.EndArrowCap = endArrowCap;
+			selectedObject.EndArrowCap = endArrowCap;
 			j();
 			return true;
 		}
@@ -387,15 +387,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.EndArrowCapFilled != endArrowCapFilled) {
-				uk.EndArrowCapFilled = endArrowCapFilled;
+			if (selectedObject.EndArrowCapFilled != endArrowCapFilled) {
+				selectedObject.EndArrowCapFilled = endArrowCapFilled;
 				j();
 			}
 			return true;
@@ -408,15 +408,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Line && uk.Kind != KindOfEdit.Polyline) {
+			if (selectedObject.Kind != KindOfEdit.Line && selectedObject.Kind != KindOfEdit.Polyline) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.EndArrowCapSize != endArrowCapSize) {
-				uk.EndArrowCapSize = endArrowCapSize;
+			if (selectedObject.EndArrowCapSize != endArrowCapSize) {
+				selectedObject.EndArrowCapSize = endArrowCapSize;
 				j();
 			}
 			return true;
@@ -429,15 +429,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Pen) {
+			if (selectedObject.Kind != KindOfEdit.Pen) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.ClosePenLine != closePenLine) {
-				uk.ClosePenLine = closePenLine;
+			if (selectedObject.ClosePenLine != closePenLine) {
+				selectedObject.ClosePenLine = closePenLine;
 				j();
 			}
 			return true;
@@ -450,15 +450,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.RoundRectangle && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.RoundRectangle && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.RoundRectangleRadius != radius) {
-				uk.RoundRectangleRadius = radius;
+			if (selectedObject.RoundRectangleRadius != radius) {
+				selectedObject.RoundRectangleRadius = radius;
 				j();
 			}
 			return true;
@@ -502,15 +502,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.FontBold != fontBold) {
-				uk.FontBold = fontBold;
+			if (selectedObject.FontBold != fontBold) {
+				selectedObject.FontBold = fontBold;
 				j();
 			}
 			return true;
@@ -523,15 +523,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.FontItalic != fontItalic) {
-				uk.FontItalic = fontItalic;
+			if (selectedObject.FontItalic != fontItalic) {
+				selectedObject.FontItalic = fontItalic;
 				j();
 			}
 			return true;
@@ -544,15 +544,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.FontName != fontName) {
-				uk.FontName = fontName;
+			if (selectedObject.FontName != fontName) {
+				selectedObject.FontName = fontName;
 				j();
 			}
 			return true;
@@ -565,15 +565,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.FontSize != fontSize) {
-				uk.FontSize = fontSize;
+			if (selectedObject.FontSize != fontSize) {
+				selectedObject.FontSize = fontSize;
 				j();
 			}
 			return true;
@@ -586,15 +586,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.FontStrikeout != fontStrikeout) {
-				uk.FontStrikeout = fontStrikeout;
+			if (selectedObject.FontStrikeout != fontStrikeout) {
+				selectedObject.FontStrikeout = fontStrikeout;
 				j();
 			}
 			return true;
@@ -607,15 +607,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.FontUnderline != fontUnderline) {
-				uk.FontUnderline = fontUnderline;
+			if (selectedObject.FontUnderline != fontUnderline) {
+				selectedObject.FontUnderline = fontUnderline;
 				j();
 			}
 			return true;
@@ -629,7 +629,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
@@ -638,8 +638,8 @@ namespace Gartavan.ImageKit.Win {
 
 			// When afs is set, an unchanged text still redraws so that pending typed changes get
 			// rendered.
-			if (uk.Text != setText) {
-				uk.Text = setText;
+			if (selectedObject.Text != setText) {
+				selectedObject.Text = setText;
 				j();
 			}
 			else if (afs) {
@@ -657,15 +657,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.WordWrap != setWwrap) {
-				uk.WordWrap = setWwrap;
+			if (selectedObject.WordWrap != setWwrap) {
+				selectedObject.WordWrap = setWwrap;
 				j();
 			}
 			return true;
@@ -679,15 +679,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.Border != setBorder) {
-				uk.Border = setBorder;
+			if (selectedObject.Border != setBorder) {
+				selectedObject.Border = setBorder;
 				j();
 			}
 			return true;
@@ -700,15 +700,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.BorderColor != borderColor) {
-				uk.BorderColor = borderColor;
+			if (selectedObject.BorderColor != borderColor) {
+				selectedObject.BorderColor = borderColor;
 				j();
 			}
 			return true;
@@ -721,15 +721,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.BorderColorOpacity != borderColorOpacity) {
-				uk.BorderColorOpacity = borderColorOpacity;
+			if (selectedObject.BorderColorOpacity != borderColorOpacity) {
+				selectedObject.BorderColorOpacity = borderColorOpacity;
 				j();
 			}
 			return true;
@@ -743,15 +743,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.BorderShape != borderShape) {
-				uk.BorderShape = borderShape;
+			if (selectedObject.BorderShape != borderShape) {
+				selectedObject.BorderShape = borderShape;
 				j();
 			}
 			return true;
@@ -764,15 +764,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.TextAlign != alignment) {
-				uk.TextAlign = alignment;
+			if (selectedObject.TextAlign != alignment) {
+				selectedObject.TextAlign = alignment;
 				j();
 			}
 			return true;
@@ -785,15 +785,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.VerticalText != vertical) {
-				uk.VerticalText = vertical;
+			if (selectedObject.VerticalText != vertical) {
+				selectedObject.VerticalText = vertical;
 				j();
 			}
 			return true;
@@ -806,15 +806,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Text && uk.Kind != KindOfEdit.Stamp) {
+			if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.RightToLeft != setRightToLeft) {
-				uk.RightToLeft = setRightToLeft;
+			if (selectedObject.RightToLeft != setRightToLeft) {
+				selectedObject.RightToLeft = setRightToLeft;
 				j();
 			}
 			return true;
@@ -829,7 +829,7 @@ namespace Gartavan.ImageKit.Win {
 			}
 
 			// This is also allowed for kinds other than Image while adw is set.
-			if (uk.Kind != KindOfEdit.Image && !adw) {
+			if (selectedObject.Kind != KindOfEdit.Image && !adw) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
@@ -838,7 +838,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// The file name is always assigned and va is raised, even when the name is the same.
 			// This forces the image to reload on the next redraw.
-			uk.ImageFileName = setImageFile;
+			selectedObject.ImageFileName = setImageFile;
 
 			va = true;
 
@@ -855,15 +855,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Image) {
+			if (selectedObject.Kind != KindOfEdit.Image) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.AspectRatio != setARatio) {
-				uk.AspectRatio = setARatio;
+			if (selectedObject.AspectRatio != setARatio) {
+				selectedObject.AspectRatio = setARatio;
 				j();
 			}
 			return true;
@@ -877,15 +877,15 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (uk.Kind != KindOfEdit.Image) {
+			if (selectedObject.Kind != KindOfEdit.Image) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
 			}
 
 			I();
 
-			if (uk.RefinePasteImage != setRefine) {
-				uk.RefinePasteImage = setRefine;
+			if (selectedObject.RefinePasteImage != setRefine) {
+				selectedObject.RefinePasteImage = setRefine;
 				j();
 			}
 			return true;
@@ -903,7 +903,7 @@ namespace Gartavan.ImageKit.Win {
 
 			I();
 
-			uk.Notes = notes;
+			selectedObject.Notes = notes;
 			j();
 			return true;
 		}
@@ -915,8 +915,8 @@ namespace Gartavan.ImageKit.Win {
 		{
 			// The default struct is not guaranteed to have Kind None, so Kind is set explicitly
 			// after the reset.
-			uk = default(EDIT_OBJECT);
-			uk.Kind = KindOfEdit.None;
+			selectedObject = default(EDIT_OBJECT);
+			selectedObject.Kind = KindOfEdit.None;
 
 			wo = 0; // textBox or image control tag
 		}
@@ -948,7 +948,7 @@ namespace Gartavan.ImageKit.Win {
 			// No tool is active, but a text or stamp object is selected. Its typed text is
 			// committed only when a key was pressed, the text changed, and wb exists.
 			if (wq == KindOfEdit.None) {
-				if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp) {
+				if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp) {
 					if (wz && afs && wb != null)	//Key_Pressed && Set_TextChanged
 					{
 						EndTextEdit();
@@ -990,14 +990,14 @@ namespace Gartavan.ImageKit.Win {
 		void ClearSelection()
 		{
 			// -99999 marks that no mouse-down point is recorded.
-			ul = new Point(-99999, -99999); // MouseDownPoint
-			um = new RectangleF(); // imageRectangleF
-			un = new Rectangle(); // imageRectangle
+			moused_on_control = new Point(-99999, -99999); // MouseDownPoint
+			m_CursorBounds = new RectangleF(); // imageRectangleF
+			m_CursorRect = new Rectangle(); // imageRectangle
 			// Kind is set to None before the text check below, so that check cannot succeed here.
 			// Pending text is not committed by this method.
-			uk.Kind = KindOfEdit.None; // objectSelected
+			selectedObject.Kind = KindOfEdit.None; // objectSelected
 			xp = 0; // count
-			if (uk.Kind == KindOfEdit.Text || uk.Kind == KindOfEdit.Stamp) {
+			if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp) {
 				if (wz && afs && wb != null)	// Key_Pressed && Set_TextChanged
 				{
 					EndTextEdit();
@@ -1011,7 +1011,7 @@ namespace Gartavan.ImageKit.Win {
 			wn = 0; // imgControlTopLeft
 			ve = 0; // imgControlAngle
 			vf = 0; // savedControlAngle
-			// ClearEditObject resets uk again and also clears wo, so the earlier changes to those
+			// ClearEditObject resets selectedObject again and also clears wo, so the earlier changes to those
 			// fields are overwritten.
 			ClearEditObject();
 			tp.Refresh(); // Refresh
@@ -1019,15 +1019,15 @@ namespace Gartavan.ImageKit.Win {
 
 		internal void ResetMouseState()
 		{
-			ul = new Point(-99999, -99999); // MouseDownPoint
+			moused_on_control = new Point(-99999, -99999); // MouseDownPoint
 			// While vy is set, the stored points survive a mouse reset. ClearDrawPoints is the
 			// call that clears vy.
 			if (!vy) {
 				ClearPoints();
 			}
 
-			um = new RectangleF(); // imageRectangleF
-			un = new Rectangle(); // imageRectangle
+			m_CursorBounds = new RectangleF(); // imageRectangleF
+			m_CursorRect = new Rectangle(); // imageRectangle
 			ur.Clear(); // closedPolyLineStartPointPos
 			ur.TrimExcess();
 			ut = false; // includeWhenWriting

@@ -20,20 +20,20 @@ namespace Gartavan.ImageKit.Win
             // Original-size output uses 1.0. A synchronized preview uses the mean of the two zooms
             // times the sync scale; for example ZoomX 2, ZoomY 1 and SyncScale 0.5 give (2 + 1) /
             // 2 * 0.5 = 0.75.
-            double scale = this.viewer.ZoomY;
+            double scale = this._ik.ZoomY;
             if (this.drawAtOriginalSize)
             {
                 scale = 1.0;
             }
             else if (isPreview)
             {
-                if (this.viewer.IsSynchronized)
+                if (this._ik.IsSynchronized)
                 {
-                    scale = (this.viewer.ZoomX + this.viewer.ZoomY) / 2.0 * this.viewer.SyncScale;
+                    scale = (this._ik.ZoomX + this._ik.ZoomY) / 2.0 * this._ik.SyncScale;
                 }
                 else
                 {
-                    scale = this.viewer.Preview.Scale;
+                    scale = this._ik.Preview.Scale;
                 }
             }
             Font font = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, scale);
@@ -151,7 +151,7 @@ namespace Gartavan.ImageKit.Win
             Color foreColor2 = Color.FromArgb((int)(255 * editObject.ForeColorOpacity / 100.0), (int)editObject.ForeColor2.R, (int)editObject.ForeColor2.G, (int)editObject.ForeColor2.B);
             // A gradient text brush is used only when the two fore colours differ. In a preview,
             // the sync source's textEffect setting also counts.
-            if ((this.textEffect && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this.viewer.SyncSource != null && this.viewer.SyncSource.Editor.textEffect && editObject.ForeColor != editObject.ForeColor2))
+            if ((this.textEffect && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this._ik.SyncSource != null && this._ik.SyncSource.Editor.textEffect && editObject.ForeColor != editObject.ForeColor2))
             {
                 textBrush = new LinearGradientBrush(fillRect, foreColor, foreColor2, editObject.TextLinearGradientMode);
             }
@@ -275,7 +275,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     layoutRectangle = new RectangleF(left + offsetX - verticalShift, top + offsetY, width + 5f, height);
                 }
-                if (this.textEffect || (isPreview && this.viewer.SyncSource != null && this.viewer.SyncSource.Editor.textEffect))
+                if (this.textEffect || (isPreview && this._ik.SyncSource != null && this._ik.SyncSource.Editor.textEffect))
                 {
                     Color textBorderColor = Color.FromArgb((int)(255 * editObject.TextBorderColorOpacity / 100.0), (int)editObject.TextBorderColor.R, (int)editObject.TextBorderColor.G, (int)editObject.TextBorderColor.B);
                     GraphicsPath textPath = new GraphicsPath();
@@ -351,14 +351,14 @@ namespace Gartavan.ImageKit.Win
                     // Path rendering is used while an object is being modified, when it is forced,
                     // or when drawTextAsPath is set, unless textEffectMode is 20. Otherwise the
                     // effect renderer draws the text and its image may be cached.
-                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.isModifyingObject || this.forceTextPath || (isPreview && this.viewer.SyncSource != null && (this.viewer.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
+                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.isModifyingObject || this.forceTextPath || (isPreview && this._ik.SyncSource != null && (this._ik.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
                     {
                         if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
                             // A blurred shadow bitmap is drawn first, so the text lands on top of
                             // it. This happens only when path mode comes from modifying or forcing
                             // rather than from drawTextAsPath.
-                            if (!this.drawTextAsPath || (isPreview && this.viewer.SyncSource != null && !this.viewer.SyncSource.Editor.drawTextAsPath))
+                            if (!this.drawTextAsPath || (isPreview && this._ik.SyncSource != null && !this._ik.SyncSource.Editor.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
                                 using (Bitmap shadowBitmap = this.CreateTextShadowBitmap(g, editObject, font, shadowRect, stringFormat, isPreview))
@@ -397,7 +397,7 @@ namespace Gartavan.ImageKit.Win
                         // image is stored.
                         if (!isPreview & drawn)
                         {
-                            if (this.viewer.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100)
+                            if (this._ik.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100)
                             {
                                 this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
                                 if (this.textEffectMode == 20)
@@ -454,7 +454,7 @@ namespace Gartavan.ImageKit.Win
                     stringFormat.Alignment = StringAlignment.Near;
                     stringFormat.LineAlignment = StringAlignment.Near;
                 }
-                if (this.textEffect || (isPreview && this.viewer.SyncSource != null && this.viewer.SyncSource.Editor.textEffect))
+                if (this.textEffect || (isPreview && this._ik.SyncSource != null && this._ik.SyncSource.Editor.textEffect))
                 {
                     Font baseFont = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1.0);
                     SizeF textSize = g.MeasureString(editObject.Text, baseFont);
@@ -473,11 +473,11 @@ namespace Gartavan.ImageKit.Win
                     GraphicsPath textPath = new GraphicsPath();
                     g.SmoothingMode = SmoothingMode.AntiAlias;
                     RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
-                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.forceTextPath || (isPreview && this.viewer.SyncSource != null && (this.viewer.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
+                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.forceTextPath || (isPreview && this._ik.SyncSource != null && (this._ik.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
                     {
                         if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
-                            if (!this.drawTextAsPath || (isPreview && this.viewer.SyncSource != null && !this.viewer.SyncSource.Editor.drawTextAsPath))
+                            if (!this.drawTextAsPath || (isPreview && this._ik.SyncSource != null && !this._ik.SyncSource.Editor.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
                                 using (Bitmap shadowBitmap = this.CreateTextShadowBitmap(g, editObject, font, shadowRect, stringFormat, isPreview))
@@ -529,7 +529,7 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         bool drawn = this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
-                        if (!isPreview & drawn && (this.viewer.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100))
+                        if (!isPreview & drawn && (this._ik.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100))
                         {
                             this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
                             if (this.textEffectMode == 20)
@@ -669,72 +669,72 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void UpdateCurrentEditObject()
         {
-            this.currentEditObject.Kind = this.editKind;
-            this.currentEditObject.PenWidth = this.penWidth;
-            this.currentEditObject.Fill = this.fill;
-            this.currentEditObject.BrushKind = this.brushKind;
-            this.currentEditObject.HatchStyle = this.hatchStyle;
-            this.currentEditObject.CustomBrushColor1 = this.customBrushColor1;
-            this.currentEditObject.CustomBrushColor2 = this.customBrushColor2;
-            this.currentEditObject.LinearGradientMode = this.linearGradientMode;
+            this.selectedObject.Kind = this.editKind;
+            this.selectedObject.PenWidth = this.penWidth;
+            this.selectedObject.Fill = this.fill;
+            this.selectedObject.BrushKind = this.brushKind;
+            this.selectedObject.HatchStyle = this.hatchStyle;
+            this.selectedObject.CustomBrushColor1 = this.customBrushColor1;
+            this.selectedObject.CustomBrushColor2 = this.customBrushColor2;
+            this.selectedObject.LinearGradientMode = this.linearGradientMode;
             if (this.useCustomBrush)
             {
-                this.currentEditObject.ImageFileName = this.brushImageFileName;
+                this.selectedObject.ImageFileName = this.brushImageFileName;
             }
-            this.currentEditObject.ForeColor = this.foreColor;
-            this.currentEditObject.BackColor = this.backColor;
-            this.currentEditObject.ForeColorOpacity = this.foreColorOpacity;
-            this.currentEditObject.BackColorOpacity = this.backColorOpacity;
-            this.currentEditObject.DashStyle = this.dashStyle;
-            this.currentEditObject.DashPattern = this.dashPattern;
-            this.currentEditObject.DoubleLine = this.doubleLine;
-            this.currentEditObject.StartLineCap = this.startLineCap;
-            this.currentEditObject.EndLineCap = this.endLineCap;
-            this.currentEditObject.LineJoin = this.lineJoin;
-            if (this.currentEditObject.Kind == Win.KindOfEdit.Line || this.currentEditObject.Kind == Win.KindOfEdit.Polyline)
+            this.selectedObject.ForeColor = this.foreColor;
+            this.selectedObject.BackColor = this.backColor;
+            this.selectedObject.ForeColorOpacity = this.foreColorOpacity;
+            this.selectedObject.BackColorOpacity = this.backColorOpacity;
+            this.selectedObject.DashStyle = this.dashStyle;
+            this.selectedObject.DashPattern = this.dashPattern;
+            this.selectedObject.DoubleLine = this.doubleLine;
+            this.selectedObject.StartLineCap = this.startLineCap;
+            this.selectedObject.EndLineCap = this.endLineCap;
+            this.selectedObject.LineJoin = this.lineJoin;
+            if (this.selectedObject.Kind == Win.KindOfEdit.Line || this.selectedObject.Kind == Win.KindOfEdit.Polyline)
             {
-                this.currentEditObject.StartArrowCap = this.startArrowCap;
-                this.currentEditObject.StartArrowCapFilled = this.startArrowCapFilled;
-                this.currentEditObject.StartArrowCapSize = this.startArrowCapSize;
-                this.currentEditObject.EndArrowCap = this.endArrowCap;
-                this.currentEditObject.EndArrowCapFilled = this.endArrowCapFilled;
-                this.currentEditObject.EndArrowCapSize = this.endArrowCapSize;
+                this.selectedObject.StartArrowCap = this.startArrowCap;
+                this.selectedObject.StartArrowCapFilled = this.startArrowCapFilled;
+                this.selectedObject.StartArrowCapSize = this.startArrowCapSize;
+                this.selectedObject.EndArrowCap = this.endArrowCap;
+                this.selectedObject.EndArrowCapFilled = this.endArrowCapFilled;
+                this.selectedObject.EndArrowCapSize = this.endArrowCapSize;
             }
             else
             {
-                this.currentEditObject.StartArrowCap = false;
-                this.currentEditObject.StartArrowCapFilled = false;
-                this.currentEditObject.StartArrowCapSize = 10;
-                this.currentEditObject.EndArrowCap = false;
-                this.currentEditObject.EndArrowCapFilled = false;
-                this.currentEditObject.EndArrowCapSize = 10;
+                this.selectedObject.StartArrowCap = false;
+                this.selectedObject.StartArrowCapFilled = false;
+                this.selectedObject.StartArrowCapSize = 10;
+                this.selectedObject.EndArrowCap = false;
+                this.selectedObject.EndArrowCapFilled = false;
+                this.selectedObject.EndArrowCapSize = 10;
             }
-            if (this.currentEditObject.Kind == Win.KindOfEdit.RoundRectangle)
+            if (this.selectedObject.Kind == Win.KindOfEdit.RoundRectangle)
             {
-                this.currentEditObject.RoundRectangleRadius = this.roundRectangleRadius;
+                this.selectedObject.RoundRectangleRadius = this.roundRectangleRadius;
             }
             else
             {
-                this.currentEditObject.RoundRectangleRadius = 0;
+                this.selectedObject.RoundRectangleRadius = 0;
             }
-            this.currentEditObject.FontBold = this.fontBold;
-            this.currentEditObject.FontItalic = this.fontItalic;
-            this.currentEditObject.FontName = this.fontName;
-            this.currentEditObject.FontSize = this.fontSize;
-            this.currentEditObject.FontStrikeout = this.fontStrikeout;
-            this.currentEditObject.FontUnderline = this.fontUnderline;
-            this.currentEditObject.Text = this.text;
-            this.currentEditObject.VerticalText = this.verticalText;
-            this.currentEditObject.RightToLeft = this.rightToLeft;
-            this.currentEditObject.TextAlign = this.textAlign;
-            this.currentEditObject.WordWrap = this.wordWrap;
-            this.currentEditObject.Border = this.border;
-            this.currentEditObject.BorderColor = this.borderColor;
-            this.currentEditObject.BorderColorOpacity = this.borderColorOpacity;
-            this.currentEditObject.BorderShape = this.borderShape;
-            this.currentEditObject.DoubleLineWidth1 = this.doubleLineWidth1;
-            this.currentEditObject.DoubleLineWidth2 = this.doubleLineWidth2;
-            this.currentEditObject.CurveTension = this.curveTension;
+            this.selectedObject.FontBold = this.fontBold;
+            this.selectedObject.FontItalic = this.fontItalic;
+            this.selectedObject.FontName = this.fontName;
+            this.selectedObject.FontSize = this.fontSize;
+            this.selectedObject.FontStrikeout = this.fontStrikeout;
+            this.selectedObject.FontUnderline = this.fontUnderline;
+            this.selectedObject.Text = this.text;
+            this.selectedObject.VerticalText = this.verticalText;
+            this.selectedObject.RightToLeft = this.rightToLeft;
+            this.selectedObject.TextAlign = this.textAlign;
+            this.selectedObject.WordWrap = this.wordWrap;
+            this.selectedObject.Border = this.border;
+            this.selectedObject.BorderColor = this.borderColor;
+            this.selectedObject.BorderColorOpacity = this.borderColorOpacity;
+            this.selectedObject.BorderShape = this.borderShape;
+            this.selectedObject.DoubleLineWidth1 = this.doubleLineWidth1;
+            this.selectedObject.DoubleLineWidth2 = this.doubleLineWidth2;
+            this.selectedObject.CurveTension = this.curveTension;
         }
 
         /// <summary>
@@ -744,14 +744,14 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal void AddTrackingPoint()
         {
-            if (this.trackPoints.Count == 0)
+            if (this.tempCurvePoints.Count == 0)
             {
-                this.trackPoints.Add(new Point(this.startX, this.startY));
+                this.tempCurvePoints.Add(new Point(this.startX, this.startY));
                 return;
             }
             if (this.currentX != this.startX || this.currentY != this.startY)
             {
-                this.trackPoints.Add(new Point(this.currentX, this.currentY));
+                this.tempCurvePoints.Add(new Point(this.currentX, this.currentY));
             }
         }
 
@@ -763,32 +763,32 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal bool DrawTrackingPoints(Graphics g, bool isPreview)
         {
-            Point[] points = new Point[this.trackPoints.Count];
+            Point[] points = new Point[this.tempCurvePoints.Count];
             // Tracks always scale with the view, so any original-size setting from earlier drawing
             // is cleared.
             this.drawAtOriginalSize = false;
-            if ((this.viewer.SyncSource != null && this.viewer.IsSynchronized) || (!this.viewer.IsEditLocked && (this.isPenDrawing || this.isPolylineDrawing || this.isModifyingObject) && this.trackPoints.Count >= 2))
+            if ((this._ik.SyncSource != null && this._ik.IsSynchronized) || (!this._ik.IsEditLocked && (this.isPenDrawing || this.isPolylineDrawing || this.isModifyingObject) && this.tempCurvePoints.Count >= 2))
             {
-                if (this.viewer.SyncSource != null && this.viewer.IsSynchronized)
+                if (this._ik.SyncSource != null && this._ik.IsSynchronized)
                 {
                     // A synchronized view shares the source editor's point list and modified
                     // object by reference, and the array is resized to match.
-                    this.trackPoints = this.viewer.SyncSource.Editor.trackPoints;
-                    points = new Point[this.trackPoints.Count];
-                    this.modifyingObject = this.viewer.SyncSource.Editor.modifyingObject;
+                    this.tempCurvePoints = this._ik.SyncSource.Editor.trackPoints;
+                    points = new Point[this.tempCurvePoints.Count];
+                    this.modifyingObject = this._ik.SyncSource.Editor.modifyingObject;
                 }
-                for (int i = 0; i < this.trackPoints.Count; i++)
+                for (int i = 0; i < this.tempCurvePoints.Count; i++)
                 {
                     if (isPreview)
                     {
-                        if (this.viewer.IsSynchronized)
+                        if (this._ik.IsSynchronized)
                         {
                             // Conversion failures in a synchronized preview are ignored, which
                             // leaves that point at (0,0).
                             try
                             {
-                                points[i].X = this.converter.ImageToClientX(Convert.ToInt32(this.trackPoints[i].X * this.viewer.SyncScale));
-                                points[i].Y = this.converter.ImageToClientY(Convert.ToInt32(this.trackPoints[i].Y * this.viewer.SyncScale));
+                                points[i].X = this.converter.ImageToClientX(Convert.ToInt32(this.tempCurvePoints[i].X * this._ik.SyncScale));
+                                points[i].Y = this.converter.ImageToClientY(Convert.ToInt32(this.tempCurvePoints[i].Y * this._ik.SyncScale));
                             }
                             catch
                             {
@@ -796,37 +796,37 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            points[i].X = this.converter.ImageToPreviewX(this.trackPoints[i].X, this.viewer.Preview.Scale);
-                            points[i].Y = this.converter.ImageToPreviewY(this.trackPoints[i].Y, this.viewer.Preview.Scale);
+                            points[i].X = this.converter.ImageToPreviewX(this.tempCurvePoints[i].X, this._ik.Preview.Scale);
+                            points[i].Y = this.converter.ImageToPreviewY(this.tempCurvePoints[i].Y, this._ik.Preview.Scale);
                         }
                     }
                     else
                     {
-                        points[i].X = this.converter.ImageToClientX(this.trackPoints[i].X);
-                        points[i].Y = this.converter.ImageToClientY(this.trackPoints[i].Y);
+                        points[i].X = this.converter.ImageToClientX(this.tempCurvePoints[i].X);
+                        points[i].Y = this.converter.ImageToClientY(this.tempCurvePoints[i].Y);
                     }
                     // The bounds are kept in image coordinates, not the converted screen
                     // coordinates, and are reset from the first point on each call.
                     if (i == 0)
                     {
-                        this.minX = (this.maxX = this.trackPoints[0].X);
-                        this.minY = (this.maxY = this.trackPoints[0].Y);
+                        this.minX = (this.maxX = this.tempCurvePoints[0].X);
+                        this.minY = (this.maxY = this.tempCurvePoints[0].Y);
                     }
-                    if (this.minX > this.trackPoints[i].X)
+                    if (this.minX > this.tempCurvePoints[i].X)
                     {
-                        this.minX = this.trackPoints[i].X;
+                        this.minX = this.tempCurvePoints[i].X;
                     }
-                    if (this.maxX < this.trackPoints[i].X)
+                    if (this.maxX < this.tempCurvePoints[i].X)
                     {
-                        this.maxX = this.trackPoints[i].X;
+                        this.maxX = this.tempCurvePoints[i].X;
                     }
-                    if (this.minY > this.trackPoints[i].Y)
+                    if (this.minY > this.tempCurvePoints[i].Y)
                     {
-                        this.minY = this.trackPoints[i].Y;
+                        this.minY = this.tempCurvePoints[i].Y;
                     }
-                    if (this.maxY < this.trackPoints[i].Y)
+                    if (this.maxY < this.tempCurvePoints[i].Y)
                     {
-                        this.maxY = this.trackPoints[i].Y;
+                        this.maxY = this.tempCurvePoints[i].Y;
                     }
                 }
                 if (this.isModifyingObject)
@@ -840,11 +840,11 @@ namespace Gartavan.ImageKit.Win
                     this.UpdateCurrentEditObject();
                     if (this.editKind == Win.KindOfEdit.Pen)
                     {
-                        this.DrawEditObject(g, this.currentEditObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
+                        this.DrawEditObject(g, this.selectedObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
                     }
                     else
                     {
-                        this.DrawEditObject(g, this.currentEditObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
+                        this.DrawEditObject(g, this.selectedObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
                     }
                 }
                 return true;

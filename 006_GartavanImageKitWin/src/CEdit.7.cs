@@ -423,7 +423,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (uy)
                     {
-                        aca = uk;
+                        aca = selectedObject;
                         angle = ve;
                     }
                     else
@@ -737,8 +737,8 @@ namespace Gartavan.ImageKit.Win
             // pixel from the opposite edge, so the box never collapses or flips.
             double dm = tp.lo;
 
-            // The rectangle as it was before this move, saved in vw.
-            vw = new Rectangle(ub, ud, uc - ub, ue - ud);
+            // The rectangle as it was before this move, saved in backScreenRect.
+            backScreenRect = new Rectangle(ub, ud, uc - ub, ue - ud);
 
             switch (ux)
             {
@@ -851,17 +851,17 @@ namespace Gartavan.ImageKit.Win
                     y2i = ts.bx(tp.I);
             }
 
-            // The ordered rectangle is kept in uq after drawing.
-            uq = new Rectangle(x1i, y1i, x2i - x1i, y2i - y1i);
+            // The ordered rectangle is kept in selectedRect after drawing.
+            selectedRect = new Rectangle(x1i, y1i, x2i - x1i, y2i - y1i);
 
             Pen ot = new Pen(Color.Black, 1);
             ot.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-            g.DrawRectangle(ot, uq);
+            g.DrawRectangle(ot, selectedRect);
             ot.Dispose();
             ot = new Pen(Color.White, 1);
             ot.DashStyle = System.Drawing.Drawing2D.DashStyle.Custom;
             ot.DashPattern = new float[2] { 5, 5 };
-            g.DrawRectangle(ot, uq);
+            g.DrawRectangle(ot, selectedRect);
 
             if(ot!=null)
                 ot.Dispose();

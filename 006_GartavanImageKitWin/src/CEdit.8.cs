@@ -928,7 +928,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Either redraws the current selection or, when nothing is active, finds the topmost
-        /// object under the pointer ul and selects it. When drawOnly is false and nothing is hit,
+        /// object under the pointer moused_on_control and selects it. When drawOnly is false and nothing is hit,
         /// the selection state is reset.
         /// </summary>
         internal void SelectObjectAt(Graphics graphics, bool drawOnly)
@@ -936,14 +936,14 @@ namespace Gartavan.ImageKit.Win
             float x, y;
             // The pointer is offset by one pixel and converted with ts.bw and ts.bx into the
             // coordinate space used by the hit tests.
-            x = ts.bw(ul.X + 1);
-            y = ts.bx(ul.Y + 1);
+            x = ts.bw(moused_on_control.X + 1);
+            y = ts.bx(moused_on_control.Y + 1);
 
             KindOfEdit kind;
 
             if (ux == 10 || ux == 99 || ux == 20 || (uy && ux != 0))
             {
-                kind = uk.Kind;
+                kind = selectedObject.Kind;
 
                 if (kind == KindOfEdit.Line || kind == KindOfEdit.Polyline || kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen)
                 {
@@ -953,7 +953,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         agq(graphics, false);
 
-                        if (xs && uk.Kind != KindOfEdit.Line)
+                        if (xs && selectedObject.Kind != KindOfEdit.Line)
                             agr(graphics, xp - 1);
                     }
 
@@ -961,7 +961,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else if (kind == KindOfEdit.Rectangle || kind == KindOfEdit.RoundRectangle || kind == KindOfEdit.Ellipse || kind == KindOfEdit.Image || kind == KindOfEdit.Text || kind == KindOfEdit.Stamp)
                 {
-                    agr(graphics, uk.Kind, drawOnly);
+                    agr(graphics, selectedObject.Kind, drawOnly);
 
                     agq(graphics, drawOnly);
 
@@ -979,7 +979,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else if (kind == KindOfEdit.Rectangle || kind == KindOfEdit.RoundRectangle || kind == KindOfEdit.Ellipse || kind == KindOfEdit.Image || kind == KindOfEdit.Text || kind == KindOfEdit.Stamp)
                 {
-                    agr(graphics, uk.Kind, true);
+                    agr(graphics, selectedObject.Kind, true);
                     return;
                 }
             }
@@ -996,7 +996,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (HitTestObject(graphics, index, x, y, tx[index].Kind, drawOnly) == true)
                         {
-                            uk.Kind = tx[index].Kind;
+                            selectedObject.Kind = tx[index].Kind;
                             // xp is the 1-based index of the selection. The value 0 means nothing
                             // is selected, and ur stores the 0-based index.
                             xp = index + 1;
@@ -1011,7 +1011,7 @@ namespace Gartavan.ImageKit.Win
                             ur.TrimExcess();
                             ur.Add(xp - 1);
 
-                            uf = uk.FontSize;
+                            uf = selectedObject.FontSize;
                             i();
                             return;
                         }
@@ -1023,7 +1023,7 @@ namespace Gartavan.ImageKit.Win
             // is none of those listed.
             if (drawOnly == false)
             {
-                um = RectangleF.Empty;
+                m_CursorBounds = RectangleF.Empty;
                 xp = 0;
                 ur.Clear();
                 ur.TrimExcess();
@@ -1039,7 +1039,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Dispatches to the shape-specific hit test. On a hit, the selection frame may be drawn;
-        /// on a miss, the working rectangle and um are cleared so no stale bounds remain.
+        /// on a miss, the working rectangle and m_CursorBounds are cleared so no stale bounds remain.
         /// </summary>
         private bool HitTestObject(Graphics graphics, int index, float x, float y, KindOfEdit kind, bool drawOnly)
         {
@@ -1095,18 +1095,18 @@ namespace Gartavan.ImageKit.Win
                 // these specific flag states. A hit still returns true when nothing is drawn.
                 if (wq == default(KindOfEdit) || (wq == KindOfEdit.MultiSelect && tp.mr == false && abx == false && yx && afq == false))
                 {
-                    // um holds the bounds set by the shape test. They are converted to the same
+                    // m_CursorBounds holds the bounds set by the shape test. They are converted to the same
                     // space as the pointer.
-                    float left = ts.bw(um.Left);
-                    float right = ts.bw(um.Right);
-                    float top = ts.bx(um.Top);
-                    float bottom = ts.bx(um.Bottom);
+                    float left = ts.bw(m_CursorBounds.Left);
+                    float right = ts.bw(m_CursorBounds.Right);
+                    float top = ts.bx(m_CursorBounds.Top);
+                    float bottom = ts.bx(m_CursorBounds.Bottom);
 
                     if (drawOnly == false && xq == false && graphics != null)
                     {
                         agr(graphics, kind, left, right, top, bottom);
 
-                        if (ags(uk.Kind) && xs)
+                        if (ags(selectedObject.Kind) && xs)
                         {
                             agr(graphics, index);
                         }
@@ -1120,14 +1120,14 @@ namespace Gartavan.ImageKit.Win
                 uc = 0;
                 ud = 0;
                 ue = 0;
-                um = RectangleF.Empty;
+                m_CursorBounds = RectangleF.Empty;
                 return false;
             }
         }
 
         /// <summary>
         /// Tests whether (x, y) lies within the pen-width band around line object index, which is
-        /// treated as a rotated quadrilateral. On a hit it sets um, ub..ue and uk.PenWidth.
+        /// treated as a rotated quadrilateral. On a hit it sets m_CursorBounds, ub..ue and selectedObject.PenWidth.
         /// </summary>
         private bool HitTestLine(int index, float x, float y)
         {
@@ -1206,13 +1206,13 @@ namespace Gartavan.ImageKit.Win
             {
                 if (tp.mk == false || tp.ml == true)
                 {
-                    // For the object selected through wn, the pointer ul is snapped to a point on
+                    // For the object selected through wn, the pointer moused_on_control is snapped to a point on
                     // the line, so the test then hits at that point.
                     if (index == wn - 1)
                     {
                         x = x1;
                         y = y1;
-                        ul = new Point((int)ts.bu(x), (int)ts.bv(y));
+                        moused_on_control = new Point((int)ts.bu(x), (int)ts.bv(y));
                         tp.ml = false;
                     }
                 }
@@ -1253,7 +1253,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         x = (corners[1].X + corners[3].X) / 2;
                         y = (corners[0].Y + corners[2].Y) / 2;
-                        ul = new Point(Convert.ToInt32(ts.bu(x)), Convert.ToInt32(ts.bv(y)));
+                        moused_on_control = new Point(Convert.ToInt32(ts.bu(x)), Convert.ToInt32(ts.bv(y)));
                         tp.ml = false;
                     }
                 }
@@ -1287,7 +1287,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         x = (corners[0].X + corners[2].X) / 2;
                         y = (corners[1].Y + corners[3].Y) / 2;
-                        ul = new Point(Convert.ToInt32(ts.bu(x)), Convert.ToInt32(ts.bv(y)));
+                        moused_on_control = new Point(Convert.ToInt32(ts.bu(x)), Convert.ToInt32(ts.bv(y)));
                         tp.ml = false;
                     }
                 }
@@ -1302,12 +1302,12 @@ namespace Gartavan.ImageKit.Win
 
             if (hit)
             {
-                // left and right assume x1 <= x2. For a line drawn right to left, um gets a
+                // left and right assume x1 <= x2. For a line drawn right to left, m_CursorBounds gets a
                 // negative width.
                 left = x1 - halfX;
                 right = x2 + halfX;
 
-                um = new RectangleF(ts.bu(left), ts.bv(top), ts.bu(right) - ts.bu(left), ts.bv(bottom) - ts.bv(top));
+                m_CursorBounds = new RectangleF(ts.bu(left), ts.bv(top), ts.bu(right) - ts.bu(left), ts.bv(bottom) - ts.bv(top));
                 ub = tx[index].DrawPoints[0].X;
                 uc = tx[index].DrawPoints[1].X;
 
@@ -1324,7 +1324,7 @@ namespace Gartavan.ImageKit.Win
                     ue = tx[index].DrawPoints[1].Y;
                 }
 
-                uk.PenWidth = tx[index].PenWidth;
+                selectedObject.PenWidth = tx[index].PenWidth;
 
                 return true;
             }

@@ -8,8 +8,8 @@ namespace Gartavan.ImageKit.Win
 	{
 		/// <summary>
 		/// Tests whether (x, y), in canvas coordinates, falls inside annotation index's bounds,
-		/// widened by half the pen width. On a hit it stores the screen-space frame in um, the raw
-		/// draw points in ub..ue and the annotation in uk. An empty list or a negative index gives
+		/// widened by half the pen width. On a hit it stores the screen-space frame in m_CursorBounds, the raw
+		/// draw points in ub..ue and the annotation in selectedObject. An empty list or a negative index gives
 		/// false.
 		/// </summary>
 		private bool IsInRectangle(int index, float x, float y, KindOfEdit kind)
@@ -107,13 +107,13 @@ namespace Gartavan.ImageKit.Win
 				if (this.brm(kind) || this.tx[index].Angle == 0f || (int)this.tx[index].Angle % 90 == 0)
 				{
 					// For the last item (wn - 1), the test point is moved onto the frame's
-					// top-left and ul gets its screen position, so the check always hits and the
+					// top-left and moused_on_control gets its screen position, so the check always hits and the
 					// selection is taken. Clearing ml limits this to one pass.
 					if ((!this.tp.mk || this.tp.ml) && index == this.wn - 1)
 					{
 						x = left;
 						y = top;
-						this.ul = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
+						this.moused_on_control = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
 						this.tp.ml = false;
 					}
 					if (x >= left && x <= right && y >= top && y <= bottom)
@@ -137,7 +137,7 @@ namespace Gartavan.ImageKit.Win
 					{
 						x = (corners[1].X + corners[3].X) / 2f;
 						y = (corners[0].Y + corners[2].Y) / 2f;
-						this.ul = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
+						this.moused_on_control = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
 						this.tp.ml = false;
 					}
 					// The point must lie on the inner side of all four edge lines. Each test
@@ -161,7 +161,7 @@ namespace Gartavan.ImageKit.Win
 					{
 						x = (corners[0].X + corners[2].X) / 2f;
 						y = (corners[1].Y + corners[3].Y) / 2f;
-						this.ul = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
+						this.moused_on_control = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
 						this.tp.ml = false;
 					}
 					if (y - corners[0].Y <= (corners[1].Y - corners[0].Y) * 1.0 / (corners[1].X - corners[0].X) * (x - corners[0].X) && y - corners[1].Y <= (corners[2].Y - corners[1].Y) * 1.0 / (corners[2].X - corners[1].X) * (x - corners[1].X) && y - corners[3].Y >= (corners[2].Y - corners[3].Y) * 1.0 / (corners[2].X - corners[3].X) * (x - corners[3].X) && y - corners[0].Y >= (corners[3].Y - corners[0].Y) * 1.0 / (corners[3].X - corners[0].X) * (x - corners[0].X))
@@ -169,11 +169,11 @@ namespace Gartavan.ImageKit.Win
 						hit = true;
 					}
 				}
-				// um is in screen units via bu/bv, while ub..ue keep the unscaled draw points for
+				// m_CursorBounds is in screen units via bu/bv, while ub..ue keep the unscaled draw points for
 				// later resizing.
 				if (hit)
 				{
-					this.um = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
+					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
 					if (this.brm(kind))
 					{
 						this.ub = this.ug;
@@ -188,7 +188,7 @@ namespace Gartavan.ImageKit.Win
 						this.ud = this.tx[index].DrawPoints[0].Y;
 						this.ue = this.tx[index].DrawPoints[1].Y;
 					}
-					this.uk = this.tx[index];
+					this.selectedObject = this.tx[index];
 					result = true;
 				}
 				else
@@ -328,7 +328,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					x = left;
 					y = top;
-					this.ul = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
+					this.moused_on_control = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
 					this.tp.ml = false;
 				}
 				if (x >= left && x <= right && y >= top && y <= bottom)
@@ -337,12 +337,12 @@ namespace Gartavan.ImageKit.Win
 				}
 				if (hit)
 				{
-					this.um = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
+					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
 					this.ub = this.tx[index].DrawPoints[0].X;
 					this.uc = this.tx[index].DrawPoints[1].X;
 					this.ud = this.tx[index].DrawPoints[0].Y;
 					this.ue = this.tx[index].DrawPoints[1].Y;
-					this.uk.PenWidth = this.tx[index].PenWidth;
+					this.selectedObject.PenWidth = this.tx[index].PenWidth;
 					result = true;
 				}
 				else
@@ -489,7 +489,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					x = left;
 					y = top;
-					this.ul = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
+					this.moused_on_control = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
 					this.tp.ml = false;
 				}
 				if (x >= left && x <= right && y >= top && y <= bottom)
@@ -498,12 +498,12 @@ namespace Gartavan.ImageKit.Win
 				}
 				if (hit)
 				{
-					this.um = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
+					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
 					this.ub = this.tx[index].DrawPoints[0].X;
 					this.uc = this.tx[index].DrawPoints[1].X;
 					this.ud = this.tx[index].DrawPoints[0].Y;
 					this.ue = this.tx[index].DrawPoints[1].Y;
-					this.uk.PenWidth = this.tx[index].PenWidth;
+					this.selectedObject.PenWidth = this.tx[index].PenWidth;
 					result = true;
 				}
 				else

@@ -33,17 +33,17 @@ namespace Gartavan.ImageKit.Win
 			// the cursor is used unshifted. Example: PenWidth 4 and tp.ll 1.5 give istx = 3.
 			if (tp.ll > 0 && tp.lm > 0)
 			{
-				istx = (float)(uk.PenWidth / 2.0 * tp.ll);
-				isty = (float)(uk.PenWidth / 2.0 * tp.lm);
+				istx = (float)(selectedObject.PenWidth / 2.0 * tp.ll);
+				isty = (float)(selectedObject.PenWidth / 2.0 * tp.lm);
 			}
 
 			// ty is cleared before the switch, so handles 45-48 end with an empty list.
 			ty.Clear();
 
-			if (uk.Kind == KindOfEdit.Line)
+			if (selectedObject.Kind == KindOfEdit.Line)
 			{
-				minWidth = uk.PenWidth;
-				minHeight = uk.PenWidth;
+				minWidth = selectedObject.PenWidth;
+				minHeight = selectedObject.PenWidth;
 
 				// minWidth stays at PenWidth only when ve is within 3 degrees of a multiple of
 				// 180. Example: ve 90 gives 90 % 180 = 90, which is 3 or more, so minWidth becomes
@@ -81,7 +81,7 @@ namespace Gartavan.ImageKit.Win
 					{
 						// With zero width the proportional formula would divide by zero, so only
 						// point 0 takes the new edge and the rest keep their X.
-						if (vw.Width == 0)
+						if (backScreenRect.Width == 0)
 						{
 							if (i == 0)
 							{
@@ -94,14 +94,14 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							// Points are scaled about vw.Right, which stays fixed. Example: Right
+							// Points are scaled about backScreenRect.Right, which stays fixed. Example: Right
 							// 100, Width 50, point X 75 and ub 20 give 100 - 25/50*80 = 60.
-							pointX = Convert.ToInt32(vw.Right - (vw.Right - drawPoints[i].X) / (vw.Width * 1.0) * (vw.Right - ub));
+							pointX = Convert.ToInt32(backScreenRect.Right - (backScreenRect.Right - drawPoints[i].X) / (backScreenRect.Width * 1.0) * (backScreenRect.Right - ub));
 						}
 
 						// For a line with tp.mj set, every point gets the mean Y of the first two
 						// points, which keeps it level; this needs at least two points.
-						if ((uk.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
 						{
 							ty.Add(new System.Drawing.Point(pointX, Convert.ToInt32((drawPoints[0].Y + drawPoints[1].Y) / 2.0)));
 						}
@@ -126,7 +126,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Width == 0)
+						if (backScreenRect.Width == 0)
 						{
 							if (i == 0)
 							{
@@ -139,11 +139,11 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							// Scaled about vw.Left. Example: Left 0, Width 50, X 25 and uc 80 give
+							// Scaled about backScreenRect.Left. Example: Left 0, Width 50, X 25 and uc 80 give
 							// 40.
-							pointX = Convert.ToInt32((drawPoints[i].X - vw.Left) / (vw.Width * 1.0) * (uc - vw.Left) + vw.Left);
+							pointX = Convert.ToInt32((drawPoints[i].X - backScreenRect.Left) / (backScreenRect.Width * 1.0) * (uc - backScreenRect.Left) + backScreenRect.Left);
 						}
-						if ((uk.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
 						{
 							ty.Add(new System.Drawing.Point(pointX, Convert.ToInt32((drawPoints[0].Y + drawPoints[1].Y) / 2.0)));
 						}
@@ -167,7 +167,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Height == 0)
+						if (backScreenRect.Height == 0)
 						{
 							if (i == 0)
 							{
@@ -180,12 +180,12 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointY = Convert.ToInt32(vw.Bottom - (vw.Bottom - drawPoints[i].Y) / (vw.Height * 1.0) * (vw.Bottom - ud));
+							pointY = Convert.ToInt32(backScreenRect.Bottom - (backScreenRect.Bottom - drawPoints[i].Y) / (backScreenRect.Height * 1.0) * (backScreenRect.Bottom - ud));
 						}
 
 						// A tp.mj line keeps every X at the mean of the first two points, so it
 						// stays vertical.
-						if ((uk.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
 						{
 							ty.Add(new System.Drawing.Point(Convert.ToInt32((drawPoints[0].X + drawPoints[1].X) / 2.0), pointY));
 						}
@@ -208,7 +208,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Height == 0)
+						if (backScreenRect.Height == 0)
 						{
 							if (i == 0)
 							{
@@ -221,9 +221,9 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointY = Convert.ToInt32((drawPoints[i].Y - vw.Top) / (vw.Height * 1.0) * (ue - vw.Top) + vw.Top);
+							pointY = Convert.ToInt32((drawPoints[i].Y - backScreenRect.Top) / (backScreenRect.Height * 1.0) * (ue - backScreenRect.Top) + backScreenRect.Top);
 						}
-						if ((uk.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
 						{
 							ty.Add(new System.Drawing.Point(Convert.ToInt32((drawPoints[0].X + drawPoints[1].X) / 2.0), pointY));
 						}
@@ -258,12 +258,12 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Width == 0)
+						if (backScreenRect.Width == 0)
 						{
 							// With zero width, a line moves the endpoint whose Y is the smaller
 							// here, which is the end at this corner. Other shapes move only point
 							// 0.
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].Y < drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y > drawPoints[1].Y) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].Y < drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y > drawPoints[1].Y) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointX = ub;
 							}
@@ -274,12 +274,12 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointX = Convert.ToInt32(vw.Right - (vw.Right - drawPoints[i].X) / (vw.Width * 1.0) * (vw.Right - ub));
+							pointX = Convert.ToInt32(backScreenRect.Right - (backScreenRect.Right - drawPoints[i].X) / (backScreenRect.Width * 1.0) * (backScreenRect.Right - ub));
 						}
 
-						if (vw.Height == 0)
+						if (backScreenRect.Height == 0)
 						{
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].X < drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X > drawPoints[1].X) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].X < drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X > drawPoints[1].X) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointY = ud;
 							}
@@ -290,7 +290,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointY = Convert.ToInt32(vw.Bottom - (vw.Bottom - drawPoints[i].Y) / (vw.Height * 1.0) * (vw.Bottom - ud));
+							pointY = Convert.ToInt32(backScreenRect.Bottom - (backScreenRect.Bottom - drawPoints[i].Y) / (backScreenRect.Height * 1.0) * (backScreenRect.Bottom - ud));
 						}
 						ty.Add(new System.Drawing.Point(pointX, pointY));
 					}
@@ -318,11 +318,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Width == 0)
+						if (backScreenRect.Width == 0)
 						{
 							// Same selection as above, but for this corner the endpoint with the
 							// larger Y is moved.
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].Y > drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y < drawPoints[1].Y) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].Y > drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y < drawPoints[1].Y) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointX = ub;
 							}
@@ -333,12 +333,12 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointX = Convert.ToInt32(vw.Right - (vw.Right - drawPoints[i].X) / (vw.Width * 1.0) * (vw.Right - ub));
+							pointX = Convert.ToInt32(backScreenRect.Right - (backScreenRect.Right - drawPoints[i].X) / (backScreenRect.Width * 1.0) * (backScreenRect.Right - ub));
 						}
 
-						if (vw.Height == 0)
+						if (backScreenRect.Height == 0)
 						{
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].X < drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X > drawPoints[1].X) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].X < drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X > drawPoints[1].X) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointY = ue;
 							}
@@ -349,7 +349,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointY = Convert.ToInt32((drawPoints[i].Y - vw.Top) / (vw.Height * 1.0) * (ue - vw.Top) + vw.Top);
+							pointY = Convert.ToInt32((drawPoints[i].Y - backScreenRect.Top) / (backScreenRect.Height * 1.0) * (ue - backScreenRect.Top) + backScreenRect.Top);
 						}
 
 						ty.Add(new System.Drawing.Point(pointX, pointY));
@@ -378,9 +378,9 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Width == 0)
+						if (backScreenRect.Width == 0)
 						{
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].Y < drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y > drawPoints[1].Y) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].Y < drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y > drawPoints[1].Y) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointX = uc;
 							}
@@ -391,12 +391,12 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointX = Convert.ToInt32((drawPoints[i].X - vw.Left) / (vw.Width * 1.0) * (uc - vw.Left) + vw.Left);
+							pointX = Convert.ToInt32((drawPoints[i].X - backScreenRect.Left) / (backScreenRect.Width * 1.0) * (uc - backScreenRect.Left) + backScreenRect.Left);
 						}
 
-						if (vw.Height == 0)
+						if (backScreenRect.Height == 0)
 						{
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].X > drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X < drawPoints[1].X) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].X > drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X < drawPoints[1].X) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointY = ud;
 							}
@@ -407,7 +407,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointY = Convert.ToInt32(vw.Bottom - (vw.Bottom - drawPoints[i].Y) / (vw.Height * 1.0) * (vw.Bottom - ud));
+							pointY = Convert.ToInt32(backScreenRect.Bottom - (backScreenRect.Bottom - drawPoints[i].Y) / (backScreenRect.Height * 1.0) * (backScreenRect.Bottom - ud));
 						}
 
 						ty.Add(new System.Drawing.Point(pointX, pointY));
@@ -436,9 +436,9 @@ namespace Gartavan.ImageKit.Win
 					}
 					for (i = 0; i < drawPoints.Length; i++)
 					{
-						if (vw.Width == 0)
+						if (backScreenRect.Width == 0)
 						{
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].Y > drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y < drawPoints[1].Y) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].Y > drawPoints[1].Y) && (i == 0)) || ((drawPoints[0].Y < drawPoints[1].Y) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointX = uc;
 							}
@@ -449,12 +449,12 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointX = Convert.ToInt32((drawPoints[i].X - vw.Left) / (vw.Width * 1.0) * (uc - vw.Left) + vw.Left);
+							pointX = Convert.ToInt32((drawPoints[i].X - backScreenRect.Left) / (backScreenRect.Width * 1.0) * (uc - backScreenRect.Left) + backScreenRect.Left);
 						}
 
-						if (vw.Height == 0)
+						if (backScreenRect.Height == 0)
 						{
-							if (((uk.Kind == KindOfEdit.Line) && (((drawPoints[0].X > drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X < drawPoints[1].X) && (i == 1)))) || ((uk.Kind != KindOfEdit.Line) && i == 0))
+							if (((selectedObject.Kind == KindOfEdit.Line) && (((drawPoints[0].X > drawPoints[1].X) && (i == 0)) || ((drawPoints[0].X < drawPoints[1].X) && (i == 1)))) || ((selectedObject.Kind != KindOfEdit.Line) && i == 0))
 							{
 								pointY = ue;
 							}
@@ -465,7 +465,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							pointY = Convert.ToInt32((drawPoints[i].Y - vw.Top) / (vw.Height * 1.0) * (ue - vw.Top) + vw.Top);
+							pointY = Convert.ToInt32((drawPoints[i].Y - backScreenRect.Top) / (backScreenRect.Height * 1.0) * (ue - backScreenRect.Top) + backScreenRect.Top);
 						}
 						ty.Add(new System.Drawing.Point(pointX, pointY));
 					}
@@ -512,7 +512,7 @@ namespace Gartavan.ImageKit.Win
 			var oldTop = ud;
 			var oldBottom = ue;
 
-			vh = uk.FontSize;
+			vh = selectedObject.FontSize;
 			// With no rotation, vk and vl are both reset from vj.
 			if (ve == 0)
 			{
@@ -526,17 +526,17 @@ namespace Gartavan.ImageKit.Win
 
 			// The border allowance is the full pen width when word wrap is on, and half of it
 			// otherwise.
-			if (uk.Border)
+			if (selectedObject.Border)
 			{
-				if (uk.WordWrap)
+				if (selectedObject.WordWrap)
 				{
-					borderX = uk.PenWidth;
-					borderY = uk.PenWidth;
+					borderX = selectedObject.PenWidth;
+					borderY = selectedObject.PenWidth;
 				}
 				else
 				{
-					borderX = (float)(uk.PenWidth * 0.5);
-					borderY = (float)(uk.PenWidth * 0.5);
+					borderX = (float)(selectedObject.PenWidth * 0.5);
+					borderY = (float)(selectedObject.PenWidth * 0.5);
 				}
 			}
 
@@ -546,24 +546,24 @@ namespace Gartavan.ImageKit.Win
 			// positive offset. Example: TextBorderWidth 2, shadow X 3 and blur 4 give effectX = 9.
 			if (aeq)
 			{
-				if (uk.TextBorderWidth > 0)
+				if (selectedObject.TextBorderWidth > 0)
 				{
-					effectX = uk.TextBorderWidth;
-					effectY = uk.TextBorderWidth;
+					effectX = selectedObject.TextBorderWidth;
+					effectY = selectedObject.TextBorderWidth;
 				}
-				if (uk.TextShadowOffsetX > 0)
+				if (selectedObject.TextShadowOffsetX > 0)
 				{
-					effectX += uk.TextShadowOffsetX + uk.TextShadowBlur;
+					effectX += selectedObject.TextShadowOffsetX + selectedObject.TextShadowBlur;
 				}
-				if (uk.TextShadowOffsetY > 0)
+				if (selectedObject.TextShadowOffsetY > 0)
 				{
-					effectY += uk.TextShadowOffsetY + uk.TextShadowBlur;
+					effectY += selectedObject.TextShadowOffsetY + selectedObject.TextShadowBlur;
 				}
 			}
 
 			double marginX = 0;
 			double marginY = 0;
-			if (uk.Border)
+			if (selectedObject.Border)
 			{
 				// When rotated, the border allowance is kept only on one axis: borderY is dropped
 				// when the box is at least as wide as tall, otherwise borderX is dropped.
@@ -578,11 +578,11 @@ namespace Gartavan.ImageKit.Win
 						borderX = 0;
 					}
 				}
-				marginX = ub - (um.Left + borderX);
-				marginY = ud - (um.Top + borderY);
+				marginX = ub - (m_CursorBounds.Left + borderX);
+				marginY = ud - (m_CursorBounds.Top + borderY);
 				// Without wrap and with xr, the margin is halved and made non-negative before it
 				// is used as an offset.
-				if (!uk.WordWrap && xr)
+				if (!selectedObject.WordWrap && xr)
 				{
 					marginX = (float)System.Math.Abs(marginX / 2.0);
 					marginY = (float)System.Math.Abs(marginY / 2.0);
@@ -591,20 +591,20 @@ namespace Gartavan.ImageKit.Win
 
 			double distance = 0;
 			var lineHeight = 1;
-			if (uk.WordWrap)
+			if (selectedObject.WordWrap)
 			{
-				var font = agr(uk.FontName, uk.FontSize, uk.FontBold, uk.FontItalic, uk.FontStrikeout, uk.FontUnderline, 1.0);
+				var font = agr(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0);
 				using (var graphics = tp.CreateGraphics())
 				{
 					// wc is the width of the first character only, which sets the narrowest the
 					// box may become.
-					if (uk.Text.Length == 1)
+					if (selectedObject.Text.Length == 1)
 					{
-						wc = graphics.MeasureString(uk.Text, font).Width;
+						wc = graphics.MeasureString(selectedObject.Text, font).Width;
 					}
 					else
 					{
-						wc = graphics.MeasureString(uk.Text.Remove(1), font).Width;
+						wc = graphics.MeasureString(selectedObject.Text.Remove(1), font).Width;
 					}
 				}
 				lineHeight = font.Height;
@@ -626,12 +626,12 @@ namespace Gartavan.ImageKit.Win
 			switch (ux)
 			{
 				case 21:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
 						// Without wrap and with xr, the handle sets the text length, not the box.
-						// The distance from vi to the cursor is floored at 1.2 and projected along
+						// The distance from workPointF1 to the cursor is floored at 1.2 and projected along
 						// the baseline angle vk. Example: distance 50 at vk 60 gives length 100.
-						distance = vi.X - ts.bu(x + borderX) - marginX;
+						distance = workPointF1.X - ts.bu(x + borderX) - marginX;
 						if (distance < 1.2)
 						{
 							distance = 1.2;
@@ -643,25 +643,25 @@ namespace Gartavan.ImageKit.Win
 					{
 						// When sideways, a horizontal drag grows the box vertically, half on each
 						// side, so the centre stays put while the edges shift by the same half.
-						top = vw.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
-						bottom = vw.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						top = backScreenRect.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						bottom = backScreenRect.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
 						// The change applies only if the height stays above one line plus border
 						// and effects. Otherwise the box collapses to exactly that height, centred
-						// on vi.Y.
+						// on workPointF1.Y.
 						if (top < bottom - (lineHeight + borderY + effectY))
 						{
 							if (ve % 90 == 0 && agr(left, 0.0) || ve % 90 != 0 && ags(top, marginY) && ags(bottom, marginY))
 							{
 								ud = Convert.ToInt32(top);
 								ue = Convert.ToInt32(bottom);
-								ub = vw.Left - Convert.ToInt32((ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0);
-								uc = ub + vw.Width;
+								ub = backScreenRect.Left - Convert.ToInt32((ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0);
+								uc = ub + backScreenRect.Width;
 							}
 						}
 						else
 						{
-							ud = Convert.ToInt32(vi.Y - (lineHeight + borderY + effectY) / 2.0);
-							ue = Convert.ToInt32(vi.Y + (lineHeight + borderY + effectY) / 2.0);
+							ud = Convert.ToInt32(workPointF1.Y - (lineHeight + borderY + effectY) / 2.0);
+							ue = Convert.ToInt32(workPointF1.Y + (lineHeight + borderY + effectY) / 2.0);
 						}
 					}
 					else
@@ -676,9 +676,9 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 22:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
-						distance = ts.bu(x - borderX) - vi.X - marginX;
+						distance = ts.bu(x - borderX) - workPointF1.X - marginX;
 						if (distance < 1.2)
 						{
 							distance = 1.2;
@@ -688,22 +688,22 @@ namespace Gartavan.ImageKit.Win
 					}
 					else if (sideways)
 					{
-						top = vw.Top - (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
-						bottom = vw.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						top = backScreenRect.Top - (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						bottom = backScreenRect.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
 						if (top < bottom - (lineHeight + borderY + effectY))
 						{
 							if (ve % 90 == 0 && agr(right, 0.0) || ve % 90 != 0 && ags(top, marginY) && ags(bottom, marginY))
 							{
 								ud = Convert.ToInt32(top);
 								ue = Convert.ToInt32(bottom);
-								uc = vw.Right + Convert.ToInt32((ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2f);
-								ub = uc - vw.Width;
+								uc = backScreenRect.Right + Convert.ToInt32((ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2f);
+								ub = uc - backScreenRect.Width;
 							}
 						}
 						else
 						{
-							ud = Convert.ToInt32(vi.Y - (lineHeight + borderY + effectY) / 2.0);
-							ue = Convert.ToInt32(vi.Y + (lineHeight + borderY + effectY) / 2.0);
+							ud = Convert.ToInt32(workPointF1.Y - (lineHeight + borderY + effectY) / 2.0);
+							ue = Convert.ToInt32(workPointF1.Y + (lineHeight + borderY + effectY) / 2.0);
 						}
 					}
 					else
@@ -716,11 +716,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 31:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
 						// Vertical counterpart: the projection uses sin of vl instead of cos of
 						// vk.
-						distance = vi.Y - ts.bv(y + borderY) - marginY;
+						distance = workPointF1.Y - ts.bv(y + borderY) - marginY;
 						if (distance < 1.2)
 						{
 							distance = 1.2;
@@ -730,22 +730,22 @@ namespace Gartavan.ImageKit.Win
 					}
 					else if (sideways)
 					{
-						left = vw.Left - (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
-						right = vw.Right + (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
+						left = backScreenRect.Left - (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
+						right = backScreenRect.Right + (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						if (left < right - (wc + borderX + effectX))
 						{
 							if (ve % 90 == 0 && ags(top, 0.0) || ve % 90 != 0 && agr(left, marginX) && agr(right, marginX))
 							{
 								ub = Convert.ToInt32(left);
 								uc = Convert.ToInt32(right);
-								ud = vw.Top - Convert.ToInt32((ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2f);
-								ue = ud + vw.Height;
+								ud = backScreenRect.Top - Convert.ToInt32((ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2f);
+								ue = ud + backScreenRect.Height;
 							}
 						}
 						else
 						{
-							ub = Convert.ToInt32(vi.X - (wc + borderX + effectX) / 2.0);
-							uc = Convert.ToInt32(vi.X + (wc + borderX + effectX) / 2.0);
+							ub = Convert.ToInt32(workPointF1.X - (wc + borderX + effectX) / 2.0);
+							uc = Convert.ToInt32(workPointF1.X + (wc + borderX + effectX) / 2.0);
 						}
 					}
 					else
@@ -758,9 +758,9 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 32:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
-						distance = ts.bv(y - borderY) - vi.Y - marginY;
+						distance = ts.bv(y - borderY) - workPointF1.Y - marginY;
 						if (distance < 1.2)
 						{
 							distance = 1.2;
@@ -770,22 +770,22 @@ namespace Gartavan.ImageKit.Win
 					}
 					else if (sideways)
 					{
-						left = vw.Left - (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
-						right = vw.Right + (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
+						left = backScreenRect.Left - (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
+						right = backScreenRect.Right + (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						if (left < right - (wc + borderX + effectX))
 						{
 							if (ve % 90 == 0 && ags(bottom, 0.0) || ve % 90 != 0 && agr(left, marginX) && agr(right, marginX))
 							{
 								ub = Convert.ToInt32(left);
 								uc = Convert.ToInt32(right);
-								ue = vw.Bottom + Convert.ToInt32((ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2f);
-								ud = ue - vw.Height;
+								ue = backScreenRect.Bottom + Convert.ToInt32((ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2f);
+								ud = ue - backScreenRect.Height;
 							}
 						}
 						else
 						{
-							ub = Convert.ToInt32(vi.X - (wc + borderX + effectX) / 2.0);
-							uc = Convert.ToInt32(vi.X + (wc + borderX + effectX) / 2.0);
+							ub = Convert.ToInt32(workPointF1.X - (wc + borderX + effectX) / 2.0);
+							uc = Convert.ToInt32(workPointF1.X + (wc + borderX + effectX) / 2.0);
 						}
 					}
 					else
@@ -798,13 +798,13 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 41:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
 						// On a corner, whichever axis the cursor moved further along from
 						// startPoint drives the text length.
 						if (startPoint.X - x >= startPoint.Y - y)
 						{
-							distance = vi.X - ts.bu(x + borderX) - marginX;
+							distance = workPointF1.X - ts.bu(x + borderX) - marginX;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -813,7 +813,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							distance = vi.Y - ts.bv(y + borderY) - marginY;
+							distance = workPointF1.Y - ts.bv(y + borderY) - marginY;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -828,11 +828,11 @@ namespace Gartavan.ImageKit.Win
 						// drag then widens it and moves the top, with height preserved. All four
 						// edges are committed only if both minimum sizes and the ags/agr margin
 						// checks pass.
-						top = vw.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
-						bottom = vw.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						top = backScreenRect.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						bottom = backScreenRect.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
 						height = bottom - top;
-						left = vw.Left - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
-						right = left + vw.Width;
+						left = backScreenRect.Left - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						right = left + backScreenRect.Width;
 						left -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						right += (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						top -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
@@ -860,11 +860,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 42:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
 						if (startPoint.X - x >= y - startPoint.Y)
 						{
-							distance = vi.X - ts.bu(x + borderX) - marginX;
+							distance = workPointF1.X - ts.bu(x + borderX) - marginX;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -873,7 +873,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							distance = ts.bv(y - borderY) - vi.Y - marginY;
+							distance = ts.bv(y - borderY) - workPointF1.Y - marginY;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -884,11 +884,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					else if (sideways)
 					{
-						top = vw.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
-						bottom = vw.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						top = backScreenRect.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						bottom = backScreenRect.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
 						height = bottom - top;
-						left = vw.Left - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
-						right = left + vw.Width;
+						left = backScreenRect.Left - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
+						right = left + backScreenRect.Width;
 						left -= (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						right += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						bottom += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
@@ -916,11 +916,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 43:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
 						if (x - startPoint.X >= startPoint.Y - y)
 						{
-							distance = ts.bu(x - borderX) - vi.X - marginX;
+							distance = ts.bu(x - borderX) - workPointF1.X - marginX;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -929,7 +929,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							distance = vi.Y - ts.bv(y + borderY) - marginY;
+							distance = workPointF1.Y - ts.bv(y + borderY) - marginY;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -940,11 +940,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					else if (sideways)
 					{
-						top = vw.Top - (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
-						bottom = vw.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						top = backScreenRect.Top - (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						bottom = backScreenRect.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
 						height = bottom - top;
-						right = vw.Right + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
-						left = right - vw.Width;
+						right = backScreenRect.Right + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						left = right - backScreenRect.Width;
 						left -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						right += (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						top -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
@@ -972,11 +972,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 44:
-					if (!uk.WordWrap && xr)
+					if (!selectedObject.WordWrap && xr)
 					{
 						if (x - startPoint.X >= y - startPoint.Y)
 						{
-							distance = ts.bu(x - borderX) - vi.X - marginX;
+							distance = ts.bu(x - borderX) - workPointF1.X - marginX;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -985,7 +985,7 @@ namespace Gartavan.ImageKit.Win
 						}
 						else
 						{
-							distance = ts.bv(y - borderY) - vi.Y - marginY;
+							distance = ts.bv(y - borderY) - workPointF1.Y - marginY;
 							if (distance < 1.2)
 							{
 								distance = 1.2;
@@ -996,11 +996,11 @@ namespace Gartavan.ImageKit.Win
 					}
 					else if (sideways)
 					{
-						top = vw.Top - (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
-						bottom = vw.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						top = backScreenRect.Top - (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						bottom = backScreenRect.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
 						height = bottom - top;
-						right = vw.Right + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
-						left = right - vw.Width;
+						right = backScreenRect.Right + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
+						left = right - backScreenRect.Width;
 						left -= (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						right += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						bottom += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
@@ -1045,7 +1045,7 @@ namespace Gartavan.ImageKit.Win
 			// edges.
 			if (yo || yr)
 			{
-				var bounds = agr(ub, uc, ud, ue, uk.PenWidth, ve, uk.Kind);
+				var bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
 
 				if (ve % 180 == 0)
 				{

@@ -104,13 +104,13 @@ namespace Gartavan.ImageKit.Win
                             top = bottom;
                             bottom = swap;
                         }
-                        un = new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(right - left), System.Convert.ToInt32(bottom - top));
-                        // us must stay index-aligned with tx; when the count changes every flag is
+                        m_CursorRect = new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(right - left), System.Convert.ToInt32(bottom - top));
+                        // histObject must stay index-aligned with tx; when the count changes every flag is
                         // reset to false rather than kept.
-                        if (us == null || us.Length != tx.Count)
+                        if (histObject == null || histObject.Length != tx.Count)
                         {
-                            System.Array.Resize(ref us, tx.Count);
-                            System.Array.Clear(us, 0, tx.Count);
+                            System.Array.Resize(ref histObject, tx.Count);
+                            System.Array.Clear(histObject, 0, tx.Count);
                         }
                         if (abx)
                         {
@@ -128,7 +128,7 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 if (agr(graphics, objectIndex, 0f, 0f, tx[objectIndex].Kind, fastDraw))
                                 {
-                                    us[objectIndex] = true;
+                                    histObject[objectIndex] = true;
                                 }
                             }
                             ty.Clear();
@@ -139,9 +139,9 @@ namespace Gartavan.ImageKit.Win
                             for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                             {
                                 // The first operand is subsumed by the second, so agx runs only
-                                // for its side effects on um and uk; any object marked in us is
-                                // kept selected whether or not it lies inside un.
-                                if ((us[objectIndex] && agx(objectIndex)) || us[objectIndex])
+                                // for its side effects on m_CursorBounds and selectedObject; any object marked in histObject is
+                                // kept selected whether or not it lies inside m_CursorRect.
+                                if ((histObject[objectIndex] && agx(objectIndex)) || histObject[objectIndex])
                                 {
                                     ags(graphics);
                                     ur.Add(objectIndex);
@@ -153,7 +153,7 @@ namespace Gartavan.ImageKit.Win
                             if (ty.Count == 0)
                             {
                                 ub = uc = ud = ue = 0;
-                                un = new System.Drawing.Rectangle(0, 0, 0, 0);
+                                m_CursorRect = new System.Drawing.Rectangle(0, 0, 0, 0);
                             }
                         }
                         else
@@ -161,8 +161,8 @@ namespace Gartavan.ImageKit.Win
                             if (tp.mr && (!vb || abo))
                             {
                                 ade = false;
-                                float pointX = ts.bw(ul.X + 1);
-                                float pointY = ts.bx(ul.Y + 1);
+                                float pointX = ts.bw(moused_on_control.X + 1);
+                                float pointY = ts.bx(moused_on_control.Y + 1);
                                 int hitIndex;
                                 // Hit testing runs from the last object to the first so the
                                 // topmost one drawn wins; only one object is toggled per click.
@@ -172,12 +172,12 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         // A second click on an already selected object deselects
                                         // it.
-                                        if (us[hitIndex])
+                                        if (histObject[hitIndex])
                                         {
-                                            us[hitIndex] = false;
+                                            histObject[hitIndex] = false;
                                             break;
                                         }
-                                        us[hitIndex] = true;
+                                        histObject[hitIndex] = true;
                                         break;
                                     }
                                 }
@@ -188,10 +188,10 @@ namespace Gartavan.ImageKit.Win
                                 ut = false;
                                 for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                                 {
-                                    // As in the box-select pass, every object marked in us is
+                                    // As in the box-select pass, every object marked in histObject is
                                     // kept, and agx is still called for each one before ags reads
-                                    // um.
-                                    if ((us[objectIndex] && agx(objectIndex)) || us[objectIndex])
+                                    // m_CursorBounds.
+                                    if ((histObject[objectIndex] && agx(objectIndex)) || histObject[objectIndex])
                                     {
                                         ags(graphics);
                                         ur.Add(objectIndex);
@@ -201,7 +201,7 @@ namespace Gartavan.ImageKit.Win
                                 if (ty.Count == 0)
                                 {
                                     ub = uc = ud = ue = 0;
-                                    un = new System.Drawing.Rectangle(0, 0, 0, 0);
+                                    m_CursorRect = new System.Drawing.Rectangle(0, 0, 0, 0);
                                 }
                                 // The event fires only once per arming of uz, when something got
                                 // selected while ux is idle.
@@ -229,7 +229,7 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         ur.Clear();
                                         ur.TrimExcess();
-                                        un = System.Drawing.Rectangle.Empty; ut = false;
+                                        m_CursorRect = System.Drawing.Rectangle.Empty; ut = false;
                                     }
                                     else
                                     {
@@ -239,15 +239,15 @@ namespace Gartavan.ImageKit.Win
                                         for (int selIndex = 0; selIndex < ur.Count; selIndex++)
                                         {
                                             // uu and the 999 state keep an object selected even
-                                            // when agx finds it outside un.
+                                            // when agx finds it outside m_CursorRect.
                                             if (agx(ur[selIndex]) || uu || ux == 999)
                                             {
                                                 ags(graphics);
-                                                us[ur[selIndex]] = true;
+                                                histObject[ur[selIndex]] = true;
                                             }
                                             else
                                             {
-                                                us[ur[selIndex]] = false;
+                                                histObject[ur[selIndex]] = false;
                                                 ur.RemoveAt(selIndex);
                                                 selIndex--;
                                             }
@@ -270,14 +270,14 @@ namespace Gartavan.ImageKit.Win
                                             ur.Add(objectIndex);
                                             if (!yx)
                                             {
-                                                us[objectIndex] = true;
+                                                histObject[objectIndex] = true;
                                             }
                                         }
                                         else
                                         {
                                             if (!yx)
                                             {
-                                                us[objectIndex] = false;
+                                                histObject[objectIndex] = false;
                                             }
                                         }
                                     }
@@ -299,7 +299,7 @@ namespace Gartavan.ImageKit.Win
                                 right = uc = uh + 10;
                                 top = ud = ui - 10;
                                 bottom = ue = uj + 10;
-                                un = new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(right - left), System.Convert.ToInt32(bottom - top));
+                                m_CursorRect = new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(right - left), System.Convert.ToInt32(bottom - top));
                             }
                             // Frame values so far are in image units; bw and bx convert them
                             // before drawing.
@@ -365,7 +365,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         if (ur.Count == 0)
                         {
-                            um = System.Drawing.RectangleF.Empty;
+                            m_CursorBounds = System.Drawing.RectangleF.Empty;
                         }
                         if (!vb)
                         {
@@ -404,8 +404,8 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Tests whether object index lies fully within the selection box un, after agr or brq fill
-        /// um with its bounds. uk is set to the object only while bounds are computed and is reset
+        /// Tests whether object index lies fully within the selection box m_CursorRect, after agr or brq fill
+        /// m_CursorBounds with its bounds. selectedObject is set to the object only while bounds are computed and is reset
         /// to a None object on return.
         /// </summary>
         private bool agx(int index)
@@ -415,7 +415,7 @@ namespace Gartavan.ImageKit.Win
             int top = 0;
             int bottom = 0;
 
-            uk = tx[index];
+            selectedObject = tx[index];
             if (brm(tx[index].Kind))
             {
                 agz(index);
@@ -428,10 +428,10 @@ namespace Gartavan.ImageKit.Win
             {
                 agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
             }
-            uk = new EDIT_OBJECT();
-            uk.Kind = KindOfEdit.None;
-            left = System.Convert.ToInt32(um.Left);
-            right = System.Convert.ToInt32(um.Right);
+            selectedObject = new EDIT_OBJECT();
+            selectedObject.Kind = KindOfEdit.None;
+            left = System.Convert.ToInt32(m_CursorBounds.Left);
+            right = System.Convert.ToInt32(m_CursorBounds.Right);
             int width = right - left;
             // The bounds are shifted, not clipped, to fit inside tp.ow while keeping their width;
             // e.g. left -5 and right 45 in a 100-wide area become 0 and 50.
@@ -445,8 +445,8 @@ namespace Gartavan.ImageKit.Win
                 right = tp.ow.Width;
                 left = right - width;
             }
-            top = System.Convert.ToInt32(um.Top);
-            bottom = System.Convert.ToInt32(um.Bottom);
+            top = System.Convert.ToInt32(m_CursorBounds.Top);
+            bottom = System.Convert.ToInt32(m_CursorBounds.Bottom);
             int height = bottom - top;
             if (top < 0)
             {
@@ -459,17 +459,17 @@ namespace Gartavan.ImageKit.Win
                 top = bottom - height;
             }
             // When vb is set every object counts as inside.
-            if (vb || (left >= un.Left && right <= un.Right && top >= un.Top && bottom <= un.Bottom))
+            if (vb || (left >= m_CursorRect.Left && right <= m_CursorRect.Right && top >= m_CursorRect.Top && bottom <= m_CursorRect.Bottom))
             {
                 return true;
             }
-            uk = new EDIT_OBJECT();
-            uk.Kind = KindOfEdit.None;
+            selectedObject = new EDIT_OBJECT();
+            selectedObject.Kind = KindOfEdit.None;
             return false;
         }
 
         /// <summary>
-        /// Adds the current um to ty as two image-space points (top-left and bottom-right) and,
+        /// Adds the current m_CursorBounds to ty as two image-space points (top-left and bottom-right) and,
         /// unless act is set, draws eight 6-unit handles around it.
         /// </summary>
         private void ags(Graphics graphics)
@@ -483,10 +483,10 @@ namespace Gartavan.ImageKit.Win
             if (ux == 59 || ux == 111 || ux == 234)
             {
                 System.Drawing.Point[] corners = new System.Drawing.Point[2];
-                corners[0].X = System.Convert.ToInt32(um.Left);
-                corners[0].Y = System.Convert.ToInt32(um.Top);
-                corners[1].X = System.Convert.ToInt32(um.Right);
-                corners[1].Y = System.Convert.ToInt32(um.Bottom);
+                corners[0].X = System.Convert.ToInt32(m_CursorBounds.Left);
+                corners[0].Y = System.Convert.ToInt32(m_CursorBounds.Top);
+                corners[1].X = System.Convert.ToInt32(m_CursorBounds.Right);
+                corners[1].Y = System.Convert.ToInt32(m_CursorBounds.Bottom);
                 int minX = 0;
                 int minY = 0;
                 int maxX = 0;
@@ -513,10 +513,10 @@ namespace Gartavan.ImageKit.Win
             float top = 0f;
             float right = 0f;
             float bottom = 0f;
-            left = ts.bw(um.Left);
-            top = ts.bx(um.Top);
-            right = ts.bw(um.Right);
-            bottom = ts.bx(um.Bottom);
+            left = ts.bw(m_CursorBounds.Left);
+            top = ts.bx(m_CursorBounds.Top);
+            right = ts.bw(m_CursorBounds.Right);
+            bottom = ts.bx(m_CursorBounds.Bottom);
             ty.Add(new Point(System.Convert.ToInt32(ts.bu(left)), System.Convert.ToInt32(ts.bv(top))));
             ty.Add(new Point(System.Convert.ToInt32(ts.bu(right)), System.Convert.ToInt32(ts.bv(bottom))));
             // With act set, only the points are recorded and no handles are drawn.
@@ -555,7 +555,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Draws the group frame around ug..uj with a 10-unit margin and stores it in ub..ue and un
+        /// Draws the group frame around ug..uj with a 10-unit margin and stores it in ub..ue and m_CursorRect
         /// so later hit tests use the same box.
         /// </summary>
         private void agt(Graphics graphics)
@@ -569,7 +569,7 @@ namespace Gartavan.ImageKit.Win
             float right = uc = uh + 10;
             float top = ud = ui - 10;
             float bottom = ue = uj + 10;
-            un = new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(right - left), System.Convert.ToInt32(bottom - top));
+            m_CursorRect = new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(right - left), System.Convert.ToInt32(bottom - top));
 
             left = ts.bw(left);
             right = ts.bw(right);
@@ -663,9 +663,9 @@ namespace Gartavan.ImageKit.Win
                 EventArgs args = new EventArgs();
                 tp.sw(args);
             }
-            if (brm(uk.Kind))
+            if (brm(selectedObject.Kind))
             {
-                vw = new System.Drawing.Rectangle(ub, ud, uc - ub, ue - ud);
+                backScreenRect = new System.Drawing.Rectangle(ub, ud, uc - ub, ue - ud);
                 agz(xp - 1);
             }
             Point location = tp.lo;
@@ -673,7 +673,7 @@ namespace Gartavan.ImageKit.Win
             uw = ts.bv(location.Y);
             // Marks wm when an image is resized with xe set and its box ratio, rounded to tenths,
             // differs from the stored AspectRatio; e.g. 200x100 gives 20 against 1.5 giving 15.
-            if (wq == KindOfEdit.Highlight && uk.Kind == KindOfEdit.Image &&
+            if (wq == KindOfEdit.Highlight && selectedObject.Kind == KindOfEdit.Image &&
                 ux >= 20 && ux < 50 && 
                 xe && System.Convert.ToInt32((uc - ub) * 1.0 / (ue - ud) * 10) != System.Convert.ToInt32(wk[xp - 1].AspectRatio * 10))
             {
@@ -716,16 +716,16 @@ namespace Gartavan.ImageKit.Win
             {
                 return;
             }
-            // The box depends on the tool: um for a single shape, ub..ue for text and stamps, and
-            // un for a multi-selection.
-            System.Drawing.Rectangle bounds = tp.ln; int imageX = 0; int imageY = 0; int left = System.Convert.ToInt32(um.Left); int right = System.Convert.ToInt32(um.Right); int top = System.Convert.ToInt32(um.Top); int bottom = System.Convert.ToInt32(um.Bottom);
+            // The box depends on the tool: m_CursorBounds for a single shape, ub..ue for text and stamps, and
+            // m_CursorRect for a multi-selection.
+            System.Drawing.Rectangle bounds = tp.ln; int imageX = 0; int imageY = 0; int left = System.Convert.ToInt32(m_CursorBounds.Left); int right = System.Convert.ToInt32(m_CursorBounds.Right); int top = System.Convert.ToInt32(m_CursorBounds.Top); int bottom = System.Convert.ToInt32(m_CursorBounds.Bottom);
             if (wq == KindOfEdit.Text || wq == KindOfEdit.Stamp)
             {
                 left = System.Convert.ToInt32(ub); right = System.Convert.ToInt32(uc); top = System.Convert.ToInt32(ud); bottom = System.Convert.ToInt32(ue);
             }
             else if (wq == KindOfEdit.MultiSelect)
             {
-                left = System.Convert.ToInt32(un.Left); right = System.Convert.ToInt32(un.Right); top = System.Convert.ToInt32(un.Top); bottom = System.Convert.ToInt32(un.Bottom);
+                left = System.Convert.ToInt32(m_CursorRect.Left); right = System.Convert.ToInt32(m_CursorRect.Right); top = System.Convert.ToInt32(m_CursorRect.Top); bottom = System.Convert.ToInt32(m_CursorRect.Bottom);
             }
             int centerX, centerY, outerFactor;
             double toleranceX, toleranceY;
@@ -786,11 +786,11 @@ namespace Gartavan.ImageKit.Win
             }
             // Individual vertex handles of the current shape are tested before anything else; a
             // hit selects action 49 with vertex vc.
-            if (wq == KindOfEdit.Highlight && ags(uk.Kind) && xs)
+            if (wq == KindOfEdit.Highlight && ags(selectedObject.Kind) && xs)
             {
-                for (int pointIndex = 0; pointIndex < uk.DrawPoints.Length; pointIndex++)
+                for (int pointIndex = 0; pointIndex < selectedObject.DrawPoints.Length; pointIndex++)
                 {
-                    if (imageX >= uk.DrawPoints[pointIndex].X - toleranceX && imageX <= uk.DrawPoints[pointIndex].X + toleranceX && imageY >= uk.DrawPoints[pointIndex].Y - toleranceY && imageY <= uk.DrawPoints[pointIndex].Y + toleranceY)
+                    if (imageX >= selectedObject.DrawPoints[pointIndex].X - toleranceX && imageX <= selectedObject.DrawPoints[pointIndex].X + toleranceX && imageY >= selectedObject.DrawPoints[pointIndex].Y - toleranceY && imageY <= selectedObject.DrawPoints[pointIndex].Y + toleranceY)
                     {
                         if (mouseDown)
                         {
@@ -951,10 +951,10 @@ namespace Gartavan.ImageKit.Win
                 }
             }
             else if ((wq != KindOfEdit.Text && wq != KindOfEdit.Stamp && wq == KindOfEdit.MultiSelect && imageX >= left && imageX <= right && imageY >= top && imageY <= bottom) ||
-                        (((uk.Kind == KindOfEdit.Rectangle || uk.Kind == KindOfEdit.RoundRectangle || brm(uk.Kind) || uk.Kind == KindOfEdit.Text || 
-                        (uk.Kind == KindOfEdit.Stamp && (uk.BorderShape == Shape.Rectangle || uk.BorderShape == Shape.RoundRectangle)) || uk.Kind == KindOfEdit.Image) &&
-                        agr(xp - 1, x, y, uk.Kind)) || ((uk.Kind == KindOfEdit.Ellipse || 
-                        (uk.Kind == KindOfEdit.Stamp && uk.BorderShape == Shape.Ellipse)) && agt(xp - 1, x, y)))
+                        (((selectedObject.Kind == KindOfEdit.Rectangle || selectedObject.Kind == KindOfEdit.RoundRectangle || brm(selectedObject.Kind) || selectedObject.Kind == KindOfEdit.Text || 
+                        (selectedObject.Kind == KindOfEdit.Stamp && (selectedObject.BorderShape == Shape.Rectangle || selectedObject.BorderShape == Shape.RoundRectangle)) || selectedObject.Kind == KindOfEdit.Image) &&
+                        agr(xp - 1, x, y, selectedObject.Kind)) || ((selectedObject.Kind == KindOfEdit.Ellipse || 
+                        (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && agt(xp - 1, x, y)))
                     )
             {
                 tp.Cursor = tp.pg;

@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using CropTools;
+
+namespace Gartavan.ImageKit.Win
+{
+    /// <summary>
+    /// The short field names the editor files use, each joined to the field CEdit.cs declares for it
+    /// (one storage), and the fields that CEdit.cs has no slot for.
+    /// </summary>
+    public partial class CEdit
+    {
+        internal bool aam { get { return workBool15; } set { workBool15 = value; } }
+        internal bool aan { get { return workBool16; } set { workBool16 = value; } }
+        internal bool aao { get { return workBool17; } set { workBool17 = value; } }
+        internal bool aap { get { return workBool18; } set { workBool18 = value; } }
+        internal bool aaq { get { return workBool19; } set { workBool19 = value; } }
+        internal bool aar { get { return workBool20; } set { workBool20 = value; } }
+        internal bool aas { get { return workBool21; } set { workBool21 = value; } }
+        internal bool aat { get { return workBool22; } set { workBool22 = value; } }
+        internal bool aau { get { return workBool23; } set { workBool23 = value; } }
+        internal bool aav { get { return InstTxt; } set { InstTxt = value; } }
+        internal bool aaw { get { return workBool24; } set { workBool24 = value; } }
+        internal bool aax { get { return workBool25; } set { workBool25 = value; } }
+        internal bool aay { get { return workBool26; } set { workBool26 = value; } }
+        internal bool aaz { get { return workBool27; } set { workBool27 = value; } }
+        internal bool aba { get { return workBool28; } set { workBool28 = value; } }
+        internal bool abb { get { return workBool29; } set { workBool29 = value; } }
+        internal bool abc { get { return useText; } set { useText = value; } }
+        internal bool abd { get { return imageOnly; } set { imageOnly = value; } }
+        internal bool abe { get { return useImage; } set { useImage = value; } }
+        internal bool abf { get { return useRectangle; } set { useRectangle = value; } }
+        internal bool abg { get { return useLine; } set { useLine = value; } }
+        internal bool abh { get { return useEllipse; } set { useEllipse = value; } }
+        internal bool abk { get { return useStamp; } set { useStamp = value; } }
+        internal bool abl { get { return useFillColor; } set { useFillColor = value; } }
+        internal bool abm { get { return useColor; } set { useColor = value; } }
+        internal bool abn { get { return useCircle; } set { useCircle = value; } }
+        internal bool abo { get { return useSquare; } set { useSquare = value; } }
+        internal bool abu { get { return featureFlag01; } set { featureFlag01 = value; } }
+        internal float[] abv { get { return dashPattern; } set { dashPattern = value; } }
+        internal bool abx { get { return featureFlag03; } set { featureFlag03 = value; } }
+        internal int[] aby { get { return workArray1; } set { workArray1 = value; } }
+        internal bool ach { get { return featureFlag06; } set { featureFlag06 = value; } }
+        internal bool acj { get { return featureFlag08; } set { featureFlag08 = value; } }
+        internal bool ack { get { return featureFlag09; } set { featureFlag09 = value; } }
+        internal bool acq { get { return featureFlag10; } set { featureFlag10 = value; } }
+        internal bool act { get { return featureFlag11; } set { featureFlag11 = value; } }
+        internal bool acu { get { return featureFlag12; } set { featureFlag12 = value; } }
+        internal bool acy { get { return featureFlag14; } set { featureFlag14 = value; } }
+        internal bool acz { get { return featureFlag15; } set { featureFlag15 = value; } }
+        internal bool adc { get { return featureFlag17; } set { featureFlag17 = value; } }
+        internal bool ade { get { return featureFlag19; } set { featureFlag19 = value; } }
+        internal bool adf { get { return featureFlag20; } set { featureFlag20 = value; } }
+        internal bool adk { get { return featureFlag23; } set { featureFlag23 = value; } }
+        internal bool adl { get { return featureFlag24; } set { featureFlag24 = value; } }
+        internal bool adm { get { return featureFlag25; } set { featureFlag25 = value; } }
+        internal bool adw { get { return featureFlag35; } set { featureFlag35 = value; } }
+        internal KindOfBrush adx { get { return brushKind; } set { brushKind = value; } }
+        internal HatchStyle ady { get { return hatchStyle; } set { hatchStyle = value; } }
+        internal Color adz { get { return hatchForeColor; } set { hatchForeColor = value; } }
+        internal Color aea { get { return hatchBackColor; } set { hatchBackColor = value; } }
+        internal LinearGradientMode aeb { get { return gradientMode; } set { gradientMode = value; } }
+        internal bool aeq { get { return featureFlag49; } set { featureFlag49 = value; } }
+        internal int aer { get { return desiredCropWidth; } set { desiredCropWidth = value; } }
+        internal int aet { get { return desiredCropHeight; } set { desiredCropHeight = value; } }
+        internal int aev { get { return desiredCropX; } set { desiredCropX = value; } }
+        internal int aew { get { return desiredCropY; } set { desiredCropY = value; } }
+        internal int aex { get { return decorationSize; } set { decorationSize = value; } }
+        internal LinearGradientMode aez { get { return gradientMode2; } set { gradientMode2 = value; } }
+        internal float afa { get { return workFloat4; } set { workFloat4 = value; } }
+        internal bool afq { get { return optionFlag10; } set { optionFlag10 = value; } }
+        internal bool afs { get { return optionFlag11; } set { optionFlag11 = value; } }
+        internal bool aft { get { return optionFlag12; } set { optionFlag12 = value; } }
+        internal bool afx { get { return optionFlag13; } set { optionFlag13 = value; } }
+        internal Color afz { get { return mouseOnMetaClipColor; } set { mouseOnMetaClipColor = value; } }
+        internal Color aga { get { return backupColor; } set { backupColor = value; } }
+        internal int agb { get { return backupColorAlpha; } set { backupColorAlpha = value; } }
+        internal bool agn { get { return optionFlag20; } set { optionFlag20 = value; } }
+        internal bool ago { get { return optionFlag21; } set { optionFlag21 = value; } }
+        internal bool agp { get { return optionFlag22; } set { optionFlag22 = value; } }
+        internal ImageKit tp { get { return _ik; } set { _ik = value; } }
+        internal IkShapePropertyDialog tu { get { return ik_form_shape_property; } set { ik_form_shape_property = value; } }
+        internal IkTextPropertyDialog tv { get { return ik_form_text_property; } set { ik_form_text_property = value; } }
+        internal IkImagePropertyDialog tw { get { return ik_form_image_property; } set { ik_form_image_property = value; } }
+        internal List<EDIT_OBJECT> tx { get { return editObjects; } set { editObjects = value; } }
+        internal List<Point> ty { get { return tempCurvePoints; } set { tempCurvePoints = value; } }
+        internal List<List<Point>> tz { get { return curvePointsList; } set { curvePointsList = value; } }
+        internal bool ua { get { return polylineFlag; } set { polylineFlag = value; } }
+        internal int ub { get { return xx; } set { xx = value; } }
+        internal int uc { get { return yy; } set { yy = value; } }
+        internal int ud { get { return x2; } set { x2 = value; } }
+        internal int ue { get { return y2; } set { y2 = value; } }
+        internal float uf { get { return drawAngle; } set { drawAngle = value; } }
+        internal int ug { get { return xDrawPoint; } set { xDrawPoint = value; } }
+        internal int uh { get { return yDrawPoint; } set { yDrawPoint = value; } }
+        internal int ui { get { return x2DrawPoint; } set { x2DrawPoint = value; } }
+        internal int uj { get { return y2DrawPoint; } set { y2DrawPoint = value; } }
+        internal EDIT_OBJECT uk { get { return selectedObject; } set { selectedObject = value; } }
+        internal Point ul { get { return moused_on_control; } set { moused_on_control = value; } }
+        internal RectangleF um { get { return m_CursorBounds; } set { m_CursorBounds = value; } }
+        internal Rectangle un { get { return m_CursorRect; } set { m_CursorRect = value; } }
+        internal bool uo { get { return m_bDownLine; } set { m_bDownLine = value; } }
+        internal Rectangle uq { get { return selectedRect; } set { selectedRect = value; } }
+        internal List<int> ur { get { return multiSelected; } set { multiSelected = value; } }
+        internal bool[] us { get { return histObject; } set { histObject = value; } }
+        internal bool ut { get { return histFlag; } set { histFlag = value; } }
+        internal bool uu { get { return histAllScreenFlag; } set { histAllScreenFlag = value; } }
+        internal int uv { get { return moveOnMouseDownX; } set { moveOnMouseDownX = value; } }
+        internal int uw { get { return moveOnMouseDownY; } set { moveOnMouseDownY = value; } }
+        internal int ux { get { return resize_tick; } set { resize_tick = value; } }
+        internal bool uy { get { return editMoveRotateFlag; } set { editMoveRotateFlag = value; } }
+        internal bool uz { get { return insideMoveFlag; } set { insideMoveFlag = value; } }
+        internal bool va { get { return kindOfOperation; } set { kindOfOperation = value; } }
+        internal bool vb { get { return multiSelectFlag; } set { multiSelectFlag = value; } }
+        internal int vc { get { return workInt1; } set { workInt1 = value; } }
+        internal float ve { get { return workFloat1; } set { workFloat1 = value; } }
+        internal double vf { get { return workDouble1; } set { workDouble1 = value; } }
+        internal float vg { get { return workFloat2; } set { workFloat2 = value; } }
+        internal float vh { get { return workFloat3; } set { workFloat3 = value; } }
+        internal PointF vi { get { return workPointF1; } set { workPointF1 = value; } }
+        internal double vj { get { return workDouble2; } set { workDouble2 = value; } }
+        internal double vk { get { return workDouble3; } set { workDouble3 = value; } }
+        internal double vl { get { return workDouble4; } set { workDouble4 = value; } }
+        internal Cursor vm { get { return rotationL_cursor; } set { rotationL_cursor = value; } }
+        internal Cursor vn { get { return rotationR_cursor; } set { rotationR_cursor = value; } }
+        internal Cursor vo { get { return rotationL_cursor2; } set { rotationL_cursor2 = value; } }
+        internal Cursor vp { get { return rotationR_cursor2; } set { rotationR_cursor2 = value; } }
+        internal Cursor vq { get { return rotationL_large; } set { rotationL_large = value; } }
+        internal Cursor vr { get { return rotationR_large; } set { rotationR_large = value; } }
+        internal Cursor vs { get { return rotationL_large2; } set { rotationL_large2 = value; } }
+        internal Cursor vt { get { return rotationR_large2; } set { rotationR_large2 = value; } }
+        internal Cursor vu { get { return hand_cursor1; } set { hand_cursor1 = value; } }
+        internal Cursor vv { get { return hand_cursor2; } set { hand_cursor2 = value; } }
+        internal Rectangle vw { get { return backScreenRect; } set { backScreenRect = value; } }
+        internal bool vx { get { return calcInsidePoint; } set { calcInsidePoint = value; } }
+        internal bool vy { get { return InstLine; } set { InstLine = value; } }
+        internal bool vz { get { return move_doing; } set { move_doing = value; } }
+        internal bool wa { get { return copy_doing; } set { copy_doing = value; } }
+        internal RichTextBox wb { get { return textBox; } set { textBox = value; } }
+        internal double wc { get { return distance; } set { distance = value; } }
+        internal double wd { get { return plot_y_rotation; } set { plot_y_rotation = value; } }
+        internal double we { get { return plot_x_rotation; } set { plot_x_rotation = value; } }
+        internal ContextMenuStrip wf { get { return contextMenu; } set { contextMenu = value; } }
+        internal string wg { get { return workString1; } set { workString1 = value; } }
+        internal List<List<EDIT_OBJECT>> wh { get { return undoStack; } set { undoStack = value; } }
+        internal List<List<EDIT_OBJECT>> wi { get { return redoStack; } set { redoStack = value; } }
+        internal bool wj { get { return undoRun; } set { undoRun = value; } }
+        internal List<IMAGE_ARRAY> wk { get { return imageList; } set { imageList = value; } }
+        internal List<Image> wl { get { return thumbList; } set { thumbList = value; } }
+        internal bool wm { get { return display_all_change; } set { display_all_change = value; } }
+        internal int wn { get { return backScreenWidthX4; } set { backScreenWidthX4 = value; } }
+        internal int wo { get { return backScreenHeight; } set { backScreenHeight = value; } }
+        internal bool wp { get { return editEnabled; } set { editEnabled = value; } }
+        internal KindOfEdit wq { get { return editKind; } set { editKind = value; } }
+        internal int wr { get { return penWidth; } set { penWidth = value; } }
+        internal bool ws { get { return fill; } set { fill = value; } }
+        internal Color wt { get { return foreColor; } set { foreColor = value; } }
+        internal Color wu { get { return backColor; } set { backColor = value; } }
+        internal string wv { get { return annotationFileName; } set { annotationFileName = value; } }
+        internal ImeMode wx { get { return imeMode; } set { imeMode = value; } }
+        internal int wy { get { return undoMax; } set { undoMax = value; } }
+        internal bool wz { get { return showDialogOnDoubleClick; } set { showDialogOnDoubleClick = value; } }
+        internal bool xa { get { return doubleLine; } set { doubleLine = value; } }
+        internal string xb { get { return drawingImage; } set { drawingImage = value; } }
+        internal bool xe { get { return drawingImageAspectRatio; } set { drawingImageAspectRatio = value; } }
+        internal string xf { get { return text; } set { text = value; } }
+        internal bool xg { get { return fontBold; } set { fontBold = value; } }
+        internal bool xh { get { return fontItalic; } set { fontItalic = value; } }
+        internal string xi { get { return fontName; } set { fontName = value; } }
+        internal float xj { get { return fontSize; } set { fontSize = value; } }
+        internal bool xk { get { return fontStrikeout; } set { fontStrikeout = value; } }
+        internal bool xl { get { return fontUnderline; } set { fontUnderline = value; } }
+        internal bool xm { get { return wordWrap; } set { wordWrap = value; } }
+        internal bool xn { get { return border; } set { border = value; } }
+        internal Color xo { get { return borderColor; } set { borderColor = value; } }
+        internal int xp { get { return selectedObjectNumber; } set { selectedObjectNumber = value; } }
+        internal bool xq { get { return hideSelectionBorder; } set { hideSelectionBorder = value; } }
+        internal bool xr { get { return resizeTextOnCenter; } set { resizeTextOnCenter = value; } }
+        internal bool xs { get { return editByPoint; } set { editByPoint = value; } }
+        internal int xt { get { return foreAlpha; } set { foreAlpha = value; } }
+        internal int xu { get { return backAlpha; } set { backAlpha = value; } }
+        internal int xv { get { return drawingShapeAlpha; } set { drawingShapeAlpha = value; } }
+        internal Shape xw { get { return shape; } set { shape = value; } }
+        internal bool xy { get { return drawingTextUnLimitSize; } set { drawingTextUnLimitSize = value; } }
+        internal bool xz { get { return drawingTextPile; } set { drawingTextPile = value; } }
+        internal DashStyle ya { get { return drawingDashStyle; } set { drawingDashStyle = value; } }
+        internal LineCap yc { get { return drawingStartCap; } set { drawingStartCap = value; } }
+        internal LineCap yd { get { return drawingEndCap; } set { drawingEndCap = value; } }
+        internal LineJoin ye { get { return drawingJoin; } set { drawingJoin = value; } }
+        internal bool yf { get { return drawingArrowShape; } set { drawingArrowShape = value; } }
+        internal bool yg { get { return drawingArrowShapeStart; } set { drawingArrowShapeStart = value; } }
+        internal int yh { get { return drawingArrowShapeLength; } set { drawingArrowShapeLength = value; } }
+        internal bool yi { get { return drawingArrowShapeEnd; } set { drawingArrowShapeEnd = value; } }
+        internal bool yj { get { return drawingArrowShapeFlag2; } set { drawingArrowShapeFlag2 = value; } }
+        internal int yk { get { return drawingArrowShapeLength2; } set { drawingArrowShapeLength2 = value; } }
+        internal bool yl { get { return drawingArrowShapeFlag3; } set { drawingArrowShapeFlag3 = value; } }
+        internal int ym { get { return drawingArrowShapeLength3; } set { drawingArrowShapeLength3 = value; } }
+        internal Point yn { get { return mouseBlockPoint; } set { mouseBlockPoint = value; } }
+        internal bool yo { get { return movePositionToInsideClip_Annotation; } set { movePositionToInsideClip_Annotation = value; } }
+        internal bool yp { get { return movePositionToInsideClip_Draw; } set { movePositionToInsideClip_Draw = value; } }
+        internal bool yq { get { return movePositionToInsideClip_Move; } set { movePositionToInsideClip_Move = value; } }
+        internal bool yr { get { return movePositionToInsideClip_Zoom; } set { movePositionToInsideClip_Zoom = value; } }
+        internal bool ys { get { return movePositionToInsideClip_Rotate; } set { movePositionToInsideClip_Rotate = value; } }
+        internal bool yt { get { return movePositionToInsideClip_Resize; } set { movePositionToInsideClip_Resize = value; } }
+        internal double yu { get { return drawingWidthOnZoom; } set { drawingWidthOnZoom = value; } }
+        internal Form yw { get { return minimum_editForm; } set { minimum_editForm = value; } }
+        internal bool yx { get { return selectOnClick; } set { selectOnClick = value; } }
+        internal bool zb { get { return workBool3; } set { workBool3 = value; } }
+        internal bool zc { get { return workBool4; } set { workBool4 = value; } }
+        internal bool zd { get { return workBool5; } set { workBool5 = value; } }
+        internal bool ze { get { return tempEditKindChanged; } set { tempEditKindChanged = value; } }
+        internal bool zf { get { return insertMode; } set { insertMode = value; } }
+        internal bool zg { get { return workBool6; } set { workBool6 = value; } }
+
+        /// <summary>Coordinate mapping between the control and the image: the control's own mapper.</summary>
+        internal CoordinateMapper ts { get { return _ik.lc; } }
+
+        /// <summary>Annotation XML writer/reader, line property dialog.</summary>
+        internal EditXmlSerializer tr;
+        internal aa.B tt;
+        /// <summary>Group-resize frame (acb), its start size and position (acc..acf), aspect ratio (aci).</summary>
+        internal Rectangle acb;
+        internal int acc, acd, ace, acf;
+        internal double aci;
+        internal string abq;
+        internal int abz;
+        internal EDIT_OBJECT aca;
+        internal List<float> acg;
+        internal double acm;
+        internal List<List<Point>> aco;
+        internal List<List<Point>> acp;
+        internal int acw;
+        internal List<List<int>> adg;
+        internal List<List<List<int>>> adh;
+        internal List<List<List<int>>> adi;
+        internal int adj;
+        internal string aec;
+        internal Color aes;
+        internal Color aeu;
+        internal Color aey;
+        internal Image afy;
+        internal int agc;
+        internal int agd;
+        internal int age;
+        internal int agf;
+        internal int agg;
+        internal ContextMenuStrip agj;
+        internal bool acx { get { return featureFlag13; } set { featureFlag13 = value; } }
+        internal bool adb { get { return featureFlag16; } set { featureFlag16 = value; } }
+        internal bool agh { get { return optionFlag14; } set { optionFlag14 = value; } }
+        internal bool agi { get { return optionFlag15; } set { optionFlag15 = value; } }
+        internal RectangleF vd { get { return cropDefaultRect; } set { cropDefaultRect = value; } }
+        internal float[] acl;
+        internal PointF acn;
+        internal int[] acr, acs;
+        internal int acv;
+        internal float ada;
+    }
+}
