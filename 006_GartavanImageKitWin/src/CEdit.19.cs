@@ -15,7 +15,7 @@ namespace Gartavan.ImageKit.Win
         #region 继续绘制
         /// <summary>
         /// Computes the moved position of one edit object under the cursor and queues it in
-        /// movePoints without changing the object itself.
+        /// acp without changing the object itself.
         /// </summary>
         private void ContinueDraw(int index, int X, int Y)
         {
@@ -30,8 +30,8 @@ namespace Gartavan.ImageKit.Win
             // The offsets are taken from the bottom-right corner of the object's bounding box
             // relative to the drag start, so the grabbed point keeps its distance from the cursor
             // while moving.
-            _ik.OffsetX = rightDownMostPointX - this.startX;
-            _ik.OffsetY = rightDownMostPointY - this.startY;
+            _ik.P = rightDownMostPointX - this.startX;
+            _ik.q = rightDownMostPointY - this.startY;
 
             List<Point> drawPoints = new List<Point>();
             int leftX = rightDownMostPointX - leftUpMostPointX;
@@ -40,21 +40,21 @@ namespace Gartavan.ImageKit.Win
             // The new bottom-right corner is the cursor position in image units plus the stored
             // offset; the top-left is derived from it by subtracting the box size, so the size
             // never changes during a move.
-            int left = ts.GetWidthX(X) + _ik.OffsetX;
+            int left = ts.GetWidthX(X) + _ik.P;
 
             // For example, a box from (10,20) to (60,50) with the cursor mapping to 100 and an
             // offset of 5 gives left 105, so the new X range is 55..105.
             int leftUpMostNewPoint = left - leftX;
             int rightDownMostNewPoint = left;
 
-            int top = ts.GetHeightY(Y) + _ik.OffsetY;
+            int top = ts.GetHeightY(Y) + _ik.q;
 
             int leftUpNewPoint = top - leftY;
             int rightDownNewPoint = top;
             int j = 0, k = 0;
             // Point-based kinds keep every vertex, each shifted by the same amount as the
             // bottom-right corner; other kinds are reduced to their two corner points.
-            if (IsPointsKind(eo.Kind))
+            if (IsLineKind(eo.Kind))
             {
                 for (int i = 0; i < eo.DrawPoints.Length; i++)
                 {
@@ -69,9 +69,9 @@ namespace Gartavan.ImageKit.Win
                 drawPoints.Add(new Point(rightDownMostNewPoint, rightDownNewPoint));
             }
 
-            // One list is appended per call, so movePoints is expected to line up position by
-            // position with selectedIndices when Draw later reads it.
-            this.movePoints.Add(drawPoints);
+            // One list is appended per call, so acp is expected to line up position by
+            // position with ur when Draw later reads it.
+            this.acp.Add(drawPoints);
         }
         #endregion
 
@@ -84,11 +84,11 @@ namespace Gartavan.ImageKit.Win
         {
             // An index of zero means no object exists yet, and edit mode 0 means nothing is being
             // drawn, so there is nothing to commit.
-            if (index == 0 || this.editMode == 0)
+            if (index == 0 || this.ux == 0)
             {
                 return;
             }
-            Refresh();
+            _ik.Refresh();
 
             switch (selectedObject.Kind)
             {
@@ -112,20 +112,20 @@ namespace Gartavan.ImageKit.Win
                     break;
             }
 
-            Invalidate();
+            _ik.Invalidate();
             isCreating = false;
             isMouseMoved = false;
 
             EventArgs e = new EventArgs();
             // The begin-draw event is raised after the object is stored and the creating flags are
             // cleared, so handlers see the committed state.
-            _ik.OnBeginDraw(e); 
+            _ik.__n6b86b273ff34fce19d6b804e(e); 
         }
 
 
         #region 绘制钢笔和曲线
         /// <summary>
-        /// Stores the collected tempPoints into the current object as a line, polyline, polygon or
+        /// Stores the collected ty into the current object as a line, polyline, polygon or
         /// pen stroke and sets its angle.
         /// </summary>
         private void DrawPenAndFigure(int index, KindOfEdit kind)
@@ -134,46 +134,46 @@ namespace Gartavan.ImageKit.Win
             isDrawing = false;
             // Fewer than two points cannot form a line or stroke, so the gesture is dropped and
             // the buffer released without touching editObjects.
-            if (tempPoints.Count < 2)
+            if (ty.Count < 2)
             {
-                tempPoints.Clear();
-                tempPoints.TrimExcess();
+                ty.Clear();
+                ty.TrimExcess();
                 return;
             }
 
             eo.Kind = kind;
-            eo.DrawPoints = new Point[tempPoints.Count];
+            eo.DrawPoints = new Point[ty.Count];
 
             // In mode 20 the points are adjusted for the current angle before they are copied, so
             // the copy loop must stay after this block.
-            if (editMode == 20)
+            if (ux == 20)
             {
                 if (kind == KindOfEdit.Line)
                 {
-                    RefinePartialLinePoints(currentAngle);
+                    SetLineAngle(ve);
                 }
                 else
                 {
-                    ModifyRectangleBoundaryPoints(currentAngle);
+                    RotatePointsToAngle(ve);
                 }
             }
 
-            for (int i = 0; i < tempPoints.Count; i++)
+            for (int i = 0; i < ty.Count; i++)
             {
-                eo.DrawPoints[i].X = tempPoints[i].X;
-                eo.DrawPoints[i].Y = tempPoints[i].Y;
+                eo.DrawPoints[i].X = ty[i].X;
+                eo.DrawPoints[i].Y = ty[i].Y;
             }
 
             if (kind == KindOfEdit.Line)
             {
-                if (editMode == 99)
+                if (ux == 99)
                 {
                     // In mode 99 the line's endpoints also become the draw box, which the
                     // selection frame is computed from.
-                    drawLeft = eo.DrawPoints[0].X;
-                    drawRight = eo.DrawPoints[1].X;
-                    drawTop = eo.DrawPoints[0].Y;
-                    drawBottom = eo.DrawPoints[1].Y;
+                    ub = eo.DrawPoints[0].X;
+                    uc = eo.DrawPoints[1].X;
+                    ud = eo.DrawPoints[0].Y;
+                    ue = eo.DrawPoints[1].Y;
                 }
 
                 // When the points were changed the angle is recomputed from the endpoints;
@@ -236,12 +236,12 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    eo.Angle = currentAngle;
+                    eo.Angle = ve;
                 }
             }
             else
             {
-                eo.Angle = currentAngle;
+                eo.Angle = ve;
             }
 
             // Only non-line kinds have their picture reloaded while a background image is present
@@ -250,7 +250,7 @@ namespace Gartavan.ImageKit.Win
             {
                 if (hasBackgroundImage)
                 {
-                    if (editMode == 20 || editMode == 80)
+                    if (ux == 20 || ux == 80)
                     {
                         ReloadObjectImage(index, eo.ImageFileName, 0, 0);
                     }
@@ -262,8 +262,8 @@ namespace Gartavan.ImageKit.Win
             editObjects.RemoveAt(index);
             editObjects.Insert(index, eo);
 
-            tempPoints.Clear();
-            tempPoints.TrimExcess();
+            ty.Clear();
+            ty.TrimExcess();
         }
         #endregion
 
@@ -277,18 +277,18 @@ namespace Gartavan.ImageKit.Win
         {
             EDIT_OBJECT eo = selectedObject;
             int tempValue = 0;
-            if (drawLeft > drawRight)
+            if (ub > uc)
             {
-                tempValue = drawLeft;
-                drawLeft = drawRight;
-                drawRight = tempValue;
+                tempValue = ub;
+                ub = uc;
+                uc = tempValue;
             }
 
-            if (drawTop > drawBottom)
+            if (ud > ue)
             {
-                tempValue = drawTop;
-                drawTop = drawBottom;
-                drawBottom = tempValue;
+                tempValue = ud;
+                ud = ue;
+                ue = tempValue;
             }
 
             // For unfilled shapes turned between 45 and 135 degrees either way, width and height
@@ -299,29 +299,29 @@ namespace Gartavan.ImageKit.Win
                 // For example, a box 100 wide and 40 tall centered at (50,20) at 60 degrees
                 // becomes 40 wide and 100 tall at 150 degrees... rather the angle drops to -30,
                 // since 90 is subtracted.
-                PointF p = new PointF((float)(drawLeft + (drawRight - drawLeft) / 2.0), (float)(drawTop + (drawBottom - drawTop) / 2.0));
-                double RadiusX = (drawRight - drawLeft) / 2.0;
-                double RadiusY = (drawBottom - drawTop) / 2.0;
-                if (currentAngle < -45 && currentAngle > -135 || currentAngle > 45 && currentAngle < 135)
+                PointF p = new PointF((float)(ub + (uc - ub) / 2.0), (float)(ud + (ue - ud) / 2.0));
+                double RadiusX = (uc - ub) / 2.0;
+                double RadiusY = (ue - ud) / 2.0;
+                if (ve < -45 && ve > -135 || ve > 45 && ve < 135)
                 {
-                    drawLeft = Convert.ToInt32(p.X - RadiusY);
-                    drawRight = Convert.ToInt32(p.X + RadiusY);
-                    drawTop = Convert.ToInt32(p.Y - RadiusX);
-                    drawBottom = Convert.ToInt32(p.Y + RadiusX);
-                    if (currentAngle < -45 && currentAngle > -135)
+                    ub = Convert.ToInt32(p.X - RadiusY);
+                    uc = Convert.ToInt32(p.X + RadiusY);
+                    ud = Convert.ToInt32(p.Y - RadiusX);
+                    ue = Convert.ToInt32(p.Y + RadiusX);
+                    if (ve < -45 && ve > -135)
                     {
-                        currentAngle += 90;
+                        ve += 90;
                     }
-                    else if (currentAngle > 45 && currentAngle < 135)
+                    else if (ve > 45 && ve < 135)
                     {
-                        currentAngle -= 90;
+                        ve -= 90;
                     }
                 }
             }
 
             eo.Kind = kind;
             // The remainder keeps the stored angle between -360 and 360 while preserving its sign.
-            eo.Angle = Convert.ToSingle((currentAngle % 360d).ToString(Constants.AngleFormat()));
+            eo.Angle = Convert.ToSingle((ve % 360d).ToString(Constants.AngleFormat()));
             // The corner radius only means something for round rectangles and is reset for every
             // other kind.
             if (eo.Kind != KindOfEdit.RoundRectangle)
@@ -329,7 +329,7 @@ namespace Gartavan.ImageKit.Win
                 eo.RoundRectangleRadius = 0;
             }
             if (eo.Kind == KindOfEdit.Image && pointsChanged
-                || (hasBackgroundImage && (editMode == 20 || editMode == 80)))
+                || (hasBackgroundImage && (ux == 20 || ux == 80)))
             {
                 // The image is reloaded with the size of the object's previous corners, before
                 // DrawPoints is overwritten below.
@@ -340,23 +340,23 @@ namespace Gartavan.ImageKit.Win
             // one its width from the height, so the box grows on only one side.
             if (kind == KindOfEdit.Image && eo.AspectRatio)
             {
-                if (images[index].AspectRatio >= 1)
+                if (wk[index].AspectRatio >= 1)
                 {
                     // For example, a 200-pixel-wide box and a picture ratio of 2.0 gives a height
                     // of 100.
-                    drawBottom = drawTop + Convert.ToInt32((drawRight - drawLeft) / images[index].AspectRatio);
+                    ue = ud + Convert.ToInt32((uc - ub) / wk[index].AspectRatio);
                 }
                 else
                 {
-                    drawRight = drawLeft + Convert.ToInt32((drawBottom - drawTop) * images[index].AspectRatio);
+                    uc = ub + Convert.ToInt32((ue - ud) * wk[index].AspectRatio);
                 }
             }
 
             eo.DrawPoints = new Point[2];
-            eo.DrawPoints[0].X = drawLeft;
-            eo.DrawPoints[0].Y = drawTop;
-            eo.DrawPoints[1].X = drawRight;
-            eo.DrawPoints[1].Y = drawBottom;
+            eo.DrawPoints[0].X = ub;
+            eo.DrawPoints[0].Y = ud;
+            eo.DrawPoints[1].X = uc;
+            eo.DrawPoints[1].Y = ue;
 
             editObjects.RemoveAt(index);
             editObjects.Insert(index, eo);
@@ -370,14 +370,14 @@ namespace Gartavan.ImageKit.Win
 
         #region 绘制图片
         /// <summary>
-        /// Loads the picture file of an image object into the images list at index, scaled to the
+        /// Loads the picture file of an image object into the wk list at index, scaled to the
         /// given size when the object asks for a refined paste.
         /// </summary>
         private void DrawRectangleEllipseImage(int index, string FileName, int drawImageWidth, int drawImageHeight)
         {
             // The old entry is removed first and the new one is always inserted back, so the list
             // keeps the same length even when loading fails.
-            images.RemoveAt(index);
+            wk.RemoveAt(index);
 
             IMAGE_ARRAY ia_temp;
             int FileNameLength = FileName.Length;
@@ -422,19 +422,19 @@ namespace Gartavan.ImageKit.Win
                 ia_temp.Image = Resource.no_image;
                 ia_temp.AspectRatio = 1;
             }
-            images.Insert(index, ia_temp);
+            wk.Insert(index, ia_temp);
         }
         #endregion
 
 
         #region 重新加载图像
         /// <summary>
-        /// Replaces the picture for index in images and, for text and stamps, the rendered text
-        /// picture in textImages; both lists keep their length.
+        /// Replaces the picture for index in wk and, for text and stamps, the rendered text
+        /// picture in wl; both lists keep their length.
         /// </summary>
         private void ReloadObjectImage(int index, string fileName, int drawImageWidth, int drawImageHeight)
         {
-            images.RemoveAt(index);
+            wk.RemoveAt(index);
 
             IMAGE_ARRAY ia_temp = new IMAGE_ARRAY();
             // A null file name leaves an empty picture entry in place.
@@ -450,7 +450,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     // Image objects are read through a stream and copied; other objects load their
                     // file only when a background image is in use and the name is not empty.
-                    if (selectedObject.Kind == KindOfEdit.Image && editMode != 999)
+                    if (selectedObject.Kind == KindOfEdit.Image && ux != 999)
                     {
                         using (FileStream fs = System.IO.File.OpenRead(fileName))
                         {
@@ -480,51 +480,51 @@ namespace Gartavan.ImageKit.Win
                     ia_temp.AspectRatio = 1;
                 }
             }
-            images.Insert(index, ia_temp);
+            wk.Insert(index, ia_temp);
 
-            // For a multi-select, the selectedIndices entry at the same position as index is
+            // For a multi-select, the ur entry at the same position as index is
             // checked; otherwise the first one is.
             int selected = 0;
-            if (selectKind == KindOfEdit.MultiSelect)
+            if (wq == KindOfEdit.MultiSelect)
             {
                 selected = index;
             }
 
             // The rendered text picture is stored whenever the object, the current object or the
             // selected object is text or a stamp, or the mode is 100 or 999.
-            if (textEffectEnabled && _ik.TextAsImage && (editObjects[index].Kind == KindOfEdit.Text || editObjects[index].Kind == KindOfEdit.Stamp)
-                || (editMode == 100 || editMode == 999
+            if (textEffectEnabled && textAsImage && (editObjects[index].Kind == KindOfEdit.Text || editObjects[index].Kind == KindOfEdit.Stamp)
+                || (ux == 100 || ux == 999
                 || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp
-                || editObjects[selectedIndices[selected]].Kind == KindOfEdit.Text || editObjects[selectedIndices[selected]].Kind == KindOfEdit.Stamp))
+                || editObjects[ur[selected]].Kind == KindOfEdit.Text || editObjects[ur[selected]].Kind == KindOfEdit.Stamp))
             {
-                textImages.RemoveAt(index);
+                wl.RemoveAt(index);
                 try
                 {
-                    // Without a rendered picture a placeholder is stored so that textImages stays
+                    // Without a rendered picture a placeholder is stored so that wl stays
                     // aligned with editObjects.
-                    if (renderedTextImage == null)
+                    if (afy == null)
                     {
-                        textImages.Insert(index, Resource.no_image);
+                        wl.Insert(index, Resource.no_image);
                     }
                     else
                     {
-                        // A copy is stored because renderedTextImage is disposed right after this
+                        // A copy is stored because afy is disposed right after this
                         // block.
-                        textImages.Insert(index, (Image)renderedTextImage.Clone());
+                        wl.Insert(index, (Image)afy.Clone());
                     }
                 }
                 catch
                 {
-                    textImages.Insert(index, Resource.no_image);
+                    wl.Insert(index, Resource.no_image);
                 }
             }
 
             // The rendered picture is released in every case, so each render is used for at most
             // one reload.
-            if (renderedTextImage != null)
+            if (afy != null)
             {
-                renderedTextImage.Dispose();
-                renderedTextImage = null;
+                afy.Dispose();
+                afy = null;
             }
         }
         #endregion
@@ -542,17 +542,17 @@ namespace Gartavan.ImageKit.Win
                 EDIT_OBJECT eo = selectedObject;
                 Font f_temp;
 
-                if (drawRight < drawLeft)
+                if (uc < ub)
                 {
-                    int temp = drawLeft;
-                    drawLeft = drawRight;
-                    drawRight = temp;
+                    int temp = ub;
+                    ub = uc;
+                    uc = temp;
                 }
-                if (drawBottom < drawTop)
+                if (ue < ud)
                 {
-                    int temp = drawTop;
-                    drawTop = drawBottom;
-                    drawBottom = temp;
+                    int temp = ud;
+                    ud = ue;
+                    ue = temp;
                 }
 
                 eo.Kind = selectedObject.Kind;
@@ -566,25 +566,25 @@ namespace Gartavan.ImageKit.Win
                     using (Graphics g = _ik.CreateGraphics())
                     {
                         SizeF sf = g.MeasureString(selectedObject.Text, f_temp);
-                        drawRight = (int)(drawLeft + sf.Width);
+                        uc = (int)(ub + sf.Width);
                     }
 
                     // For example, a font 20 pixels high and the text "a\nb" gives a box 40 pixels
                     // tall.
-                    drawBottom = drawTop + f_temp.Height * selectedObject.Text.Split('\n').Length;
+                    ue = ud + f_temp.Height * selectedObject.Text.Split('\n').Length;
 
                     if (selectedObject.Border == true)
                     {
-                        drawRight += selectedObject.PenWidth;
-                        drawBottom += selectedObject.PenWidth;
+                        uc += selectedObject.PenWidth;
+                        ue += selectedObject.PenWidth;
                     }
 
                     // Outline, shadow offset and shadow blur all add room on the right and bottom
                     // so the effects are not cut off.
                     if (textEffectEnabled)
                     {
-                        drawRight += selectedObject.TextBorderWidth + selectedObject.TextShadowOffsetX + selectedObject.TextShadowBlur;
-                        drawBottom += selectedObject.TextBorderWidth + selectedObject.TextShadowOffsetY + selectedObject.TextShadowBlur;
+                        uc += selectedObject.TextBorderWidth + selectedObject.TextShadowOffsetX + selectedObject.TextShadowBlur;
+                        ue += selectedObject.TextBorderWidth + selectedObject.TextShadowOffsetY + selectedObject.TextShadowBlur;
                     }
                 }
                 else
@@ -625,9 +625,9 @@ namespace Gartavan.ImageKit.Win
                                 borderWidth += selectedObject.TextShadowBlur;
                             }
                         }
-                        if (drawRight - drawLeft < eachWidth + borderWidth)
+                        if (uc - ub < eachWidth + borderWidth)
                         {
-                            drawRight = drawLeft + Convert.ToInt32(eachWidth + borderWidth);
+                            uc = ub + Convert.ToInt32(eachWidth + borderWidth);
                         }
                     }
 
@@ -647,23 +647,23 @@ namespace Gartavan.ImageKit.Win
                         }
                     }
 
-                    if (drawBottom - drawTop < f_temp.Height + borderHeight)
+                    if (ue - ud < f_temp.Height + borderHeight)
                     {
-                        drawBottom = drawTop + f_temp.Height + borderHeight;
+                        ue = ud + f_temp.Height + borderHeight;
                     }
                 }
-                eo.DrawPoints[0].X = drawLeft;
-                eo.DrawPoints[0].Y = drawTop;
-                eo.DrawPoints[1].X = drawRight;
-                eo.DrawPoints[1].Y = drawBottom;
-                eo.Angle = Convert.ToSingle((currentAngle % 360d).ToString(Constants.AngleFormat()));
+                eo.DrawPoints[0].X = ub;
+                eo.DrawPoints[0].Y = ud;
+                eo.DrawPoints[1].X = uc;
+                eo.DrawPoints[1].Y = ue;
+                eo.Angle = Convert.ToSingle((ve % 360d).ToString(Constants.AngleFormat()));
 
                 // The object is stored before the picture reload because ReloadObjectImage reads
                 // editObjects at this position.
                 editObjects.RemoveAt(i);
                 editObjects.Insert(i, eo);
 
-                if ((hasBackgroundImage && (editMode == 20 || editMode == 80)) || textEffectEnabled)
+                if ((hasBackgroundImage && (ux == 20 || ux == 80)) || textEffectEnabled)
                 {
                     ReloadObjectImage(i, eo.ImageFileName, 0, 0);
                 }
@@ -680,22 +680,22 @@ namespace Gartavan.ImageKit.Win
 
         #region 绘制、修改钢笔
         /// <summary>
-        /// Applies the positions queued in movePoints to every selected object; nothing happens
+        /// Applies the positions queued in acp to every selected object; nothing happens
         /// without a selection, queued points or an active mode.
         /// </summary>
         internal void Draw()
         {
-            if (selectedIndices.Count == 0 || movePoints.Count == 0 || editMode == 0)
+            if (ur.Count == 0 || acp.Count == 0 || ux == 0)
             {
                 return;
             }
-            Refresh();
+            _ik.Refresh();
 
-            // Each helper takes the position in selectedIndices, which is also its position in
-            // movePoints and selectedAngles.
-            for (int i = 0; i < selectedIndices.Count; i++)
+            // Each helper takes the position in ur, which is also its position in
+            // acp and m_fAnglePrev.
+            for (int i = 0; i < ur.Count; i++)
             {
-                switch (editObjects[selectedIndices[i]].Kind)
+                switch (editObjects[ur[i]].Kind)
                 {
                     case KindOfEdit.Line:
                     case KindOfEdit.Polyline:
@@ -721,7 +721,7 @@ namespace Gartavan.ImageKit.Win
             // them see the same value.
             pointsChanged = false;
             EventArgs e = new EventArgs();
-            _ik.OnBeginDraw(e); 
+            _ik.__n6b86b273ff34fce19d6b804e(e); 
         }
         #endregion
 
@@ -732,20 +732,20 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void DrawPenAndApproximateFigure(int index)
         {
-            if (movePoints[index].Count < 2)
+            if (acp[index].Count < 2)
             {
                 return;
             }
 
-            EDIT_OBJECT eo = editObjects[selectedIndices[index]];
+            EDIT_OBJECT eo = editObjects[ur[index]];
             isDrawing = false;
 
             #region
-            eo.DrawPoints = new Point[movePoints[index].Count];
-            for (int j = 0; j < movePoints[index].Count; j++)
+            eo.DrawPoints = new Point[acp[index].Count];
+            for (int j = 0; j < acp[index].Count; j++)
             {
-                eo.DrawPoints[j].X = movePoints[index][j].X;
-                eo.DrawPoints[j].Y = movePoints[index][j].Y;
+                eo.DrawPoints[j].X = acp[index][j].X;
+                eo.DrawPoints[j].Y = acp[index][j].Y;
             }
             #endregion
 
@@ -783,11 +783,11 @@ namespace Gartavan.ImageKit.Win
             eo.Angle = Convert.ToSingle(eAngle.ToString(Constants.AngleFormat()));
             #endregion
 
-            editObjects.RemoveAt(selectedIndices[index]);
-            editObjects.Insert(selectedIndices[index], eo);
+            editObjects.RemoveAt(ur[index]);
+            editObjects.Insert(ur[index], eo);
 
-            tempPoints.Clear();
-            tempPoints.TrimExcess();
+            ty.Clear();
+            ty.TrimExcess();
         }
         #endregion
 
@@ -798,47 +798,47 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void DrawRectangleEllipseAndImage(int index)
         {
-            if (movePoints[index].Count == 0)
+            if (acp[index].Count == 0)
             {
                 return;
             }
 
-            EDIT_OBJECT eo = editObjects[selectedIndices[index]];
-            int minX = movePoints[index][0].X;
-            int maxX = movePoints[index][1].X;
-            if (movePoints[index][0].X > movePoints[index][1].X)
+            EDIT_OBJECT eo = editObjects[ur[index]];
+            int minX = acp[index][0].X;
+            int maxX = acp[index][1].X;
+            if (acp[index][0].X > acp[index][1].X)
             {
-                minX = movePoints[index][1].X;
-                maxX = movePoints[index][0].X;
+                minX = acp[index][1].X;
+                maxX = acp[index][0].X;
             }
-            int minY = movePoints[index][0].Y;
-            int maxY = movePoints[index][1].Y;
-            if (movePoints[index][0].Y > movePoints[index][1].Y)
+            int minY = acp[index][0].Y;
+            int maxY = acp[index][1].Y;
+            if (acp[index][0].Y > acp[index][1].Y)
             {
-                minY = movePoints[index][1].Y;
-                maxY = movePoints[index][0].Y;
+                minY = acp[index][1].Y;
+                maxY = acp[index][0].Y;
             }
             // Modes 50 to 59 rotate; unfilled shapes turned between 45 and 135 degrees either way
             // get width and height swapped and their angle moved by 90, as when they are first
             // created.
-            if (editMode >= 50 && editMode < 60 && eo.Kind != KindOfEdit.Image && eo.BrushKind == BrushKind.None)
+            if (ux >= 50 && ux < 60 && eo.Kind != KindOfEdit.Image && eo.BrushKind == BrushKind.None)
             {
                 PointF p = new PointF((float)(minX + (maxX - minX) / 2.0), (float)(minY + (maxY - minY) / 2.0));
                 double RadiusX = (maxX - minX) / 2.0;
                 double RadiusY = (maxY - minY) / 2.0;
-                if (selectedAngles[index] < -45 && selectedAngles[index] > -135 || selectedAngles[index] > 45 && selectedAngles[index] < 135)
+                if (m_fAnglePrev[index] < -45 && m_fAnglePrev[index] > -135 || m_fAnglePrev[index] > 45 && m_fAnglePrev[index] < 135)
                 {
                     minX = Convert.ToInt32(p.X - RadiusY);
                     maxX = Convert.ToInt32(p.X + RadiusY);
                     minY = Convert.ToInt32(p.Y - RadiusX);
                     maxY = Convert.ToInt32(p.Y + RadiusX);
-                    if (selectedAngles[index] < -45 && selectedAngles[index] > -135)
+                    if (m_fAnglePrev[index] < -45 && m_fAnglePrev[index] > -135)
                     {
-                        selectedAngles[index] += 90;
+                        m_fAnglePrev[index] += 90;
                     }
-                    else if (selectedAngles[index] > 45 && selectedAngles[index] < 135)
+                    else if (m_fAnglePrev[index] > 45 && m_fAnglePrev[index] < 135)
                     {
-                        selectedAngles[index] -= 90;
+                        m_fAnglePrev[index] -= 90;
                     }
                 }
             }
@@ -851,19 +851,19 @@ namespace Gartavan.ImageKit.Win
 
             // Only the rotate modes write the angle; moves and resizes keep the object's stored
             // angle.
-            if (editMode >= 50 && editMode < 60)
+            if (ux >= 50 && ux < 60)
             {
-                eo.Angle = Convert.ToSingle(selectedAngles[index].ToString(Constants.AngleFormat()));
+                eo.Angle = Convert.ToSingle(m_fAnglePrev[index].ToString(Constants.AngleFormat()));
             }
 
-            editObjects.RemoveAt(selectedIndices[index]);
-            editObjects.Insert(selectedIndices[index], eo);
+            editObjects.RemoveAt(ur[index]);
+            editObjects.Insert(ur[index], eo);
 
             // An image whose points changed has its picture reloaded at the new size after the
             // object is stored.
             if (eo.Kind == KindOfEdit.Image && pointsChanged)
             {
-                DrawRectangleEllipseImage(selectedIndices[index], eo.ImageFileName, eo.DrawPoints[1].X - eo.DrawPoints[0].X, eo.DrawPoints[1].Y - eo.DrawPoints[0].Y);
+                DrawRectangleEllipseImage(ur[index], eo.ImageFileName, eo.DrawPoints[1].X - eo.DrawPoints[0].X, eo.DrawPoints[1].Y - eo.DrawPoints[0].Y);
             }
         }
         #endregion
@@ -877,18 +877,18 @@ namespace Gartavan.ImageKit.Win
         private void DrawAndResizeText(int i)
         {
             #region
-            if (movePoints[i].Count == 0)
+            if (acp[i].Count == 0)
             {
                 return;
             }
-            EDIT_OBJECT eo = editObjects[selectedIndices[i]];
+            EDIT_OBJECT eo = editObjects[ur[i]];
 
             if (eo.Text.Length > 0)
             {
-                int minX = movePoints[i][0].X;
-                int minY = movePoints[i][0].Y;
-                int maxX = movePoints[i][1].X;
-                int maxY = movePoints[i][1].Y;
+                int minX = acp[i][0].X;
+                int minY = acp[i][0].Y;
+                int maxX = acp[i][1].X;
+                int maxY = acp[i][1].Y;
 
                 if (maxX < minX)
                 {
@@ -906,9 +906,9 @@ namespace Gartavan.ImageKit.Win
                 eo.DrawPoints = new Point[2];
                 // In modes 20 to 49 an unwrapped text takes its size from the stored font size for
                 // that object and the measured text, not from the dragged box.
-                if (eo.WordWrap == false && editMode >= 20 && editMode < 50)
+                if (eo.WordWrap == false && ux >= 20 && ux < 50)
                 {
-                    eo.FontSize = fontSizes[selectedIndices[i]];
+                    eo.FontSize = acg[ur[i]];
                     Font f_temp = GetFont(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, 1);
                     SizeF sf = (_ik.CreateGraphics()).MeasureString(eo.Text, f_temp);
                     maxX = (int)(minX + sf.Width);
@@ -916,14 +916,14 @@ namespace Gartavan.ImageKit.Win
 
                     // A text that would run past the image edge is moved back so it ends at the
                     // edge while keeping its measured size.
-                    if (maxX > _ik.ImageWidth)
+                    if (maxX > _ik.i)
                     {
-                        maxX = _ik.ImageWidth;
+                        maxX = _ik.i;
                         minX = (int)(maxX - sf.Width);
                     }
-                    if (maxY > _ik.ImageHeight)
+                    if (maxY > _ik.I)
                     {
-                        maxY = _ik.ImageHeight;
+                        maxY = _ik.I;
                         // The height here counts lines of the current object's text, not of the
                         // selected object's text.
                         minY = maxY - f_temp.Height * selectedObject.Text.Split('\n').Length;
@@ -946,13 +946,13 @@ namespace Gartavan.ImageKit.Win
                 eo.DrawPoints[0].Y = minY;
                 eo.DrawPoints[1].X = maxX;
                 eo.DrawPoints[1].Y = maxY;
-                if (editMode >= 50 && editMode < 60)
+                if (ux >= 50 && ux < 60)
                 {
-                    eo.Angle = Convert.ToSingle(selectedAngles[i].ToString(Constants.AngleFormat()));
+                    eo.Angle = Convert.ToSingle(m_fAnglePrev[i].ToString(Constants.AngleFormat()));
                 }
 
-                editObjects.RemoveAt(selectedIndices[i]);
-                editObjects.Insert(selectedIndices[i], eo);
+                editObjects.RemoveAt(ur[i]);
+                editObjects.Insert(ur[i], eo);
             }
             #endregion
 
@@ -962,7 +962,7 @@ namespace Gartavan.ImageKit.Win
 
         #region 
         /// <summary>
-        /// Works out selectRectangle for a line from its endpoints and pen width, widened across
+        /// Works out um for a line from its endpoints and pen width, widened across
         /// the line so the frame covers the whole stroke.
         /// </summary>
         private void GetDrawRectangle(int X1, int X2, int Y1, int Y2, int objectWidth, bool isDoubleLine)
@@ -1008,10 +1008,10 @@ namespace Gartavan.ImageKit.Win
                 float opposite1 = 0.5F;
                 float adjoin1 = 0.5F;
 
-                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ZoomX);
-                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.ZoomY);
-                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ZoomX);
-                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.ZoomY);
+                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ll);
+                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.lm);
+                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ll);
+                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.lm);
             }
 
             // The half-width is split across the line's angle: for a 45-degree line of width 10,
@@ -1025,8 +1025,8 @@ namespace Gartavan.ImageKit.Win
                 adjoin = Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0)));
             }
 
-            opposite = (float)(opposite * _ik.ZoomX);
-            adjoin = (float)(adjoin * _ik.ZoomY);
+            opposite = (float)(opposite * _ik.ll);
+            adjoin = (float)(adjoin * _ik.lm);
             // At least one screen pixel is added on each side, so even a thin or axis-aligned line
             // gets a frame with some width.
             if (opposite < 1)
@@ -1065,7 +1065,7 @@ namespace Gartavan.ImageKit.Win
             drawX = eleft - opposite;
             drawWidth = eright + opposite;
 
-            selectRectangle = new RectangleF(ts.GetWidthX(drawX), ts.GetHeightY(drawY), ts.GetWidthX(drawWidth) - ts.GetWidthX(drawX), ts.GetHeightY(drawHeight) - ts.GetHeightY(drawY));
+            um = new RectangleF(ts.GetWidthX(drawX), ts.GetHeightY(drawY), ts.GetWidthX(drawWidth) - ts.GetWidthX(drawX), ts.GetHeightY(drawHeight) - ts.GetHeightY(drawY));
         }
         #endregion
 
@@ -1082,22 +1082,22 @@ namespace Gartavan.ImageKit.Win
                 return;
             }
 
-            if (tempPoints.Count > 0)
+            if (ty.Count > 0)
             {
-                // This reads tempPoints[1], so the buffer must hold at least two points whenever
+                // This reads ty[1], so the buffer must hold at least two points whenever
                 // it is not empty.
-                GetDrawRectangle(tempPoints[0].X, tempPoints[1].X, tempPoints[0].Y, tempPoints[1].Y, selectedObject.PenWidth, selectedObject.DoubleLine);
+                GetDrawRectangle(ty[0].X, ty[1].X, ty[0].Y, ty[1].Y, selectedObject.PenWidth, selectedObject.DoubleLine);
             }
             else
             {
-                GetDrawRectangle(drawLeft, drawRight, drawTop, drawBottom, selectedObject.PenWidth, selectedObject.DoubleLine);
+                GetDrawRectangle(ub, uc, ud, ue, selectedObject.PenWidth, selectedObject.DoubleLine);
             }
-            float left = ts.GetLeftX(selectRectangle.Left);
-            float right = ts.GetLeftX(selectRectangle.Right);
-            float top = ts.GetTopY(selectRectangle.Top);
-            float bottom = ts.GetTopY(selectRectangle.Bottom);
+            float left = ts.GetLeftX(um.Left);
+            float right = ts.GetLeftX(um.Right);
+            float top = ts.GetTopY(um.Top);
+            float bottom = ts.GetTopY(um.Bottom);
 
-            DrawPolyline(g, KindOfEdit.Line, left, right, top, bottom);
+            DrawSelectionFrame(g, KindOfEdit.Line, left, right, top, bottom);
         }
         #endregion
 
@@ -1113,11 +1113,11 @@ namespace Gartavan.ImageKit.Win
                 return;
             }
 
-            EDIT_OBJECT eo = editObjects[selectedIndices[index]];
+            EDIT_OBJECT eo = editObjects[ur[index]];
 
-            GetDrawRectangle(movePoints[index][0].X, movePoints[index][1].X, movePoints[index][0].Y, movePoints[index][1].Y, eo.PenWidth, eo.DoubleLine);
+            GetDrawRectangle(acp[index][0].X, acp[index][1].X, acp[index][0].Y, acp[index][1].Y, eo.PenWidth, eo.DoubleLine);
 
-            DrawSelectFrame(g);
+            DrawPolyline(g);
         }
         #endregion
 
@@ -1125,7 +1125,7 @@ namespace Gartavan.ImageKit.Win
         #region 绘制矩形框
         /// <summary>
         /// Computes the selection frame for a shape: innerRectangle is the object's own box on
-        /// screen, and selectRectangle is the box around the pen width after turning by Angle.
+        /// screen, and um is the box around the pen width after turning by Angle.
         /// </summary>
         private void DrawPolyline(double X1, double X2, double Y1, double Y2, int objectWidth, double Angle, KindOfEdit kind, bool refresh)
         {
@@ -1138,7 +1138,7 @@ namespace Gartavan.ImageKit.Win
 
             // Odd pen widths of box kinds are shifted half a pixel so the frame matches where the
             // outline is drawn.
-            if (objectWidth % 2 != 0 && !IsPointsKind(kind))
+            if (objectWidth % 2 != 0 && !IsLineKind(kind))
             {
                 visionCorrection = 0.5F;
             }
@@ -1154,26 +1154,26 @@ namespace Gartavan.ImageKit.Win
                 // at all vertically.
                 if (X1 == X2)
                 {
-                    opposite = (float)(objectWidth / 2.0 * _ik.ZoomX + 1);
+                    opposite = (float)(objectWidth / 2.0 * _ik.ll + 1);
                     adjoin = 0;
                 }
                 else
                 {
                     double lineAngle = Math.Atan((Y2 - Y1) * 1.0 / (X2 - X1));
 
-                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.ZoomX);
-                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.ZoomY);
+                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.ll);
+                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.lm);
                 }
                 #endregion
             }
             else if (kind != KindOfEdit.Image)
             {
-                // Text and stamps get pen-width padding only when they have a border; images never
+                // Text and stamps get pen-width padding only when they have a border; wk never
                 // do.
                 if ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || selectedObject.Border == true)
                 {
-                    opposite += (float)(objectWidth / 2.0 * _ik.ZoomX);
-                    adjoin += (float)(objectWidth / 2.0 * _ik.ZoomY);
+                    opposite += (float)(objectWidth / 2.0 * _ik.ll);
+                    adjoin += (float)(objectWidth / 2.0 * _ik.lm);
                 }
             }
             #endregion
@@ -1182,10 +1182,10 @@ namespace Gartavan.ImageKit.Win
             // the default one.
             if (refresh == true)
             {
-                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.Display.Zoom);
-                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.Display.Zoom);
-                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.Display.Zoom);
-                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.Display.Zoom);
+                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.mx.aow);
+                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.mx.aow);
+                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.mx.aow);
+                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.mx.aow);
             }
             else
             {
@@ -1341,19 +1341,19 @@ namespace Gartavan.ImageKit.Win
                 ebottom = etop + drawHeight * 2;
             }
 
-            // selectRectangle is set only when not refreshing; boundary kinds use the stored
+            // um is set only when not refreshing; boundary kinds use the stored
             // bounds padded by half the pen width.
             if (refresh == false)
             {
-                if (IsBoundaryPoint(kind))
+                if (IsMultiPointKind(kind))
                 {
                     opposite = (float)(objectWidth / 2.0);
                     adjoin = (float)(objectWidth / 2.0);
-                    selectRectangle = new RectangleF(boundLeft - opposite, boundTop - adjoin, boundRight - boundLeft + opposite * 2, boundBottom - boundTop + adjoin * 2);
+                    um = new RectangleF(boundLeft - opposite, boundTop - adjoin, boundRight - boundLeft + opposite * 2, boundBottom - boundTop + adjoin * 2);
                 }
                 else
                 {
-                    selectRectangle = new RectangleF(ts.GetWidthX(eleft), ts.GetHeightY(etop), ts.GetWidthX(eright) - ts.GetWidthX(eleft), ts.GetHeightY(ebottom) - ts.GetHeightY(etop));
+                    um = new RectangleF(ts.GetWidthX(eleft), ts.GetHeightY(etop), ts.GetWidthX(eright) - ts.GetWidthX(eleft), ts.GetHeightY(ebottom) - ts.GetHeightY(etop));
                 }
             }
         }
@@ -1373,45 +1373,45 @@ namespace Gartavan.ImageKit.Win
 
             // A line being rotated in modes 51 to 59 is framed from its buffered points with the
             // current angle.
-            if (selectedObject.Kind == KindOfEdit.Line && (editMode > 50 && editMode < 60))
+            if (selectedObject.Kind == KindOfEdit.Line && (ux > 50 && ux < 60))
             {
-                DrawPolyline(tempPoints[0].X, tempPoints[1].X, tempPoints[0].Y, tempPoints[1].Y, selectedObject.PenWidth, currentAngle, selectedObject.Kind, refresh);
+                DrawPolyline(ty[0].X, ty[1].X, ty[0].Y, ty[1].Y, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
             else if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != BrushKind.None))
             {
-                DrawPolyline(drawLeft, drawRight, drawTop, drawBottom, selectedObject.PenWidth, ellipseAngle, selectedObject.Kind, refresh);
+                DrawPolyline(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
             else
             {
-                DrawPolyline(drawLeft, drawRight, drawTop, drawBottom, selectedObject.PenWidth, currentAngle, selectedObject.Kind, refresh);
+                DrawPolyline(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
 
             // Text and picture layout needs innerRectangle, so it must run after the frame is
             // computed; modes 99 and 10 skip it.
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (editMode != 99 && editMode != 10)
+                if (ux != 99 && ux != 10)
                 {
-                    ResizeText(g, selectedObject, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, currentAngle, refresh, objectCount - 1);
+                    DrawTextObject(g, selectedObject, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, ve, refresh, xp - 1);
                 }
             }
             if (selectedObject.Kind == KindOfEdit.Image)
             {
-                if (editMode != 99 && editMode != 10)
+                if (ux != 99 && ux != 10)
                 {
-                    DrawRectangleEllipseImage(g, selectedObject, objectCount - 1, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, currentAngle, refresh);
+                    DrawImageObject(g, selectedObject, xp - 1, innerRectangle.Left, innerRectangle.Right, innerRectangle.Top, innerRectangle.Bottom, ve, refresh);
                 }
             }
 
             // The frame is turned back to screen coordinates before it is drawn.
-            float left = ts.GetLeftX(selectRectangle.Left);
-            float right = ts.GetLeftX(selectRectangle.Right);
-            float top = ts.GetTopY(selectRectangle.Top);
-            float bottom = ts.GetTopY(selectRectangle.Bottom);
+            float left = ts.GetLeftX(um.Left);
+            float right = ts.GetLeftX(um.Right);
+            float top = ts.GetTopY(um.Top);
+            float bottom = ts.GetTopY(um.Bottom);
 
-            if (refresh == false && hideFrame == false)
+            if (refresh == false && xq == false)
             {
-                DrawPolyline(g, selectedObject.Kind, left, right, top, bottom);
+                DrawSelectionFrame(g, selectedObject.Kind, left, right, top, bottom);
             }
         }
         #endregion

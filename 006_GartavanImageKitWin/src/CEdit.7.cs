@@ -38,10 +38,10 @@ namespace Gartavan.ImageKit.Win
 
                     if (useOutputScale)
                     {
-                        pt[0].X = ts.bx(ub, tp.mx.aow);
-                        pt[0].Y = ts.bz(ud, tp.mx.aow);
-                        pt[1].X = ts.bx(uc, tp.mx.aow);
-                        pt[1].Y = ts.bz(ue, tp.mx.aow);
+                        pt[0].X = ts.bw(ub, tp.mx.aow);
+                        pt[0].Y = ts.bx(ud, tp.mx.aow);
+                        pt[1].X = ts.bw(uc, tp.mx.aow);
+                        pt[1].Y = ts.bx(ue, tp.mx.aow);
                     }
                     else
                     {
@@ -283,8 +283,8 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 else
                                 {
-                                    pt[i].X = ts.bx(tz[index][i].X, tp.mx.aow);
-                                    pt[i].Y = ts.bz(tz[index][i].Y, tp.mx.aow);
+                                    pt[i].X = ts.bw(tz[index][i].X, tp.mx.aow);
+                                    pt[i].Y = ts.bx(tz[index][i].Y, tp.mx.aow);
                                 }
                             }
 
@@ -993,8 +993,8 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        pt[i].X = ts.bx(tx[index].DrawPoints[i].X, tp.mx.aow);
-                        pt[i].Y = ts.bz(tx[index].DrawPoints[i].Y, tp.mx.aow);
+                        pt[i].X = ts.bw(tx[index].DrawPoints[i].X, tp.mx.aow);
+                        pt[i].Y = ts.bx(tx[index].DrawPoints[i].Y, tp.mx.aow);
                     }
 
                 }

@@ -259,5 +259,17 @@ namespace Gartavan.ImageKit.Win
         internal int[] acr, acs;
         internal int acv;
         internal float ada;
+
+        // State that only CEdit.19's commit and frame routines keep.
+        private RectangleF innerRectangle;
+        private double widthAngle, heightAngle;
+        private float boundLeft, boundTop, boundRight, boundBottom;
+        private bool isTextEditing, isCreating, isMouseMoved, isDrawing;
+        private int assistantMode;
+        private bool hasBackgroundImage;
+        private bool textEffectEnabled;
+        private bool textAsImage;
+        private bool pointsChanged;
+        private int startX, startY;
     }
 }

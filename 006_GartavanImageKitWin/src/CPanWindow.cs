@@ -50,6 +50,11 @@ namespace Gartavan.ImageKit.Win {
 		/// 缩放比率
 		/// </summary>
 		internal double RatioOfSize;
+		/// <summary>
+		/// 注释编辑器在预览窗口上绘制时使用的缩放比率（即 RatioOfSize）
+		/// </summary>
+		internal double aow { get { return RatioOfSize; } }
+		internal double m_dSpinRatio { get { return RatioOfSize; } }
 
 		/// <summary>
 		/// 方框左位置

@@ -7,7 +7,7 @@ namespace CropTools
 	/// 控件显示区坐标与图像坐标的换算。图像在屏幕上的原点是 Panel_rect 减去滚动量，
 	/// 比例是实际绘制的比例 fZoomRatioX/fZoomRatioY。
 	/// </summary>
-	internal class CoordinateMapper : IDisposable
+	internal partial class CoordinateMapper : IDisposable
 	{
 		private Gartavan.ImageKit.Win.ImageKit imageKit;
 

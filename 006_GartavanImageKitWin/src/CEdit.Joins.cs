@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace Gartavan.ImageKit.Win
+{
+    /// <summary>
+    /// Methods called under other names than the ones they are written under: each forwards to its
+    /// written body.
+    /// </summary>
+    public partial class CEdit
+    {
+        // Per-object painters (CEdit.7 paint dispatch)
+        private void agr(Graphics g, EDIT_OBJECT eo, float left, float right, float top, float bottom, float angle, bool isLast, int index) { DrawRectangle(g, eo, left, right, top, bottom, angle, isLast, index); }
+        private void ags(Graphics g, EDIT_OBJECT eo, float left, float right, float top, float bottom, float angle, bool isLast, int index) { DrawElipse(g, eo, left, right, top, bottom, angle, isLast, index); }
+        private void agt(Graphics g, EDIT_OBJECT eo, float left, float right, float top, float bottom, float angle, bool isPreview, int index) { DrawTextObject(g, eo, left, right, top, bottom, angle, isPreview, index); }
+        private void agr(Graphics g, EDIT_OBJECT eo, int imageIndex, float left, float right, float top, float bottom, float angle, bool isPreview) { DrawImageObject(g, eo, imageIndex, left, right, top, bottom, angle, isPreview); }
+        private void ags(Graphics g, EDIT_OBJECT eo, Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirst, bool isLast, bool isOutput, int index) { agr(g, eo, points, kind, factor, isSegment, isFirst, isLast, isOutput, index); }
+
+        // Fonts and brushes
+        private Font agr(string family, float size, bool bold, bool italic, bool underline, bool strikeout, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
+        private Font GetFont(string family, float size, bool bold, bool italic, bool underline, bool strikeout, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
+        private Brush agr(KindOfBrush kind, HatchStyle hatch, Color c1, Color c2, float x, float y, float w, float h, LinearGradientMode mode, int imageIndex, bool test) { return CreateBrush(kind, hatch, c1, c2, x, y, w, h, mode, imageIndex, test); }
+        private Brush GetCustomBrush(KindOfBrush kind, HatchStyle hatch, Color c1, Color c2, float x, float y, float w, float h, LinearGradientMode mode, int imageIndex, bool test) { return CreateBrush(kind, hatch, c1, c2, x, y, w, h, mode, imageIndex, test); }
+
+        // Hit tests, frames and handles
+        private bool agr(int index, float x, float y, KindOfEdit kind) { return IsInRectangle(index, x, y, kind); }
+        private bool agt(int index, float x, float y) { return HitTestRotatedEllipse(index, x, y); }
+        private bool agr(Graphics g, int index, float x, float y, KindOfEdit kind, bool drawOnly) { return HitTestObject(g, index, x, y, kind, drawOnly); }
+        private void agr(Graphics g, KindOfEdit kind, float left, float right, float top, float bottom) { DrawSelectionFrame(g, kind, left, right, top, bottom); }
+        private void agr(Graphics g, int index) { DrawPointHandles(g, index); }
+
+        // Objects, frames and bounds
+        private void agr(Point[] points, KindOfEdit kind) { AddLineObject(points, kind); }
+        private void agr(double x1, double x2, double y1, double y2, int width, double angle, KindOfEdit kind, bool refresh) { DrawPolyline(x1, x2, y1, y2, width, angle, kind, refresh); }
+        private void agr(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
+        private void GetEditObjectRegion(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
+        private void GetEditObjectRegion(List<Point> points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
+        private void GetObjectSize(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
+        private void GetRectanglePoints(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
+        private void agr(int index, List<Point> corners, float angle) { RotateBounds(index, corners, angle); }
+        private bool GetFlipHoriPoint(bool scaled, ref float angle, ref PointF center) { return TryGetRotation(scaled, ref angle, ref center); }
+        private void rect(int index, int x, int y, ref int left, ref int right, ref int top, ref int bottom) { agr(index, x, y, ref left, ref right, ref top, ref bottom); }
+        private bool brm(KindOfEdit kind) { return IsLineKind(kind); }
+
+        // Group resize by kind (CEdit.13) and single-object resize dispatch (CEdit.10 A)
+        private List<Point> brr(int index, int x, int y) { return AdjustEditObjectPoints(index, x, y); }
+        private List<Point> agu(int index, int x, int y) { return GetRectVertex(index, x, y); }
+        private void c(int x, int y) { ResizeShape(x, y); }
+        private void B(int x, int y) { b(x, y); }
+        private void d(int x, int y) { MdModifyEditObj(x, y); }
+        private void C(int x, int y) { ResizeAnnotation(x, y); }
+        private void e(int x, int y) { RotateSelected(x, y); }
+
+        // Rotation of the selected object (SetSelectedObjectAngle)
+        private void bri(float angle) { SetLineAngle(angle); }
+        private void ags(float angle) { RotatePointsToAngle(angle); }
+
+        // Property setters of the selected object
+        private bool agt(Color borderColor) { return SetBorderColor(borderColor); }
+        private bool ApplySelectedObjectForeColor(Color c) { return SetSelectedObjectColor(c); }
+        private bool ApplySelectedObjectBackColor(Color c) { return SetSelectedObjectBackColor(c); }
+        private bool ApplySelectedObjectBorderColor(Color c) { return SetBorderColor(c); }
+        private bool ApplySelectedObjectDrawPoints(Point[] p) { return SetDrawPoints(p); }
+        private bool ApplySelectedObjectFontBold(bool v) { return SetFontBold(v); }
+        private bool ApplySelectedObjectFontItalic(bool v) { return SetFontItalic(v); }
+        private bool ApplySelectedObjectFontName(string v) { return SetFontName(v); }
+        private bool ApplySelectedObjectFontSize(float v) { return SetFontSize(v); }
+        private bool ApplySelectedObjectFontStrikeout(bool v) { return SetFontStrikeout(v); }
+        private bool ApplySelectedObjectFontUnderline(bool v) { return SetFontUnderline(v); }
+
+        // CEdit.2's names for the drawing-from-code bodies of CEdit.20
+        private bool NotAnnotation3_Line(Point[] points, KindOfEdit kind) { return brl(points, kind); }
+        private void Annotation3(Rectangle rect, KindOfEdit kind) { agr(rect, kind); }
+    }
+}
