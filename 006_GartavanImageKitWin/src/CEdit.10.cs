@@ -337,7 +337,7 @@ namespace Gartavan.ImageKit.Win
 				selectedObject = tx[index];
 				ve = tx[index].Angle;
 				//椭圆图元和椭圆图章的定界矩形角度
-				if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.Hollow))
+				if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None))
 				{
 					// An ellipse looks the same after a 180 degree turn, so angles in (180, 270]
 					// and [-270, -180) are folded back by 180 before vg is reduced mod 360. For

@@ -44,12 +44,12 @@ namespace Gartavan.ImageKit.Win
                 // crossed to the other side from the press point, 180 is added so the sweep stays
                 // continuous. For example, a press at slope 45 and a mouse on the far side at
                 // slope 45 becomes 225, a half turn.
-                if ((selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp || (selectedObject.BrushKind != KindOfBrush.Empty && selectedObject.Kind != KindOfEdit.Polygon && selectedObject.Kind != KindOfEdit.Pen)) && Math.Sign(Convert.ToDouble(ts.bu(start.X)) - Convert.ToDouble(center.X)) != Math.Sign(Convert.ToDouble(ts.bu(mouseX)) - Convert.ToDouble(center.X)))
+                if ((selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp || (selectedObject.BrushKind != KindOfBrush.None && selectedObject.Kind != KindOfEdit.Polygon && selectedObject.Kind != KindOfEdit.Pen)) && Math.Sign(Convert.ToDouble(ts.bu(start.X)) - Convert.ToDouble(center.X)) != Math.Sign(Convert.ToDouble(ts.bu(mouseX)) - Convert.ToDouble(center.X)))
                 {
                     currentAngle += 180D;
                 }
             }
-            else if (selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp || selectedObject.BrushKind != KindOfBrush.Empty)
+            else if (selectedObject.Kind == KindOfEdit.Image || selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp || selectedObject.BrushKind != KindOfBrush.None)
             {
                 // The mouse is exactly on the vertical through the centre, so the quadrant is
                 // taken from the press side and the mouse's vertical side.
@@ -77,7 +77,7 @@ namespace Gartavan.ImageKit.Win
             if (yo || ys)
             {
                 RectangleF bounds = new RectangleF(0, 0, 0, 0);
-                if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.Empty)
+                if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None)
                 {
                     // For elliptical shapes, angles past a half turn are folded back by 180, since
                     // an ellipse rotated by 180 looks the same. For example, 200 becomes 20 and
@@ -109,7 +109,7 @@ namespace Gartavan.ImageKit.Win
             }
             ve += (float)vf;
             // vg is recomputed from the updated ve so it always matches the stored angle.
-            if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.Empty)
+            if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None)
             {
                 if (ve > 180 && ve <= 270)
                 {

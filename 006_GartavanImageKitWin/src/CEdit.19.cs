@@ -294,7 +294,7 @@ namespace Gartavan.ImageKit.Win
             // For unfilled shapes turned between 45 and 135 degrees either way, width and height
             // are swapped around the center and the angle is moved by 90, so the stored angle
             // stays within -45..45 or beyond 135.
-            if (kind != KindOfEdit.Image && eo.BrushKind == BrushKind.None)
+            if (kind != KindOfEdit.Image && eo.BrushKind == KindOfBrush.None)
             {
                 // For example, a box 100 wide and 40 tall centered at (50,20) at 60 degrees
                 // becomes 40 wide and 100 tall at 150 degrees... rather the angle drops to -30,
@@ -821,7 +821,7 @@ namespace Gartavan.ImageKit.Win
             // Modes 50 to 59 rotate; unfilled shapes turned between 45 and 135 degrees either way
             // get width and height swapped and their angle moved by 90, as when they are first
             // created.
-            if (ux >= 50 && ux < 60 && eo.Kind != KindOfEdit.Image && eo.BrushKind == BrushKind.None)
+            if (ux >= 50 && ux < 60 && eo.Kind != KindOfEdit.Image && eo.BrushKind == KindOfBrush.None)
             {
                 PointF p = new PointF((float)(minX + (maxX - minX) / 2.0), (float)(minY + (maxY - minY) / 2.0));
                 double RadiusX = (maxX - minX) / 2.0;
@@ -1377,7 +1377,7 @@ namespace Gartavan.ImageKit.Win
             {
                 DrawPolyline(ty[0].X, ty[1].X, ty[0].Y, ty[1].Y, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
-            else if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != BrushKind.None))
+            else if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None))
             {
                 DrawPolyline(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }

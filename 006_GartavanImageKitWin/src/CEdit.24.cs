@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit.Win
 
                 if(txt.Length == 0)
                 {
-                    txt = this.aa.ag.bjj();
+                    txt = aa.ag.bjj();
                 }
 
                 Size textSize = TextRenderer.MeasureText(txt, wb.Font);

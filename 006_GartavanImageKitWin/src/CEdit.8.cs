@@ -368,7 +368,7 @@ namespace Gartavan.ImageKit.Win
             if (kind == KindOfEdit.Image)
             {
                 editObject.ImageFileName = xb;
-                editObject.RefinePasteImage = yy;
+                editObject.RefinePasteImage = showProperty;
             }
             else
             {
@@ -688,7 +688,7 @@ namespace Gartavan.ImageKit.Win
             // top-left and rectangular.
             if (editObject.Kind == KindOfEdit.Stamp)
             {
-                editObject.TextAlign = xx;
+                editObject.TextAlign = align;
                 editObject.BorderShape = xw;
             }
             else
@@ -820,7 +820,7 @@ namespace Gartavan.ImageKit.Win
                         // box. A zero-height image would make this infinite.
                         entry.AspectRatio = image.Width * 1D / image.Height;
 
-                        if (yy)
+                        if (showProperty)
                         {
                             // The bitmap is resized to the object box. A zero-width or zero-height
                             // box throws here, and the catch then substitutes the placeholder.
@@ -875,7 +875,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 entry.AspectRatio = image.Width * 1D / image.Height;
 
-                                if (kind == KindOfEdit.Image && yy)
+                                if (kind == KindOfEdit.Image && showProperty)
                                 {
                                     entry.Image = new Bitmap(image, new System.Drawing.Size(width, height));
                                 }

@@ -389,9 +389,9 @@ namespace Gartavan.ImageKit.Win
 				// Stamps and filled ellipses (brush not Pen) are padded by exactly half the pen. A
 				// filled ellipse is always padded, and a stamp only with a border. Other shapes
 				// get at least 3 units.
-				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.Pen))
+				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 				{
-					if (this.tx[index].Border || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.Pen))
+					if (this.tx[index].Border || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 					{
 						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
 						padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
@@ -433,7 +433,7 @@ namespace Gartavan.ImageKit.Win
 				// For these kinds an angle in 180..270, or -180..-270, is moved back by half a
 				// turn. The outline is symmetric under a half turn, so the bounds stay the same
 				// while the angle falls in the range the branches below expect.
-				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.Pen))
+				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 				{
 					if (shapeAngle > 180f && shapeAngle <= 270f)
 					{

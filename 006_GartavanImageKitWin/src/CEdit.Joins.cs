@@ -73,5 +73,50 @@ namespace Gartavan.ImageKit.Win
         // CEdit.2's names for the drawing-from-code bodies of CEdit.20
         private bool NotAnnotation3_Line(Point[] points, KindOfEdit kind) { return brl(points, kind); }
         private void Annotation3(Rectangle rect, KindOfEdit kind) { agr(rect, kind); }
+
+        // Bounds of point sets into ug..uj, of one object, and the line selection frame
+        private void brf(Point[] points) { GetBounds(points); }
+        private void agr(List<Point> points) { GetBounds(points); }
+        private void agr(List<Point> points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
+        private void agz(int index) { GetObjectBounds(index); }
+        private void brq(int x1, int x2, int y1, int y2, int width, bool doubleLine) { GetDrawRectangle(x1, x2, y1, y2, width, doubleLine); }
+
+        // Group members: resize by kind, rotate
+        private void brs(int index, int x, int y) { ResizeGroupMember(index, x, y); }
+        private void brt(int i, int x, int y) { AddRotatedObjectPoints(i, x, y); }
+
+        // Objects from code and from the clipboard
+        private void agr(KindOfEdit kind) { AddShapeObject(kind); }
+        private bool agr(Point[] points) { return SetDrawPoints(points); }
+        private bool agr(int[] indexes) { return SelectMultiObjects(indexes); }
+        private void ags(KindOfEdit kind, string fileName, Point[] points) { AddObjectImages(kind, fileName, points); }
+
+        // Tracking points, frames, multi-lines and fan lines in the paint path
+        private bool agr(Graphics g, bool isPreview) { return DrawTrackingPoints(g, isPreview); }
+        private void agq(Graphics g, bool refresh) { DrawPolyline(g, refresh); }
+        private void agr(Graphics g, EDIT_OBJECT eo, bool isPreview) { DrawMultiLinesPreview(g, eo, isPreview); }
+        private void agr(Graphics g, EDIT_OBJECT eo) { AddMultiLines(g, eo); }
+        private bool E() { return CalculateFanBaseLine(); }
+        private void agv(Graphics g) { PaintFanPreview(g); }
+        private void agq(Graphics g) { RenderFan(g); }
+
+        // Text box and selection state (CEdit.4 and CEdit.7 bodies)
+        private void i() { U(); }
+        private void Q() { AddTextObject(); }
+        private void n() { EndTextEdit(); }
+        private void TextBoxOff() { EndTextEdit(); }
+        private void J() { ClearEditObject(); }
+        private void L() { ClearSelection(); }
+        private void Deselect() { ClearSelection(); }
+        private void m() { ClearDrawPoints(); }
+        private void M() { ResetMouseState(); }
+        private void K() { ResetEditState(); }
+        private void CtxtControl() { s(); }
+        private Color bre(Color color) { return InvertColor(color); }
+        private void agr(List<EDIT_OBJECT> objects, bool includePenWidth) { GetBounds(objects, includePenWidth); }
+        private bool agr(Point[] p, KindOfEdit kind, bool pasteImageApplyRefine, bool textApplyRefine) { return RefineObject(p, kind, pasteImageApplyRefine, textApplyRefine); }
+        private bool ags(KindOfEdit kind) { return IsMultiPointKind(kind); }
+        private bool d() { return ClipboardHasFiles(); }
+        private void h() { ClearAllObjects(); }
     }
 }

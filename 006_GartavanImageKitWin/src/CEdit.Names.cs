@@ -71,7 +71,6 @@ namespace Gartavan.ImageKit.Win
         internal int aew { get { return desiredCropY; } set { desiredCropY = value; } }
         internal int aex { get { return decorationSize; } set { decorationSize = value; } }
         internal LinearGradientMode aez { get { return gradientMode2; } set { gradientMode2 = value; } }
-        internal float afa { get { return workFloat4; } set { workFloat4 = value; } }
         internal bool afq { get { return optionFlag10; } set { optionFlag10 = value; } }
         internal bool afs { get { return optionFlag11; } set { optionFlag11 = value; } }
         internal bool aft { get { return optionFlag12; } set { optionFlag12 = value; } }
@@ -220,14 +219,22 @@ namespace Gartavan.ImageKit.Win
         internal CoordinateMapper ts { get { return _ik.lc; } }
 
         /// <summary>Annotation XML writer/reader, line property dialog.</summary>
-        internal EditXmlSerializer tr;
+        internal EditXmlSerializer tr
+        {
+            get
+            {
+                if (xmlSerializer == null) xmlSerializer = new EditXmlSerializer(_ik);
+                return xmlSerializer;
+            }
+        }
+        private EditXmlSerializer xmlSerializer;
         internal aa.B tt;
         /// <summary>Group-resize frame (acb), its start size and position (acc..acf), aspect ratio (aci).</summary>
         internal Rectangle acb;
         internal int acc, acd, ace, acf;
         internal double aci;
         internal string abq;
-        internal int abz;
+        internal double abz;
         internal EDIT_OBJECT aca;
         internal List<float> acg;
         internal double acm;
@@ -259,6 +266,9 @@ namespace Gartavan.ImageKit.Win
         internal int[] acr, acs;
         internal int acv;
         internal float ada;
+        internal int afa;
+        /// <summary>Backing flags of the TextDialog ForeColor/BackColor/BorderColor Visible/Enabled properties (CEdit.21).</summary>
+        internal bool V, w, W, x, X, y;
 
         // State that only CEdit.19's commit and frame routines keep.
         private RectangleF innerRectangle;

@@ -954,7 +954,7 @@ namespace Gartavan.ImageKit.Win
                         (((selectedObject.Kind == KindOfEdit.Rectangle || selectedObject.Kind == KindOfEdit.RoundRectangle || brm(selectedObject.Kind) || selectedObject.Kind == KindOfEdit.Text || 
                         (selectedObject.Kind == KindOfEdit.Stamp && (selectedObject.BorderShape == Shape.Rectangle || selectedObject.BorderShape == Shape.RoundRectangle)) || selectedObject.Kind == KindOfEdit.Image) &&
                         agr(xp - 1, x, y, selectedObject.Kind)) || ((selectedObject.Kind == KindOfEdit.Ellipse || 
-                        (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && agt(xp - 1, x, y)))
+                        (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && HitTestRotatedEllipse(xp - 1, x, y)))
                     )
             {
                 tp.Cursor = tp.pg;

@@ -89,5 +89,10 @@ namespace Gartavan.ImageKit.Win
 		/// File-type check of the property dialogs: mu.ame.GetImageFileType(path, 0).
 		/// </summary>
 		internal CFile mu { get { return file; } }
+
+		/// <summary>
+		/// Effect object the annotation burn-in crops and converts with.
+		/// </summary>
+		internal CEffect mt { get { return effect; } }
 	}
 }

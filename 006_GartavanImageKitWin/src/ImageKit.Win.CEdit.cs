@@ -887,7 +887,7 @@ namespace Gartavan.ImageKit.Win
             {
                 // If the family or size is rejected, the default family at 16 pixels is used,
                 // scaled the same way and keeping the style.
-                font = new Font(g.m_strDefaultFontFamily, (float)(16 * dSpinRaio), style, GraphicsUnit.Pixel);
+                font = new Font(aa.MenuText.Ү(), (float)(16 * dSpinRaio), style, GraphicsUnit.Pixel);
             }
 
             return font;

@@ -17,5 +17,6 @@ namespace Gartavan.ImageKit.Win
         HatchBrush,
         LinearGradientBrush,
         TextureBrush,
+        None,
     }
 }

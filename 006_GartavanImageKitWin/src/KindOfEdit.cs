@@ -22,6 +22,9 @@ namespace Gartavan.ImageKit.Win
 		Image,
         RoundRectangle,
         Stamp,
+        Edit,
+        Angle,
+        Highlight,
         /// <summary>
         /// None is set to 99 apart from the drawing kinds, so new kinds can be added before it
         /// without renumbering it.
