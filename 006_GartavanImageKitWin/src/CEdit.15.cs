@@ -17,13 +17,13 @@ namespace Gartavan.ImageKit.Win
         /// Computes the outline of edit object ID after its resize handle is dragged to the canvas
         /// point (X, Y). The result has one point per entry of DrawPoints, in the same order. Each
         /// point is stretched from the edge or corner opposite the handle, so that edge stays
-        /// fixed. ExtendCtrlType selects the handle: 21/22 are left/right middle, 31/32 are
+        /// fixed. ux selects the handle: 21/22 are left/right middle, 31/32 are
         /// top/bottom middle, and 41..44 are the corners. Any other value returns an empty list.
         /// </summary>
         private List<System.Drawing.Point> AdjustEditObjectPoints(int ID, int X, int Y)
         {
 
-            EDIT_OBJECT editObj = this.EdObjList[ID];
+            EDIT_OBJECT editObj = this.tx[ID];
             List<System.Drawing.Point> ctrlPoints = new List<System.Drawing.Point>();
             List<System.Drawing.Point> adjustedPoints = new List<System.Drawing.Point>();
 
@@ -57,7 +57,7 @@ namespace Gartavan.ImageKit.Win
 
             // The handle position when the drag started, in canvas coordinates. The Shift branches
             // measure the drag distance from this point.
-            System.Drawing.Point oldCtrlPoint = this.CanvasState.CtrlPoints;
+            System.Drawing.Point oldCtrlPoint = tp.lo;
             double sideX = 0;
             double sideY = 0;
             double calcOffSetX = 0;
@@ -65,26 +65,26 @@ namespace Gartavan.ImageKit.Win
             double adjdtedWdith = 0;
             float adjustHeightTmp = 0;
 
-            switch (this.ExtendCtrlType)
+            switch (this.ux)
             {
                 case 21://左中
                     // The 10 shifts the pointer inward, to the edge that the handle sits beside.
                     // The Shift branches subtract the same 10 before converting back, so both
                     // sides of the conversion must keep the same offset.
-                    calcX = this.CoordConverter.CoordinateToPhysicalX((float)X) + 10;
+                    calcX = this.ts.bu((float)X) + 10;
                     // Without BeyondBound, the left edge may not pass Right minus the smaller of
-                    // Width and BorderMaxWidth. So the width never falls below min(current width,
-                    // BorderMaxWidth). For example, with Right=300, Width=100 and
-                    // BorderMaxWidth=150, calcX is capped at 200, the current Left.
+                    // Width and acc. So the width never falls below min(current width,
+                    // acc). For example, with Right=300, Width=100 and
+                    // acc=150, calcX is capped at 200, the current Left.
                     if (!this.BeyondBound)
                     {
-                        if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
+                        if (acb.Width < acc && calcX >= acb.Right - acb.Width)
                         {
                             calcX = acb.Right - acb.Width;
                         }
-                        else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
+                        else if (acb.Width >= acc && calcX >= acb.Right - acc)
                         {
-                            calcX = acb.Right - BorderMaxWidth;
+                            calcX = acb.Right - acc;
                         }
                     }
 
@@ -106,9 +106,9 @@ namespace Gartavan.ImageKit.Win
                         AdjustWidth = 1;
                     }
                     // The stretch is accepted as is in three cases: BeyondBound is set, the object
-                    // is at least EditMinWidth and stays so, or the object was already narrower
-                    // than EditMinWidth and does not shrink further.
-                    if (this.BeyondBound || (CurrWidth >= this.EditMinWidth && AdjustWidth >= this.EditMinWidth) || (CurrWidth < this.EditMinWidth && AdjustWidth >= CurrWidth))
+                    // is at least ace and stays so, or the object was already narrower
+                    // than ace and does not shrink further.
+                    if (this.BeyondBound || (CurrWidth >= this.ace && AdjustWidth >= this.ace) || (CurrWidth < this.ace && AdjustWidth >= CurrWidth))
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
@@ -118,22 +118,22 @@ namespace Gartavan.ImageKit.Win
                     else
                     {
                         // Otherwise the stretched points are rescaled about AdjustRight, either
-                        // back to the starting width or up to EditMinWidth.
+                        // back to the starting width or up to ace.
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if (CurrWidth < this.EditMinWidth && AdjustWidth <= CurrWidth)
+                            if (CurrWidth < this.ace && AdjustWidth <= CurrWidth)
                             {
                                 // The object was already below the minimum, so it is held at its
                                 // starting width. Example: CurrWidth=8, AdjustWidth=4,
                                 // AdjustRight=100, X=98. The result is 100 - 2/4*8 = 96.
                                 pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * CurrWidth);
                             }
-                            else if (CurrWidth >= this.EditMinWidth && AdjustWidth <= this.EditMinWidth)
+                            else if (CurrWidth >= this.ace && AdjustWidth <= this.ace)
                             {
-                                // The result is exactly EditMinWidth wide, keeping each point's
-                                // relative position. Example: EditMinWidth=20, AdjustWidth=10,
+                                // The result is exactly ace wide, keeping each point's
+                                // relative position. Example: ace=20, AdjustWidth=10,
                                 // AdjustRight=100, X=95. The result is 100 - 5/10*20 = 90.
-                                pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * this.EditMinWidth);
+                                pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * this.ace);
                             }
                             // Y is taken unchanged from the original points; an edge handle
                             // changes only one axis.
@@ -144,18 +144,18 @@ namespace Gartavan.ImageKit.Win
                 case 22://右中
                     // Mirror of the left handle: the 10 is subtracted because the handle sits
                     // outside the right edge.
-                    calcX = this.CoordConverter.CoordinateToPhysicalX((float)X) - 10;
+                    calcX = this.ts.bu((float)X) - 10;
                     // The right edge may not go below Left plus the smaller of Width and
-                    // BorderMaxWidth.
+                    // acc.
                     if (!this.BeyondBound)
                     {
-                        if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
+                        if (acb.Width < acc && calcX <= acb.Left + acb.Width)
                         {
                             calcX = acb.Left + acb.Width;
                         }
-                        else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
+                        else if (acb.Width >= acc && calcX <= acb.Left + acc)
                         {
-                            calcX = acb.Left + BorderMaxWidth;
+                            calcX = acb.Left + acc;
                         }
                     }
 
@@ -172,7 +172,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         AdjustWidth = 1;
                     }
-                    if (this.BeyondBound || (CurrWidth >= this.EditMinWidth && AdjustWidth >= this.EditMinWidth) || (CurrWidth < this.EditMinWidth && AdjustWidth >= CurrWidth))
+                    if (this.BeyondBound || (CurrWidth >= this.ace && AdjustWidth >= this.ace) || (CurrWidth < this.ace && AdjustWidth >= CurrWidth))
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
@@ -183,15 +183,15 @@ namespace Gartavan.ImageKit.Win
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if (CurrWidth < this.EditMinWidth && AdjustWidth <= CurrWidth)
+                            if (CurrWidth < this.ace && AdjustWidth <= CurrWidth)
                             {
                                 // Rescaled about AdjustLeft, so the left edge stays fixed while
                                 // the width returns to CurrWidth.
                                 pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * CurrWidth);
                             }
-                            else if (CurrWidth >= this.EditMinWidth && AdjustWidth <= this.EditMinWidth)
+                            else if (CurrWidth >= this.ace && AdjustWidth <= this.ace)
                             {
-                                pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * this.EditMinWidth);
+                                pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * this.ace);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(pointerX, PointArray[i].Y));
                         }
@@ -199,17 +199,17 @@ namespace Gartavan.ImageKit.Win
                     break;
                 case 31://上中
                     // Vertical counterpart of the left handle. Height is clamped against
-                    // BorderMaxHeight, and Bottom is the fixed edge.
-                    calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) + 10;
+                    // acd, and Bottom is the fixed edge.
+                    calcY = this.ts.bv((float)Y) + 10;
                     if (!this.BeyondBound)
                     {
-                        if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
+                        if (acb.Height < acd && calcY >= acb.Bottom - acb.Height)
                         {
                             calcY = acb.Bottom - acb.Height;
                         }
-                        else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
+                        else if (acb.Height >= acd && calcY >= acb.Bottom - acd)
                         {
-                            calcY = acb.Bottom - BorderMaxHeight;
+                            calcY = acb.Bottom - acd;
                         }
                     }
                     for (int i = 0; i < PointArray.Length; i++)
@@ -227,8 +227,8 @@ namespace Gartavan.ImageKit.Win
                         AdjustHeight = 1;
                     }
                     // The same three acceptance cases as for width, applied to height against
-                    // EditMinHeight.
-                    if (this.BeyondBound || (CurrHeight >= this.EditMinHeight && AdjustHeight >= this.EditMinHeight) || (CurrHeight < this.EditMinHeight && AdjustHeight >= CurrHeight))
+                    // acf.
+                    if (this.BeyondBound || (CurrHeight >= this.acf && AdjustHeight >= this.acf) || (CurrHeight < this.acf && AdjustHeight >= CurrHeight))
                     {
 
                         for (int i = 0; i < PointArray.Length; i++)
@@ -240,14 +240,14 @@ namespace Gartavan.ImageKit.Win
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if (CurrHeight < this.EditMinHeight && AdjustHeight <= CurrHeight)
+                            if (CurrHeight < this.acf && AdjustHeight <= CurrHeight)
                             {
                                 // Held at the starting height, rescaled about AdjustBottom.
                                 pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * CurrHeight);
                             }
-                            else if (CurrHeight >= this.EditMinHeight && AdjustHeight <= this.EditMinHeight)
+                            else if (CurrHeight >= this.acf && AdjustHeight <= this.acf)
                             {
-                                pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * this.EditMinHeight);
+                                pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * this.acf);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(PointArray[i].X, pointerY));
                         }
@@ -256,16 +256,16 @@ namespace Gartavan.ImageKit.Win
                     break;
                 case 32://下中
                     // Vertical counterpart of the right handle; Top is the fixed edge.
-                    calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) - 10;
+                    calcY = this.ts.bv((float)Y) - 10;
                     if (!this.BeyondBound)
                     {
-                        if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
+                        if (acb.Height < acd && calcY <= acb.Top + acb.Height)
                         {
                             calcY = acb.Top + acb.Height;
                         }
-                        else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
+                        else if (acb.Height >= acd && calcY <= acb.Top + acd)
                         {
-                            calcY = acb.Top + BorderMaxHeight;
+                            calcY = acb.Top + acd;
                         }
                     }
 
@@ -282,7 +282,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         AdjustHeight = 1;
                     }
-                    if (this.BeyondBound || (CurrHeight >= this.EditMinHeight && AdjustHeight >= this.EditMinHeight) || (CurrHeight < this.EditMinHeight && AdjustHeight >= CurrHeight))
+                    if (this.BeyondBound || (CurrHeight >= this.acf && AdjustHeight >= this.acf) || (CurrHeight < this.acf && AdjustHeight >= CurrHeight))
                     {
 
                         for (int i = 0; i < PointArray.Length; i++)
@@ -294,14 +294,14 @@ namespace Gartavan.ImageKit.Win
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if (CurrHeight < this.EditMinHeight && AdjustHeight <= CurrHeight)
+                            if (CurrHeight < this.acf && AdjustHeight <= CurrHeight)
                             {
                                 // Rescaled about AdjustTop, so the top edge stays fixed.
                                 pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * CurrHeight);
                             }
-                            else if (CurrHeight >= this.EditMinHeight && AdjustHeight <= this.EditMinHeight)
+                            else if (CurrHeight >= this.acf && AdjustHeight <= this.acf)
                             {
-                                pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * this.EditMinHeight);
+                                pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * this.acf);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(PointArray[i].X, pointerY));
                         }
@@ -310,60 +310,60 @@ namespace Gartavan.ImageKit.Win
                 case 41://左上
                     // Top-left corner: Right and Bottom stay fixed, and both axes follow the
                     // pointer.
-                    calcX = this.CoordConverter.CoordinateToPhysicalX((float)X) + 10;
-                    calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) + 10;
+                    calcX = this.ts.bu((float)X) + 10;
+                    calcY = this.ts.bv((float)Y) + 10;
                     // With Shift held, width and height change together so that width/height stays
-                    // ActualEditOffSetRatio. A ratio of 1 or more is driven by width, and a
+                    // aci. A ratio of 1 or more is driven by width, and a
                     // smaller ratio by height.
-                    if (this.PressShift)
+                    if (this.ach)
                     {
-                        if (this.ActualEditOffSetRatio >= 1)
+                        if (this.aci >= 1)
                         {
                             // Each clamp moves calcX and calcY together, so the capped corner
                             // still lies on the ratio line. Here the new width is min(Width,
-                            // BorderMaxWidth) and the height is that width divided by the ratio.
-                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
+                            // acc) and the height is that width divided by the ratio.
+                            if (acb.Width < acc && calcX >= acb.Right - acb.Width)
                             {
                                 calcX = acb.Right - acb.Width;
-                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Bottom - acb.Width / this.aci);
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX >= acb.Right - acc)
                             {
-                                calcX = acb.Right - BorderMaxWidth;
-                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - acc;
+                                calcY = (float)(acb.Bottom - acc / this.aci);
                             }
                             // The second clamp checks Y against the same limit. Dragging only
                             // vertically past the limit therefore also snaps X, keeping the pair
                             // consistent.
-                            if (acb.Width < BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - acb.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < acc && calcY >= Convert.ToInt32(acb.Bottom - acb.Width / this.aci))
                             {
-                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Bottom - acb.Width / this.aci);
                                 calcX = acb.Right - acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= acc && calcY >= Convert.ToInt32(acb.Bottom - acc / this.aci))
                             {
-                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = acb.Right - BorderMaxWidth;
+                                calcY = (float)(acb.Bottom - acc / this.aci);
+                                calcX = acb.Right - acc;
                             }
                             // Converted back to canvas coordinates, with the inward 10 removed, so
                             // the drag can be compared with oldCtrlPoint in the same space.
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
+                            sideX = this.ts.bw(calcX - 10);
+                            sideY = this.ts.bx(calcY - 10);
                             // Drag distance in each axis, divided by the zoom. X is weighted by
                             // Width/(Width+Height) and Y by Height/(Width+Height), so a diagonal
                             // drag counts both axes in proportion. Example: Width=200, Height=100,
                             // zoom 1, a drag of 30 left and 15 up. This gives 30*2/3 + 15*1/3 =
                             // 25.
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             // The new width is the old width plus the weighted drag, for example
                             // 200 + 25 = 225. The height is derived from it (225/2 = 112.5 at
                             // ratio 2), so the ratio holds up to rounding.
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith / this.aci);
 
                             for (int i = 0; i < PointArray.Length; i++)
                             {
@@ -377,42 +377,42 @@ namespace Gartavan.ImageKit.Win
                         else
                         {
                             // With a ratio below 1, height drives the resize: the limit is
-                            // min(Height, BorderMaxHeight) and the matching X is that height times
+                            // min(Height, acd) and the matching X is that height times
                             // the ratio.
-                            if (acb.Height < BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - acb.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < acd && calcX >= Convert.ToInt32(acb.Right - acb.Height * this.aci))
                             {
-                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Right - acb.Height * this.aci);
                                 calcY = acb.Bottom - acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= acd && calcX >= Convert.ToInt32(acb.Right - acd * this.aci))
                             {
-                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = acb.Bottom - BorderMaxHeight;
+                                calcX = (float)(acb.Right - acd * this.aci);
+                                calcY = acb.Bottom - acd;
                             }
 
-                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
+                            if (acb.Height < acd && calcY >= acb.Bottom - acb.Height)
                             {
                                 calcY = acb.Bottom - acb.Height;
-                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Right - acb.Height * this.aci);
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY >= acb.Bottom - acd)
                             {
-                                calcY = acb.Bottom - BorderMaxHeight;
-                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - acd;
+                                calcX = (float)(acb.Right - acd * this.aci);
                             }
 
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            sideX = this.ts.bw(calcX - 10);
+                            sideY = this.ts.bx(calcY - 10);
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             // In this branch adjdtedWdith holds the new height and adjustHeightTmp
                             // the new width (height * ratio). The names do not match their roles
                             // here.
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith * this.aci);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // Y is stretched by the new height and X by the derived width,
@@ -429,25 +429,25 @@ namespace Gartavan.ImageKit.Win
                         // handles, and the aspect ratio is not kept.
                         if (!this.BeyondBound)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
+                            if (acb.Width < acc && calcX >= acb.Right - acb.Width)
                             {
                                 calcX = acb.Right - acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX >= acb.Right - acc)
                             {
-                                calcX = acb.Right - BorderMaxWidth;
+                                calcX = acb.Right - acc;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
+                            if (acb.Height < acd && calcY >= acb.Bottom - acb.Height)
                             {
                                 calcY = acb.Bottom - acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY >= acb.Bottom - acd)
                             {
-                                calcY = acb.Bottom - BorderMaxHeight;
+                                calcY = acb.Bottom - acd;
                             }
                         }
                         for (int i = 0; i < PointArray.Length; i++)
@@ -488,33 +488,33 @@ namespace Gartavan.ImageKit.Win
                         // can be rescaled while the other keeps the stretched value.
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if ((CurrWidth >= this.EditMinWidth && AdjustWidth >= this.EditMinWidth) || (CurrWidth < this.EditMinWidth && AdjustWidth >= CurrWidth))
+                            if ((CurrWidth >= this.ace && AdjustWidth >= this.ace) || (CurrWidth < this.ace && AdjustWidth >= CurrWidth))
                             {
                                 pointerX = adjustedPoints[i].X;
                             }
-                            else if (CurrWidth < this.EditMinWidth && AdjustWidth <= CurrWidth)
+                            else if (CurrWidth < this.ace && AdjustWidth <= CurrWidth)
                             {
                                 // The width is held at its starting value, rescaled about
                                 // AdjustRight, which is the fixed side for this corner.
                                 pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * CurrWidth);
                             }
-                            else if (CurrWidth >= this.EditMinWidth && AdjustWidth <= this.EditMinWidth)
+                            else if (CurrWidth >= this.ace && AdjustWidth <= this.ace)
                             {
-                                pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * this.EditMinWidth);
+                                pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * this.ace);
                             }
-                            if ((CurrHeight >= this.EditMinHeight && AdjustHeight >= this.EditMinHeight) || (CurrHeight < this.EditMinHeight && AdjustHeight >= CurrHeight))
+                            if ((CurrHeight >= this.acf && AdjustHeight >= this.acf) || (CurrHeight < this.acf && AdjustHeight >= CurrHeight))
                             {
                                 pointerY = adjustedPoints[i].Y;
                             }
-                            else if (CurrHeight < this.EditMinHeight && AdjustHeight <= CurrHeight)
+                            else if (CurrHeight < this.acf && AdjustHeight <= CurrHeight)
                             {
                                 // The height is held at its starting value, rescaled about
                                 // AdjustBottom.
                                 pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * CurrHeight);
                             }
-                            else if (CurrHeight >= this.EditMinHeight && AdjustHeight <= this.EditMinHeight)
+                            else if (CurrHeight >= this.acf && AdjustHeight <= this.acf)
                             {
-                                pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * this.EditMinHeight);
+                                pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * this.acf);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }
@@ -523,44 +523,44 @@ namespace Gartavan.ImageKit.Win
                 case 42://右上
                     // Top-right corner as coded. X is shifted inward as for a left edge, and Y as
                     // for a bottom edge. X is anchored at Right and Y at Top.
-                    calcX = this.CoordConverter.CoordinateToPhysicalX((float)X) + 10;
-                    calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) - 10;
+                    calcX = this.ts.bu((float)X) + 10;
+                    calcY = this.ts.bv((float)Y) - 10;
 
-                    if (this.PressShift)
+                    if (this.ach)
                     {
-                        if (this.ActualEditOffSetRatio >= 1)
+                        if (this.aci >= 1)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
+                            if (acb.Width < acc && calcX >= acb.Right - acb.Width)
                             {
                                 calcX = acb.Right - acb.Width;
-                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Top + acb.Width / this.aci);
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX >= acb.Right - acc)
                             {
-                                calcX = acb.Right - BorderMaxWidth;
-                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Right - acc;
+                                calcY = (float)(acb.Top + acc / this.aci);
                             }
-                            if (acb.Width < BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + acb.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < acc && calcY <= Convert.ToInt32(acb.Top + acb.Width / this.aci))
                             {
-                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Top + acb.Width / this.aci);
                                 calcX = acb.Right - acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= acc && calcY <= Convert.ToInt32(acb.Top + acc / this.aci))
                             {
-                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = acb.Right - BorderMaxWidth;
+                                calcY = (float)(acb.Top + acc / this.aci);
+                                calcX = acb.Right - acc;
                             }
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            sideX = this.ts.bw(calcX - 10);
+                            sideY = this.ts.bx(calcY + 10);
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
                             // The Y drag is measured as sideY minus the old point, because here
                             // growth in Y is downward. The X term keeps the left-handle sign.
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith / this.aci);
 
                             for (int i = 0; i < PointArray.Length; i++)
                             {
@@ -576,36 +576,36 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Height-driven variant. Y is capped downward from Top, and X follows
                             // through the ratio.
-                            if (acb.Height < BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - acb.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < acd && calcX >= Convert.ToInt32(acb.Right - acb.Height * this.aci))
                             {
-                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Right - acb.Height * this.aci);
                                 calcY = acb.Top + acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcX >= Convert.ToInt32(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= acd && calcX >= Convert.ToInt32(acb.Right - acd * this.aci))
                             {
-                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = acb.Top + BorderMaxHeight;
+                                calcX = (float)(acb.Right - acd * this.aci);
+                                calcY = acb.Top + acd;
                             }
 
-                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
+                            if (acb.Height < acd && calcY <= acb.Top + acb.Height)
                             {
                                 calcY = acb.Top + acb.Height;
-                                calcX = (float)(acb.Right - acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Right - acb.Height * this.aci);
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY <= acb.Top + acd)
                             {
-                                calcY = acb.Top + BorderMaxHeight;
-                                calcX = (float)(acb.Right - BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + acd;
+                                calcX = (float)(acb.Right - acd * this.aci);
                             }
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX - 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            sideX = this.ts.bw(calcX - 10);
+                            sideY = this.ts.bx(calcY + 10);
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith * this.aci);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // Y is stretched from Top by the new height, and X from Right by
@@ -621,27 +621,27 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!this.BeyondBound)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX >= acb.Right - acb.Width)
+                            if (acb.Width < acc && calcX >= acb.Right - acb.Width)
                             {
                                 calcX = acb.Right - acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX >= acb.Right - BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX >= acb.Right - acc)
                             {
-                                calcX = acb.Right - BorderMaxWidth;
+                                calcX = acb.Right - acc;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            // Y may not go below Top plus min(Height, BorderMaxHeight). This is
+                            // Y may not go below Top plus min(Height, acd). This is
                             // the same rule as for the bottom handle.
-                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
+                            if (acb.Height < acd && calcY <= acb.Top + acb.Height)
                             {
                                 calcY = acb.Top + acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY <= acb.Top + acd)
                             {
-                                calcY = acb.Top + BorderMaxHeight;
+                                calcY = acb.Top + acd;
                             }
                         }
 
@@ -677,31 +677,31 @@ namespace Gartavan.ImageKit.Win
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if ((CurrWidth >= this.EditMinWidth && AdjustWidth >= this.EditMinWidth) || (CurrWidth < this.EditMinWidth && AdjustWidth >= CurrWidth))
+                            if ((CurrWidth >= this.ace && AdjustWidth >= this.ace) || (CurrWidth < this.ace && AdjustWidth >= CurrWidth))
                             {
                                 pointerX = adjustedPoints[i].X;
                             }
-                            else if (CurrWidth < this.EditMinWidth && AdjustWidth <= CurrWidth)
+                            else if (CurrWidth < this.ace && AdjustWidth <= CurrWidth)
                             {
                                 pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * CurrWidth);
                             }
-                            else if (CurrWidth >= this.EditMinWidth && AdjustWidth <= this.EditMinWidth)
+                            else if (CurrWidth >= this.ace && AdjustWidth <= this.ace)
                             {
-                                pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * this.EditMinWidth);
+                                pointerX = Convert.ToInt32(AdjustRight - (AdjustRight - adjustedPoints[i].X) / ((AdjustWidth * 1.0)) * this.ace);
                             }
-                            if ((CurrHeight >= this.EditMinHeight && AdjustHeight >= this.EditMinHeight) || (CurrHeight < this.EditMinHeight && AdjustHeight >= CurrHeight))
+                            if ((CurrHeight >= this.acf && AdjustHeight >= this.acf) || (CurrHeight < this.acf && AdjustHeight >= CurrHeight))
                             {
                                 pointerY = adjustedPoints[i].Y;
                             }
-                            else if (CurrHeight < this.EditMinHeight && AdjustHeight <= CurrHeight)
+                            else if (CurrHeight < this.acf && AdjustHeight <= CurrHeight)
                             {
                                 // The height is rescaled about AdjustTop, which is the fixed side
                                 // in this case.
                                 pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * CurrHeight);
                             }
-                            else if (CurrHeight >= this.EditMinHeight && AdjustHeight <= this.EditMinHeight)
+                            else if (CurrHeight >= this.acf && AdjustHeight <= this.acf)
                             {
-                                pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * this.EditMinHeight);
+                                pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * this.acf);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }
@@ -710,45 +710,45 @@ namespace Gartavan.ImageKit.Win
                 case 43://左下
                     // Bottom-left corner as coded. X is shifted as for a right edge, and Y as for
                     // a top edge. X is anchored at Left and Y at Bottom.
-                    calcX = this.CoordConverter.CoordinateToPhysicalX((float)X) - 10;
-                    calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) + 10;
+                    calcX = this.ts.bu((float)X) - 10;
+                    calcY = this.ts.bv((float)Y) + 10;
 
-                    if (this.PressShift)
+                    if (this.ach)
                     {
-                        if (this.ActualEditOffSetRatio >= 1)
+                        if (this.aci >= 1)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
+                            if (acb.Width < acc && calcX <= acb.Left + acb.Width)
                             {
                                 calcX = acb.Left + acb.Width;
-                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Bottom - acb.Width / this.aci);
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX <= acb.Left + acc)
                             {
-                                calcX = acb.Left + BorderMaxWidth;
-                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + acc;
+                                calcY = (float)(acb.Bottom - acc / this.aci);
                             }
-                            if (acb.Width < BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - acb.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < acc && calcY >= Convert.ToInt32(acb.Bottom - acb.Width / this.aci))
                             {
-                                calcY = (float)(acb.Bottom - acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Bottom - acb.Width / this.aci);
                                 calcX = acb.Left + acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcY >= Convert.ToInt32(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= acc && calcY >= Convert.ToInt32(acb.Bottom - acc / this.aci))
                             {
-                                calcY = (float)(acb.Bottom - BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = acb.Left + BorderMaxWidth;
+                                calcY = (float)(acb.Bottom - acc / this.aci);
+                                calcX = acb.Left + acc;
                             }
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
+                            sideX = this.ts.bw(calcX + 10);
+                            sideY = this.ts.bx(calcY - 10);
 
                             // The X drag is sideX minus the old point, so moving right grows the
                             // object. The Y drag keeps the top-handle sign.
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith / this.aci);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 // X is stretched from Left by the new width, and Y from Bottom by
@@ -763,36 +763,36 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Height-driven variant. X is capped at Left plus the height times the
                             // ratio.
-                            if (acb.Height < BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + acb.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < acd && calcX <= Convert.ToInt32(acb.Left + acb.Height * this.aci))
                             {
-                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Left + acb.Height * this.aci);
                                 calcY = acb.Bottom - acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= acd && calcX <= Convert.ToInt32(acb.Left + acd * this.aci))
                             {
-                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = acb.Bottom - BorderMaxHeight;
+                                calcX = (float)(acb.Left + acd * this.aci);
+                                calcY = acb.Bottom - acd;
                             }
 
-                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
+                            if (acb.Height < acd && calcY >= acb.Bottom - acb.Height)
                             {
                                 calcY = acb.Bottom - acb.Height;
-                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Left + acb.Height * this.aci);
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY >= acb.Bottom - acd)
                             {
-                                calcY = acb.Bottom - BorderMaxHeight;
-                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Bottom - acd;
+                                calcX = (float)(acb.Left + acd * this.aci);
                             }
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY - 10);
+                            sideX = this.ts.bw(calcX + 10);
+                            sideY = this.ts.bx(calcY - 10);
 
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
-                            adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith * this.aci);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 pointerY = Convert.ToInt32(acb.Bottom - (acb.Bottom - PointArray[i].Y) / ((acb.Height * 1.0)) * (adjdtedWdith));//可以设置参数
@@ -806,25 +806,25 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!this.BeyondBound)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
+                            if (acb.Width < acc && calcX <= acb.Left + acb.Width)
                             {
                                 calcX = acb.Left + acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX <= acb.Left + acc)
                             {
-                                calcX = acb.Left + BorderMaxWidth;
+                                calcX = acb.Left + acc;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            if (acb.Height < BorderMaxHeight && calcY >= acb.Bottom - acb.Height)
+                            if (acb.Height < acd && calcY >= acb.Bottom - acb.Height)
                             {
                                 calcY = acb.Bottom - acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY >= acb.Bottom - BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY >= acb.Bottom - acd)
                             {
-                                calcY = acb.Bottom - BorderMaxHeight;
+                                calcY = acb.Bottom - acd;
                             }
                         }
 
@@ -861,31 +861,31 @@ namespace Gartavan.ImageKit.Win
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if ((CurrWidth >= this.EditMinWidth && AdjustWidth >= this.EditMinWidth) || (CurrWidth < this.EditMinWidth && AdjustWidth >= CurrWidth))
+                            if ((CurrWidth >= this.ace && AdjustWidth >= this.ace) || (CurrWidth < this.ace && AdjustWidth >= CurrWidth))
                             {
                                 pointerX = adjustedPoints[i].X;
                             }
-                            else if (CurrWidth < this.EditMinWidth && AdjustWidth <= CurrWidth)
+                            else if (CurrWidth < this.ace && AdjustWidth <= CurrWidth)
                             {
                                 // The width is rescaled about AdjustLeft; the height below is
                                 // rescaled about AdjustBottom.
                                 pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * CurrWidth);
                             }
-                            else if (CurrWidth >= this.EditMinWidth && AdjustWidth <= this.EditMinWidth)
+                            else if (CurrWidth >= this.ace && AdjustWidth <= this.ace)
                             {
-                                pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * this.EditMinWidth);
+                                pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * this.ace);
                             }
-                            if ((CurrHeight >= this.EditMinHeight && AdjustHeight >= this.EditMinHeight) || (CurrHeight < this.EditMinHeight && AdjustHeight >= CurrHeight))
+                            if ((CurrHeight >= this.acf && AdjustHeight >= this.acf) || (CurrHeight < this.acf && AdjustHeight >= CurrHeight))
                             {
                                 pointerY = adjustedPoints[i].Y;
                             }
-                            else if (CurrHeight < this.EditMinHeight && AdjustHeight <= CurrHeight)
+                            else if (CurrHeight < this.acf && AdjustHeight <= CurrHeight)
                             {
                                 pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * CurrHeight);
                             }
-                            else if (CurrHeight >= this.EditMinHeight && AdjustHeight <= this.EditMinHeight)
+                            else if (CurrHeight >= this.acf && AdjustHeight <= this.acf)
                             {
-                                pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * this.EditMinHeight);
+                                pointerY = Convert.ToInt32(AdjustBottom - (AdjustBottom - adjustedPoints[i].Y) / ((AdjustHeight * 1.0)) * this.acf);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }
@@ -894,45 +894,45 @@ namespace Gartavan.ImageKit.Win
                 case 44://右下
                     // Bottom-right corner: Left and Top stay fixed, and both offsets are
                     // subtracted because the handle sits outside both edges.
-                    calcX = this.CoordConverter.CoordinateToPhysicalX((float)X) - 10;
-                    calcY = this.CoordConverter.CoordinateToPhysicalY((float)Y) - 10;
+                    calcX = this.ts.bu((float)X) - 10;
+                    calcY = this.ts.bv((float)Y) - 10;
 
-                    if (this.PressShift)
+                    if (this.ach)
                     {
-                        if (this.ActualEditOffSetRatio >= 1)
+                        if (this.aci >= 1)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
+                            if (acb.Width < acc && calcX <= acb.Left + acb.Width)
                             {
                                 calcX = acb.Left + acb.Width;
-                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Top + acb.Width / this.aci);
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX <= acb.Left + acc)
                             {
-                                calcX = acb.Left + BorderMaxWidth;
-                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
+                                calcX = acb.Left + acc;
+                                calcY = (float)(acb.Top + acc / this.aci);
                             }
-                            if (acb.Width < BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + acb.Width / this.ActualEditOffSetRatio))
+                            if (acb.Width < acc && calcY <= Convert.ToInt32(acb.Top + acb.Width / this.aci))
                             {
-                                calcY = (float)(acb.Top + acb.Width / this.ActualEditOffSetRatio);
+                                calcY = (float)(acb.Top + acb.Width / this.aci);
                                 calcX = acb.Left + acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcY <= Convert.ToInt32(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio))
+                            else if (acb.Width >= acc && calcY <= Convert.ToInt32(acb.Top + acc / this.aci))
                             {
-                                calcY = (float)(acb.Top + BorderMaxWidth / this.ActualEditOffSetRatio);
-                                calcX = acb.Left + BorderMaxWidth;
+                                calcY = (float)(acb.Top + acc / this.aci);
+                                calcX = acb.Left + acc;
                             }
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
+                            sideX = this.ts.bw(calcX + 10);
+                            sideY = this.ts.bx(calcY + 10);
 
                             // Both drag terms are positive when moving right and down, which is
                             // the growth direction for this corner.
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith / this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith / this.aci);
 
                             for (int i = 0; i < PointArray.Length; i++)
                             {
@@ -948,37 +948,37 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Height-driven variant. X is held at no less than Left plus the
                             // height times the ratio, and Y follows.
-                            if (acb.Height < BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + acb.Height * this.ActualEditOffSetRatio))
+                            if (acb.Height < acd && calcX <= Convert.ToInt32(acb.Left + acb.Height * this.aci))
                             {
-                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Left + acb.Height * this.aci);
                                 calcY = acb.Top + acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcX <= Convert.ToInt32(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio))
+                            else if (acb.Height >= acd && calcX <= Convert.ToInt32(acb.Left + acd * this.aci))
                             {
-                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
-                                calcY = acb.Top + BorderMaxHeight;
+                                calcX = (float)(acb.Left + acd * this.aci);
+                                calcY = acb.Top + acd;
                             }
 
-                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
+                            if (acb.Height < acd && calcY <= acb.Top + acb.Height)
                             {
                                 calcY = acb.Top + acb.Height;
-                                calcX = (float)(acb.Left + acb.Height * this.ActualEditOffSetRatio);
+                                calcX = (float)(acb.Left + acb.Height * this.aci);
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY <= acb.Top + acd)
                             {
-                                calcY = acb.Top + BorderMaxHeight;
-                                calcX = (float)(acb.Left + BorderMaxHeight * this.ActualEditOffSetRatio);
+                                calcY = acb.Top + acd;
+                                calcX = (float)(acb.Left + acd * this.aci);
                             }
-                            sideX = this.CoordConverter.PhysicalToCoordinateX(calcX + 10);
-                            sideY = this.CoordConverter.PhysicalToCoordinateY(calcY + 10);
+                            sideX = this.ts.bw(calcX + 10);
+                            sideY = this.ts.bx(calcY + 10);
 
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / this.CanvasState.ZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / this.CanvasState.ZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
-                            adjustHeightTmp = (float)(adjdtedWdith * this.ActualEditOffSetRatio);
+                            adjustHeightTmp = (float)(adjdtedWdith * this.aci);
                             for (int i = 0; i < PointArray.Length; i++)
                             {
                                 pointerY = Convert.ToInt32(acb.Top + (PointArray[i].Y - acb.Top) / ((acb.Height * 1.0)) * (adjdtedWdith));//可以设置参数
@@ -992,25 +992,25 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!this.BeyondBound)
                         {
-                            if (acb.Width < BorderMaxWidth && calcX <= acb.Left + acb.Width)
+                            if (acb.Width < acc && calcX <= acb.Left + acb.Width)
                             {
                                 calcX = acb.Left + acb.Width;
                             }
-                            else if (acb.Width >= BorderMaxWidth && calcX <= acb.Left + BorderMaxWidth)
+                            else if (acb.Width >= acc && calcX <= acb.Left + acc)
                             {
-                                calcX = acb.Left + BorderMaxWidth;
+                                calcX = acb.Left + acc;
                             }
                         }
 
                         if (!this.BeyondBound)
                         {
-                            if (acb.Height < BorderMaxHeight && calcY <= acb.Top + acb.Height)
+                            if (acb.Height < acd && calcY <= acb.Top + acb.Height)
                             {
                                 calcY = acb.Top + acb.Height;
                             }
-                            else if (acb.Height >= BorderMaxHeight && calcY <= acb.Top + BorderMaxHeight)
+                            else if (acb.Height >= acd && calcY <= acb.Top + acd)
                             {
-                                calcY = acb.Top + BorderMaxHeight;
+                                calcY = acb.Top + acd;
                             }
                         }
 
@@ -1045,31 +1045,31 @@ namespace Gartavan.ImageKit.Win
                     {
                         for (int i = 0; i < PointArray.Length; i++)
                         {
-                            if ((CurrWidth >= this.EditMinWidth && AdjustWidth >= this.EditMinWidth) || (CurrWidth < this.EditMinWidth && AdjustWidth >= CurrWidth))
+                            if ((CurrWidth >= this.ace && AdjustWidth >= this.ace) || (CurrWidth < this.ace && AdjustWidth >= CurrWidth))
                             {
                                 pointerX = adjustedPoints[i].X;
                             }
-                            else if (CurrWidth < this.EditMinWidth && AdjustWidth <= CurrWidth)
+                            else if (CurrWidth < this.ace && AdjustWidth <= CurrWidth)
                             {
                                 // The width is rescaled about AdjustLeft, and the height below
                                 // about AdjustTop.
                                 pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * CurrWidth);
                             }
-                            else if (CurrWidth >= this.EditMinWidth && AdjustWidth <= this.EditMinWidth)
+                            else if (CurrWidth >= this.ace && AdjustWidth <= this.ace)
                             {
-                                pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * this.EditMinWidth);
+                                pointerX = Convert.ToInt32(AdjustLeft + (adjustedPoints[i].X - AdjustLeft) / ((AdjustWidth * 1.0)) * this.ace);
                             }
-                            if ((CurrHeight >= this.EditMinHeight && AdjustHeight >= this.EditMinHeight) || (CurrHeight < this.EditMinHeight && AdjustHeight >= CurrHeight))
+                            if ((CurrHeight >= this.acf && AdjustHeight >= this.acf) || (CurrHeight < this.acf && AdjustHeight >= CurrHeight))
                             {
                                 pointerY = adjustedPoints[i].Y;
                             }
-                            else if (CurrHeight < this.EditMinHeight && AdjustHeight <= CurrHeight)
+                            else if (CurrHeight < this.acf && AdjustHeight <= CurrHeight)
                             {
                                 pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * CurrHeight);
                             }
-                            else if (CurrHeight >= this.EditMinHeight && AdjustHeight <= this.EditMinHeight)
+                            else if (CurrHeight >= this.acf && AdjustHeight <= this.acf)
                             {
-                                pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * this.EditMinHeight);
+                                pointerY = Convert.ToInt32(AdjustTop + (adjustedPoints[i].Y - AdjustTop) / ((AdjustHeight * 1.0)) * this.acf);
                             }
                             ctrlPoints.Add(new System.Drawing.Point(pointerX, pointerY));
                         }

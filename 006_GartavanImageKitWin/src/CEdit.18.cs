@@ -18,7 +18,7 @@ namespace Gartavan.ImageKit.Win
        /// <returns></returns>
        private List<Point> GetRectVertex(int p_EditObjectIndex, int _mousePointX, int _mousePointY)
        {
-           EDIT_OBJECT _eo = m_EditObjects[p_EditObjectIndex];
+           EDIT_OBJECT _eo = tx[p_EditObjectIndex];
            List<Point> pts_list = new List<Point>();
            Point[] _pts = _eo.DrawPoints;
 
@@ -54,24 +54,24 @@ namespace Gartavan.ImageKit.Win
            int _y1 = 0;
            int _y2 = 0;
            float _curX, _curY;
-           switch (m_CurrentRectType)
+           switch (ux)
            {
                case 21:
                    // The dragged x is read with a fixed 10-unit offset toward the anchored side
                    // before clamping. The +10 and -10 signs in every case follow the side being
                    // dragged.
-                   _curX = txts.GetX(_mousePointX) + 10;
+                   _curX = ts.bu(_mousePointX) + 10;
                    // Clamps the dragged position so the scale factor can't fall below the minimum.
-                   // When the panel is narrower than m_MinWidth, the limit is Right - Width, which
-                   // is the panel's left edge. Otherwise the limit keeps at least m_MinWidth
+                   // When the panel is narrower than acc, the limit is Right - Width, which
+                   // is the panel's left edge. Otherwise the limit keeps at least acc
                    // between curX and the right edge.
-                   if (acb.Width < m_MinWidth && _curX >= acb.Right - acb.Width)
+                   if (acb.Width < acc && _curX >= acb.Right - acb.Width)
                    {
                        _curX = acb.Right - acb.Width;
                    }
-                   else if (acb.Width >= m_MinWidth && _curX >= acb.Right - m_MinWidth)
+                   else if (acb.Width >= acc && _curX >= acb.Right - acc)
                    {
-                       _curX = acb.Right - m_MinWidth;
+                       _curX = acb.Right - acc;
                    }
 
 
@@ -89,13 +89,13 @@ namespace Gartavan.ImageKit.Win
                        // at or above the minimum may not shrink below the minimum. Only the
                        // dragged side moves, and _x2 stays fixed here because the right side is
                        // the anchor.
-                       if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                       if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                        {
                            _x1 = _x2 - (_pts[1].X - _pts[0].X);
                        }
-                       else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                       else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                        {
-                           _x1 = _x2 - m_MinAspectHeight;
+                           _x1 = _x2 - acf;
                        }
 
                        // With the ratio locked, the height is rebuilt from the new width and
@@ -135,15 +135,15 @@ namespace Gartavan.ImageKit.Win
                            // In the quarter-turn branches, a span that would get too small is
                            // rebuilt symmetrically around the old centre rather than pinned to one
                            // side. This holds the area in place while it is rotated.
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < acf && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = Convert.ToInt32(_centerPoint.Y - ((_pts[1].Y - _pts[0].Y) / 2.0));
                                _y2 = Convert.ToInt32(_centerPoint.Y + ((_pts[1].Y - _pts[0].Y) / 2.0));
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectHeight && (_y2 - _y1) <= m_MinAspectHeight)
+                           else if ((_pts[1].Y - _pts[0].Y) >= acf && (_y2 - _y1) <= acf)
                            {
-                               _y1 = Convert.ToInt32(_centerPoint.Y - (m_MinAspectHeight / 2.0));
-                               _y2 = Convert.ToInt32(_centerPoint.Y + (m_MinAspectHeight / 2.0));
+                               _y1 = Convert.ToInt32(_centerPoint.Y - (acf / 2.0));
+                               _y2 = Convert.ToInt32(_centerPoint.Y + (acf / 2.0));
                            }
                        }
                        else
@@ -151,13 +151,13 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[0].X) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX));
                            _x2 = Convert.ToInt32((acb.Right) - ((acb.Right - _pts[1].X) / ((acb.Width) * 1.0)) * ((acb.Right) - _curX));
 
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = _x2 - (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                           else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                            {
-                               _x1 = _x2 - m_MinAspectHeight;
+                               _x1 = _x2 - acf;
                            }
 
 
@@ -172,16 +172,16 @@ namespace Gartavan.ImageKit.Win
                    break;
                case 22:
                    // The mirror of the left-edge case, with the panel's left edge as the anchor.
-                   // The offset is -10 and the clamp keeps curX at least m_MinWidth, or the panel
+                   // The offset is -10 and the clamp keeps curX at least acc, or the panel
                    // width, to the right of Left.
-                   _curX = txts.GetX(_mousePointX) - 10;
-                   if (acb.Width < m_MinWidth && _curX <= acb.Left + acb.Width)
+                   _curX = ts.bu(_mousePointX) - 10;
+                   if (acb.Width < acc && _curX <= acb.Left + acb.Width)
                    {
                        _curX = acb.Left + acb.Width;
                    }
-                   else if (acb.Width >= m_MinWidth && _curX <= acb.Left + m_MinWidth)
+                   else if (acb.Width >= acc && _curX <= acb.Left + acc)
                    {
-                       _curX = acb.Left + m_MinWidth;
+                       _curX = acb.Left + acc;
                    }
 
 
@@ -194,13 +194,13 @@ namespace Gartavan.ImageKit.Win
                        _x2 = Convert.ToInt32(((((_pts[1].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
                        // With the left side anchored, the minimum-size fix moves _x2 instead of
                        // _x1.
-                       if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                       if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                        {
                            _x2 = Convert.ToInt32(_x1 + (_pts[1].X - _pts[0].X));
                        }
-                       else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                       else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                        {
-                           _x2 = Convert.ToInt32(_x1 + m_MinAspectHeight);
+                           _x2 = Convert.ToInt32(_x1 + acf);
                        }
 
                        _offsetX2 = (_x2 - _x1) / aspectRatio;
@@ -228,15 +228,15 @@ namespace Gartavan.ImageKit.Win
                            _y1 = Convert.ToInt32((((_pts[0].Y) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left)) + (acb.Left) + _dh);
                            _y2 = Convert.ToInt32((((_pts[1].Y) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left)) + (acb.Left) + _dh);
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < acf && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = Convert.ToInt32(_centerPoint.Y - ((_pts[1].Y - _pts[0].Y) / 2.0));
                                _y2 = Convert.ToInt32(_centerPoint.Y + ((_pts[1].Y - _pts[0].Y) / 2.0));
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectHeight && (_y2 - _y1) <= m_MinAspectHeight)
+                           else if ((_pts[1].Y - _pts[0].Y) >= acf && (_y2 - _y1) <= acf)
                            {
-                               _y1 = Convert.ToInt32(_centerPoint.Y - (m_MinAspectHeight / 2.0));
-                               _y2 = Convert.ToInt32(_centerPoint.Y + (m_MinAspectHeight / 2.0));
+                               _y1 = Convert.ToInt32(_centerPoint.Y - (acf / 2.0));
+                               _y2 = Convert.ToInt32(_centerPoint.Y + (acf / 2.0));
                            }
                        }
                        else
@@ -244,13 +244,13 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32(((((_pts[0].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
                            _x2 = Convert.ToInt32(((((_pts[1].X) - (acb.Left)) / ((acb.Width) * 1.0)) * ((_curX) - (acb.Left))) + (acb.Left));
 
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x2 = Convert.ToInt32(_x1 + (_pts[1].X - _pts[0].X));
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                           else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                            {
-                               _x2 = Convert.ToInt32(_x1 + m_MinAspectHeight);
+                               _x2 = Convert.ToInt32(_x1 + acf);
                            }
 
 
@@ -262,17 +262,17 @@ namespace Gartavan.ImageKit.Win
                    break;
                case 31:
                    // The vertical counterpart of the left-edge case, with the panel bottom as the
-                   // anchor and curY clamped against m_MinHeight. The panel height is now the
+                   // anchor and curY clamped against acd. The panel height is now the
                    // divisor, so a zero height fails the same way a zero width does.
-                   _curY = txts.GetY(_mousePointY) + 10;
+                   _curY = ts.bv(_mousePointY) + 10;
 
-                   if (acb.Height < m_MinHeight && _curY >= acb.Bottom - acb.Height)
+                   if (acb.Height < acd && _curY >= acb.Bottom - acb.Height)
                    {
                        _curY = acb.Bottom - acb.Height;
                    }
-                   else if (acb.Height >= m_MinHeight && _curY >= acb.Bottom - m_MinHeight)
+                   else if (acb.Height >= acd && _curY >= acb.Bottom - acd)
                    {
-                       _curY = acb.Bottom - m_MinHeight;
+                       _curY = acb.Bottom - acd;
                    }
 
 
@@ -280,16 +280,16 @@ namespace Gartavan.ImageKit.Win
                    {
                        _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
                        _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
-                       // Vertical spans are checked against m_MinAspectWidth and horizontal ones
-                       // against m_MinAspectHeight. The pairing is used consistently across all
+                       // Vertical spans are checked against ace and horizontal ones
+                       // against acf. The pairing is used consistently across all
                        // the non-corner cases, so keep it when editing.
-                       if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                       if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                        {
                            _y1 = Convert.ToInt32(_y2 - (_pts[1].Y - _pts[0].Y));
                        }
-                       else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                       else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                        {
-                           _y1 = Convert.ToInt32(_y2 - m_MinAspectWidth);
+                           _y1 = Convert.ToInt32(_y2 - ace);
                        }
                        // With the ratio locked, the width is rebuilt from the new height and
                        // centred on the old centre X. Example: height 100 at ratio 1.5 gives width
@@ -321,15 +321,15 @@ namespace Gartavan.ImageKit.Win
                            _x2 = Convert.ToInt32((acb.Bottom - ((acb.Bottom - _pts[1].X) / ((acb.Height) * 1.0)) * ((acb.Bottom - _curY)) + _dw));
 
 
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < ace && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = Convert.ToInt32(_centerPoint.X - ((_pts[1].X - _pts[0].X) / 2.0));
                                _x2 = Convert.ToInt32(_centerPoint.X + ((_pts[1].X - _pts[0].X) / 2.0));
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectWidth && (_x2 - _x1) <= m_MinAspectWidth)
+                           else if ((_pts[1].X - _pts[0].X) >= ace && (_x2 - _x1) <= ace)
                            {
-                               _x1 = Convert.ToInt32(_centerPoint.X - (m_MinAspectWidth / 2.0));
-                               _x2 = Convert.ToInt32(_centerPoint.X + (m_MinAspectWidth / 2.0));
+                               _x1 = Convert.ToInt32(_centerPoint.X - (ace / 2.0));
+                               _x2 = Convert.ToInt32(_centerPoint.X + (ace / 2.0));
                            }
 
                        }
@@ -338,13 +338,13 @@ namespace Gartavan.ImageKit.Win
                            _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
                            _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / ((acb.Height) * 1.0) * (acb.Bottom - _curY));
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = Convert.ToInt32(_y2 - (_pts[1].Y - _pts[0].Y));
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                           else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                            {
-                               _y1 = Convert.ToInt32(_y2 - m_MinAspectWidth);
+                               _y1 = Convert.ToInt32(_y2 - ace);
                            }
                            _x1 = _pts[0].X;
                            _x2 = _pts[1].X;
@@ -354,14 +354,14 @@ namespace Gartavan.ImageKit.Win
                case 32:
                    // The vertical counterpart of the right-edge case, with the panel top as the
                    // anchor and the scale factor (curY - Top) / Height.
-                   _curY = txts.GetY(_mousePointY) - 10;
-                   if (acb.Height < m_MinHeight && _curY <= acb.Top + acb.Height)
+                   _curY = ts.bv(_mousePointY) - 10;
+                   if (acb.Height < acd && _curY <= acb.Top + acb.Height)
                    {
                        _curY = acb.Top + acb.Height;
                    }
-                   else if (acb.Height >= m_MinHeight && _curY <= acb.Top + m_MinHeight)
+                   else if (acb.Height >= acd && _curY <= acb.Top + acd)
                    {
-                       _curY = acb.Top + m_MinHeight;
+                       _curY = acb.Top + acd;
                    }
 
                    if (_eo.AspectRatio)
@@ -370,13 +370,13 @@ namespace Gartavan.ImageKit.Win
                        // Top).
                        _y1 = Convert.ToInt32((((_pts[0].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
                        _y2 = Convert.ToInt32((((_pts[1].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
-                       if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                       if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                        {
                            _y2 = Convert.ToInt32(_y1 + (_pts[1].Y - _pts[0].Y));
                        }
-                       else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                       else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                        {
-                           _y2 = Convert.ToInt32(_y1 + m_MinAspectWidth);
+                           _y2 = Convert.ToInt32(_y1 + ace);
                        }
 
                        _offsetX1 = (_y2 - _y1) * aspectRatio;
@@ -407,15 +407,15 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32(((_pts[0].X) - (acb.Top)) / ((acb.Height) * 1.0) * ((_curY) - (acb.Top)) + (acb.Top) + _dw);
                            _x2 = Convert.ToInt32(((_pts[1].X) - (acb.Top)) / ((acb.Height) * 1.0) * ((_curY) - (acb.Top)) + (acb.Top) + _dw);
 
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < ace && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = Convert.ToInt32(_centerPoint.X - ((_pts[1].X - _pts[0].X) / 2.0));
                                _x2 = Convert.ToInt32(_centerPoint.X + ((_pts[1].X - _pts[0].X) / 2.0));
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectWidth && (_x2 - _x1) <= m_MinAspectWidth)
+                           else if ((_pts[1].X - _pts[0].X) >= ace && (_x2 - _x1) <= ace)
                            {
-                               _x1 = Convert.ToInt32(_centerPoint.X - (m_MinAspectWidth / 2.0));
-                               _x2 = Convert.ToInt32(_centerPoint.X + (m_MinAspectWidth / 2.0));
+                               _x1 = Convert.ToInt32(_centerPoint.X - (ace / 2.0));
+                               _x2 = Convert.ToInt32(_centerPoint.X + (ace / 2.0));
                            }
 
                        }
@@ -424,13 +424,13 @@ namespace Gartavan.ImageKit.Win
                            _y1 = Convert.ToInt32((((_pts[0].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
                            _y2 = Convert.ToInt32((((_pts[1].Y) - (acb.Top)) / ((acb.Height) * 1.0)) * ((_curY) - (acb.Top)) + (acb.Top));
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y2 = Convert.ToInt32(_y1 + (_pts[1].Y - _pts[0].Y));
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                           else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                            {
-                               _y2 = Convert.ToInt32(_y1 + m_MinAspectWidth);
+                               _y2 = Convert.ToInt32(_y1 + ace);
                            }
 
                            _x1 = _pts[0].X;
@@ -440,10 +440,10 @@ namespace Gartavan.ImageKit.Win
                    break;
                case 41:
 
-                   // For corner handles, m_SetRectByRatio hands the whole computation to rect.
+                   // For corner handles, ach hands the whole computation to rect.
                    // rect writes all four coordinates through the ref arguments, and none of the
                    // code below runs.
-                   if (m_SetRectByRatio)
+                   if (ach)
                    {
                        rect(p_EditObjectIndex, _mousePointX, _mousePointY, ref _x1, ref _x2, ref _y1, ref _y2);
                    }
@@ -451,24 +451,24 @@ namespace Gartavan.ImageKit.Win
                    {
                        // A corner drag clamps x and y independently, each with its own panel-size
                        // and minimum rule, before either is used.
-                       _curX = txts.GetX(_mousePointX) + 10;
-                       _curY = txts.GetY(_mousePointY) + 10;
-                       if (acb.Width < m_MinWidth && _curX >= acb.Right - acb.Width)
+                       _curX = ts.bu(_mousePointX) + 10;
+                       _curY = ts.bv(_mousePointY) + 10;
+                       if (acb.Width < acc && _curX >= acb.Right - acb.Width)
                        {
                            _curX = acb.Right - acb.Width;
                        }
-                       else if (acb.Width >= m_MinWidth && _curX >= acb.Right - m_MinWidth)
+                       else if (acb.Width >= acc && _curX >= acb.Right - acc)
                        {
-                           _curX = acb.Right - m_MinWidth;
+                           _curX = acb.Right - acc;
                        }
 
-                       if (acb.Height < m_MinHeight && _curY >= acb.Bottom - acb.Height)
+                       if (acb.Height < acd && _curY >= acb.Bottom - acb.Height)
                        {
                            _curY = acb.Bottom - acb.Height;
                        }
-                       else if (acb.Height >= m_MinHeight && _curY >= acb.Bottom - m_MinHeight)
+                       else if (acb.Height >= acd && _curY >= acb.Bottom - acd)
                        {
-                           _curY = acb.Bottom - m_MinHeight;
+                           _curY = acb.Bottom - acd;
                        }
 
                        if (_wh)
@@ -505,21 +505,21 @@ namespace Gartavan.ImageKit.Win
                            // The minimum-size fixes run only after both passes are done. They
                            // adjust the coordinate on the dragged side, which differs from corner
                            // to corner.
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < acf && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = _y2 - (_pts[1].Y - _pts[0].Y);
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectHeight && (_y2 - _y1) <= m_MinAspectHeight)
+                           else if ((_pts[1].Y - _pts[0].Y) >= acf && (_y2 - _y1) <= acf)
                            {
-                               _y1 = _y2 - m_MinAspectHeight;
+                               _y1 = _y2 - acf;
                            }
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < ace && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = _x2 - (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectWidth && (_x2 - _x1) <= m_MinAspectWidth)
+                           else if ((_pts[1].X - _pts[0].X) >= ace && (_x2 - _x1) <= ace)
                            {
-                               _x1 = _x2 - m_MinAspectWidth;
+                               _x1 = _x2 - ace;
                            }
                        }
                        else
@@ -530,23 +530,23 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32(acb.Right - (acb.Right - _pts[0].X) / (acb.Width * 1.0) * (acb.Right - _curX));
                            _x2 = Convert.ToInt32(acb.Right - (acb.Right - _pts[1].X) / (acb.Width * 1.0) * (acb.Right - _curX));
 
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = _x2 - (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                           else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                            {
-                               _x1 = _x2 - m_MinAspectHeight;
+                               _x1 = _x2 - acf;
                            }
                            _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
                            _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = Convert.ToInt32(_y2 - (_pts[1].Y - _pts[0].Y));
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                           else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                            {
-                               _y1 = Convert.ToInt32(_y2 - m_MinAspectWidth);
+                               _y1 = Convert.ToInt32(_y2 - ace);
                            }
                        }
                    }
@@ -554,7 +554,7 @@ namespace Gartavan.ImageKit.Win
                    break;
                case 42:
 
-                   if (m_SetRectByRatio)
+                   if (ach)
                    {
                        rect(p_EditObjectIndex, _mousePointX, _mousePointY, ref _x1, ref _x2, ref _y1, ref _y2);
                    }
@@ -562,27 +562,27 @@ namespace Gartavan.ImageKit.Win
                    {
 
 
-                       _curX = txts.GetX(_mousePointX) + 10;
+                       _curX = ts.bu(_mousePointX) + 10;
                        // In this corner, x is anchored at the right edge and y at the top edge, so
                        // the offsets are +10 for x and -10 for y.
-                       _curY = txts.GetY(_mousePointY) - 10;
-                       if (acb.Width < m_MinWidth && _curX >= acb.Right - acb.Width)
+                       _curY = ts.bv(_mousePointY) - 10;
+                       if (acb.Width < acc && _curX >= acb.Right - acb.Width)
                        {
                            _curX = acb.Right - acb.Width;
                        }
-                       else if (acb.Width >= m_MinWidth && _curX >= acb.Right - m_MinWidth)
+                       else if (acb.Width >= acc && _curX >= acb.Right - acc)
                        {
-                           _curX = acb.Right - m_MinWidth;
+                           _curX = acb.Right - acc;
                        }
 
 
-                       if (acb.Height < m_MinHeight && _curY <= acb.Top + acb.Height)
+                       if (acb.Height < acd && _curY <= acb.Top + acb.Height)
                        {
                            _curY = acb.Top + acb.Height;
                        }
-                       else if (acb.Height >= m_MinHeight && _curY <= acb.Top + m_MinHeight)
+                       else if (acb.Height >= acd && _curY <= acb.Top + acd)
                        {
-                           _curY = acb.Top + m_MinHeight;
+                           _curY = acb.Top + acd;
                        }
 
 
@@ -611,50 +611,50 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32(_x1 - _dw);
                            _x2 = Convert.ToInt32(_x2 - _dw);
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < acf && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                // With the top anchored, the vertical minimum fix moves _y2. With
                                // the right anchored, the horizontal one moves _x1.
                                _y2 = _y1 + (_pts[1].Y - _pts[0].Y);
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectHeight && (_y2 - _y1) <= m_MinAspectHeight)
+                           else if ((_pts[1].Y - _pts[0].Y) >= acf && (_y2 - _y1) <= acf)
                            {
-                               _y2 = _y1 + m_MinAspectHeight;
+                               _y2 = _y1 + acf;
                            }
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < ace && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = _x2 - (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectWidth && (_x2 - _x1) <= m_MinAspectWidth)
+                           else if ((_pts[1].X - _pts[0].X) >= ace && (_x2 - _x1) <= ace)
                            {
-                               _x1 = _x2 - m_MinAspectWidth;
+                               _x1 = _x2 - ace;
                            }
                        }
                        else
                        {
                            _x1 = Convert.ToInt32((acb.Right - (acb.Right - (_pts[0].X)) / (acb.Width * 1.0) * ((acb.Right) - _curX)));
                            _x2 = Convert.ToInt32((acb.Right - (acb.Right - (_pts[1].X)) / (acb.Width * 1.0) * ((acb.Right) - _curX)));
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x1 = _x2 - (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                           else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                            {
-                               _x1 = _x2 - m_MinAspectHeight;
+                               _x1 = _x2 - acf;
                            }
                            _y1 = Convert.ToInt32(((_pts[0].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top));
                            _y2 = Convert.ToInt32((_pts[1].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top);
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
 
 
                                _y2 = Convert.ToInt32(_y1 + (_pts[1].Y - _pts[0].Y));
 
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                           else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                            {
-                               _y2 = Convert.ToInt32(_y1 + m_MinAspectWidth);
+                               _y2 = Convert.ToInt32(_y1 + ace);
 
                            }
                        }
@@ -667,7 +667,7 @@ namespace Gartavan.ImageKit.Win
                case 43:
 
 
-                   if (m_SetRectByRatio)
+                   if (ach)
                    {
                        rect(p_EditObjectIndex, _mousePointX, _mousePointY, ref _x1, ref _x2, ref _y1, ref _y2);
                    }
@@ -676,25 +676,25 @@ namespace Gartavan.ImageKit.Win
 
                        // In this corner, x is anchored at the left edge and y at the bottom edge,
                        // so the offsets are -10 for x and +10 for y.
-                       _curX = txts.GetX(_mousePointX) - 10;
-                       _curY = txts.GetY(_mousePointY) + 10;
-                       if (acb.Width < m_MinWidth && _curX <= acb.Left + acb.Width)
+                       _curX = ts.bu(_mousePointX) - 10;
+                       _curY = ts.bv(_mousePointY) + 10;
+                       if (acb.Width < acc && _curX <= acb.Left + acb.Width)
                        {
                            _curX = acb.Left + acb.Width;
                        }
-                       else if (acb.Width >= m_MinWidth && _curX <= acb.Left + m_MinWidth)
+                       else if (acb.Width >= acc && _curX <= acb.Left + acc)
                        {
-                           _curX = acb.Left + m_MinWidth;
+                           _curX = acb.Left + acc;
                        }
-                       if (acb.Height < m_MinHeight && _curY >= acb.Bottom - acb.Height)
+                       if (acb.Height < acd && _curY >= acb.Bottom - acb.Height)
                        {
 
                            _curY = acb.Bottom - acb.Height;
 
                        }
-                       else if (acb.Height >= m_MinHeight && _curY >= acb.Bottom - m_MinHeight)
+                       else if (acb.Height >= acd && _curY >= acb.Bottom - acd)
                        {
-                           _curY = acb.Bottom - m_MinHeight;
+                           _curY = acb.Bottom - acd;
                        }
 
 
@@ -724,23 +724,23 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32(_x1 - _dw);
                            _x2 = Convert.ToInt32(_x2 - _dw);
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < acf && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = _y2 - (_pts[1].Y - _pts[0].Y);
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectHeight && (_y2 - _y1) <= m_MinAspectHeight)
+                           else if ((_pts[1].Y - _pts[0].Y) >= acf && (_y2 - _y1) <= acf)
                            {
-                               _y1 = _y2 - m_MinAspectHeight;
+                               _y1 = _y2 - acf;
                            }
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < ace && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                // With the left anchored, the horizontal minimum fix moves _x2.
                                // With the bottom anchored, the vertical one moves _y1.
                                _x2 = _x1 + (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectWidth && (_x2 - _x1) <= m_MinAspectWidth)
+                           else if ((_pts[1].X - _pts[0].X) >= ace && (_x2 - _x1) <= ace)
                            {
-                               _x2 = _x1 + m_MinAspectWidth;
+                               _x2 = _x1 + ace;
                            }
                        }
                        else
@@ -748,25 +748,25 @@ namespace Gartavan.ImageKit.Win
 
                            _x1 = Convert.ToInt32(((_pts[0].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
                            _x2 = Convert.ToInt32(((_pts[1].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x2 = Convert.ToInt32(_x1 + (_pts[1].X - _pts[0].X));
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                           else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                            {
-                               _x2 = Convert.ToInt32(_x1 + m_MinAspectHeight);
+                               _x2 = Convert.ToInt32(_x1 + acf);
                            }
                            _y1 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[0].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
                            _y2 = Convert.ToInt32(acb.Bottom - (acb.Bottom - _pts[1].Y) / (acb.Height * 1.0) * (acb.Bottom - _curY));
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y1 = Convert.ToInt32(_y2 - (_pts[1].Y - _pts[0].Y));
 
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                           else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                            {
-                               _y1 = Convert.ToInt32(_y2 - m_MinAspectWidth);
+                               _y1 = Convert.ToInt32(_y2 - ace);
 
 
 
@@ -780,7 +780,7 @@ namespace Gartavan.ImageKit.Win
                    break;
                case 44:
 
-                   if (m_SetRectByRatio)
+                   if (ach)
                    {
                        rect(p_EditObjectIndex, _mousePointX, _mousePointY, ref _x1, ref _x2, ref _y1, ref _y2);
                    }
@@ -788,26 +788,26 @@ namespace Gartavan.ImageKit.Win
                    {
                        // In this corner, x is anchored at the left edge and y at the top edge, so
                        // the minimum fixes extend _x2 and _y2.
-                       _curX = txts.GetX(_mousePointX) - 10;
-                       _curY = txts.GetY(_mousePointY) - 10;
-                       if (acb.Width < m_MinWidth && _curX <= acb.Left + acb.Width)
+                       _curX = ts.bu(_mousePointX) - 10;
+                       _curY = ts.bv(_mousePointY) - 10;
+                       if (acb.Width < acc && _curX <= acb.Left + acb.Width)
                        {
                            _curX = acb.Left + acb.Width;
                        }
-                       else if (acb.Width >= m_MinWidth && _curX <= acb.Left + m_MinWidth)
+                       else if (acb.Width >= acc && _curX <= acb.Left + acc)
                        {
-                           _curX = acb.Left + m_MinWidth;
+                           _curX = acb.Left + acc;
                        }
 
-                       if (acb.Height < m_MinHeight && _curY <= acb.Top + acb.Height)
+                       if (acb.Height < acd && _curY <= acb.Top + acb.Height)
                        {
 
                            _curY = acb.Top + acb.Height;
 
                        }
-                       else if (acb.Height >= m_MinHeight && _curY <= acb.Top + m_MinHeight)
+                       else if (acb.Height >= acd && _curY <= acb.Top + acd)
                        {
-                           _curY = acb.Top + m_MinHeight;
+                           _curY = acb.Top + acd;
                        }
 
 
@@ -837,46 +837,46 @@ namespace Gartavan.ImageKit.Win
                            _x1 = Convert.ToInt32((_x1 - _dw));
                            _x2 = Convert.ToInt32((_x2 - _dw));
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectHeight && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < acf && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y2 = _y1 + (_pts[1].Y - _pts[0].Y);
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectHeight && (_y2 - _y1) <= m_MinAspectHeight)
+                           else if ((_pts[1].Y - _pts[0].Y) >= acf && (_y2 - _y1) <= acf)
                            {
-                               _y2 = _y1 + m_MinAspectHeight;
+                               _y2 = _y1 + acf;
                            }
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectWidth && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < ace && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x2 = _x1 + (_pts[1].X - _pts[0].X);
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectWidth && (_x2 - _x1) <= m_MinAspectWidth)
+                           else if ((_pts[1].X - _pts[0].X) >= ace && (_x2 - _x1) <= ace)
                            {
-                               _x2 = _x1 + m_MinAspectWidth;
+                               _x2 = _x1 + ace;
                            }
                        }
                        else
                        {
                            _x1 = Convert.ToInt32(((_pts[0].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
                            _x2 = Convert.ToInt32(((_pts[1].X - acb.Left) / (acb.Width * 1.0) * (_curX - acb.Left) + acb.Left));
-                           if ((_pts[1].X - _pts[0].X) < m_MinAspectHeight && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
+                           if ((_pts[1].X - _pts[0].X) < acf && (_x2 - _x1) <= (_pts[1].X - _pts[0].X))
                            {
                                _x2 = Convert.ToInt32(_x1 + (_pts[1].X - _pts[0].X));
                            }
-                           else if ((_pts[1].X - _pts[0].X) >= m_MinAspectHeight && (_x2 - _x1) <= m_MinAspectHeight)
+                           else if ((_pts[1].X - _pts[0].X) >= acf && (_x2 - _x1) <= acf)
                            {
-                               _x2 = Convert.ToInt32(_x1 + m_MinAspectHeight);
+                               _x2 = Convert.ToInt32(_x1 + acf);
                            }
                            _y1 = Convert.ToInt32(((_pts[0].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top));
                            _y2 = Convert.ToInt32(((_pts[1].Y - acb.Top) / (acb.Height * 1.0) * (_curY - acb.Top) + acb.Top));
 
-                           if ((_pts[1].Y - _pts[0].Y) < m_MinAspectWidth && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
+                           if ((_pts[1].Y - _pts[0].Y) < ace && (_y2 - _y1) <= (_pts[1].Y - _pts[0].Y))
                            {
                                _y2 = Convert.ToInt32(_y1 + (_pts[1].Y - _pts[0].Y));
 
                            }
-                           else if ((_pts[1].Y - _pts[0].Y) >= m_MinAspectWidth && (_y2 - _y1) <= m_MinAspectWidth)
+                           else if ((_pts[1].Y - _pts[0].Y) >= ace && (_y2 - _y1) <= ace)
                            {
-                               _y2 = Convert.ToInt32(_y1 + m_MinAspectWidth);
+                               _y2 = Convert.ToInt32(_y1 + ace);
                            }
                        }
                    }
@@ -884,7 +884,7 @@ namespace Gartavan.ImageKit.Win
                    break;
            }
            // The result is always two points, the first corner and the opposite corner, in _pts
-           // order. If m_CurrentRectType matches no case, both points are (0, 0).
+           // order. If ux matches no case, both points are (0, 0).
            pts_list.Add(new Point(_x1, _y1));
            pts_list.Add(new Point(_x2, _y2));
 

@@ -69,7 +69,7 @@ namespace Gartavan.ImageKit.Win
             get
             {
                 // Computed on every read; nothing is cached.
-                return HasCopiedObjects();
+                return ClipboardHasFiles();
             }
         }
         #endregion
@@ -83,22 +83,22 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _ForeColorOpacity;
+                return xt;
             }
             set
             {
                 // The value is clamped to 0 through 100. For example, 150 is stored as 100 and -5
                 // as 0.
-                _ForeColorOpacity = value;
-                if (_ForeColorOpacity < 0)
+                xt = value;
+                if (xt < 0)
                 {
-                    _ForeColorOpacity = 0;
+                    xt = 0;
                 }
                 else
                 {
-                    if (_ForeColorOpacity > 100)
+                    if (xt > 100)
                     {
-                        _ForeColorOpacity = 100;
+                        xt = 100;
                     }
                 }
             }
@@ -114,21 +114,21 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _BackColorOpacity;
+                return xu;
             }
             set
             {
                 // The value is clamped to 0 through 100, like ForeColorOpacity.
-                _BackColorOpacity = value;
-                if (_BackColorOpacity < 0)
+                xu = value;
+                if (xu < 0)
                 {
-                    _BackColorOpacity = 0;
+                    xu = 0;
                 }
                 else
                 {
-                    if (_BackColorOpacity > 100)
+                    if (xu > 100)
                     {
-                        _BackColorOpacity = 100;
+                        xu = 100;
                     }
                 }
             }
@@ -143,11 +143,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _DashStyle;
+                return ya;
             }
             set
             {
-                _DashStyle = value;
+                ya = value;
             }
         }
         #endregion
@@ -160,13 +160,13 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _DashPattern;
+                return abv;
             }
             set
             {
                 // The array is stored by reference, so a caller changing it afterwards changes
                 // this default pattern too.
-                _DashPattern = value;
+                abv = value;
             }
         }
         #endregion
@@ -179,11 +179,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartLineCap;
+                return yc;
             }
             set
             {
-                _StartLineCap = value;
+                yc = value;
             }
         }
         #endregion
@@ -196,11 +196,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndLineCap;
+                return yd;
             }
             set
             {
-                _EndLineCap = value;
+                yd = value;
             }
         }
         #endregion
@@ -213,11 +213,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _LineJoin;
+                return ye;
             }
             set
             {
-                _LineJoin = value;
+                ye = value;
             }
         }
         #endregion
@@ -231,11 +231,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartArrowCap;
+                return yf;
             }
             set
             {
-                _StartArrowCap = value;
+                yf = value;
             }
         }
         #endregion
@@ -249,11 +249,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartArrowCapFilled;
+                return yg;
             }
             set
             {
-                _StartArrowCapFilled = value;
+                yg = value;
             }
         }
         #endregion
@@ -267,11 +267,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartArrowCapSize;
+                return yh;
             }
             set
             {
-                _StartArrowCapSize = value;
+                yh = value;
             }
         }
         #endregion
@@ -285,11 +285,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndArrowCap;
+                return yi;
             }
             set
             {
-                _EndArrowCap = value;
+                yi = value;
             }
         }
         #endregion
@@ -303,11 +303,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndArrowCapFilled;
+                return yj;
             }
             set
             {
-                _EndArrowCapFilled = value;
+                yj = value;
             }
         }
         #endregion
@@ -321,11 +321,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndArrowCapSize;
+                return yk;
             }
             set
             {
-                _EndArrowCapSize = value;
+                yk = value;
             }
         }
         #endregion
@@ -339,11 +339,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _ClosePenLine;
+                return yl;
             }
             set
             {
-                _ClosePenLine = value;
+                yl = value;
             }
         }
         #endregion
@@ -356,11 +356,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RoundRectangleRadius;
+                return ym;
             }
             set
             {
-                _RoundRectangleRadius = value;
+                ym = value;
             }
         }
         #endregion
@@ -439,11 +439,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _BorderShape;
+                return xw;
             }
             set
             {
-                _BorderShape = value;
+                xw = value;
             }
         }
         #endregion
@@ -457,11 +457,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _TextAlign;
+                return align;
             }
             set
             {
-                _TextAlign = value;
+                align = value;
             }
         }
         #endregion
@@ -482,7 +482,7 @@ namespace Gartavan.ImageKit.Win
             {
                 // The live list is returned, not a copy, and its entries are 0-based, unlike
                 // MultiSelectedObjectsArray.
-                return _MultiSelectedObjectsNumbers;
+                return ur;
             }
         }
 
@@ -504,10 +504,10 @@ namespace Gartavan.ImageKit.Win
             {
                 // Internal numbers are 0-based and are shifted to 1-based here. For example, the
                 // stored list [0, 2] is returned as [1, 3].
-                int[] Integers = new int[_MultiSelectedObjectsNumbers.Count];
-                for (int J = 0; J < _MultiSelectedObjectsNumbers.Count; J++)
+                int[] Integers = new int[ur.Count];
+                for (int J = 0; J < ur.Count; J++)
                 {
-                    Integers[J] = _MultiSelectedObjectsNumbers[J] + 1;
+                    Integers[J] = ur[J] + 1;
                 }
                 // A new array is returned on every call, so changing it does not affect the
                 // selection.
@@ -848,7 +848,7 @@ namespace Gartavan.ImageKit.Win
             }
             set
             {
-                SetSelectedObjectVerticalText(value);
+                SetVerticalText(value);
             }
         }
         #endregion
@@ -866,7 +866,7 @@ namespace Gartavan.ImageKit.Win
             }
             set
             {
-                SetSelectedObjectRightToLeft(value);
+                SetRightToLeft(value);
             }
         }
         #endregion
@@ -2314,11 +2314,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RefinePasteImage;
+                return showProperty;
             }
             set
             {
-                _RefinePasteImage = value;
+                showProperty = value;
             }
         }
         #endregion
@@ -2366,11 +2366,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _Notes;
+                return abq;
             }
             set
             {
-                _Notes = value;
+                abq = value;
             }
         }
         #endregion
@@ -2450,7 +2450,7 @@ namespace Gartavan.ImageKit.Win
 
 
 
-        #region Method Name : Writing mode
+        #region Method Name : AddTextObject mode
 
         #region Method Name : IsWritingText
         /// <summary>
@@ -2473,7 +2473,7 @@ namespace Gartavan.ImageKit.Win
 		
         #region Method Name : AntiAlias
         /// <summary>
-        /// Get/Set _AntiAlias
+        /// Get/Set abu
         /// Anti-alias annotation elements (dots, polygons, polylines, texts, stamps)
         /// when they are painted on the editing box.
         /// </summary>
@@ -2481,11 +2481,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _AntiAlias;
+                return abu;
             }
             set
             {
-                _AntiAlias = value;
+                abu = value;
                 // The edit panel is repainted at once so the new smoothing setting is visible
                 // immediately.
                 _ik.Refresh();
@@ -2501,17 +2501,17 @@ namespace Gartavan.ImageKit.Win
         {
             // History cannot be cleared during a transaction; the request is refused and the error
             // is left in _MsgBox_OK.
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            _BackupBefore.Clear();
+            wh.Clear();
             // TrimExcess releases the list storage as well, not just the entries.
-            _BackupBefore.TrimExcess();
-            _BackupAfter.Clear();
-            _BackupAfter.TrimExcess();
+            wh.TrimExcess();
+            wi.Clear();
+            wi.TrimExcess();
 
             EventArgs EventT = new System.EventArgs();
             // Raised so the UI can update its undo and redo state after the stacks are emptied.
@@ -2529,36 +2529,36 @@ namespace Gartavan.ImageKit.Win
         {
             // Resets every piece of editing state to "nothing drawn, nothing selected". Callers
             // rely on this leaving the editor as if it were freshly opened.
-            _ik._PanelOffset = new Point(0, 0);
+            _PanelOffset = new Point(0, 0);
             _IfDrawing = false;
 
             // The count is recorded before clearing, so the forced collection at the end runs only
             // when objects actually existed.
             bool HadObjects = false;
-            if (_ENote.Count > 0)
+            if (tx.Count > 0)
             {
                 HadObjects = true;
             }
 
-            _ENote.Clear();
-            _ENote.TrimExcess();
+            tx.Clear();
+            tx.TrimExcess();
             // This far off-canvas point marks "no last point" so that it never matches a real
             // click.
-            _Lp = new Point(-99999, -99999);
-            _Xb = 0;
-            _Xd = 0;
-            _Yb = 0;
-            _Yd = 0;
-            _SelectRect = RectangleF.Empty;
+            ul = new Point(-99999, -99999);
+            ub = 0;
+            uc = 0;
+            ud = 0;
+            ue = 0;
+            um = RectangleF.Empty;
             selectedObject.Kind = KindOfEdit.None;
-            // _Cn is 1-based, so 0 means no single object is selected.
-            _Cn = 0;
-            _MultiSelectedObjectsNumbers.Clear();
+            // xp is 1-based, so 0 means no single object is selected.
+            xp = 0;
+            ur.Clear();
             _IfMultiMoving = false;
             // The flag array is kept at length 1 rather than emptied, so code indexing element 0
             // still works.
-            Array.Resize<bool>(ref _MultiSelectFlags, 1);
-            Array.Clear(_MultiSelectFlags, 0, 1);
+            Array.Resize<bool>(ref histObject, 1);
+            Array.Clear(us, 0, 1);
             _OldPreKind = 0;
             _CurIndex = 0;
             _DragAngle = 0f;
@@ -2578,57 +2578,57 @@ namespace Gartavan.ImageKit.Win
 
             // Undo and redo history is dropped as well, because it refers to objects that no
             // longer exist.
-            _BackupBefore.Clear();
-            _BackupBefore.TrimExcess();
-            _BackupAfter.Clear();
-            _BackupAfter.TrimExcess();
+            wh.Clear();
+            wh.TrimExcess();
+            wi.Clear();
+            wi.TrimExcess();
             _ProcessCancel = false;
 
             // The menu goes back to "Select All", matching the cleared _ProcessCancel toggle
             // above.
-            if (_ik._IsEnglish)
+            if (_ik.la)
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
+                wf.Items[0].Text = MenuText.SelectAllEnglish();
             }
             else
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllLocal();
+                wf.Items[0].Text = MenuText.SelectAllLocal();
             }
 
             ResetEditState();
             ResetPasteState();
-            Annotation_Backcolor_Rect();
+            EndTextEdit();
             _WritingText = false;
 
             // Each image held by an item or in the cache is disposed of before the lists are
             // cleared, to release GDI+ bitmap handles; null entries are skipped.
-            if (_ImageItems.Count > 0)
+            if (wk.Count > 0)
             {
-                for (int J = 0; J < _ImageItems.Count; J++)
+                for (int J = 0; J < wk.Count; J++)
                 {
-                    if (_ImageItems[J].Image != null)
+                    if (wk[J].Image != null)
                     {
-                        _ImageItems[J].Image.Dispose();
+                        wk[J].Image.Dispose();
                     }
                 }
             }
 
-            _ImageItems.Clear();
-            _ImageItems.TrimExcess();
+            wk.Clear();
+            wk.TrimExcess();
 
-            if (_ImageCache.Count > 0)
+            if (wl.Count > 0)
             {
-                for (int K = 0; K < _ImageCache.Count; K++)
+                for (int K = 0; K < wl.Count; K++)
                 {
-                    if (_ImageCache[K] != null)
+                    if (wl[K] != null)
                     {
-                        _ImageCache[K].Dispose();
+                        wl[K].Dispose();
                     }
                 }
             }
 
-            _ImageCache.Clear();
-            _ImageCache.TrimExcess();
+            wl.Clear();
+            wl.TrimExcess();
             _CachedObjects.Clear();
 
             // A full collection is forced only after real objects were removed, so that large
@@ -2650,25 +2650,25 @@ namespace Gartavan.ImageKit.Win
         {
             // The checks run in this order: transaction, then target file, then editability. Each
             // failure leaves its own error in _MsgBox_OK.
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return;
             }
 
             // The error is reset to success before the editability check, so a stale error does
             // not survive a successful clear.
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
@@ -2691,15 +2691,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawLine(Point[] draw_pt)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
@@ -2718,15 +2718,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawPolyline(Point[] draw_pt)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
@@ -2743,15 +2743,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawPolygon(Point[] draw_pt)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
@@ -2768,23 +2768,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawRectangle(Rectangle draw_rect)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -2809,23 +2809,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawRoundRectangle(Rectangle draw_rect)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -2847,23 +2847,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawEllipse(Rectangle draw_rect)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -2886,27 +2886,27 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawText(Point txt_pt)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            // The tool kind and the auto-notes flag are both saved and restored around Writing().
+            // The tool kind and the auto-notes flag are both saved and restored around AddTextObject().
             KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
@@ -2914,11 +2914,11 @@ namespace Gartavan.ImageKit.Win
             _IfWritable = false;
             editKind = KindOfEdit.Text;
             // A point is stored as a zero-size box with begin and end set to the same coordinates.
-            _Xb = _Xd = txt_pt.X;
-            _Yb = _Yd = txt_pt.Y;
+            ub = uc = txt_pt.X;
+            ud = ue = txt_pt.Y;
             // Auto-notes are forced off for the point overload, but on for the rectangle overload.
             _AutoEditingNotes = false;
-            Writing();
+            AddTextObject();
             editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
             _ik.Refresh();
@@ -2936,23 +2936,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawText(RectangleF txt_rct)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -2963,13 +2963,13 @@ namespace Gartavan.ImageKit.Win
             editKind = KindOfEdit.Text;
             // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and 3.5 becomes 4. Fractional
             // edges can therefore shift by one pixel.
-            _Xb = Convert.ToInt32(txt_rct.Left);
-            _Xd = Convert.ToInt32(txt_rct.Right);
-            _Yb = Convert.ToInt32(txt_rct.Top);
-            _Yd = Convert.ToInt32(txt_rct.Bottom);
+            ub = Convert.ToInt32(txt_rct.Left);
+            uc = Convert.ToInt32(txt_rct.Right);
+            ud = Convert.ToInt32(txt_rct.Top);
+            ue = Convert.ToInt32(txt_rct.Bottom);
             // The rectangle overload turns auto-notes on for this call only.
             _AutoEditingNotes = true;
-            Writing();
+            AddTextObject();
             editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
             _ik.Refresh();
@@ -2987,23 +2987,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawStamp(Point txt_pt)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3012,10 +3012,10 @@ namespace Gartavan.ImageKit.Win
 
             _IfWritable = false;
             editKind = KindOfEdit.Stamp;
-            _Xb = _Xd = txt_pt.X;
-            _Yb = _Yd = txt_pt.Y;
+            ub = uc = txt_pt.X;
+            ud = ue = txt_pt.Y;
             _AutoEditingNotes = false;
-            Writing();
+            AddTextObject();
             editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
             _ik.Refresh();
@@ -3033,23 +3033,23 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawStamp(RectangleF txt_rct)
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3058,14 +3058,14 @@ namespace Gartavan.ImageKit.Win
 
             _IfWritable = false;
             editKind = KindOfEdit.Stamp;
-            _Xb = Convert.ToInt32(txt_rct.Left);
-            _Xd = Convert.ToInt32(txt_rct.Right);
-            _Yb = Convert.ToInt32(txt_rct.Top);
-            _Yd = Convert.ToInt32(txt_rct.Bottom);
+            ub = Convert.ToInt32(txt_rct.Left);
+            uc = Convert.ToInt32(txt_rct.Right);
+            ud = Convert.ToInt32(txt_rct.Top);
+            ue = Convert.ToInt32(txt_rct.Bottom);
             // As with text, the rectangle form turns auto-notes on and the point form turns them
             // off.
             _AutoEditingNotes = true;
-            Writing();
+            AddTextObject();
             editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
             _ik.Refresh();
@@ -3084,36 +3084,36 @@ namespace Gartavan.ImageKit.Win
         /// <returns></returns>
         public bool PasteImage(string fname, System.Drawing.Rectangle draw_rect)
         {
-			if (_ik._TransactionState)
+			if (_ik.rn)
 			{
-				_ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+				_ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
 				return false;
 			}
 
-			if (!_ik.Target_File_Exist())
+			if (!_ik.b())
 			{
-				_ik.No_ifo_File_Error();
+				_ik.__n4b227777d4dd1fc61c6f884f();
 				return false;
 			}
 
-			_ik._MsgBox_OK = Error.ERR_0_No_Error;
+			_ik.ou = Error.ERR_0_No_Error;
 
 			if (_Editable == false)
 			{
-				_ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+				_ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
 				return false;
 			}
 
 			// The file type is checked before any state changes, so an unreadable file leaves the
 			// current kind and _Bmpfile untouched.
-			bool IfGetFormatType = _ik._ImageProcessor.FileInfo.GetImageFileType(fname, 0);
+			bool IfGetFormatType = _ik.mu.ame.GetImageFileType(fname, 0);
 
-			_ik._ImageProcessor.GetImageFileType();
+			_ik.mu.GetImageFileType();
 
 			if (!IfGetFormatType)
 			{
 				// Error_48 is reported when the image file type cannot be determined.
-				_ik._MsgBox_OK = Error.Error_48;
+				_ik.ou = Error.Error_48;
 				return false;
 			}
 
@@ -3138,34 +3138,34 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool SelectObject(int index)
         {
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            // index is 1-based and valid from 1 to _ENote.Count. For example, with 3 objects, 1 to
+            // index is 1-based and valid from 1 to tx.Count. For example, with 3 objects, 1 to
             // 3 are accepted and 0 or 4 are rejected.
-            if (index > 0 && index <= _ENote.Count)
+            if (index > 0 && index <= tx.Count)
             {
-                _ik._ProcessBar = false;
+                _ProcessBar = false;
                 EditKind = KindOfEdit.Select;
-                _Lp = Point.Empty;
-                _Cn = index;
+                ul = Point.Empty;
+                xp = index;
                 _CurIndex = index;
 
                 // _OldPreKind is kept only while a text or stamp object is being edited and its
@@ -3176,15 +3176,15 @@ namespace Gartavan.ImageKit.Win
                 }
 
                 _IfClickActive = true;
-                _MultiSelectedObjectsNumbers.Clear();
+                ur.Clear();
                 // Single selection clears any multi-selection first; the refresh below may
                 // repopulate the list.
-                _MultiSelectedObjectsNumbers.TrimExcess();
+                ur.TrimExcess();
                 _ik.Refresh();
 
                 // The count is checked after Refresh because painting can repopulate the
                 // multi-selection list.
-                if (_MultiSelectedObjectsNumbers.Count < 1)
+                if (ur.Count < 1)
                 {
                     Annotation_Forecolor_Rect(null, false);
                 }
@@ -3193,11 +3193,11 @@ namespace Gartavan.ImageKit.Win
 
                 // The change event fires only when the selection really changes, so selecting the
                 // same object again is silent.
-                if (_Cn != _BackupCount)
+                if (xp != _BackupCount)
                 {
-                    _BackupCount = _Cn;
+                    _BackupCount = xp;
                     EventArgs EventT = new System.EventArgs();
-                    _ik.OnSelectedObjectChanged(EventT);
+                    _ik.__n4e07408562bedb8b60ce05c1(EventT);
                 }
 
                 return true;
@@ -3205,12 +3205,12 @@ namespace Gartavan.ImageKit.Win
             else
             {
                 // An out-of-range index deselects everything and still reports failure.
-                _Cn = 0;
+                xp = 0;
                 _CurIndex = 0;
                 _IfClickActive = false;
                 _ik.Refresh();
                 Refresh_Info_IfNoClickActive();
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
         }
@@ -3232,35 +3232,35 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         private bool Select_Multi_objects(int[] indexes)
         {
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // Single selection is cleared, because multi-select mode uses _SelA and the numbers
             // list instead.
-            _Cn = 0;
+            xp = 0;
 
             if (indexes != null && indexes.Length != 0)
             {
                 EditKind = KindOfEdit.MultiSelect;
-                _ik._ProcessBar = false;
-                _Lp = Point.Empty;
+                _ProcessBar = false;
+                ul = Point.Empty;
                 // The new array is replaced at once by the caller's array, so _SelA shares the
                 // caller's array; later changes the caller makes to it are seen here.
                 _SelA = new int[indexes.Length];
@@ -3268,30 +3268,30 @@ namespace Gartavan.ImageKit.Win
                 _OldPreKind = 0;
                 _IfClickActive = true;
                 _IfNoClickActive = true;
-                _MultiSelectedObjectsNumbers.Clear();
-                _MultiSelectedObjectsNumbers.TrimExcess();
+                ur.Clear();
+                ur.TrimExcess();
                 // The selection list is rebuilt from _SelA during this refresh. If it stays empty,
                 // none of the indexes was valid.
                 _ik.Refresh();
-                if (_MultiSelectedObjectsNumbers.Count < 1)
+                if (ur.Count < 1)
                 {
                     Annotation_1st_Pen_Rect(null, false);
                 }
 
                 // If no index matched, everything is deselected and failure is reported.
-                if (_MultiSelectedObjectsNumbers.Count == 0)
+                if (ur.Count == 0)
                 {
                     _CurIndex = 0;
                     _IfClickActive = false;
                     _IfNoClickActive = false;
                     Refresh_Info_IfNoClickActive();
-                    _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                    _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                     return false;
                 }
 
                 EventArgs EventT = new System.EventArgs();
                 // The event fires only when at least one object ended up selected.
-                _ik.OnMultiSelectedObjectsChanged(EventT);
+                _ik.__n4e07408562bedb8b60ce05c1(EventT);
                 return true;
             }
             else
@@ -3301,7 +3301,7 @@ namespace Gartavan.ImageKit.Win
                 _ik.Refresh();
                 _IfNoClickActive = false;
                 Refresh_Info_IfNoClickActive();
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
         }
@@ -3333,32 +3333,32 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public void DeselectObjects()
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
             // Deselection also resets the Select All/Deselect All toggle to its "Select All"
             // state.
-            ClearMultiSelect();
+            l();
             _ProcessCancel = false;
 
-            if (_ik._IsEnglish)
+            if (_ik.la)
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
+                wf.Items[0].Text = MenuText.SelectAllEnglish();
             }
             else
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllLocal();
+                wf.Items[0].Text = MenuText.SelectAllLocal();
             }
 			
 			RefreshSelectedObjectInfo();
@@ -3373,34 +3373,34 @@ namespace Gartavan.ImageKit.Win
         /// <returns>process's result</returns>
         public bool SelectAllObjects()
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
             // The edit kind is switched to multi-select before the editability check, so it
             // changes even when the call then fails.
             EditKind = KindOfEdit.MultiSelect;
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // If switching did not take effect, the selection is cleared and failure is reported.
             if (editKind != KindOfEdit.MultiSelect)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
-                ClearMultiSelect();
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                l();
                 RefreshSelectedObjectInfo();
                 return false;
             }
@@ -3411,32 +3411,32 @@ namespace Gartavan.ImageKit.Win
             {
                 _ProcessCancel = false;
 
-                if (_ik._IsEnglish)
+                if (_ik.la)
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
+                    wf.Items[0].Text = MenuText.SelectAllEnglish();
                 }
                 else
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.SelectAllLocal();
+                    wf.Items[0].Text = MenuText.SelectAllLocal();
                 }
             }
             else
             {
                 _ProcessCancel = true;
 
-                if (_ik._IsEnglish)
+                if (_ik.la)
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.DeselectAllEnglish();
+                    wf.Items[0].Text = MenuText.DeselectAllEnglish();
                 }
                 else
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.DeselectAllLocal();
+                    wf.Items[0].Text = MenuText.DeselectAllLocal();
                 }
             }
 
             // Selection is cleared in both branches. The toggle state is applied during the
             // refresh that follows.
-            ClearMultiSelect();
+            l();
             RefreshSelectedObjectInfo();
             _ik.Refresh();
             return true;
@@ -3459,11 +3459,11 @@ namespace Gartavan.ImageKit.Win
                 // The clipboard file name is rebuilt from the temp folder on every copy. A file
                 // left by an earlier copy is deleted only when its path differs from the new one,
                 // so the current clipboard file is not removed before it is rewritten.
-                if (_Tempfile != TempDir.TempDir + _EditTempFile)
+                if (wg != TempDir.TempDir + _EditTempFile)
                 {
                     // A failed delete (file missing, locked or null path) is swallowed so that
                     // copying still goes ahead.
-                    File.Delete(_Tempfile);
+                    File.Delete(wg);
                 }
             }
             catch
@@ -3472,50 +3472,50 @@ namespace Gartavan.ImageKit.Win
 
             // The same path is reused on every copy, so each copy overwrites the file the
             // clipboard refers to.
-            _Tempfile = TempDir.TempDir + _EditTempFile;
+            wg = TempDir.TempDir + _EditTempFile;
 
-            if (!_ik.Target_File_Exist())
+            if (!_ik.b())
             {
-                _ik.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _ik._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
-            if (_ENote.Count == 0)
+            if (tx.Count == 0)
             {
-                _ik._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                _ik.ou = Error.ERR_10_NO_ANNOTATION;
                 return false;
             }
 
             // In multi-select mode an empty selection list means there is nothing to copy, even
             // when annotations exist.
-            if (editKind == KindOfEdit.MultiSelect && _MultiSelectedObjectsNumbers.Count == 0)
+            if (editKind == KindOfEdit.MultiSelect && ur.Count == 0)
             {
-                _ik._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                _ik.ou = Error.ERR_10_NO_ANNOTATION;
                 return false;
             }
 
-            // In single-select mode _Cn is a 1-based object number: 0 means nothing is selected,
-            // and a number above _ENote.Count is out of range.
+            // In single-select mode xp is a 1-based object number: 0 means nothing is selected,
+            // and a number above tx.Count is out of range.
             if (editKind != KindOfEdit.MultiSelect)
             {
-                if (_Cn == 0 || _Cn > _ENote.Count)
+                if (xp == 0 || xp > tx.Count)
                 {
-                    _ik._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                    _ik.ou = Error.ERR_10_NO_ANNOTATION;
                     return false;
                 }
             }
 
             // Save the annotation to a temporary file.
-            bool result = _AnnotationData.SaveAsDataXml(_Tempfile, true);
+            bool result = tr.WriteDocument(wg, true);
 
             // The clipboard holds a file-drop list pointing at the temporary file rather than the
             // data itself. The file must therefore stay on disk for a later paste to read it.
             if (result)
             {
                 // Copy the temporary file to the clipboard.
-                Clipboard.SetFileDropList(new StringCollection() { _Tempfile });
+                Clipboard.SetFileDropList(new StringCollection() { wg });
 
                 // _Copied is set only when this flag is on; SelectMultiObjects always clears the
                 // flag before selecting.
@@ -3525,7 +3525,7 @@ namespace Gartavan.ImageKit.Win
                 }
             }
 
-            // Only the TempFileCollection's own files are deleted here; _Tempfile was never added
+            // Only the TempFileCollection's own files are deleted here; wg was never added
             // to it, so the clipboard file is kept.
             TempDir.Delete();
             return result;
@@ -3541,9 +3541,9 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         public bool CopySelectedObjects()
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3567,9 +3567,9 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         public bool CutSelectedObjects()
         {
-            if (_ik._TransactionState)
+            if (_ik.rn)
             {
-                _ik._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3578,16 +3578,16 @@ namespace Gartavan.ImageKit.Win
             bool Copied = SaveSelectedObjectsToClipBoard();
 
             // An open writing box is dealt with before deletion whether or not the copy succeeded.
-            if (_WritingBox != null)
+            if (wb != null)
             {
-                Annotation_Backcolor_Rect();
+                EndTextEdit();
             }
 
             if (Copied)
             {
                 // The info refresh runs before the delete, while the selected objects still exist.
                 Update_Info_IfNoClickActive();
-                Delete_Selected_Annotation();
+                DeleteSelectedObjects();
             }
 
             // Listeners are told the undo limit changed even when the cut failed.

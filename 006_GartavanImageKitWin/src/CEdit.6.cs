@@ -20,20 +20,20 @@ namespace Gartavan.ImageKit.Win
             // Original-size output uses 1.0. A synchronized preview uses the mean of the two zooms
             // times the sync scale; for example ZoomX 2, ZoomY 1 and SyncScale 0.5 give (2 + 1) /
             // 2 * 0.5 = 0.75.
-            double scale = this._ik.ZoomY;
-            if (this.drawAtOriginalSize)
+            double scale = this._ik.lm;
+            if (this.vx)
             {
                 scale = 1.0;
             }
             else if (isPreview)
             {
-                if (this._ik.IsSynchronized)
+                if (this._ik.rn)
                 {
-                    scale = (this._ik.ZoomX + this._ik.ZoomY) / 2.0 * this._ik.SyncScale;
+                    scale = (this._ik.ll + this._ik.lm) / 2.0 * this._ik.ro;
                 }
                 else
                 {
-                    scale = this._ik.Preview.Scale;
+                    scale = this._ik.mx.aow;
                 }
             }
             Font font = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, scale);
@@ -52,7 +52,7 @@ namespace Gartavan.ImageKit.Win
             float viewAngle = 0f;
             // The display rotation is appended to the same matrix, so it is applied after the
             // object's own rotation. The order of the two RotateAt calls matters.
-            if (this.GetDisplayRotation(isPreview, ref viewAngle, ref viewCenter))
+            if (this.TryGetRotation(isPreview, ref viewAngle, ref viewCenter))
             {
                 g.ResetTransform();
                 matrix.RotateAt(viewAngle, viewCenter, MatrixOrder.Append);
@@ -63,9 +63,9 @@ namespace Gartavan.ImageKit.Win
             // Opacity is a percentage mapped to alpha: 100 gives 255, 50 gives 127 (truncated).
             Brush backBrush = new SolidBrush(Color.FromArgb((int)(255 * editObject.BackColorOpacity / 100.0), (int)editObject.BackColor.R, (int)editObject.BackColor.G, (int)editObject.BackColor.B));
             string textureFileName = "";
-            if (this.useCustomBrush)
+            if (this.adw)
             {
-                backBrush = this.CreateCustomBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isPreview);
+                backBrush = this.CreateBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isPreview);
                 if (editObject.BrushKind == Win.KindOfBrush.TextureBrush)
                 {
                     textureFileName = editObject.ImageFileName;
@@ -92,7 +92,7 @@ namespace Gartavan.ImageKit.Win
                 fillHeight = height + 2f;
             }
             RectangleF fillRect = new RectangleF(fillLeft, fillTop, fillWidth, fillHeight);
-            if (this.antiAlias)
+            if (this.abu)
             {
                 g.SmoothingMode = SmoothingMode.AntiAlias;
             }
@@ -150,8 +150,8 @@ namespace Gartavan.ImageKit.Win
             Brush textBrush = new SolidBrush(foreColor);
             Color foreColor2 = Color.FromArgb((int)(255 * editObject.ForeColorOpacity / 100.0), (int)editObject.ForeColor2.R, (int)editObject.ForeColor2.G, (int)editObject.ForeColor2.B);
             // A gradient text brush is used only when the two fore colours differ. In a preview,
-            // the sync source's textEffect setting also counts.
-            if ((this.textEffect && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this._ik.SyncSource != null && this._ik.SyncSource.Editor.textEffect && editObject.ForeColor != editObject.ForeColor2))
+            // the sync source's aeq setting also counts.
+            if ((this.aeq && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this._ik.rl != null && this._ik.rl.mz.aeq && editObject.ForeColor != editObject.ForeColor2))
             {
                 textBrush = new LinearGradientBrush(fillRect, foreColor, foreColor2, editObject.TextLinearGradientMode);
             }
@@ -166,7 +166,7 @@ namespace Gartavan.ImageKit.Win
             float textBorderWidth = 0f;
             float shadowX = 0f;
             float shadowY = 0f;
-            if (this.textEffect)
+            if (this.aeq)
             {
                 textBorderWidth = (float)(editObject.TextBorderWidth * scale);
                 // The shadow extent is offset plus blur, scaled. For example, offset 3, blur 2 and
@@ -275,7 +275,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     layoutRectangle = new RectangleF(left + offsetX - verticalShift, top + offsetY, width + 5f, height);
                 }
-                if (this.textEffect || (isPreview && this._ik.SyncSource != null && this._ik.SyncSource.Editor.textEffect))
+                if (this.aeq || (isPreview && this._ik.rl != null && this._ik.rl.mz.aeq))
                 {
                     Color textBorderColor = Color.FromArgb((int)(255 * editObject.TextBorderColorOpacity / 100.0), (int)editObject.TextBorderColor.R, (int)editObject.TextBorderColor.G, (int)editObject.TextBorderColor.B);
                     GraphicsPath textPath = new GraphicsPath();
@@ -349,19 +349,19 @@ namespace Gartavan.ImageKit.Win
                         }
                     }
                     // Path rendering is used while an object is being modified, when it is forced,
-                    // or when drawTextAsPath is set, unless textEffectMode is 20. Otherwise the
+                    // or when drawTextAsPath is set, unless ux is 20. Otherwise the
                     // effect renderer draws the text and its image may be cached.
-                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.isModifyingObject || this.forceTextPath || (isPreview && this._ik.SyncSource != null && (this._ik.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
+                    if ((this.drawTextAsPath && this.ux != 20) || this.uy || this.forceTextPath || (isPreview && this._ik.rl != null && (this._ik.rl.mz.drawTextAsPath || this.uy || this.forceTextPath)))
                     {
                         if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
                             // A blurred shadow bitmap is drawn first, so the text lands on top of
                             // it. This happens only when path mode comes from modifying or forcing
                             // rather than from drawTextAsPath.
-                            if (!this.drawTextAsPath || (isPreview && this._ik.SyncSource != null && !this._ik.SyncSource.Editor.drawTextAsPath))
+                            if (!this.drawTextAsPath || (isPreview && this._ik.rl != null && !this._ik.rl.mz.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
-                                using (Bitmap shadowBitmap = this.CreateTextShadowBitmap(g, editObject, font, shadowRect, stringFormat, isPreview))
+                                using (Bitmap shadowBitmap = this.agr(g, editObject, font, shadowRect, stringFormat, isPreview))
                                 {
                                     if (shadowBitmap != null)
                                     {
@@ -389,7 +389,7 @@ namespace Gartavan.ImageKit.Win
                         // The effect area extends by the shadow extent to the right and down, so
                         // the shadow is not clipped.
                         RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
-                        bool drawn = this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
+                        bool drawn = this.agr(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
                         // Non-short-circuit &; both operands are plain booleans, so it behaves
                         // like &&. The rendered effect is cached per object only for the main
                         // view, and only on a full redraw, for the object being modified, or in
@@ -397,12 +397,12 @@ namespace Gartavan.ImageKit.Win
                         // image is stored.
                         if (!isPreview & drawn)
                         {
-                            if (this._ik.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100)
+                            if (this.wm || this.xp == objectIndex + 1 || this.ux == 999 || this.ux == 100)
                             {
-                                this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
-                                if (this.textEffectMode == 20)
+                                this.ReloadObjectImage(objectIndex, textureFileName, 0, 0);
+                                if (this.ux == 20)
                                 {
-                                    this.textEffectMode = 0;
+                                    this.ux = 0;
                                 }
                             }
                         }
@@ -454,7 +454,7 @@ namespace Gartavan.ImageKit.Win
                     stringFormat.Alignment = StringAlignment.Near;
                     stringFormat.LineAlignment = StringAlignment.Near;
                 }
-                if (this.textEffect || (isPreview && this._ik.SyncSource != null && this._ik.SyncSource.Editor.textEffect))
+                if (this.aeq || (isPreview && this._ik.rl != null && this._ik.rl.mz.aeq))
                 {
                     Font baseFont = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1.0);
                     SizeF textSize = g.MeasureString(editObject.Text, baseFont);
@@ -473,14 +473,14 @@ namespace Gartavan.ImageKit.Win
                     GraphicsPath textPath = new GraphicsPath();
                     g.SmoothingMode = SmoothingMode.AntiAlias;
                     RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
-                    if ((this.drawTextAsPath && this.textEffectMode != 20) || this.forceTextPath || (isPreview && this._ik.SyncSource != null && (this._ik.SyncSource.Editor.drawTextAsPath || this.isModifyingObject || this.forceTextPath)))
+                    if ((this.drawTextAsPath && this.ux != 20) || this.forceTextPath || (isPreview && this._ik.rl != null && (this._ik.rl.mz.drawTextAsPath || this.uy || this.forceTextPath)))
                     {
                         if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
-                            if (!this.drawTextAsPath || (isPreview && this._ik.SyncSource != null && !this._ik.SyncSource.Editor.drawTextAsPath))
+                            if (!this.drawTextAsPath || (isPreview && this._ik.rl != null && !this._ik.rl.mz.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
-                                using (Bitmap shadowBitmap = this.CreateTextShadowBitmap(g, editObject, font, shadowRect, stringFormat, isPreview))
+                                using (Bitmap shadowBitmap = this.agr(g, editObject, font, shadowRect, stringFormat, isPreview))
                                 {
                                     if (shadowBitmap != null)
                                     {
@@ -508,33 +508,33 @@ namespace Gartavan.ImageKit.Win
                         }
                         g.FillPath(textBrush, textPath);
                     }
-                    else if (!isPreview && this.isModifyingObject)
+                    else if (!isPreview && this.uy)
                     {
-                        if (this.textEffectImages[objectIndex] == null)
+                        if (this.wl[objectIndex] == null)
                         {
-                            if (this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview))
+                            if (this.agr(g, editObject, font, stringFormat, textRect, effectRect, isPreview))
                             {
-                                this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
+                                this.ReloadObjectImage(objectIndex, textureFileName, 0, 0);
                             }
                         }
                         else if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
-                            g.DrawImage(this.textEffectImages[objectIndex], effectRect);
+                            g.DrawImage(this.wl[objectIndex], effectRect);
                         }
                         else
                         {
-                            g.DrawImage(this.textEffectImages[objectIndex], textRect);
+                            g.DrawImage(this.wl[objectIndex], textRect);
                         }
                     }
                     else
                     {
-                        bool drawn = this.DrawTextEffect(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
-                        if (!isPreview & drawn && (this._ik.RedrawAll || this.modifyingObjectNumber == objectIndex + 1 || this.textEffectMode == 999 || this.textEffectMode == 100))
+                        bool drawn = this.agr(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
+                        if (!isPreview & drawn && (this.wm || this.xp == objectIndex + 1 || this.ux == 999 || this.ux == 100))
                         {
-                            this.StoreTextEffectImage(objectIndex, textureFileName, 0, 0);
-                            if (this.textEffectMode == 20)
+                            this.ReloadObjectImage(objectIndex, textureFileName, 0, 0);
+                            if (this.ux == 20)
                             {
-                                this.textEffectMode = 0;
+                                this.ux = 0;
                             }
                         }
                     }
@@ -625,7 +625,7 @@ namespace Gartavan.ImageKit.Win
             }
             PointF viewCenter = PointF.Empty;
             float viewAngle = 0f;
-            if (this.GetDisplayRotation(isPreview, ref viewAngle, ref viewCenter))
+            if (this.TryGetRotation(isPreview, ref viewAngle, ref viewCenter))
             {
                 g.ResetTransform();
                 matrix.RotateAt(viewAngle, viewCenter, MatrixOrder.Append);
@@ -657,7 +657,7 @@ namespace Gartavan.ImageKit.Win
                 g.PixelOffsetMode = PixelOffsetMode.Half;
                 g.InterpolationMode = InterpolationMode.NearestNeighbor;
             }
-            g.DrawImage(this.pasteImageHolders[imageIndex].Image, destPoints, new RectangleF(0f, 0f, (float)this.pasteImageHolders[imageIndex].Image.Width, (float)this.pasteImageHolders[imageIndex].Image.Height), GraphicsUnit.Pixel, imageAttributes);
+            g.DrawImage(this.wk[imageIndex].Image, destPoints, new RectangleF(0f, 0f, (float)this.wk[imageIndex].Image.Width, (float)this.wk[imageIndex].Image.Height), GraphicsUnit.Pixel, imageAttributes);
             matrix.Dispose();
             g.Transform = savedTransform;
         }
@@ -674,31 +674,31 @@ namespace Gartavan.ImageKit.Win
             this.selectedObject.Fill = this.fill;
             this.selectedObject.BrushKind = this.brushKind;
             this.selectedObject.HatchStyle = this.hatchStyle;
-            this.selectedObject.CustomBrushColor1 = this.customBrushColor1;
-            this.selectedObject.CustomBrushColor2 = this.customBrushColor2;
-            this.selectedObject.LinearGradientMode = this.linearGradientMode;
-            if (this.useCustomBrush)
+            this.selectedObject.CustomBrushColor1 = this.adz;
+            this.selectedObject.CustomBrushColor2 = this.aea;
+            this.selectedObject.LinearGradientMode = this.aeb;
+            if (this.adw)
             {
-                this.selectedObject.ImageFileName = this.brushImageFileName;
+                this.selectedObject.ImageFileName = this.aec;
             }
             this.selectedObject.ForeColor = this.foreColor;
             this.selectedObject.BackColor = this.backColor;
-            this.selectedObject.ForeColorOpacity = this.foreColorOpacity;
-            this.selectedObject.BackColorOpacity = this.backColorOpacity;
-            this.selectedObject.DashStyle = this.dashStyle;
+            this.selectedObject.ForeColorOpacity = this.xt;
+            this.selectedObject.BackColorOpacity = this.xu;
+            this.selectedObject.DashStyle = this.ya;
             this.selectedObject.DashPattern = this.dashPattern;
             this.selectedObject.DoubleLine = this.doubleLine;
-            this.selectedObject.StartLineCap = this.startLineCap;
-            this.selectedObject.EndLineCap = this.endLineCap;
-            this.selectedObject.LineJoin = this.lineJoin;
+            this.selectedObject.StartLineCap = this.yc;
+            this.selectedObject.EndLineCap = this.yd;
+            this.selectedObject.LineJoin = this.ye;
             if (this.selectedObject.Kind == Win.KindOfEdit.Line || this.selectedObject.Kind == Win.KindOfEdit.Polyline)
             {
-                this.selectedObject.StartArrowCap = this.startArrowCap;
-                this.selectedObject.StartArrowCapFilled = this.startArrowCapFilled;
-                this.selectedObject.StartArrowCapSize = this.startArrowCapSize;
-                this.selectedObject.EndArrowCap = this.endArrowCap;
-                this.selectedObject.EndArrowCapFilled = this.endArrowCapFilled;
-                this.selectedObject.EndArrowCapSize = this.endArrowCapSize;
+                this.selectedObject.StartArrowCap = this.yf;
+                this.selectedObject.StartArrowCapFilled = this.yg;
+                this.selectedObject.StartArrowCapSize = this.yh;
+                this.selectedObject.EndArrowCap = this.yi;
+                this.selectedObject.EndArrowCapFilled = this.yj;
+                this.selectedObject.EndArrowCapSize = this.yk;
             }
             else
             {
@@ -711,7 +711,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (this.selectedObject.Kind == Win.KindOfEdit.RoundRectangle)
             {
-                this.selectedObject.RoundRectangleRadius = this.roundRectangleRadius;
+                this.selectedObject.RoundRectangleRadius = this.ym;
             }
             else
             {
@@ -724,17 +724,17 @@ namespace Gartavan.ImageKit.Win
             this.selectedObject.FontStrikeout = this.fontStrikeout;
             this.selectedObject.FontUnderline = this.fontUnderline;
             this.selectedObject.Text = this.text;
-            this.selectedObject.VerticalText = this.verticalText;
-            this.selectedObject.RightToLeft = this.rightToLeft;
-            this.selectedObject.TextAlign = this.textAlign;
+            this.selectedObject.VerticalText = this._VerticalText;
+            this.selectedObject.RightToLeft = this._RightToLeft;
+            this.selectedObject.TextAlign = this.align;
             this.selectedObject.WordWrap = this.wordWrap;
             this.selectedObject.Border = this.border;
             this.selectedObject.BorderColor = this.borderColor;
-            this.selectedObject.BorderColorOpacity = this.borderColorOpacity;
-            this.selectedObject.BorderShape = this.borderShape;
-            this.selectedObject.DoubleLineWidth1 = this.doubleLineWidth1;
-            this.selectedObject.DoubleLineWidth2 = this.doubleLineWidth2;
-            this.selectedObject.CurveTension = this.curveTension;
+            this.selectedObject.BorderColorOpacity = this._BorderColorOpacity;
+            this.selectedObject.BorderShape = this.xw;
+            this.selectedObject.DoubleLineWidth1 = this.age;
+            this.selectedObject.DoubleLineWidth2 = this.agf;
+            this.selectedObject.CurveTension = this.agg;
         }
 
         /// <summary>
@@ -756,7 +756,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Draws the track being drawn or modified and updates minX, maxX, minY and maxY from the
+        /// Draws the track being drawn or modified and updates ug, uh, ui and uj from the
         /// image-space points. Returns false when nothing was drawn: the edit is locked, no drawing
         /// or modifying is in progress, or there are fewer than two points. A synchronized view
         /// draws whatever the source editor has.
@@ -766,29 +766,29 @@ namespace Gartavan.ImageKit.Win
             Point[] points = new Point[this.tempCurvePoints.Count];
             // Tracks always scale with the view, so any original-size setting from earlier drawing
             // is cleared.
-            this.drawAtOriginalSize = false;
-            if ((this._ik.SyncSource != null && this._ik.IsSynchronized) || (!this._ik.IsEditLocked && (this.isPenDrawing || this.isPolylineDrawing || this.isModifyingObject) && this.tempCurvePoints.Count >= 2))
+            this.vx = false;
+            if ((this._ik.rl != null && this._ik.rn) || (!this._ik.oz && (this.isPenDrawing || this.vy || this.uy) && this.tempCurvePoints.Count >= 2))
             {
-                if (this._ik.SyncSource != null && this._ik.IsSynchronized)
+                if (this._ik.rl != null && this._ik.rn)
                 {
                     // A synchronized view shares the source editor's point list and modified
                     // object by reference, and the array is resized to match.
-                    this.tempCurvePoints = this._ik.SyncSource.Editor.trackPoints;
+                    this.tempCurvePoints = this._ik.rl.mz.ty;
                     points = new Point[this.tempCurvePoints.Count];
-                    this.modifyingObject = this._ik.SyncSource.Editor.modifyingObject;
+                    this.aca = this._ik.rl.mz.aca;
                 }
                 for (int i = 0; i < this.tempCurvePoints.Count; i++)
                 {
                     if (isPreview)
                     {
-                        if (this._ik.IsSynchronized)
+                        if (this._ik.rn)
                         {
                             // Conversion failures in a synchronized preview are ignored, which
                             // leaves that point at (0,0).
                             try
                             {
-                                points[i].X = this.converter.ImageToClientX(Convert.ToInt32(this.tempCurvePoints[i].X * this._ik.SyncScale));
-                                points[i].Y = this.converter.ImageToClientY(Convert.ToInt32(this.tempCurvePoints[i].Y * this._ik.SyncScale));
+                                points[i].X = this.ts.bw(Convert.ToInt32(this.tempCurvePoints[i].X * this._ik.ro));
+                                points[i].Y = this.ts.bx(Convert.ToInt32(this.tempCurvePoints[i].Y * this._ik.ro));
                             }
                             catch
                             {
@@ -796,55 +796,55 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            points[i].X = this.converter.ImageToPreviewX(this.tempCurvePoints[i].X, this._ik.Preview.Scale);
-                            points[i].Y = this.converter.ImageToPreviewY(this.tempCurvePoints[i].Y, this._ik.Preview.Scale);
+                            points[i].X = this.ts.bw(this.tempCurvePoints[i].X, this._ik.mx.aow);
+                            points[i].Y = this.ts.bx(this.tempCurvePoints[i].Y, this._ik.mx.aow);
                         }
                     }
                     else
                     {
-                        points[i].X = this.converter.ImageToClientX(this.tempCurvePoints[i].X);
-                        points[i].Y = this.converter.ImageToClientY(this.tempCurvePoints[i].Y);
+                        points[i].X = this.ts.bw(this.tempCurvePoints[i].X);
+                        points[i].Y = this.ts.bx(this.tempCurvePoints[i].Y);
                     }
                     // The bounds are kept in image coordinates, not the converted screen
                     // coordinates, and are reset from the first point on each call.
                     if (i == 0)
                     {
-                        this.minX = (this.maxX = this.tempCurvePoints[0].X);
-                        this.minY = (this.maxY = this.tempCurvePoints[0].Y);
+                        this.ug = (this.uh = this.tempCurvePoints[0].X);
+                        this.ui = (this.uj = this.tempCurvePoints[0].Y);
                     }
-                    if (this.minX > this.tempCurvePoints[i].X)
+                    if (this.ug > this.tempCurvePoints[i].X)
                     {
-                        this.minX = this.tempCurvePoints[i].X;
+                        this.ug = this.tempCurvePoints[i].X;
                     }
-                    if (this.maxX < this.tempCurvePoints[i].X)
+                    if (this.uh < this.tempCurvePoints[i].X)
                     {
-                        this.maxX = this.tempCurvePoints[i].X;
+                        this.uh = this.tempCurvePoints[i].X;
                     }
-                    if (this.minY > this.tempCurvePoints[i].Y)
+                    if (this.ui > this.tempCurvePoints[i].Y)
                     {
-                        this.minY = this.tempCurvePoints[i].Y;
+                        this.ui = this.tempCurvePoints[i].Y;
                     }
-                    if (this.maxY < this.tempCurvePoints[i].Y)
+                    if (this.uj < this.tempCurvePoints[i].Y)
                     {
-                        this.maxY = this.tempCurvePoints[i].Y;
+                        this.uj = this.tempCurvePoints[i].Y;
                     }
                 }
-                if (this.isModifyingObject)
+                if (this.uy)
                 {
-                    // The stored index is 1-based, and DrawEditObject takes it 0-based. A new,
+                    // The stored index is 1-based, and agr takes it 0-based. A new,
                     // unsaved object passes -1.
-                    this.DrawEditObject(g, this.modifyingObject, points, this.modifyingObject.Kind, this.modifyingAngle, false, false, false, isPreview, this.modifyingObjectNumber - 1);
+                    this.agr(g, this.aca, points, this.aca.Kind, this.ve, false, false, false, isPreview, this.xp - 1);
                 }
                 else
                 {
                     this.UpdateCurrentEditObject();
                     if (this.editKind == Win.KindOfEdit.Pen)
                     {
-                        this.DrawEditObject(g, this.selectedObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
+                        this.agr(g, this.selectedObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
                     }
                     else
                     {
-                        this.DrawEditObject(g, this.selectedObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
+                        this.agr(g, this.selectedObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
                     }
                 }
                 return true;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 namespace Gartavan.ImageKit.Win
@@ -116,6 +117,84 @@ namespace Gartavan.ImageKit.Win
         private void DefaultPropertyValues()
         {
             V = w = W = x = X = y = true;
+            _DialogAngleEnabled = true;
+            _DialogAngleVisible = true;
+            _DialogAspectRatioEnabled = true;
+            _DialogAspectRatioVisible = true;
+            _DialogBackColorEnabled = true;
+            _DialogBackColorOpacityEnabled = true;
+            _DialogBackColorOpacityVisible = true;
+            _DialogBackColorVisible = true;
+            _DialogBorderColorEnabled = true;
+            _DialogBorderColorOpacityEnabled = true;
+            _DialogBorderColorOpacityVisible = true;
+            _DialogBorderColorVisible = true;
+            _DialogBorderEnabled = true;
+            _DialogBorderShapeEnabled = true;
+            _DialogBorderShapeVisible = true;
+            _DialogBorderVisible = true;
+            _DialogClosePenLineEnabled = true;
+            _DialogClosePenLineVisible = true;
+            _DialogDashStyleEnabled = true;
+            _DialogDashStyleVisible = true;
+            _DialogDoubleLineEnabled = true;
+            _DialogDoubleLineVisible = true;
+            _DialogEndArrowCapEnabled = true;
+            _DialogEndArrowCapFilledEnabled = true;
+            _DialogEndArrowCapFilledVisible = true;
+            _DialogEndArrowCapSizeEnabled = true;
+            _DialogEndArrowCapSizeVisible = true;
+            _DialogEndArrowCapVisible = true;
+            _DialogEndLineCapEnabled = true;
+            _DialogEndLineCapVisible = true;
+            _DialogFillEnabled = true;
+            _DialogFillVisible = true;
+            _DialogFontBoldEnabled = true;
+            _DialogFontBoldVisible = true;
+            _DialogFontItalicEnabled = true;
+            _DialogFontItalicVisible = true;
+            _DialogFontNameEnabled = true;
+            _DialogFontNameVisible = true;
+            _DialogFontSizeEnabled = true;
+            _DialogFontSizeVisible = true;
+            _DialogFontStrikeoutEnabled = true;
+            _DialogFontStrikeoutVisible = true;
+            _DialogFontUnderlineEnabled = true;
+            _DialogFontUnderlineVisible = true;
+            _DialogForeColorEnabled = true;
+            _DialogForeColorOpacityEnabled = true;
+            _DialogForeColorOpacityVisible = true;
+            _DialogForeColorVisible = true;
+            _DialogImageFileNameEnabled = true;
+            _DialogImageFileNameVisible = true;
+            _DialogLineJoinEnabled = true;
+            _DialogLineJoinVisible = true;
+            _DialogNotesEnabled = true;
+            _DialogNotesVisible = true;
+            _DialogPenWidthEnabled = true;
+            _DialogPenWidthVisible = true;
+            _DialogRefinePasteImageEnabled = true;
+            _DialogRefinePasteImageVisible = true;
+            _DialogRightToLeftEnabled = true;
+            _DialogRightToLeftVisible = true;
+            _DialogRoundRectangleRadiusEnabled = true;
+            _DialogRoundRectangleRadiusVisible = true;
+            _DialogStartArrowCapEnabled = true;
+            _DialogStartArrowCapFilledEnabled = true;
+            _DialogStartArrowCapFilledVisible = true;
+            _DialogStartArrowCapSizeEnabled = true;
+            _DialogStartArrowCapSizeVisible = true;
+            _DialogStartArrowCapVisible = true;
+            _DialogStartLineCapEnabled = true;
+            _DialogStartLineCapVisible = true;
+            _DialogTextAlignEnabled = true;
+            _DialogTextAlignVisible = true;
+            _DialogTextEnabled = true;
+            _DialogTextVisible = true;
+            _DialogVerticalTextEnabled = true;
+            _DialogVerticalTextVisible = true;
+            _DialogWordWrapEnabled = true;
+            _DialogWordWrapVisible = true;
         }
 
         /// <summary>Drops the copied objects (the clipboard file and the clipboard).</summary>
@@ -246,6 +325,78 @@ namespace Gartavan.ImageKit.Win
                 SizeF size = g.MeasureString(selectedObject.Text, font);
                 if (size.Width > 0) selectedObject.FontSize = (float)(selectedObject.FontSize * textLength / size.Width);
             }
+        }
+
+        #region CEdit.2's setters of the selected object's style (each forwards to its CEdit.4 setter)
+
+        private void Annotation_Backcolor_Image(int v) { SetSelectedObjectBackColorOpacity(v); }
+        private void Annotation_Forecolor_Image(int v) { SetSelectedObjectColorOpacity(v); }
+        private void Annotation_DrawingLineStyle_Image(DashStyle v) { SetDashStyle(v); }
+        private void Annotation_DrawingLineStyle_Image(float[] v) { SetDashPattern(v); }
+        private void Annotation_DrawingLineStyle_Image(LineCap v) { SetStartLineCap(v); }
+        private void Annotation_Forecolor_Image(LineCap v) { SetEndLineCap(v); }
+        private void Annotation_DrawingLineStyle_Image(LineJoin v) { SetLineJoin(v); }
+        private void Annotation_Backcolor_Image(bool v) { SetStartArrowCap(v); }
+        private void Annotation_Linewidth_Image(bool v) { SetStartArrowCapFilled(v); }
+        private void Annotation_Linewidth_Image(int v) { SetStartArrowCapSize(v); }
+        private void Annotation_Angle_Image(bool v) { SetEndArrowCap(v); }
+        private void Annotation_RoundNess_Image(bool v) { SetEndArrowCapFilled(v); }
+        private void Annotation_Angle_Image(int v) { SetEndArrowCapSize(v); }
+        private void Annotation_1st_Pen_Image(bool v) { SetClosePenLine(v); }
+        private void Annotation_RoundNess_Image(int v) { SetRoundRectangleRadius(v); }
+        private void Annotation_Fontsize_Image(int v) { SetBorderColorOpacity(v); }
+        private void Annotation_DrawingLineStyle_Image(Align v) { SetTextAlign(v); }
+        private void Annotation_DrawingLineStyle_Image(Shape v) { SetBorderShape(v); }
+        private void Annotation_EndArrowCap_Image(string v) { SetNotes(v); }
+
+        #endregion
+
+        #region CEdit.2's selection refresh
+
+        /// <summary>
+        /// Makes the object xp (one-based) the selected object: loads it into the working fields
+        /// and the selection list.
+        /// </summary>
+        private void Annotation_Forecolor_Rect(Graphics g, bool drawOnly)
+        {
+            if (xp < 1 || xp > tx.Count) return;
+            SetContextParameters();
+            ur.Clear();
+            ur.Add(xp - 1);
+            tp.Refresh();
+        }
+
+        /// <summary>Loads every selected object of the multi-selection; the last one becomes xp.</summary>
+        private void Annotation_1st_Pen_Rect(Graphics g, bool drawOnly)
+        {
+            if (ur.Count == 0) return;
+            xp = ur[ur.Count - 1] + 1;
+            SetContextParameters();
+            tp.Refresh();
+        }
+
+        private void RefreshInfo() { SetContextParameters(); }
+        private void Update_Info_IfNoClickActive() { if (xp > 0) SetContextParameters(); }
+        private void Refresh_Info_IfNoClickActive() { if (!_IfClickActive) J(); }
+        private void RefreshSelectedObjectInfo()
+        {
+            if (xp > 0 && xp <= tx.Count) SetContextParameters();
+            else J();
+        }
+
+        /// <summary>Forgets the position of the last paste.</summary>
+        private void ResetPasteState()
+        {
+            mouseBlockPoint = Point.Empty;
+            _PastePoint = Point.Empty;
+        }
+
+        #endregion
+
+        /// <summary>CEdit.6's font: GetCustomFont with strikeout and underline in its own order.</summary>
+        private Font CreateScaledFont(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double scale)
+        {
+            return GetCustomFont(family, size, bold, italic, underline, strikeout, scale);
         }
     }
 }

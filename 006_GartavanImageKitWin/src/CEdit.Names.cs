@@ -281,5 +281,56 @@ namespace Gartavan.ImageKit.Win
         private bool textAsImage;
         private bool pointsChanged;
         private int startX, startY;
+
+        /// <summary>CEdit.15: group stretch may pass the minimum-size limits.</summary>
+        private bool BeyondBound;
+
+        // CEdit.2's state that the core has no field for.
+        private bool _AutoEditingNotes, _ProcessCancel, _IfClickActive, _IfWritable, _IfNoClickActive, _WritingText, _Copied;
+        private bool _WmfOCXMultipleSELWithFIRSTFIRSTOBJ, _SaveAnnotationSelectedObjects, _LimitPastePosition, _CanDeselectAllSelect, _AdjustAnnotationElements;
+        private bool _IfWriting, _IfTextEditing, _IfMultiMoving, _IfDrawing, _IfConfirm, _ProcessBar;
+        private int _CurIndex, _OldPreKind, _BackupCount;
+        private int[] _SelA;
+        private Point _PastePoint, _PanelOffset;
+        private float _DragAngle;
+        private double _DragRatio;
+        private string _Bmpfile;
+        /// <summary>File name of the copy-and-paste annotation file in the temporary folder.</summary>
+        private string _EditTempFile = "ikedit.tmp";
+        private List<EDIT_OBJECT> _TempNotes, _TempNotesBackup;
+        private List<EDIT_OBJECT> _CachedObjects = new List<EDIT_OBJECT>();
+        private bool _VerticalText, _RightToLeft;
+        private int _BorderColorOpacity = 100;
+
+        /// <summary>
+        /// Editing through the API needs an opened image that no backup is using.
+        /// </summary>
+        private bool _Editable { get { return CanEdit(); } }
+
+        // CEdit.6's text-path switches and pen-drawing state.
+        private bool drawTextAsPath, forceTextPath, isPenDrawing;
+        private int currentX, currentY;
+
+        // Backing flags of the Dialog*Visible/Enabled properties (CEdit.2); DefaultPropertyValues turns them on.
+        private bool _DialogAngleEnabled, _DialogAngleVisible, _DialogAspectRatioEnabled, _DialogAspectRatioVisible;
+        private bool _DialogBackColorEnabled, _DialogBackColorOpacityEnabled, _DialogBackColorOpacityVisible, _DialogBackColorVisible;
+        private bool _DialogBorderColorEnabled, _DialogBorderColorOpacityEnabled, _DialogBorderColorOpacityVisible, _DialogBorderColorVisible;
+        private bool _DialogBorderEnabled, _DialogBorderShapeEnabled, _DialogBorderShapeVisible, _DialogBorderVisible;
+        private bool _DialogClosePenLineEnabled, _DialogClosePenLineVisible, _DialogDashStyleEnabled, _DialogDashStyleVisible;
+        private bool _DialogDoubleLineEnabled, _DialogDoubleLineVisible, _DialogEndArrowCapEnabled, _DialogEndArrowCapFilledEnabled;
+        private bool _DialogEndArrowCapFilledVisible, _DialogEndArrowCapSizeEnabled, _DialogEndArrowCapSizeVisible, _DialogEndArrowCapVisible;
+        private bool _DialogEndLineCapEnabled, _DialogEndLineCapVisible, _DialogFillEnabled, _DialogFillVisible;
+        private bool _DialogFontBoldEnabled, _DialogFontBoldVisible, _DialogFontItalicEnabled, _DialogFontItalicVisible;
+        private bool _DialogFontNameEnabled, _DialogFontNameVisible, _DialogFontSizeEnabled, _DialogFontSizeVisible;
+        private bool _DialogFontStrikeoutEnabled, _DialogFontStrikeoutVisible, _DialogFontUnderlineEnabled, _DialogFontUnderlineVisible;
+        private bool _DialogForeColorEnabled, _DialogForeColorOpacityEnabled, _DialogForeColorOpacityVisible, _DialogForeColorVisible;
+        private bool _DialogImageFileNameEnabled, _DialogImageFileNameVisible, _DialogLineJoinEnabled, _DialogLineJoinVisible;
+        private bool _DialogNotesEnabled, _DialogNotesVisible, _DialogPenWidthEnabled, _DialogPenWidthVisible;
+        private bool _DialogRefinePasteImageEnabled, _DialogRefinePasteImageVisible, _DialogRightToLeftEnabled, _DialogRightToLeftVisible;
+        private bool _DialogRoundRectangleRadiusEnabled, _DialogRoundRectangleRadiusVisible, _DialogStartArrowCapEnabled, _DialogStartArrowCapFilledEnabled;
+        private bool _DialogStartArrowCapFilledVisible, _DialogStartArrowCapSizeEnabled, _DialogStartArrowCapSizeVisible, _DialogStartArrowCapVisible;
+        private bool _DialogStartLineCapEnabled, _DialogStartLineCapVisible, _DialogTextAlignEnabled, _DialogTextAlignVisible;
+        private bool _DialogTextEnabled, _DialogTextVisible, _DialogVerticalTextEnabled, _DialogVerticalTextVisible;
+        private bool _DialogWordWrapEnabled, _DialogWordWrapVisible;
     }
 }

@@ -31,6 +31,7 @@ namespace Gartavan.ImageKit.Win
 		public event EventHandler AnnotationChanged;
 		public event EventHandler SelectionChanged;
 		public event EventHandler TextBoxClick;
+		public event EventHandler UndoLimitChanged;
 
 		internal void CallEditKindChanged(EventArgs e) { if (EditKindChanged != null) EditKindChanged(this, e); }
 		internal void CallSelectOnClickChanged(EventArgs e) { if (SelectOnClickChanged != null) SelectOnClickChanged(this, e); }
@@ -57,6 +58,7 @@ namespace Gartavan.ImageKit.Win
 		internal void __n4e07408562bedb8b60ce05c1(EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
 
 		internal void sw(EventArgs e) { __n6b86b273ff34fce19d6b804e(e); }
+		internal void OnUndoLimitChanged(EventArgs e) { if (UndoLimitChanged != null) UndoLimitChanged(this, e); }
 		internal void sv(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
 
 		/// <summary>
