@@ -288,12 +288,12 @@ namespace Gartavan.ImageKit.Win
             List<int> lineNumbers = new List<int>();
             // Opacity 0..100 is mapped to alpha 0..255 (50 gives 127), and the pen width follows
             // the horizontal zoom so the preview looks like the final line.
-            using (Pen pen = new Pen(Color.FromArgb((int)(255 * m_LineColorOpacity / 100d), (int)m_LineColor.R, (int)m_LineColor.G, (int)m_LineColor.B), (float)Convert.ToInt32(m_LineWidth * this.m_PictureBox.hScale)))
+            using (Pen pen = new Pen(Color.FromArgb((int)(255 * xt / 100d), (int)wt.R, (int)wt.G, (int)wt.B), (float)Convert.ToInt32(wr * this.tp.ll)))
             {
-                pen.DashStyle = m_LineDashStyle;
-                pen.StartCap = m_LineStartCap;
-                pen.EndCap = m_LineEndCap;
-                pen.LineJoin = m_LineJoin;
+                pen.DashStyle = ya;
+                pen.StartCap = yc;
+                pen.EndCap = yd;
+                pen.LineJoin = ye;
                 if (graphics == null)
                 {
                     // When committing, the preview lines are removed before the real line objects
@@ -302,12 +302,12 @@ namespace Gartavan.ImageKit.Win
                     DrawLine(new Point[] { new Point(tempCurvePoints[0].X, tempCurvePoints[0].Y), new Point(tempCurvePoints[1].X, tempCurvePoints[1].Y) });
                     // After DrawLine the object count equals the 1-based number of the new base
                     // line, so it is recorded as the first member of the group.
-                    lineNumbers.Add(m_EditObjects.Count);
+                    lineNumbers.Add(tx.Count);
                 }
                 double startAngle = GetFanStartAngle(ref step);
                 // This is read after the base line is added, so the fan lines are numbered from
                 // the next object. It assumes each DrawLine adds exactly one object.
-                int lineNumber = m_EditObjects.Count + 1;
+                int lineNumber = tx.Count + 1;
                 for (int i = 1; i < m_FanLineCount; i++)
                 {
                     double angle = (startAngle + i * step) / 180d * Math.PI;
@@ -319,10 +319,10 @@ namespace Gartavan.ImageKit.Win
                     // screen coordinates, while committed lines stay in image space.
                     if (graphics != null)
                     {
-                        x1 = m_CoordinateConverter.ImageToScreenX(x1);
-                        y1 = m_CoordinateConverter.ImageToScreenY(y1);
-                        x2 = m_CoordinateConverter.ImageToScreenX(x2);
-                        y2 = m_CoordinateConverter.ImageToScreenY(y2);
+                        x1 = ts.bw(x1);
+                        y1 = ts.bx(y1);
+                        x2 = ts.bw(x2);
+                        y2 = ts.bx(y2);
                     }
                     Point[] line;
                     if (m_FanReversed)
@@ -358,12 +358,12 @@ namespace Gartavan.ImageKit.Win
         /// <returns>true if the custom brush properties are applied and false for otherwise.</returns>
         public bool CustomBrushEnabled
         {
-            get { return m_CustomBrushEnabled; }
+            get { return adw; }
             set
             {
-                m_CustomBrushEnabled = value;
+                adw = value;
                 // This repaints at once so a change in brush use shows without further input.
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
         /// <summary>
@@ -371,40 +371,40 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public KindOfBrush BrushKind
         {
-            get { return m_BrushKind; }
-            set { m_BrushKind = value; }
+            get { return adx; }
+            set { adx = value; }
         }
         /// <summary>
         /// Specify the HatchStyle property's value in the CEdit object.
         /// </summary>
         public HatchStyle HatchStyle
         {
-            get { return m_HatchStyle; }
-            set { m_HatchStyle = value; }
+            get { return ady; }
+            set { ady = value; }
         }
         /// <summary>
         /// Specify the CustomBrushColor1 property's value in the CEdit object.
         /// </summary>
         public Color CustomBrushColor1
         {
-            get { return m_CustomBrushColor1; }
-            set { m_CustomBrushColor1 = value; }
+            get { return adz; }
+            set { adz = value; }
         }
         /// <summary>
         /// Specify the CustomBrushColor2 property's value in the CEdit object.
         /// </summary>
         public Color CustomBrushColor2
         {
-            get { return m_CustomBrushColor2; }
-            set { m_CustomBrushColor2 = value; }
+            get { return aea; }
+            set { aea = value; }
         }
         /// <summary>
         /// Specify the LinearGradientMode property's value in the CEdit object.
         /// </summary>
         public LinearGradientMode LinearGradientMode
         {
-            get { return m_LinearGradientMode; }
-            set { m_LinearGradientMode = value; }
+            get { return aeb; }
+            set { aeb = value; }
         }
         /// <summary>
         /// Get or set the path and name of the custombrush image file. The Path of the 
@@ -413,8 +413,8 @@ namespace Gartavan.ImageKit.Win
         /// <returns>the path and name of the custombrush image file.</returns>
         public string CustomBrushImageFileName
         {
-            get { return m_CustomBrushImageFileName; }
-            set { m_CustomBrushImageFileName = value; }
+            get { return aec; }
+            set { aec = value; }
         }
         /// <summary>
         /// Specify the kind of the CustomBrush properties' value in the selected object.
@@ -528,8 +528,8 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // m_SelectedObjectNumber is 1-based, so 1 is subtracted to index m_EditObjects.
-                string fileName = m_EditObjects[m_SelectedObjectNumber - 1].ImageFileName;
+                // xp is 1-based, so 1 is subtracted to index tx.
+                string fileName = tx[xp - 1].ImageFileName;
 
                 int length = fileName.Length;
                 // If the stored name ends in the 4-character brush image extension, the extension
@@ -546,7 +546,7 @@ namespace Gartavan.ImageKit.Win
             }
             set
             {
-                m_ImageSettingMode = 80;
+                ux = 80;
                 this.SetSelectedObjectImage(value);
             }
         }
@@ -762,16 +762,16 @@ namespace Gartavan.ImageKit.Win
                         TextureBrush textureBrush = null;
                         // An index equal to the object count stands for an object not yet added,
                         // so the custom image file is used for it. Lower non-negative indexes
-                        // select m_ListedImages, and a negative index gives null.
-                        if (m_UseCustomBrushImageFile && imageIndex == m_EditObjects.Count)
+                        // select wk, and a negative index gives null.
+                        if (adw && imageIndex == tx.Count)
                         {
-                            textureBrush = new TextureBrush(Image.FromFile(m_CustomBrushImageFileName));
+                            textureBrush = new TextureBrush(Image.FromFile(aec));
                         }
                         else
                         {
                             if (imageIndex >= 0)
                             {
-                                textureBrush = new TextureBrush(m_ListedImages[Convert.ToInt32(imageIndex)].Image);
+                                textureBrush = new TextureBrush(wk[Convert.ToInt32(imageIndex)].Image);
                             }
                             else
                             {
@@ -783,22 +783,22 @@ namespace Gartavan.ImageKit.Win
                         // rendering uses 1:1, and on-screen drawing uses the picture box scales.
                         if (textureBrush != null)
                         {
-                            float w = (float)this.m_PictureBox.hScale;
-                            float w2 = (float)this.m_PictureBox.vScale;
+                            float w = (float)this.tp.ll;
+                            float w2 = (float)this.tp.lm;
                             if (isForTestFillMode)
                             {
-                                if (this.m_PictureBox.ShowImageWithAdimin)
+                                if (this.tp.rn)
                                 {
-                                    w = (w2 = (float)this.m_PictureBox.LayoutScale);
+                                    w = (w2 = (float)(this.tp.ll * this.tp.ro));
                                 }
                                 else
                                 {
-                                    w = (w2 = (float)this.m_PictureBox.m_Kit.AdaptiveZoomPercentage);
+                                    w = (w2 = (float)this.tp.mx.aow);
                                 }
                             }
                             else
                             {
-                                if (m_IsOutputRendering)
+                                if (vx)
                                 {
                                     w = (w2 = 1f);
                                 }
@@ -822,12 +822,12 @@ namespace Gartavan.ImageKit.Win
         /// <returns>true if the designed properties are applied and false for otherwise.</returns>
         public bool DesignedTextEnabled
         {
-            get { return m_DesignedTextEnabled; }
+            get { return aeq; }
             set
             {
-                m_DesignedTextEnabled = value;
+                aeq = value;
                 // This repaints so a change in text styling use shows immediately.
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
         /// <summary>
@@ -835,25 +835,25 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public int TextBorderWidth
         {
-            get { return m_TextBorderWidth; }
-            set { m_TextBorderWidth = value; }
+            get { return aer; }
+            set { aer = value; }
         }
         /// <summary>
         /// Specify the TextBorderColor property in the CEditKit object.
         /// </summary>
         public Color TextBorderColor
         {
-            get { return m_TextBorderColor; }
-            set { m_TextBorderColor = value; }
+            get { return aes; }
+            set { aes = value; }
         }
         /// <summary>
         /// Specify the color opacity(0～100) applied to the border of the text of the CEditKit object.
         /// </summary>
         public int TextBorderColorOpacity
         {
-            get { return m_TextBorderColorOpacity; }
+            get { return aet; }
             // Opacity is clamped to 0..100, so -5 becomes 0 and 150 becomes 100.
-            set { m_TextBorderColorOpacity = value < 0 ? 0 : (value > 100 ? 100 : value); }
+            set { aet = value < 0 ? 0 : (value > 100 ? 100 : value); }
         }
         /// <summary>
         /// Specify the TextShadowColor property in the CEditKit object.
@@ -862,11 +862,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextShadowColor;
+                return aeu;
             }
             set
             {
-                m_TextShadowColor = value;
+                aeu = value;
             }
         }
         /// <summary>
@@ -876,11 +876,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextShadowColorOpacity;
+                return aev;
             }
             set
             {
-                m_TextShadowColorOpacity = value < 0 ? 0 : (value > 100 ? 100 : value);
+                aev = value < 0 ? 0 : (value > 100 ? 100 : value);
             }
         }
         /// <summary>
@@ -888,17 +888,17 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public int TextShadowOffsetX
         {
-            get { return m_TextShadowOffsetX; }
+            get { return aew; }
             // Negative offsets become 0, so the shadow is never placed up or left of the text.
-            set { m_TextShadowOffsetX = (value < 0 ? 0 : value); }
+            set { aew = (value < 0 ? 0 : value); }
         }
         /// <summary>
         /// Specify the TextShadowOffsetY property in the CEditorKit object.
         /// </summary>
         public int TextShadowOffsetY
         {
-            get { return m_TextShadowOffsetY; }
-            set { m_TextShadowOffsetY = value < 0 ? 0 : value; }
+            get { return aex; }
+            set { aex = value < 0 ? 0 : value; }
         }
         /// <summary>
         /// Specify the TextShadowBlur property in the CEditorKit object.
@@ -907,7 +907,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextShadowBlur;
+                return afa;
             }
             set
             {
@@ -916,11 +916,11 @@ namespace Gartavan.ImageKit.Win
                 // offsets of 0 any blur becomes 0.
                 if (value < 0)
                 {
-                    m_TextShadowBlur = 0;
+                    afa = 0;
                 }
                 else
                 {
-                    m_TextShadowBlur = value > Math.Min(m_TextShadowOffsetX, m_TextShadowOffsetY) ? Math.Min(m_TextShadowOffsetX, m_TextShadowOffsetY) : value;
+                    afa = value > Math.Min(aew, aex) ? Math.Min(aew, aex) : value;
                 }
             }
         }
@@ -931,11 +931,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_ForeColor2;
+                return aey;
             }
             set
             {
-                m_ForeColor2 = value;
+                aey = value;
             }
         }
         /// <summary>
@@ -945,11 +945,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextLinearGradientMode;
+                return aez;
             }
             set
             {
-                m_TextLinearGradientMode = value;
+                aez = value;
             }
         }
         /// <summary>
@@ -1241,7 +1241,7 @@ namespace Gartavan.ImageKit.Win
             set
             {
                 m_HideTextShadow = value;
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
         /// <summary>
@@ -1256,7 +1256,7 @@ namespace Gartavan.ImageKit.Win
             set
             {
                 m_HideTextShadow = value;
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
 
@@ -1352,7 +1352,7 @@ namespace Gartavan.ImageKit.Win
             // and leaves the object and the undo state untouched.
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1377,7 +1377,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1396,7 +1396,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1428,7 +1428,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1447,7 +1447,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1477,7 +1477,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1502,7 +1502,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
@@ -1525,7 +1525,7 @@ namespace Gartavan.ImageKit.Win
             }
             if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();

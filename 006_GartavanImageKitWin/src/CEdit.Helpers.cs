@@ -117,6 +117,32 @@ namespace Gartavan.ImageKit.Win
         private void DefaultPropertyValues()
         {
             V = w = W = x = X = y = true;
+            m_DialogBrushKindEnabled = true;
+            m_DialogBrushKindVisible = true;
+            m_DialogCustomBrushColor1Enabled = true;
+            m_DialogCustomBrushColor1Visible = true;
+            m_DialogCustomBrushColor2Enabled = true;
+            m_DialogCustomBrushColor2Visible = true;
+            m_DialogCustomBrushImageFileNameEnabled = true;
+            m_DialogCustomBrushImageFileNameVisible = true;
+            m_DialogCustomBrushVisible = true;
+            m_DialogDesignedTextVisible = true;
+            m_DialogForeColor2Enabled = true;
+            m_DialogForeColor2Visible = true;
+            m_DialogHatchStyleEnabled = true;
+            m_DialogHatchStyleVisible = true;
+            m_DialogLinearGradientModeEnabled = true;
+            m_DialogLinearGradientModeVisible = true;
+            m_DialogTextBorderColorEnabled = true;
+            m_DialogTextBorderColorVisible = true;
+            m_DialogTextBorderWidthEnabled = true;
+            m_DialogTextBorderWidthVisible = true;
+            m_DialogTextLinearGradientModeEnabled = true;
+            m_DialogTextLinearGradientModeVisible = true;
+            m_DialogTextShadowColorEnabled = true;
+            m_DialogTextShadowColorVisible = true;
+            m_DialogTextShadowOffsetEnabled = true;
+            m_DialogTextShadowOffsetVisible = true;
             _DialogAngleEnabled = true;
             _DialogAngleVisible = true;
             _DialogAspectRatioEnabled = true;
@@ -398,5 +424,62 @@ namespace Gartavan.ImageKit.Win
         {
             return GetCustomFont(family, size, bold, italic, underline, strikeout, scale);
         }
+
+        #region CEdit.23's missing setters of the selected text
+
+        /// <summary>
+        /// Sets the shadow blur of the selected text or stamp, capped like TextShadowBlur by the
+        /// smaller of the object's two shadow offsets.
+        /// </summary>
+        private bool SetSelectedTextShadowBlur(int blur)
+        {
+            if (!CheckSelectedObject())
+            {
+                return false;
+            }
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
+            {
+                this.tp.ou = Error.CannotPerformThisOperation;
+                return false;
+            }
+            SaveUndoState();
+            int cap = Math.Min(selectedObject.TextShadowOffsetX, selectedObject.TextShadowOffsetY);
+            if (blur < 0) blur = 0;
+            if (blur > cap) blur = cap;
+            if (selectedObject.TextShadowBlur != blur)
+            {
+                selectedObject.TextShadowBlur = blur;
+                UpdateSelectedObject();
+            }
+            return true;
+        }
+
+        private bool SetSelectedTextLinearGradientMode(LinearGradientMode mode)
+        {
+            if (!CheckSelectedObject())
+            {
+                return false;
+            }
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
+            {
+                this.tp.ou = Error.CannotPerformThisOperation;
+                return false;
+            }
+            SaveUndoState();
+            if (selectedObject.TextLinearGradientMode != mode)
+            {
+                selectedObject.TextLinearGradientMode = mode;
+                UpdateSelectedObject();
+            }
+            return true;
+        }
+
+        /// <summary>Ends the fan preview before the fan's real lines are added.</summary>
+        private void ClearPreviewLines()
+        {
+            m_FanPreviewing = false;
+        }
+
+        #endregion
     }
 }

@@ -332,5 +332,25 @@ namespace Gartavan.ImageKit.Win
         private bool _DialogStartLineCapEnabled, _DialogStartLineCapVisible, _DialogTextAlignEnabled, _DialogTextAlignVisible;
         private bool _DialogTextEnabled, _DialogTextVisible, _DialogVerticalTextEnabled, _DialogVerticalTextVisible;
         private bool _DialogWordWrapEnabled, _DialogWordWrapVisible;
+
+        // CEdit.23: fan lines, text-box behaviour switches, and its Dialog*Visible/Enabled flags.
+        private Point[] m_FanBaseLine;
+        private Point m_FanCenter;
+        private int m_FanLineCount;
+        private bool m_FanPending, m_FanInverted, m_FanPreviewing, m_FanOnLeft, m_FanReversed;
+        private double m_FanBaseAngle, m_FanSweepAngle, m_FanRadius1, m_FanRadius2;
+        private List<List<int>> m_FanLineGroups = new List<List<int>>();
+        private int m_MouseX, m_MouseY;
+        private bool m_HideTextShadow, m_SelectableOnMouseHover, m_ShowTextBoxOnClick, m_ShowEditTextBoxOnDoubleClick, m_SetTextOnInvalidAreaClick, m_SetTextOnRightClick;
+        private int m_TextBoxDefaultWidth = 10, m_TextBoxDefaultHeight = 10;
+        private bool m_DialogBrushKindEnabled, m_DialogBrushKindVisible, m_DialogCustomBrushColor1Enabled;
+        private bool m_DialogCustomBrushColor1Visible, m_DialogCustomBrushColor2Enabled, m_DialogCustomBrushColor2Visible;
+        private bool m_DialogCustomBrushImageFileNameEnabled, m_DialogCustomBrushImageFileNameVisible, m_DialogCustomBrushVisible;
+        private bool m_DialogDesignedTextVisible, m_DialogForeColor2Enabled, m_DialogForeColor2Visible;
+        private bool m_DialogHatchStyleEnabled, m_DialogHatchStyleVisible, m_DialogLinearGradientModeEnabled;
+        private bool m_DialogLinearGradientModeVisible, m_DialogTextBorderColorEnabled, m_DialogTextBorderColorVisible;
+        private bool m_DialogTextBorderWidthEnabled, m_DialogTextBorderWidthVisible, m_DialogTextLinearGradientModeEnabled;
+        private bool m_DialogTextLinearGradientModeVisible, m_DialogTextShadowColorEnabled, m_DialogTextShadowColorVisible;
+        private bool m_DialogTextShadowOffsetEnabled, m_DialogTextShadowOffsetVisible;
     }
 }
