@@ -2348,11 +2348,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _SaveAnnotationSelectedObjects;
+                return abp;
             }
             set
             {
-                _SaveAnnotationSelectedObjects = value;
+                abp = value;
             }
         }
         #endregion

@@ -19,8 +19,9 @@ namespace Gartavan.ImageKit.Win
         private void ags(Graphics g, EDIT_OBJECT eo, Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirst, bool isLast, bool isOutput, int index) { agr(g, eo, points, kind, factor, isSegment, isFirst, isLast, isOutput, index); }
 
         // Fonts and brushes
-        private Font agr(string family, float size, bool bold, bool italic, bool underline, bool strikeout, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
-        private Font GetFont(string family, float size, bool bold, bool italic, bool underline, bool strikeout, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
+        // Callers pass strikeout before underline; GetCustomFont takes underline first.
+        internal Font agr(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
+        private Font GetFont(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
         private Brush agr(KindOfBrush kind, HatchStyle hatch, Color c1, Color c2, float x, float y, float w, float h, LinearGradientMode mode, int imageIndex, bool test) { return CreateBrush(kind, hatch, c1, c2, x, y, w, h, mode, imageIndex, test); }
         private Brush GetCustomBrush(KindOfBrush kind, HatchStyle hatch, Color c1, Color c2, float x, float y, float w, float h, LinearGradientMode mode, int imageIndex, bool test) { return CreateBrush(kind, hatch, c1, c2, x, y, w, h, mode, imageIndex, test); }
 

@@ -256,6 +256,10 @@ namespace Gartavan.ImageKit.Win
         internal int agf;
         internal int agg;
         internal ContextMenuStrip agj;
+        /// <summary>Save writes only the selected objects (CEdit.2 SaveAnnotationSelectedObjects).</summary>
+        internal bool abp;
+        /// <summary>Read corrects the font size of documents without a border-shape entry.</summary>
+        internal bool abt { get { return useArrowCurve; } set { useArrowCurve = value; } }
         internal bool acx { get { return featureFlag13; } set { featureFlag13 = value; } }
         internal bool adb { get { return featureFlag16; } set { featureFlag16 = value; } }
         internal bool agh { get { return optionFlag14; } set { optionFlag14 = value; } }
@@ -287,7 +291,7 @@ namespace Gartavan.ImageKit.Win
 
         // CEdit.2's state that the core has no field for.
         private bool _AutoEditingNotes, _ProcessCancel, _IfClickActive, _IfWritable, _IfNoClickActive, _WritingText, _Copied;
-        private bool _WmfOCXMultipleSELWithFIRSTFIRSTOBJ, _SaveAnnotationSelectedObjects, _LimitPastePosition, _CanDeselectAllSelect, _AdjustAnnotationElements;
+        private bool _WmfOCXMultipleSELWithFIRSTFIRSTOBJ, _LimitPastePosition, _CanDeselectAllSelect, _AdjustAnnotationElements;
         private bool _IfWriting, _IfTextEditing, _IfMultiMoving, _IfDrawing, _IfConfirm, _ProcessBar;
         private int _CurIndex, _OldPreKind, _BackupCount;
         private int[] _SelA;

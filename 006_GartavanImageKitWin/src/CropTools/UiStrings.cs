@@ -4,7 +4,7 @@ namespace CropTools
 	/// Getters of the product's hidden UI strings. The strings are not part of this code base:
 	/// each getter returns an empty string.
 	/// </summary>
-	internal static class UiStrings
+	internal static partial class UiStrings
 	{
 		internal static string bqb() { return string.Empty; }
 		internal static string bqc() { return string.Empty; }
