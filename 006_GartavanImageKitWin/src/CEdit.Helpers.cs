@@ -117,6 +117,7 @@ namespace Gartavan.ImageKit.Win
         private void DefaultPropertyValues()
         {
             V = w = W = x = X = y = true;
+            aaa = aab = aac = aad = zh = zj = zk = zl = zm = zn = zp = zq = zt = Y = Z = z = true;
             m_DialogBrushKindEnabled = true;
             m_DialogBrushKindVisible = true;
             m_DialogCustomBrushColor1Enabled = true;

@@ -215,6 +215,39 @@ namespace Gartavan.ImageKit.Win
         internal bool zf { get { return insertMode; } set { insertMode = value; } }
         internal bool zg { get { return workBool6; } set { workBool6 = value; } }
 
+        internal bool aae { get { return workBool14; } set { workBool14 = value; } }
+        internal bool aaf { get { return move_y_flag; } set { move_y_flag = value; } }
+        internal bool abr { get { return useRoundRectangle; } set { useRoundRectangle = value; } }
+        internal bool abs { get { return useArrowLine; } set { useArrowLine = value; } }
+        internal bool aed { get { return featureFlag36; } set { featureFlag36 = value; } }
+        internal bool aee { get { return featureFlag37; } set { featureFlag37 = value; } }
+        internal bool aef { get { return featureFlag38; } set { featureFlag38 = value; } }
+        internal bool aeg { get { return featureFlag39; } set { featureFlag39 = value; } }
+        internal bool aeh { get { return featureFlag40; } set { featureFlag40 = value; } }
+        internal bool aei { get { return featureFlag41; } set { featureFlag41 = value; } }
+        internal bool aej { get { return featureFlag42; } set { featureFlag42 = value; } }
+        internal bool aek { get { return featureFlag43; } set { featureFlag43 = value; } }
+        internal bool ael { get { return featureFlag44; } set { featureFlag44 = value; } }
+        internal bool aem { get { return featureFlag45; } set { featureFlag45 = value; } }
+        internal bool aen { get { return featureFlag46; } set { featureFlag46 = value; } }
+        internal bool aeo { get { return featureFlag47; } set { featureFlag47 = value; } }
+        internal bool aep { get { return featureFlag48; } set { featureFlag48 = value; } }
+        internal bool zi { get { return workBool7; } set { workBool7 = value; } }
+        internal bool zo { get { return workBool8; } set { workBool8 = value; } }
+        internal bool zr { get { return workBool9; } set { workBool9 = value; } }
+        internal bool zs { get { return workBool10; } set { workBool10 = value; } }
+        internal bool zu { get { return workBool11; } set { workBool11 = value; } }
+        internal bool zv { get { return polyDrawCurveFlag; } set { polyDrawCurveFlag = value; } }
+        internal bool zw { get { return polyDrawCurveFlag2; } set { polyDrawCurveFlag2 = value; } }
+        internal bool zx { get { return workBool12; } set { workBool12 = value; } }
+        internal bool zy { get { return KindChanged; } set { KindChanged = value; } }
+        internal bool zz { get { return workBool13; } set { workBool13 = value; } }
+        internal int yv { get { return dialogMaxPenWidth; } set { dialogMaxPenWidth = value; } }
+        /// <summary>Flags the line property dialog (aa.B) reads: which of its items are shown and editable.</summary>
+        internal bool aaa, aab, aac, aad, zh, zj, zk;
+        internal bool zl, zm, zn, zp, zq, zt, Y, Z;
+        internal bool z;
+
         /// <summary>Coordinate mapping between the control and the image: the control's own mapper.</summary>
         internal CoordinateMapper ts { get { return _ik.lc; } }
 
