@@ -67,9 +67,9 @@ namespace Gartavan.ImageKit.Win
 		{
 			// Captions are chosen each time the form loads. The designer texts are only the
 			// Japanese defaults.
-			if( imageKit.mbJapanese == true )
+			if( !imageKit.la )
 			{
-				this.Text = LanguageManage.getSettingImageText_JP() + imageKit.imageObject.miNowPageNo.ToString() + LanguageManage.getSettingImageSuffix_JP();
+				this.Text = LanguageManage.getSettingImageText_JP() + imageKit.mz.xp.ToString() + LanguageManage.getSettingImageSuffix_JP();
 				labelEditAngle.Text = LanguageManage.getAngleText_JP();
 				labelEditAngle2.Text = LanguageManage.getAngleUnitText_JP();
 				labelEditImageFile.Text = LanguageManage.getImageFileText_JP();
@@ -81,7 +81,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			else
 			{
-				this.Text = LanguageManage.getSettingImageText_EN() + imageKit.imageObject.miNowPageNo.ToString() + LanguageManage.getSettingImageSuffix_EN();
+				this.Text = LanguageManage.getSettingImageText_EN() + imageKit.mz.xp.ToString() + LanguageManage.getSettingImageSuffix_EN();
 				labelEditAngle.Text = LanguageManage.getAngleText_EN();
 				labelEditAngle2.Text = LanguageManage.getAngleUnitText_EN();
 				labelEditImageFile.Text = LanguageManage.getImageFileText_EN();
@@ -92,11 +92,11 @@ namespace Gartavan.ImageKit.Win
 				ikButtonCancel.Text = LanguageManage.getCancelText_EN();
 			}
 			// Page numbers start at 1, so page n maps to element n-1 of the per-page settings.
-			_editObject = imageKit.imageObject.tagEditObject[ imageKit.imageObject.miNowPageNo - 1 ];
+			_editObject = imageKit.mz.tx[ imageKit.mz.xp - 1 ];
 
 			// Note pages get a taller form with the buttons moved below the notes box. Other pages
 			// shrink the form so the hidden notes area is cut off.
-			if( imageKit.imageObject.pbNotePage == true )
+			if( imageKit.mz.DialogNotesVisible == true )
 			{
 				this.Size = new System.Drawing.Size( 500, 500 );
 				ikButtonOK.Location = new System.Drawing.Point( 150, 400 );
@@ -109,15 +109,15 @@ namespace Gartavan.ImageKit.Win
 				ikButtonCancel.Location = new System.Drawing.Point( 252, 244 );
 			}
 			// Image Notes
-			labelImageNotes.Visible = ikImageNotes.Visible = imageKit.imageObject.pbNotePage;
-			labelImageNotes.Enabled = ikImageNotes.Enabled = imageKit.imageObject.pbNotePageEnable;
+			labelImageNotes.Visible = ikImageNotes.Visible = imageKit.mz.DialogNotesVisible;
+			labelImageNotes.Enabled = ikImageNotes.Enabled = imageKit.mz.DialogNotesEnabled;
 			ikImageNotes.Text	= _editObject.Notes;
 
 			// ImageFile
-			labelEditImageFile.Visible = ikEditImageFile.Visible = ikImageBrowse.Visible = imageKit.imageObject.pbPasteEnable;
-			labelEditImageFile.Enabled = ikEditImageFile.Enabled = ikImageBrowse.Enabled = imageKit.imageObject.pbPasteEnable_Enable;
+			labelEditImageFile.Visible = ikEditImageFile.Visible = ikImageBrowse.Visible = imageKit.mz.DialogImageFileNameVisible;
+			labelEditImageFile.Enabled = ikEditImageFile.Enabled = ikImageBrowse.Enabled = imageKit.mz.DialogImageFileNameEnabled;
 			// The grey caption colour is set by hand alongside Enabled.
-			if( imageKit.imageObject.pbPasteEnable_Enable == true ){
+			if( imageKit.mz.DialogImageFileNameEnabled == true ){
 				labelEditImageFile.ForeColor = System.Drawing.Color.Black;
 			}
 			else{
@@ -136,19 +136,19 @@ namespace Gartavan.ImageKit.Win
 			ikEditImageFile.Text = filePath;
 
 			// AspectRatio
-			ikImageAspectRatio.Visible = imageKit.imageObject.bAspectRatioEnable;
-			ikImageAspectRatio.Enabled = imageKit.imageObject.bAspectRatioEnable_Enable;
+			ikImageAspectRatio.Visible = imageKit.mz.DialogAspectRatioVisible;
+			ikImageAspectRatio.Enabled = imageKit.mz.DialogAspectRatioEnabled;
 			ikImageAspectRatio.Checked = _editObject.AspectRatio;
 
 			// RefinePasteImage
-			ikRefinePasteImage.Visible = imageKit.imageObject.bRefinePasteImageEnable;
-			ikRefinePasteImage.Enabled = imageKit.imageObject.bRefinePasteImageEnable_Enable;
+			ikRefinePasteImage.Visible = imageKit.mz.DialogRefinePasteImageVisible;
+			ikRefinePasteImage.Enabled = imageKit.mz.DialogRefinePasteImageEnabled;
 			ikRefinePasteImage.Checked = _editObject.RefinePasteImage;
 
 			// Angle
-			labelEditAngle.Visible = labelEditAngle2.Visible = ikImageAngle.Visible = imageKit.imageObject.bNotePageRotation;
-			labelEditAngle.Enabled = labelEditAngle2.Enabled = ikImageAngle.Enabled = imageKit.imageObject.bNotePageRotation_Enable;
-			if( imageKit.imageObject.bNotePageRotation_Enable == true ){
+			labelEditAngle.Visible = labelEditAngle2.Visible = ikImageAngle.Visible = imageKit.mz.DialogAngleVisible;
+			labelEditAngle.Enabled = labelEditAngle2.Enabled = ikImageAngle.Enabled = imageKit.mz.DialogAngleEnabled;
+			if( imageKit.mz.DialogAngleEnabled == true ){
 				labelEditAngle.ForeColor = labelEditAngle2.ForeColor = System.Drawing.Color.Black;
 			}
 			else{
@@ -157,9 +157,9 @@ namespace Gartavan.ImageKit.Win
 			ikImageAngle.Text	= _editObject.Angle.ToString( LanguageManage.getAngleFormat() );
 
 			// Relative Opacity
-			labelImageOpacity.Visible = labelImageOpacity2.Visible = ikImageOpacity.Visible = imageKit.imageObject.tbIsSettingImageEnable;
-			labelImageOpacity.Enabled = labelImageOpacity2.Enabled = ikImageOpacity.Enabled = imageKit.imageObject.tbIsSettingImageEnable_Enable;
-			if( imageKit.imageObject.tbIsSettingImageEnable_Enable == true ){
+			labelImageOpacity.Visible = labelImageOpacity2.Visible = ikImageOpacity.Visible = imageKit.mz.DialogForeColorOpacityVisible;
+			labelImageOpacity.Enabled = labelImageOpacity2.Enabled = ikImageOpacity.Enabled = imageKit.mz.DialogForeColorOpacityEnabled;
+			if( imageKit.mz.DialogForeColorOpacityEnabled == true ){
 				labelImageOpacity.ForeColor = labelImageOpacity2.ForeColor = System.Drawing.Color.Black;
 			}
 			else{
@@ -179,14 +179,14 @@ namespace Gartavan.ImageKit.Win
 				// The chosen path is put in the box only when GetImageFileType accepts it. The
 				// focus object is queried again and the error event raised with 0 whatever the
 				// result, even when the file dialog is cancelled.
-				if( imageKit.focus.fileAccess.GetImageFileType( dlg.FileName, 0 ) )
+				if( imageKit.mu.ame.GetImageFileType( dlg.FileName, 0 ) )
 				{
 					ikEditImageFile.Text = dlg.FileName;
 				}
-				imageKit.focus.GetImageFileType();
+				imageKit.mu.GetImageFileType();
 			}
 			ProgressEventArgs	e2 = new ProgressEventArgs( 0 );
-			imageKit.OnDocError( e2 );
+			imageKit.OnProgress( e2 );
 		}
 		/// <summary>OK ボタンクリック時のイベントハンドラ</summary>
 		private void ikButtonOK_Click(object sender, System.EventArgs e)
@@ -216,7 +216,7 @@ namespace Gartavan.ImageKit.Win
 
 			// Every field is written back here, whatever the visible and enabled states of the
 			// controls are.
-			imageKit.imageObject._editObject = _editObject;
+			imageKit.mz.selectedObject = _editObject;
 		}
 		/// <summary>キャンセルボタンクリック時のイベントハンドラ</summary>
 		private void ikButtonCancel_Click(object sender, System.EventArgs e)

@@ -12,7 +12,7 @@ namespace Gartavan.ImageKit.Win
     /// writes it back in the OK handler. Each control group is shown by a useridata flag and made
     /// editable by the matching "_write" flag.
     /// </summary>
-    public class IkShapePropertyDialog : System.Windows.Forms.Form
+    public partial class IkShapePropertyDialog : System.Windows.Forms.Form
     {
         private Gartavan.ImageKit.Win.ImageKit iik;
         private Gartavan.ImageKit.Win.EDIT_OBJECT useri;
@@ -77,12 +77,12 @@ namespace Gartavan.ImageKit.Win
         {
             // nowinfonum is 1-based, so the entry is read at nowinfonum - 1 while the number
             // itself goes into the title. Every later step reads and writes this same object.
-            useri = iik.useridata.useriInfos[iik.useridata.nowinfonum - 1];
+            useri = iik.mz.tx[iik.mz.xp - 1];
 
             // This stays empty for kinds other than the three listed, so the title then ends with
             // the number alone.
             string str = "";
-            if (iik.boolchinese == true)
+            if (!iik.la)
             {
                 switch (useri.Kind)
                 {
@@ -97,7 +97,7 @@ namespace Gartavan.ImageKit.Win
                         break;
                 }
 
-                this.Text = Language.GetString(Message.IDS_Edit_String201) + iik.useridata.nowinfonum.ToString() +str;
+                this.Text = Language.GetString(Message.IDS_Edit_String201) + iik.mz.xp.ToString() +str;
                 _Label_PenWidth.Text = Language.GetString(Message.IDS_Edit_String217);
                 _Label_ForeColor.Text = Language.GetString(Message.IDS_Edit_String218);
                 _Label_BackColor.Text = Language.GetString(Message.IDS_Edit_String219);
@@ -132,7 +132,7 @@ namespace Gartavan.ImageKit.Win
                         break;
                 }
 
-                this.Text = Language.GetString(Message.IDS_Edit_String230) + iik.useridata.nowinfonum.ToString() + str;
+                this.Text = Language.GetString(Message.IDS_Edit_String230) + iik.mz.xp.ToString() + str;
                 _Label_PenWidth.Text = Language.GetString(Message.IDS_EDIT_STRING331);
                 _Label_ForeColor.Text = Language.GetString(Message.IDS_EDIT_STRING332);
                 _Label_BackColor.Text = Language.GetString(Message.IDS_EDIT_STRING333);
@@ -155,7 +155,7 @@ namespace Gartavan.ImageKit.Win
 
             // Both heights keep the OK and Cancel buttons below the last visible control. The
             // taller one leaves room for the notes box, which ends at y = 401.
-            if (iik.useridata.usernotes == true)
+            if (iik.mz.DialogNotesVisible == true)
             {
                 this.Size = new Size(410, 510);
                 _Button_OK.Location = new Point(110, 418);
@@ -168,15 +168,15 @@ namespace Gartavan.ImageKit.Win
                 _Button_Cancel.Location = new Point(212, 312);
             }
 
-            _Label_Notes.Visible = _RichTextBox_Notes.Visible = iik.useridata.usernotes;
-            _Label_Notes.Enabled = _RichTextBox_Notes.Enabled = iik.useridata.usernotes_write;
+            _Label_Notes.Visible = _RichTextBox_Notes.Visible = iik.mz.DialogNotesVisible;
+            _Label_Notes.Enabled = _RichTextBox_Notes.Enabled = iik.mz.DialogNotesEnabled;
             _RichTextBox_Notes.Text = useri.Notes;
 
             // Each group below follows the same pattern. The "set..." flag sets Visible, the
             // "_write" flag sets Enabled, and black or gray label text marks the editable state.
-            _Label_PenWidth.Visible = _Label_PenWidth_Unit.Visible = _NumericUpDown_PenWidth.Visible = iik.useridata.setpenwidth;
-            _Label_PenWidth.Enabled = _Label_PenWidth_Unit.Enabled = _NumericUpDown_PenWidth.Enabled = iik.useridata.setpenwidth_write;
-            if (iik.useridata.setpenwidth_write == true)
+            _Label_PenWidth.Visible = _Label_PenWidth_Unit.Visible = _NumericUpDown_PenWidth.Visible = iik.mz.DialogPenWidthVisible;
+            _Label_PenWidth.Enabled = _Label_PenWidth_Unit.Enabled = _NumericUpDown_PenWidth.Enabled = iik.mz.DialogPenWidthEnabled;
+            if (iik.mz.DialogPenWidthEnabled == true)
             {
                 _Label_PenWidth.ForeColor = _Label_PenWidth_Unit.ForeColor = Color.Black;
             }
@@ -186,7 +186,7 @@ namespace Gartavan.ImageKit.Win
             }
             // Maximum must be set before Value. Assigning a Value above Maximum makes
             // NumericUpDown throw ArgumentOutOfRangeException.
-            _NumericUpDown_PenWidth.Maximum = iik.useridata.setpenwidth_maxvalue;
+            _NumericUpDown_PenWidth.Maximum = iik.mz.yv;
             // A stored width at or above the configured maximum is clamped to it. For example, a
             // stored width of 50 with a maximum of 20 shows 20, and OK then saves 20.
             if (useri.PenWidth < _NumericUpDown_PenWidth.Maximum)
@@ -198,9 +198,9 @@ namespace Gartavan.ImageKit.Win
                 _NumericUpDown_PenWidth.Value = _NumericUpDown_PenWidth.Maximum;
             }
 
-            _Label_ForeColor.Visible = _Label_ForeColor_2.Visible = iik.useridata.setforecolor;
-            _Label_ForeColor.Enabled = _Label_ForeColor_2.Enabled = iik.useridata.setforecolor_write;
-            if (iik.useridata.setforecolor_write == true)
+            _Label_ForeColor.Visible = _Label_ForeColor_2.Visible = iik.mz.DialogForeColorVisible;
+            _Label_ForeColor.Enabled = _Label_ForeColor_2.Enabled = iik.mz.DialogForeColorEnabled;
+            if (iik.mz.DialogForeColorEnabled == true)
             {
                 _Label_ForeColor.ForeColor = Color.Black;
                 // When colour editing is off, the swatch shows Silver instead of the stored
@@ -213,9 +213,9 @@ namespace Gartavan.ImageKit.Win
                 _Label_ForeColor_2.BackColor = Color.Silver;
             }
 
-            _Label_ForeColorOpacity.Visible = _Label_ForeColorOpacity_Unit.Visible = _NumericUpDown_ForeColorOpacity.Visible = iik.useridata.setforecoloropacity;
-            _Label_ForeColorOpacity.Enabled = _Label_ForeColorOpacity_Unit.Enabled = _NumericUpDown_ForeColorOpacity.Enabled = iik.useridata.setforecoloropacity_write;
-            if (iik.useridata.setforecoloropacity_write == true)
+            _Label_ForeColorOpacity.Visible = _Label_ForeColorOpacity_Unit.Visible = _NumericUpDown_ForeColorOpacity.Visible = iik.mz.DialogForeColorOpacityVisible;
+            _Label_ForeColorOpacity.Enabled = _Label_ForeColorOpacity_Unit.Enabled = _NumericUpDown_ForeColorOpacity.Enabled = iik.mz.DialogForeColorOpacityEnabled;
+            if (iik.mz.DialogForeColorOpacityEnabled == true)
             {
                 _Label_ForeColorOpacity.ForeColor = _Label_ForeColorOpacity_Unit.ForeColor = Color.Black;
             }
@@ -227,9 +227,9 @@ namespace Gartavan.ImageKit.Win
             // range throws on this assignment, and the same holds for the back colour opacity.
             _NumericUpDown_ForeColorOpacity.Value = useri.ForeColorOpacity;
 
-            _Label_BackColor.Visible = _Label_BackColor_2.Visible = iik.useridata.setbackcolor;
-            _Label_BackColor.Enabled = _Label_BackColor_2.Enabled = iik.useridata.setbackcolor_write;
-            if (iik.useridata.setbackcolor_write == true)
+            _Label_BackColor.Visible = _Label_BackColor_2.Visible = iik.mz.DialogBackColorVisible;
+            _Label_BackColor.Enabled = _Label_BackColor_2.Enabled = iik.mz.DialogBackColorEnabled;
+            if (iik.mz.DialogBackColorEnabled == true)
             {
                 _Label_BackColor.ForeColor = Color.Black;
                 _Label_BackColor_2.BackColor = useri.BackColor;
@@ -241,9 +241,9 @@ namespace Gartavan.ImageKit.Win
 
             }
 
-            _Label_BackColorOpacity.Visible = _Label_BackColorOpacity_Unit.Visible = _NumericUpDown_BackColorOpacity.Visible = iik.useridata.setbackcoloropacity;
-            _Label_BackColorOpacity.Enabled = _Label_BackColorOpacity_Unit.Enabled = _NumericUpDown_BackColorOpacity.Enabled = iik.useridata.setbackcoloropacity_write;
-            if (iik.useridata.setbackcoloropacity_write == true)
+            _Label_BackColorOpacity.Visible = _Label_BackColorOpacity_Unit.Visible = _NumericUpDown_BackColorOpacity.Visible = iik.mz.DialogBackColorOpacityVisible;
+            _Label_BackColorOpacity.Enabled = _Label_BackColorOpacity_Unit.Enabled = _NumericUpDown_BackColorOpacity.Enabled = iik.mz.DialogBackColorOpacityEnabled;
+            if (iik.mz.DialogBackColorOpacityEnabled == true)
             {
                 _Label_BackColorOpacity.ForeColor = _Label_BackColorOpacity_Unit.ForeColor = Color.Black;
             }
@@ -253,13 +253,13 @@ namespace Gartavan.ImageKit.Win
             }
             _NumericUpDown_BackColorOpacity.Value = useri.BackColorOpacity;
 
-            _CheckBox_Fill.Visible = iik.useridata.setfillrectangle;
-            _CheckBox_Fill.Enabled = iik.useridata.setfillrectangle_write;
+            _CheckBox_Fill.Visible = iik.mz.DialogFillVisible;
+            _CheckBox_Fill.Enabled = iik.mz.DialogFillEnabled;
             _CheckBox_Fill.Checked = useri.Fill;
 
-            _Label_Angle.Visible = _Label_Angle_Unit.Visible = _TextBox_Angle.Visible = iik.useridata.setanglerectangle;
-            _Label_Angle.Enabled = _Label_Angle_Unit.Enabled = _TextBox_Angle.Enabled = iik.useridata.setanglerectangle_write;
-            if (iik.useridata.setanglerectangle_write == true)
+            _Label_Angle.Visible = _Label_Angle_Unit.Visible = _TextBox_Angle.Visible = iik.mz.DialogAngleVisible;
+            _Label_Angle.Enabled = _Label_Angle_Unit.Enabled = _TextBox_Angle.Enabled = iik.mz.DialogAngleEnabled;
+            if (iik.mz.DialogAngleEnabled == true)
             {
                 _Label_Angle.ForeColor = _Label_Angle_Unit.ForeColor = Color.Black;
             }
@@ -270,7 +270,7 @@ namespace Gartavan.ImageKit.Win
             // The number format comes from the language resources rather than being fixed here.
             _TextBox_Angle.Text = useri.Angle.ToString(Language.GetString(Message.IDS_Edit_String207));
 
-            _Label_RoundRectangleRadius.Visible = _Label_Pixel_2.Visible = _NumericUpDown_RoundRectangleRadius.Visible = iik.useridata.setroundrectangleradius;
+            _Label_RoundRectangleRadius.Visible = _Label_Pixel_2.Visible = _NumericUpDown_RoundRectangleRadius.Visible = iik.mz.DialogRoundRectangleRadiusVisible;
             // The radius group starts disabled and gray for every kind. It becomes editable only
             // for a rounded rectangle with write access, so rectangles and ellipses show the
             // radius read-only.
@@ -281,37 +281,37 @@ namespace Gartavan.ImageKit.Win
             _NumericUpDown_RoundRectangleRadius.Value = useri.RoundRectangleRadius;
             if(useri.Kind==KindOfEdit.RoundRectangle)
             {
-                _Label_RoundRectangleRadius.Enabled = _Label_Pixel_2.Enabled = _NumericUpDown_RoundRectangleRadius.Enabled = iik.useridata.setroundrectangleradius_write;
-                if (iik.useridata.setroundrectangleradius_write == true)
+                _Label_RoundRectangleRadius.Enabled = _Label_Pixel_2.Enabled = _NumericUpDown_RoundRectangleRadius.Enabled = iik.mz.DialogRoundRectangleRadiusEnabled;
+                if (iik.mz.DialogRoundRectangleRadiusEnabled == true)
                 {
                     _Label_RoundRectangleRadius.ForeColor = _Label_Pixel_2.ForeColor = Color.Black;
                 }
             }
 
-            if (iik.useridata.advanced == true && iik.useridata.setfillcolor == true)
+            if (iik.mz.DialogCustomBrushVisible == true && iik.mz.CustomBrushEnabled == true)
             {
                 // The brush, hatch, gradient and image controls sit at x 446 to 761. They fit only
                 // in the 800-pixel width, so this column appears only when both flags are set.
                 this.Width = 800;
             }
 
-            _Label_BrushKind.Visible = _ComboBox_BrushKind.Visible = iik.useridata.setbrushkind;
-            _Label_BrushKind.Enabled = _ComboBox_BrushKind.Enabled = iik.useridata.setbrushkind_write;
+            _Label_BrushKind.Visible = _ComboBox_BrushKind.Visible = iik.mz.DialogBrushKindVisible;
+            _Label_BrushKind.Enabled = _ComboBox_BrushKind.Enabled = iik.mz.DialogBrushKindEnabled;
 
-            _Label_HatchStyle.Visible = _ComboBox_HatchStyle.Visible = iik.useridata.sethatchstyle;
-            _Label_HatchStyle.Enabled = _ComboBox_HatchStyle.Enabled = iik.useridata.sethatchstyle_write;
+            _Label_HatchStyle.Visible = _ComboBox_HatchStyle.Visible = iik.mz.DialogHatchStyleVisible;
+            _Label_HatchStyle.Enabled = _ComboBox_HatchStyle.Enabled = iik.mz.DialogHatchStyleEnabled;
 
-            _Label_CustomBrushColor1.Visible = Label_CustomBrushColor1.Visible = _Label_CustomBrushAlpha1.Visible = _NumericUpDown_CustomBrushAlpha1.Visible = _Label_Pixel.Visible = iik.useridata.setcustomcolor1;
-            _Label_CustomBrushColor1.Enabled = Label_CustomBrushColor1.Enabled = _Label_CustomBrushAlpha1.Enabled = _NumericUpDown_CustomBrushAlpha1.Enabled = _Label_Pixel.Enabled = iik.useridata.setcustomcolor1_write;
+            _Label_CustomBrushColor1.Visible = Label_CustomBrushColor1.Visible = _Label_CustomBrushAlpha1.Visible = _NumericUpDown_CustomBrushAlpha1.Visible = _Label_Pixel.Visible = iik.mz.DialogCustomBrushColor1Visible;
+            _Label_CustomBrushColor1.Enabled = Label_CustomBrushColor1.Enabled = _Label_CustomBrushAlpha1.Enabled = _NumericUpDown_CustomBrushAlpha1.Enabled = _Label_Pixel.Enabled = iik.mz.DialogCustomBrushColor1Enabled;
 
-            _Label_CustomBrushColor2.Visible = Label_CustomBrushColor2.Visible = _Label_CustomBrushAlpha2.Visible = _NumericUpDown_CustomBrushAlpha2.Visible = _Label_Pixel_3.Visible = iik.useridata.setcustomcolor2;
-            _Label_CustomBrushColor2.Enabled = Label_CustomBrushColor2.Enabled = _Label_CustomBrushAlpha2.Enabled = _NumericUpDown_CustomBrushAlpha2.Enabled = _Label_Pixel_3.Enabled = iik.useridata.setcustomcolor2_write;
+            _Label_CustomBrushColor2.Visible = Label_CustomBrushColor2.Visible = _Label_CustomBrushAlpha2.Visible = _NumericUpDown_CustomBrushAlpha2.Visible = _Label_Pixel_3.Visible = iik.mz.DialogCustomBrushColor2Visible;
+            _Label_CustomBrushColor2.Enabled = Label_CustomBrushColor2.Enabled = _Label_CustomBrushAlpha2.Enabled = _NumericUpDown_CustomBrushAlpha2.Enabled = _Label_Pixel_3.Enabled = iik.mz.DialogCustomBrushColor2Enabled;
 
-            _Label_LinearGradientMode.Visible = _ComboBox_LinearGradientMode.Visible = iik.useridata.setlineargradientmode;
-            _Label_LinearGradientMode.Enabled = _ComboBox_LinearGradientMode.Enabled = iik.useridata.setlineargradientmode_write;
+            _Label_LinearGradientMode.Visible = _ComboBox_LinearGradientMode.Visible = iik.mz.DialogLinearGradientModeVisible;
+            _Label_LinearGradientMode.Enabled = _ComboBox_LinearGradientMode.Enabled = iik.mz.DialogLinearGradientModeEnabled;
 
-            _Label_ImageFileName.Visible = _RichTextBox_ImageFile.Visible = _Button_ImageFile.Visible = iik.useridata.setimagefile;
-            _Label_ImageFileName.Enabled = _RichTextBox_ImageFile.Enabled = _Button_ImageFile.Enabled = iik.useridata.setimagefile_write;
+            _Label_ImageFileName.Visible = _RichTextBox_ImageFile.Visible = _Button_ImageFile.Visible = iik.mz.DialogCustomBrushImageFileNameVisible;
+            _Label_ImageFileName.Enabled = _RichTextBox_ImageFile.Enabled = _Button_ImageFile.Enabled = iik.mz.DialogCustomBrushImageFileNameEnabled;
 
             // These calls fill the combo boxes and select the item whose index equals the stored
             // enum value. They must run after the Visible and Enabled settings above, and each
@@ -319,7 +319,7 @@ namespace Gartavan.ImageKit.Win
             SetBrushKind();
             SetHatchStyle();
 
-            if (iik.useridata.setcustomcolor1_write == true)
+            if (iik.mz.DialogCustomBrushColor1Enabled == true)
             {
                 // The swatch is always drawn fully opaque. The stored alpha is shown separately as
                 // a percentage in the spinner below.
@@ -334,7 +334,7 @@ namespace Gartavan.ImageKit.Win
             // 100, so it fits the spinner.
             _NumericUpDown_CustomBrushAlpha1.Value = Convert.ToInt32((double)useri.CustomBrushColor1.A / 255 * 100);
 
-            if (iik.useridata.setcustomcolor2_write == true)
+            if (iik.mz.DialogCustomBrushColor2Enabled == true)
             {
                 Label_CustomBrushColor2.BackColor = Color.FromArgb(255, useri.CustomBrushColor2.R, useri.CustomBrushColor2.G, useri.CustomBrushColor2.B);
             }
@@ -408,11 +408,11 @@ namespace Gartavan.ImageKit.Win
             // flags are. Read-only controls still hold the values loaded on Load, apart from a
             // clamped pen width.
             useri.PenWidth = (int)_NumericUpDown_PenWidth.Value;
-            if (iik.useridata.setforecolor == true && iik.useridata.setforecolor_write == true)
+            if (iik.mz.DialogForeColorVisible == true && iik.mz.DialogForeColorEnabled == true)
             {
                 useri.ForeColor = _Label_ForeColor_2.BackColor;
             }
-            if (iik.useridata.setbackcolor == true && iik.useridata.setbackcolor_write == true)
+            if (iik.mz.DialogBackColorVisible == true && iik.mz.DialogBackColorEnabled == true)
             {
                 useri.BackColor = _Label_BackColor_2.BackColor;
             }
@@ -430,14 +430,14 @@ namespace Gartavan.ImageKit.Win
             useri.HatchStyle = (System.Drawing.Drawing2D.HatchStyle)_ComboBox_HatchStyle.SelectedIndex;
             useri.LinearGradientMode = (System.Drawing.Drawing2D.LinearGradientMode)_ComboBox_LinearGradientMode.SelectedIndex;
 
-            if (iik.useridata.setcustomcolor1 == true && iik.useridata.setcustomcolor1_write == true)
+            if (iik.mz.DialogCustomBrushColor1Visible == true && iik.mz.DialogCustomBrushColor1Enabled == true)
             {
                 // Converts the percentage back to an alpha of 0 to 255 and truncates it, keeping
                 // the swatch's RGB. For example, 50 % gives 255 * 50 / 100 = 127.5, which becomes
                 // 127. Loading 128 and saving therefore stores 127.
                 useri.CustomBrushColor1 = Color.FromArgb((int)((double)255 * (int)_NumericUpDown_CustomBrushAlpha1.Value / 100), Label_CustomBrushColor1.BackColor);
             }
-            if (iik.useridata.setcustomcolor2 == true && iik.useridata.setcustomcolor2_write == true)
+            if (iik.mz.DialogCustomBrushColor2Visible == true && iik.mz.DialogCustomBrushColor2Enabled == true)
             {
                 useri.CustomBrushColor2 = Color.FromArgb((int)((double)255 * (int)_NumericUpDown_CustomBrushAlpha2.Value / 100), Label_CustomBrushColor2.BackColor);
             }
@@ -463,7 +463,7 @@ namespace Gartavan.ImageKit.Win
             }
 
             // penvalue receives the same entry object that was edited above.
-            iik.useridata.penvalue = useri;
+            iik.mz.selectedObject = useri;
         }
 
         private void _Button_Cancel_Click(object sender, System.EventArgs e)
@@ -618,11 +618,11 @@ namespace Gartavan.ImageKit.Win
             dlg.Filter = Language.GetString(Message.IDS_Format_Image_Select);
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                if (iik.imagekitwin.util.GetImageFileType(dlg.FileName, 0) == true)
+                if (iik.mu.ame.GetImageFileType(dlg.FileName, 0) == true)
                 {
                     _RichTextBox_ImageFile.Text = dlg.FileName;
                 }
-                iik.imagekitwin.GetImageFileType();
+                iik.mu.GetImageFileType();
             }
         }
 
