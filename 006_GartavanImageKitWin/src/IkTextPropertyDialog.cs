@@ -129,10 +129,10 @@ namespace Gartavan.ImageKit.Win
         void LoadEvent(object sender,EventArgs e)
         {
             // 編集オブジェクトを取得
-            this.m_eo = this.m_ik.m_screen.m_eolist[this.m_ik.m_screen.m_selectedIndex-1];
+            this.m_eo = this.m_ik.mz.tx[this.m_ik.mz.xp-1];
             
             // 日本語
-            if ( this.m_ik.m_language == true )
+            if ( this.m_ik.la == true )
             {
                 // キャプション
                 string cap = "";
@@ -149,7 +149,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 
                 // タイトル
-                this.Text = Properties.ResourcesStr.Title + this.m_ik.m_screen.m_selectedIndex.ToString() + cap;
+                this.Text = Properties.ResourcesStr.Title + this.m_ik.mz.xp.ToString() + cap;
                 
                 // ラベル名
                 this.label7.Text = Properties.ResourcesStr.Font;
@@ -217,7 +217,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 
                 // タイトル
-                this.Text = Properties.ResourcesStr.Title + this.m_ik.m_screen.m_selectedIndex.ToString() + cap;
+                this.Text = Properties.ResourcesStr.Title + this.m_ik.mz.xp.ToString() + cap;
                 
                 // ラベル名
                 this.label7.Text = Properties.ResourcesStr.FontEn;
@@ -271,7 +271,7 @@ namespace Gartavan.ImageKit.Win
             }
             
             // ノートオブジェクトの表示有無によりダイアログの高さを変更
-            if ( this.m_ik.m_screen.m_visibleNotesObject == true )
+            if ( this.m_ik.mz.DialogNotesVisible == true )
             {
                 // The 750-pixel height leaves room for the notes box at y=527, which is 100 high.
                 // The OK and Cancel buttons are moved below it. Without notes the form shrinks by
@@ -293,18 +293,18 @@ namespace Gartavan.ImageKit.Win
             }
 
             // ノート項目
-            this.label78.Visible = this.richTextBox4.Visible = this.m_ik.m_screen.m_visibleNotesObject;
+            this.label78.Visible = this.richTextBox4.Visible = this.m_ik.mz.DialogNotesVisible;
             // Visibility and enablement are separate host switches. A visible but disabled notes
             // box still shows the stored text.
-            this.label78.Enabled = this.richTextBox4.Enabled = this.m_ik.m_screen.m_enableNotesObject;
+            this.label78.Enabled = this.richTextBox4.Enabled = this.m_ik.mz.DialogNotesEnabled;
             this.richTextBox4.Text = this.m_eo.Notes;
 
             // フォント名
-            this.label7.Visible = this.comboBoxFontName.Visible = this.m_ik.m_screen.m_visibleFontName;
-            this.label7.Enabled = this.comboBoxFontName.Enabled = this.m_ik.m_screen.m_enableFontName;
+            this.label7.Visible = this.comboBoxFontName.Visible = this.m_ik.mz.TextDialogFontNameVisible;
+            this.label7.Enabled = this.comboBoxFontName.Enabled = this.m_ik.mz.TextDialogFontNameEnabled;
             // The installed font list is filled only when the font name is editable. A disabled
             // combo just shows the current name as text.
-            if ( this.m_ik.m_screen.m_enableFontName == true )
+            if ( this.m_ik.mz.TextDialogFontNameEnabled == true )
             {
                 this.label7.ForeColor = Color.Black;
                 System.Drawing.Text.InstalledFontCollection ifc = new System.Drawing.Text.InstalledFontCollection();
@@ -323,9 +323,9 @@ namespace Gartavan.ImageKit.Win
             this.comboBoxFontName.SelectedText = this.m_eo.FontName;
 
             // フォントサイズ
-            this.label6.Visible = this.label55.Visible = this.nUDFontSize.Visible = this.m_ik.m_screen.m_visibleFontSize;
-            this.label6.Enabled = this.label55.Enabled = this.nUDFontSize.Enabled = this.m_ik.m_screen.m_enableFontSize;
-            if ( this.m_ik.m_screen.m_enableFontSize == true )
+            this.label6.Visible = this.label55.Visible = this.nUDFontSize.Visible = this.m_ik.mz.TextDialogFontSizeVisible;
+            this.label6.Enabled = this.label55.Enabled = this.nUDFontSize.Enabled = this.m_ik.mz.TextDialogFontSizeEnabled;
+            if ( this.m_ik.mz.TextDialogFontSizeEnabled == true )
             {
                 this.label6.ForeColor = this.label55.ForeColor = Color.Black;
                 // NumericUpDown throws when Value is below Minimum, and the designer sets Minimum
@@ -346,9 +346,9 @@ namespace Gartavan.ImageKit.Win
             this.nUDFontSize.Value = (decimal)Convert.ToInt32(this.m_eo.FontSize);
                 
             // フォント色
-            this.label5.Visible = this.labelForeColor.Visible = this.m_ik.m_screen.m_visibleForeColor;
-            this.label5.Enabled = this.labelForeColor.Enabled = this.m_ik.m_screen.m_enableForeColor;
-            if ( this.m_ik.m_screen.m_enableForeColor == true )
+            this.label5.Visible = this.labelForeColor.Visible = this.m_ik.mz.TextDialogForeColorVisible;
+            this.label5.Enabled = this.labelForeColor.Enabled = this.m_ik.mz.TextDialogForeColorEnabled;
+            if ( this.m_ik.mz.TextDialogForeColorEnabled == true )
             {
                 this.label5.ForeColor = Color.Black;
                 this.labelForeColor.BackColor = this.m_eo.ForeColor;
@@ -362,9 +362,9 @@ namespace Gartavan.ImageKit.Win
             }
 
             // フォント色不透明度
-            this.label21.Visible = this.label31.Visible = this.nUDForeColorOpacity.Visible = this.m_ik.m_screen.m_visibleForeColorOpacity;
-            this.label21.Enabled = this.label31.Enabled = this.nUDForeColorOpacity.Enabled = this.m_ik.m_screen.m_enableForeColorOpacity;
-            if ( this.m_ik.m_screen.m_enableForeColorOpacity == true )
+            this.label21.Visible = this.label31.Visible = this.nUDForeColorOpacity.Visible = this.m_ik.mz.DialogForeColorOpacityVisible;
+            this.label21.Enabled = this.label31.Enabled = this.nUDForeColorOpacity.Enabled = this.m_ik.mz.DialogForeColorOpacityEnabled;
+            if ( this.m_ik.mz.DialogForeColorOpacityEnabled == true )
             {
                 this.label21.ForeColor = this.label31.ForeColor = Color.Black;
             }
@@ -377,9 +377,9 @@ namespace Gartavan.ImageKit.Win
             this.nUDForeColorOpacity.Value = this.m_eo.ForeColorOpacity;
             
             // 背景色
-            this.label10.Visible = this.labelBackColor.Visible = this.m_ik.m_screen.m_visibleBackColor;
-            this.label10.Enabled = this.labelBackColor.Enabled = this.m_ik.m_screen.m_enableBackColor;
-            if ( this.m_ik.m_screen.m_enableBackColor == true )
+            this.label10.Visible = this.labelBackColor.Visible = this.m_ik.mz.TextDialogBackColorVisible;
+            this.label10.Enabled = this.labelBackColor.Enabled = this.m_ik.mz.TextDialogBackColorEnabled;
+            if ( this.m_ik.mz.TextDialogBackColorEnabled == true )
             {
                 this.label10.ForeColor = Color.Black;
                 this.labelBackColor.BackColor = this.m_eo.BackColor;
@@ -391,9 +391,9 @@ namespace Gartavan.ImageKit.Win
             }
 
             // 背景色不透明度
-            this.label32.Visible = this.label59.Visible = this.nUDBackColorOpacity.Visible = this.m_ik.m_screen.m_visibleBackColorOpacity;
-            this.label32.Enabled = this.label59.Enabled = this.nUDBackColorOpacity.Enabled = this.m_ik.m_screen.m_enableBackColorOpacity;
-            if ( this.m_ik.m_screen.m_enableBackColorOpacity == true )
+            this.label32.Visible = this.label59.Visible = this.nUDBackColorOpacity.Visible = this.m_ik.mz.DialogBackColorOpacityVisible;
+            this.label32.Enabled = this.label59.Enabled = this.nUDBackColorOpacity.Enabled = this.m_ik.mz.DialogBackColorOpacityEnabled;
+            if ( this.m_ik.mz.DialogBackColorOpacityEnabled == true )
             {
                 this.label32.ForeColor = Color.Black;
             }
@@ -404,9 +404,9 @@ namespace Gartavan.ImageKit.Win
             this.nUDBackColorOpacity.Value = this.m_eo.BackColorOpacity;
             
             // 枠線色
-            this.label17.Visible = this.labelBorderColor.Visible = this.m_ik.m_screen.m_visibleBorderColor;
-            this.label17.Enabled = this.labelBorderColor.Enabled = this.m_ik.m_screen.m_enableBorderColor;
-            if ( this.m_ik.m_screen.m_enableBorderColor == true )
+            this.label17.Visible = this.labelBorderColor.Visible = this.m_ik.mz.TextDialogBorderColorVisible;
+            this.label17.Enabled = this.labelBorderColor.Enabled = this.m_ik.mz.TextDialogBorderColorEnabled;
+            if ( this.m_ik.mz.TextDialogBorderColorEnabled == true )
             {
                 this.label17.ForeColor = Color.Black;
                 this.labelBorderColor.BackColor = this.m_eo.BorderColor;
@@ -418,9 +418,9 @@ namespace Gartavan.ImageKit.Win
             }
             
             // 枠線色不透明度
-            this.label58.Visible = this.label52.Visible = this.nUDBorderColorOpacity.Visible = this.m_ik.m_screen.m_visibleBorderColorOpacity;
-            this.label58.Enabled = this.label52.Enabled = this.nUDBorderColorOpacity.Enabled = this.m_ik.m_screen.m_enableBorderColorOpacity;
-            if ( this.m_ik.m_screen.m_enableBorderColorOpacity == true )
+            this.label58.Visible = this.label52.Visible = this.nUDBorderColorOpacity.Visible = this.m_ik.mz.DialogBorderColorOpacityVisible;
+            this.label58.Enabled = this.label52.Enabled = this.nUDBorderColorOpacity.Enabled = this.m_ik.mz.DialogBorderColorOpacityEnabled;
+            if ( this.m_ik.mz.DialogBorderColorOpacityEnabled == true )
             {
                 this.label58.ForeColor = this.label52.ForeColor = Color.Black;
             }
@@ -431,9 +431,9 @@ namespace Gartavan.ImageKit.Win
             this.nUDBorderColorOpacity.Value = this.m_eo.BorderColorOpacity;
             
             // ペン幅
-            this.label77.Visible = this.label20.Visible = this.nUDPenWidth.Visible = this.m_ik.m_screen.m_visiblePenWidth;
-            this.label77.Enabled = this.label20.Enabled = this.nUDPenWidth.Enabled = this.m_ik.m_screen.m_enablePenWidth;
-            if ( this.m_ik.m_screen.m_enablePenWidth == true )
+            this.label77.Visible = this.label20.Visible = this.nUDPenWidth.Visible = this.m_ik.mz.TextDialogBorderWidthVisible;
+            this.label77.Enabled = this.label20.Enabled = this.nUDPenWidth.Enabled = this.m_ik.mz.TextDialogBorderWidthEnabled;
+            if ( this.m_ik.mz.TextDialogBorderWidthEnabled == true )
             {
                 this.label77.ForeColor = this.label20.ForeColor = Color.Black;
             }
@@ -444,7 +444,7 @@ namespace Gartavan.ImageKit.Win
             // Maximum is set before Value. The clamp below then keeps PenWidth within 1 to
             // m_PenWidthMax. For example, with a max of 50, a stored 80 shows as 50 and a stored 0
             // shows as 1.
-            this.nUDPenWidth.Maximum = this.m_ik.m_screen.m_PenWidthMax;
+            this.nUDPenWidth.Maximum = this.m_ik.mz.yv;
             if ( this.m_eo.PenWidth < 1 )
             {
                 this.nUDPenWidth.Value = 1;
@@ -459,54 +459,54 @@ namespace Gartavan.ImageKit.Win
             }
 
             // 太字
-            this.checkBox17.Visible = this.m_ik.m_screen.m_visibleFontBold;
-            this.checkBox17.Enabled = this.m_ik.m_screen.m_enableFontBold;
+            this.checkBox17.Visible = this.m_ik.mz.TextDialogBoldVisible;
+            this.checkBox17.Enabled = this.m_ik.mz.TextDialogBoldEnabled;
             this.checkBox17.Checked = this.m_eo.FontBold;
 
             // ｲﾀﾘｯｸ
-            this.checkBox16.Visible = this.m_ik.m_screen.m_visibleFontItalic;
-            this.checkBox16.Enabled = this.m_ik.m_screen.m_enableFontItalic;
+            this.checkBox16.Visible = this.m_ik.mz.TextDialogItalicVisible;
+            this.checkBox16.Enabled = this.m_ik.mz.TextDialogItalicEnabled;
             this.checkBox16.Checked = this.m_eo.FontItalic;
 
             // 打ち消し
-            this.checkBox14.Visible = this.m_ik.m_screen.m_visibleFontStrikeout;
-            this.checkBox14.Enabled = this.m_ik.m_screen.m_enableFontStrikeout;
+            this.checkBox14.Visible = this.m_ik.mz.TextDialogStrikeoutVisible;
+            this.checkBox14.Enabled = this.m_ik.mz.TextDialogStrikeoutEnabled;
             this.checkBox14.Checked = this.m_eo.FontStrikeout;
 
             // 下線
-            this.checkBox15.Visible = this.m_ik.m_screen.m_visibleFontUnderline;
-            this.checkBox15.Enabled = this.m_ik.m_screen.m_enableFontUnderline;
+            this.checkBox15.Visible = this.m_ik.mz.TextDialogUnderlineVisible;
+            this.checkBox15.Enabled = this.m_ik.mz.TextDialogUnderlineEnabled;
             this.checkBox15.Checked = this.m_eo.FontUnderline;
                 
             // 背景塗りつぶしの有無
-            this.checkBox3.Visible = this.m_ik.m_screen.m_visibleFill;
-            this.checkBox3.Enabled = this.m_ik.m_screen.m_enableFill;
+            this.checkBox3.Visible = this.m_ik.mz.TextDialogFillVisible;
+            this.checkBox3.Enabled = this.m_ik.mz.TextDialogFillEnabled;
             this.checkBox3.Checked = this.m_eo.Fill;
 
             // 枠線の有無
-            this.checkBox13.Visible = this.m_ik.m_screen.m_visibleBorder;
-            this.checkBox13.Enabled = this.m_ik.m_screen.m_enableBorder;
+            this.checkBox13.Visible = this.m_ik.mz.TextDialogBorderVisible;
+            this.checkBox13.Enabled = this.m_ik.mz.TextDialogBorderEnabled;
             this.checkBox13.Checked = this.m_eo.Border;
 
             // 文字列の折り返し指定
-            this.checkBox2.Visible = this.m_ik.m_screen.m_visibleWordWrap;
-            this.checkBox2.Enabled = this.m_ik.m_screen.m_enableWordWrap;
+            this.checkBox2.Visible = this.m_ik.mz.TextDialogWordWrapVisible;
+            this.checkBox2.Enabled = this.m_ik.mz.TextDialogWordWrapEnabled;
             this.checkBox2.Checked = this.m_eo.WordWrap;
 
             // 縦書き指定
-            this.checkBoxVerticalText.Visible = this.m_ik.m_screen.m_visibleVerticalText;
-            this.checkBoxVerticalText.Enabled = this.m_ik.m_screen.m_enableVerticalText;
+            this.checkBoxVerticalText.Visible = this.m_ik.mz.TextDialogVerticalTextVisible;
+            this.checkBoxVerticalText.Enabled = this.m_ik.mz.TextDialogVerticalTextEnabled;
             this.checkBoxVerticalText.Checked = this.m_eo.VerticalText;
 
             // 右表示指定
-            this.checkBoxRightToLeft.Visible = this.m_ik.m_screen.m_visibleRightToLeft;
-            this.checkBoxRightToLeft.Enabled = this.m_ik.m_screen.m_enableRightToLeft;
+            this.checkBoxRightToLeft.Visible = this.m_ik.mz.TextDialogRightToLeftVisible;
+            this.checkBoxRightToLeft.Enabled = this.m_ik.mz.TextDialogRightToLeftEnabled;
             this.checkBoxRightToLeft.Checked = this.m_eo.RightToLeft;
             
             // 角度指定（degree）時計回りの度数で角度を設定
-            this.label1.Visible = this.labelAngle.Visible = this.textBoxAngle.Visible = this.m_ik.m_screen.m_visibleAngle;
-            this.label1.Enabled = this.labelAngle.Enabled = this.textBoxAngle.Enabled = this.m_ik.m_screen.m_enableAngle;
-            if ( this.m_ik.m_screen.m_enableAngle == true )
+            this.label1.Visible = this.labelAngle.Visible = this.textBoxAngle.Visible = this.m_ik.mz.TextDialogAngleVisible;
+            this.label1.Enabled = this.labelAngle.Enabled = this.textBoxAngle.Enabled = this.m_ik.mz.TextDialogAngleEnabled;
+            if ( this.m_ik.mz.TextDialogAngleEnabled == true )
             {
                 this.label1.ForeColor = this.labelAngle.ForeColor = Color.Black;
             }
@@ -520,7 +520,7 @@ namespace Gartavan.ImageKit.Win
             this.textBoxAngle.Text = this.m_eo.Angle.ToString("#.######");
 
             // 枠線の形指定
-            this.label54.Visible = this.comboBoxBorderShape.Visible = this.m_ik.m_screen.m_visibleBorderShape;
+            this.label54.Visible = this.comboBoxBorderShape.Visible = this.m_ik.mz.TextDialogBorderShapeVisible;
             // Border shape, text alignment and corner radius start disabled and grey for every
             // kind. Only the stamp branch below can re-enable them, following the host switches.
             this.label54.Enabled = this.comboBoxBorderShape.Enabled = false;
@@ -528,13 +528,13 @@ namespace Gartavan.ImageKit.Win
             this.setBorderShape();
 
             // 文字寄せの指定
-            this.label53.Visible = this.comboBoxTextAlign.Visible = this.m_ik.m_screen.m_visibleTextAlign;
+            this.label53.Visible = this.comboBoxTextAlign.Visible = this.m_ik.mz.TextDialogTextAlignVisible;
             this.label53.Enabled = this.comboBoxTextAlign.Enabled = false;
             this.label53.ForeColor = Color.Gray;
             this.setTextAlign();
 
             // 枠線の丸角半径指定
-            this.label37.Visible = this.label12.Visible = this.nUDRoundRectangleRadius.Visible = this.m_ik.m_screen.m_visibleRoundRectangleRadius;
+            this.label37.Visible = this.label12.Visible = this.nUDRoundRectangleRadius.Visible = this.m_ik.mz.DialogRoundRectangleRadiusVisible;
             this.label37.Enabled = this.label12.Enabled = this.nUDRoundRectangleRadius.Enabled = false;
             this.label37.ForeColor = this.label12.ForeColor = Color.Gray;
             // The radius box has Minimum 0 and Maximum 99999. The stored radius must fall in that
@@ -542,11 +542,11 @@ namespace Gartavan.ImageKit.Win
             this.nUDRoundRectangleRadius.Value = this.m_eo.RoundRectangleRadius;
 
             // テキスト
-            this.label2.Visible = this.richTextBox2.Visible = this.m_ik.m_screen.m_visibleText;
+            this.label2.Visible = this.richTextBox2.Visible = this.m_ik.mz.TextDialogTextVisible;
             this.richTextBox2.Text = this.m_eo.Text;
             // The text label is coloured before its Enabled flag is set, unlike the other fields.
             // The result is the same either way.
-            if ( this.m_ik.m_screen.m_enableText == true )
+            if ( this.m_ik.mz.TextDialogTextEnabled == true )
             {
                 this.label2.ForeColor = Color.Black;
             }
@@ -554,48 +554,48 @@ namespace Gartavan.ImageKit.Win
             {
                 this.label2.ForeColor = Color.Gray;
             }
-            this.label2.Enabled = this.richTextBox2.Enabled = this.m_ik.m_screen.m_enableText;
+            this.label2.Enabled = this.richTextBox2.Enabled = this.m_ik.mz.TextDialogTextEnabled;
             
             // スタンプの場合
             if ( this.m_eo.Kind == KindOfEdit.Stamp )
             {
                 // 文字寄せ
-                this.label53.Enabled = this.comboBoxTextAlign.Enabled = this.m_ik.m_screen.m_enableTextAlign;
-                if ( this.m_ik.m_screen.m_enableTextAlign == true )
+                this.label53.Enabled = this.comboBoxTextAlign.Enabled = this.m_ik.mz.TextDialogTextAlignEnabled;
+                if ( this.m_ik.mz.TextDialogTextAlignEnabled == true )
                 {
                     this.label53.ForeColor = Color.Black;
                 }
                 
                 // 枠線の形
-                this.label54.Enabled = this.comboBoxBorderShape.Enabled = this.m_ik.m_screen.m_enableBorderShape;
-                if ( this.m_ik.m_screen.m_enableBorderShape == true )
+                this.label54.Enabled = this.comboBoxBorderShape.Enabled = this.m_ik.mz.TextDialogBorderShapeEnabled;
+                if ( this.m_ik.mz.TextDialogBorderShapeEnabled == true )
                 {
                     this.label54.ForeColor = Color.Black;
                 }
                 
                 // 枠線の丸角半径
-                this.label37.Enabled = this.label12.Enabled = this.nUDRoundRectangleRadius.Enabled = this.m_ik.m_screen.m_enableRoundRectangleRadius;
-                if ( this.m_ik.m_screen.m_enableRoundRectangleRadius == true )
+                this.label37.Enabled = this.label12.Enabled = this.nUDRoundRectangleRadius.Enabled = this.m_ik.mz.DialogRoundRectangleRadiusEnabled;
+                if ( this.m_ik.mz.DialogRoundRectangleRadiusEnabled == true )
                 {
                     this.label37.ForeColor = this.label12.ForeColor = Color.Black;
                 }
             }
 
             // カスタムブラシ
-            if ( this.m_ik.m_screen.m_visibleCustomBrush == true && this.m_ik.m_screen.m_enableCustomBrush == true )
+            if ( this.m_ik.mz.DialogCustomBrushVisible == true && this.m_ik.mz.DialogCustomBrushVisible == true )
             {
                 this.Width = 1000;
             
-                this.label43.Visible = this.comboBoxBrushKind.Visible = this.m_ik.m_screen.m_visibleCustomBrushKind;
-                this.label43.Enabled = this.comboBoxBrushKind.Enabled = this.m_ik.m_screen.m_enableCustomBrushKind;
-                this.label44.Visible = this.comboBoxHatchStyle.Visible = this.m_ik.m_screen.m_visibleCustomBrushHatchStyle;
-                this.label44.Enabled = this.comboBoxHatchStyle.Enabled = this.m_ik.m_screen.m_enableCustomBrushHatchStyle;
-                this.label48.Visible = this.labelCustomBrushColor1.Visible = this.label35.Visible = this.nUDCustomBrushColorOpacity1.Visible = this.label50.Visible = this.m_ik.m_screen.m_visibleCustomBrushColor1;
-                this.label48.Enabled = this.labelCustomBrushColor1.Enabled = this.label35.Enabled = this.nUDCustomBrushColorOpacity1.Enabled = this.label50.Enabled = this.m_ik.m_screen.m_enableCustomBrushColor1;
-                this.label56.Visible = this.labelCustomBrushColor2.Visible = this.label36.Visible = this.nUDCustomBrushColorOpacity2.Visible = this.label49.Visible = this.m_ik.m_screen.m_visibleCustomBrushColor2;
-                this.label56.Enabled = this.labelCustomBrushColor2.Enabled = this.label36.Enabled = this.nUDCustomBrushColorOpacity2.Enabled = this.label49.Enabled = this.m_ik.m_screen.m_enableCustomBrushColor2;
+                this.label43.Visible = this.comboBoxBrushKind.Visible = this.m_ik.mz.DialogBrushKindVisible;
+                this.label43.Enabled = this.comboBoxBrushKind.Enabled = this.m_ik.mz.DialogBrushKindEnabled;
+                this.label44.Visible = this.comboBoxHatchStyle.Visible = this.m_ik.mz.DialogHatchStyleVisible;
+                this.label44.Enabled = this.comboBoxHatchStyle.Enabled = this.m_ik.mz.DialogHatchStyleEnabled;
+                this.label48.Visible = this.labelCustomBrushColor1.Visible = this.label35.Visible = this.nUDCustomBrushColorOpacity1.Visible = this.label50.Visible = this.m_ik.mz.DialogCustomBrushColor1Visible;
+                this.label48.Enabled = this.labelCustomBrushColor1.Enabled = this.label35.Enabled = this.nUDCustomBrushColorOpacity1.Enabled = this.label50.Enabled = this.m_ik.mz.DialogCustomBrushColor1Enabled;
+                this.label56.Visible = this.labelCustomBrushColor2.Visible = this.label36.Visible = this.nUDCustomBrushColorOpacity2.Visible = this.label49.Visible = this.m_ik.mz.DialogCustomBrushColor2Visible;
+                this.label56.Enabled = this.labelCustomBrushColor2.Enabled = this.label36.Enabled = this.nUDCustomBrushColorOpacity2.Enabled = this.label49.Enabled = this.m_ik.mz.DialogCustomBrushColor2Enabled;
                 
-                if ( this.m_ik.m_screen.m_enableCustomBrushColor1 == true )
+                if ( this.m_ik.mz.DialogCustomBrushColor1Enabled == true )
                 {
                     // The swatch is painted fully opaque. Alpha lives in the separate opacity box
                     // beside it and is combined back in on OK.
@@ -606,7 +606,7 @@ namespace Gartavan.ImageKit.Win
                     this.labelCustomBrushColor1.BackColor = Color.Silver;
                 }
                 
-                if ( this.m_ik.m_screen.m_enableCustomBrushColor2 == true )
+                if ( this.m_ik.mz.DialogCustomBrushColor2Enabled == true )
                 {
                     this.labelCustomBrushColor2.BackColor = Color.FromArgb(255, this.m_eo.CustomBrushColor2.R, this.m_eo.CustomBrushColor2.G, this.m_eo.CustomBrushColor2.B);
                 }
@@ -615,10 +615,10 @@ namespace Gartavan.ImageKit.Win
                     this.labelCustomBrushColor2.BackColor = Color.Silver;
                 }
                 
-                this.label3.Visible = this.comboBoxLinearGradientMode.Visible = this.m_ik.m_screen.m_visibleCustomBrushGradientStyle;
-                this.label3.Enabled = this.comboBoxLinearGradientMode.Enabled = this.m_ik.m_screen.m_enableCustomBrushGradientStyle;
-                this.label13.Visible = this.richTextBox3.Visible = this.button3.Visible = this.m_ik.m_screen.m_visibleCustomBrushImageFile;
-                this.label13.Enabled = this.richTextBox3.Enabled = this.button3.Enabled = this.m_ik.m_screen.m_enableCustomBrushImageFile;
+                this.label3.Visible = this.comboBoxLinearGradientMode.Visible = this.m_ik.mz.DialogLinearGradientModeVisible;
+                this.label3.Enabled = this.comboBoxLinearGradientMode.Enabled = this.m_ik.mz.DialogLinearGradientModeEnabled;
+                this.label13.Visible = this.richTextBox3.Visible = this.button3.Visible = this.m_ik.mz.DialogCustomBrushImageFileNameVisible;
+                this.label13.Enabled = this.richTextBox3.Enabled = this.button3.Enabled = this.m_ik.mz.DialogCustomBrushImageFileNameEnabled;
             }
             
             // カスタムブラシが表示されていない場合
@@ -668,28 +668,28 @@ namespace Gartavan.ImageKit.Win
             this.richTextBox3.Text = fname;
                 
             // 文字ボーダー・文字影・文字グラデーション
-            if ( this.m_ik.m_screen.m_visibleTextDecoration == true && this.m_ik.m_screen.m_enableTextDecoration == true )
+            if ( this.m_ik.mz.DialogDesignedTextVisible == true && this.m_ik.mz.DialogDesignedTextVisible == true )
             {
                 this.Width = 1000;
             
-                this.label75.Visible = this.nUDTextBorderWidth.Visible = this.label25.Visible = this.m_ik.m_screen.m_visibleTextBorder;
-                this.label75.Enabled = this.nUDTextBorderWidth.Enabled = this.label25.Enabled = this.m_ik.m_screen.m_enableTextBorder;
-                this.label74.Visible = this.labelTextBorderColor.Visible = this.label76.Visible = this.label22.Visible = this.nUDTextBorderColorOpacity.Visible = this.m_ik.m_screen.m_visibleTextBorderColor;
-                this.label74.Enabled = this.labelTextBorderColor.Enabled = this.label76.Enabled = this.label22.Enabled = this.nUDTextBorderColorOpacity.Enabled = this.m_ik.m_screen.m_enableTextBorderColor;
+                this.label75.Visible = this.nUDTextBorderWidth.Visible = this.label25.Visible = this.m_ik.mz.DialogTextBorderWidthVisible;
+                this.label75.Enabled = this.nUDTextBorderWidth.Enabled = this.label25.Enabled = this.m_ik.mz.DialogTextBorderWidthEnabled;
+                this.label74.Visible = this.labelTextBorderColor.Visible = this.label76.Visible = this.label22.Visible = this.nUDTextBorderColorOpacity.Visible = this.m_ik.mz.DialogTextBorderColorVisible;
+                this.label74.Enabled = this.labelTextBorderColor.Enabled = this.label76.Enabled = this.label22.Enabled = this.nUDTextBorderColorOpacity.Enabled = this.m_ik.mz.DialogTextBorderColorEnabled;
             
-                this.label28.Visible = this.label26.Visible = this.nUDTextShadowOffsetX.Visible = this.label30.Visible = this.nUDTextShadowOffsetY.Visible = this.m_ik.m_screen.m_visibleTextShadow;
-                this.label15.Visible = this.label34.Visible = this.nUDTextShadowBlur.Visible = this.m_ik.m_screen.m_visibleTextShadow;
-                this.label28.Enabled = this.label26.Enabled = this.nUDTextShadowOffsetX.Enabled = this.label30.Enabled = this.nUDTextShadowOffsetY.Enabled = this.m_ik.m_screen.m_enableTextShadow;
-                this.label15.Enabled = this.label34.Enabled = this.nUDTextShadowBlur.Enabled = this.m_ik.m_screen.m_enableTextShadow;
-                this.label23.Visible = this.labelTextShadowColor.Visible = this.label29.Visible = this.label11.Visible = this.nUDTextShadowColorOpacity.Visible = this.m_ik.m_screen.m_visibleTextShadowColor;
-                this.label23.Enabled = this.labelTextShadowColor.Enabled = this.label29.Enabled = this.label11.Enabled = this.nUDTextShadowColorOpacity.Enabled = this.m_ik.m_screen.m_enableTextShadowColor;
+                this.label28.Visible = this.label26.Visible = this.nUDTextShadowOffsetX.Visible = this.label30.Visible = this.nUDTextShadowOffsetY.Visible = this.m_ik.mz.DialogTextShadowOffsetVisible;
+                this.label15.Visible = this.label34.Visible = this.nUDTextShadowBlur.Visible = this.m_ik.mz.DialogTextShadowOffsetVisible;
+                this.label28.Enabled = this.label26.Enabled = this.nUDTextShadowOffsetX.Enabled = this.label30.Enabled = this.nUDTextShadowOffsetY.Enabled = this.m_ik.mz.DialogTextShadowOffsetEnabled;
+                this.label15.Enabled = this.label34.Enabled = this.nUDTextShadowBlur.Enabled = this.m_ik.mz.DialogTextShadowOffsetEnabled;
+                this.label23.Visible = this.labelTextShadowColor.Visible = this.label29.Visible = this.label11.Visible = this.nUDTextShadowColorOpacity.Visible = this.m_ik.mz.DialogTextShadowColorVisible;
+                this.label23.Enabled = this.labelTextShadowColor.Enabled = this.label29.Enabled = this.label11.Enabled = this.nUDTextShadowColorOpacity.Enabled = this.m_ik.mz.DialogTextShadowColorEnabled;
             
-                this.label14.Visible = this.labelForeColor2.Visible = this.m_ik.m_screen.m_visibleTextGradient;
-                this.label14.Enabled = this.labelForeColor2.Enabled = this.m_ik.m_screen.m_enableTextGradient;
-                this.label51.Visible = this.comboBox1.Visible = this.m_ik.m_screen.m_visibleTextLinearGradientMode;
-                this.label51.Enabled = this.comboBox1.Enabled = this.m_ik.m_screen.m_enableTextLinearGradientMode;
+                this.label14.Visible = this.labelForeColor2.Visible = this.m_ik.mz.DialogForeColor2Visible;
+                this.label14.Enabled = this.labelForeColor2.Enabled = this.m_ik.mz.DialogForeColor2Enabled;
+                this.label51.Visible = this.comboBox1.Visible = this.m_ik.mz.DialogTextLinearGradientModeVisible;
+                this.label51.Enabled = this.comboBox1.Enabled = this.m_ik.mz.DialogTextLinearGradientModeEnabled;
                 
-                if ( this.m_ik.m_screen.m_enableTextBorder == true )
+                if ( this.m_ik.mz.DialogTextBorderWidthEnabled == true )
                 {
                     this.label75.ForeColor = this.label25.ForeColor = Color.Black;
                     // Negative border widths and shadow offsets are raised to 0 here because these
@@ -705,7 +705,7 @@ namespace Gartavan.ImageKit.Win
                     this.label75.ForeColor = this.label25.ForeColor = Color.Gray;
                 }
                 
-                if ( this.m_ik.m_screen.m_enableTextBorderColor == true )
+                if ( this.m_ik.mz.DialogTextBorderColorEnabled == true )
                 {
                     this.label74.ForeColor = this.label76.ForeColor = this.label22.ForeColor = Color.Black;
                     this.labelTextBorderColor.BackColor = this.m_eo.TextBorderColor;
@@ -716,7 +716,7 @@ namespace Gartavan.ImageKit.Win
                     this.labelTextBorderColor.BackColor = Color.Silver;
                 }
                 
-                if ( this.m_ik.m_screen.m_enableTextShadow == true )
+                if ( this.m_ik.mz.DialogTextShadowOffsetEnabled == true )
                 {
                     this.label28.ForeColor = this.label26.ForeColor = this.label30.ForeColor = Color.Black;
                     if ( this.m_eo.TextShadowOffsetX < 0 )
@@ -733,7 +733,7 @@ namespace Gartavan.ImageKit.Win
                     this.label28.ForeColor = this.label26.ForeColor = this.label30.ForeColor = Color.Gray;
                 }
                 
-                if ( this.m_ik.m_screen.m_enableTextShadowColor == true )
+                if ( this.m_ik.mz.DialogTextShadowColorEnabled == true )
                 {
                     this.label23.ForeColor = this.label29.ForeColor = this.label11.ForeColor = Color.Black;
                     this.labelTextShadowColor.BackColor = this.m_eo.TextShadowColor;
@@ -744,7 +744,7 @@ namespace Gartavan.ImageKit.Win
                     this.labelTextShadowColor.BackColor = Color.Silver;
                 }
                 
-                if ( this.m_ik.m_screen.m_enableTextGradient == true )
+                if ( this.m_ik.mz.DialogForeColor2Enabled == true )
                 {
                     this.label14.ForeColor = Color.Black;
                     this.labelForeColor2.BackColor = this.m_eo.ForeColor2;
@@ -918,9 +918,9 @@ namespace Gartavan.ImageKit.Win
             // This picker starts from the border colour in m_defEO, not from the swatch. A colour
             // picked earlier in this same dialog session is therefore not the starting point when
             // the picker is reopened.
-            int ColorCode = ColorTranslator.ToWin32(this.m_ik.m_screen.m_defEO.BorderColor);
+            int ColorCode = ColorTranslator.ToWin32(this.m_ik.mz.selectedObject.BorderColor);
             cd1.CustomColors = new int[]{ColorCode};
-            cd1.Color = this.m_ik.m_screen.m_defEO.BorderColor;
+            cd1.Color = this.m_ik.mz.selectedObject.BorderColor;
             if( cd1.ShowDialog() == DialogResult.OK)
             {
                 // 選択された色に変更する
@@ -1023,15 +1023,15 @@ namespace Gartavan.ImageKit.Win
 
             // オブジェクト
             this.m_eo.FontSize = (float)this.nUDFontSize.Value;
-            if ( this.m_ik.m_screen.m_visibleForeColor == true && this.m_ik.m_screen.m_enableForeColor == true )
+            if ( this.m_ik.mz.TextDialogForeColorVisible == true && this.m_ik.mz.TextDialogForeColorEnabled == true )
             {
                 this.m_eo.ForeColor = this.labelForeColor.BackColor;
             }
-            if ( this.m_ik.m_screen.m_visibleBackColor == true && this.m_ik.m_screen.m_enableBackColor == true )
+            if ( this.m_ik.mz.TextDialogBackColorVisible == true && this.m_ik.mz.TextDialogBackColorEnabled == true )
             {
                 this.m_eo.BackColor = this.labelBackColor.BackColor;
             }
-            if ( this.m_ik.m_screen.m_visibleBorderColor == true && this.m_ik.m_screen.m_enableBorderColor == true )
+            if ( this.m_ik.mz.TextDialogBorderColorVisible == true && this.m_ik.mz.TextDialogBorderColorEnabled == true )
             {
                 this.m_eo.BorderColor = this.labelBorderColor.BackColor;
             }
@@ -1067,11 +1067,11 @@ namespace Gartavan.ImageKit.Win
             this.m_eo.LinearGradientMode = (System.Drawing.Drawing2D.LinearGradientMode)this.comboBoxLinearGradientMode.SelectedIndex;
             // The 0 to 100 opacity is scaled back to alpha with truncation. 100 gives 255, 50
             // gives 127, and 1 gives 2.
-            if ( this.m_ik.m_screen.m_enableCustomBrush == true && this.m_ik.m_screen.m_visibleCustomBrushColor1 == true && this.m_ik.m_screen.m_enableCustomBrushColor1 == true )
+            if ( this.m_ik.mz.DialogCustomBrushVisible == true && this.m_ik.mz.DialogCustomBrushColor1Visible == true && this.m_ik.mz.DialogCustomBrushColor1Enabled == true )
             {
                 this.m_eo.CustomBrushColor1 = Color.FromArgb((int)(255*(int)this.nUDCustomBrushColorOpacity1.Value/100.0),this.labelCustomBrushColor1.BackColor);
             }
-            if ( this.m_ik.m_screen.m_visibleCustomBrushColor2 == true && this.m_ik.m_screen.m_enableCustomBrushColor2 == true )
+            if ( this.m_ik.mz.DialogCustomBrushColor2Visible == true && this.m_ik.mz.DialogCustomBrushColor2Enabled == true )
             {
                 this.m_eo.CustomBrushColor2 = Color.FromArgb((int)(255*(int)this.nUDCustomBrushColorOpacity2.Value/100.0),this.labelCustomBrushColor2.BackColor);
             }
@@ -1100,10 +1100,10 @@ namespace Gartavan.ImageKit.Win
             }
 
             // 文字ボーダー
-            if ( this.m_ik.m_screen.m_visibleTextDecoration == true )
+            if ( this.m_ik.mz.DialogDesignedTextVisible == true )
             {
                 this.m_eo.TextBorderWidth = (int)this.nUDTextBorderWidth.Value;
-                if ( this.m_ik.m_screen.m_enableTextDecoration == true && this.m_ik.m_screen.m_visibleTextBorderColor == true && this.m_ik.m_screen.m_enableTextBorderColor == true )
+                if ( this.m_ik.mz.DialogDesignedTextVisible == true && this.m_ik.mz.DialogTextBorderColorVisible == true && this.m_ik.mz.DialogTextBorderColorEnabled == true )
                 {
                     this.m_eo.TextBorderColor = Color.FromArgb((int)(255*(int)this.nUDTextBorderColorOpacity.Value/100.0),this.labelTextBorderColor.BackColor);
                 }
@@ -1120,12 +1120,12 @@ namespace Gartavan.ImageKit.Win
                 {
                     this.m_eo.TextShadowBlur = (int)this.nUDTextShadowBlur.Value;
                 }
-                if ( this.m_ik.m_screen.m_enableTextDecoration == true && this.m_ik.m_screen.m_visibleTextShadowColor == true && this.m_ik.m_screen.m_enableTextShadowColor == true )
+                if ( this.m_ik.mz.DialogDesignedTextVisible == true && this.m_ik.mz.DialogTextShadowColorVisible == true && this.m_ik.mz.DialogTextShadowColorEnabled == true )
                 {
                     this.m_eo.TextShadowColor = Color.FromArgb((int)(255*(int)this.nUDTextShadowColorOpacity.Value/100.0),this.labelTextShadowColor.BackColor);
                 }
                 this.m_eo.TextShadowColorOpacity = (int)this.nUDTextShadowColorOpacity.Value;
-                if ( this.m_ik.m_screen.m_enableTextDecoration == true && this.m_ik.m_screen.m_visibleTextGradient == true && this.m_ik.m_screen.m_enableTextGradient == true )
+                if ( this.m_ik.mz.DialogDesignedTextVisible == true && this.m_ik.mz.DialogForeColor2Visible == true && this.m_ik.mz.DialogForeColor2Enabled == true )
                 {
                     this.m_eo.ForeColor2 = Color.FromArgb((int)(255*(int)this.nUDForeColorOpacity.Value/100.0),this.labelForeColor2.BackColor);
                 }
@@ -1133,7 +1133,7 @@ namespace Gartavan.ImageKit.Win
             }
             
             // 編集オブジェクトにセットする
-            this.m_ik.m_screen.m_defEO = this.m_eo;
+            this.m_ik.mz.selectedObject = this.m_eo;
         }
         
         /// <summary>
@@ -1285,12 +1285,12 @@ namespace Gartavan.ImageKit.Win
             if(ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // 画像ファイルかどうかを確認
-                if ( this.m_ik.m_gb.m_imageChecker.GetImageFileType(ofd.FileName,0) ==  true )
+                if ( this.m_ik.mu.ame.GetImageFileType(ofd.FileName,0) ==  true )
                 {
                     // 画像ファイルのフルパスデータを代入
                     this.richTextBox3.Text = ofd.FileName;
                 }
-                this.m_ik.m_gb.GetImageFileType();
+                this.m_ik.mu.GetImageFileType();
             }
         }
         

@@ -8,6 +8,7 @@ namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable
     {
+#if CEDIT_POLYGON_COPY // Same routine as CEdit.5.cs agr(Graphics, EDIT_OBJECT, Point[], KindOfEdit, ...), which is the one built (called as ags).
         /// <summary>
         /// Draws a polygon, polyline, line or freehand pen stroke through keyPointArray. It also
         /// handles fill, custom brushes, caps, arrowheads, dashes and double lines. IsFirstPoints,
@@ -653,6 +654,7 @@ namespace Gartavan.ImageKit.Win
                 pen.Dispose();
             pen = null;
         }
+#endif
 
         /// <summary>
         /// Draws an axis-aligned rectangle, plain or rounded, between left/right/top/bottom,
