@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.SessionState;
 using System.Drawing;
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Web
 {

@@ -11,6 +11,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.Design.WebControls;
+using Gartavan.ImageKit.Web.Properties;
 
 namespace Gartavan.ImageKit.Web
 {
@@ -83,6 +84,7 @@ namespace Gartavan.ImageKit.Web
         private string _structTmp = "";
         private int _startOnpage = 0;
         private byte[] _RawData;
+        private bool _rawLoaded;
 
         private bool _TiffAppend;
         private TiffColorSpaceKind _TiffColorSpace;
@@ -205,6 +207,23 @@ namespace Gartavan.ImageKit.Web
             set
             {
                 _browserImageFormat = value;
+            }
+        }
+
+        [
+        Category("ImageKit"),
+        DefaultValue(typeof(DisplayMode), "Clear"),
+        Bindable(true)
+        ]
+        public DisplayMode DisplayMode
+        {
+            get
+            {
+                return _displayMode;
+            }
+            set
+            {
+                _displayMode = value;
             }
         }
 
@@ -875,6 +894,7 @@ namespace Gartavan.ImageKit.Web
                 // The cast assumes IkFile hands back a Bitmap. Any other image type throws here
                 // and ends in the LoadFailed branch.
                 _img = (Bitmap)_ikFile.LoadImageFromFile(LoadFormat);
+                _rawLoaded = false;
                 // The native handle is kept together with the bitmap because the save methods pass
                 // it back to IkFile.
                 _imgHandle = _ikFile.ImageHandle;
@@ -934,6 +954,7 @@ namespace Gartavan.ImageKit.Web
                 _ikFile.RawData = _RawData;
                 _ikFile.WebIk = true;
                 _img = (Bitmap)_ikFile.LoadImageFromRawData(LoadFormat);
+                _rawLoaded = true;
                 _imgHandle = _ikFile.ImageHandle;
                 if (_img == null)
                 {
@@ -1276,6 +1297,7 @@ namespace Gartavan.ImageKit.Web
         {
             if (_img == null) return false;
             if (_linkpanel == null) return false;
+            SetDrawSize();
             if (_displayMode == DisplayMode.ActualSize)
             {
                 Link.ShowPanWindow(Url, _imageWidth, _imageHeight, LoadPage, VectorWidth, VectorHeight, _showFullView, BackgroundPaint, BackgroundRed, BackgroundGreen, BackgroundBlue);
@@ -1469,6 +1491,59 @@ namespace Gartavan.ImageKit.Web
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
+        }
+
+        /// <summary>
+        /// The image size and the size it is drawn at: Stretch fills the control, Scale fits it
+        /// keeping the aspect ratio, Clear and ActualSize keep the image's own size.
+        /// </summary>
+        private void SetDrawSize()
+        {
+            if (_img == null) return;
+            _imageWidth = _img.Width;
+            _imageHeight = _img.Height;
+            _drawWidth = _imageWidth;
+            _drawHeight = _imageHeight;
+            if (_displayMode == DisplayMode.Stretch)
+            {
+                _drawWidth = (int)Width.Value;
+                _drawHeight = (int)Height.Value;
+            }
+            else if (_displayMode == DisplayMode.Scale)
+            {
+                double rate = Math.Min(Width.Value / _imageWidth, Height.Value / _imageHeight);
+                _drawWidth = Math.Max(1, (int)(_imageWidth * rate));
+                _drawHeight = Math.Max(1, (int)(_imageHeight * rate));
+            }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, ColorTranslator.ToHtml(_backgroundColor));
+            writer.AddStyleAttribute(HtmlTextWriterStyle.Overflow, _ScrollBars ? "auto" : "hidden");
+        }
+
+        /// <summary>
+        /// Writes the loaded image as an img element that fetches it through IkStream: by its Url,
+        /// or, when it was loaded from RawData, from the bytes put into the session for the handler.
+        /// The handler's trial box is left out only when the licence check passed.
+        /// </summary>
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (_img == null) return;
+            SetDrawSize();
+            string path = Url;
+            if (_rawLoaded)
+            {
+                HttpContext.Current.Session[Settings.Default.SSN] = _RawData;
+                path = String.Empty;
+            }
+            writer.AddAttribute(HtmlTextWriterAttribute.Src, StreamUrl.Build(this, path, _drawWidth, _drawHeight, _browserImageFormat.ToString(), LoadPage, VectorWidth, VectorHeight, BackgroundPaint, BackgroundRed, BackgroundGreen, BackgroundBlue, _xpsBrowser));
+            writer.AddAttribute(HtmlTextWriterAttribute.Width, _drawWidth.ToString());
+            writer.AddAttribute(HtmlTextWriterAttribute.Height, _drawHeight.ToString());
+            writer.RenderBeginTag(HtmlTextWriterTag.Img);
+            writer.RenderEndTag();
         }
         #endregion
     }

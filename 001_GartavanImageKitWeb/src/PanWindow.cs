@@ -8,12 +8,6 @@ using System.Drawing.Imaging;
 
 namespace Gartavan.ImageKit.Web 
 {
-    public enum PanCursor
-    {
-        Hand = 0,
-        Dot = 1
-    }
-
     [
     ToolboxData("<{0}:PanWindow runat=server></{0}:PanWindow>"),
     Designer(typeof(PanWindowDesigner))

@@ -11,13 +11,6 @@ using Microsoft.Win32;
 using System.Xml;
 using App.Controls;
 using Gartavan.ImageKit;
-using Gartavan.ImageKit.File;
-using Gartavan.ImageKit.Common;
-using Gartavan.ImageKit.Web.Common;
-using Gartavan.ImageKit.Web.Data;
-using Gartavan.ImageKit.Web.CommandImage;
-using Gartavan.ImageKit.Web.CommandImage.Data;
-using Gartavan.ImageKit.Web.CommandImage.Layout;
 
 namespace Gartavan.ImageKit.Web
 {
