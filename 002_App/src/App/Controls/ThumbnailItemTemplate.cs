@@ -50,15 +50,15 @@ namespace App.Controls
 		#region InstantiateIn
 		/// <summary>
 		/// Instantiates a new Hyperlink object and bind up the DataBinding event
-		/// Checks if the ShowFileName Property of Thumbnail control is not ButtonMode.Hide and
+		/// Checks if the ShowFileName Property of Thumbnail control is not ButtonMode.None and
 		///	instantiates a new Panel object if true
 		/// </summary>
 		public void InstantiateIn(Control datalistitem)
 		{
 			HyperLink tDataListItemHyperLink = new HyperLink();
-			// NoTarget maps to an empty Target so no target attribute is forced; every other value
+			// NotSet maps to an empty Target so no target attribute is forced; every other value
 			// is passed by its enum name.
-			if(theTargetMode.ToString() == TargetMode.NoTarget.ToString())
+			if(theTargetMode.ToString() == TargetMode.NotSet.ToString())
 			{
 				tDataListItemHyperLink.Target			= "";
 			}
@@ -68,8 +68,8 @@ namespace App.Controls
 			}
 			tDataListItemHyperLink.DataBinding += new EventHandler(BindThumbnailLink);
 			datalistitem.Controls.Add(tDataListItemHyperLink);
-			// With Hide no caption panel is created, so BindPanelText never runs for that item.
-			if(this.mode.ToString()!=ButtonMode.Hide.ToString())
+			// With None no caption panel is created, so BindPanelText never runs for that item.
+			if(this.mode.ToString()!=ButtonMode.None.ToString())
 			{
 				Panel TheDataListItemPanel = new Panel();
 				TheDataListItemPanel.DataBinding += new EventHandler(BindPanelText);

@@ -608,9 +608,61 @@ namespace Gartavan.ImageKit.Web
 			}
 		}
 
+		/// <summary>
+		/// Makes the thumbnail cache again: one JPEG per image file, or one per page with a "-page"
+		/// suffix when EnableMultiPageImage is set and the file has several pages. A file that cannot
+		/// be read gets no thumbnail. Then the settings are recorded in the gallery's config file,
+		/// which isSetElementValue compares on the next show.
+		/// </summary>
 		private bool CreateThumbImage()
 		{
-			return false;
+			string local_image_path = MapPathSecure(ImageDirectory);
+			string local_thumbnail_path = MapPathSecure(ThumbnailImageDirectory);
+			string[] split_extension = ImageFileExtension.Split(';');
+			Directory.CreateDirectory(local_thumbnail_path);
+			foreach (string old in Directory.GetFiles(local_thumbnail_path, ImageFileType.Cache))
+			{
+				System.IO.File.Delete(old);
+			}
+			foreach (string split in split_extension)
+			{
+				foreach (string file in Directory.GetFiles(local_image_path, StringTable.LookupStringBs() + split))
+				{
+					try
+					{
+						using (System.Drawing.Image source = System.Drawing.Image.FromFile(file))
+						{
+							int pages = 1;
+							if (EnableMultiPageImage && Array.IndexOf(source.FrameDimensionsList, FrameDimension.Page.Guid) >= 0)
+								pages = source.GetFrameCount(FrameDimension.Page);
+							for (int page = 0; page < pages; page++)
+							{
+								if (pages > 1) source.SelectActiveFrame(FrameDimension.Page, page);
+								string name = Path.GetFileName(file) + (pages > 1 ? "-" + (page + 1) : "") + ImageFileType.CacheExtension;
+								using (System.Drawing.Bitmap thumb = DrawThumbImage(source))
+								{
+									thumb.Save(Path.Combine(local_thumbnail_path, name), ImageFormat.Jpeg);
+								}
+							}
+						}
+					}
+					catch (Exception)
+					{
+						continue;
+					}
+				}
+			}
+			XmlTextWriter xml_writer = new XmlTextWriter(local_image_path + StringTable.LookupStringBi() + ConfigFile, System.Text.Encoding.UTF8);
+			xml_writer.WriteStartElement(typeof(Thumbnail).Name);
+			xml_writer.WriteElementString(StringTable.LookupStringBl(), GetImageNumber(local_image_path, split_extension).ToString());
+			xml_writer.WriteElementString(StringTable.LookupStringBm(), ImageHeight.ToString());
+			xml_writer.WriteElementString(StringTable.LookupStringMu(), ImageWidth.ToString());
+			xml_writer.WriteElementString(StringTable.LookupStringBn(), RowNumber.ToString());
+			xml_writer.WriteElementString(StringTable.LookupStringBo(), ColumnNumber.ToString());
+			xml_writer.WriteElementString(StringTable.LookupStringBp(), EnableMultiPageImage.ToString());
+			xml_writer.WriteEndElement();
+			xml_writer.Close();
+			return true;
 		}
 
 		/// <summary>

@@ -48,7 +48,7 @@ namespace Gartavan.ImageKit.Web
 				sbHTML.Append("<td align='center'>d0341b33-9729-4898-bfb3-dffa5f12cf9c.jpg - SampleLogo.jpg - 403</td>");
 				sbHTML.Append("<td align='center'>31d33697-34b8-4e89-9923-e7dcc42ce16b.jpg - Prev.jpg - 23</td>");
 			}
-			else if(thumbnail.ShowFileName==ButtonMode.Unknown)	
+			else if(thumbnail.ShowFileName==ButtonMode.Hyperlink)	
 			{
 				sbHTML.Append("<td align='center'>Next.jpg</td>");
 				sbHTML.Append("<td align='center'>SampleLogo.jpg</td>");
