@@ -4,7 +4,7 @@
     // The image at its actual size in IK1, with an overview of it in the linked pan window PW1.
     void Page_Load(object sender, EventArgs e)
     {
-        IK1.LoadImageFromFile(LoadFileType.RawData);
+        IK1.LoadImageFromFile(LoadFileType.NOT_DIALOG);
         IK1.Link = PW1;
         IK1.ShowPanWindow();
     }

@@ -12,9 +12,9 @@
         }
         else
         {
-            IK1.LoadImageFromFile(LoadFileType.RawData);
+            IK1.LoadImageFromFile(LoadFileType.NOT_DIALOG);
         }
-        if (Request["save"] != null) IK1.SaveImageToFile(SaveFileType.SavePNG, "~/img/saved.png");
+        if (Request["save"] != null) IK1.SaveImageToFile(SaveFileType.PNG, "~/img/saved.png");
         Status.Text = IK1.ErrorStatus.ToString();
     }
 </script>
