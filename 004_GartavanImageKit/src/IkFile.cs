@@ -8,8 +8,9 @@ namespace Gartavan.ImageKit
     /// <summary>
     /// The file layer of the Win and Web controls: loads images from files or bytes, probes file
     /// information, saves with the format options the controls set, and edits multi-page TIFF files.
-    /// Failures are reported in ErrorStatus, not thrown. GDI+ decodes BMP/JPEG/GIF/PNG/ICO/WMF/EMF
-    /// and TIFF; LibTiff.NET writes TIFF and reads what GDI+ cannot; LibJpeg.NET writes JPEG.
+    /// Failures are reported in ErrorStatus, not thrown. GDI+ reads BMP/JPEG/GIF/PNG/ICO/WMF/EMF and
+    /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG.
+    /// The other formats the callers name answer NotSupported.
     /// </summary>
     public partial class IkFile
     {
@@ -230,6 +231,11 @@ namespace Gartavan.ImageKit
                         img = Image.FromStream(new MemoryStream(data));
                         FileMaxPage = 1;
                         break;
+                    case TypeOfFile.SVG:
+                        Svg.SvgDocument doc = Svg.SvgDocument.Open<Svg.SvgDocument>(new MemoryStream(data));
+                        img = DrawVector(doc.GetDimensions(), doc.Draw);
+                        FileMaxPage = 1;
+                        break;
                     default:
                         ErrorStatus = Error.NotSupported;
                         return null;
@@ -249,7 +255,9 @@ namespace Gartavan.ImageKit
             }
             if (img is Metafile)
             {
-                img = Rasterize(img);
+                Image meta = img;
+                img = DrawVector(meta.Size, g => g.DrawImage(meta, 0, 0, meta.Width, meta.Height));
+                meta.Dispose();
             }
             if (ExifAutoRotate && m_Exif.MainOrientation > 1)
             {
@@ -263,18 +271,21 @@ namespace Gartavan.ImageKit
             return img;
         }
 
-        /// <summary>Draws a metafile at VectorWidth x VectorHeight (its own size when 0) on the background.</summary>
-        private Image Rasterize(Image meta)
+        /// <summary>
+        /// Draws a vector picture of the given size at VectorWidth x VectorHeight (its own size when
+        /// 0) on the background colour (white unless BackgroundPaint).
+        /// </summary>
+        private Image DrawVector(SizeF size, Action<Graphics> draw)
         {
-            int w = VectorWidth > 0 ? VectorWidth : meta.Width;
-            int h = VectorHeight > 0 ? VectorHeight : meta.Height;
+            int w = VectorWidth > 0 ? VectorWidth : (int)Math.Ceiling(size.Width);
+            int h = VectorHeight > 0 ? VectorHeight : (int)Math.Ceiling(size.Height);
             Bitmap bmp = new Bitmap(w, h, PixelFormat.Format24bppRgb);
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.Clear(BackgroundPaint ? Color.FromArgb(BackgroundRed, BackgroundGreen, BackgroundBlue) : Color.White);
-                g.DrawImage(meta, 0, 0, w, h);
+                g.ScaleTransform(w / size.Width, h / size.Height);
+                draw(g);
             }
-            meta.Dispose();
             return bmp;
         }
 

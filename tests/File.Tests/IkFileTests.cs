@@ -79,6 +79,19 @@ public class IkFileTests : IDisposable
     }
 
     [Fact]
+    public void SvgIsDrawnAtTheVectorSizeOnTheBackground()
+    {
+        IkFile f = new IkFile { VectorWidth = 40, VectorHeight = 20, BackgroundPaint = true, BackgroundGreen = 255 };
+        f.RawData = System.Text.Encoding.ASCII.GetBytes(
+            "<svg xmlns='http://www.w3.org/2000/svg' width='20' height='10'><rect width='10' height='10' fill='red'/></svg>");
+        Bitmap img = (Bitmap)f.LoadImageFromRawData(LoadFileType.RawData);
+        Assert.Equal(new Size(40, 20), img.Size);
+        Assert.Equal(Color.Red.ToArgb(), img.GetPixel(19, 5).ToArgb());   // the 10-wide rect drawn twice as wide
+        Assert.Equal(Color.Lime.ToArgb(), img.GetPixel(21, 5).ToArgb());
+        Assert.Equal((int)TypeOfFile.SVG, f.FileType);
+    }
+
+    [Fact]
     public void JpegWriterTakesSubsamplingQualityAndComment()
     {
         Bitmap src = Picture(Color.Green, 64, 64);
@@ -171,6 +184,10 @@ public class IkFileTests : IDisposable
         Assert.Null(f.LoadImageFromRawData());
         Assert.Equal(Error.NotSupported, f.ErrorStatus);
         Assert.Equal((int)TypeOfFile.PDF, f.FileType);
+
+        f.RawData = new byte[] { 0xFF, 0x4F, 0xFF, 0x51, 0, 0, 0, 0, 0 };   // a JPEG 2000 codestream
+        Assert.Null(f.LoadImageFromRawData());
+        Assert.Equal(Error.NotSupported, f.ErrorStatus);
 
         f.FileName = PathOf("out.xyz");
         Assert.False(f.SaveImageToFile(SaveFileType.NOT_DIALOG, Picture(Color.Red)));

@@ -104,11 +104,11 @@ public class TransferTests : IDisposable
         string root = Path.Combine(dir, "ftp");
         Directory.CreateDirectory(root);
         Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-            $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d {root}") { UseShellExecute = false, RedirectStandardError = true });
+            $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d {root}") { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
         try
         {
-            server.ErrorDataReceived += (s, e) => { };
             server.BeginErrorReadLine();
+            server.BeginOutputReadLine();
             WaitForPort(port);
             string local = Path.Combine(dir, "a.bin");
             File.WriteAllBytes(local, payload);
