@@ -137,6 +137,13 @@ public class IkFileTests : IDisposable
         SamePixels(Picture(Color.Cyan), g.LoadImageFromFile(), 0);
         g.LoadPage = 2;
         Assert.Null(g.LoadImageFromFile());
+
+        // the web control's way: SaveImageToFile with TiffAppend adds a page, CloseMultiTiff ends
+        IkFile web = new IkFile { FileName = name, TiffAppend = true };
+        Assert.True(web.SaveImageToFile(SaveFileType.NOT_DIALOG, Picture(Color.Red)));
+        Assert.True(web.CloseMultiTiff());
+        Assert.True(g.GetImageFileType(name, 2));
+        Assert.Equal(3, g.FileMaxPage);
     }
 
     [Fact]
