@@ -202,7 +202,7 @@ namespace Win.Tests
         }
 
         [Fact]
-        public void RefusedLicenceMakesFileRefuse()
+        public void RefusedLicenceMakesFileAndScanRefuse()
         {
             // At design time the provider wants the registry entry, which is absent here.
             LicenseContext saved = LicenseManager.CurrentContext;
@@ -213,6 +213,8 @@ namespace Win.Tests
             refused.File.FileName = WriteImage("a.png", ImageFormat.Png);
             Assert.False(refused.File.LoadImageFromFile());
             Assert.Equal(Error.ERROR_LICENSED, refused.ErrorStatus);
+            refused.Scan.ClearProperty();
+            Assert.Equal(Error.ErrRegNone, refused.ErrorStatus);
             refused.Dispose();
         }
 
