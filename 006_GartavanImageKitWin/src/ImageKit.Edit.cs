@@ -84,10 +84,5 @@ namespace Gartavan.ImageKit.Win
 		internal double m_dyRatio { get { return lm; } }
 		internal double m_dSpinRatio { get { return ro; } }
 		internal CPanWindow m_g_jnFrame { get { return mx; } }
-
-		/// <summary>
-		/// File-type check of the property dialogs: mu.ame.GetImageFileType(path, 0).
-		/// </summary>
-		internal CFile mu { get { return file; } }
 	}
 }
