@@ -116,7 +116,7 @@ namespace SAUpdate
             {
                 messageWindow.Close();                
                 Message.WriteLog("ExecUpdate() failed.", "ERR");
-                Message.ErrMessage(Message.Err.SAUPDATE_UPDATEINI_FAILED);
+                Message.ErrMessage(Message.Err.SAUPDATE_UPDATE_FAILED);
             }
             
 
@@ -143,7 +143,7 @@ namespace SAUpdate
                 try
                 {
                     //更新ファイルを一時フォルダに展開する。
-                    using (ZipFile zip = ZipFile.Read(myFilePath.ScanApp_Update_File, Encoding.GetEncoding("shift_jis")))
+                    using (ZipFile zip = ZipFile.Read(myFilePath.ScanApp_Update_File, new ReadOptions { Encoding = Encoding.GetEncoding("shift_jis") }))
                     {
                         zip.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
                         tempPath = System.IO.Path.GetTempPath();
@@ -175,7 +175,7 @@ namespace SAUpdate
                     if (Directory.Exists(tempPath + "CardScanApp"))
                         Directory.Delete(tempPath + "CardScanApp", true);
 
-                    if (File.Exists(myFilePath.ScanApp_UpdateIni_File))
+                    if (blResult == false && File.Exists(myFilePath.ScanApp_UpdateIni_File))
                         File.Delete(myFilePath.ScanApp_UpdateIni_File);
                 }
             }
@@ -276,7 +276,7 @@ namespace SAUpdate
                 }
                 catch
                 {
-                    Message.ErrMessage(Message.Err.SAUPDATE_UPDATE_FAILED);
+                    Message.ErrMessage(Message.Err.SAUPDATE_UPDATEINI_FAILED);
                 }
             }
         }
