@@ -169,7 +169,7 @@ typedef struct { int used; uint32_t id, groups; uint16_t cc; int iter; ds_t ds[2
 
 static const struct { const char *name; int adf; double w, h; } SRC[2] = {
     { "Stand-in Flatbed", 0, 8.5, 11.7 }, { "Stand-in Duplex ADF", 1, 8.5, 14.0 } };
-#define NAPPS 16
+#define NAPPS 64
 static app_t apps[NAPPS];
 static uint32_t next_id = 1;
 static uint16_t orphan_cc;
@@ -206,7 +206,7 @@ static cap_t *cap_add(ds_t *ds, uint16_t id, uint16_t type, uint16_t kind, uint1
 /* Paper sizes (TWSS codes) in millimetres; 0 (none) is the whole bed. */
 static const struct { int code; double w, h; } SIZES[] = {
     { 1, 210, 297 }, { 2, 182, 257 }, { 3, 215.9, 279.4 }, { 4, 215.9, 355.6 }, { 5, 148, 210 },
-    { 7, 125, 176 }, { 10, 184.15, 266.7 }, { 13, 105, 148 }, { 29, 176, 250 }, { 45, 128, 182 },
+    { 7, 125, 176 }, { 10, 184.15, 266.7 }, { 13, 105, 148 }, { 29, 176, 250 }, { 39, 128, 182 },
     { 53, 90, 55 } };
 
 static void bitdepths(ds_t *ds)

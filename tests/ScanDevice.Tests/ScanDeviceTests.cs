@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using Gartavan.ImageKit;
+using Xunit;
+
+namespace ScanDevice.Tests
+{
+    // Scans through 005's Scan class against the TWAIN stand-in (stubs/twain): its pages are the files of
+    // a temporary folder, three PPM images (no resolution stored: the stand-in reads them at 100 dpi).
+    public class ScanDeviceTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "scandevice-" + Guid.NewGuid().ToString("N"));
+        readonly Scan scan = new Scan();
+
+        public ScanDeviceTests()
+        {
+            Directory.CreateDirectory(folder);
+            Page("1.ppm", 30, 20, 255, 0, 0);
+            Page("2.ppm", 40, 10, 0, 255, 0);
+            Page("3.ppm", 10, 30, 0, 0, 255);
+            // The scan code looks for the manager file TWAIN_32.DLL in CommonProgramFiles(x86).
+            File.WriteAllText(Path.Combine(folder, "TWAIN_32.DLL"), "");
+            Environment.SetEnvironmentVariable("CommonProgramFiles(x86)", folder);
+            Environment.SetEnvironmentVariable("TWAIN_STANDIN_PAGES", folder);
+            scan.DllFileName = "TWAIN_32.DLL";
+            Assert.True(scan.Initialize(IntPtr.Zero, 1, 0, "1.0", "Tests", "ScanDevice", "ScanDevice.Tests"), scan.ErrorStatus.ToString());
+        }
+
+        public void Dispose()
+        {
+            scan.CloseDataSource();
+            scan.Terminate();
+            Directory.Delete(folder, true);
+        }
+
+        void Page(string name, int width, int height, byte r, byte g, byte b)
+        {
+            using (FileStream fs = File.Create(Path.Combine(folder, name)))
+            {
+                byte[] head = System.Text.Encoding.ASCII.GetBytes("P6\n" + width + " " + height + "\n255\n");
+                fs.Write(head, 0, head.Length);
+                for (int i = 0; i < width * height; i++)
+                {
+                    fs.Write(new[] { r, g, b }, 0, 3);
+                }
+            }
+        }
+
+        void Suppressed(ScanTransfer transfer)
+        {
+            scan.DataSourceName = "Stand-in Duplex ADF";
+            scan.Mode = ScanMode.ADFOneSide;
+            scan.UserInterface = ScanUserInterface.Suppress;
+            scan.Transfer = transfer;
+            scan.FileName = Path.Combine(folder, "page.bmp");
+            scan.XResolution = 200;
+            scan.YResolution = 200;
+            scan.PixelType = ScanPixelType.Gray;
+            scan.BitDepth = 8;
+        }
+
+        [Fact]
+        public void GetDataSourcesListsTheStandInSources()
+        {
+            DataSourceInformation[] sources = scan.GetDataSources();
+
+            Assert.Equal(new[] { "Stand-in Flatbed", "Stand-in Duplex ADF" }, Array.ConvertAll(sources, s => s.ProductName));
+            Assert.Equal(0, scan.CurrentIndex);
+        }
+
+        [Theory]
+        [InlineData(ScanTransfer.Native)]
+        [InlineData(ScanTransfer.File)]
+        [InlineData(ScanTransfer.Memory)]
+        public void ExecuteAcquiresEveryPageAtTheSetResolutionAndPixelType(ScanTransfer transfer)
+        {
+            Suppressed(transfer);
+            var before = new List<BeforeScanEventArgs>();
+            var pages = new List<Bitmap>();
+            scan.BeforeScan += (s, e) => before.Add(e);
+            scan.AfterScan += (s, e) =>
+            {
+                using (Bitmap image = e.Image ?? e.SecondImage ?? new Bitmap(e.FileName))
+                {
+                    pages.Add(new Bitmap(image));
+                }
+            };
+
+            Assert.True(scan.Execute(), scan.ErrorStatus.ToString());
+
+            Assert.Equal(3, before.Count);
+            Assert.All(before, e => Assert.Equal(ScanPixelType.Gray, e.PixelType));
+            // 100 dpi pages scanned at 200 dpi come out twice as large.
+            Assert.Equal(new[] { new Size(60, 40), new Size(80, 20), new Size(20, 60) }, pages.ConvertAll(p => p.Size));
+            // Red, green and blue as 8-bit gray (ITU-R 601 weights).
+            Assert.Equal(new[] { 76, 150, 29 }, pages.ConvertAll(p => (int)p.GetPixel(5, 5).R));
+        }
+
+        [Fact]
+        public void BeforeScanThatCancelsStopsTheScan()
+        {
+            Suppressed(ScanTransfer.Native);
+            int after = 0;
+            scan.BeforeScan += (s, e) => e.Cancel = true;
+            scan.AfterScan += (s, e) => after++;
+
+            Assert.False(scan.Execute());
+
+            Assert.Equal(Error.User, scan.ErrorStatus);
+            Assert.Equal(0, after);
+        }
+
+        [Fact]
+        public void ExecuteWithAMissingSourceReportsItsError()
+        {
+            Suppressed(ScanTransfer.Native);
+            scan.DataSourceName = "No Such Scanner";
+
+            Assert.False(scan.Execute());
+
+            Assert.Equal(Error.NotFoundScannerDriver, scan.ErrorStatus);
+        }
+    }
+}
