@@ -127,6 +127,15 @@ EXPORT void *GlobalFree(void *h) { free(h); return NULL; }
 EXPORT void RtlMoveMemory(void *dst, const void *src, uint32_t len) { memmove(dst, src, len); }
 EXPORT uint32_t DSM_Entry(TW_IDENTITY *, TW_IDENTITY *, uint32_t, uint16_t, uint16_t, void *);
 
+#define MAX_LIBS 64
+static void *libs[MAX_LIBS];   /* handles LoadLibrary gave out and FreeLibrary has not taken back */
+static void *keep_lib(void *lib)
+{
+    int i;
+    for (i = 0; lib && i < MAX_LIBS; i++) if (!libs[i]) { libs[i] = lib; break; }
+    return lib;
+}
+
 EXPORT void *LoadLibrary(const char *path)
 {
     const char *base = path, *p;
@@ -135,12 +144,19 @@ EXPORT void *LoadLibrary(const char *path)
     for (p = path; *p; p++) if (*p == '/' || *p == '\\') base = p + 1;
     /* The Windows DSM file names stand for this library. */
     if (!strcasecmp(base, "TWAINDSM.DLL") || !strcasecmp(base, "TWAIN_32.DLL"))
-        return dladdr((void *)DSM_Entry, &info) ? dlopen(info.dli_fname, RTLD_NOW) : NULL;
-    return dlopen(path, RTLD_NOW);
+        return keep_lib(dladdr((void *)DSM_Entry, &info) ? dlopen(info.dli_fname, RTLD_NOW) : NULL);
+    return keep_lib(dlopen(path, RTLD_NOW));
 }
 EXPORT void *LoadLibraryA(const char *path) { return LoadLibrary(path); }
 EXPORT void *GetProcAddress(void *lib, const char *name) { return lib && name ? dlsym(lib, name) : NULL; }
-EXPORT int32_t FreeLibrary(void *lib) { return lib && dlclose(lib) == 0; }
+/* As on Windows, a handle that is not (or no longer) loaded is refused instead of closed. */
+EXPORT int32_t FreeLibrary(void *lib)
+{
+    int i;
+    for (i = 0; i < MAX_LIBS; i++)
+        if (lib && libs[i] == lib) { libs[i] = NULL; return dlclose(lib) == 0; }
+    return 0;
+}
 
 /* ---- sources, applications ---- */
 
