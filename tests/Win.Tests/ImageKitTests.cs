@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
@@ -216,6 +217,47 @@ namespace Win.Tests
             refused.Scan.ClearProperty();
             Assert.Equal(Error.ErrRegNone, refused.ErrorStatus);
             refused.Dispose();
+        }
+
+        [Fact]
+        public void ScanThroughScanDeliversThePagesToTheControl()
+        {
+            // The TWAIN stand-in (stubs/twain) scans the files of a folder: two 100 dpi PPM pages.
+            string pages = Path.Combine(dir, "pages");
+            Directory.CreateDirectory(pages);
+            File.WriteAllBytes(Path.Combine(pages, "1.ppm"), Ppm(30, 20));
+            File.WriteAllBytes(Path.Combine(pages, "2.ppm"), Ppm(40, 10));
+            File.WriteAllText(Path.Combine(pages, "TWAIN_32.DLL"), "");
+            Environment.SetEnvironmentVariable("CommonProgramFiles(x86)", pages);
+            Environment.SetEnvironmentVariable("TWAIN_STANDIN_PAGES", pages);
+            List<Size> got = new List<Size>();
+            kit.AfterScan += (s, e) => got.Add(e.Image.Size);
+
+            kit.Scan.DllFileName = "TWAIN_32.DLL";
+            Assert.True(kit.Scan.Initialize(form.Handle, 1, 0, "1.0", "Tests", "Win", "Win.Tests"), kit.ErrorStatus.ToString());
+            kit.Scan.DataSourceName = "Stand-in Duplex ADF";
+            kit.Scan.Mode = ScanMode.ADFOneSide;
+            kit.Scan.UserInterface = ScanUserInterface.Suppress;
+            kit.Scan.Transfer = ScanTransfer.Native;
+            kit.Scan.PixelType = ScanPixelType.RGB;
+            kit.Scan.XResolution = 200;
+            kit.Scan.YResolution = 200;
+            bool ok = kit.Scan.Execute();
+            Error status = kit.ErrorStatus;
+            kit.Scan.CloseDataSource();
+            kit.Scan.Terminate();
+
+            Assert.True(ok, status.ToString());
+            Assert.Equal(new[] { new Size(60, 40), new Size(80, 20) }, got.ToArray());
+        }
+
+        static byte[] Ppm(int width, int height)
+        {
+            MemoryStream m = new MemoryStream();
+            byte[] head = Encoding.ASCII.GetBytes("P6\n" + width + " " + height + "\n255\n");
+            m.Write(head, 0, head.Length);
+            for (int i = 0; i < width * height * 3; i++) m.WriteByte(128);
+            return m.ToArray();
         }
 
         [Fact]
