@@ -127,20 +127,40 @@ EXPORT void *GlobalFree(void *h) { free(h); return NULL; }
 EXPORT void RtlMoveMemory(void *dst, const void *src, uint32_t len) { memmove(dst, src, len); }
 EXPORT uint32_t DSM_Entry(TW_IDENTITY *, TW_IDENTITY *, uint32_t, uint16_t, uint16_t, void *);
 
+/* Handles given out by LoadLibrary, one entry per load; anything else is not a module handle. */
+static void *loaded[256];
+
+static int find_loaded(void *lib)
+{
+    for (int i = 0; lib && i < 256; i++) if (loaded[i] == lib) return i;
+    return -1;
+}
+
 EXPORT void *LoadLibrary(const char *path)
 {
     const char *base = path, *p;
     Dl_info info;
+    void *lib;
+    int i;
     if (!path) return NULL;
     for (p = path; *p; p++) if (*p == '/' || *p == '\\') base = p + 1;
     /* The Windows DSM file names stand for this library. */
     if (!strcasecmp(base, "TWAINDSM.DLL") || !strcasecmp(base, "TWAIN_32.DLL"))
-        return dladdr((void *)DSM_Entry, &info) ? dlopen(info.dli_fname, RTLD_NOW) : NULL;
-    return dlopen(path, RTLD_NOW);
+        lib = dladdr((void *)DSM_Entry, &info) ? dlopen(info.dli_fname, RTLD_NOW) : NULL;
+    else lib = dlopen(path, RTLD_NOW);
+    for (i = 0; lib && i < 256 && loaded[i]; i++) ;
+    if (lib && i < 256) loaded[i] = lib;
+    return lib;
 }
 EXPORT void *LoadLibraryA(const char *path) { return LoadLibrary(path); }
-EXPORT void *GetProcAddress(void *lib, const char *name) { return lib && name ? dlsym(lib, name) : NULL; }
-EXPORT int32_t FreeLibrary(void *lib) { return lib && dlclose(lib) == 0; }
+EXPORT void *GetProcAddress(void *lib, const char *name) { return find_loaded(lib) >= 0 && name ? dlsym(lib, name) : NULL; }
+EXPORT int32_t FreeLibrary(void *lib)
+{
+    int i = find_loaded(lib);
+    if (i < 0) return 0;
+    loaded[i] = NULL;
+    return dlclose(lib) == 0;
+}
 
 /* ---- sources, applications ---- */
 
