@@ -9,7 +9,8 @@ namespace Gartavan.ImageKit
     /// The file layer of the Win and Web controls: loads images from files or bytes, probes file
     /// information, saves with the format options the controls set, and edits multi-page TIFF files.
     /// Failures are reported in ErrorStatus, not thrown. GDI+ reads BMP/JPEG/GIF/PNG/ICO/WMF/EMF and
-    /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG.
+    /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG;
+    /// ImageSharp writes animated GIF and interlaced PNG.
     /// The other formats the callers name answer NotSupported.
     /// </summary>
     public partial class IkFile
@@ -511,11 +512,15 @@ namespace Gartavan.ImageKit
                         case SaveFileType.TIFF:
                             WriteTiff(ms, new[] { img });
                             break;
+                        case SaveFileType.GIF when GifAnimation && FrameCount(img) > 1:
+                            WriteAnimatedGif(ms, img);
+                            break;
                         case SaveFileType.PNG:
                         case SaveFileType.GIF:
                             using (Image tmp = Prepare(img, fmt))
                             {
-                                tmp.Save(ms, fmt == SaveFileType.PNG ? ImageFormat.Png : ImageFormat.Gif);
+                                if (fmt == SaveFileType.PNG && Interlace) WriteInterlacedPng(ms, tmp);
+                                else tmp.Save(ms, fmt == SaveFileType.PNG ? ImageFormat.Png : ImageFormat.Gif);
                             }
                             break;
                         default:

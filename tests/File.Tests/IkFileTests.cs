@@ -92,6 +92,38 @@ public class IkFileTests : IDisposable
     }
 
     [Fact]
+    public void GifAnimationWritesEveryFrameAndInterlaceMakesAdam7Png()
+    {
+        SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32> two =
+            new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6, new SixLabors.ImageSharp.PixelFormats.Rgba32(255, 0, 0));
+        two.Frames.AddFrame(new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6, new SixLabors.ImageSharp.PixelFormats.Rgba32(0, 0, 255)).Frames.RootFrame);
+        MemoryStream src = new MemoryStream();
+        two.Save(src, new SixLabors.ImageSharp.Formats.Gif.GifEncoder());
+
+        IkFile f = new IkFile { RawData = src.ToArray() };
+        Image anim = f.LoadImageFromRawData();
+        Assert.Equal((int)TypeOfFile.chiGIF, f.FileType);
+        f.GifAnimation = true;
+        f.GifAnimationDelay = 30;
+        f.FileName = PathOf("anim.gif");
+        Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, anim));
+        Image back = Image.FromFile(PathOf("anim.gif"));
+        Assert.Equal(2, back.GetFrameCount(FrameDimension.Time));
+        Assert.Equal(30, back.GetPropertyItem(0x5100).Value[0]);
+        back.SelectActiveFrame(FrameDimension.Time, 1);
+        Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)back).GetPixel(2, 2).ToArgb());
+        f.GifAnimation = false;
+        f.SaveImageToRawData(SaveFileType.GIF, anim);
+        Image still = Image.FromStream(new MemoryStream(f.RawData));
+        Assert.Equal(1, still.GetFrameCount(new FrameDimension(still.FrameDimensionsList[0])));
+
+        f.Interlace = true;
+        Assert.True(f.SaveImageToRawData(SaveFileType.PNG, Picture(Color.Red)));
+        Assert.Equal(1, f.RawData[28]);   // IHDR interlace method
+        SamePixels(Picture(Color.Red), f.LoadImageFromRawData(), 0);
+    }
+
+    [Fact]
     public void JpegWriterTakesSubsamplingQualityAndComment()
     {
         Bitmap src = Picture(Color.Green, 64, 64);
