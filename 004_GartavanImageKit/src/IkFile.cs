@@ -10,7 +10,7 @@ namespace Gartavan.ImageKit
     /// information, saves with the format options the controls set, and edits multi-page TIFF files.
     /// Failures are reported in ErrorStatus, not thrown. GDI+ reads BMP/JPEG/GIF/PNG/ICO/WMF/EMF and
     /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG;
-    /// ImageSharp writes animated GIF and interlaced PNG.
+    /// ImageSharp writes animated GIF and interlaced PNG; Docnet.Core (PDFium) draws PDF pages.
     /// The other formats the callers name answer NotSupported.
     /// </summary>
     public partial class IkFile
@@ -231,6 +231,9 @@ namespace Gartavan.ImageKit
                     case TypeOfFile.EMF:
                         img = Image.FromStream(new MemoryStream(data));
                         FileMaxPage = 1;
+                        break;
+                    case TypeOfFile.PDF:
+                        img = DecodePdf(data, page);
                         break;
                     case TypeOfFile.SVG:
                         Svg.SvgDocument doc = Svg.SvgDocument.Open<Svg.SvgDocument>(new MemoryStream(data));

@@ -124,6 +124,24 @@ public class IkFileTests : IDisposable
     }
 
     [Fact]
+    public void PdfPageIsDrawnOnTheBackground()
+    {
+        string pdf = "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
+            + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 200 100]/Contents 4 0 R>>endobj\n"
+            + "4 0 obj<</Length 25>>stream\n1 0 0 rg 0 0 100 100 re f\nendstream endobj\ntrailer<</Root 1 0 R>>\n%%EOF";
+        IkFile f = new IkFile { RawData = System.Text.Encoding.ASCII.GetBytes(pdf), BackgroundPaint = true, BackgroundGreen = 255 };
+        Bitmap img = (Bitmap)f.LoadImageFromRawData();
+        Assert.Equal((int)TypeOfFile.PDF, f.FileType);
+        Assert.Equal(1, f.FileMaxPage);
+        Assert.Equal(2.0, img.Width / (double)img.Height, 1);
+        Assert.Equal(Color.Red.ToArgb(), img.GetPixel(img.Width / 4, img.Height / 2).ToArgb());
+        Assert.Equal(Color.Lime.ToArgb(), img.GetPixel(img.Width * 3 / 4, img.Height / 2).ToArgb());
+        f.LoadPage = 1;
+        Assert.Null(f.LoadImageFromRawData());
+        Assert.Equal(Error.InvalidValue, f.ErrorStatus);
+    }
+
+    [Fact]
     public void JpegWriterTakesSubsamplingQualityAndComment()
     {
         Bitmap src = Picture(Color.Green, 64, 64);
@@ -218,11 +236,6 @@ public class IkFileTests : IDisposable
         f.FileName = PathOf("junk.bmp");
         Assert.Null(f.LoadImageFromFile());
         Assert.Equal(Error.InvalidImageFile, f.ErrorStatus);
-
-        f.RawData = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 no renderer here");
-        Assert.Null(f.LoadImageFromRawData());
-        Assert.Equal(Error.NotSupported, f.ErrorStatus);
-        Assert.Equal((int)TypeOfFile.PDF, f.FileType);
 
         f.RawData = new byte[] { 0xFF, 0x4F, 0xFF, 0x51, 0, 0, 0, 0, 0 };   // a JPEG 2000 codestream
         Assert.Null(f.LoadImageFromRawData());
