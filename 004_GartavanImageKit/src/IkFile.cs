@@ -10,7 +10,8 @@ namespace Gartavan.ImageKit
     /// information, saves with the format options the controls set, and edits multi-page TIFF files.
     /// Failures are reported in ErrorStatus, not thrown. GDI+ reads BMP/JPEG/GIF/PNG/ICO/WMF/EMF and
     /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG;
-    /// ImageSharp writes animated GIF and interlaced PNG; Docnet.Core (PDFium) draws PDF pages.
+    /// ImageSharp writes animated GIF and interlaced PNG; Docnet.Core (PDFium) draws PDF pages;
+    /// OpenJPEG (PdfPig.Filters.Jpx.OpenJpeg) reads and writes JPEG 2000.
     /// The other formats the callers name answer NotSupported.
     /// </summary>
     public partial class IkFile
@@ -234,6 +235,10 @@ namespace Gartavan.ImageKit
                         break;
                     case TypeOfFile.PDF:
                         img = DecodePdf(data, page);
+                        break;
+                    case TypeOfFile.JPEG2000:
+                        img = DecodeJpeg2000(data);
+                        FileMaxPage = 1;
                         break;
                     case TypeOfFile.SVG:
                         Svg.SvgDocument doc = Svg.SvgDocument.Open<Svg.SvgDocument>(new MemoryStream(data));
@@ -514,6 +519,9 @@ namespace Gartavan.ImageKit
                             break;
                         case SaveFileType.TIFF:
                             WriteTiff(ms, new[] { img });
+                            break;
+                        case SaveFileType.JPEG2000:
+                            WriteJpeg2000(ms, img);
                             break;
                         case SaveFileType.GIF when GifAnimation && FrameCount(img) > 1:
                             WriteAnimatedGif(ms, img);

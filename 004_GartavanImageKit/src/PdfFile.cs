@@ -4,7 +4,7 @@ namespace Gartavan.ImageKit
 {
     /// <summary>
     /// The PDF object of the Win control's file front class (CFile.Pdf). Its callers only build and
-    /// dispose it; PDF pages are not rendered in this build (IkFile answers NotSupported for PDF).
+    /// dispose it; IkFile itself loads PDF pages.
     /// </summary>
     public class PdfFile : IDisposable
     {

@@ -45,10 +45,11 @@ public class IkFileTests : IDisposable
     [InlineData("a.gif", 8)]     // GDI+ maps true colour to its halftone palette
     [InlineData("a.tif", 0)]
     [InlineData("a.jpg", 40)]
+    [InlineData("a.jp2", 0)]
     public void RoundTripThroughAFileKeepsThePixels(string name, int tolerance)
     {
         Bitmap src = Picture(Color.Red);
-        IkFile f = new IkFile { FileName = PathOf(name), JpegQuality = 95 };
+        IkFile f = new IkFile { FileName = PathOf(name), JpegQuality = 95, JPEG2000Reversible = true };
         Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, src), f.ErrorStatus.ToString());
 
         IkFile g = new IkFile { FileName = PathOf(name) };
@@ -139,6 +140,38 @@ public class IkFileTests : IDisposable
         f.LoadPage = 1;
         Assert.Null(f.LoadImageFromRawData());
         Assert.Equal(Error.InvalidValue, f.ErrorStatus);
+    }
+
+    [Fact]
+    public void Jpeg2000WriterTakesRateAndTileSize()
+    {
+        Bitmap src = Picture(Color.Green, 64, 64);
+        IkFile f = new IkFile { JPEG2000Reversible = true };
+        Assert.True(f.SaveImageToRawData(SaveFileType.JPEG2000, src));
+        byte[] lossless = f.RawData;
+        f.JPEG2000Reversible = false;
+        f.JPEG2000Size = 50;
+        f.JPEG2000TileWidth = f.JPEG2000TileHeight = 32;
+        Assert.True(f.SaveImageToRawData(SaveFileType.JPEG2000, src));
+
+        Assert.True(f.RawData.Length < lossless.Length);
+        int siz = IndexOfMarker(f.RawData, 0x51);
+        Assert.Equal(32, f.RawData[siz + 25]);   // XTsiz, low byte
+        Assert.Equal((int)TypeOfFile.JPEG2000, IkFileProbe(f.RawData));
+    }
+
+    private static int IkFileProbe(byte[] data)
+    {
+        IkFile g = new IkFile();
+        Assert.True(g.GetImageFileTypeFromRawData(data, 0));
+        return g.FileType;
+    }
+
+    private static int IndexOfMarker(byte[] d, byte marker)
+    {
+        for (int i = 0; i < d.Length - 1; i++)
+            if (d[i] == 0xFF && d[i + 1] == marker) return i;
+        return -1;
     }
 
     [Fact]
@@ -237,7 +270,7 @@ public class IkFileTests : IDisposable
         Assert.Null(f.LoadImageFromFile());
         Assert.Equal(Error.InvalidImageFile, f.ErrorStatus);
 
-        f.RawData = new byte[] { 0xFF, 0x4F, 0xFF, 0x51, 0, 0, 0, 0, 0 };   // a JPEG 2000 codestream
+        f.RawData = new byte[] { 0x0A, 5, 1, 8, 0, 0, 0, 0, 15, 0, 15, 0 };   // a PCX header
         Assert.Null(f.LoadImageFromRawData());
         Assert.Equal(Error.NotSupported, f.ErrorStatus);
 
