@@ -30,8 +30,11 @@ namespace Gartavan.ImageKit
         /// <summary>Folder of the plug-ins of the native build (the web bin folder); kept, not used.</summary>
         public string CurrentPath { get; set; } = "";
         public bool WebIk { get; set; }
-        /// <summary>True when the last load went through a decoder other than GDI+.</summary>
-        public bool UsingPlugin { get; private set; }
+        /// <summary>
+        /// The native build's plug-in decoders had their output redrawn by CFile. No plug-ins exist
+        /// here: every decoder hands back a bitmap CFile keeps as it is, so this stays false.
+        /// </summary>
+        public bool UsingPlugin { get { return false; } }
         public IntPtr ImageHandle { get; set; }
         public IkExif Exif { get { return m_Exif; } }
 
@@ -207,7 +210,6 @@ namespace Gartavan.ImageKit
         /// </summary>
         private Image Decode(byte[] data, int page)
         {
-            UsingPlugin = false;
             TypeOfFile type = Detect(data);
             FileType = (int)type;
             m_Exif.Read(data);
