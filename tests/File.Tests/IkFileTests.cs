@@ -76,6 +76,9 @@ public class IkFileTests : IDisposable
         Image img = g.LoadImageFromRawData();
         Assert.Equal(PixelFormat.Format1bppIndexed, img.PixelFormat);
         Assert.Equal((int)TypeOfFile.TIFF, g.FileType);
+        Assert.Equal(1, g.FileBitCount);
+        Assert.Equal(4, g.FileWidthByte);   // 16 pixels of 1 bit, rows padded to 4 bytes
+        Assert.Equal(48, g.FileImageSize);
         SamePixels(mono, img, 0);
     }
 
