@@ -9,7 +9,9 @@ namespace Gartavan.ImageKit
     /// The file layer of the Win and Web controls: loads images from files or bytes, probes file
     /// information, saves with the format options the controls set, and edits multi-page TIFF files.
     /// Failures are reported in ErrorStatus, not thrown. GDI+ reads BMP/JPEG/GIF/PNG/ICO/WMF/EMF and
-    /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG.
+    /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG;
+    /// ImageSharp writes animated GIF and interlaced PNG; Docnet.Core (PDFium) draws PDF pages;
+    /// OpenJPEG (PdfPig.Filters.Jpx.OpenJpeg) reads and writes JPEG 2000.
     /// The other formats the callers name answer NotSupported.
     /// </summary>
     public partial class IkFile
@@ -28,8 +30,11 @@ namespace Gartavan.ImageKit
         /// <summary>Folder of the plug-ins of the native build (the web bin folder); kept, not used.</summary>
         public string CurrentPath { get; set; } = "";
         public bool WebIk { get; set; }
-        /// <summary>True when the last load went through a decoder other than GDI+.</summary>
-        public bool UsingPlugin { get; private set; }
+        /// <summary>
+        /// The native build's plug-in decoders had their output redrawn by CFile. No plug-ins exist
+        /// here: every decoder hands back a bitmap CFile keeps as it is, so this stays false.
+        /// </summary>
+        public bool UsingPlugin { get { return false; } }
         public IntPtr ImageHandle { get; set; }
         public IkExif Exif { get { return m_Exif; } }
 
@@ -205,7 +210,6 @@ namespace Gartavan.ImageKit
         /// </summary>
         private Image Decode(byte[] data, int page)
         {
-            UsingPlugin = false;
             TypeOfFile type = Detect(data);
             FileType = (int)type;
             m_Exif.Read(data);
@@ -229,6 +233,13 @@ namespace Gartavan.ImageKit
                     case TypeOfFile.WMF:
                     case TypeOfFile.EMF:
                         img = Image.FromStream(new MemoryStream(data));
+                        FileMaxPage = 1;
+                        break;
+                    case TypeOfFile.PDF:
+                        img = DecodePdf(data, page);
+                        break;
+                    case TypeOfFile.JPEG2000:
+                        img = DecodeJpeg2000(data);
                         FileMaxPage = 1;
                         break;
                     case TypeOfFile.SVG:
@@ -511,11 +522,18 @@ namespace Gartavan.ImageKit
                         case SaveFileType.TIFF:
                             WriteTiff(ms, new[] { img });
                             break;
+                        case SaveFileType.JPEG2000:
+                            WriteJpeg2000(ms, img);
+                            break;
+                        case SaveFileType.GIF when GifAnimation && FrameCount(img) > 1:
+                            WriteAnimatedGif(ms, img);
+                            break;
                         case SaveFileType.PNG:
                         case SaveFileType.GIF:
                             using (Image tmp = Prepare(img, fmt))
                             {
-                                tmp.Save(ms, fmt == SaveFileType.PNG ? ImageFormat.Png : ImageFormat.Gif);
+                                if (fmt == SaveFileType.PNG && Interlace) WriteInterlacedPng(ms, tmp);
+                                else tmp.Save(ms, fmt == SaveFileType.PNG ? ImageFormat.Png : ImageFormat.Gif);
                             }
                             break;
                         default:

@@ -45,10 +45,11 @@ public class IkFileTests : IDisposable
     [InlineData("a.gif", 8)]     // GDI+ maps true colour to its halftone palette
     [InlineData("a.tif", 0)]
     [InlineData("a.jpg", 40)]
+    [InlineData("a.jp2", 0)]
     public void RoundTripThroughAFileKeepsThePixels(string name, int tolerance)
     {
         Bitmap src = Picture(Color.Red);
-        IkFile f = new IkFile { FileName = PathOf(name), JpegQuality = 95 };
+        IkFile f = new IkFile { FileName = PathOf(name), JpegQuality = 95, JPEG2000Reversible = true };
         Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, src), f.ErrorStatus.ToString());
 
         IkFile g = new IkFile { FileName = PathOf(name) };
@@ -75,6 +76,9 @@ public class IkFileTests : IDisposable
         Image img = g.LoadImageFromRawData();
         Assert.Equal(PixelFormat.Format1bppIndexed, img.PixelFormat);
         Assert.Equal((int)TypeOfFile.TIFF, g.FileType);
+        Assert.Equal(1, g.FileBitCount);
+        Assert.Equal(4, g.FileWidthByte);   // 16 pixels of 1 bit, rows padded to 4 bytes
+        Assert.Equal(48, g.FileImageSize);
         SamePixels(mono, img, 0);
     }
 
@@ -89,6 +93,88 @@ public class IkFileTests : IDisposable
         Assert.Equal(Color.Red.ToArgb(), img.GetPixel(19, 5).ToArgb());   // the 10-wide rect drawn twice as wide
         Assert.Equal(Color.Lime.ToArgb(), img.GetPixel(21, 5).ToArgb());
         Assert.Equal((int)TypeOfFile.SVG, f.FileType);
+    }
+
+    [Fact]
+    public void GifAnimationWritesEveryFrameAndInterlaceMakesAdam7Png()
+    {
+        SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32> two =
+            new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6, new SixLabors.ImageSharp.PixelFormats.Rgba32(255, 0, 0));
+        two.Frames.AddFrame(new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6, new SixLabors.ImageSharp.PixelFormats.Rgba32(0, 0, 255)).Frames.RootFrame);
+        MemoryStream src = new MemoryStream();
+        two.Save(src, new SixLabors.ImageSharp.Formats.Gif.GifEncoder());
+
+        IkFile f = new IkFile { RawData = src.ToArray() };
+        Image anim = f.LoadImageFromRawData();
+        Assert.Equal((int)TypeOfFile.chiGIF, f.FileType);
+        f.GifAnimation = true;
+        f.GifAnimationDelay = 30;
+        f.FileName = PathOf("anim.gif");
+        Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, anim));
+        Image back = Image.FromFile(PathOf("anim.gif"));
+        Assert.Equal(2, back.GetFrameCount(FrameDimension.Time));
+        Assert.Equal(30, back.GetPropertyItem(0x5100).Value[0]);
+        back.SelectActiveFrame(FrameDimension.Time, 1);
+        Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)back).GetPixel(2, 2).ToArgb());
+        f.GifAnimation = false;
+        f.SaveImageToRawData(SaveFileType.GIF, anim);
+        Image still = Image.FromStream(new MemoryStream(f.RawData));
+        Assert.Equal(1, still.GetFrameCount(new FrameDimension(still.FrameDimensionsList[0])));
+
+        f.Interlace = true;
+        Assert.True(f.SaveImageToRawData(SaveFileType.PNG, Picture(Color.Red)));
+        Assert.Equal(1, f.RawData[28]);   // IHDR interlace method
+        SamePixels(Picture(Color.Red), f.LoadImageFromRawData(), 0);
+    }
+
+    [Fact]
+    public void PdfPageIsDrawnOnTheBackground()
+    {
+        string pdf = "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
+            + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 200 100]/Contents 4 0 R>>endobj\n"
+            + "4 0 obj<</Length 25>>stream\n1 0 0 rg 0 0 100 100 re f\nendstream endobj\ntrailer<</Root 1 0 R>>\n%%EOF";
+        IkFile f = new IkFile { RawData = System.Text.Encoding.ASCII.GetBytes(pdf), BackgroundPaint = true, BackgroundGreen = 255 };
+        Bitmap img = (Bitmap)f.LoadImageFromRawData();
+        Assert.Equal((int)TypeOfFile.PDF, f.FileType);
+        Assert.Equal(1, f.FileMaxPage);
+        Assert.Equal(2.0, img.Width / (double)img.Height, 1);
+        Assert.Equal(Color.Red.ToArgb(), img.GetPixel(img.Width / 4, img.Height / 2).ToArgb());
+        Assert.Equal(Color.Lime.ToArgb(), img.GetPixel(img.Width * 3 / 4, img.Height / 2).ToArgb());
+        f.LoadPage = 1;
+        Assert.Null(f.LoadImageFromRawData());
+        Assert.Equal(Error.InvalidValue, f.ErrorStatus);
+    }
+
+    [Fact]
+    public void Jpeg2000WriterTakesRateAndTileSize()
+    {
+        Bitmap src = Picture(Color.Green, 64, 64);
+        IkFile f = new IkFile { JPEG2000Reversible = true };
+        Assert.True(f.SaveImageToRawData(SaveFileType.JPEG2000, src));
+        byte[] lossless = f.RawData;
+        f.JPEG2000Reversible = false;
+        f.JPEG2000Size = 50;
+        f.JPEG2000TileWidth = f.JPEG2000TileHeight = 32;
+        Assert.True(f.SaveImageToRawData(SaveFileType.JPEG2000, src));
+
+        Assert.True(f.RawData.Length < lossless.Length);
+        int siz = IndexOfMarker(f.RawData, 0x51);
+        Assert.Equal(32, f.RawData[siz + 25]);   // XTsiz, low byte
+        Assert.Equal((int)TypeOfFile.JPEG2000, IkFileProbe(f.RawData));
+    }
+
+    private static int IkFileProbe(byte[] data)
+    {
+        IkFile g = new IkFile();
+        Assert.True(g.GetImageFileTypeFromRawData(data, 0));
+        return g.FileType;
+    }
+
+    private static int IndexOfMarker(byte[] d, byte marker)
+    {
+        for (int i = 0; i < d.Length - 1; i++)
+            if (d[i] == 0xFF && d[i + 1] == marker) return i;
+        return -1;
     }
 
     [Fact]
@@ -187,12 +273,7 @@ public class IkFileTests : IDisposable
         Assert.Null(f.LoadImageFromFile());
         Assert.Equal(Error.InvalidImageFile, f.ErrorStatus);
 
-        f.RawData = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 no renderer here");
-        Assert.Null(f.LoadImageFromRawData());
-        Assert.Equal(Error.NotSupported, f.ErrorStatus);
-        Assert.Equal((int)TypeOfFile.PDF, f.FileType);
-
-        f.RawData = new byte[] { 0xFF, 0x4F, 0xFF, 0x51, 0, 0, 0, 0, 0 };   // a JPEG 2000 codestream
+        f.RawData = new byte[] { 0x0A, 5, 1, 8, 0, 0, 0, 0, 15, 0, 15, 0 };   // a PCX header
         Assert.Null(f.LoadImageFromRawData());
         Assert.Equal(Error.NotSupported, f.ErrorStatus);
 
