@@ -8,8 +8,11 @@ namespace Gartavan.ImageKit
     /// <summary>
     /// The file layer of the Win and Web controls: loads images from files or bytes, probes file
     /// information, saves with the format options the controls set, and edits multi-page TIFF files.
-    /// Failures are reported in ErrorStatus, not thrown. GDI+ decodes BMP/JPEG/GIF/PNG/ICO/WMF/EMF
-    /// and TIFF; LibTiff.NET writes TIFF and reads what GDI+ cannot; LibJpeg.NET writes JPEG.
+    /// Failures are reported in ErrorStatus, not thrown. GDI+ reads BMP/JPEG/GIF/PNG/ICO/WMF/EMF and
+    /// writes BMP/PNG/GIF; LibTiff.NET reads and writes TIFF; LibJpeg.NET writes JPEG; Svg draws SVG;
+    /// ImageSharp writes animated GIF and interlaced PNG; Docnet.Core (PDFium) draws PDF pages;
+    /// OpenJPEG (PdfPig.Filters.Jpx.OpenJpeg) reads and writes JPEG 2000.
+    /// The other formats the callers name answer NotSupported.
     /// </summary>
     public partial class IkFile
     {
@@ -27,8 +30,11 @@ namespace Gartavan.ImageKit
         /// <summary>Folder of the plug-ins of the native build (the web bin folder); kept, not used.</summary>
         public string CurrentPath { get; set; } = "";
         public bool WebIk { get; set; }
-        /// <summary>True when the last load went through a decoder other than GDI+.</summary>
-        public bool UsingPlugin { get; private set; }
+        /// <summary>
+        /// The native build's plug-in decoders had their output redrawn by CFile. No plug-ins exist
+        /// here: every decoder hands back a bitmap CFile keeps as it is, so this stays false.
+        /// </summary>
+        public bool UsingPlugin { get { return false; } }
         public IntPtr ImageHandle { get; set; }
         public IkExif Exif { get { return m_Exif; } }
 
@@ -204,7 +210,6 @@ namespace Gartavan.ImageKit
         /// </summary>
         private Image Decode(byte[] data, int page)
         {
-            UsingPlugin = false;
             TypeOfFile type = Detect(data);
             FileType = (int)type;
             m_Exif.Read(data);
@@ -230,6 +235,18 @@ namespace Gartavan.ImageKit
                         img = Image.FromStream(new MemoryStream(data));
                         FileMaxPage = 1;
                         break;
+                    case TypeOfFile.PDF:
+                        img = DecodePdf(data, page);
+                        break;
+                    case TypeOfFile.JPEG2000:
+                        img = DecodeJpeg2000(data);
+                        FileMaxPage = 1;
+                        break;
+                    case TypeOfFile.SVG:
+                        Svg.SvgDocument doc = Svg.SvgDocument.Open<Svg.SvgDocument>(new MemoryStream(data));
+                        img = DrawVector(doc.GetDimensions(), doc.Draw);
+                        FileMaxPage = 1;
+                        break;
                     default:
                         ErrorStatus = Error.NotSupported;
                         return null;
@@ -249,7 +266,9 @@ namespace Gartavan.ImageKit
             }
             if (img is Metafile)
             {
-                img = Rasterize(img);
+                Image meta = img;
+                img = DrawVector(meta.Size, g => g.DrawImage(meta, 0, 0, meta.Width, meta.Height));
+                meta.Dispose();
             }
             if (ExifAutoRotate && m_Exif.MainOrientation > 1)
             {
@@ -263,18 +282,21 @@ namespace Gartavan.ImageKit
             return img;
         }
 
-        /// <summary>Draws a metafile at VectorWidth x VectorHeight (its own size when 0) on the background.</summary>
-        private Image Rasterize(Image meta)
+        /// <summary>
+        /// Draws a vector picture of the given size at VectorWidth x VectorHeight (its own size when
+        /// 0) on the background colour (white unless BackgroundPaint).
+        /// </summary>
+        private Image DrawVector(SizeF size, Action<Graphics> draw)
         {
-            int w = VectorWidth > 0 ? VectorWidth : meta.Width;
-            int h = VectorHeight > 0 ? VectorHeight : meta.Height;
+            int w = VectorWidth > 0 ? VectorWidth : (int)Math.Ceiling(size.Width);
+            int h = VectorHeight > 0 ? VectorHeight : (int)Math.Ceiling(size.Height);
             Bitmap bmp = new Bitmap(w, h, PixelFormat.Format24bppRgb);
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.Clear(BackgroundPaint ? Color.FromArgb(BackgroundRed, BackgroundGreen, BackgroundBlue) : Color.White);
-                g.DrawImage(meta, 0, 0, w, h);
+                g.ScaleTransform(w / size.Width, h / size.Height);
+                draw(g);
             }
-            meta.Dispose();
             return bmp;
         }
 
@@ -500,11 +522,18 @@ namespace Gartavan.ImageKit
                         case SaveFileType.TIFF:
                             WriteTiff(ms, new[] { img });
                             break;
+                        case SaveFileType.JPEG2000:
+                            WriteJpeg2000(ms, img);
+                            break;
+                        case SaveFileType.GIF when GifAnimation && FrameCount(img) > 1:
+                            WriteAnimatedGif(ms, img);
+                            break;
                         case SaveFileType.PNG:
                         case SaveFileType.GIF:
                             using (Image tmp = Prepare(img, fmt))
                             {
-                                tmp.Save(ms, fmt == SaveFileType.PNG ? ImageFormat.Png : ImageFormat.Gif);
+                                if (fmt == SaveFileType.PNG && Interlace) WriteInterlacedPng(ms, tmp);
+                                else tmp.Save(ms, fmt == SaveFileType.PNG ? ImageFormat.Png : ImageFormat.Gif);
                             }
                             break;
                         default:
