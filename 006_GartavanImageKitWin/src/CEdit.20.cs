@@ -159,7 +159,9 @@ namespace Gartavan.ImageKit.Win
             this.uh = 0;
             this.ui = 0;
             this.uj = 0;
-            Image original = this.tp.Image;
+            // The control hands out and keeps its own image, so this method works on copies: the
+            // original is kept aside for the failure paths and disposed at the end.
+            Image original = (Image)this.tp.Image.Clone();
             try
             {
                 if (this.wj)
@@ -249,7 +251,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         // When the crop fails, the original image is put back and the error is
                         // taken from the cropper.
-                        this.tp.Image = original;
+                        this.tp.Image = (Image)original.Clone();
                         this.tp.ou = this.tp.mt.ajs.ErrorStatus;
                         this.tp.W = savedW;
                         return false;
@@ -262,7 +264,7 @@ namespace Gartavan.ImageKit.Win
                     this.tp.ow = Image.FromStream(stream);
                     if (this.tp.ow == null)
                     {
-                        this.tp.Image = original;
+                        this.tp.Image = (Image)original.Clone();
                         this.tp.ou = Error.MemoryLacked;
                         this.tp.W = savedW;
                         this.tp.Refresh();
@@ -271,7 +273,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 // Objects are drawn straight onto the current image, and the using block disposes
                 // the image afterwards.
-                using (Image image = this.tp.Image)
+                using (Image image = (Image)this.tp.Image.Clone())
                 {
                     using (Graphics graphics = Graphics.FromImage(image))
                     {
@@ -284,7 +286,7 @@ namespace Gartavan.ImageKit.Win
                             this.ags(graphics, false);
                         }
                     }
-                    this.tp.Image = image;
+                    this.tp.Image = (Image)image.Clone();
                 }
                 // vx is cleared once drawing is done, before the colour conversion.
                 this.vx = false;
@@ -296,7 +298,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         try
                         {
-                            this.tp.Image = original;
+                            this.tp.Image = (Image)original.Clone();
                         }
                         catch
                         {
@@ -310,11 +312,11 @@ namespace Gartavan.ImageKit.Win
                         return false;
                     }
                     // The converted image is pasted over the original at the crop offset (ug, ui).
-                    using (Image layerImage = this.tp.Image)
+                    using (Image layerImage = (Image)this.tp.Image.Clone())
                     {
                         try
                         {
-                            this.tp.Image = original;
+                            this.tp.Image = (Image)original.Clone();
                         }
                         catch
                         {
@@ -324,7 +326,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             try
                             {
-                                this.tp.Image = original;
+                                this.tp.Image = (Image)original.Clone();
                             }
                             catch
                             {
@@ -348,7 +350,7 @@ namespace Gartavan.ImageKit.Win
             {
                 try
                 {
-                    this.tp.Image = original;
+                    this.tp.Image = (Image)original.Clone();
                 }
                 catch
                 {

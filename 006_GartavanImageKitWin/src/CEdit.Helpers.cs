@@ -112,10 +112,16 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// The dialog flags start on: every Dialog*Visible/Enabled item of the property dialogs is
-        /// shown and editable.
+        /// shown and editable. The drawing modes (multi-lines, fan lines, custom brush, designed
+        /// text, kept ratio, embed selected only, delete after embed) and the pending-operation
+        /// flags start off; the brush image file, notes and text start empty.
         /// </summary>
         private void DefaultPropertyValues()
         {
+            acu = adk = adw = aeq = ach = acj = ack = false;
+            acq = acy = acz = adl = adm = ago = aft = afq = afs = afx = ade = abx = adc = adf = false;
+            aec = string.Empty;
+            abq = string.Empty;
             V = w = W = x = X = y = true;
             aaa = aab = aac = aad = zh = zj = zk = zl = zm = zn = zp = zq = zt = Y = Z = z = true;
             m_DialogBrushKindEnabled = true;
