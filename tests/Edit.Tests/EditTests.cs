@@ -1,0 +1,209 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Gartavan.ImageKit;
+using Gartavan.ImageKit.Win;
+using Xunit;
+
+namespace Edit.Tests
+{
+    // Inside the namespace, so that it wins over the namespace ImageKit.Scan of the scan library.
+    using ImageKit = Gartavan.ImageKit.Win.ImageKit;
+
+    /// <summary>
+    /// The annotation editor of an ImageKit control on a Form (under Xvfb), driven through the
+    /// control's Edit object.
+    /// </summary>
+    public class EditTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "ikedit" + Guid.NewGuid().ToString("N"));
+        readonly Form form = new Form();
+        readonly ImageKit kit = new ImageKit();
+
+        public EditTests()
+        {
+            Directory.CreateDirectory(dir);
+            form.ClientSize = new Size(300, 300);
+            kit.Dock = DockStyle.Fill;
+            form.Controls.Add(kit);
+            form.Show();
+            kit.Image = WhiteImage();
+            kit.Edit.EditEnabled = true;
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        static Bitmap WhiteImage()
+        {
+            Bitmap bm = new Bitmap(200, 200);
+            using (Graphics g = Graphics.FromImage(bm)) g.Clear(Color.White);
+            return bm;
+        }
+
+        static int DarkPixels(Image image)
+        {
+            Bitmap bm = (Bitmap)image;
+            int n = 0;
+            for (int y = 0; y < bm.Height; y++)
+                for (int x = 0; x < bm.Width; x++)
+                    if (bm.GetPixel(x, y).R < 128) n++;
+            return n;
+        }
+
+        // One object of each kind, in this order: line, rectangle, ellipse, polyline, text.
+        void DrawAll(CEdit ed)
+        {
+            Assert.True(ed.DrawLine(new[] { new Point(10, 10), new Point(100, 50) }));
+            Assert.True(ed.DrawRectangle(new Rectangle(20, 20, 50, 40)));
+            Assert.True(ed.DrawEllipse(new Rectangle(60, 60, 50, 40)));
+            Assert.True(ed.DrawPolyline(new[] { new Point(10, 100), new Point(50, 150), new Point(90, 110) }));
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new Point(120, 120)));
+        }
+
+        static KindOfEdit[] Kinds(CEdit ed)
+        {
+            KindOfEdit[] kinds = new KindOfEdit[ed.NumberOfObjects];
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                ed.SelectObject(i + 1);
+                kinds[i] = ed.SelectedObjectKind;
+            }
+            return kinds;
+        }
+
+        [Fact]
+        public void DrawsLineRectangleEllipsePolylineAndText()
+        {
+            DrawAll(kit.Edit);
+            Assert.Equal(new[] { KindOfEdit.Line, KindOfEdit.Rectangle, KindOfEdit.Ellipse, KindOfEdit.Polyline, KindOfEdit.Text }, Kinds(kit.Edit));
+            Assert.Equal(Gartavan.ImageKit.Error.Success, kit.ErrorStatus);
+        }
+
+        [Fact]
+        public void SelectsMovesResizesAndRotatesAnObject()
+        {
+            CEdit ed = kit.Edit;
+            DrawAll(ed);
+            Assert.True(ed.SelectObject(4));
+            Assert.Equal(4, ed.SelectedObjectNumber);
+            Point[] moved = { new Point(30, 110), new Point(70, 160), new Point(110, 120), new Point(120, 180) };
+            Assert.True(ed.SetSelectedObjectDrawPoints(moved.ToList()));
+            ed.SelectObject(1);
+            ed.SelectObject(4);
+            Assert.Equal(moved, ed.SelectedObjectDrawPoints);
+            Assert.True(ed.SelectObject(2));
+            Assert.True(ed.SetSelectedObjectAngle(30f));
+            ed.SelectObject(1);
+            ed.SelectObject(2);
+            Assert.Equal(30f, ed.SelectedObjectAngle);
+        }
+
+        [Fact]
+        public void CopiesAndPastesTheSelectedObject()
+        {
+            CEdit ed = kit.Edit;
+            DrawAll(ed);
+            ed.SelectObject(2);
+            Assert.True(ed.CopySelectedObjects());
+            Assert.True(ed.PasteCopiedObjects());
+            Assert.Equal(6, ed.NumberOfObjects);
+            ed.SelectObject(6);
+            Assert.Equal(KindOfEdit.Rectangle, ed.SelectedObjectKind);
+        }
+
+        [Fact]
+        public void DeletesThenUndoesAndRedoes()
+        {
+            CEdit ed = kit.Edit;
+            DrawAll(ed);
+            ed.SelectObject(1);
+            Assert.True(ed.DeleteSelectedObjects());
+            Assert.Equal(4, ed.NumberOfObjects);
+            Assert.True(ed.Undo());
+            Assert.Equal(5, ed.NumberOfObjects);
+            ed.SelectObject(1);
+            Assert.Equal(KindOfEdit.Line, ed.SelectedObjectKind);
+            Assert.True(ed.Redo());
+            Assert.Equal(4, ed.NumberOfObjects);
+        }
+
+        [Fact]
+        public void UndoAndRedoWithNothingToGoBackToReport()
+        {
+            Assert.False(kit.Edit.Redo());
+            Assert.Equal(Gartavan.ImageKit.Error.NoAnnotationFound, kit.ErrorStatus);
+        }
+
+        [Fact]
+        public void PropertyDialogAppliesAChange()
+        {
+            CEdit ed = kit.Edit;
+            Assert.True(ed.DrawRectangle(new Rectangle(20, 20, 50, 40)));
+            ed.SelectObject(1);
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                IkShapePropertyDialog dialog = Application.OpenForms.OfType<IkShapePropertyDialog>().FirstOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                ((NumericUpDown)dialog.Controls.Find("_NumericUpDown_PenWidth", true)[0]).Value = 7;
+                ((Button)dialog.Controls.Find("_Button_OK", true)[0]).PerformClick();
+            };
+            timer.Start();
+            Assert.True(ed.ShowPropertyDialog());
+            timer.Dispose();
+            ed.SelectObject(1);
+            Assert.Equal(7, ed.SelectedObjectPenWidth);
+        }
+
+        [Fact]
+        public void SavesXmlAndLoadsTheSameObjectsIntoAnEmptyControl()
+        {
+            CEdit ed = kit.Edit;
+            DrawAll(ed);
+            string file = Path.Combine(dir, "a.xml");
+            ed.AnnotationFileName = file;
+            Assert.True(ed.SaveAnnotationFile());
+
+            ImageKit other = new ImageKit();
+            form.Controls.Add(other);
+            other.Image = WhiteImage();
+            other.Edit.EditEnabled = true;
+            other.Edit.AnnotationFileName = file;
+            Assert.True(other.Edit.LoadAnnotationFile());
+            Assert.Equal(Kinds(ed), Kinds(other.Edit));
+            ed.SelectObject(4);
+            other.Edit.SelectObject(4);
+            Assert.Equal(ed.SelectedObjectDrawPoints, other.Edit.SelectedObjectDrawPoints);
+            ed.SelectObject(5);
+            other.Edit.SelectObject(5);
+            Assert.Equal(ed.SelectedObjectText, other.Edit.SelectedObjectText);
+        }
+
+        [Fact]
+        public void SaveIsRefusedWhileEditingIsOff()
+        {
+            kit.Edit.EditEnabled = false;
+            kit.Edit.AnnotationFileName = Path.Combine(dir, "b.xml");
+            Assert.False(kit.Edit.SaveAnnotationFile());
+            Assert.False(File.Exists(kit.Edit.AnnotationFileName));
+        }
+
+        [Fact]
+        public void BurnsTheObjectsIntoTheImage()
+        {
+            CEdit ed = kit.Edit;
+            DrawAll(ed);
+            Assert.Equal(0, DarkPixels(kit.Image));
+            Assert.True(ed.DrawEditedObjectsToImage());
+            Assert.True(DarkPixels(kit.Image) > 100);
+        }
+    }
+}
