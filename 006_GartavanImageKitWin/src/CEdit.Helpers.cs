@@ -97,7 +97,7 @@ namespace Gartavan.ImageKit.Win
         /// Finishes the polyline or polygon in progress: two or more collected points become an
         /// object, then the collected points are dropped.
         /// </summary>
-        private void CtxtDrawFinish()
+        internal void CtxtDrawFinish()
         {
             if (vy && ty.Count >= 2 && (wq == KindOfEdit.Polyline || wq == KindOfEdit.Polygon))
             {
@@ -488,5 +488,20 @@ namespace Gartavan.ImageKit.Win
         }
 
         #endregion
+
+        /// <summary>
+        /// Recomputes the selection frame of the selected object (xp) as the burn-in does, so the
+        /// control can pick the move, resize or rotate action under the pointer.
+        /// </summary>
+        internal void UpdateSelectionFrame()
+        {
+            if (xp < 1 || xp > tx.Count) return;
+            int index = xp - 1;
+            if (brm(tx[index].Kind))
+            {
+                agz(index);
+            }
+            agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
+        }
     }
 }

@@ -17,13 +17,33 @@ namespace Gartavan.ImageKit.Win
 		{
 			get
 			{
-				if (edit == null) edit = new CEdit(this);
+				if (edit == null)
+				{
+					edit = new CEdit(this);
+					Paint += new PaintEventHandler(PaintAnnotations);
+					MouseDown += new MouseEventHandler(EditMouseDown);
+					MouseMove += new MouseEventHandler(EditMouseMove);
+					MouseUp += new MouseEventHandler(EditMouseUp);
+					DoubleClick += new EventHandler(EditDoubleClick);
+				}
 				return edit;
 			}
 		}
 		private CEdit edit;
 
 		public CEdit Edit { get { return mz; } }
+
+		/// <summary>
+		/// Draws the annotations over the image while editing: the stored objects, then the shape
+		/// being drawn or changed by the mouse, and in MultiSelect mode the drag box and selection.
+		/// </summary>
+		private void PaintAnnotations(object sender, PaintEventArgs e)
+		{
+			if (edit == null || !edit.EditEnabled || ow == null) return;
+			edit.ags(e.Graphics, false);
+			if (editDrawing || edit.vy || edit.uy) edit.brk(e.Graphics, false);
+			if (edit.wq == KindOfEdit.MultiSelect) edit.agv(e.Graphics, false);
+		}
 
 		public event EventHandler EditKindChanged;
 		public event EventHandler SelectOnClickChanged;
@@ -35,6 +55,145 @@ namespace Gartavan.ImageKit.Win
 
 		internal void CallEditKindChanged(EventArgs e) { if (EditKindChanged != null) EditKindChanged(this, e); }
 		internal void CallSelectOnClickChanged(EventArgs e) { if (SelectOnClickChanged != null) SelectOnClickChanged(this, e); }
+
+		#region mouse input of the editor
+
+		/// <summary>
+		/// True while the left button draws a new object (set on press, ended on release).
+		/// </summary>
+		private bool editDrawing;
+
+		private bool EditActive { get { return edit != null && edit.EditEnabled && ow != null && !rn; } }
+
+		private static bool IsBoxKind(KindOfEdit kind)
+		{
+			return kind == KindOfEdit.Rectangle || kind == KindOfEdit.Ellipse || kind == KindOfEdit.RoundRectangle;
+		}
+
+		/// <summary>
+		/// Press: a drawing tool starts a new object at the point (line, pen and box kinds by drag,
+		/// polyline and polygon one vertex per click); the selection tools pick the action under the
+		/// point for the selected object, or select the topmost object there.
+		/// </summary>
+		private void EditMouseDown(object sender, MouseEventArgs e)
+		{
+			if (!EditActive || e.Button != MouseButtons.Left) return;
+			CEdit ed = edit;
+			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
+			KindOfEdit kind = ed.wq;
+			if (kind == KindOfEdit.Line || kind == KindOfEdit.Pen || IsBoxKind(kind))
+			{
+				ed.ty.Clear();
+				ed.ty.Add(p);
+				ed.ub = ed.uc = p.X;
+				ed.ud = ed.ue = p.Y;
+				editDrawing = true;
+			}
+			else if (kind == KindOfEdit.Polyline || kind == KindOfEdit.Polygon)
+			{
+				ed.vy = true;
+				ed.ty.Add(p);
+				ed.ub = ed.uc = p.X;
+				ed.ud = ed.ue = p.Y;
+			}
+			else
+			{
+				ed.moused_on_control = p;
+				if (ed.xp > 0)
+				{
+					ed.UpdateSelectionFrame();
+					ed.agr(e.X, e.Y);
+				}
+				if (ed.ux != 0)
+				{
+					// A move, resize or rotation of the selected object starts: the drag offsets
+					// keep the grabbed point under the pointer.
+					ed.uy = true;
+					P = ed.uc - p.X;
+					q = ed.ue - p.Y;
+				}
+				else
+				{
+					ed.uz = true;
+					using (Graphics g = CreateGraphics()) ed.SelectObjectAt(g, false);
+				}
+			}
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Drag: stretches the object being drawn, or moves, resizes or rotates the selected object
+		/// by the action picked on press; without a button it only updates cursor and action.
+		/// </summary>
+		private void EditMouseMove(object sender, MouseEventArgs e)
+		{
+			if (!EditActive) return;
+			CEdit ed = edit;
+			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
+			if (e.Button != MouseButtons.Left)
+			{
+				if (ed.xp > 0) ed.ags(e.X, e.Y);
+				return;
+			}
+			if (editDrawing)
+			{
+				if (ed.wq == KindOfEdit.Pen) ed.ty.Add(p);
+				else if (ed.ty.Count > 1) ed.ty[1] = p;
+				else ed.ty.Add(p);
+				ed.uc = p.X;
+				ed.ue = p.Y;
+			}
+			else if (ed.xp > 0 && ed.ux != 0)
+			{
+				ed.a(e.X, e.Y);
+			}
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Release: stores the object being drawn, or commits the moved, resized or rotated object.
+		/// </summary>
+		private void EditMouseUp(object sender, MouseEventArgs e)
+		{
+			if (!EditActive || e.Button != MouseButtons.Left) return;
+			CEdit ed = edit;
+			KindOfEdit kind = ed.wq;
+			if (editDrawing)
+			{
+				editDrawing = false;
+				if (kind == KindOfEdit.Line || kind == KindOfEdit.Pen)
+				{
+					ed.AddLineObject(null, kind);
+				}
+				else if (ed.ub != ed.uc && ed.ud != ed.ue)
+				{
+					int l = Math.Min(ed.ub, ed.uc), r = Math.Max(ed.ub, ed.uc), t = Math.Min(ed.ud, ed.ue), b = Math.Max(ed.ud, ed.ue);
+					ed.ub = l; ed.uc = r; ed.ud = t; ed.ue = b;
+					ed.AddShapeObject(kind);
+				}
+				ed.ty.Clear();
+			}
+			else if (ed.xp > 0 && ed.ux != 0 && ed.ux != 99)
+			{
+				ed.EndDraw(ed.xp);
+				ed.uy = false;
+				ed.ux = 0;
+			}
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Double click ends the polyline or polygon being drawn.
+		/// </summary>
+		private void EditDoubleClick(object sender, EventArgs e)
+		{
+			if (!EditActive) return;
+			if (edit.wq == KindOfEdit.Polyline || edit.wq == KindOfEdit.Polygon) edit.ty.RemoveAt(edit.ty.Count - 1);
+			edit.CtxtDrawFinish();
+			Invalidate();
+		}
+
+		#endregion
 
 		/// <summary>
 		/// Reports a refusal of the licence/ready check b().

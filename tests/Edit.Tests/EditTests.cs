@@ -19,13 +19,32 @@ namespace Edit.Tests
     public class EditTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "ikedit" + Guid.NewGuid().ToString("N"));
+        // Exposes the mouse handlers, as a form forwarding input would reach them.
+        class MouseKit : ImageKit
+        {
+            public void Press(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
+            public void Drag(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, x, y, 0)); }
+            public void Release(int x, int y) { OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
+            public void Hover(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
+            public void DoubleClickAt(int x, int y) { Click(x, y); Press(x, y); OnDoubleClick(EventArgs.Empty); Release(x, y); }
+            public void Click(int x, int y) { Press(x, y); Release(x, y); }
+            public void DragFromTo(int x1, int y1, int x2, int y2)
+            {
+                Hover(x1, y1);
+                Press(x1, y1);
+                Drag((x1 + x2) / 2, (y1 + y2) / 2);
+                Drag(x2, y2);
+                Release(x2, y2);
+            }
+        }
+
         readonly Form form = new Form();
-        readonly ImageKit kit = new ImageKit();
+        readonly MouseKit kit = new MouseKit();
 
         public EditTests()
         {
             Directory.CreateDirectory(dir);
-            form.ClientSize = new Size(300, 300);
+            form.ClientSize = new Size(200, 200);
             kit.Dock = DockStyle.Fill;
             form.Controls.Add(kit);
             form.Show();
@@ -87,22 +106,42 @@ namespace Edit.Tests
         }
 
         [Fact]
-        public void SelectsMovesResizesAndRotatesAnObject()
+        public void DrawsByMouse()
         {
             CEdit ed = kit.Edit;
-            DrawAll(ed);
-            Assert.True(ed.SelectObject(4));
-            Assert.Equal(4, ed.SelectedObjectNumber);
-            Point[] moved = { new Point(30, 110), new Point(70, 160), new Point(110, 120), new Point(120, 180) };
-            Assert.True(ed.SetSelectedObjectDrawPoints(moved.ToList()));
+            ed.EditKind = KindOfEdit.Rectangle;
+            kit.DragFromTo(20, 20, 70, 60);
+            ed.EditKind = KindOfEdit.Line;
+            kit.DragFromTo(100, 100, 150, 120);
+            ed.EditKind = KindOfEdit.Ellipse;
+            kit.DragFromTo(100, 20, 150, 60);
+            ed.EditKind = KindOfEdit.Polyline;
+            kit.Click(10, 150);
+            kit.Click(50, 190);
+            kit.DoubleClickAt(90, 160);
+            Assert.Equal(new[] { KindOfEdit.Rectangle, KindOfEdit.Line, KindOfEdit.Ellipse, KindOfEdit.Polyline }, Kinds(ed));
             ed.SelectObject(1);
+            Assert.Equal(new[] { new Point(20, 20), new Point(70, 60) }, ed.SelectedObjectDrawPoints);
             ed.SelectObject(4);
-            Assert.Equal(moved, ed.SelectedObjectDrawPoints);
-            Assert.True(ed.SelectObject(2));
-            Assert.True(ed.SetSelectedObjectAngle(30f));
+            Assert.Equal(new[] { new Point(10, 150), new Point(50, 190), new Point(90, 160) }, ed.SelectedObjectDrawPoints);
+        }
+
+        [Fact]
+        public void SelectsMovesResizesAndRotatesByMouse()
+        {
+            CEdit ed = kit.Edit;
+            Assert.True(ed.DrawRectangle(new Rectangle(20, 20, 50, 40)));
+            ed.EditKind = KindOfEdit.Highlight;
+            kit.Click(45, 20);
+            Assert.Equal(1, ed.SelectedObjectNumber);
+            kit.DragFromTo(30, 45, 50, 65);
+            kit.DragFromTo(40, 80, 40, 100);
+            kit.DragFromTo(28, 28, 50, 20);
             ed.SelectObject(1);
-            ed.SelectObject(2);
-            Assert.Equal(30f, ed.SelectedObjectAngle);
+            Point[] points = ed.SelectedObjectDrawPoints;
+            Assert.Equal(40, points[0].Y);
+            Assert.InRange(points[1].Y, 98, 100);
+            Assert.InRange(ed.SelectedObjectAngle, 10f, 40f);
         }
 
         [Fact]
