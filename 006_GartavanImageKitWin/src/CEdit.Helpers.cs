@@ -387,13 +387,19 @@ namespace Gartavan.ImageKit.Win
         #region CEdit.2's selection refresh
 
         /// <summary>
-        /// Makes the object xp (one-based) the selected object: loads it into the working fields
-        /// and the selection list.
+        /// Makes the object xp (one-based) the selected object: loads it into the working fields,
+        /// its box into ub..ue and the selection list.
         /// </summary>
         private void Annotation_Forecolor_Rect(Graphics g, bool drawOnly)
         {
             if (xp < 1 || xp > tx.Count) return;
             SetContextParameters();
+            int left = 0, right = 0, top = 0, bottom = 0;
+            GetBounds(tx[xp - 1].DrawPoints, ref left, ref right, ref top, ref bottom);
+            ub = left;
+            uc = right;
+            ud = top;
+            ue = bottom;
             ur.Clear();
             ur.Add(xp - 1);
             tp.Refresh();
