@@ -1,4 +1,4 @@
-using ScanApp.Common.ConstData;
+using static ScanApp.Common.ConstData;
 
 namespace ScanApp.DataClass
 {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Security.Cryptography;
 using ScanApp.Common;
-using ScanApp.Common.ConstData;
+using static ScanApp.Common.ConstData;
 
 namespace ScanApp.IniFile
 {

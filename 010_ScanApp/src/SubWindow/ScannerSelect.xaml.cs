@@ -249,7 +249,7 @@ namespace ScanApp.SubWindow
                     // The ini file is written, and the user told, only when the side actually
                     // changes. For example, going from stored 0 to single-sided writes 1.
                     if (scanningSidePreference != myScanSnapExtIni.ScanningSide) {
-                        _ = myScanSnapExtIni.WriteIni_ScanningSide(scanningSidePreference);
+                        myScanSnapExtIni.WriteIni_ScanningSide(scanningSidePreference);
                         myScanSnapExtIni.ScanningSide = scanningSidePreference;
                         Message.InfoMessage(Properties.ResourceMessages.SCANNER_INFO_SURFACE_CHANGED);
                     }
