@@ -20,6 +20,14 @@ namespace ScanApp
         public const int RETRYCOUNT = 3; //リトライ回数
 
         /// <summary>
+        /// 処理結果（ConstData.Result と同じ値）
+        /// </summary>
+        public enum HttpResult
+        {
+            OK = 0,
+        }
+
+        /// <summary>
         /// サーバからのエラーメッセージ
         /// </summary>
         public string ErrMessage { get; private set; }
@@ -2361,7 +2369,7 @@ namespace ScanApp
                 // Each error becomes one line, "description(label code)"; a missing code or
                 // description repeats the previous error's value since the variables are not
                 // reset.
-                _sbErrStrings.AppendLine(_sErrDescription + Resources.RoundBracketLeft + Resources.ErrorNumber + _sErrCode + Resources.RoundBracketRight);
+                _sbErrStrings.AppendLine(_sErrDescription + Resources.RoundBracketLeft + string.Format(Resources.ErrorNumber, _sErrCode) + Resources.RoundBracketRight);
             }
 
             _sErrMsg = _sbErrStrings.ToString();

@@ -158,7 +158,7 @@ namespace ScanApp
                         // ActionMode 1 means the option button was pressed. The config tool is
                         // started and this process exits anyway.
                         if (mw.ActionMode == 1)
-                        {	//認証情報設定ツールの立ち上げ none = 0, ok = 1, cancel = 2
+                        {	//認証情報設定ツールの立ち上げ none = 0, cancel = 1
                             String configToolPath = uniqueFile.ScanApp_AllUser_Folder + @"\SAConfig.exe";
                             Process sa = Process.Start(configToolPath, "/AuthError");
                             sa.WaitForInputIdle();

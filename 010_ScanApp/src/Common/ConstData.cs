@@ -29,6 +29,34 @@ namespace ScanApp.Common
             public static int OFF = 0;                     // OFF
         }
 
+        /// <summary>
+        /// Result codes of the API calls; the values are the same as APIResult.
+        /// </summary>
+        public enum Result
+        {
+            OK = 0,                         // 正常終了
+            OK_UPDATE = 1,                  // アップデート有り
+            NG_AUTH = 2,                    // 認証エラー
+            NG_ERRORMSG = 3,                // エラーメッセージ表示（ユーザー 0 件）
+            NG_IMGSEND = 4,                 // 名刺画像送信不可
+            NG_PROTOCOL_API = 5,            // APIエラー
+            NG_TIMEOUT = 6,                 // タイムアウト
+            NG_OTHER = 7,                   // その他エラー
+            NG_ERRORMSGNOCONTINUE = 8,      // キャンペーン 0 件
+            NG_NOGETTER = 9,                // 受取人 0 件
+            NG_NOKUBUN = 10,                // 区分 0 件
+            NG_NOCATEGORY = 11,             // カテゴリ 0 件
+        }
+
+        /// <summary>
+        /// Authentication type, compared with the LoginUser flag of the service ini.
+        /// </summary>
+        public enum AuthType
+        {
+            COMPANY = 0,                    // 企業認証
+            USER = 1,                       // ユーザーログイン
+        }
+
         #region API Const Value
         /// <summary>
         /// Code the service returns when a call succeeds. Any other code is treated as a failure by

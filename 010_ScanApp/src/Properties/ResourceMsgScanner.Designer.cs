@@ -34,6 +34,12 @@ namespace ScanApp.Properties {
             }
         }
         
+        public static string SCANNER_PFU_SCANNER_NAME {
+            get {
+                return SCANNER_TELDANEX_SCANNER_NAME;
+            }
+        }
+        
         public static string SCANNER_TELDANEX_SCANNER_NAME {
             get {
                 return ResourceManager.GetString("SCANNER_TELDANEX_SCANNER_NAME", resourceCulture);
