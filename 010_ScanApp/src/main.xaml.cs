@@ -130,6 +130,29 @@ namespace ScanApp
             }
             Message.WriteDebugLog("■接続先情報取得完了");
 
+            // アップデートチェック（SAUpdateからの再起動時は行わない）
+            if (!GetArgumentCommand().Equals(ConstData.ArgumentCommand.UPDATESKIP))
+            {
+                MessageWindow pu = new MessageWindow();
+                pu.Title = ResourceMessages.titleMainRunning;
+                pu.SetMessage(ResourceMessages.MAIN_UPDATECHECK);
+                pu.Show();
+                ret = objHTTPS.VersionCheckAPIPost(myServiceIni, myScanAppIni, myVersionIni);
+                pu.Close();
+                if (ret == (int)ConstData.Result.OK_UPDATE)
+                {
+                    if (Message.ConfirmMessage(ResourceMessages.MAIN_CONFIRM_VERSIONUP, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+                    {	// SAUpdateが%TEMP%\SAUpdate.zipを展開し、ScanApp /UpdateSkip で再起動する
+                        Process.Start(uniqueFile.ScanApp_AllUser_Folder + @"\" + ConstData.ProgramName.SAUPDATE);
+                        Environment.Exit(0);
+                    }
+                }
+                else if (ret != (int)ConstData.Result.OK)
+                {
+                    Message.WriteLog("Version check API apiResult = " + ret + Environment.NewLine + objHTTPS.ErrMessage, "ERR");
+                }
+            }
+
             // Client authentication runs only when per-user login is off and the provider is not
             // the one named.
             if (myServiceIni.LoginUser == 0 && myServiceIni.ServiceProvider != "DORBENIX")
