@@ -56,6 +56,19 @@ namespace ScanAppTests
         }
 
         [Fact]
+        public void ListsComeFromTheService()
+        {
+            User user = new User { LoginId = "taro", LoginPassword = "pw-taro" };
+            Assert.Equal((int)ConstData.Result.OK, https.UserListAPIPost(service, scanApp, user));
+            Assert.Equal(new[] { "U001", "U002" }, https.myUserList.Select(u => u.OwnerUserId));
+            Assert.Equal("Support", https.myUserList[1].OwnerDivisionName);
+            Assert.Equal((int)ConstData.Result.OK, https.GetterListAPIPost(service, scanApp, user, new Getter()));
+            Assert.Equal("G1", https.myGetterList.Single().GetterId);
+            Assert.Equal((int)ConstData.Result.OK, https.CampaignNameAPIPost(service, scanApp, user, new CampaignName()));
+            Assert.Equal("Spring list", https.myCampaignNameList.Single().CampaignNameName);
+        }
+
+        [Fact]
         public void UnknownCompanyGetsTheServerErrors()
         {
             scanApp.CompanyID = "C999";
