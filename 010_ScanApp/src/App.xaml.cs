@@ -1,4 +1,4 @@
-using Gartavan.ImageKit.Scan;
+using static Gartavan.ImageKit.Scan;
 using ScanApp.Common;
 using ScanApp.Properties;
 using ScanApp.SubWindow;
