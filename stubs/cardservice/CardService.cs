@@ -46,6 +46,11 @@ namespace CardService
 
         public static void Main(string[] args)
         {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("usage: CardService.exe <data folder> [port]");
+                return;
+            }
             using (CardServiceHost host = new CardServiceHost(args[0], args.Length > 1 ? int.Parse(args[1]) : 0))
             {
                 Console.WriteLine(host.BaseUrl);

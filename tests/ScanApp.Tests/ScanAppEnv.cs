@@ -18,6 +18,7 @@ namespace ScanAppTests
         public readonly string Data;
         public readonly CardServiceHost Host;
         private readonly bool createdAllUser = !Directory.Exists(AllUser);
+        private readonly string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
         public ScanAppEnv()
         {
@@ -26,6 +27,11 @@ namespace ScanAppTests
             Directory.CreateDirectory(AllUser + "/Scanner");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Temp, "config"));
             File.Copy(Path.Combine(DataDir, "service.xml"), Path.Combine(Data, "service.xml"));
+            // ScanApp's log is named after the entry assembly, which a test AppDomain lacks: running an exe sets it.
+            if (System.Reflection.Assembly.GetEntryAssembly() == null)
+            {
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(CardServiceHost).Assembly.Location, new string[0]);
+            }
             Host = new CardServiceHost(Data);
         }
 
@@ -47,6 +53,7 @@ namespace ScanAppTests
         public void Dispose()
         {
             Host.Dispose();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
             Directory.Delete(Temp, true);
             if (createdAllUser)
             {
