@@ -714,9 +714,9 @@ namespace Gartavan.ImageKit
             this.cz = settings.nk;
         }
 
-        private bool eu(float width, float height, int xResolution, int yResolution, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        private bool eu(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
         {
-            BeforeScanEventArgs e = new BeforeScanEventArgs(width, height, xResolution, yResolution, bitDepth, pixelType, compression, page);
+            BeforeScanEventArgs e = new BeforeScanEventArgs(xResolution, yResolution, width, height, bitDepth, pixelType, compression, page);
             this.OnBeforeScan(e);
             return e.Cancel;
         }

@@ -52,7 +52,9 @@ namespace Gartavan.ImageKit
             info.BlankPageSensitivity = settings.SkipBlankThreshold;
             info.AutoColorSensitivity = settings.ColorBWRatio;
             bool duplex = settings.Mode == ScanMode.ADFBothSide;
-            bool success = co.IsDrScanner ? SetDrImageInfo(info, duplex) : SetImageInfo(info, duplex);
+            // Epson sources get their feeder and duplex from SetImageInfo; the other generic ones here.
+            bool success = co.IsDrScanner || co.ManufacturerNumber == ManufacturerNumber.Epson || SetScanMode(settings.Mode);
+            success = success && (co.IsDrScanner ? SetDrImageInfo(info, duplex) : SetImageInfo(info, duplex));
             return success ? Error.Success : co.le(TwRC.CustomBase);
         }
 

@@ -103,7 +103,7 @@ namespace Gartavan.ImageKit
 
     public class BeforeScanEventArgs : EventArgs
     {
-        public BeforeScanEventArgs(float width, float height, int xResolution, int yResolution, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        public BeforeScanEventArgs(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
         {
             Width = width;
             Height = height;
@@ -115,10 +115,10 @@ namespace Gartavan.ImageKit
             Page = page;
         }
 
-        public float Width { get; private set; }
-        public float Height { get; private set; }
-        public int XResolution { get; private set; }
-        public int YResolution { get; private set; }
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        public float XResolution { get; private set; }
+        public float YResolution { get; private set; }
         public int BitDepth { get; private set; }
         public ScanPixelType PixelType { get; private set; }
         public ScanCompression Compression { get; private set; }

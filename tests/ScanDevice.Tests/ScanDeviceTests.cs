@@ -92,10 +92,25 @@ namespace ScanDevice.Tests
 
             Assert.Equal(3, before.Count);
             Assert.All(before, e => Assert.Equal(ScanPixelType.Gray, e.PixelType));
+            Assert.All(before, e => Assert.Equal(200f, e.XResolution));
             // 100 dpi pages scanned at 200 dpi come out twice as large.
             Assert.Equal(new[] { new Size(60, 40), new Size(80, 20), new Size(20, 60) }, pages.ConvertAll(p => p.Size));
             // Red, green and blue as 8-bit gray (ITU-R 601 weights).
             Assert.Equal(new[] { 76, 150, 29 }, pages.ConvertAll(p => (int)p.GetPixel(5, 5).R));
+        }
+
+        [Fact]
+        public void DuplexDeliversFrontAndBackPairs()
+        {
+            Suppressed(ScanTransfer.Native);
+            scan.Mode = ScanMode.ADFBothSide;
+            int pages = 0;
+            scan.AfterScan += (s, e) => pages++;
+
+            Assert.True(scan.Execute(), scan.ErrorStatus.ToString());
+
+            // Three sheets' fronts, and a blank back after the odd last one.
+            Assert.Equal(4, pages);
         }
 
         [Fact]
