@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using aa;
 using System.IO;
 using System.ComponentModel;
 using System.CodeDom.Compiler;
@@ -68,7 +69,7 @@ namespace Gartavan.ImageKit.Win
             get
             {
                 // Computed on every read; nothing is cached.
-                return HasCopiedObjects();
+                return ClipboardHasFiles();
             }
         }
         #endregion
@@ -82,22 +83,22 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _ForeColorOpacity;
+                return xt;
             }
             set
             {
                 // The value is clamped to 0 through 100. For example, 150 is stored as 100 and -5
                 // as 0.
-                _ForeColorOpacity = value;
-                if (_ForeColorOpacity < 0)
+                xt = value;
+                if (xt < 0)
                 {
-                    _ForeColorOpacity = 0;
+                    xt = 0;
                 }
                 else
                 {
-                    if (_ForeColorOpacity > 100)
+                    if (xt > 100)
                     {
-                        _ForeColorOpacity = 100;
+                        xt = 100;
                     }
                 }
             }
@@ -113,21 +114,21 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _BackColorOpacity;
+                return xu;
             }
             set
             {
                 // The value is clamped to 0 through 100, like ForeColorOpacity.
-                _BackColorOpacity = value;
-                if (_BackColorOpacity < 0)
+                xu = value;
+                if (xu < 0)
                 {
-                    _BackColorOpacity = 0;
+                    xu = 0;
                 }
                 else
                 {
-                    if (_BackColorOpacity > 100)
+                    if (xu > 100)
                     {
-                        _BackColorOpacity = 100;
+                        xu = 100;
                     }
                 }
             }
@@ -142,11 +143,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _DashStyle;
+                return ya;
             }
             set
             {
-                _DashStyle = value;
+                ya = value;
             }
         }
         #endregion
@@ -159,13 +160,13 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _DashPattern;
+                return abv;
             }
             set
             {
                 // The array is stored by reference, so a caller changing it afterwards changes
                 // this default pattern too.
-                _DashPattern = value;
+                abv = value;
             }
         }
         #endregion
@@ -178,11 +179,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartLineCap;
+                return yc;
             }
             set
             {
-                _StartLineCap = value;
+                yc = value;
             }
         }
         #endregion
@@ -195,11 +196,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndLineCap;
+                return yd;
             }
             set
             {
-                _EndLineCap = value;
+                yd = value;
             }
         }
         #endregion
@@ -212,11 +213,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _LineJoin;
+                return ye;
             }
             set
             {
-                _LineJoin = value;
+                ye = value;
             }
         }
         #endregion
@@ -230,11 +231,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartArrowCap;
+                return yf;
             }
             set
             {
-                _StartArrowCap = value;
+                yf = value;
             }
         }
         #endregion
@@ -248,11 +249,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartArrowCapFilled;
+                return yg;
             }
             set
             {
-                _StartArrowCapFilled = value;
+                yg = value;
             }
         }
         #endregion
@@ -266,11 +267,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _StartArrowCapSize;
+                return yh;
             }
             set
             {
-                _StartArrowCapSize = value;
+                yh = value;
             }
         }
         #endregion
@@ -284,11 +285,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndArrowCap;
+                return yi;
             }
             set
             {
-                _EndArrowCap = value;
+                yi = value;
             }
         }
         #endregion
@@ -302,11 +303,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndArrowCapFilled;
+                return yj;
             }
             set
             {
-                _EndArrowCapFilled = value;
+                yj = value;
             }
         }
         #endregion
@@ -320,11 +321,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _EndArrowCapSize;
+                return yk;
             }
             set
             {
-                _EndArrowCapSize = value;
+                yk = value;
             }
         }
         #endregion
@@ -338,11 +339,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _ClosePenLine;
+                return yl;
             }
             set
             {
-                _ClosePenLine = value;
+                yl = value;
             }
         }
         #endregion
@@ -355,11 +356,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RoundRectangleRadius;
+                return ym;
             }
             set
             {
-                _RoundRectangleRadius = value;
+                ym = value;
             }
         }
         #endregion
@@ -438,11 +439,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _BorderShape;
+                return xw;
             }
             set
             {
-                _BorderShape = value;
+                xw = value;
             }
         }
         #endregion
@@ -456,11 +457,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _TextAlign;
+                return align;
             }
             set
             {
-                _TextAlign = value;
+                align = value;
             }
         }
         #endregion
@@ -481,7 +482,7 @@ namespace Gartavan.ImageKit.Win
             {
                 // The live list is returned, not a copy, and its entries are 0-based, unlike
                 // MultiSelectedObjectsArray.
-                return _MultiSelectedObjectsNumbers;
+                return ur;
             }
         }
 
@@ -503,10 +504,10 @@ namespace Gartavan.ImageKit.Win
             {
                 // Internal numbers are 0-based and are shifted to 1-based here. For example, the
                 // stored list [0, 2] is returned as [1, 3].
-                int[] Integers = new int[_MultiSelectedObjectsNumbers.Count];
-                for (int J = 0; J < _MultiSelectedObjectsNumbers.Count; J++)
+                int[] Integers = new int[ur.Count];
+                for (int J = 0; J < ur.Count; J++)
                 {
-                    Integers[J] = _MultiSelectedObjectsNumbers[J] + 1;
+                    Integers[J] = ur[J] + 1;
                 }
                 // A new array is returned on every call, so changing it does not affect the
                 // selection.
@@ -530,13 +531,13 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // Reads from _RAnnot, the selected object's style, not from the default styles
+                // Reads from selectedObject, the selected object's style, not from the default styles
                 // above.
-                return _RAnnot.BackColorOpacity;
+                return selectedObject.BackColorOpacity;
             }
             set
             {
-                // The setter goes through the annotation update method rather than writing _RAnnot
+                // The setter goes through the annotation update method rather than writing selectedObject
                 // directly.
                 Annotation_Backcolor_Image(value);
             }
@@ -552,7 +553,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.ForeColorOpacity;
+                return selectedObject.ForeColorOpacity;
             }
             set
             {
@@ -570,7 +571,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.DashStyle;
+                return selectedObject.DashStyle;
             }
             set
             {
@@ -588,7 +589,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.DashPattern;
+                return selectedObject.DashPattern;
             }
             set
             {
@@ -606,7 +607,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartLineCap;
+                return selectedObject.StartLineCap;
             }
             set
             {
@@ -624,7 +625,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndLineCap;
+                return selectedObject.EndLineCap;
             }
             set
             {
@@ -642,7 +643,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.LineJoin;
+                return selectedObject.LineJoin;
             }
             set
             {
@@ -660,7 +661,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartArrowCap;
+                return selectedObject.StartArrowCap;
             }
             set
             {
@@ -678,7 +679,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartArrowCapFilled;
+                return selectedObject.StartArrowCapFilled;
             }
             set
             {
@@ -696,7 +697,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.StartArrowCapSize;
+                return selectedObject.StartArrowCapSize;
             }
             set
             {
@@ -714,7 +715,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndArrowCap;
+                return selectedObject.EndArrowCap;
             }
             set
             {
@@ -732,7 +733,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndArrowCapFilled;
+                return selectedObject.EndArrowCapFilled;
             }
             set
             {
@@ -750,7 +751,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.EndArrowCapSize;
+                return selectedObject.EndArrowCapSize;
             }
             set
             {
@@ -770,7 +771,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.ClosePenLine;
+                return selectedObject.ClosePenLine;
             }
             set
             {
@@ -789,7 +790,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.ClosePenLine;
+                return selectedObject.ClosePenLine;
             }
             set
             {
@@ -807,7 +808,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.RoundRectangleRadius;
+                return selectedObject.RoundRectangleRadius;
             }
             set
             {
@@ -825,7 +826,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.BorderColorOpacity;
+                return selectedObject.BorderColorOpacity;
             }
             set
             {
@@ -843,11 +844,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.VerticalText;
+                return selectedObject.VerticalText;
             }
             set
             {
-                SetSelectedObjectVerticalText(value);
+                SetVerticalText(value);
             }
         }
         #endregion
@@ -861,11 +862,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.RightToLeft;
+                return selectedObject.RightToLeft;
             }
             set
             {
-                SetSelectedObjectRightToLeft(value);
+                SetRightToLeft(value);
             }
         }
         #endregion
@@ -879,7 +880,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.TextAlign;
+                return selectedObject.TextAlign;
             }
             set
             {
@@ -897,7 +898,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.BorderShape;
+                return selectedObject.BorderShape;
             }
             set
             {
@@ -915,7 +916,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RAnnot.RefinePasteImage;
+                return selectedObject.RefinePasteImage;
             }
             set
             {
@@ -2313,11 +2314,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _RefinePasteImage;
+                return showProperty;
             }
             set
             {
-                _RefinePasteImage = value;
+                showProperty = value;
             }
         }
         #endregion
@@ -2347,11 +2348,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _SaveAnnotationSelectedObjects;
+                return abp;
             }
             set
             {
-                _SaveAnnotationSelectedObjects = value;
+                abp = value;
             }
         }
         #endregion
@@ -2365,11 +2366,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _Notes;
+                return abq;
             }
             set
             {
-                _Notes = value;
+                abq = value;
             }
         }
         #endregion
@@ -2384,7 +2385,7 @@ namespace Gartavan.ImageKit.Win
             get
             {
                 // Reads the selected object's notes, not the editor-wide Notes.
-                return _RAnnot.Notes;
+                return selectedObject.Notes;
             }
             set
             {
@@ -2449,7 +2450,7 @@ namespace Gartavan.ImageKit.Win
 
 
 
-        #region Method Name : Writing mode
+        #region Method Name : AddTextObject mode
 
         #region Method Name : IsWritingText
         /// <summary>
@@ -2472,7 +2473,7 @@ namespace Gartavan.ImageKit.Win
 		
         #region Method Name : AntiAlias
         /// <summary>
-        /// Get/Set _AntiAlias
+        /// Get/Set abu
         /// Anti-alias annotation elements (dots, polygons, polylines, texts, stamps)
         /// when they are painted on the editing box.
         /// </summary>
@@ -2480,14 +2481,14 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return _AntiAlias;
+                return abu;
             }
             set
             {
-                _AntiAlias = value;
+                abu = value;
                 // The edit panel is repainted at once so the new smoothing setting is visible
                 // immediately.
-                _EditPanel.Refresh();
+                _ik.Refresh();
             }
         }
         #endregion
@@ -2500,21 +2501,21 @@ namespace Gartavan.ImageKit.Win
         {
             // History cannot be cleared during a transaction; the request is refused and the error
             // is left in _MsgBox_OK.
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            _BackupBefore.Clear();
+            wh.Clear();
             // TrimExcess releases the list storage as well, not just the entries.
-            _BackupBefore.TrimExcess();
-            _BackupAfter.Clear();
-            _BackupAfter.TrimExcess();
+            wh.TrimExcess();
+            wi.Clear();
+            wi.TrimExcess();
 
             EventArgs EventT = new System.EventArgs();
             // Raised so the UI can update its undo and redo state after the stacks are emptied.
-            _EditPanel.OnUndoLimitChanged(EventT);
+            _ik.OnUndoLimitChanged(EventT);
         }
 
         #endregion
@@ -2528,36 +2529,36 @@ namespace Gartavan.ImageKit.Win
         {
             // Resets every piece of editing state to "nothing drawn, nothing selected". Callers
             // rely on this leaving the editor as if it were freshly opened.
-            _EditPanel._PanelOffset = new Point(0, 0);
+            _PanelOffset = new Point(0, 0);
             _IfDrawing = false;
 
             // The count is recorded before clearing, so the forced collection at the end runs only
             // when objects actually existed.
             bool HadObjects = false;
-            if (_ENote.Count > 0)
+            if (tx.Count > 0)
             {
                 HadObjects = true;
             }
 
-            _ENote.Clear();
-            _ENote.TrimExcess();
+            tx.Clear();
+            tx.TrimExcess();
             // This far off-canvas point marks "no last point" so that it never matches a real
             // click.
-            _Lp = new Point(-99999, -99999);
-            _Xb = 0;
-            _Xd = 0;
-            _Yb = 0;
-            _Yd = 0;
-            _SelectRect = RectangleF.Empty;
-            _RAnnot.Kind = KindOfEdit.None;
-            // _Cn is 1-based, so 0 means no single object is selected.
-            _Cn = 0;
-            _MultiSelectedObjectsNumbers.Clear();
+            ul = new Point(-99999, -99999);
+            ub = 0;
+            uc = 0;
+            ud = 0;
+            ue = 0;
+            um = RectangleF.Empty;
+            selectedObject.Kind = KindOfEdit.None;
+            // xp is 1-based, so 0 means no single object is selected.
+            xp = 0;
+            ur.Clear();
             _IfMultiMoving = false;
             // The flag array is kept at length 1 rather than emptied, so code indexing element 0
             // still works.
-            Array.Resize<bool>(ref _MultiSelectFlags, 1);
-            Array.Clear(_MultiSelectFlags, 0, 1);
+            Array.Resize<bool>(ref histObject, 1);
+            Array.Clear(us, 0, 1);
             _OldPreKind = 0;
             _CurIndex = 0;
             _DragAngle = 0f;
@@ -2577,57 +2578,57 @@ namespace Gartavan.ImageKit.Win
 
             // Undo and redo history is dropped as well, because it refers to objects that no
             // longer exist.
-            _BackupBefore.Clear();
-            _BackupBefore.TrimExcess();
-            _BackupAfter.Clear();
-            _BackupAfter.TrimExcess();
+            wh.Clear();
+            wh.TrimExcess();
+            wi.Clear();
+            wi.TrimExcess();
             _ProcessCancel = false;
 
             // The menu goes back to "Select All", matching the cleared _ProcessCancel toggle
             // above.
-            if (_EditPanel._IsEnglish)
+            if (_ik.la)
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
+                wf.Items[0].Text = MenuText.SelectAllEnglish();
             }
             else
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllLocal();
+                wf.Items[0].Text = MenuText.SelectAllLocal();
             }
 
             ResetEditState();
             ResetPasteState();
-            Annotation_Backcolor_Rect();
+            EndTextEdit();
             _WritingText = false;
 
             // Each image held by an item or in the cache is disposed of before the lists are
             // cleared, to release GDI+ bitmap handles; null entries are skipped.
-            if (_ImageItems.Count > 0)
+            if (wk.Count > 0)
             {
-                for (int J = 0; J < _ImageItems.Count; J++)
+                for (int J = 0; J < wk.Count; J++)
                 {
-                    if (_ImageItems[J].Image != null)
+                    if (wk[J].Image != null)
                     {
-                        _ImageItems[J].Image.Dispose();
+                        wk[J].Image.Dispose();
                     }
                 }
             }
 
-            _ImageItems.Clear();
-            _ImageItems.TrimExcess();
+            wk.Clear();
+            wk.TrimExcess();
 
-            if (_ImageCache.Count > 0)
+            if (wl.Count > 0)
             {
-                for (int K = 0; K < _ImageCache.Count; K++)
+                for (int K = 0; K < wl.Count; K++)
                 {
-                    if (_ImageCache[K] != null)
+                    if (wl[K] != null)
                     {
-                        _ImageCache[K].Dispose();
+                        wl[K].Dispose();
                     }
                 }
             }
 
-            _ImageCache.Clear();
-            _ImageCache.TrimExcess();
+            wl.Clear();
+            wl.TrimExcess();
             _CachedObjects.Clear();
 
             // A full collection is forced only after real objects were removed, so that large
@@ -2649,25 +2650,25 @@ namespace Gartavan.ImageKit.Win
         {
             // The checks run in this order: transaction, then target file, then editability. Each
             // failure leaves its own error in _MsgBox_OK.
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return;
             }
 
             // The error is reset to success before the editability check, so a stale error does
             // not survive a successful clear.
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
@@ -2676,8 +2677,8 @@ namespace Gartavan.ImageKit.Win
 
             // History was emptied by Clear_Annotation, so the undo state must be re-published.
             EventArgs EventT = new System.EventArgs();
-            _EditPanel.OnUndoLimitChanged(EventT);
-			_EditPanel.Refresh();
+            _ik.OnUndoLimitChanged(EventT);
+			_ik.Refresh();
         }
         #endregion
 
@@ -2690,15 +2691,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawLine(Point[] draw_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
@@ -2717,15 +2718,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawPolyline(Point[] draw_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
@@ -2742,15 +2743,15 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawPolygon(Point[] draw_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
@@ -2767,34 +2768,34 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawRectangle(Rectangle draw_rect)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // The current tool kind is saved and restored around the call, so drawing through the
             // API does not change the user's selected tool.
-            KindOfEdit TempKind = _Kind;
-            _Kind = KindOfEdit.Rectangle;
-            // Annotation3 reads _Kind, so it must be set before this call.
-            Annotation3(draw_rect, _Kind);
-            _Kind = TempKind;
-            _EditPanel.Refresh();
+            KindOfEdit TempKind = editKind;
+            editKind = KindOfEdit.Rectangle;
+            // Annotation3 reads editKind, so it must be set before this call.
+            Annotation3(draw_rect, editKind);
+            editKind = TempKind;
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2808,31 +2809,31 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawRoundRectangle(Rectangle draw_rect)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
-            _Kind = KindOfEdit.RoundRectangle;
-            Annotation3(draw_rect, _Kind);
-            _Kind = TempKind;
-            _EditPanel.Refresh();
+            KindOfEdit TempKind = editKind;
+            editKind = KindOfEdit.RoundRectangle;
+            Annotation3(draw_rect, editKind);
+            editKind = TempKind;
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2846,31 +2847,31 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawEllipse(Rectangle draw_rect)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
-            _Kind = KindOfEdit.Ellipse;
-            Annotation3(draw_rect, _Kind);
-            _Kind = TempKind;
-            _EditPanel.Refresh();
+            KindOfEdit TempKind = editKind;
+            editKind = KindOfEdit.Ellipse;
+            Annotation3(draw_rect, editKind);
+            editKind = TempKind;
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2885,42 +2886,42 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawText(Point txt_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            // The tool kind and the auto-notes flag are both saved and restored around Writing().
-            KindOfEdit TempKind = _Kind;
+            // The tool kind and the auto-notes flag are both saved and restored around AddTextObject().
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             // _IfWritable is not restored afterwards and stays false after this call.
             _IfWritable = false;
-            _Kind = KindOfEdit.Text;
+            editKind = KindOfEdit.Text;
             // A point is stored as a zero-size box with begin and end set to the same coordinates.
-            _Xb = _Xd = txt_pt.X;
-            _Yb = _Yd = txt_pt.Y;
+            ub = uc = txt_pt.X;
+            ud = ue = txt_pt.Y;
             // Auto-notes are forced off for the point overload, but on for the rectangle overload.
             _AutoEditingNotes = false;
-            Writing();
-            _Kind = TempKind;
+            AddTextObject();
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2935,43 +2936,43 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawText(RectangleF txt_rct)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             _IfWritable = false;
-            _Kind = KindOfEdit.Text;
+            editKind = KindOfEdit.Text;
             // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and 3.5 becomes 4. Fractional
             // edges can therefore shift by one pixel.
-            _Xb = Convert.ToInt32(txt_rct.Left);
-            _Xd = Convert.ToInt32(txt_rct.Right);
-            _Yb = Convert.ToInt32(txt_rct.Top);
-            _Yd = Convert.ToInt32(txt_rct.Bottom);
+            ub = Convert.ToInt32(txt_rct.Left);
+            uc = Convert.ToInt32(txt_rct.Right);
+            ud = Convert.ToInt32(txt_rct.Top);
+            ue = Convert.ToInt32(txt_rct.Bottom);
             // The rectangle overload turns auto-notes on for this call only.
             _AutoEditingNotes = true;
-            Writing();
-            _Kind = TempKind;
+            AddTextObject();
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -2986,38 +2987,38 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawStamp(Point txt_pt)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             _IfWritable = false;
-            _Kind = KindOfEdit.Stamp;
-            _Xb = _Xd = txt_pt.X;
-            _Yb = _Yd = txt_pt.Y;
+            editKind = KindOfEdit.Stamp;
+            ub = uc = txt_pt.X;
+            ud = ue = txt_pt.Y;
             _AutoEditingNotes = false;
-            Writing();
-            _Kind = TempKind;
+            AddTextObject();
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -3032,42 +3033,42 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool DrawStamp(RectangleF txt_rct)
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            KindOfEdit TempKind = _Kind;
+            KindOfEdit TempKind = editKind;
             bool TempAutoNotes = _AutoEditingNotes;
 
             _IfWritable = false;
-            _Kind = KindOfEdit.Stamp;
-            _Xb = Convert.ToInt32(txt_rct.Left);
-            _Xd = Convert.ToInt32(txt_rct.Right);
-            _Yb = Convert.ToInt32(txt_rct.Top);
-            _Yd = Convert.ToInt32(txt_rct.Bottom);
+            editKind = KindOfEdit.Stamp;
+            ub = Convert.ToInt32(txt_rct.Left);
+            uc = Convert.ToInt32(txt_rct.Right);
+            ud = Convert.ToInt32(txt_rct.Top);
+            ue = Convert.ToInt32(txt_rct.Bottom);
             // As with text, the rectangle form turns auto-notes on and the point form turns them
             // off.
             _AutoEditingNotes = true;
-            Writing();
-            _Kind = TempKind;
+            AddTextObject();
+            editKind = TempKind;
             _AutoEditingNotes = TempAutoNotes;
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -3083,47 +3084,47 @@ namespace Gartavan.ImageKit.Win
         /// <returns></returns>
         public bool PasteImage(string fname, System.Drawing.Rectangle draw_rect)
         {
-			if (_EditPanel._TransactionState)
+			if (_ik.rn)
 			{
-				_EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+				_ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
 				return false;
 			}
 
-			if (!_EditPanel.Target_File_Exist())
+			if (!_ik.b())
 			{
-				_EditPanel.No_ifo_File_Error();
+				_ik.__n4b227777d4dd1fc61c6f884f();
 				return false;
 			}
 
-			_EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+			_ik.ou = Error.ERR_0_No_Error;
 
 			if (_Editable == false)
 			{
-				_EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+				_ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
 				return false;
 			}
 
 			// The file type is checked before any state changes, so an unreadable file leaves the
 			// current kind and _Bmpfile untouched.
-			bool IfGetFormatType = _EditPanel._ImageProcessor.FileInfo.GetImageFileType(fname, 0);
+			bool IfGetFormatType = _ik.mu.ame.GetImageFileType(fname, 0);
 
-			_EditPanel._ImageProcessor.GetImageFileType();
+			_ik.mu.GetImageFileType();
 
 			if (!IfGetFormatType)
 			{
 				// Error_48 is reported when the image file type cannot be determined.
-				_EditPanel._MsgBox_OK = Error.Error_48;
+				_ik.ou = Error.Error_48;
 				return false;
 			}
 
-			KindOfEdit TempKind = _Kind;
-			_Kind = KindOfEdit.Image;
+			KindOfEdit TempKind = editKind;
+			editKind = KindOfEdit.Image;
 			// _Bmpfile must be set before Annotation3, which loads the image from it; it is not
 			// reset afterwards.
 			_Bmpfile = fname;
-			Annotation3(draw_rect, _Kind);
-			_Kind = TempKind;
-			_EditPanel.Refresh();
+			Annotation3(draw_rect, editKind);
+			editKind = TempKind;
+			_ik.Refresh();
 			return true;
         }
         #endregion
@@ -3137,53 +3138,53 @@ namespace Gartavan.ImageKit.Win
         /// <returns>Flag of success</returns>
         public bool SelectObject(int index)
         {
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            // index is 1-based and valid from 1 to _ENote.Count. For example, with 3 objects, 1 to
+            // index is 1-based and valid from 1 to tx.Count. For example, with 3 objects, 1 to
             // 3 are accepted and 0 or 4 are rejected.
-            if (index > 0 && index <= _ENote.Count)
+            if (index > 0 && index <= tx.Count)
             {
-                _EditPanel._ProcessBar = false;
+                _ProcessBar = false;
                 EditKind = KindOfEdit.Select;
-                _Lp = Point.Empty;
-                _Cn = index;
+                ul = Point.Empty;
+                xp = index;
                 _CurIndex = index;
 
                 // _OldPreKind is kept only while a text or stamp object is being edited and its
                 // value is 20; in every other case it is reset.
-                if ((_RAnnot.Kind != KindOfEdit.Text && _RAnnot.Kind != KindOfEdit.Stamp) || (_IfTextEditing != true || _OldPreKind != 20))
+                if ((selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp) || (_IfTextEditing != true || _OldPreKind != 20))
                 {
                     _OldPreKind = 0;
                 }
 
                 _IfClickActive = true;
-                _MultiSelectedObjectsNumbers.Clear();
+                ur.Clear();
                 // Single selection clears any multi-selection first; the refresh below may
                 // repopulate the list.
-                _MultiSelectedObjectsNumbers.TrimExcess();
-                _EditPanel.Refresh();
+                ur.TrimExcess();
+                _ik.Refresh();
 
                 // The count is checked after Refresh because painting can repopulate the
                 // multi-selection list.
-                if (_MultiSelectedObjectsNumbers.Count < 1)
+                if (ur.Count < 1)
                 {
                     Annotation_Forecolor_Rect(null, false);
                 }
@@ -3192,11 +3193,11 @@ namespace Gartavan.ImageKit.Win
 
                 // The change event fires only when the selection really changes, so selecting the
                 // same object again is silent.
-                if (_Cn != _BackupCount)
+                if (xp != _BackupCount)
                 {
-                    _BackupCount = _Cn;
+                    _BackupCount = xp;
                     EventArgs EventT = new System.EventArgs();
-                    _EditPanel.OnSelectedObjectChanged(EventT);
+                    _ik.__n4e07408562bedb8b60ce05c1(EventT);
                 }
 
                 return true;
@@ -3204,12 +3205,12 @@ namespace Gartavan.ImageKit.Win
             else
             {
                 // An out-of-range index deselects everything and still reports failure.
-                _Cn = 0;
+                xp = 0;
                 _CurIndex = 0;
                 _IfClickActive = false;
-                _EditPanel.Refresh();
+                _ik.Refresh();
                 Refresh_Info_IfNoClickActive();
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
         }
@@ -3231,35 +3232,35 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         private bool Select_Multi_objects(int[] indexes)
         {
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // Single selection is cleared, because multi-select mode uses _SelA and the numbers
             // list instead.
-            _Cn = 0;
+            xp = 0;
 
             if (indexes != null && indexes.Length != 0)
             {
                 EditKind = KindOfEdit.MultiSelect;
-                _EditPanel._ProcessBar = false;
-                _Lp = Point.Empty;
+                _ProcessBar = false;
+                ul = Point.Empty;
                 // The new array is replaced at once by the caller's array, so _SelA shares the
                 // caller's array; later changes the caller makes to it are seen here.
                 _SelA = new int[indexes.Length];
@@ -3267,40 +3268,40 @@ namespace Gartavan.ImageKit.Win
                 _OldPreKind = 0;
                 _IfClickActive = true;
                 _IfNoClickActive = true;
-                _MultiSelectedObjectsNumbers.Clear();
-                _MultiSelectedObjectsNumbers.TrimExcess();
+                ur.Clear();
+                ur.TrimExcess();
                 // The selection list is rebuilt from _SelA during this refresh. If it stays empty,
                 // none of the indexes was valid.
-                _EditPanel.Refresh();
-                if (_MultiSelectedObjectsNumbers.Count < 1)
+                _ik.Refresh();
+                if (ur.Count < 1)
                 {
                     Annotation_1st_Pen_Rect(null, false);
                 }
 
                 // If no index matched, everything is deselected and failure is reported.
-                if (_MultiSelectedObjectsNumbers.Count == 0)
+                if (ur.Count == 0)
                 {
                     _CurIndex = 0;
                     _IfClickActive = false;
                     _IfNoClickActive = false;
                     Refresh_Info_IfNoClickActive();
-                    _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                    _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                     return false;
                 }
 
                 EventArgs EventT = new System.EventArgs();
                 // The event fires only when at least one object ended up selected.
-                _EditPanel.OnMultiSelectedObjectsChanged(EventT);
+                _ik.__n4e07408562bedb8b60ce05c1(EventT);
                 return true;
             }
             else
             {
                 _CurIndex = 0;
                 _IfClickActive = false;
-                _EditPanel.Refresh();
+                _ik.Refresh();
                 _IfNoClickActive = false;
                 Refresh_Info_IfNoClickActive();
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
         }
@@ -3332,32 +3333,32 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public void DeselectObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return;
             }
 
             // Deselection also resets the Select All/Deselect All toggle to its "Select All"
             // state.
-            ClearMultiSelect();
+            l();
             _ProcessCancel = false;
 
-            if (_EditPanel._IsEnglish)
+            if (_ik.la)
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
+                wf.Items[0].Text = MenuText.SelectAllEnglish();
             }
             else
             {
-                _MultiSelectMenu.Items[0].Text = MenuText.SelectAllLocal();
+                wf.Items[0].Text = MenuText.SelectAllLocal();
             }
 			
 			RefreshSelectedObjectInfo();
@@ -3372,34 +3373,34 @@ namespace Gartavan.ImageKit.Win
         /// <returns>process's result</returns>
         public bool SelectAllObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
             // The edit kind is switched to multi-select before the editability check, so it
             // changes even when the call then fails.
             EditKind = KindOfEdit.MultiSelect;
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
             if (_Editable == false)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
             // If switching did not take effect, the selection is cleared and failure is reported.
-            if (_Kind != KindOfEdit.MultiSelect)
+            if (editKind != KindOfEdit.MultiSelect)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
-                ClearMultiSelect();
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                l();
                 RefreshSelectedObjectInfo();
                 return false;
             }
@@ -3410,34 +3411,34 @@ namespace Gartavan.ImageKit.Win
             {
                 _ProcessCancel = false;
 
-                if (_EditPanel._IsEnglish)
+                if (_ik.la)
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.SelectAllEnglish();
+                    wf.Items[0].Text = MenuText.SelectAllEnglish();
                 }
                 else
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.SelectAllLocal();
+                    wf.Items[0].Text = MenuText.SelectAllLocal();
                 }
             }
             else
             {
                 _ProcessCancel = true;
 
-                if (_EditPanel._IsEnglish)
+                if (_ik.la)
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.DeselectAllEnglish();
+                    wf.Items[0].Text = MenuText.DeselectAllEnglish();
                 }
                 else
                 {
-                    _MultiSelectMenu.Items[0].Text = MenuText.DeselectAllLocal();
+                    wf.Items[0].Text = MenuText.DeselectAllLocal();
                 }
             }
 
             // Selection is cleared in both branches. The toggle state is applied during the
             // refresh that follows.
-            ClearMultiSelect();
+            l();
             RefreshSelectedObjectInfo();
-            _EditPanel.Refresh();
+            _ik.Refresh();
             return true;
         }
         #endregion
@@ -3458,11 +3459,11 @@ namespace Gartavan.ImageKit.Win
                 // The clipboard file name is rebuilt from the temp folder on every copy. A file
                 // left by an earlier copy is deleted only when its path differs from the new one,
                 // so the current clipboard file is not removed before it is rewritten.
-                if (_Tempfile != TempDir.TempDir + _EditTempFile)
+                if (wg != TempDir.TempDir + _EditTempFile)
                 {
                     // A failed delete (file missing, locked or null path) is swallowed so that
                     // copying still goes ahead.
-                    File.Delete(_Tempfile);
+                    File.Delete(wg);
                 }
             }
             catch
@@ -3471,50 +3472,50 @@ namespace Gartavan.ImageKit.Win
 
             // The same path is reused on every copy, so each copy overwrites the file the
             // clipboard refers to.
-            _Tempfile = TempDir.TempDir + _EditTempFile;
+            wg = TempDir.TempDir + _EditTempFile;
 
-            if (!_EditPanel.Target_File_Exist())
+            if (!_ik.b())
             {
-                _EditPanel.No_ifo_File_Error();
+                _ik.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
 
-            _EditPanel._MsgBox_OK = Error.ERR_0_No_Error;
+            _ik.ou = Error.ERR_0_No_Error;
 
-            if (_ENote.Count == 0)
+            if (tx.Count == 0)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                _ik.ou = Error.ERR_10_NO_ANNOTATION;
                 return false;
             }
 
             // In multi-select mode an empty selection list means there is nothing to copy, even
             // when annotations exist.
-            if (_Kind == KindOfEdit.MultiSelect && _MultiSelectedObjectsNumbers.Count == 0)
+            if (editKind == KindOfEdit.MultiSelect && ur.Count == 0)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                _ik.ou = Error.ERR_10_NO_ANNOTATION;
                 return false;
             }
 
-            // In single-select mode _Cn is a 1-based object number: 0 means nothing is selected,
-            // and a number above _ENote.Count is out of range.
-            if (_Kind != KindOfEdit.MultiSelect)
+            // In single-select mode xp is a 1-based object number: 0 means nothing is selected,
+            // and a number above tx.Count is out of range.
+            if (editKind != KindOfEdit.MultiSelect)
             {
-                if (_Cn == 0 || _Cn > _ENote.Count)
+                if (xp == 0 || xp > tx.Count)
                 {
-                    _EditPanel._MsgBox_OK = Error.ERR_10_NO_ANNOTATION;
+                    _ik.ou = Error.ERR_10_NO_ANNOTATION;
                     return false;
                 }
             }
 
             // Save the annotation to a temporary file.
-            bool result = _AnnotationData.SaveAsDataXml(_Tempfile, true);
+            bool result = tr.WriteDocument(wg, true);
 
             // The clipboard holds a file-drop list pointing at the temporary file rather than the
             // data itself. The file must therefore stay on disk for a later paste to read it.
             if (result)
             {
                 // Copy the temporary file to the clipboard.
-                Clipboard.SetFileDropList(new StringCollection() { _Tempfile });
+                Clipboard.SetFileDropList(new StringCollection() { wg });
 
                 // _Copied is set only when this flag is on; SelectMultiObjects always clears the
                 // flag before selecting.
@@ -3524,7 +3525,7 @@ namespace Gartavan.ImageKit.Win
                 }
             }
 
-            // Only the TempFileCollection's own files are deleted here; _Tempfile was never added
+            // Only the TempFileCollection's own files are deleted here; wg was never added
             // to it, so the clipboard file is kept.
             TempDir.Delete();
             return result;
@@ -3540,9 +3541,9 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         public bool CopySelectedObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3550,7 +3551,7 @@ namespace Gartavan.ImageKit.Win
 
             // The undo-limit event is raised on failure as well as success.
             EventArgs EventT = new System.EventArgs();
-            _EditPanel.OnUndoLimitChanged(EventT);
+            _ik.OnUndoLimitChanged(EventT);
             return result;
         }
 
@@ -3566,9 +3567,9 @@ namespace Gartavan.ImageKit.Win
         /// </returns>
         public bool CutSelectedObjects()
         {
-            if (_EditPanel._TransactionState)
+            if (_ik.rn)
             {
-                _EditPanel._MsgBox_OK = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
+                _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
                 return false;
             }
 
@@ -3577,21 +3578,21 @@ namespace Gartavan.ImageKit.Win
             bool Copied = SaveSelectedObjectsToClipBoard();
 
             // An open writing box is dealt with before deletion whether or not the copy succeeded.
-            if (_WritingBox != null)
+            if (wb != null)
             {
-                Annotation_Backcolor_Rect();
+                EndTextEdit();
             }
 
             if (Copied)
             {
                 // The info refresh runs before the delete, while the selected objects still exist.
                 Update_Info_IfNoClickActive();
-                Delete_Selected_Annotation();
+                DeleteSelectedObjects();
             }
 
             // Listeners are told the undo limit changed even when the cut failed.
             EventArgs EventT = new System.EventArgs();
-            _EditPanel.OnUndoLimitChanged(EventT);
+            _ik.OnUndoLimitChanged(EventT);
             return Copied;
         }
         #endregion

@@ -38,10 +38,10 @@ namespace Gartavan.ImageKit.Win
 
                     if (useOutputScale)
                     {
-                        pt[0].X = ts.bx(ub, tp.mx.aow);
-                        pt[0].Y = ts.bz(ud, tp.mx.aow);
-                        pt[1].X = ts.bx(uc, tp.mx.aow);
-                        pt[1].Y = ts.bz(ue, tp.mx.aow);
+                        pt[0].X = ts.bw(ub, tp.mx.aow);
+                        pt[0].Y = ts.bx(ud, tp.mx.aow);
+                        pt[1].X = ts.bw(uc, tp.mx.aow);
+                        pt[1].Y = ts.bx(ue, tp.mx.aow);
                     }
                     else
                     {
@@ -283,8 +283,8 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 else
                                 {
-                                    pt[i].X = ts.bx(tz[index][i].X, tp.mx.aow);
-                                    pt[i].Y = ts.bz(tz[index][i].Y, tp.mx.aow);
+                                    pt[i].X = ts.bw(tz[index][i].X, tp.mx.aow);
+                                    pt[i].Y = ts.bx(tz[index][i].Y, tp.mx.aow);
                                 }
                             }
 
@@ -423,7 +423,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (uy)
                     {
-                        aca = uk;
+                        aca = selectedObject;
                         angle = ve;
                     }
                     else
@@ -735,10 +735,9 @@ namespace Gartavan.ImageKit.Win
             // Moves the edge or corner given by the handle code in ux to x,y. Codes 21/22 are
             // left/right, 31/32 top/bottom, and 41–44 the corners. Each edge is kept at least 1
             // pixel from the opposite edge, so the box never collapses or flips.
-            double dm = tp.lo;
 
-            // The rectangle as it was before this move, saved in vw.
-            vw = new Rectangle(ub, ud, uc - ub, ue - ud);
+            // The rectangle as it was before this move, saved in backScreenRect.
+            backScreenRect = new Rectangle(ub, ud, uc - ub, ue - ud);
 
             switch (ux)
             {
@@ -851,17 +850,17 @@ namespace Gartavan.ImageKit.Win
                     y2i = ts.bx(tp.I);
             }
 
-            // The ordered rectangle is kept in uq after drawing.
-            uq = new Rectangle(x1i, y1i, x2i - x1i, y2i - y1i);
+            // The ordered rectangle is kept in selectedRect after drawing.
+            selectedRect = new Rectangle(x1i, y1i, x2i - x1i, y2i - y1i);
 
             Pen ot = new Pen(Color.Black, 1);
             ot.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-            g.DrawRectangle(ot, uq);
+            g.DrawRectangle(ot, selectedRect);
             ot.Dispose();
             ot = new Pen(Color.White, 1);
             ot.DashStyle = System.Drawing.Drawing2D.DashStyle.Custom;
             ot.DashPattern = new float[2] { 5, 5 };
-            g.DrawRectangle(ot, uq);
+            g.DrawRectangle(ot, selectedRect);
 
             if(ot!=null)
                 ot.Dispose();
@@ -993,8 +992,8 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        pt[i].X = ts.bx(tx[index].DrawPoints[i].X, tp.mx.aow);
-                        pt[i].Y = ts.bz(tx[index].DrawPoints[i].Y, tp.mx.aow);
+                        pt[i].X = ts.bw(tx[index].DrawPoints[i].X, tp.mx.aow);
+                        pt[i].Y = ts.bx(tx[index].DrawPoints[i].Y, tp.mx.aow);
                     }
 
                 }

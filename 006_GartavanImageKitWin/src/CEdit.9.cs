@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win
 {
@@ -9,8 +8,8 @@ namespace Gartavan.ImageKit.Win
 	{
 		/// <summary>
 		/// Tests whether (x, y), in canvas coordinates, falls inside annotation index's bounds,
-		/// widened by half the pen width. On a hit it stores the screen-space frame in um, the raw
-		/// draw points in ub..ue and the annotation in uk. An empty list or a negative index gives
+		/// widened by half the pen width. On a hit it stores the screen-space frame in m_CursorBounds, the raw
+		/// draw points in ub..ue and the annotation in selectedObject. An empty list or a negative index gives
 		/// false.
 		/// </summary>
 		private bool IsInRectangle(int index, float x, float y, KindOfEdit kind)
@@ -108,13 +107,13 @@ namespace Gartavan.ImageKit.Win
 				if (this.brm(kind) || this.tx[index].Angle == 0f || (int)this.tx[index].Angle % 90 == 0)
 				{
 					// For the last item (wn - 1), the test point is moved onto the frame's
-					// top-left and ul gets its screen position, so the check always hits and the
+					// top-left and moused_on_control gets its screen position, so the check always hits and the
 					// selection is taken. Clearing ml limits this to one pass.
 					if ((!this.tp.mk || this.tp.ml) && index == this.wn - 1)
 					{
 						x = left;
 						y = top;
-						this.ul = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
+						this.moused_on_control = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
 						this.tp.ml = false;
 					}
 					if (x >= left && x <= right && y >= top && y <= bottom)
@@ -138,7 +137,7 @@ namespace Gartavan.ImageKit.Win
 					{
 						x = (corners[1].X + corners[3].X) / 2f;
 						y = (corners[0].Y + corners[2].Y) / 2f;
-						this.ul = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
+						this.moused_on_control = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
 						this.tp.ml = false;
 					}
 					// The point must lie on the inner side of all four edge lines. Each test
@@ -162,7 +161,7 @@ namespace Gartavan.ImageKit.Win
 					{
 						x = (corners[0].X + corners[2].X) / 2f;
 						y = (corners[1].Y + corners[3].Y) / 2f;
-						this.ul = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
+						this.moused_on_control = new Point(Convert.ToInt32(this.ts.bu(x)), Convert.ToInt32(this.ts.bv(y)));
 						this.tp.ml = false;
 					}
 					if (y - corners[0].Y <= (corners[1].Y - corners[0].Y) * 1.0 / (corners[1].X - corners[0].X) * (x - corners[0].X) && y - corners[1].Y <= (corners[2].Y - corners[1].Y) * 1.0 / (corners[2].X - corners[1].X) * (x - corners[1].X) && y - corners[3].Y >= (corners[2].Y - corners[3].Y) * 1.0 / (corners[2].X - corners[3].X) * (x - corners[3].X) && y - corners[0].Y >= (corners[3].Y - corners[0].Y) * 1.0 / (corners[3].X - corners[0].X) * (x - corners[0].X))
@@ -170,11 +169,11 @@ namespace Gartavan.ImageKit.Win
 						hit = true;
 					}
 				}
-				// um is in screen units via bu/bv, while ub..ue keep the unscaled draw points for
+				// m_CursorBounds is in screen units via bu/bv, while ub..ue keep the unscaled draw points for
 				// later resizing.
 				if (hit)
 				{
-					this.um = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
+					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
 					if (this.brm(kind))
 					{
 						this.ub = this.ug;
@@ -189,7 +188,7 @@ namespace Gartavan.ImageKit.Win
 						this.ud = this.tx[index].DrawPoints[0].Y;
 						this.ue = this.tx[index].DrawPoints[1].Y;
 					}
-					this.uk = this.tx[index];
+					this.selectedObject = this.tx[index];
 					result = true;
 				}
 				else
@@ -329,7 +328,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					x = left;
 					y = top;
-					this.ul = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
+					this.moused_on_control = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
 					this.tp.ml = false;
 				}
 				if (x >= left && x <= right && y >= top && y <= bottom)
@@ -338,12 +337,12 @@ namespace Gartavan.ImageKit.Win
 				}
 				if (hit)
 				{
-					this.um = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
+					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
 					this.ub = this.tx[index].DrawPoints[0].X;
 					this.uc = this.tx[index].DrawPoints[1].X;
 					this.ud = this.tx[index].DrawPoints[0].Y;
 					this.ue = this.tx[index].DrawPoints[1].Y;
-					this.uk.PenWidth = this.tx[index].PenWidth;
+					this.selectedObject.PenWidth = this.tx[index].PenWidth;
 					result = true;
 				}
 				else
@@ -390,9 +389,9 @@ namespace Gartavan.ImageKit.Win
 				// Stamps and filled ellipses (brush not Pen) are padded by exactly half the pen. A
 				// filled ellipse is always padded, and a stamp only with a border. Other shapes
 				// get at least 3 units.
-				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.Pen))
+				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 				{
-					if (this.tx[index].Border || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.Pen))
+					if (this.tx[index].Border || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 					{
 						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
 						padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
@@ -434,7 +433,7 @@ namespace Gartavan.ImageKit.Win
 				// For these kinds an angle in 180..270, or -180..-270, is moved back by half a
 				// turn. The outline is symmetric under a half turn, so the bounds stay the same
 				// while the angle falls in the range the branches below expect.
-				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.Pen))
+				if (this.tx[index].Kind == KindOfEdit.Stamp || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 				{
 					if (shapeAngle > 180f && shapeAngle <= 270f)
 					{
@@ -490,7 +489,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					x = left;
 					y = top;
-					this.ul = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
+					this.moused_on_control = new Point((int)this.ts.bu(x), (int)this.ts.bv(y));
 					this.tp.ml = false;
 				}
 				if (x >= left && x <= right && y >= top && y <= bottom)
@@ -499,12 +498,12 @@ namespace Gartavan.ImageKit.Win
 				}
 				if (hit)
 				{
-					this.um = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
+					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
 					this.ub = this.tx[index].DrawPoints[0].X;
 					this.uc = this.tx[index].DrawPoints[1].X;
 					this.ud = this.tx[index].DrawPoints[0].Y;
 					this.ue = this.tx[index].DrawPoints[1].Y;
-					this.uk.PenWidth = this.tx[index].PenWidth;
+					this.selectedObject.PenWidth = this.tx[index].PenWidth;
 					result = true;
 				}
 				else

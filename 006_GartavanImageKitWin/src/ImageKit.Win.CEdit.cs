@@ -3,12 +3,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
-using Gartavan.ImageKit.Common;
 
 namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable
     {
+#if CEDIT_POLYGON_COPY // Same routine as CEdit.5.cs agr(Graphics, EDIT_OBJECT, Point[], KindOfEdit, ...), which is the one built (called as ags).
         /// <summary>
         /// Draws a polygon, polyline, line or freehand pen stroke through keyPointArray. It also
         /// handles fill, custom brushes, caps, arrowheads, dashes and double lines. IsFirstPoints,
@@ -654,6 +654,7 @@ namespace Gartavan.ImageKit.Win
                 pen.Dispose();
             pen = null;
         }
+#endif
 
         /// <summary>
         /// Draws an axis-aligned rectangle, plain or rounded, between left/right/top/bottom,
@@ -888,7 +889,7 @@ namespace Gartavan.ImageKit.Win
             {
                 // If the family or size is rejected, the default family at 16 pixels is used,
                 // scaled the same way and keeping the style.
-                font = new Font(g.m_strDefaultFontFamily, (float)(16 * dSpinRaio), style, GraphicsUnit.Pixel);
+                font = new Font(aa.MenuText.Ү(), (float)(16 * dSpinRaio), style, GraphicsUnit.Pixel);
             }
 
             return font;
