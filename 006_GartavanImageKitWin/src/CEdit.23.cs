@@ -6,8 +6,6 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Gartavan.ImageKit.Common.Win;
-using Gartavan.ImageKit.Scan;
 
 namespace Gartavan.ImageKit.Win
 {
@@ -27,7 +25,7 @@ namespace Gartavan.ImageKit.Win
             }
             // A vertical base line makes the slope below divide by zero, and a horizontal one
             // gives a base angle of 0, so both are rejected before any geometry is stored.
-            if (m_InputPoints[0].X == m_InputPoints[1].X || m_InputPoints[0].Y == m_InputPoints[1].Y)
+            if (tempCurvePoints[0].X == tempCurvePoints[1].X || tempCurvePoints[0].Y == tempCurvePoints[1].Y)
             {
                 return false;
             }
@@ -35,20 +33,20 @@ namespace Gartavan.ImageKit.Win
             // The base line is always stored top to bottom (smaller Y first). m_FanReversed
             // records that the input points were swapped, so the created lines can be given back
             // in the user's drawing direction.
-            if (m_InputPoints[0].Y < m_InputPoints[1].Y)
+            if (tempCurvePoints[0].Y < tempCurvePoints[1].Y)
             {
-                startX = m_InputPoints[0].X;
-                startY = m_InputPoints[0].Y;
-                endX = m_InputPoints[1].X;
-                endY = m_InputPoints[1].Y;
+                startX = tempCurvePoints[0].X;
+                startY = tempCurvePoints[0].Y;
+                endX = tempCurvePoints[1].X;
+                endY = tempCurvePoints[1].Y;
                 m_FanReversed = false;
             }
             else
             {
-                startX = m_InputPoints[1].X;
-                startY = m_InputPoints[1].Y;
-                endX = m_InputPoints[0].X;
-                endY = m_InputPoints[0].Y;
+                startX = tempCurvePoints[1].X;
+                startY = tempCurvePoints[1].Y;
+                endX = tempCurvePoints[0].X;
+                endY = tempCurvePoints[0].Y;
                 m_FanReversed = true;
             }
             m_FanBaseLine = new Point[] { new Point(startX, startY), new Point(endX, endY) };
@@ -99,7 +97,7 @@ namespace Gartavan.ImageKit.Win
         {
             // With no input points there is no base line to build from, so both fan flags are
             // cleared and nothing is created.
-            if (m_InputPoints == null || m_InputPoints.Count == 0)
+            if (tempCurvePoints == null || tempCurvePoints.Count == 0)
             {
                 m_FanPending = false;
                 m_FanPreviewing = false;
@@ -131,7 +129,7 @@ namespace Gartavan.ImageKit.Win
         {
             // A null graphics means commit rather than preview. The early exits clear the flags so
             // the fan mode does not stay active with unusable input.
-            if (m_InputPoints == null || m_InputPoints.Count == 0)
+            if (tempCurvePoints == null || tempCurvePoints.Count == 0)
             {
                 m_FanPending = false;
                 m_FanPreviewing = false;
@@ -252,7 +250,7 @@ namespace Gartavan.ImageKit.Win
             double step = m_FanSweepAngle * 1d / (m_FanLineCount - 1);
             // The base line is added first from the raw input points, in the order the user drew
             // it.
-            DrawLine(new Point[] { new Point(m_InputPoints[0].X, m_InputPoints[0].Y), new Point(m_InputPoints[1].X, m_InputPoints[1].Y) });
+            DrawLine(new Point[] { new Point(tempCurvePoints[0].X, tempCurvePoints[0].Y), new Point(tempCurvePoints[1].X, tempCurvePoints[1].Y) });
             double startAngle = GetFanStartAngle(ref step);
             // The loop starts at 1 because index 0 would repeat the base line added above.
             // Together they make m_FanLineCount lines.
@@ -290,26 +288,26 @@ namespace Gartavan.ImageKit.Win
             List<int> lineNumbers = new List<int>();
             // Opacity 0..100 is mapped to alpha 0..255 (50 gives 127), and the pen width follows
             // the horizontal zoom so the preview looks like the final line.
-            using (Pen pen = new Pen(Color.FromArgb((int)(255 * m_LineColorOpacity / 100d), (int)m_LineColor.R, (int)m_LineColor.G, (int)m_LineColor.B), (float)Convert.ToInt32(m_LineWidth * this.m_PictureBox.hScale)))
+            using (Pen pen = new Pen(Color.FromArgb((int)(255 * xt / 100d), (int)wt.R, (int)wt.G, (int)wt.B), (float)Convert.ToInt32(wr * this.tp.ll)))
             {
-                pen.DashStyle = m_LineDashStyle;
-                pen.StartCap = m_LineStartCap;
-                pen.EndCap = m_LineEndCap;
-                pen.LineJoin = m_LineJoin;
+                pen.DashStyle = ya;
+                pen.StartCap = yc;
+                pen.EndCap = yd;
+                pen.LineJoin = ye;
                 if (graphics == null)
                 {
                     // When committing, the preview lines are removed before the real line objects
                     // are added.
                     ClearPreviewLines();
-                    DrawLine(new Point[] { new Point(m_InputPoints[0].X, m_InputPoints[0].Y), new Point(m_InputPoints[1].X, m_InputPoints[1].Y) });
+                    DrawLine(new Point[] { new Point(tempCurvePoints[0].X, tempCurvePoints[0].Y), new Point(tempCurvePoints[1].X, tempCurvePoints[1].Y) });
                     // After DrawLine the object count equals the 1-based number of the new base
                     // line, so it is recorded as the first member of the group.
-                    lineNumbers.Add(m_EditObjects.Count);
+                    lineNumbers.Add(tx.Count);
                 }
                 double startAngle = GetFanStartAngle(ref step);
                 // This is read after the base line is added, so the fan lines are numbered from
                 // the next object. It assumes each DrawLine adds exactly one object.
-                int lineNumber = m_EditObjects.Count + 1;
+                int lineNumber = tx.Count + 1;
                 for (int i = 1; i < m_FanLineCount; i++)
                 {
                     double angle = (startAngle + i * step) / 180d * Math.PI;
@@ -321,10 +319,10 @@ namespace Gartavan.ImageKit.Win
                     // screen coordinates, while committed lines stay in image space.
                     if (graphics != null)
                     {
-                        x1 = m_CoordinateConverter.ImageToScreenX(x1);
-                        y1 = m_CoordinateConverter.ImageToScreenY(y1);
-                        x2 = m_CoordinateConverter.ImageToScreenX(x2);
-                        y2 = m_CoordinateConverter.ImageToScreenY(y2);
+                        x1 = ts.bw(x1);
+                        y1 = ts.bx(y1);
+                        x2 = ts.bw(x2);
+                        y2 = ts.bx(y2);
                     }
                     Point[] line;
                     if (m_FanReversed)
@@ -360,12 +358,12 @@ namespace Gartavan.ImageKit.Win
         /// <returns>true if the custom brush properties are applied and false for otherwise.</returns>
         public bool CustomBrushEnabled
         {
-            get { return m_CustomBrushEnabled; }
+            get { return adw; }
             set
             {
-                m_CustomBrushEnabled = value;
+                adw = value;
                 // This repaints at once so a change in brush use shows without further input.
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
         /// <summary>
@@ -373,40 +371,40 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public KindOfBrush BrushKind
         {
-            get { return m_BrushKind; }
-            set { m_BrushKind = value; }
+            get { return adx; }
+            set { adx = value; }
         }
         /// <summary>
         /// Specify the HatchStyle property's value in the CEdit object.
         /// </summary>
         public HatchStyle HatchStyle
         {
-            get { return m_HatchStyle; }
-            set { m_HatchStyle = value; }
+            get { return ady; }
+            set { ady = value; }
         }
         /// <summary>
         /// Specify the CustomBrushColor1 property's value in the CEdit object.
         /// </summary>
         public Color CustomBrushColor1
         {
-            get { return m_CustomBrushColor1; }
-            set { m_CustomBrushColor1 = value; }
+            get { return adz; }
+            set { adz = value; }
         }
         /// <summary>
         /// Specify the CustomBrushColor2 property's value in the CEdit object.
         /// </summary>
         public Color CustomBrushColor2
         {
-            get { return m_CustomBrushColor2; }
-            set { m_CustomBrushColor2 = value; }
+            get { return aea; }
+            set { aea = value; }
         }
         /// <summary>
         /// Specify the LinearGradientMode property's value in the CEdit object.
         /// </summary>
         public LinearGradientMode LinearGradientMode
         {
-            get { return m_LinearGradientMode; }
-            set { m_LinearGradientMode = value; }
+            get { return aeb; }
+            set { aeb = value; }
         }
         /// <summary>
         /// Get or set the path and name of the custombrush image file. The Path of the 
@@ -415,8 +413,8 @@ namespace Gartavan.ImageKit.Win
         /// <returns>the path and name of the custombrush image file.</returns>
         public string CustomBrushImageFileName
         {
-            get { return m_CustomBrushImageFileName; }
-            set { m_CustomBrushImageFileName = value; }
+            get { return aec; }
+            set { aec = value; }
         }
         /// <summary>
         /// Specify the kind of the CustomBrush properties' value in the selected object.
@@ -425,9 +423,9 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // The selected-object getters read m_SelectedObject directly with no selection
+                // The selected-object getters read selectedObject directly with no selection
                 // check, while the setters go through CheckSelectedObject.
-                return m_SelectedObject.BrushKind;
+                return selectedObject.BrushKind;
             }
             set
             {
@@ -441,7 +439,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.HatchStyle;
+                return selectedObject.HatchStyle;
             }
             set
             {
@@ -456,7 +454,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor1;
+                return selectedObject.CustomBrushColor1;
             }
             set
             {
@@ -471,7 +469,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor2;
+                return selectedObject.CustomBrushColor2;
             }
             set
             {
@@ -485,7 +483,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor1;
+                return selectedObject.CustomBrushColor1;
             }
             set
             {
@@ -499,7 +497,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.CustomBrushColor2;
+                return selectedObject.CustomBrushColor2;
             }
             set
             {
@@ -513,7 +511,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.LinearGradientMode;
+                return selectedObject.LinearGradientMode;
             }
             set
             {
@@ -530,8 +528,8 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // m_SelectedObjectNumber is 1-based, so 1 is subtracted to index m_EditObjects.
-                string fileName = m_EditObjects[m_SelectedObjectNumber - 1].ImageFileName;
+                // xp is 1-based, so 1 is subtracted to index tx.
+                string fileName = tx[xp - 1].ImageFileName;
 
                 int length = fileName.Length;
                 // If the stored name ends in the 4-character brush image extension, the extension
@@ -544,11 +542,11 @@ namespace Gartavan.ImageKit.Win
                         return Path.GetFileName(fileName.Remove(length - 4));
                     }
                 }
-                return m_SelectedObject.ImageFileName;
+                return selectedObject.ImageFileName;
             }
             set
             {
-                m_ImageSettingMode = 80;
+                ux = 80;
                 this.SetSelectedObjectImage(value);
             }
         }
@@ -668,9 +666,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.BrushKind != brushKind)
+            if (selectedObject.BrushKind != brushKind)
             {
-                m_SelectedObject.BrushKind = brushKind;
+                selectedObject.BrushKind = brushKind;
                 UpdateSelectedObject();
             }
             return true;
@@ -682,9 +680,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.HatchStyle != hatchStyle)
+            if (selectedObject.HatchStyle != hatchStyle)
             {
-                m_SelectedObject.HatchStyle = hatchStyle;
+                selectedObject.HatchStyle = hatchStyle;
                 UpdateSelectedObject();
             }
             return true;
@@ -696,9 +694,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.CustomBrushColor1 != color)
+            if (selectedObject.CustomBrushColor1 != color)
             {
-                m_SelectedObject.CustomBrushColor1 = color;
+                selectedObject.CustomBrushColor1 = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -710,9 +708,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.CustomBrushColor2 != color)
+            if (selectedObject.CustomBrushColor2 != color)
             {
-                m_SelectedObject.CustomBrushColor2 = color;
+                selectedObject.CustomBrushColor2 = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -724,9 +722,9 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.LinearGradientMode != gradientMode)
+            if (selectedObject.LinearGradientMode != gradientMode)
             {
-                m_SelectedObject.LinearGradientMode = gradientMode;
+                selectedObject.LinearGradientMode = gradientMode;
                 UpdateSelectedObject();
             }
             return true;
@@ -764,16 +762,16 @@ namespace Gartavan.ImageKit.Win
                         TextureBrush textureBrush = null;
                         // An index equal to the object count stands for an object not yet added,
                         // so the custom image file is used for it. Lower non-negative indexes
-                        // select m_ListedImages, and a negative index gives null.
-                        if (m_UseCustomBrushImageFile && imageIndex == m_EditObjects.Count)
+                        // select wk, and a negative index gives null.
+                        if (adw && imageIndex == tx.Count)
                         {
-                            textureBrush = new TextureBrush(Image.FromFile(m_CustomBrushImageFileName));
+                            textureBrush = new TextureBrush(Image.FromFile(aec));
                         }
                         else
                         {
                             if (imageIndex >= 0)
                             {
-                                textureBrush = new TextureBrush(m_ListedImages[Convert.ToInt32(imageIndex)].Image);
+                                textureBrush = new TextureBrush(wk[Convert.ToInt32(imageIndex)].Image);
                             }
                             else
                             {
@@ -785,22 +783,22 @@ namespace Gartavan.ImageKit.Win
                         // rendering uses 1:1, and on-screen drawing uses the picture box scales.
                         if (textureBrush != null)
                         {
-                            float w = (float)this.m_PictureBox.hScale;
-                            float w2 = (float)this.m_PictureBox.vScale;
+                            float w = (float)this.tp.ll;
+                            float w2 = (float)this.tp.lm;
                             if (isForTestFillMode)
                             {
-                                if (this.m_PictureBox.ShowImageWithAdimin)
+                                if (this.tp.rn)
                                 {
-                                    w = (w2 = (float)this.m_PictureBox.LayoutScale);
+                                    w = (w2 = (float)(this.tp.ll * this.tp.ro));
                                 }
                                 else
                                 {
-                                    w = (w2 = (float)this.m_PictureBox.m_Kit.AdaptiveZoomPercentage);
+                                    w = (w2 = (float)this.tp.mx.aow);
                                 }
                             }
                             else
                             {
-                                if (m_IsOutputRendering)
+                                if (vx)
                                 {
                                     w = (w2 = 1f);
                                 }
@@ -824,12 +822,12 @@ namespace Gartavan.ImageKit.Win
         /// <returns>true if the designed properties are applied and false for otherwise.</returns>
         public bool DesignedTextEnabled
         {
-            get { return m_DesignedTextEnabled; }
+            get { return aeq; }
             set
             {
-                m_DesignedTextEnabled = value;
+                aeq = value;
                 // This repaints so a change in text styling use shows immediately.
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
         /// <summary>
@@ -837,25 +835,25 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public int TextBorderWidth
         {
-            get { return m_TextBorderWidth; }
-            set { m_TextBorderWidth = value; }
+            get { return aer; }
+            set { aer = value; }
         }
         /// <summary>
         /// Specify the TextBorderColor property in the CEditKit object.
         /// </summary>
         public Color TextBorderColor
         {
-            get { return m_TextBorderColor; }
-            set { m_TextBorderColor = value; }
+            get { return aes; }
+            set { aes = value; }
         }
         /// <summary>
         /// Specify the color opacity(0～100) applied to the border of the text of the CEditKit object.
         /// </summary>
         public int TextBorderColorOpacity
         {
-            get { return m_TextBorderColorOpacity; }
+            get { return aet; }
             // Opacity is clamped to 0..100, so -5 becomes 0 and 150 becomes 100.
-            set { m_TextBorderColorOpacity = value < 0 ? 0 : (value > 100 ? 100 : value); }
+            set { aet = value < 0 ? 0 : (value > 100 ? 100 : value); }
         }
         /// <summary>
         /// Specify the TextShadowColor property in the CEditKit object.
@@ -864,11 +862,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextShadowColor;
+                return aeu;
             }
             set
             {
-                m_TextShadowColor = value;
+                aeu = value;
             }
         }
         /// <summary>
@@ -878,11 +876,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextShadowColorOpacity;
+                return aev;
             }
             set
             {
-                m_TextShadowColorOpacity = value < 0 ? 0 : (value > 100 ? 100 : value);
+                aev = value < 0 ? 0 : (value > 100 ? 100 : value);
             }
         }
         /// <summary>
@@ -890,17 +888,17 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public int TextShadowOffsetX
         {
-            get { return m_TextShadowOffsetX; }
+            get { return aew; }
             // Negative offsets become 0, so the shadow is never placed up or left of the text.
-            set { m_TextShadowOffsetX = (value < 0 ? 0 : value); }
+            set { aew = (value < 0 ? 0 : value); }
         }
         /// <summary>
         /// Specify the TextShadowOffsetY property in the CEditorKit object.
         /// </summary>
         public int TextShadowOffsetY
         {
-            get { return m_TextShadowOffsetY; }
-            set { m_TextShadowOffsetY = value < 0 ? 0 : value; }
+            get { return aex; }
+            set { aex = value < 0 ? 0 : value; }
         }
         /// <summary>
         /// Specify the TextShadowBlur property in the CEditorKit object.
@@ -909,7 +907,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextShadowBlur;
+                return afa;
             }
             set
             {
@@ -918,11 +916,11 @@ namespace Gartavan.ImageKit.Win
                 // offsets of 0 any blur becomes 0.
                 if (value < 0)
                 {
-                    m_TextShadowBlur = 0;
+                    afa = 0;
                 }
                 else
                 {
-                    m_TextShadowBlur = value > Math.Min(m_TextShadowOffsetX, m_TextShadowOffsetY) ? Math.Min(m_TextShadowOffsetX, m_TextShadowOffsetY) : value;
+                    afa = value > Math.Min(aew, aex) ? Math.Min(aew, aex) : value;
                 }
             }
         }
@@ -933,11 +931,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_ForeColor2;
+                return aey;
             }
             set
             {
-                m_ForeColor2 = value;
+                aey = value;
             }
         }
         /// <summary>
@@ -947,11 +945,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_TextLinearGradientMode;
+                return aez;
             }
             set
             {
-                m_TextLinearGradientMode = value;
+                aez = value;
             }
         }
         /// <summary>
@@ -961,7 +959,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextBorderWidth;
+                return selectedObject.TextBorderWidth;
             }
             set
             {
@@ -975,7 +973,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextBorderColor;
+                return selectedObject.TextBorderColor;
             }
             set
             {
@@ -989,7 +987,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextBorderColorOpacity;
+                return selectedObject.TextBorderColorOpacity;
             }
             set
             {
@@ -1003,7 +1001,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowColor;
+                return selectedObject.TextShadowColor;
             }
             set
             {
@@ -1017,7 +1015,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowColorOpacity;
+                return selectedObject.TextShadowColorOpacity;
             }
             set
             {
@@ -1031,7 +1029,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowOffsetX;
+                return selectedObject.TextShadowOffsetX;
             }
             set
             {
@@ -1045,7 +1043,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowOffsetY;
+                return selectedObject.TextShadowOffsetY;
             }
             set
             {
@@ -1059,7 +1057,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextShadowBlur;
+                return selectedObject.TextShadowBlur;
             }
             set
             {
@@ -1073,7 +1071,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.ForeColor2;
+                return selectedObject.ForeColor2;
             }
             set
             {
@@ -1087,7 +1085,7 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return m_SelectedObject.TextLinearGradientMode;
+                return selectedObject.TextLinearGradientMode;
             }
             set
             {
@@ -1243,7 +1241,7 @@ namespace Gartavan.ImageKit.Win
             set
             {
                 m_HideTextShadow = value;
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
         /// <summary>
@@ -1258,7 +1256,7 @@ namespace Gartavan.ImageKit.Win
             set
             {
                 m_HideTextShadow = value;
-                this.m_PictureBox.Refresh();
+                this.tp.Refresh();
             }
         }
 
@@ -1352,13 +1350,13 @@ namespace Gartavan.ImageKit.Win
             }
             // Text styling applies only to text and stamp objects. Any other kind sets LastError
             // and leaves the object and the undo state untouched.
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextBorderWidth != width)
+            if (selectedObject.TextBorderWidth != width)
             {
                 // The clamp to 0 sits inside the change check, so a negative width is compared
                 // before it is clamped.
@@ -1366,7 +1364,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     width = 0;
                 }
-                m_SelectedObject.TextBorderWidth = width;
+                selectedObject.TextBorderWidth = width;
                 UpdateSelectedObject();
             }
             return true;
@@ -1377,15 +1375,15 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextBorderColor != color)
+            if (selectedObject.TextBorderColor != color)
             {
-                m_SelectedObject.TextBorderColor = color;
+                selectedObject.TextBorderColor = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -1396,13 +1394,13 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextBorderColorOpacity != opacity)
+            if (selectedObject.TextBorderColorOpacity != opacity)
             {
                 // Opacity is clamped to 0..100 after the change check, in the same way as the
                 // TextBorderColorOpacity property.
@@ -1417,7 +1415,7 @@ namespace Gartavan.ImageKit.Win
                         opacity = 100;
                     }
                 }
-                m_SelectedObject.TextBorderColorOpacity = opacity;
+                selectedObject.TextBorderColorOpacity = opacity;
                 UpdateSelectedObject();
             }
             return true;
@@ -1428,15 +1426,15 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowColor != color)
+            if (selectedObject.TextShadowColor != color)
             {
-                m_SelectedObject.TextShadowColor = color;
+                selectedObject.TextShadowColor = color;
                 UpdateSelectedObject();
             }
             return true;
@@ -1447,13 +1445,13 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowColorOpacity != opacity)
+            if (selectedObject.TextShadowColorOpacity != opacity)
             {
                 if (opacity < 0)
                 {
@@ -1466,7 +1464,7 @@ namespace Gartavan.ImageKit.Win
                         opacity = 100;
                     }
                 }
-                m_SelectedObject.TextShadowColorOpacity = opacity;
+                selectedObject.TextShadowColorOpacity = opacity;
                 UpdateSelectedObject();
             }
             return true;
@@ -1477,13 +1475,13 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowOffsetX != offset)
+            if (selectedObject.TextShadowOffsetX != offset)
             {
                 // Negative offsets are stored as 0, matching the TextShadowOffsetX property. The
                 // blur of the selected object is not re-capped here.
@@ -1491,7 +1489,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     offset = 0;
                 }
-                m_SelectedObject.TextShadowOffsetX = offset;
+                selectedObject.TextShadowOffsetX = offset;
                 UpdateSelectedObject();
             }
             return true;
@@ -1502,19 +1500,19 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.TextShadowOffsetY != offset)
+            if (selectedObject.TextShadowOffsetY != offset)
             {
                 if (offset < 0)
                 {
                     offset = 0;
                 }
-                m_SelectedObject.TextShadowOffsetY = offset;
+                selectedObject.TextShadowOffsetY = offset;
                 UpdateSelectedObject();
             }
             return true;
@@ -1525,15 +1523,15 @@ namespace Gartavan.ImageKit.Win
             {
                 return false;
             }
-            if (m_SelectedObject.Kind != KindOfEdit.Text && m_SelectedObject.Kind != KindOfEdit.Stamp)
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
             {
-                this.m_PictureBox.LastError = Error.CannotPerformThisOperation;
+                this.tp.ou = Error.CannotPerformThisOperation;
                 return false;
             }
             SaveUndoState();
-            if (m_SelectedObject.ForeColor2 != color)
+            if (selectedObject.ForeColor2 != color)
             {
-                m_SelectedObject.ForeColor2 = color;
+                selectedObject.ForeColor2 = color;
                 UpdateSelectedObject();
             }
             return true;

@@ -31,6 +31,7 @@ namespace Gartavan.ImageKit.Win
 		public event EventHandler AnnotationChanged;
 		public event EventHandler SelectionChanged;
 		public event EventHandler TextBoxClick;
+		public event EventHandler UndoLimitChanged;
 
 		internal void CallEditKindChanged(EventArgs e) { if (EditKindChanged != null) EditKindChanged(this, e); }
 		internal void CallSelectOnClickChanged(EventArgs e) { if (SelectOnClickChanged != null) SelectOnClickChanged(this, e); }
@@ -57,6 +58,7 @@ namespace Gartavan.ImageKit.Win
 		internal void __n4e07408562bedb8b60ce05c1(EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
 
 		internal void sw(EventArgs e) { __n6b86b273ff34fce19d6b804e(e); }
+		internal void OnUndoLimitChanged(EventArgs e) { if (UndoLimitChanged != null) UndoLimitChanged(this, e); }
 		internal void sv(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
 
 		/// <summary>
@@ -84,5 +86,15 @@ namespace Gartavan.ImageKit.Win
 		internal double m_dyRatio { get { return lm; } }
 		internal double m_dSpinRatio { get { return ro; } }
 		internal CPanWindow m_g_jnFrame { get { return mx; } }
+
+		/// <summary>
+		/// File-type check of the property dialogs: mu.ame.GetImageFileType(path, 0).
+		/// </summary>
+		internal CFile mu { get { return file; } }
+
+		/// <summary>
+		/// Effect object the annotation burn-in crops and converts with.
+		/// </summary>
+		internal CEffect mt { get { return effect; } }
 	}
 }

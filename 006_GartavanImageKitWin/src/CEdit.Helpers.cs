@@ -1,0 +1,486 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace Gartavan.ImageKit.Win
+{
+    /// <summary>
+    /// Helpers that the editor files call and that no file writes, written from their callers.
+    /// </summary>
+    public partial class CEdit
+    {
+        #region selected-object guard trio (CEdit.4, CEdit.24; CEdit.23 names them CheckSelectedObject, SaveUndoState, UpdateSelectedObject)
+
+        /// <summary>
+        /// True when editing is on and an object is selected. No editing active is not an error, so
+        /// the status is left as success.
+        /// </summary>
+        private bool D()
+        {
+            tp.ou = Error.Success;
+            return wp && xp > 0 && xp <= tx.Count;
+        }
+
+        /// <summary>
+        /// Saves the undo state, then loads the selected object's angle and points into the working
+        /// fields the setters change.
+        /// </summary>
+        private void I()
+        {
+            q();
+            SetEditKind();
+        }
+
+        /// <summary>
+        /// Commits the changed selected object and redraws it.
+        /// </summary>
+        private void j()
+        {
+            EditObjectChanged();
+        }
+
+        private bool CheckSelectedObject() { return D(); }
+        private void SaveUndoState() { I(); }
+        private void UpdateSelectedObject() { j(); }
+
+        #endregion
+
+        /// <summary>
+        /// Commits the selected object (one-based index) from the working fields.
+        /// </summary>
+        private void brg(int index) { EndDraw(index); }
+
+        #region CEdit.cs context menu (twelve edit items, three crop items)
+
+        /// <summary>Item 0: select all objects.</summary>
+        private void CtxtRedTopMenu(object sender, EventArgs e) { SelectAllObjects(); }
+        private void CtxtRedraw(object sender, EventArgs e) { tp.Refresh(); }
+        private void CtxtCopyAll(object sender, EventArgs e)
+        {
+            SelectAllObjects();
+            CopySelectedObjects();
+        }
+        private void CtxtClearAll(object sender, EventArgs e) { ClearAllObjects(); }
+        private void CtxtDelete(object sender, EventArgs e) { DeleteSelectedObjects(); }
+        private void CtxtCut(object sender, EventArgs e) { CutSelectedObjects(); }
+        private void CtxtCopy(object sender, EventArgs e) { CopySelectedObjects(); }
+        /// <summary>Pastes at the point where the menu was opened (as CEdit.20's paste handler).</summary>
+        private void CtxtPaste(object sender, EventArgs e) { K(sender, e); }
+        private void CtxtUndo(object sender, EventArgs e) { Undo(); }
+        private void CtxtRedo(object sender, EventArgs e) { Redo(); }
+        private void CtxtProperty(object sender, EventArgs e) { ShowPropertyDialog(); }
+        /// <summary>Ends the polyline or polygon being drawn.</summary>
+        private void CtxtEnd(object sender, EventArgs e) { CtxtDrawFinish(); }
+
+        private void CtxtResetCrop(object sender, EventArgs e) { ResetCrop(); }
+        /// <summary>Cuts the image to the crop rectangle, then ends cropping.</summary>
+        private void CtxtApplyCrop(object sender, EventArgs e)
+        {
+            Rectangle rect = Rectangle.FromLTRB(Math.Min(tp.X, tp.Y), Math.Min(tp.y, tp.z), Math.Max(tp.X, tp.Y), Math.Max(tp.y, tp.z));
+            if (rect.Width > 0 && rect.Height > 0)
+            {
+                tp.mt.Rect = rect;
+                tp.mt.CutRectImage();
+            }
+            ResetCrop();
+            tp.Refresh();
+        }
+        private void CtxtEndCrop(object sender, EventArgs e)
+        {
+            ResetCrop();
+            tp.Refresh();
+        }
+
+        /// <summary>
+        /// Finishes the polyline or polygon in progress: two or more collected points become an
+        /// object, then the collected points are dropped.
+        /// </summary>
+        private void CtxtDrawFinish()
+        {
+            if (vy && ty.Count >= 2 && (wq == KindOfEdit.Polyline || wq == KindOfEdit.Polygon))
+            {
+                AddLineObject(null, wq);
+            }
+            ClearDrawPoints();
+        }
+
+        #endregion
+
+        #region reset routines of CEdit.cs
+
+        /// <summary>
+        /// The dialog flags start on: every Dialog*Visible/Enabled item of the property dialogs is
+        /// shown and editable.
+        /// </summary>
+        private void DefaultPropertyValues()
+        {
+            V = w = W = x = X = y = true;
+            aaa = aab = aac = aad = zh = zj = zk = zl = zm = zn = zp = zq = zt = Y = Z = z = true;
+            m_DialogBrushKindEnabled = true;
+            m_DialogBrushKindVisible = true;
+            m_DialogCustomBrushColor1Enabled = true;
+            m_DialogCustomBrushColor1Visible = true;
+            m_DialogCustomBrushColor2Enabled = true;
+            m_DialogCustomBrushColor2Visible = true;
+            m_DialogCustomBrushImageFileNameEnabled = true;
+            m_DialogCustomBrushImageFileNameVisible = true;
+            m_DialogCustomBrushVisible = true;
+            m_DialogDesignedTextVisible = true;
+            m_DialogForeColor2Enabled = true;
+            m_DialogForeColor2Visible = true;
+            m_DialogHatchStyleEnabled = true;
+            m_DialogHatchStyleVisible = true;
+            m_DialogLinearGradientModeEnabled = true;
+            m_DialogLinearGradientModeVisible = true;
+            m_DialogTextBorderColorEnabled = true;
+            m_DialogTextBorderColorVisible = true;
+            m_DialogTextBorderWidthEnabled = true;
+            m_DialogTextBorderWidthVisible = true;
+            m_DialogTextLinearGradientModeEnabled = true;
+            m_DialogTextLinearGradientModeVisible = true;
+            m_DialogTextShadowColorEnabled = true;
+            m_DialogTextShadowColorVisible = true;
+            m_DialogTextShadowOffsetEnabled = true;
+            m_DialogTextShadowOffsetVisible = true;
+            _DialogAngleEnabled = true;
+            _DialogAngleVisible = true;
+            _DialogAspectRatioEnabled = true;
+            _DialogAspectRatioVisible = true;
+            _DialogBackColorEnabled = true;
+            _DialogBackColorOpacityEnabled = true;
+            _DialogBackColorOpacityVisible = true;
+            _DialogBackColorVisible = true;
+            _DialogBorderColorEnabled = true;
+            _DialogBorderColorOpacityEnabled = true;
+            _DialogBorderColorOpacityVisible = true;
+            _DialogBorderColorVisible = true;
+            _DialogBorderEnabled = true;
+            _DialogBorderShapeEnabled = true;
+            _DialogBorderShapeVisible = true;
+            _DialogBorderVisible = true;
+            _DialogClosePenLineEnabled = true;
+            _DialogClosePenLineVisible = true;
+            _DialogDashStyleEnabled = true;
+            _DialogDashStyleVisible = true;
+            _DialogDoubleLineEnabled = true;
+            _DialogDoubleLineVisible = true;
+            _DialogEndArrowCapEnabled = true;
+            _DialogEndArrowCapFilledEnabled = true;
+            _DialogEndArrowCapFilledVisible = true;
+            _DialogEndArrowCapSizeEnabled = true;
+            _DialogEndArrowCapSizeVisible = true;
+            _DialogEndArrowCapVisible = true;
+            _DialogEndLineCapEnabled = true;
+            _DialogEndLineCapVisible = true;
+            _DialogFillEnabled = true;
+            _DialogFillVisible = true;
+            _DialogFontBoldEnabled = true;
+            _DialogFontBoldVisible = true;
+            _DialogFontItalicEnabled = true;
+            _DialogFontItalicVisible = true;
+            _DialogFontNameEnabled = true;
+            _DialogFontNameVisible = true;
+            _DialogFontSizeEnabled = true;
+            _DialogFontSizeVisible = true;
+            _DialogFontStrikeoutEnabled = true;
+            _DialogFontStrikeoutVisible = true;
+            _DialogFontUnderlineEnabled = true;
+            _DialogFontUnderlineVisible = true;
+            _DialogForeColorEnabled = true;
+            _DialogForeColorOpacityEnabled = true;
+            _DialogForeColorOpacityVisible = true;
+            _DialogForeColorVisible = true;
+            _DialogImageFileNameEnabled = true;
+            _DialogImageFileNameVisible = true;
+            _DialogLineJoinEnabled = true;
+            _DialogLineJoinVisible = true;
+            _DialogNotesEnabled = true;
+            _DialogNotesVisible = true;
+            _DialogPenWidthEnabled = true;
+            _DialogPenWidthVisible = true;
+            _DialogRefinePasteImageEnabled = true;
+            _DialogRefinePasteImageVisible = true;
+            _DialogRightToLeftEnabled = true;
+            _DialogRightToLeftVisible = true;
+            _DialogRoundRectangleRadiusEnabled = true;
+            _DialogRoundRectangleRadiusVisible = true;
+            _DialogStartArrowCapEnabled = true;
+            _DialogStartArrowCapFilledEnabled = true;
+            _DialogStartArrowCapFilledVisible = true;
+            _DialogStartArrowCapSizeEnabled = true;
+            _DialogStartArrowCapSizeVisible = true;
+            _DialogStartArrowCapVisible = true;
+            _DialogStartLineCapEnabled = true;
+            _DialogStartLineCapVisible = true;
+            _DialogTextAlignEnabled = true;
+            _DialogTextAlignVisible = true;
+            _DialogTextEnabled = true;
+            _DialogTextVisible = true;
+            _DialogVerticalTextEnabled = true;
+            _DialogVerticalTextVisible = true;
+            _DialogWordWrapEnabled = true;
+            _DialogWordWrapVisible = true;
+        }
+
+        /// <summary>Drops the copied objects (the clipboard file and the clipboard).</summary>
+        private void ClearCopied() { ClearCopiedObjects(); }
+
+        private void ResetUndoRedo()
+        {
+            wh.Clear();
+            wh.TrimExcess();
+            wi.Clear();
+            wi.TrimExcess();
+            adh.Clear();
+            adi.Clear();
+        }
+
+        /// <summary>Empties every object, image, point and undo list.</summary>
+        private void ClearEditData()
+        {
+            if (editObjects != null) editObjects.Clear();
+            if (imageList != null) imageList.Clear();
+            if (thumbList != null) thumbList.Clear();
+            if (tempCurvePoints != null) tempCurvePoints.Clear();
+            if (curvePointsList != null) curvePointsList.Clear();
+            if (multiSelected != null) multiSelected.Clear();
+            if (undoStack != null) ResetUndoRedo();
+            adg.Clear();
+            xp = 0;
+        }
+
+        /// <summary>Deletes the temporary annotation file used for copy and paste.</summary>
+        private void deleteEditTempBmp()
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(wg) && System.IO.File.Exists(wg)) System.IO.File.Delete(wg);
+            }
+            catch
+            {
+            }
+        }
+
+        private void ResetCrop()
+        {
+            if (_ik.cropController != null) _ik.cropController.ResetCropState();
+        }
+
+        #endregion
+
+        /// <summary>Clears the multi-selection and its per-object flags.</summary>
+        private void l()
+        {
+            ur.Clear();
+            ur.TrimExcess();
+            if (us != null) Array.Clear(us, 0, us.Length);
+        }
+
+        /// <summary>
+        /// Builds the preview object aca for the shape being drawn from the current drawing
+        /// settings.
+        /// </summary>
+        private void N()
+        {
+            EDIT_OBJECT eo = default(EDIT_OBJECT);
+            eo.Kind = wq;
+            eo.DrawPoints = ty.ToArray();
+            eo.PenWidth = wr;
+            eo.Fill = ws;
+            eo.ForeColor = wt;
+            eo.BackColor = wu;
+            eo.ForeColorOpacity = xt;
+            eo.BackColorOpacity = xu;
+            eo.DoubleLine = xa;
+            eo.DashStyle = ya;
+            eo.DashPattern = abv;
+            eo.StartLineCap = yc;
+            eo.EndLineCap = yd;
+            eo.LineJoin = ye;
+            eo.Text = xf;
+            eo.FontName = xi;
+            eo.FontSize = xj;
+            eo.FontBold = xg;
+            eo.FontItalic = xh;
+            eo.FontStrikeout = xk;
+            eo.FontUnderline = xl;
+            eo.WordWrap = xm;
+            eo.Border = xn;
+            eo.BorderColor = xo;
+            eo.BorderShape = xw;
+            eo.TextAlign = align;
+            eo.ImageFileName = xb;
+            eo.AspectRatio = xe;
+            eo.BrushKind = adx;
+            eo.HatchStyle = ady;
+            eo.CustomBrushColor1 = adz;
+            eo.CustomBrushColor2 = aea;
+            eo.LinearGradientMode = aeb;
+            eo.Angle = 0;
+            aca = eo;
+        }
+
+        /// <summary>Commits the moved or rotated points of the group (CEdit.19 Draw).</summary>
+        private void r() { Draw(); }
+
+        /// <summary>
+        /// End point for a box whose shape follows its content: an image keeping its aspect ratio
+        /// or unwrapped text. The width from left to right is kept; the height follows the ratio
+        /// of the previous points' box.
+        /// </summary>
+        private Point agr(Point[] previous, int left, int right, int top, int bottom)
+        {
+            int minX = 0, maxX = 0, minY = 0, maxY = 0;
+            GetBounds(previous, ref minX, ref maxX, ref minY, ref maxY);
+            if (maxX - minX == 0) return new Point(right, bottom);
+            double ratio = (maxY - minY) * 1d / (maxX - minX);
+            return new Point(right, top + Convert.ToInt32((right - left) * ratio));
+        }
+
+        /// <summary>
+        /// Sets the font size of the selected unwrapped text so that its line is textLength image
+        /// pixels long.
+        /// </summary>
+        private void agr(double textLength)
+        {
+            if (string.IsNullOrEmpty(selectedObject.Text) || selectedObject.FontSize <= 0) return;
+            using (Graphics g = tp.CreateGraphics())
+            using (Font font = GetCustomFont(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontUnderline, selectedObject.FontStrikeout, 1))
+            {
+                SizeF size = g.MeasureString(selectedObject.Text, font);
+                if (size.Width > 0) selectedObject.FontSize = (float)(selectedObject.FontSize * textLength / size.Width);
+            }
+        }
+
+        #region CEdit.2's setters of the selected object's style (each forwards to its CEdit.4 setter)
+
+        private void Annotation_Backcolor_Image(int v) { SetSelectedObjectBackColorOpacity(v); }
+        private void Annotation_Forecolor_Image(int v) { SetSelectedObjectColorOpacity(v); }
+        private void Annotation_DrawingLineStyle_Image(DashStyle v) { SetDashStyle(v); }
+        private void Annotation_DrawingLineStyle_Image(float[] v) { SetDashPattern(v); }
+        private void Annotation_DrawingLineStyle_Image(LineCap v) { SetStartLineCap(v); }
+        private void Annotation_Forecolor_Image(LineCap v) { SetEndLineCap(v); }
+        private void Annotation_DrawingLineStyle_Image(LineJoin v) { SetLineJoin(v); }
+        private void Annotation_Backcolor_Image(bool v) { SetStartArrowCap(v); }
+        private void Annotation_Linewidth_Image(bool v) { SetStartArrowCapFilled(v); }
+        private void Annotation_Linewidth_Image(int v) { SetStartArrowCapSize(v); }
+        private void Annotation_Angle_Image(bool v) { SetEndArrowCap(v); }
+        private void Annotation_RoundNess_Image(bool v) { SetEndArrowCapFilled(v); }
+        private void Annotation_Angle_Image(int v) { SetEndArrowCapSize(v); }
+        private void Annotation_1st_Pen_Image(bool v) { SetClosePenLine(v); }
+        private void Annotation_RoundNess_Image(int v) { SetRoundRectangleRadius(v); }
+        private void Annotation_Fontsize_Image(int v) { SetBorderColorOpacity(v); }
+        private void Annotation_DrawingLineStyle_Image(Align v) { SetTextAlign(v); }
+        private void Annotation_DrawingLineStyle_Image(Shape v) { SetBorderShape(v); }
+        private void Annotation_EndArrowCap_Image(string v) { SetNotes(v); }
+
+        #endregion
+
+        #region CEdit.2's selection refresh
+
+        /// <summary>
+        /// Makes the object xp (one-based) the selected object: loads it into the working fields
+        /// and the selection list.
+        /// </summary>
+        private void Annotation_Forecolor_Rect(Graphics g, bool drawOnly)
+        {
+            if (xp < 1 || xp > tx.Count) return;
+            SetContextParameters();
+            ur.Clear();
+            ur.Add(xp - 1);
+            tp.Refresh();
+        }
+
+        /// <summary>Loads every selected object of the multi-selection; the last one becomes xp.</summary>
+        private void Annotation_1st_Pen_Rect(Graphics g, bool drawOnly)
+        {
+            if (ur.Count == 0) return;
+            xp = ur[ur.Count - 1] + 1;
+            SetContextParameters();
+            tp.Refresh();
+        }
+
+        private void RefreshInfo() { SetContextParameters(); }
+        private void Update_Info_IfNoClickActive() { if (xp > 0) SetContextParameters(); }
+        private void Refresh_Info_IfNoClickActive() { if (!_IfClickActive) J(); }
+        private void RefreshSelectedObjectInfo()
+        {
+            if (xp > 0 && xp <= tx.Count) SetContextParameters();
+            else J();
+        }
+
+        /// <summary>Forgets the position of the last paste.</summary>
+        private void ResetPasteState()
+        {
+            mouseBlockPoint = Point.Empty;
+            _PastePoint = Point.Empty;
+        }
+
+        #endregion
+
+        /// <summary>CEdit.6's font: GetCustomFont with strikeout and underline in its own order.</summary>
+        private Font CreateScaledFont(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double scale)
+        {
+            return GetCustomFont(family, size, bold, italic, underline, strikeout, scale);
+        }
+
+        #region CEdit.23's missing setters of the selected text
+
+        /// <summary>
+        /// Sets the shadow blur of the selected text or stamp, capped like TextShadowBlur by the
+        /// smaller of the object's two shadow offsets.
+        /// </summary>
+        private bool SetSelectedTextShadowBlur(int blur)
+        {
+            if (!CheckSelectedObject())
+            {
+                return false;
+            }
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
+            {
+                this.tp.ou = Error.CannotPerformThisOperation;
+                return false;
+            }
+            SaveUndoState();
+            int cap = Math.Min(selectedObject.TextShadowOffsetX, selectedObject.TextShadowOffsetY);
+            if (blur < 0) blur = 0;
+            if (blur > cap) blur = cap;
+            if (selectedObject.TextShadowBlur != blur)
+            {
+                selectedObject.TextShadowBlur = blur;
+                UpdateSelectedObject();
+            }
+            return true;
+        }
+
+        private bool SetSelectedTextLinearGradientMode(LinearGradientMode mode)
+        {
+            if (!CheckSelectedObject())
+            {
+                return false;
+            }
+            if (selectedObject.Kind != KindOfEdit.Text && selectedObject.Kind != KindOfEdit.Stamp)
+            {
+                this.tp.ou = Error.CannotPerformThisOperation;
+                return false;
+            }
+            SaveUndoState();
+            if (selectedObject.TextLinearGradientMode != mode)
+            {
+                selectedObject.TextLinearGradientMode = mode;
+                UpdateSelectedObject();
+            }
+            return true;
+        }
+
+        /// <summary>Ends the fan preview before the fan's real lines are added.</summary>
+        private void ClearPreviewLines()
+        {
+            m_FanPreviewing = false;
+        }
+
+        #endregion
+    }
+}
