@@ -821,6 +821,8 @@ static int ds_entry(app_t *a, int k, uint32_t dg, uint16_t dat, uint16_t msg, vo
         if (msg != MSG_SET) break;
         if (f->Format != TWFF_BMP || !memchr(f->FileName, 0, sizeof f->FileName) || !f->FileName[0]) { ds->cc = CC_BADVALUE; return RC_FAILURE; }
         ds->file = *f;
+        /* The file names come from Windows code: its folder separator is this system's '/'. */
+        for (char *c = ds->file.FileName; *c; c++) if (*c == '\\') *c = '/';
         return RC_SUCCESS;
     }
     case DG_CONTROL << 16 | DAT_CUSTOMDSDATA:

@@ -53,8 +53,7 @@ namespace ScanAppTests
         /// ScanStart's scan half runs here: the stand-in's four pages are transferred as files into the scanner
         /// folder, named as the copy step parses them. The copy step (bitmaps to JPEG cards) cannot load under Mono:
         /// it sorts with Main.FileNoComparer, nested in the WPF main window, so the call ends with
-        /// PresentationFramework missing. (The stand-in writes each page to the path it is given verbatim: the
-        /// backslash path lands in the current folder, so the scanner folder holds the files 005 created empty.)
+        /// PresentationFramework missing.
         /// </summary>
         [Fact]
         public void ScanStartScansThePagesIntoTheScannerFolder()
@@ -69,6 +68,7 @@ namespace ScanAppTests
 
             string[] scanned = Directory.GetFiles(ScanAppEnv.AllUser + "/Scanner", "*.bmp").OrderBy(f => f).ToArray();
             Assert.Equal(new[] { 1, 2, 3, 4 }, scanned.Select(f => int.Parse(Path.GetFileNameWithoutExtension(f).Split('_')[1])));
+            Assert.All(scanned, f => Assert.True(new FileInfo(f).Length > 0, f));
         }
 
         static byte[] Ppm(int width, int height)
