@@ -97,7 +97,7 @@ namespace Gartavan.ImageKit.Win
         /// Finishes the polyline or polygon in progress: two or more collected points become an
         /// object, then the collected points are dropped.
         /// </summary>
-        private void CtxtDrawFinish()
+        internal void CtxtDrawFinish()
         {
             if (vy && ty.Count >= 2 && (wq == KindOfEdit.Polyline || wq == KindOfEdit.Polygon))
             {
@@ -112,10 +112,16 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// The dialog flags start on: every Dialog*Visible/Enabled item of the property dialogs is
-        /// shown and editable.
+        /// shown and editable. The drawing modes (multi-lines, fan lines, custom brush, designed
+        /// text, kept ratio, embed selected only, delete after embed) and the pending-operation
+        /// flags start off; the brush image file, notes and text start empty.
         /// </summary>
         private void DefaultPropertyValues()
         {
+            acu = adk = adw = aeq = ach = acj = ack = false;
+            acq = acy = acz = adl = adm = ago = aft = afq = afs = afx = ade = abx = adc = adf = false;
+            aec = string.Empty;
+            abq = string.Empty;
             V = w = W = x = X = y = true;
             aaa = aab = aac = aad = zh = zj = zk = zl = zm = zn = zp = zq = zt = Y = Z = z = true;
             m_DialogBrushKindEnabled = true;
@@ -381,13 +387,19 @@ namespace Gartavan.ImageKit.Win
         #region CEdit.2's selection refresh
 
         /// <summary>
-        /// Makes the object xp (one-based) the selected object: loads it into the working fields
-        /// and the selection list.
+        /// Makes the object xp (one-based) the selected object: loads it into the working fields,
+        /// its box into ub..ue and the selection list.
         /// </summary>
         private void Annotation_Forecolor_Rect(Graphics g, bool drawOnly)
         {
             if (xp < 1 || xp > tx.Count) return;
             SetContextParameters();
+            int left = 0, right = 0, top = 0, bottom = 0;
+            GetBounds(tx[xp - 1].DrawPoints, ref left, ref right, ref top, ref bottom);
+            ub = left;
+            uc = right;
+            ud = top;
+            ue = bottom;
             ur.Clear();
             ur.Add(xp - 1);
             tp.Refresh();
@@ -482,5 +494,20 @@ namespace Gartavan.ImageKit.Win
         }
 
         #endregion
+
+        /// <summary>
+        /// Recomputes the selection frame of the selected object (xp) as the burn-in does, so the
+        /// control can pick the move, resize or rotate action under the pointer.
+        /// </summary>
+        internal void UpdateSelectionFrame()
+        {
+            if (xp < 1 || xp > tx.Count) return;
+            int index = xp - 1;
+            if (brm(tx[index].Kind))
+            {
+                agz(index);
+            }
+            agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
+        }
     }
 }
