@@ -331,7 +331,8 @@ namespace Gartavan.ImageKit.Win
         private Point _PastePoint, _PanelOffset;
         private float _DragAngle;
         private double _DragRatio;
-        private string _Bmpfile;
+        /// <summary>The image file PasteImage hands to AddShapeObject, which reads it as xb.</summary>
+        private string _Bmpfile { get { return xb; } set { xb = value; } }
         /// <summary>File name of the copy-and-paste annotation file in the temporary folder.</summary>
         private string _EditTempFile = "ikedit.tmp";
         private List<EDIT_OBJECT> _TempNotes, _TempNotesBackup;

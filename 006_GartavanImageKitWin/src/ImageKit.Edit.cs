@@ -25,6 +25,7 @@ namespace Gartavan.ImageKit.Win
 					MouseMove += new MouseEventHandler(EditMouseMove);
 					MouseUp += new MouseEventHandler(EditMouseUp);
 					DoubleClick += new EventHandler(EditDoubleClick);
+					KeyDown += new KeyEventHandler(EditKeyDown);
 				}
 				return edit;
 			}
@@ -42,6 +43,7 @@ namespace Gartavan.ImageKit.Win
 			if (edit == null || !edit.EditEnabled || ow == null) return;
 			edit.ags(e.Graphics, false);
 			if (editDrawing || edit.vy || edit.uy) edit.brk(e.Graphics, false);
+			if (edit.vz) edit.agr(e.Graphics, edit.wq, false);
 			if (edit.wq == KindOfEdit.MultiSelect) edit.agv(e.Graphics, false);
 		}
 
@@ -56,7 +58,7 @@ namespace Gartavan.ImageKit.Win
 		internal void CallEditKindChanged(EventArgs e) { if (EditKindChanged != null) EditKindChanged(this, e); }
 		internal void CallSelectOnClickChanged(EventArgs e) { if (SelectOnClickChanged != null) SelectOnClickChanged(this, e); }
 
-		#region mouse input of the editor
+		#region mouse and key input of the editor
 
 		/// <summary>
 		/// True while the left button draws a new object (set on press, ended on release).
@@ -95,6 +97,13 @@ namespace Gartavan.ImageKit.Win
 				ed.ty.Add(p);
 				ed.ub = ed.uc = p.X;
 				ed.ud = ed.ue = p.Y;
+			}
+			else if (kind == KindOfEdit.Text || kind == KindOfEdit.Stamp)
+			{
+				// A press opens the in-place text box at the point (a drag sizes it); the next
+				// press outside the box stores the typed text as an object and closes the box.
+				if (ed.wb != null) { ed.xf = ed.wb.Text; ed.AddTextObject(); if (ed.wb != null) ed.ResetEditState(); }
+				else { ed.ub = ed.uc = p.X; ed.ud = ed.ue = p.Y; ed.vz = ed.wa = true; ed.O(); }
 			}
 			else
 			{
@@ -140,6 +149,11 @@ namespace Gartavan.ImageKit.Win
 				if (ed.wq == KindOfEdit.Pen) ed.ty.Add(p);
 				else if (ed.ty.Count > 1) ed.ty[1] = p;
 				else ed.ty.Add(p);
+				ed.uc = p.X;
+				ed.ue = p.Y;
+			}
+			else if (ed.vz && ed.wb != null)
+			{
 				ed.uc = p.X;
 				ed.ue = p.Y;
 			}
@@ -190,6 +204,28 @@ namespace Gartavan.ImageKit.Win
 			if (!EditActive) return;
 			if (edit.wq == KindOfEdit.Polyline || edit.wq == KindOfEdit.Polygon) edit.ty.RemoveAt(edit.ty.Count - 1);
 			edit.CtxtDrawFinish();
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Keys while editing reach the editor's commands of its context menu: Delete, Ctrl+X/C/V
+		/// cut, copy and paste, Ctrl+Z/Y undo and redo, Ctrl+A selects all, Escape deselects.
+		/// </summary>
+		private void EditKeyDown(object sender, KeyEventArgs e)
+		{
+			if (!EditActive) return;
+			switch (e.KeyData)
+			{
+				case Keys.Delete: edit.DeleteSelectedObjects(); break;
+				case Keys.Control | Keys.X: edit.CutSelectedObjects(); break;
+				case Keys.Control | Keys.C: edit.CopySelectedObjects(); break;
+				case Keys.Control | Keys.V: edit.PasteCopiedObjects(); break;
+				case Keys.Control | Keys.Z: edit.Undo(); break;
+				case Keys.Control | Keys.Y: edit.Redo(); break;
+				case Keys.Control | Keys.A: edit.SelectAllObjects(); break;
+				case Keys.Escape: edit.DeselectObjects(); break;
+				default: return;
+			}
 			Invalidate();
 		}
 

@@ -28,6 +28,7 @@ namespace Edit.Tests
             public void Hover(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
             public void DoubleClickAt(int x, int y) { Click(x, y); Press(x, y); OnDoubleClick(EventArgs.Empty); Release(x, y); }
             public void Click(int x, int y) { Press(x, y); Release(x, y); }
+            public void Key(Keys keys) { OnKeyDown(new KeyEventArgs(keys)); }
             public void DragFromTo(int x1, int y1, int x2, int y2)
             {
                 Hover(x1, y1);
@@ -86,6 +87,23 @@ namespace Edit.Tests
             Assert.True(ed.DrawText(new Point(120, 120)));
         }
 
+        // Runs ShowPropertyDialog and, once the dialog T is open, works it through act.
+        static bool ShowPropertyDialog<T>(CEdit ed, Action<T> act) where T : Form
+        {
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += delegate
+                {
+                    T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    act(dialog);
+                };
+                timer.Start();
+                return ed.ShowPropertyDialog();
+            }
+        }
+
         static KindOfEdit[] Kinds(CEdit ed)
         {
             KindOfEdit[] kinds = new KindOfEdit[ed.NumberOfObjects];
@@ -124,6 +142,36 @@ namespace Edit.Tests
             Assert.Equal(new[] { new Point(20, 20), new Point(70, 60) }, ed.SelectedObjectDrawPoints);
             ed.SelectObject(4);
             Assert.Equal(new[] { new Point(10, 150), new Point(50, 190), new Point(90, 160) }, ed.SelectedObjectDrawPoints);
+        }
+
+        [Fact]
+        public void DrawsTextByMouseAndTyping()
+        {
+            CEdit ed = kit.Edit;
+            ed.EditKind = KindOfEdit.Text;
+            kit.DragFromTo(20, 20, 120, 60);
+            kit.Refresh();
+            RichTextBox box = kit.Controls.OfType<RichTextBox>().Single();
+            Assert.True(box.Width > 50);
+            box.Text = "typed";
+            kit.Click(150, 150);
+            Assert.Empty(kit.Controls.OfType<RichTextBox>());
+            ed.SelectObject(1);
+            Assert.Equal(KindOfEdit.Text, ed.SelectedObjectKind);
+            Assert.Equal("typed", ed.SelectedObjectText);
+            Assert.Equal(new Point(20, 20), ed.SelectedObjectDrawPoints[0]);
+        }
+
+        [Fact]
+        public void DeleteKeyRemovesTheSelectedObjectAndCtrlZBringsItBack()
+        {
+            CEdit ed = kit.Edit;
+            DrawAll(ed);
+            ed.SelectObject(1);
+            kit.Key(Keys.Delete);
+            Assert.Equal(4, ed.NumberOfObjects);
+            kit.Key(Keys.Control | Keys.Z);
+            Assert.Equal(5, ed.NumberOfObjects);
         }
 
         [Fact]
@@ -186,20 +234,30 @@ namespace Edit.Tests
             CEdit ed = kit.Edit;
             Assert.True(ed.DrawRectangle(new Rectangle(20, 20, 50, 40)));
             ed.SelectObject(1);
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += delegate
+            Assert.True(ShowPropertyDialog<IkShapePropertyDialog>(ed, dialog =>
             {
-                IkShapePropertyDialog dialog = Application.OpenForms.OfType<IkShapePropertyDialog>().FirstOrDefault();
-                if (dialog == null) return;
-                timer.Stop();
                 ((NumericUpDown)dialog.Controls.Find("_NumericUpDown_PenWidth", true)[0]).Value = 7;
                 ((Button)dialog.Controls.Find("_Button_OK", true)[0]).PerformClick();
-            };
-            timer.Start();
-            Assert.True(ed.ShowPropertyDialog());
-            timer.Dispose();
+            }));
             ed.SelectObject(1);
             Assert.Equal(7, ed.SelectedObjectPenWidth);
+        }
+
+        [Fact]
+        public void ImagePropertyDialogAppliesAChange()
+        {
+            CEdit ed = kit.Edit;
+            string file = Path.Combine(dir, "p.bmp");
+            WhiteImage().Save(file);
+            Assert.True(ed.PasteImage(file, new Rectangle(20, 20, 50, 40)));
+            ed.SelectObject(1);
+            Assert.True(ShowPropertyDialog<IkImagePropertyDialog>(ed, dialog =>
+            {
+                dialog.Controls.OfType<NumericUpDown>().Single().Value = 40;
+                dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            }));
+            ed.SelectObject(1);
+            Assert.Equal(40, ed.SelectedObjectForeColorOpacity);
         }
 
         [Fact]
