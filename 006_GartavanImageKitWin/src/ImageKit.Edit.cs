@@ -208,8 +208,8 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		/// <summary>
-		/// Keys while editing reach the editor's commands of its context menu: Delete, Ctrl+X/C/V
-		/// cut, copy and paste, Ctrl+Z/Y undo and redo, Ctrl+A selects all, Escape deselects.
+		/// Keys while editing reach the editor commands its context menu calls: Delete, Ctrl+X/C/V
+		/// cut, copy and paste, Ctrl+Z/Y undo and redo, Ctrl+A selects all; Escape calls DeselectObjects.
 		/// </summary>
 		private void EditKeyDown(object sender, KeyEventArgs e)
 		{
