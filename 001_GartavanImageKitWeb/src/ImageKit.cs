@@ -1300,6 +1300,8 @@ namespace Gartavan.ImageKit.Web
             SetDrawSize();
             if (_displayMode == DisplayMode.ActualSize)
             {
+                Link.viewWidth = (int)Width.Value;
+                Link.viewHeight = (int)Height.Value;
                 Link.ShowPanWindow(Url, _imageWidth, _imageHeight, LoadPage, VectorWidth, VectorHeight, _showFullView, BackgroundPaint, BackgroundRed, BackgroundGreen, BackgroundBlue);
                 _panWidth = Link.PanWidth;
                 _panHeight = Link.PanHeight;

@@ -9,10 +9,13 @@ namespace Gartavan.ImageKit.Web
     {
         private int vectorWidth, vectorHeight;
 
+        /// <summary>Size of the linked view, set by ImageKit.ShowPanWindow before its call.</summary>
+        internal int viewWidth, viewHeight;
+
         /// <summary>
         /// Lays out the overview of the image at Url (DispWidth by DispHeight pixels): the overview is
         /// the image scaled to fit this control, centred, and not enlarged unless ShowFullView is set.
-        /// The viewer box is the part of the overview that a view of this control's size covers.
+        /// The viewer box is the part of the overview that the linked view covers.
         /// Returns false when there is no image to show.
         /// </summary>
         public bool ShowPanWindow(string Url, int DispWidth, int DispHeight, int LoadPage, int VectorWidth, int VectorHeight, bool ShowFullView, bool BackgroundPaint, byte BackgroundRed, byte BackgroundGreen, byte BackgroundBlue)
@@ -36,8 +39,8 @@ namespace Gartavan.ImageKit.Web
             if (!ShowFullView && rate > 1) rate = 1;
             panImageWidth = Math.Max(1, (int)(DispWidth * rate));
             panImageHeight = Math.Max(1, (int)(DispHeight * rate));
-            panDivWidth = Math.Min(panImageWidth, (int)(panWidth * rate));
-            panDivHeight = Math.Min(panImageHeight, (int)(panHeight * rate));
+            panDivWidth = Math.Min(panImageWidth, (int)(viewWidth * rate));
+            panDivHeight = Math.Min(panImageHeight, (int)(viewHeight * rate));
             return true;
         }
 

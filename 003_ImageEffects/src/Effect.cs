@@ -100,13 +100,14 @@ namespace Gartavan.ImageKit
 		#endregion
 
 		/// <summary>
-		/// Every call starts with no error and no result, so a refused call never shows the
-		/// result of the one before (that image belongs to the caller by now).
+		/// Every call starts with no error and no result image or mask, so a refused call never
+		/// shows or frees the result of the one before (it belongs to the caller by now).
 		/// </summary>
 		private void Begin()
 		{
 			xm = Error.ERR_OK;
 			xe = null;
+			xf = null;
 		}
 
 		#region colour

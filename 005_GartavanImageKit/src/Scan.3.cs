@@ -705,9 +705,7 @@ namespace Gartavan.ImageKit
             this.dd = settings.mi;
             this.f = settings.mn;
             this.F = settings.mo;
-            // The RectangleF is built from left, top, right and bottom, so the stored width and
-            // height hold the right and bottom edges, matching how they are read in ev.
-            this.dz = new RectangleF(settings.mj, settings.mk, settings.ml, settings.mm);
+            this.dz = RectangleF.FromLTRB(settings.mj, settings.mk, settings.ml, settings.mm);
             this.df = settings.mr;
             this.da = settings.nc;
             this.cx = settings.ng;

@@ -5,8 +5,7 @@ using System.Windows.Forms;
 namespace Gartavan.ImageKit.Win
 {
 	/// <summary>
-	/// The annotation editor's members on the control. This file builds together with the CEdit
-	/// files (left out of the project until they compile).
+	/// The annotation editor's members on the control.
 	/// </summary>
 	public partial class ImageKit
 	{

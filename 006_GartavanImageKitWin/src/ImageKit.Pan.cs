@@ -230,19 +230,6 @@ namespace Gartavan.ImageKit.Win
 			mpiImageKind[index] = (int)KindOfImage.RasterImage;
 		}
 
-		/// <summary>
-		/// Shows the magnifier centred on image point (x, y) at scale.
-		/// </summary>
-		public bool ShowMagnifier(bool show, int x, int y, float scale)
-		{
-			if (ow == null)
-			{
-				OnError(Gartavan.ImageKit.Error.NoImage);
-				return false;
-			}
-			return magnifier.ShowMagnifier(show, x, y, scale);
-		}
-
 		#endregion
 	}
 }

@@ -307,7 +307,7 @@ namespace Gartavan.ImageKit.Win
 		internal ImageKit rm;
 		internal double ro = 1;
 		internal bool li;
-		internal bool lz;
+		internal bool lz { get { return IsSaveBackImage; } set { IsSaveBackImage = value; } }
 		internal IntPtr oc { get { return PWHandle; } }
 
 		/// <summary>

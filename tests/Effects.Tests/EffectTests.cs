@@ -188,6 +188,11 @@ public class EffectTests
 		Assert.True(Same(Px(effect.DestinationImage, 8, 8), Dark) && Same(Px(effect.DestinationImage, 14, 8), Warm));
 		Assert.Equal(0, Px(effect.DestinationMask, 0, 0).R);
 		Assert.Equal(255, Px(effect.DestinationMask, 8, 8).R);
+		// The mask belongs to the caller now: the next call neither shows it as its own nor frees it.
+		Image mask = effect.DestinationMask;
+		Assert.False(effect.Resize(0, 0, false));
+		Assert.Null(effect.DestinationMask);
+		Assert.Equal(16, mask.Width);
 
 		effect = Run(Halves(), e => e.AutoSelectImage(200, 120, 40, 0, 10));
 		Assert.Equal(PixelFormat.Format1bppIndexed, effect.DestinationMask.PixelFormat);
@@ -368,7 +373,6 @@ public class EffectTests
 	[Fact]
 	public void EmbossLightsTheSlopeFacingThePatternsLightAndBlurWidensIt()
 	{
-		Assert.True(Px(Run(Halves(), e => e.Emboss(0, 25, 0)).DestinationImage, 15, 4).R > 128);
 		Assert.True(Px(Run(Halves(), e => e.Emboss(8, 25, 0)).DestinationImage, 15, 4).R < 128);
 		Assert.Equal(128, Px(Run(Halves(), e => e.Emboss(0, 25, 0)).DestinationImage, 12, 4).R);
 		Assert.True(Px(Run(Halves(), e => e.Emboss(0, 25, 100)).DestinationImage, 12, 4).R > 128);

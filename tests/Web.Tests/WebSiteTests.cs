@@ -93,7 +93,7 @@ public class WebSiteTests : IClassFixture<SiteFixture>
     public void PanWindowRendersTheOverviewAndTheViewerBox()
     {
         string html = Page("/PanWindow.aspx", new CookieContainer());
-        Match pan = Regex.Match(html, "<div id=\"PW1\"[^>]*>\\s*<img src=\"([^\"]+)\" width=\"120\" height=\"90\" style=\"position:absolute;left:0px;top:15px;\" /><div style=\"[^\"]*width:120px;height:90px;border:1px solid Black;\"");
+        Match pan = Regex.Match(html, "<div id=\"PW1\"[^>]*>\\s*<img src=\"([^\"]+)\" width=\"120\" height=\"90\" style=\"position:absolute;left:0px;top:15px;\" /><div style=\"[^\"]*width:90px;height:60px;border:1px solid Black;\"");
         Assert.True(pan.Success);
         using (Bitmap b = Image(pan.Groups[1].Value, null, "image/jpeg")) Assert.Equal(new Size(120, 90), b.Size);
     }

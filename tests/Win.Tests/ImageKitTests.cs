@@ -150,7 +150,7 @@ namespace Win.Tests
             Paint().Dispose();
             Assert.True(kit.PanWindow.Show(true));
             Assert.True(kit.PanWindow.Visible);
-            Assert.True(kit.ShowMagnifier(true, 50, 50, 2f));
+            Assert.True(kit.Magnifier.ShowMagnifier(true, 50, 50, 2f));
             Assert.True(kit.Magnifier.Visible);
         }
 
