@@ -114,6 +114,17 @@ namespace ScanDevice.Tests
         }
 
         [Fact]
+        public void TheScanAreaKeepsItsEdgesAcrossAScan()
+        {
+            Suppressed(ScanTransfer.Native);
+            scan.Rect = new RectangleF(0.125f, 0.0625f, 0.125f, 0.0625f);
+
+            Assert.True(scan.Execute(), scan.ErrorStatus.ToString());
+
+            Assert.Equal(new RectangleF(0.125f, 0.0625f, 0.125f, 0.0625f), scan.Rect);
+        }
+
+        [Fact]
         public void BeforeScanThatCancelsStopsTheScan()
         {
             Suppressed(ScanTransfer.Native);
