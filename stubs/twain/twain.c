@@ -9,8 +9,9 @@
  * The "paper" is the image files (.bmp, .pnm/.ppm/.pgm binary, 8-bit) in the folder named by the
  * environment variable TWAIN_STANDIN_PAGES, taken in name order. A file without a resolution counts
  * as 100 dpi. Each page is delivered cropped to the frame (image layout) and to its own edges,
- * resampled to the set resolution and converted to the set pixel type (BW 1-bit at the threshold,
- * gray 8-bit, RGB 24-bit, palette 8-bit 3-3-2), after brightness and contrast. The flatbed starts at
+ * resampled to the set resolution and converted to the set pixel type and bit depth (BW 1-bit at the
+ * threshold, gray 8 or 16-bit, RGB 24 or 48-bit, palette 8-bit 3-3-2), after brightness and contrast;
+ * a 16-bit sample is the 8-bit value times 257, little-endian. The flatbed starts at
  * the first file on every scan; the ADF feeds on from where it stopped until the folder is used up,
  * reports CAP_FEEDERLOADED while files remain, and with duplex delivers files in front/back pairs
  * (a blank white back after an odd last file). Transfers: native (DIB), memory (strips, top-down,
@@ -233,7 +234,9 @@ static void bitdepths(ds_t *ds)
 {
     cap_t *c = cap_find(ds, ICAP_BITDEPTH);
     int pt = (int)cap_find(ds, ICAP_PIXELTYPE)->cur;
-    c->n = 1; c->v[0] = c->def = c->cur = pt == PT_BW ? 1 : pt == PT_RGB ? 24 : 8;
+    c->n = pt == PT_GRAY || pt == PT_RGB ? 2 : 1;
+    c->v[0] = c->def = c->cur = pt == PT_BW ? 1 : pt == PT_RGB ? 24 : 8;
+    c->v[1] = c->v[0] * 2;   /* gray 16, RGB 48 */
 }
 
 static void ds_defaults(ds_t *ds, int k)
@@ -446,8 +449,14 @@ static int render(ds_t *ds)
             int c[3], gray;
             for (int i = 0; i < 3; i++) c[i] = (int)fmin(255, fmax(0, round((p[i] - 128) * k + 128 + b)));
             gray = (c[0] * 299 + c[1] * 587 + c[2] * 114 + 500) / 1000;
-            if (pt == PT_RGB) { d[3 * x] = c[0]; d[3 * x + 1] = c[1]; d[3 * x + 2] = c[2]; }
-            else if (pt == PT_GRAY) d[x] = gray;
+            if (pt == PT_RGB || pt == PT_GRAY) {
+                int ns = pt == PT_RGB ? 3 : 1, wide = o->bpp == 16 || o->bpp == 48;
+                for (int i = 0; i < ns; i++) {
+                    int v = pt == PT_RGB ? c[i] : gray, at = x * ns + i;
+                    if (wide) { d[2 * at] = (v * 257) & 0xff; d[2 * at + 1] = (v * 257) >> 8; }
+                    else d[at] = v;
+                }
+            }
             else if (pt == PT_PALETTE) d[x] = (c[0] >> 5) << 5 | (c[1] >> 5) << 2 | c[2] >> 6;
             else if (gray >= th) d[x / 8] |= 0x80 >> (x % 8);
         }
@@ -491,7 +500,8 @@ static uint8_t *make_dib(ds_t *ds, uint32_t *size)
     for (int y = 0; y < o->h; y++) {
         uint8_t *d = m + hsz + (size_t)(o->h - 1 - y) * stride, *s = o->bits + (size_t)y * o->stride;
         memcpy(d, s, o->stride);
-        if (o->bpp == 24) for (int x = 0; x < o->w; x++) { d[3 * x] = s[3 * x + 2]; d[3 * x + 2] = s[3 * x]; }
+        if (o->type == PT_RGB)   /* RGB to BGR, by sample of 1 or 2 bytes */
+            for (int x = 0, b = o->bpp / 24; x < o->w; x++) { memcpy(d + 3 * b * x, s + 3 * b * x + 2 * b, b); memcpy(d + 3 * b * x + 2 * b, s + 3 * b * x, b); }
     }
     return m;
 }

@@ -99,6 +99,39 @@ namespace ScanDevice.Tests
             Assert.Equal(new[] { 76, 150, 29 }, pages.ConvertAll(p => (int)p.GetPixel(5, 5).R));
         }
 
+        // 16-bit gray and 48-bit RGB pages come to AfterScan reduced to 24-bit bitmaps (GetBmpHandle for
+        // native, createDIBSection for memory transfer). The first page is 15 pixels wide at 100 dpi, so
+        // the rows of the 16/48-bit data and of the 24-bit result are all padded.
+        [Theory]
+        [InlineData(ScanTransfer.Native, ScanPixelType.Gray, 16)]
+        [InlineData(ScanTransfer.Memory, ScanPixelType.Gray, 16)]
+        [InlineData(ScanTransfer.Native, ScanPixelType.RGB, 48)]
+        [InlineData(ScanTransfer.Memory, ScanPixelType.RGB, 48)]
+        public void ExecuteReducesDeepPagesTo24Bit(ScanTransfer transfer, ScanPixelType pixelType, int bitDepth)
+        {
+            Suppressed(transfer);
+            Page("1.ppm", 15, 20, 255, 0, 0);
+            scan.XResolution = scan.YResolution = 100;
+            scan.PixelType = pixelType;
+            scan.BitDepth = bitDepth;
+            var depths = new List<int>();
+            var pages = new List<string>();
+            scan.BeforeScan += (s, e) => depths.Add(e.BitDepth);
+            scan.AfterScan += (s, e) => pages.Add(e.Image.PixelFormat + " " + e.Image.Size + " " +
+                e.Image.GetPixel(0, 0).ToArgb().ToString("x") + " " + e.Image.GetPixel(e.Image.Width - 1, e.Image.Height - 1).ToArgb().ToString("x"));
+
+            Assert.True(scan.Execute(), scan.ErrorStatus.ToString());
+
+            Assert.Equal(new[] { bitDepth, bitDepth, bitDepth }, depths);
+            string[] colors = pixelType == ScanPixelType.Gray ? new[] { "ff4c4c4c", "ff969696", "ff1d1d1d" } : new[] { "ffff0000", "ff00ff00", "ff0000ff" };
+            Assert.Equal(new[]
+            {
+                "Format24bppRgb {Width=15, Height=20} " + colors[0] + " " + colors[0],
+                "Format24bppRgb {Width=40, Height=10} " + colors[1] + " " + colors[1],
+                "Format24bppRgb {Width=10, Height=30} " + colors[2] + " " + colors[2],
+            }, pages);
+        }
+
         [Fact]
         public void DuplexDeliversFrontAndBackPairs()
         {
