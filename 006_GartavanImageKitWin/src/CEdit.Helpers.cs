@@ -54,25 +54,19 @@ namespace Gartavan.ImageKit.Win
 
         #region CEdit.cs context menu (twelve edit items, three crop items)
 
-        /// <summary>Item 0: select all objects.</summary>
-        private void CtxtRedTopMenu(object sender, EventArgs e) { SelectAllObjects(); }
-        private void CtxtRedraw(object sender, EventArgs e) { tp.Refresh(); }
-        private void CtxtCopyAll(object sender, EventArgs e)
-        {
-            SelectAllObjects();
-            CopySelectedObjects();
-        }
-        private void CtxtClearAll(object sender, EventArgs e) { ClearAllObjects(); }
-        private void CtxtDelete(object sender, EventArgs e) { DeleteSelectedObjects(); }
-        private void CtxtCut(object sender, EventArgs e) { CutSelectedObjects(); }
-        private void CtxtCopy(object sender, EventArgs e) { CopySelectedObjects(); }
-        /// <summary>Pastes at the point where the menu was opened (as CEdit.20's paste handler).</summary>
-        private void CtxtPaste(object sender, EventArgs e) { K(sender, e); }
-        private void CtxtUndo(object sender, EventArgs e) { Undo(); }
-        private void CtxtRedo(object sender, EventArgs e) { Redo(); }
-        private void CtxtProperty(object sender, EventArgs e) { ShowPropertyDialog(); }
-        /// <summary>Ends the polyline or polygon being drawn.</summary>
-        private void CtxtEnd(object sender, EventArgs e) { CtxtDrawFinish(); }
+        // Items by position as CEdit.20's s() enables them; each forwards to CEdit.20's handler.
+        private void CtxtRedTopMenu(object sender, EventArgs e) { I(sender, e); }
+        private void CtxtRedraw(object sender, EventArgs e) { j(sender, e); }
+        private void CtxtCopyAll(object sender, EventArgs e) { J(sender, e); }
+        private void CtxtClearAll(object sender, EventArgs e) { k(sender, e); }
+        private void CtxtDelete(object sender, EventArgs e) { K(sender, e); }
+        private void CtxtCut(object sender, EventArgs e) { l(sender, e); }
+        private void CtxtCopy(object sender, EventArgs e) { L(sender, e); }
+        private void CtxtPaste(object sender, EventArgs e) { m(sender, e); }
+        private void CtxtUndo(object sender, EventArgs e) { M(sender, e); }
+        private void CtxtRedo(object sender, EventArgs e) { n(sender, e); }
+        private void CtxtProperty(object sender, EventArgs e) { N(sender, e); }
+        private void CtxtEnd(object sender, EventArgs e) { o(sender, e); }
 
         private void CtxtResetCrop(object sender, EventArgs e) { ResetCrop(); }
         /// <summary>Cuts the image to the crop rectangle, then ends cropping.</summary>

@@ -78,6 +78,8 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private void EditMouseDown(object sender, MouseEventArgs e)
 		{
+			// A right press opens the menu: its point is where a paste lands; the items follow the state.
+			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.s(); }
 			if (!EditActive || e.Button != MouseButtons.Left) return;
 			CEdit ed = edit;
 			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));

@@ -23,6 +23,7 @@ namespace Edit.Tests
         class MouseKit : ImageKit
         {
             public void Press(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
+            public void RightPress(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Right, 1, x, y, 0)); }
             public void Drag(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, x, y, 0)); }
             public void Release(int x, int y) { OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
             public void Hover(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
@@ -222,8 +223,19 @@ namespace Edit.Tests
         }
 
         [Fact]
+        public void ContextMenuDeleteRemovesTheSelectedObject()
+        {
+            DrawAll(kit.Edit);
+            kit.Edit.SelectObject(1);
+            kit.RightPress(45, 20);
+            kit.ContextMenuStrip.Items[1].PerformClick();
+            Assert.Equal(4, kit.Edit.NumberOfObjects);
+        }
+
+        [Fact]
         public void UndoAndRedoWithNothingToGoBackToReport()
         {
+            Assert.False(kit.Edit.Undo());
             Assert.False(kit.Edit.Redo());
             Assert.Equal(Gartavan.ImageKit.Error.NoAnnotationFound, kit.ErrorStatus);
         }
