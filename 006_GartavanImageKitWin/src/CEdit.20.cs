@@ -159,9 +159,7 @@ namespace Gartavan.ImageKit.Win
             this.uh = 0;
             this.ui = 0;
             this.uj = 0;
-            // The control hands out and keeps its own image, so this method works on copies: the
-            // original is kept aside for the failure paths and disposed at the end.
-            Image original = (Image)this.tp.Image.Clone();
+            Image original = this.tp.Image;
             try
             {
                 if (this.wj)
@@ -251,7 +249,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         // When the crop fails, the original image is put back and the error is
                         // taken from the cropper.
-                        this.tp.Image = (Image)original.Clone();
+                        this.tp.Image = original;
                         this.tp.ou = this.tp.mt.ajs.ErrorStatus;
                         this.tp.W = savedW;
                         return false;
@@ -264,7 +262,7 @@ namespace Gartavan.ImageKit.Win
                     this.tp.ow = Image.FromStream(stream);
                     if (this.tp.ow == null)
                     {
-                        this.tp.Image = (Image)original.Clone();
+                        this.tp.Image = original;
                         this.tp.ou = Error.MemoryLacked;
                         this.tp.W = savedW;
                         this.tp.Refresh();
@@ -273,7 +271,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 // Objects are drawn straight onto the current image, and the using block disposes
                 // the image afterwards.
-                using (Image image = (Image)this.tp.Image.Clone())
+                using (Image image = this.tp.Image)
                 {
                     using (Graphics graphics = Graphics.FromImage(image))
                     {
@@ -286,7 +284,7 @@ namespace Gartavan.ImageKit.Win
                             this.ags(graphics, false);
                         }
                     }
-                    this.tp.Image = (Image)image.Clone();
+                    this.tp.Image = image;
                 }
                 // vx is cleared once drawing is done, before the colour conversion.
                 this.vx = false;
@@ -298,7 +296,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         try
                         {
-                            this.tp.Image = (Image)original.Clone();
+                            this.tp.Image = original;
                         }
                         catch
                         {
@@ -312,11 +310,11 @@ namespace Gartavan.ImageKit.Win
                         return false;
                     }
                     // The converted image is pasted over the original at the crop offset (ug, ui).
-                    using (Image layerImage = (Image)this.tp.Image.Clone())
+                    using (Image layerImage = this.tp.Image)
                     {
                         try
                         {
-                            this.tp.Image = (Image)original.Clone();
+                            this.tp.Image = original;
                         }
                         catch
                         {
@@ -326,7 +324,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             try
                             {
-                                this.tp.Image = (Image)original.Clone();
+                                this.tp.Image = original;
                             }
                             catch
                             {
@@ -350,7 +348,7 @@ namespace Gartavan.ImageKit.Win
             {
                 try
                 {
-                    this.tp.Image = (Image)original.Clone();
+                    this.tp.Image = original;
                 }
                 catch
                 {

@@ -257,10 +257,10 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public Image Image
 		{
-			get { return ow; }
+			get { return ow == null ? null : (Image)ow.Clone(); }
 			set
 			{
-				bqy(value);
+				bqy(value == null ? null : (Image)value.Clone());
 			}
 		}
 
