@@ -775,7 +775,7 @@ namespace Gartavan.ImageKit.Win
                     // object by reference, and the array is resized to match.
                     this.tempCurvePoints = this._ik.rl.mz.ty;
                     points = new Point[this.tempCurvePoints.Count];
-                    this.aca = this._ik.rl.mz.aca;
+                    this.tempObject = this._ik.rl.mz.tempObject;
                 }
                 for (int i = 0; i < this.tempCurvePoints.Count; i++)
                 {
@@ -833,7 +833,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     // The stored index is 1-based, and agr takes it 0-based. A new,
                     // unsaved object passes -1.
-                    this.agr(g, this.aca, points, this.aca.Kind, this.ve, false, false, false, isPreview, this.xp - 1);
+                    this.agr(g, this.tempObject, points, this.tempObject.Kind, this.ve, false, false, false, isPreview, this.xp - 1);
                 }
                 else
                 {

@@ -61,7 +61,7 @@ namespace Gartavan.ImageKit.Win
 
                     // Handles the second click of a polyline. If E() fails, the pending points are
                     // discarded so the next click starts a new line.
-                    if (adk && aca.Kind == KindOfEdit.Polyline)
+                    if (adk && tempObject.Kind == KindOfEdit.Polyline)
                     {
                         if (ty.Count == 2)
                         {
@@ -86,10 +86,10 @@ namespace Gartavan.ImageKit.Win
                         }
                     }
 
-                    if (acu && aca.Kind == KindOfEdit.Polyline && ty.Count == 2)
+                    if (acu && tempObject.Kind == KindOfEdit.Polyline && ty.Count == 2)
                     {
                         acy = true;
-                        agr(g, aca, useOutputScale);
+                        agr(g, tempObject, useOutputScale);
                         return;
                     }
 
@@ -97,7 +97,7 @@ namespace Gartavan.ImageKit.Win
                     // While a polyline is being built, the fixed vertices are converted from image
                     // coordinates, and the live mouse position is added as a rubber-band last
                     // vertex.
-                    if (aca.Kind == KindOfEdit.Polyline && agg > 0)
+                    if (tempObject.Kind == KindOfEdit.Polyline && agg > 0)
                     {
 
                         Point[] ptProc = new Point[2];
@@ -125,7 +125,7 @@ namespace Gartavan.ImageKit.Win
                             ptProc[ty.Count].Y = pt[1].Y;     // 마지막 y 
 
                         }
-                        agr(g, aca, ptProc, false);
+                        agr(g, tempObject, ptProc, false);
 
 
                         return;
@@ -133,7 +133,7 @@ namespace Gartavan.ImageKit.Win
                     #endregion
 
 
-                    ags(g, aca, pt, wq, 0, true, getrw, true, useOutputScale, -1);
+                    ags(g, tempObject, pt, wq, 0, true, getrw, true, useOutputScale, -1);
                 }
             }
 
@@ -399,23 +399,23 @@ namespace Gartavan.ImageKit.Win
                 if ((tp.rl != null && tp.rn))
                 {
                     angle = tp.rl.mz.ve;
-                    aca = tp.rl.mz.uk;
+                    tempObject = tp.rl.mz.uk;
 
                     switch (tp.rl.mz.uk.Kind)
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
-                            agr(g, aca, bx, cx, by, cy, angle, true, xp - 1);
+                            agr(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
                             break;
                         case KindOfEdit.Ellipse:
-                            ags(g, aca, bx, cx, by, cy, angle, true, xp - 1);
+                            ags(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
-                            agt(g, aca, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                            agt(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Image:
-                            agr(g, aca, xp - 1, bx, cx, by, cy, angle, useOutputScale);
+                            agr(g, tempObject, xp - 1, bx, cx, by, cy, angle, useOutputScale);
                             break;
                     }
                 }
@@ -423,7 +423,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (uy)
                     {
-                        aca = selectedObject;
+                        tempObject = selectedObject;
                         angle = ve;
                     }
                     else
@@ -436,15 +436,15 @@ namespace Gartavan.ImageKit.Win
                             // While ua is set the object is not yet stored, so its index is the
                             // next free slot, tx.Count. Otherwise it is xp - 1.
                             if (ua)
-                                agr(g, aca, bx, cx, by, cy, angle, useOutputScale, tx.Count);
+                                agr(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
                             else
-                                agr(g, aca, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                                agr(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Ellipse:
                             if (ua)
-                                ags(g, aca, bx, cx, by, cy, angle, useOutputScale, tx.Count);
+                                ags(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
                             else
-                                ags(g, aca, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                                ags(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
@@ -735,6 +735,7 @@ namespace Gartavan.ImageKit.Win
             // Moves the edge or corner given by the handle code in ux to x,y. Codes 21/22 are
             // left/right, 31/32 top/bottom, and 41–44 the corners. Each edge is kept at least 1
             // pixel from the opposite edge, so the box never collapses or flips.
+            Point dm = tp.lo;
 
             // The rectangle as it was before this move, saved in backScreenRect.
             backScreenRect = new Rectangle(ub, ud, uc - ub, ue - ud);
@@ -946,7 +947,7 @@ namespace Gartavan.ImageKit.Win
 
             if (acu && acy && acz)
             {
-                agr(g, aca);
+                agr(g, tempObject);
             }
 
         }
@@ -1064,22 +1065,22 @@ namespace Gartavan.ImageKit.Win
                 ey = ts.bx(tx[index].DrawPoints[1].Y + short_offset);
             }
 
-            aca = tx[index];
+            tempObject = tx[index];
 
             // On 1-bit images (when wj is not set), each colour is forced to black or white by a
-            // threshold above 128 on every channel. Note that aca is tx[index] itself.
+            // threshold above 128 on every channel. Note that tempObject is tx[index] itself.
             if (vx && tp.BitCount == 1 && !wj)
             {
                 if (tx[index].ForeColor.R > 128 && tx[index].ForeColor.G > 128 && tx[index].ForeColor.B > 128)
-                    aca.ForeColor = Color.White;
+                    tempObject.ForeColor = Color.White;
                 else
-                    aca.ForeColor = Color.Black;
+                    tempObject.ForeColor = Color.Black;
 
 
                 if (tx[index].BackColor.R > 128 && tx[index].BackColor.G > 128 && tx[index].BackColor.B > 128)
-                    aca.BackColor = Color.White;
+                    tempObject.BackColor = Color.White;
                 else
-                    aca.BackColor = Color.Black;
+                    tempObject.BackColor = Color.Black;
 
             }
 
@@ -1089,20 +1090,20 @@ namespace Gartavan.ImageKit.Win
             {
                 case KindOfEdit.Rectangle:
                 case KindOfEdit.RoundRectangle:
-                    agr(g, aca, ix, ex, iy, ey, aca.Angle, useOutputScale, index);
+                    agr(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Ellipse:
-                    ags(g, aca, ix, ex, iy, ey, aca.Angle, useOutputScale, index);
+                    ags(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    agt(g, aca, ix, ex, iy, ey, aca.Angle, useOutputScale, index);
+                    agt(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Image:
                     if (tp.rl != null && tp.rn)
                         wk = tp.rl.mz.wk;
 
-                    agr(g, aca, index, ix, ex, iy, ey, aca.Angle, useOutputScale);
+                    agr(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
                     break;
             }
         }

@@ -227,12 +227,10 @@ namespace Gartavan.ImageKit.Win
         /// <summary>Drops the copied objects (the clipboard file and the clipboard).</summary>
         private void ClearCopied() { ClearCopiedObjects(); }
 
+        /// <summary>Empties the undo and redo stacks (ClearEditHistory) and the group history.</summary>
         private void ResetUndoRedo()
         {
-            wh.Clear();
-            wh.TrimExcess();
-            wi.Clear();
-            wi.TrimExcess();
+            ClearEditHistory();
             adh.Clear();
             adi.Clear();
         }
@@ -279,7 +277,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Builds the preview object aca for the shape being drawn from the current drawing
+        /// Builds the preview object tempObject for the shape being drawn from the current drawing
         /// settings.
         /// </summary>
         private void N()
@@ -319,7 +317,7 @@ namespace Gartavan.ImageKit.Win
             eo.CustomBrushColor2 = aea;
             eo.LinearGradientMode = aeb;
             eo.Angle = 0;
-            aca = eo;
+            tempObject = eo;
         }
 
         /// <summary>Commits the moved or rotated points of the group (CEdit.19 Draw).</summary>

@@ -65,11 +65,11 @@ namespace Gartavan.ImageKit.Win
         internal Color aea { get { return hatchBackColor; } set { hatchBackColor = value; } }
         internal LinearGradientMode aeb { get { return gradientMode; } set { gradientMode = value; } }
         internal bool aeq { get { return featureFlag49; } set { featureFlag49 = value; } }
-        internal int aer { get { return desiredCropWidth; } set { desiredCropWidth = value; } }
-        internal int aet { get { return desiredCropHeight; } set { desiredCropHeight = value; } }
-        internal int aev { get { return desiredCropX; } set { desiredCropX = value; } }
-        internal int aew { get { return desiredCropY; } set { desiredCropY = value; } }
-        internal int aex { get { return decorationSize; } set { decorationSize = value; } }
+        internal int aer { get { return workInt4; } set { workInt4 = value; } }
+        internal int aet { get { return workInt5; } set { workInt5 = value; } }
+        internal int aev { get { return workInt6; } set { workInt6 = value; } }
+        internal int aew { get { return workInt7; } set { workInt7 = value; } }
+        internal int aex { get { return workInt8; } set { workInt8 = value; } }
         internal LinearGradientMode aez { get { return gradientMode2; } set { gradientMode2 = value; } }
         internal bool afq { get { return optionFlag10; } set { optionFlag10 = value; } }
         internal bool afs { get { return optionFlag11; } set { optionFlag11 = value; } }
@@ -263,26 +263,25 @@ namespace Gartavan.ImageKit.Win
         private EditXmlSerializer xmlSerializer;
         internal aa.B tt;
         /// <summary>Group-resize frame (acb), its start size and position (acc..acf), aspect ratio (aci).</summary>
-        internal Rectangle acb;
+        internal Rectangle acb { get { return workRect1; } set { workRect1 = value; } }
         internal int acc, acd, ace, acf;
         internal double aci;
         internal string abq;
         internal double abz;
-        internal EDIT_OBJECT aca;
         internal List<float> acg = new List<float>();
         internal double acm;
-        internal List<List<Point>> aco = new List<List<Point>>();
-        internal List<List<Point>> acp = new List<List<Point>>();
+        internal List<List<Point>> aco { get { return workPointLists1; } set { workPointLists1 = value; } }
+        internal List<List<Point>> acp { get { return workPointLists2; } set { workPointLists2 = value; } }
         internal int acw;
-        internal List<List<int>> adg = new List<List<int>>();
-        internal List<List<List<int>>> adh = new List<List<List<int>>>();
-        internal List<List<List<int>>> adi = new List<List<List<int>>>();
+        internal List<List<int>> adg { get { return global_angle; } set { global_angle = value; } }
+        internal List<List<List<int>>> adh { get { return global_xx; } set { global_xx = value; } }
+        internal List<List<List<int>>> adi { get { return global_yy; } set { global_yy = value; } }
         internal int adj;
         internal string aec;
         internal Color aes;
         internal Color aeu;
         internal Color aey;
-        internal Image afy;
+        internal Image afy { get { return workImage; } set { workImage = value; } }
         internal int agc;
         internal int agd;
         internal int age;
@@ -298,9 +297,10 @@ namespace Gartavan.ImageKit.Win
         internal bool agh { get { return optionFlag14; } set { optionFlag14 = value; } }
         internal bool agi { get { return optionFlag15; } set { optionFlag15 = value; } }
         internal RectangleF vd { get { return cropDefaultRect; } set { cropDefaultRect = value; } }
-        internal float[] acl;
-        internal PointF acn;
-        internal int[] acr, acs;
+        internal float[] acl { get { return workFloatArray1; } set { workFloatArray1 = value; } }
+        internal PointF acn { get { return workPointF2; } set { workPointF2 = value; } }
+        internal int[] acr { get { return workArray2; } set { workArray2 = value; } }
+        internal int[] acs { get { return workArray3; } set { workArray3 = value; } }
         internal int acv;
         internal float ada;
         internal int afa;
@@ -314,7 +314,7 @@ namespace Gartavan.ImageKit.Win
         private bool isTextEditing, isCreating, isMouseMoved, isDrawing;
         private int assistantMode;
         private bool hasBackgroundImage;
-        private bool textEffectEnabled;
+        private bool textEffectEnabled { get { return aeq; } }
         private bool textAsImage;
         private bool pointsChanged;
         private int startX, startY;

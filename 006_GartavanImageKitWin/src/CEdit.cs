@@ -673,6 +673,8 @@ namespace Gartavan.ImageKit.Win
             global_angle = new List<List<int>>();
             global_xx = new List<List<List<int>>>();
             global_yy = new List<List<List<int>>>();
+            workPointLists1 = new List<List<Point>>();
+            workPointLists2 = new List<List<Point>>();
         }
 #pragma warning disable 1591
         /// <summary>
