@@ -51,8 +51,11 @@ namespace Gartavan.ImageKit
             info.DiscardBlankPages = settings.SkipBlankPage;
             info.BlankPageSensitivity = settings.SkipBlankThreshold;
             info.AutoColorSensitivity = settings.ColorBWRatio;
-            bool duplex = settings.Mode == ScanMode.ADFBothSide;
-            bool success = co.IsDrScanner ? SetDrImageInfo(info, duplex) : SetImageInfo(info, duplex);
+            // The last argument of the setting routines says whether the frame is the caller's
+            // own area (as Execute's normalisation decides) or the source's default.
+            bool hasArea = settings.PaperSize != ScanPaperSize.UndefinedSize
+                && (settings.Left >= 0.0001 || settings.Top >= 0.0001 || settings.Right >= 0.0001 || settings.Bottom >= 0.0001);
+            bool success = co.IsDrScanner ? SetDrImageInfo(info, hasArea) : SetImageInfo(info, hasArea);
             return success ? Error.Success : co.le(TwRC.CustomBase);
         }
 
@@ -65,8 +68,9 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// Sets the transfer mechanism and, for file and memory transfers, the compression and the
-        /// file format. In the UI modes (option 1) the source keeps its own format when it refuses.
+        /// Sets the transfer mechanism; with all, also the compression and, for file transfers,
+        /// the file format. Otherwise (the UI modes and the driver settings file) the source keeps
+        /// its own compression and format.
         /// </summary>
         private bool eu(ScanTransfer transfer, ScanCompression compression, int quality, ScanFileFormat format, ScanPixelType pixelType, bool all, ushort option)
         {
@@ -74,15 +78,12 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!SetImageCompression(transfer, compression, quality, pixelType, option))
+            if (!all)
             {
-                return false;
+                return true;
             }
-            if (transfer == ScanTransfer.File && !SetFileFormat(format, pixelType, option))
-            {
-                return option != 0;
-            }
-            return true;
+            return SetImageCompression(transfer, compression, quality, pixelType, option)
+                && (transfer != ScanTransfer.File || SetFileFormat(format, pixelType, option));
         }
 
         private bool SetPixelTypeWithBitDepth(ScanPixelType pixelType, int bitDepth, bool strict)
@@ -158,18 +159,18 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// 0: scaling not needed or set by the source; 1: the source cannot scale, so the
-        /// resolution must be scaled instead.
+        /// 0: the source refused the scaling; 1: the source does not list the scaling
+        /// capability, so the resolution must carry the scale; 2: nothing more to do.
         /// </summary>
         private int SetScalingValue(ushort capability, float scaling)
         {
-            if (Math.Abs(scaling - 1f) < 0.0001f)
+            if (co.f(capability) != 1)
             {
-                return 0;
+                return Math.Abs(scaling - 1f) < 0.0001f ? 2 : 1;
             }
             TW_FIX32 fix32 = new TW_FIX32();
             fix32.SetValue(scaling);
-            return co.Invoke(capability, TwTy.Fix32, fix32) ? 0 : 1;
+            return co.Invoke(capability, TwTy.Fix32, fix32) ? 2 : 0;
         }
 
         private bool AdjustScaledResolution(ushort resolutionCap, ushort scalingCap, int resolution, float scaling)
