@@ -64,7 +64,7 @@ namespace Gartavan.ImageKit
             internal byte rgbtRed;
         }
 
-        [DllImport("kernel32.dll", ExactSpelling = true)]
+        [DllImport("kernel32", ExactSpelling = true)]
         internal static extern IntPtr GlobalAlloc(uint uFlags, UIntPtr dwBytes);
 
         internal static IntPtr GlobalAlloc(uint uFlags, uint dwBytes)
@@ -72,13 +72,13 @@ namespace Gartavan.ImageKit
             return GlobalAlloc(uFlags, (UIntPtr)dwBytes);
         }
 
-        [DllImport("kernel32.dll", ExactSpelling = true)]
+        [DllImport("kernel32", ExactSpelling = true)]
         internal static extern IntPtr GlobalLock(IntPtr hMem);
 
-        [DllImport("kernel32.dll", ExactSpelling = true)]
+        [DllImport("kernel32", ExactSpelling = true)]
         internal static extern bool GlobalUnlock(IntPtr hMem);
 
-        [DllImport("kernel32.dll", ExactSpelling = true)]
+        [DllImport("kernel32", ExactSpelling = true)]
         internal static extern IntPtr GlobalFree(IntPtr hMem);
 
         /// <summary>
@@ -89,13 +89,13 @@ namespace Gartavan.ImageKit
             Buffer.MemoryCopy(src.ToPointer(), dest.ToPointer(), count, count);
         }
 
-        [DllImport("user32.dll", EntryPoint = "GetMessageW", ExactSpelling = true)]
+        [DllImport("user32", EntryPoint = "GetMessageW", ExactSpelling = true)]
         internal static extern bool GetMessage(ref MSG msg, IntPtr hWnd, uint wMsgFilterMin, uint wMsgFilterMax);
 
-        [DllImport("user32.dll", ExactSpelling = true)]
+        [DllImport("user32", ExactSpelling = true)]
         internal static extern bool TranslateMessage(ref MSG msg);
 
-        [DllImport("user32.dll", EntryPoint = "DispatchMessageW", ExactSpelling = true)]
+        [DllImport("user32", EntryPoint = "DispatchMessageW", ExactSpelling = true)]
         internal static extern IntPtr DispatchMessage(ref MSG msg);
     }
 
