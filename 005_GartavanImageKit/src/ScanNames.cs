@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit
         private void delblocScanBufAdd(IntPtr source, TW_IMAGEINFO info) { VReverse(source, info); }
         private byte[] listData2Image(ref List<byte> data, string fileName, int page) { return IRGBROT(ref data, fileName, page); }
         private Bitmap createBitmap(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth) { return IBMDIB2(hbmp, bits, pixelType, bitDepth); }
-        private bool checkImage(float width, float height, int xResolution, int yResolution, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page) { return eu(width, height, xResolution, yResolution, bitDepth, pixelType, compression, page); }
+        private bool checkImage(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page) { return eu(xResolution, yResolution, width, height, bitDepth, pixelType, compression, page); }
         private bool checkStrip(uint done, uint current, int total) { return eu(done, current, total); }
         private bool saveBitmapFile(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose) { return eu(image, secondImage, data, page, bitDepth, fileName, out dispose); }
         private void ew(bool use16bit) { SetFrameWindow(use16bit); }

@@ -101,24 +101,30 @@ namespace Gartavan.ImageKit
         UndefinedSize = 1000,
     }
 
+    /// <summary>
+    /// One page about to be transferred, as the source describes it.
+    /// </summary>
     public class BeforeScanEventArgs : EventArgs
     {
-        public BeforeScanEventArgs(float width, float height, int xResolution, int yResolution, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        public BeforeScanEventArgs(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
         {
-            Width = width;
-            Height = height;
             XResolution = xResolution;
             YResolution = yResolution;
+            Width = width;
+            Height = height;
             BitDepth = bitDepth;
             PixelType = pixelType;
             Compression = compression;
             Page = page;
         }
 
-        public float Width { get; private set; }
-        public float Height { get; private set; }
-        public int XResolution { get; private set; }
-        public int YResolution { get; private set; }
+        public float XResolution { get; private set; }
+        public float YResolution { get; private set; }
+        /// <summary>
+        /// In pixels; -1 when the source does not know it yet.
+        /// </summary>
+        public int Width { get; private set; }
+        public int Height { get; private set; }
         public int BitDepth { get; private set; }
         public ScanPixelType PixelType { get; private set; }
         public ScanCompression Compression { get; private set; }
