@@ -97,11 +97,10 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// Marks the value as not given: the whole part -1 with no fraction.
+        /// Keeps the whole part only.
         /// </summary>
         internal void SetWhole()
         {
-            Whole = -1;
             Frac = 0;
         }
     }
