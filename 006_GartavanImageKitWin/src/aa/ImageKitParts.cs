@@ -5,33 +5,20 @@ namespace aa
 {
     /// <summary>
     /// Page, render, print and option parts that CEdit creates with its control and releases in
-    /// DisposeEdit. Nothing else is called on them.
+    /// DisposeEdit. Nothing else is called on them, so they share one body.
     /// </summary>
-    internal class ImageKitPager : IDisposable
+    internal abstract class ImageKitPart : IDisposable
     {
         private ImageKit ik;
-        internal ImageKitPager(ImageKit ik) { this.ik = ik; }
+        protected ImageKitPart(ImageKit ik) { this.ik = ik; }
         public void Dispose() { ik = null; }
     }
 
-    internal class ImageKitRenderer : IDisposable
-    {
-        private ImageKit ik;
-        internal ImageKitRenderer(ImageKit ik) { this.ik = ik; }
-        public void Dispose() { ik = null; }
-    }
+    internal class ImageKitPager : ImageKitPart { internal ImageKitPager(ImageKit ik) : base(ik) { } }
 
-    internal class ImageKitPrinter : IDisposable
-    {
-        private ImageKit ik;
-        internal ImageKitPrinter(ImageKit ik) { this.ik = ik; }
-        public void Dispose() { ik = null; }
-    }
+    internal class ImageKitRenderer : ImageKitPart { internal ImageKitRenderer(ImageKit ik) : base(ik) { } }
 
-    internal class ImageKitOptions : IDisposable
-    {
-        private ImageKit ik;
-        internal ImageKitOptions(ImageKit ik) { this.ik = ik; }
-        public void Dispose() { ik = null; }
-    }
+    internal class ImageKitPrinter : ImageKitPart { internal ImageKitPrinter(ImageKit ik) : base(ik) { } }
+
+    internal class ImageKitOptions : ImageKitPart { internal ImageKitOptions(ImageKit ik) : base(ik) { } }
 }
