@@ -62,11 +62,12 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// Sends the scan area; without an area of its own the source's default frame is sent.
+        /// Sends the scan area (without an area of its own the source's default frame) only for a
+        /// user size or a rotated paper, as SetImageInfo does: an area resets a chosen paper size.
         /// </summary>
         private bool fe(ScanSettings settings, bool hasArea)
         {
-            return co.SetImageLayout(settings.Left, settings.Top, settings.Right, settings.Bottom, hasArea);
+            return (short)settings.PaperSize > 0 || co.SetImageLayout(settings.Left, settings.Top, settings.Right, settings.Bottom, hasArea);
         }
 
         /// <summary>

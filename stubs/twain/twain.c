@@ -245,7 +245,7 @@ static void ds_defaults(ds_t *ds, int k)
     ds->ncaps = 0;
     sizes[0] = 0;
     for (i = 0; i < (int)(sizeof SIZES / sizeof *SIZES); i++)
-        if (SIZES[i].w / 25.4 <= SRC[k].w && SIZES[i].h / 25.4 <= SRC[k].h) sizes[ns++] = SIZES[i].code;
+        if (SIZES[i].w / 25.4 <= SRC[k].w + 1e-9 && SIZES[i].h / 25.4 <= SRC[k].h + 1e-9) sizes[ns++] = SIZES[i].code;
     cap_add(ds, CAP_XFERCOUNT, TY_INT16, ON_ONE, 0, -1, 0, NULL);
     cap_add(ds, ICAP_COMPRESSION, TY_UINT16, ON_ENUM, 0, 0, ENUMV(0));
     cap_add(ds, ICAP_PIXELTYPE, TY_UINT16, ON_ENUM, 0, PT_RGB, ENUMV(PT_BW, PT_GRAY, PT_RGB, PT_PALETTE));

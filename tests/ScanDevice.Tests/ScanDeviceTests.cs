@@ -99,6 +99,24 @@ namespace ScanDevice.Tests
             Assert.Equal(new[] { 76, 150, 29 }, pages.ConvertAll(p => (int)p.GetPixel(5, 5).R));
         }
 
+        // A paper size is the frame of the scan: a 9x15 in page gives the size's millimetres at 200 dpi.
+        [Theory]
+        [InlineData(ScanPaperSize.BusinessCard, ScanTransfer.Native, 709, 433)]
+        [InlineData(ScanPaperSize.A6, ScanTransfer.File, 827, 1165)]
+        [InlineData(ScanPaperSize.USLegal, ScanTransfer.Memory, 1700, 2800)]
+        public void ThePaperSizeIsTheSizeOfThePage(ScanPaperSize size, ScanTransfer transfer, int width, int height)
+        {
+            Suppressed(transfer);
+            Page("1.ppm", 900, 1500, 255, 255, 255);
+            scan.PaperSize = size;
+            var pages = new List<Size>();
+            scan.AfterScan += (s, e) => { using (Bitmap image = e.Image ?? new Bitmap(e.FileName)) pages.Add(image.Size); };
+
+            Assert.True(scan.Execute(), scan.ErrorStatus.ToString());
+
+            Assert.Equal(new Size(width, height), pages[0]);
+        }
+
         // 16-bit gray and 48-bit RGB pages come to AfterScan reduced to 24-bit bitmaps (GetBmpHandle for
         // native, createDIBSection for memory transfer). The first page is 15 pixels wide at 100 dpi, so
         // the rows of the 16/48-bit data and of the 24-bit result are all padded.
