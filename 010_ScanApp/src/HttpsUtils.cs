@@ -64,13 +64,14 @@ namespace ScanApp
         }
 
         /// <summary>
-        /// multipart/form-data でPOSTする（ヘッダ部、ファイル、終端バウンダリ）。
+        /// multipart/form-data でPOSTする（ヘッダ部、ファイル、終端バウンダリ）。filePath が "" のときはファイル部なし。
         /// </summary>
         public XmlDocument httpPostImage(string uri, string postData, string filePath, string boundary)
         {
             using (MemoryStream ms = new MemoryStream())
             {
-                byte[] head = Encoding.UTF8.GetBytes(postData);
+                // ファイルが無いときはヘッダ部の最後のバウンダリを終端バウンダリにする
+                byte[] head = Encoding.UTF8.GetBytes(filePath.Equals("") ? postData.TrimEnd('\r', '\n') + "--\r\n" : postData);
                 ms.Write(head, 0, head.Length);
                 if (!filePath.Equals(""))
                 {

@@ -229,11 +229,14 @@ namespace CardService
                     File.WriteAllText(Path.Combine(lotFolder, cardId + ".txt"), "card_exchange_date=" + form["card_exchange_date"] + "\nmemo=" + form["memo"] + "\n");
                     return Xml(new XElement("result", new XElement("card", new XAttribute("id", cardId))));
                 case "sendbackcarddata":
-                    if (!files.ContainsKey("card_file1") || !File.Exists(Path.Combine(lotFolder, form["card_id"] + "_omote.jpg")))
+                    if (!File.Exists(Path.Combine(lotFolder, form["card_id"] + "_omote.jpg")))
                     {
-                        return Error("result", "ERR0203", "no card image or unknown card");
+                        return Error("result", "ERR0203", "unknown card");
                     }
-                    File.WriteAllBytes(Path.Combine(lotFolder, form["card_id"] + "_ura.jpg"), files["card_file1"]);
+                    if (files.ContainsKey("card_file1"))    // a single-sided card is sent without a file: no back stored
+                    {
+                        File.WriteAllBytes(Path.Combine(lotFolder, form["card_id"] + "_ura.jpg"), files["card_file1"]);
+                    }
                     return Xml(new XElement("result", new XElement("card", new XAttribute("id", form["card_id"]))));
                 default:    // sendend: the lot is closed; finish_code 0 when the count matches the cards received
                     File.WriteAllText(Path.Combine(lotFolder, "end.txt"), "card_count=" + form["card_count"] + "\n");
@@ -296,7 +299,7 @@ namespace CardService
             return Encoding.UTF8.GetBytes(new XDocument(new XDeclaration("1.0", "utf-8", null), root).Declaration + root.ToString());
         }
 
-        /// <summary> multipart/form-data: text fields into the collection, file parts into files. </summary>
+        /// <summary> multipart/form-data: text fields into the collection, file parts into files; the body must end with the closing boundary. </summary>
         private static NameValueCollection ParseMultipart(byte[] body, string boundary, Dictionary<string, byte[]> files)
         {
             NameValueCollection form = new NameValueCollection();
@@ -307,7 +310,7 @@ namespace CardService
                 int start = pos + marker.Length;
                 if (start + 1 < body.Length && body[start] == '-' && body[start + 1] == '-')
                 {
-                    break;
+                    return form;
                 }
                 start += 2;     // CRLF
                 int headEnd = IndexOf(body, Encoding.ASCII.GetBytes("\r\n\r\n"), start);
@@ -330,7 +333,7 @@ namespace CardService
                 }
                 pos = next;
             }
-            return form;
+            throw new InvalidDataException("multipart body without its closing boundary");
         }
 
         private static string Between(string s, string from, string to)

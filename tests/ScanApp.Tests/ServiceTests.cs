@@ -77,7 +77,7 @@ namespace ScanAppTests
         }
 
         [Fact]
-        public void LotOfTwoCardsFrontAndBackIsSentAndStored()
+        public void LotOfADoubleAndASingleSidedCardIsSentAndStored()
         {
             User owner = new User { OwnerDivisionId = "D01", OwnerUserId = "U001", Cards = 2, ScannerName = "stand-in" };
             Session session = new Session();
@@ -93,14 +93,15 @@ namespace ScanAppTests
                 File.WriteAllBytes(front, new byte[] { 0xFF, 0xD8, (byte)i, 0x0D, 0x0A, 0xFF, 0xD9 });
                 File.WriteAllBytes(back, new byte[] { 0xFF, 0xD8, (byte)(10 + i), 0xFF, 0xD9 });
                 SendFront(session, front);
-                Assert.Equal((int)ConstData.Result.OK, https.SendCardData_ura(service, scanApp, back, session));
+                // as SendImage sends it: a single-sided card (the second) goes with "" as its back
+                Assert.Equal((int)ConstData.Result.OK, https.SendCardData_ura(service, scanApp, i == 1 ? back : "", session));
             }
             Assert.Equal((int)ConstData.Result.OK, https.SendEnd(service, scanApp, 2, session));
 
             string lot = Path.Combine(env.Data, "lots", session.SendID);
             Assert.Equal(File.ReadAllBytes(Path.Combine(cards, "front2.jpg")), File.ReadAllBytes(Path.Combine(lot, "0002_omote.jpg")));
-            Assert.Equal(File.ReadAllBytes(Path.Combine(cards, "back2.jpg")), File.ReadAllBytes(Path.Combine(lot, "0002_ura.jpg")));
-            Assert.Equal(2, Directory.GetFiles(lot, "*_ura.jpg").Length);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(cards, "back1.jpg")), File.ReadAllBytes(Path.Combine(lot, "0001_ura.jpg")));
+            Assert.Equal(new[] { "0001_ura.jpg" }, Directory.GetFiles(lot, "*_ura.jpg").Select(Path.GetFileName));
             // the lot is closed: a further card is refused
             Assert.Equal((int)ConstData.Result.NG_PROTOCOL_API, https.SendCardData_ura(service, scanApp, Path.Combine(cards, "back1.jpg"), session));
         }
