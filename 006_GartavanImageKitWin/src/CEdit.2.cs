@@ -3108,7 +3108,7 @@ namespace Gartavan.ImageKit.Win
 			// current kind and _Bmpfile untouched.
 			bool IfGetFormatType = _ik.mu.ame.GetImageFileType(fname, 0);
 
-			_ik.mu.GetImageFileType();
+			_ik.OnError(_ik.mu.ame.ErrorStatus);
 
 			if (!IfGetFormatType)
 			{

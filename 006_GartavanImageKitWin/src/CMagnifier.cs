@@ -73,6 +73,7 @@ namespace Gartavan.ImageKit.Win
 			// DrawResult covers the whole client area itself.
 			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true);
 			this.TopMost = true;
+			this.StartPosition = FormStartPosition.Manual;
 			this.FormBorderStyle = FormBorderStyle.None;
 
 			mIK = ik;

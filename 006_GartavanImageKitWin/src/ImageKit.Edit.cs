@@ -64,6 +64,11 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private bool editDrawing;
 
+		/// <summary>
+		/// The selected object's frame (ub, ud, uc, ue) at the press that starts a move or resize.
+		/// </summary>
+		private Rectangle editFrame;
+
 		private bool EditActive { get { return edit != null && edit.EditEnabled && ow != null && !rn; } }
 
 		private static bool IsBoxKind(KindOfEdit kind)
@@ -121,6 +126,7 @@ namespace Gartavan.ImageKit.Win
 					ed.uy = true;
 					P = ed.uc - p.X;
 					q = ed.ue - p.Y;
+					editFrame = Rectangle.FromLTRB(ed.ub, ed.ud, ed.uc, ed.ue);
 				}
 				else
 				{
@@ -160,6 +166,8 @@ namespace Gartavan.ImageKit.Win
 			}
 			else if (ed.xp > 0 && ed.ux != 0)
 			{
+				// a() measures each move from the frame of the press, as the selection frame is.
+				ed.ub = editFrame.Left; ed.uc = editFrame.Right; ed.ud = editFrame.Top; ed.ue = editFrame.Bottom;
 				ed.a(e.X, e.Y);
 			}
 			Invalidate();

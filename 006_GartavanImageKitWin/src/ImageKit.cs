@@ -86,7 +86,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			RegisterStatus = mb_Licensed;
 
-			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw, true);
 			this.BackColor = SystemColors.Control;
 
 			lh = new HScrollBar();
@@ -350,6 +350,7 @@ namespace Gartavan.ImageKit.Win
 			set
 			{
 				displayMode = value;
+				HScrollBar_Bol = VScrollBar_Bol = false;
 				PreDisplayPositX = 0;
 				PreDisplayPositY = 0;
 				Invalidate();
@@ -382,7 +383,9 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public bool ZoomToRectangle(int left, int top, int right, int bottom)
 		{
-			return canvas.ZoomToRectangle(left, top, right, bottom);
+			bool ok = canvas.ZoomToRectangle(left, top, right, bottom);
+			if (ok && errorStatus == Gartavan.ImageKit.Error.NG) errorStatus = Gartavan.ImageKit.Error.Success;
+			return ok;
 		}
 
 		/// <summary>
@@ -436,6 +439,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			canvas.PaintImage(e);
 			DrawLayers(e.Graphics);
+			if (IsWindowPan) mx.PWDraw();
 			base.OnPaint(e);
 		}
 

@@ -194,6 +194,33 @@ namespace Edit.Tests
         }
 
         [Fact]
+        public void LeftHandleResizeFollowsThePointer()
+        {
+            CEdit ed = kit.Edit;
+            Assert.True(ed.DrawRectangle(new Rectangle(60, 20, 50, 40)));
+            ed.EditKind = KindOfEdit.Highlight;
+            kit.Click(85, 20);
+            kit.Hover(60, 40);
+            kit.Press(60, 40);
+            for (int x = 56; x >= 40; x -= 4) kit.Drag(x, 40);
+            kit.Release(40, 40);
+            ed.SelectObject(1);
+            Assert.InRange(ed.SelectedObjectDrawPoints[0].X, 39, 41);
+        }
+
+        [Fact]
+        public void PastesAnImageFileWithSuccess()
+        {
+            string path = Path.Combine(dir, "p.png");
+            WhiteImage().Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            int errors = 0;
+            kit.ImageError += delegate { errors++; };
+            Assert.True(kit.Edit.PasteImage(path, new Rectangle(10, 10, 40, 30)));
+            Assert.Equal(Gartavan.ImageKit.Error.Success, kit.ErrorStatus);
+            Assert.Equal(0, errors);
+        }
+
+        [Fact]
         public void CopiesAndPastesTheSelectedObject()
         {
             CEdit ed = kit.Edit;

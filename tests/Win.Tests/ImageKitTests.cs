@@ -116,6 +116,8 @@ namespace Win.Tests
             // The 10x10 black square covers 100 pixels at zoom 1 and 400 at zoom 2.
             Assert.Equal(100, one);
             Assert.Equal(400, two);
+            Assert.True(kit.ZoomToRectangle(0, 0, 50, 50));
+            Assert.Equal(Error.Success, kit.ErrorStatus);
         }
 
         [Fact]
