@@ -177,13 +177,13 @@ namespace Gartavan.ImageKit.Win
 			if (dlg.ShowDialog() == DialogResult.OK)
 			{
 				// The chosen path is put in the box only when GetImageFileType accepts it. The
-				// focus object is queried again and the error event raised with 0 whatever the
+				// probe's status is reported, and the progress event raised with 0 whatever the
 				// result, even when the file dialog is cancelled.
 				if( imageKit.mu.ame.GetImageFileType( dlg.FileName, 0 ) )
 				{
 					ikEditImageFile.Text = dlg.FileName;
 				}
-				imageKit.mu.GetImageFileType();
+				imageKit.OnError(imageKit.mu.ame.ErrorStatus);
 			}
 			ProgressEventArgs	e2 = new ProgressEventArgs( 0 );
 			imageKit.OnProgress( e2 );

@@ -622,7 +622,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     _RichTextBox_ImageFile.Text = dlg.FileName;
                 }
-                iik.mu.GetImageFileType();
+                iik.OnError(iik.mu.ame.ErrorStatus);
             }
         }
 

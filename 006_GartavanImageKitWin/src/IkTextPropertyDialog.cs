@@ -1290,7 +1290,7 @@ namespace Gartavan.ImageKit.Win
                     // 画像ファイルのフルパスデータを代入
                     this.richTextBox3.Text = ofd.FileName;
                 }
-                this.m_ik.mu.GetImageFileType();
+                this.m_ik.OnError(this.m_ik.mu.ame.ErrorStatus);
             }
         }
         

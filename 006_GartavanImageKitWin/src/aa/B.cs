@@ -1384,7 +1384,7 @@ namespace aa
                     this.txtFillImageFile.Text = ofd.FileName;
                 }
 
-                mParent.mu.GetImageFileType();
+                mParent.OnError(mParent.mu.ame.ErrorStatus);
             }
         }
 
