@@ -46,7 +46,8 @@ namespace Gartavan.ImageKit
 
 		#region public property
 
-		public Image SourceImage { get { return xc; } set { xc = value; } }
+		/// <summary>A copy of the image given: CEffect disposes the source it handed over before the next run.</summary>
+		public Image SourceImage { get { return xc; } set { xc = value == null ? null : (Image)value.Clone(); } }
 		public Image DestinationImage { get { return xe; } }
 		public Image SourceMask { get { return xd; } set { xd = value; } }
 		public Image DestinationMask { get { return xf; } set { xf = value; } }
@@ -263,7 +264,9 @@ namespace Gartavan.ImageKit
 				xm = Error.SequenceError;
 				return false;
 			}
-			bool result = access.UnlockBitmapData(accessBitmap, ref accessInfo);
+			// A source replaced since the start (CEffect disposes the old one first) leaves nothing to
+			// unlock; the newer source is the result.
+			bool result = accessBitmap != xc || access.UnlockBitmapData(accessBitmap, ref accessInfo);
 			accessBitmap = null;
 			return result;
 		}

@@ -213,6 +213,14 @@ namespace Gartavan.ImageKit
                 if (pf == PixelFormat.Format32bppArgb)
                 {
                     int[] raster = new int[w * h];
+                    // LibTiff's RGBA reader multiplies unassociated alpha into the colours; marked associated,
+                    // they come back as stored, as the ARGB bitmap keeps them
+                    short[] kinds = t.GetField(TiffTag.EXTRASAMPLES)?[1].ToShortArray();
+                    if (kinds != null && kinds[0] == (short)ExtraSample.UNASSALPHA)
+                    {
+                        kinds[0] = (short)ExtraSample.ASSOCALPHA;
+                        t.SetField(TiffTag.EXTRASAMPLES, kinds.Length, kinds);
+                    }
                     t.ReadRGBAImageOriented(w, h, raster, Orientation.TOPLEFT);
                     for (int i = 0; i < raster.Length; i++)
                     {
@@ -385,9 +393,10 @@ namespace Gartavan.ImageKit
                         {
                             byte c = (byte)(255 - r), m = (byte)(255 - g), ye = (byte)(255 - b);
                             byte k = Math.Min(c, Math.Min(m, ye));
-                            row[x * 4] = (byte)(c - k);
-                            row[x * 4 + 1] = (byte)(m - k);
-                            row[x * 4 + 2] = (byte)(ye - k);
+                            int d = Math.Max(1, 255 - k);
+                            row[x * 4] = (byte)((c - k) * 255 / d);
+                            row[x * 4 + 1] = (byte)((m - k) * 255 / d);
+                            row[x * 4 + 2] = (byte)((ye - k) * 255 / d);
                             row[x * 4 + 3] = k;
                         }
                         else

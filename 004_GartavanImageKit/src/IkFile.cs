@@ -274,6 +274,13 @@ namespace Gartavan.ImageKit
             {
                 img.RotateFlip(OrientationFlip(m_Exif.MainOrientation));
             }
+            if (img.HorizontalResolution <= 0 || img.VerticalResolution <= 0)
+            {
+                // libgdiplus gives 0 dpi where the file holds none and skips a BMP's pixels per metre:
+                // the file's resolution, else 96 dpi as the Windows decoder gives
+                bool bmpRes = type == TypeOfFile.BMP && BitConverter.ToInt32(data, 14) >= 40 && BitConverter.ToInt32(data, 38) > 0 && BitConverter.ToInt32(data, 42) > 0;
+                ((Bitmap)img).SetResolution(bmpRes ? BitConverter.ToInt32(data, 38) * 0.0254f : 96f, bmpRes ? BitConverter.ToInt32(data, 42) * 0.0254f : 96f);
+            }
             FileWidth = img.Width;
             FileHeight = img.Height;
             FileBitCount = Image.GetPixelFormatSize(img.PixelFormat);
@@ -559,7 +566,9 @@ namespace Gartavan.ImageKit
         /// </summary>
         private Image Prepare(Image img, SaveFileType fmt)
         {
-            Bitmap bmp = new Bitmap(img);
+            // a one-frame indexed picture keeps its palette for GIF; the encoder would reduce a 32bpp copy again
+            bool keep = fmt == SaveFileType.GIF && (img.PixelFormat & PixelFormat.Indexed) != 0 && FrameCount(img) == 1;
+            Bitmap bmp = keep ? (Bitmap)img.Clone() : new Bitmap(img);
             if (Transparent)
             {
                 bmp.MakeTransparent(Color.FromArgb(TransparentRed, TransparentGreen, TransparentBlue));

@@ -7,6 +7,7 @@ namespace Gartavan.ImageKit.Win
 	public class CVector
 	{
 		private ImageKit r;
+		private IkFile hk = new IkFile();	// its own, so that no report also reaches the kit through CFile
 
 
 
@@ -15,7 +16,7 @@ namespace Gartavan.ImageKit.Win
 			r=ik;
             // This handler stays subscribed for the life of the converter it attaches to, and it
             // keeps this object reachable for that long.
-            r.File.nativeFile.Progress += new ProgressEventHandler(file_Progress);
+            hk.Progress += new ProgressEventHandler(file_Progress);
 		}
 
 		#region - 成员 -
@@ -64,7 +65,7 @@ namespace Gartavan.ImageKit.Win
             EventArgs e = new EventArgs();
             r.OnStartRasterToVector(e);
 
-            Image bm = r.File.nativeFile.RasterToVector(IntPtr.Zero, BlackOnWhite, Tolerance, TimeOutSeconds);
+            Image bm = hk.RasterToVector(IntPtr.Zero, BlackOnWhite, Tolerance, TimeOutSeconds);
 
             if (bm != null)
             {
@@ -78,7 +79,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     r.mi_Image[r.m_nIndex] = bm;
                 }
-                r.File.nativeFile.m_IkDllExist = true;
+                hk.m_IkDllExist = true;
                 return true;
             }
             else
@@ -94,7 +95,7 @@ namespace Gartavan.ImageKit.Win
 
             // The casts to byte are unchecked by default, so channel values outside 0-255 wrap
             // rather than clamp; for example 300 becomes 44 and -1 becomes 255.
-            Image bm = r.File.nativeFile.VectorToRaster(IntPtr.Zero, BitCount, DxfBlack, (byte)BackRed, (byte)BackGreen, (byte)BackBlue);
+            Image bm = hk.VectorToRaster(IntPtr.Zero, BitCount, DxfBlack, (byte)BackRed, (byte)BackGreen, (byte)BackBlue);
 
             if (bm != null)
             {

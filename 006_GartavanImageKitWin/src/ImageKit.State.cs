@@ -25,7 +25,7 @@ namespace Gartavan.ImageKit.Win
 		internal int mnHeight { get { return Y_LEN; } }
 		internal Image srcImage { get { return ow; } }
 		internal Image mimgImage { get { return ow; } }
-		internal Image mi_MemImage { get { return ow; } }
+		internal Image mi_MemImage { get { return ow == null ? null : (Image)ow.Clone(); } }	// the caller's to dispose
 		internal Image OriginalImage { get { return ow; } }
 		internal bool bImageExists { get { return ow != null; } }
 

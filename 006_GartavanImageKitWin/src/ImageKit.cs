@@ -291,7 +291,8 @@ namespace Gartavan.ImageKit.Win
 
 		internal bool StoreMemImage(Image img)
 		{
-			bqy(img);
+			// CFile disposes the image it stores after a plane load: the control keeps its own copy.
+			bqy(img == null ? null : (Image)img.Clone());
 			return img != null;
 		}
 
@@ -311,7 +312,7 @@ namespace Gartavan.ImageKit.Win
 			{
 				return false;
 			}
-			mi_Image[index] = img;
+			mi_Image[index] = img == null ? null : (Image)img.Clone();
 			mi_ImageMemLocated[index] = img == null ? 0 : 1;
 			if (img != null)
 			{

@@ -331,7 +331,7 @@ public class EffectTests
 		Assert.Equal(0, a);
 		Assert.True(effect.SetBitmapPixel(0, 1, 1, 0, 128, 10, 20, 30));
 		Assert.True(effect.EndBitmapAccess(0));
-		Assert.Equal(Color.FromArgb(128, 10, 20, 30), shadow.GetPixel(1, 1));
+		Assert.Equal(Color.FromArgb(128, 10, 20, 30), Px(effect.SourceImage, 1, 1));
 
 		// Indexed images take the palette index.
 		Image indexed = Run(Make(4, 4, (x, y) => Color.Red), e => e.ConvertColor(8, false, false, 0)).DestinationImage;
@@ -339,7 +339,7 @@ public class EffectTests
 		Assert.True(effect.StartBitmapAccess(0));
 		Assert.True(effect.SetBitmapPixel(0, 1, 1, 3, 0, 0, 0));
 		Assert.True(effect.EndBitmapAccess(0));
-		Assert.Equal(indexed.Palette.Entries[3], Px(indexed, 1, 1));
+		Assert.Equal(indexed.Palette.Entries[3], Px(effect.SourceImage, 1, 1));
 	}
 
 	[Fact]

@@ -58,6 +58,30 @@ public class IkFileTests : IDisposable
         SamePixels(src, img, tolerance);
         Assert.Equal(16, g.FileWidth);
         Assert.Equal(1, g.FileMaxPage);
+        Assert.Equal(96, g.FileXdpi);   // the file's resolution, or 96 where it holds none; the effects copy it
+    }
+
+    [Fact]
+    public void TiffAlphaAndCmykAndAPaletteGifKeepTheirColours()
+    {
+        Bitmap alpha = new Bitmap(4, 4, PixelFormat.Format32bppArgb);
+        alpha.SetPixel(1, 1, Color.FromArgb(75, 200, 60, 10));
+        IkFile f = new IkFile { FileName = PathOf("a.tif") };
+        Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, alpha));
+        Assert.Equal(alpha.GetPixel(1, 1), ((Bitmap)f.LoadImageFromFile()).GetPixel(1, 1));
+
+        Bitmap src = Picture(Color.FromArgb(60, 195, 77));
+        f = new IkFile { FileName = PathOf("c.tif"), TiffColorSpace = TiffColorSpaceKind.CMYK };
+        Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, src));
+        SamePixels(src, f.LoadImageFromFile(), 1);
+
+        Bitmap indexed = new Bitmap(4, 4, PixelFormat.Format8bppIndexed);   // every pixel index 0
+        ColorPalette pal = indexed.Palette;
+        pal.Entries[0] = Color.FromArgb(0, 255, 0);
+        indexed.Palette = pal;
+        f = new IkFile { FileName = PathOf("p.gif") };
+        Assert.True(f.SaveImageToFile(SaveFileType.NOT_DIALOG, indexed));
+        Assert.Equal(Color.FromArgb(0, 255, 0), ((Bitmap)f.LoadImageFromFile()).GetPixel(1, 1));
     }
 
     [Fact]

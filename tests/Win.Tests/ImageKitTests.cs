@@ -144,6 +144,20 @@ namespace Win.Tests
         }
 
         [Fact]
+        public void ControlKeepsItsImageThroughPlaneFilesAndADetachedEffect()
+        {
+            Load(WriteImage("a.bmp", ImageFormat.Bmp));
+            string r = Path.Combine(dir, "r.bmp"), g = Path.Combine(dir, "g.bmp"), b = Path.Combine(dir, "b.bmp");
+            Assert.True(kit.File.RGBBmpPlaneFileSave(r, g, b, null), kit.ErrorStatus.ToString());
+            Assert.True(kit.File.RGBBmpPlaneFileLoad(r, g, b), kit.ErrorStatus.ToString());
+            kit.Effect.DestinationAsImageKitImage = false;
+            Assert.True(kit.Effect.SetGray(), kit.ErrorStatus.ToString());
+            kit.Effect.DestinationAsImageKitImage = true;
+            Assert.True(kit.Effect.RGBReverse(true, true, true), kit.ErrorStatus.ToString());
+            Assert.Equal(Color.Cyan.ToArgb(), ((Bitmap)kit.Image).GetPixel(20, 50).ToArgb());   // red, reversed
+        }
+
+        [Fact]
         public void PanWindowAndMagnifierOpenOnTheImage()
         {
             Load(WriteImage("a.png", ImageFormat.Png));
