@@ -11,7 +11,7 @@ namespace Gartavan.ImageKit.Web
     {
         public bool IsReusable
         {
-            get { return true; }
+            get { return false; }
         }
 
         private IkFile _cI;
@@ -166,43 +166,57 @@ namespace Gartavan.ImageKit.Web
             else
                 img = (Bitmap)_cI.LoadImageFromFile(LoadFileType.RawData);
 
-            Bitmap b = new Bitmap(_height, _type);
-            Graphics g1 = Graphics.FromImage(b);
-            g1.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            g1.DrawImage(img, 0, 0, _height, _type);
-            if (!_imgType)
+            using (Bitmap b = new Bitmap(_height, _type))
             {
-                if (!_liceAlert)
+                using (Graphics g1 = Graphics.FromImage(b))
                 {
-                    string p = Settings.Default._1;
-                    Font font = new Font(Settings.Default._2, 12);
-                    SolidBrush b1 = new SolidBrush(System.Drawing.Color.Black);
-                    SolidBrush b2 = new SolidBrush(System.Drawing.Color.White);
-                    Rectangle r = new Rectangle(0, 0, 210, 20);
-                    g1.FillRectangle(b2, r);
-                    g1.DrawString(p, font, b1, (System.Drawing.RectangleF)r);
+                    g1.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                    g1.DrawImage(img, 0, 0, _height, _type);
+                    img.Dispose();
+                    img = null;
+                    if (!_imgType)
+                    {
+                        if (!_liceAlert)
+                        {
+                            string p = Settings.Default._1;
+                            using (Font font = new Font(Settings.Default._2, 12))
+                            using (SolidBrush b1 = new SolidBrush(System.Drawing.Color.Black))
+                            using (SolidBrush b2 = new SolidBrush(System.Drawing.Color.White))
+                            {
+                                Rectangle r = new Rectangle(0, 0, 210, 20);
+                                g1.FillRectangle(b2, r);
+                                g1.DrawString(p, font, b1, (System.Drawing.RectangleF)r);
+                            }
+                        }
+                    }
+                }
+                if (_bp == Settings.Default._3)
+                {
+                    response.ContentType = Settings.Default._4;
+                    using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+                    {
+                        b.Save(ms, System.Drawing.Imaging.ImageFormat.Gif);
+                        ms.WriteTo(response.OutputStream);
+                    }
+                    return;
+                }
+                if (_bp == Settings.Default.PNG)
+                {
+                    response.ContentType = Settings.Default._5;
+                    using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+                    {
+                        b.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                        ms.WriteTo(response.OutputStream);
+                    }
+                    return;
+                }
+                response.ContentType = Settings.Default._6;
+                using (System.IO.MemoryStream ms2 = new System.IO.MemoryStream())
+                {
+                    b.Save(ms2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    ms2.WriteTo(response.OutputStream);
                 }
             }
-            if (_bp == Settings.Default._3)
-            {
-                response.ContentType = Settings.Default._4;
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                b.Save(ms, System.Drawing.Imaging.ImageFormat.Gif);
-                ms.WriteTo(response.OutputStream);
-                return;
-            }
-            if (_bp == Settings.Default.PNG)
-            {
-                response.ContentType = Settings.Default._5;
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                b.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                ms.WriteTo(response.OutputStream);
-                return;
-            }
-            response.ContentType = Settings.Default._6;
-            System.IO.MemoryStream ms2 = new System.IO.MemoryStream();
-            b.Save(ms2, System.Drawing.Imaging.ImageFormat.Jpeg);
-            ms2.WriteTo(response.OutputStream);
         }
 
         public IkStream()
