@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
+using System.Globalization;
 using System.IO;
 using System.Web.Hosting;
 using System.Web.UI;
@@ -1461,18 +1462,18 @@ namespace Gartavan.ImageKit.Web
                     // scale rates and the cursor name. The order of the pieces must stay as it is,
                     // because each number is placed right after the text that introduces it.
                     strFunc = StringTable.TextAt2086Len326() + this.ClientID + StringTable.TextAt188Len92() +
-                          _crtTmp + StringTable.TextAt2968Len82() + _panLeft + StringTable.TextAt1656Len40() + _panImgRate +
-                          StringTable.TextAt1088Len54() + _panTop + StringTable.TextAt66Len38() + _panImgRate1 +
-                          StringTable.TextAt2912Len56() + 0 + StringTable.TextAt1656Len40() + _panImgRate +
-                          StringTable.TextAt2454Len50() + 0 + StringTable.TextAt66Len38() + _panImgRate1 +
+                          _crtTmp + StringTable.TextAt2968Len82() + _panLeft + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt1088Len54() + _panTop + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt2912Len56() + 0 + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt2454Len50() + 0 + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
                           StringTable.TextAt1242Len198() + this.ClientID + StringTable.TextAt1994Len92() + _crtTmp +
                           StringTable.TextAt188Len92() + _crtTmp + StringTable.TextAt756Len164() + _panCursor +
-                          StringTable.PanScriptOffsetX() + ((_panDivWidth / 2 + _panLeft) * -1) + StringTable.PanScriptRate() + _panImgRate +
-                          StringTable.PanScriptOffsetY() + ((_panDivHeight / 2 + _panTop) * -1) + StringTable.PanScriptRate() + _panImgRate1 +
-                          StringTable.PanScriptResetLeft() + _panLeft + StringTable.TextAt1656Len40() + _panImgRate +
-                          StringTable.PanScriptResetTop() + _panTop + StringTable.TextAt66Len38() + _panImgRate1 +
-                          StringTable.PanScriptZeroLeft() + 0 + StringTable.TextAt1656Len40() + _panImgRate +
-                          StringTable.PanScriptZeroTop() + 0 + StringTable.TextAt66Len38() + _panImgRate1 +
+                          StringTable.PanScriptOffsetX() + ((_panDivWidth / 2 + _panLeft) * -1) + StringTable.PanScriptRate() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptOffsetY() + ((_panDivHeight / 2 + _panTop) * -1) + StringTable.PanScriptRate() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptResetLeft() + _panLeft + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptResetTop() + _panTop + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptZeroLeft() + 0 + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptZeroTop() + 0 + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
                           StringTable.PanScriptEnd();
                 }
             }

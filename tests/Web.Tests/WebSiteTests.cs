@@ -98,6 +98,18 @@ public class WebSiteTests : IClassFixture<SiteFixture>
         using (Bitmap b = Image(pan.Groups[1].Value, null, "image/jpeg")) Assert.Equal(new Size(120, 90), b.Size);
     }
 
+    // Under a culture with a decimal comma the pan script (its hidden text is empty, so only its
+    // numbers are printed) still writes the scale rate 1.5 with a point.
+    [Fact]
+    public void PanScriptNumbersKeepADecimalPointUnderAnyCulture()
+    {
+        string page = File.ReadAllText(Path.Combine(site.Dir, "PanWindow.aspx"));
+        File.WriteAllText(Path.Combine(site.Dir, "PanWindowDe.aspx"), page.Replace("Language=\"C#\"", "Language=\"C#\" Culture=\"de-DE\""));
+        string html = Page("/PanWindowDe.aspx", new CookieContainer());
+        Assert.Contains("PW1-451.5-451.5", html);
+        Assert.DoesNotContain("1,5", html);
+    }
+
     // The gallery's strings are encoded for a signing key this build does not have: the control cannot
     // be created, and the page fails (README, "Thumbnail").
     [Fact]
