@@ -225,9 +225,16 @@ namespace App.Controls
 			}
 			
 			evnargs.ClickTarget = (Thumbnail)TheDataList;
-			// Throws if the metadata suffix is not numeric, for example "photo-abc.jpg", because
-			// this conversion is outside the try block.
-			evnargs.Number							= Convert.ToInt32(tMetaDataName); 
+			// A metadata suffix that is not numeric, for example "photo-abc.jpg", leaves the item
+			// without a caption.
+			try
+			{
+				evnargs.Number						= Convert.ToInt32(tMetaDataName); 
+			}
+			catch
+			{
+				return;
+			}
 			//If TheDataList.Enabled equal false then only Label object should be displayed
 			if(TheDataList.Enabled)
 			{
@@ -250,9 +257,8 @@ namespace App.Controls
 			try
 			{
 				largeName		= Path.GetFileName(item.DataItem.ToString());
-				// Drops the last four characters, assuming a three-letter extension: "cat-12.jpg"
-				// gives "cat-12"; "x.jpeg" gives "x.j".
-				largeName		= largeName.Remove(largeName.Length-4,4);
+				// Drops the extension: "cat-12.jpg" gives "cat-12"; "x.jpeg" gives "x".
+				largeName		= Path.GetFileNameWithoutExtension(largeName);
 				originalName	= largeName;
 				metaDataName	= Resource._1;
 				int dotIndex	= largeName.LastIndexOf('.');
