@@ -465,6 +465,7 @@ namespace Gartavan.ImageKit.Web
 			// The page number kept in view state is shown again on every load, including
 			// postbacks.
 			ShowThumbnailPage(Convert.ToInt32(ViewState[ConstValues.Key.CurrentPage].ToString()));
+			base.OnLoad(e);
 		}
 
 		public bool ShowThumbnailImages()
