@@ -289,6 +289,7 @@ namespace ImageEffects
                         }
                         break;
                     case PixelFormat.Format16bppRgb555:
+                    case PixelFormat.Format16bppArgb1555:
                         info.ByteOffset = info.iWidByte * y + (x << 1);
                         info.PixelUShort = (ushort)Marshal.ReadInt16(info.PixelPointer, info.ByteOffset);
                         // Expands a 5-bit field to 0..255 with rounding. 31 becomes 255, 16
@@ -403,6 +404,7 @@ namespace ImageEffects
                         }
                         break;
                     case PixelFormat.Format16bppRgb555:
+                    case PixelFormat.Format16bppArgb1555:
                         info.ByteOffset = info.iWidByte * y + (x << 1);
                         info.PixelUShort = (ushort)Marshal.ReadInt16(info.PixelPointer, info.ByteOffset);
                         info.byRed = (byte)(255.0 * ((info.PixelUShort & 31744) >> 10) / 31.0 + 0.5);
@@ -461,8 +463,8 @@ namespace ImageEffects
             byte grayTL, grayTR, grayBL, grayBR;
             byte neighbourByte, neighbourIndex;
             ushort neighbourShort;
-            int x0 = (int)x;
-            int y0 = (int)y;
+            int x0 = (int)Math.Floor(x);
+            int y0 = (int)Math.Floor(y);
             redTL = redTR = redBL = redBR = 0;
             greenTL = greenTR = greenBL = greenBR = 0;
             blueTL = blueTR = blueBL = blueBR = 0;
@@ -629,6 +631,7 @@ namespace ImageEffects
                         }
                         break;
                     case PixelFormat.Format16bppRgb555:
+                    case PixelFormat.Format16bppArgb1555:
                         info.ByteOffset = info.iWidByte * y0 + (x0 << 1);
                         info.PixelUShort = (ushort)Marshal.ReadInt16(info.PixelPointer, info.ByteOffset);
                         redTL = redTR = redBL = redBR = (byte)(255.0 * ((info.PixelUShort & 31744) >> 10) / 31.0 + 0.5);
@@ -782,8 +785,8 @@ namespace ImageEffects
                     default:
                         break;
                 }
-                // These are the fractional offsets inside the 2x2 cell, and the cast to int above
-                // truncates toward zero. With x = 3.25, x0 is 3 and fx is 0.25. TL = 100 and TR =
+                // These are the fractional offsets inside the 2x2 cell, and x0 and y0 above are
+                // rounded down, so both offsets lie in 0..1. With x = 3.25, x0 is 3 and fx is 0.25. TL = 100 and TR =
                 // 200 then blend to 125 when fy is 0.
                 float fx = x - x0;
                 float fy = y - y0;
@@ -820,8 +823,8 @@ namespace ImageEffects
             byte indexTR, indexBL, indexBR;
             byte neighbourByte, neighbourIndex;
             ushort neighbourShort;
-            int x0 = (int)x;
-            int y0 = (int)y;
+            int x0 = (int)Math.Floor(x);
+            int y0 = (int)Math.Floor(y);
             // Unlike InterpolatePixel, corners that do not exist on the right or bottom edge take
             // the caller's colour, not the centre pixel. Only TL and the neighbours that exist are
             // overwritten below.
@@ -941,14 +944,17 @@ namespace ImageEffects
                         info.ByteOffset = info.iWidByte * y0 + x0;
                         info.PixelByte = Marshal.ReadByte(info.PixelPointer, info.ByteOffset);
                         info.PaletteIndex = info.PixelByte;
-                        // With a gray palette, every RGB corner keeps the supplied colour. The
-                        // indices read below go only into the index variables, which do not enter
-                        // the blend.
+                        // With a gray palette, the index itself is the gray level, so every RGB
+                        // corner that exists takes the index read for it.
                         if (!info.bGray)
                         {
                             redTL = info.rgbPal[info.PaletteIndex].byRed;
                             greenTL = info.rgbPal[info.PaletteIndex].byGre;
                             blueTL = info.rgbPal[info.PaletteIndex].byBlu;
+                        }
+                        else
+                        {
+                            redTL = greenTL = blueTL = info.PaletteIndex;
                         }
                         if (x0 < info.cxPixMax)
                         {
@@ -958,6 +964,10 @@ namespace ImageEffects
                                 redTR = info.rgbPal[indexTR].byRed;
                                 greenTR = info.rgbPal[indexTR].byGre;
                                 blueTR = info.rgbPal[indexTR].byBlu;
+                            }
+                            else
+                            {
+                                redTR = greenTR = blueTR = indexTR;
                             }
                         }
                         if (y0 < info.cyPixMax)
@@ -969,6 +979,10 @@ namespace ImageEffects
                                 greenBL = info.rgbPal[indexBL].byGre;
                                 blueBL = info.rgbPal[indexBL].byBlu;
                             }
+                            else
+                            {
+                                redBL = greenBL = blueBL = indexBL;
+                            }
                         }
                         if (x0 < info.cxPixMax && y0 < info.cyPixMax)
                         {
@@ -979,9 +993,14 @@ namespace ImageEffects
                                 greenBR = info.rgbPal[indexBR].byGre;
                                 blueBR = info.rgbPal[indexBR].byBlu;
                             }
+                            else
+                            {
+                                redBR = greenBR = blueBR = indexBR;
+                            }
                         }
                         break;
                     case PixelFormat.Format16bppRgb555:
+                    case PixelFormat.Format16bppArgb1555:
                         info.ByteOffset = info.iWidByte * y0 + (x0 << 1);
                         info.PixelUShort = (ushort)Marshal.ReadInt16(info.PixelPointer, info.ByteOffset);
                         redTL = (byte)(255.0 * ((info.PixelUShort & 31744) >> 10) / 31.0 + 0.5);
@@ -1217,13 +1236,18 @@ namespace ImageEffects
                         Marshal.WriteByte(info.PixelPointer, info.ByteOffset, info.PaletteIndex);
                         break;
                     case PixelFormat.Format16bppRgb555:
+                    case PixelFormat.Format16bppArgb1555:
                         info.ByteOffset = info.iWidByte * y + (x << 1);
                         // Each channel is reduced to 5 bits with rounding before it is packed. 255
                         // becomes 31, and 128 becomes 31*128/255 + 0.5, which is 16. Bit 15 stays
-                        // 0.
+                        // 0, except in 1555, where it is set to mark the pixel opaque.
                         info.PixelUShort = (ushort)(31.0 * (double)info.BlueValue / 255.0 + 0.5);
                         info.PixelUShort |= (ushort)((byte)(31.0 * (double)info.GreenValue / 255.0 + 0.5) << 5);
                         info.PixelUShort |= (ushort)((byte)(31.0 * (double)info.byRed / 255.0 + 0.5) << 10);
+                        if (info.BmpData.PixelFormat == PixelFormat.Format16bppArgb1555)
+                        {
+                            info.PixelUShort |= 32768;
+                        }
                         Marshal.WriteInt16(info.PixelPointer, info.ByteOffset, (short)info.PixelUShort);
                         break;
                     case PixelFormat.Format16bppRgb565:
