@@ -46,9 +46,9 @@ namespace ImageEffects
 			bool bComplete = false;
 			byte memAlpha = 1;
 
-			// The filter is refused only when both sides are below 2; a 1xN block still averages
-			// along one axis.
-			if (blockWidth < 2 && blockHeight < 2)
+			// The filter is refused when a side is below 1 or both sides are below 2; a 1xN block
+			// still averages along one axis.
+			if ((blockWidth < 2 && blockHeight < 2) || blockWidth < 1 || blockHeight < 1)
 			{
 				this.effect.xm = Error.Target;
 				goto MosaicExit;
@@ -107,10 +107,9 @@ namespace ImageEffects
 										{
 											if (bmDynWin != null)
 											{
-												// The mask is sampled at the block's top-left
-												// corner, so a whole block is either written or
-												// skipped.
-												accessor.ReadPixelIndex(x - DyWinLR.Left, y - DyWinLR.Top, ref WinBInf);
+												// The mask is sampled at each pixel, so only
+												// selected pixels of a block are written.
+												accessor.ReadPixelIndex(x + j - DyWinLR.Left, y + i - DyWinLR.Top, ref WinBInf);
 												memAlpha = WinBInf.PaletteIndex;
 											}
 

@@ -432,4 +432,19 @@ public class EffectTests
 		Assert.False(effect.SetBrightness(20));
 		Assert.Equal(Error.Cancelled, effect.ErrorStatus);
 	}
+
+	[Fact]
+	public void MosaicWritesOnlySelectedPixelsAndRefusesAZeroSide()
+	{
+		Effect effect = new Effect();
+		effect.SourceImage = Halves();
+		effect.SelectMode = AreaSelectMode.EffectMask;
+		effect.SourceMask = Mask(32, 32, (x, y) => x < 20);
+		effect.Inside = true;
+		Assert.True(effect.Mosaic(12, 12));
+		// The block from 12 to 23 is averaged, and written only where the mask is set.
+		Assert.False(Same(Px(effect.DestinationImage, 16, 4), Warm));
+		Assert.True(Same(Px(effect.DestinationImage, 21, 4), Warm));
+		Assert.False(effect.Mosaic(0, 4));
+	}
 }
