@@ -145,14 +145,14 @@ namespace ImageEffects
 
 								// w and h take the larger half-extent, making hypLen the largest
 								// distance a pixel can have from the centre.
-								int w = DyWinLR.Width - centerX;
-								int h = DyWinLR.Height - centerY;
+								int w = DyWinLR.Right - centerX;
+								int h = DyWinLR.Bottom - centerY;
 
-								if (w < centerX)
-									w = centerX;
+								if (w < centerX - DyWinLR.Left)
+									w = centerX - DyWinLR.Left;
 								
-								if (h < centerY)
-									h = centerY;
+								if (h < centerY - DyWinLR.Top)
+									h = centerY - DyWinLR.Top;
 
 								double hypLen = Math.Sqrt(w * w + h * h);
 
@@ -181,10 +181,9 @@ namespace ImageEffects
 								for (i = 0; i < memPointCount; i++)
 								{
 									// The start is shifted back by half the sweep so samples lie
-									// on both sides of the pixel; (int) truncates that shift to
-									// whole radians.
-									sinArr[i] = Math.Sin(angStep * i - (int)(angStep * (memPointCount - 1) / 2.0));
-									cosArr[i] = Math.Cos(angStep * i - (int)(angStep * (memPointCount - 1) / 2.0));
+									// on both sides of the pixel.
+									sinArr[i] = Math.Sin(angStep * i - (angStep * (memPointCount - 1) / 2.0));
+									cosArr[i] = Math.Cos(angStep * i - (angStep * (memPointCount - 1) / 2.0));
 								}
 
 								int x, y, offsetX, offsetY, sampleX, sampleY;
