@@ -167,20 +167,31 @@ namespace ImageEffects
                         goto L_End;
                     }
                 }
+                // A point on the same X as the one before it takes that point's place, so no
+                // interval has zero width. Fewer than 3 distinct X are refused, like fewer than 3
+                // points.
+                int n = 0;
                 for (i = 0; i < point.Length; i++)
                 {
-                    x[i] = point[i].X;
-                    y[i] = point[i].Y;
+                    if (n > 0 && point[i].X == x[n - 1]) n--;
+                    x[n] = point[i].X;
+                    y[n] = point[i].Y;
 
-                    if (x[i] > iMax) iMax = (int)x[i];
-                    if (x[i] < iMin) iMin = (int)x[i];
+                    if (x[n] > iMax) iMax = (int)x[n];
+                    if (x[n] < iMin) iMin = (int)x[n];
+                    n++;
+                }
+                if (n < 3)
+                {
+                    m_ImageKit.ErrorStatus = Error.Para_Invalidate;
+                    goto L_End;
                 }
                 // Natural spline: the second derivative is zero at both end points.
-                d2y[0] = d2y[point.Length - 1] = 0;
+                d2y[0] = d2y[n - 1] = 0;
 
                 // h holds the interval widths. q temporarily holds the slope of each segment,
                 // shifted up by one index.
-                for (i = 0; i < point.Length - 1; i++)
+                for (i = 0; i < n - 1; i++)
                 {
                     h[i] = x[i + 1] - x[i];
                     q[i + 1] = (y[i + 1] - y[i]) / h[i];
@@ -190,17 +201,17 @@ namespace ImageEffects
                 d2y[1] = q[2] - q[1] - h[0] * d2y[0];
                 q[1] = 2 * (x[2] - x[0]);
 
-                for (i = 1; i < point.Length - 2; i++)
+                for (i = 1; i < n - 2; i++)
                 {
                     double t = h[i] / q[i];
                     d2y[i + 1] = q[i + 2] - q[i + 1] - d2y[i] * t;
                     q[i + 1] = 2 * (x[i + 2] - x[i]) - h[i] * t;
                 }
-                d2y[point.Length - 2] -= h[point.Length - 2] * d2y[point.Length - 1];
+                d2y[n - 2] -= h[n - 2] * d2y[n - 1];
 
                 // Back substitution from the right end gives the final second derivative at each
                 // inner point.
-                for (i = point.Length - 2; i > 0; i--)
+                for (i = n - 2; i > 0; i--)
                 {
                     d2y[i] = (d2y[i] - h[i] * d2y[i + 1]) / q[i];
                 }
@@ -211,7 +222,7 @@ namespace ImageEffects
                 {
                     if (i >= iMin && i <= iMax)
                     {
-                        double value = EvaluateSpline(i, x, y, d2y, point.Length);
+                        double value = EvaluateSpline(i, x, y, d2y, n);
                         // The spline can overshoot between points, so the value is clamped to
                         // 0..255 before the byte cast.
                         bytPoint[i] = (byte)((value > MAX_COLOR) ? MAX_COLOR : ((value < MIN_COLOR) ? MIN_COLOR : value));

@@ -447,4 +447,11 @@ public class EffectTests
 		Assert.True(Same(Px(effect.DestinationImage, 21, 4), Warm));
 		Assert.False(effect.Mosaic(0, 4));
 	}
+
+	[Fact]
+	public void ASplinePointRepeatedOnTheSameXKeepsTheCurve()
+	{
+		Point[] curve = { new Point(0, 255), new Point(128, 127), new Point(128, 127), new Point(255, 0) };
+		Assert.InRange(Px(Run(Halves(), e => e.RGBSpline(curve, true, false, false)).DestinationImage, 28, 4).R, 53, 57);
+	}
 }
