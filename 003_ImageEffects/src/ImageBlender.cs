@@ -224,8 +224,8 @@ namespace ImageEffects
                         }
 
 
-                        // On the clone path, only pixels under the overlay are visited. The
-                        // earlier fit check keeps offsetX+x and offsetY+y inside the base.
+                        // On the clone path, only pixels under the overlay are visited. Pixels
+                        // whose offsetX+x or offsetY+y falls outside the base are skipped.
                         if (cloned == true)
                         {
 
@@ -238,6 +238,13 @@ namespace ImageEffects
                                 {
                                     transparent = false;
                                     insideOverlay = false;
+
+                                    if ((offsetX + x < 0) || (offsetX + x >= baseInfo.PixelWidth) ||
+                                        (offsetY + y < 0) || (offsetY + y >= baseInfo.PixelHeight))
+                                    {
+                                        x++;
+                                        continue;
+                                    }
 
                                     pixels.ReadPixelIndex(x, y, ref overlayInfo);
 
