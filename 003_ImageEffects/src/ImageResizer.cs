@@ -483,6 +483,7 @@ namespace ImageEffects
         L0:
             // If you have created a bitmap, and then releases it.
             this.bitmapAccessor.UnlockBitmapData(tempBitmap, ref tempInfo);
+            if (tempBitmap != null) { tempBitmap.Dispose(); tempBitmap = null; }
 
             return result;
         }
