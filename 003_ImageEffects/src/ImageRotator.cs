@@ -225,6 +225,12 @@ namespace ImageEffects
                             } // end if
 
                             // 将翻转后的图像读入内存
+                            this.pixelAccessor.UnlockBitmapData(layerBitmap, ref layerInfo);
+                            if (maskBitmap != null)
+                            {
+                                this.pixelAccessor.UnlockBitmapData(maskBitmap, ref maskInfo);
+                                maskBitmap = flippedMask;
+                            } // end if
                             if (!this.pixelAccessor.LockBitmapData(layerBitmap = flippedLayer, ref layerInfo, 0x7F)
                                || (this.effect.xd != null) && !this.pixelAccessor.LockBitmapData(maskBitmap = flippedMask, ref maskInfo, 0x01))
                             {
@@ -1240,7 +1246,10 @@ namespace ImageEffects
                 if (maskBitmap != null)
                 {
                     this.pixelAccessor.UnlockBitmapData(maskBitmap, ref maskInfo);
-                    maskBitmap.Dispose();
+                    if (maskBitmap == flippedMask)
+                    {
+                        maskBitmap.Dispose();
+                    } // end if
                 } // end if
 
                 // 删除不再使用的图像

@@ -454,4 +454,19 @@ public class EffectTests
 		Point[] curve = { new Point(0, 255), new Point(128, 127), new Point(128, 127), new Point(255, 0) };
 		Assert.InRange(Px(Run(Halves(), e => e.RGBSpline(curve, true, false, false)).DestinationImage, 28, 4).R, 53, 57);
 	}
+
+	[Fact]
+	public void PasteImageLeavesTheMaskToItsOwnerAndCanRunAgainWithAFlip()
+	{
+		Bitmap bottom = Make(16, 16, (x, y) => Color.Blue);
+		Effect effect = new Effect();
+		effect.SourceImage = Make(8, 8, (x, y) => x < 4 ? Color.Red : Color.Lime);
+		Image mask = Mask(8, 8, (x, y) => true);
+		effect.SourceMask = mask;
+		Assert.True(effect.PasteImage(bottom, 0, false, false, 0, false, 0, 0, 0, 0, 0, 0, 4, 4, true));
+		Assert.True(effect.PasteImage(bottom, 0, true, false, 0, false, 0, 0, 0, 0, 0, 0, 4, 4, true));
+		Assert.True(effect.PasteImage(bottom, 0, true, false, 0, false, 0, 0, 0, 0, 0, 0, 4, 4, true));
+		Assert.Equal(Color.FromArgb(0, 255, 0), Px(effect.DestinationImage, 4, 6));
+		Assert.Equal(8, mask.Width);
+	}
 }
