@@ -147,7 +147,7 @@ namespace ImageEffects
                 bmiRegion.PaletteIndex = (byte)0x01;
                 // byFill is used as the fill index when Target is indexed; for RGB targets, the
                 // RGB fields are used instead.
-                byFill = _ImageKitColor.FindNearestPaletteIndexRgb(ref bmiRegion, byR, byG, byB);
+                byFill = _ImageKitColor.FindNearestPaletteIndexRgb(ref bmiTarget, byR, byG, byB);
 
                 for (Int32 y = rRegion.Top; y < rRegion.Bottom; y++)
                 {

@@ -469,4 +469,12 @@ public class EffectTests
 		Assert.Equal(Color.FromArgb(0, 255, 0), Px(effect.DestinationImage, 4, 6));
 		Assert.Equal(8, mask.Width);
 	}
+
+	[Fact]
+	public void AnIndexedSelectionCutFillsOutsideWithTheFillColour()
+	{
+		Image indexed = Run(Halves(), e => e.ConvertColor(8, false, false, 0)).DestinationImage;
+		Image cut = Run((Bitmap)indexed, e => { e.SelectMode = AreaSelectMode.EffectEllipse; e.Rect = new Rectangle(4, 4, 16, 16); e.Inside = true; return e.SelectImage(0, 0, 255); }).DestinationImage;
+		Assert.Equal(Color.FromArgb(0, 0, 255), Px(cut, 0, 0));
+	}
 }
