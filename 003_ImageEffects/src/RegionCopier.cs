@@ -171,7 +171,7 @@ namespace ImageEffects
                     return bResult;
 
                 // 起终点相同
-                if (param2 == param4 && param3 == param5 && param6 == param8 && param7 == param9)
+                if ((param2 == param4 && param3 == param5) || (param6 == param8 && param7 == param9))
                     { effect.xm = Error.PAR_ERR; return bResult; }
 
                 // 校验给定模式
@@ -206,9 +206,8 @@ namespace ImageEffects
                 // 计算图象方向对角线
                 double fOldX = Math.Sqrt((param4 - param2) * (param4 - param2) + (param5 - param3) * (param5 - param3));
                 double fModX = Math.Sqrt((param8 - param6) * (param8 - param6) + (param9 - param7) * (param9 - param7));
-                // fScale is the source line length divided by the template line length; if the
-                // template points match but the source points do not, fModX is zero and fScale is
-                // infinite.
+                // fScale is the source line length divided by the template line length; the two
+                // points of each line were checked to differ above.
                 double fScale = fOldX / fModX;
 
                 int ccOffsetX, ccOffsetY, cdMatchX, cdMatchY;
