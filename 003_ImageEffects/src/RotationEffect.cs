@@ -139,7 +139,7 @@ namespace ImageEffects
 				#region 使用GDI+来实现运算
 
 				// 获取原始图像。
-				Image source = effect.xc;
+				Image source = (flipHorizontal || flipVertical) ? (Image)effect.xc.Clone() : effect.xc;
 				// 使用Image库存储图像宽度。
 				int sourceWidth = source.Width;
 				// 使用Image库存储图像高度。
@@ -149,7 +149,7 @@ namespace ImageEffects
 				if (flipHorizontal & flipVertical)
 				{
 					// Rotate180FlipNone equals mirroring both ways at once. RotateFlip changes the
-					// image in place, so the flip stays on that image after this call.
+					// image in place, so only the copy taken above is flipped.
 					source.RotateFlip(RotateFlipType.Rotate180FlipNone);
 				}
 				else if (flipHorizontal)
@@ -292,6 +292,10 @@ namespace ImageEffects
 				// are normal for the axis that shrinks.
 				Rectangle destRect = new Rectangle(offsetX, offsetY, sourceWidth, sourceHeight);
 				graphics.DrawImage(source, destRect);
+				if (!ReferenceEquals(source, effect.xc))
+				{
+					source.Dispose();
+				}
 
 				matrix.Dispose();
 				// The saved transform is put back before the Graphics object is disposed.

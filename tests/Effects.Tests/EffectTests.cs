@@ -477,4 +477,16 @@ public class EffectTests
 		Image cut = Run((Bitmap)indexed, e => { e.SelectMode = AreaSelectMode.EffectEllipse; e.Rect = new Rectangle(4, 4, 16, 16); e.Inside = true; return e.SelectImage(0, 0, 255); }).DestinationImage;
 		Assert.Equal(Color.FromArgb(0, 0, 255), Px(cut, 0, 0));
 	}
+
+	[Fact]
+	public void AFlippedRotateLeavesTheSourceUnflipped()
+	{
+		Effect effect = new Effect();
+		effect.SourceImage = Halves();
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(effect.Rotate(0, true, false, false, 255, 0, 0, 0, true));
+			Assert.True(Same(Px(effect.DestinationImage, 4, 4), Warm));
+		}
+	}
 }
