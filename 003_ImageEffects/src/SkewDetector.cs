@@ -209,7 +209,7 @@ namespace ImageEffects
             int lowlimit = 0;
             int height = m_Bmp.Height;
             InitHoughTable();
-            for (i = lowlimit; i <= height; i++) //calculating transform 
+            for (i = lowlimit; i < height - 1; i++) //calculating transform 
             {
                 for (j = 1; j <= m_Bmp.Width - 2; j++)
                 {
