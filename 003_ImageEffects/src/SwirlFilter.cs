@@ -85,8 +85,8 @@ namespace ImageEffects
 						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatDirect)) {
 						halfWidth = area.Width * 1d / 2d;
 						halfHeight = area.Height * 1d / 2d;
-						centerX = (area.Left + area.Right) / 2d;
-						centerY = (area.Top + area.Bottom) / 2d;
+						centerX = (area.Left + area.Right - 1) / 2d;
+						centerY = (area.Top + area.Bottom - 1) / 2d;
 						// The shorter axis is stretched so that the swirl covers a circle over the
 						// longer half-extent; a 100x50 area gives a scaleY of 2.
 						if (halfWidth < halfHeight) {

@@ -489,4 +489,14 @@ public class EffectTests
 			Assert.True(Same(Px(effect.DestinationImage, 4, 4), Warm));
 		}
 	}
+
+	[Fact]
+	public void WhirlStaysSymmetricAboutTheAreaCentre()
+	{
+		// Half a turn about the centre swaps the halves, and the whirl turns both alike.
+		Image whirl = Run(Halves(), e => e.WhirlPinch(90, 0, 0.5, 0, 0, 0)).DestinationImage;
+		for (int y = 0; y < 32; y++)
+			for (int x = 0; x < 32; x++)
+				Assert.InRange(Px(whirl, x, y).R + Px(whirl, 31 - x, 31 - y).R, Dark.R + Warm.R - 2, Dark.R + Warm.R + 2);
+	}
 }
