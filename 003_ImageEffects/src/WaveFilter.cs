@@ -144,9 +144,8 @@ namespace ImageEffects
 						}
 						// Rounding away from zero: 2.6 becomes 3.1 and truncates to 3, and -2.6
 						// becomes -3.1 and truncates to -3.
-						posY = posY < 0d ? posY - 0.5 : posY + 0.5;
 						nextPosY = nextPosY < 0d ? nextPosY - 0.5 : nextPosY + 0.5;
-						y1 = (int)posY;
+						y1 = (int)(posY < 0d ? posY - 0.5 : posY + 0.5);
 						y2 = (int)nextPosY;
 						// When the displaced positions of neighbouring columns are more than one
 						// pixel apart, the output averages every source pixel in the gap between
@@ -328,9 +327,8 @@ namespace ImageEffects
 						posX = amplitude * (System.Math.Abs((relY + phase) % wavelength / wavelength * 4d - 2d) - 1d) + x;
 						nextPosX = amplitude * (System.Math.Abs((relY + phase + 1d) % wavelength / wavelength * 4d - 2d) - 1d) + x + 1d;
 						}
-						posX = posX < 0d ? posX - 0.5 : posX + 0.5;
 						nextPosX = nextPosX < 0d ? nextPosX - 0.5 : nextPosX + 0.5;
-						x1 = (int)posX;
+						x1 = (int)(posX < 0d ? posX - 0.5 : posX + 0.5);
 						x2 = (int)nextPosX;
 						// An average over the gap is used when neighbouring rows land more than
 						// one column apart.
