@@ -269,6 +269,10 @@ namespace ImageEffects
 						pixelAccessor.UnlockBitmapData(resultBitmap, ref resultInfo);
 						pixelAccessor.UnlockBitmapData(sourceBitmap, ref sourceInfo);
 						pixelAccessor.UnlockBitmapData(maskBitmap, ref maskInfo);
+						if (mask == null) {
+						if (textBitmap != null) textBitmap.Dispose();
+						if (maskBitmap != null) maskBitmap.Dispose();
+						}
 						if (success == false && effect.xe != null) {
 						effect.xe.Dispose();
 						effect.xe = null;
