@@ -842,8 +842,8 @@ namespace Gartavan.ImageKit
 		private int i1000PerInchtomm(int iTemp)
 		{
 			// Reverses midpm by turning pixels per metre back into dots per inch. Example: 11811
-			// becomes 300. The result feeds Bitmap.SetResolution, so a header value of 0 gives a
-			// resolution of 0.
+			// becomes 300. The result feeds Bitmap.SetResolution; a header value of 0 gives 0, and
+			// the callers then leave the bitmap's own resolution.
 			int nRetValue = (int)(((double)iTemp * 25.4 / 1000.0) + 0.5);
 			return nRetValue;
 		}
@@ -1071,7 +1071,10 @@ namespace Gartavan.ImageKit
 				co.GlobalUnlock(hDIB);
 				return null;
 			}
-			bmp.SetResolution(i1000PerInchtomm(pInfo.biXPelsPerMeter), i1000PerInchtomm(pInfo.biYPelsPerMeter));
+			int nDpiX = i1000PerInchtomm(pInfo.biXPelsPerMeter);
+			int nDpiY = i1000PerInchtomm(pInfo.biYPelsPerMeter);
+			if (nDpiX > 0 && nDpiY > 0)
+				bmp.SetResolution(nDpiX, nDpiY);
 			BitmapData pData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
 
 			// A top-down DIB is copied in one block of biSizeImage bytes. This assumes the GDI+
