@@ -464,6 +464,11 @@ namespace Gartavan.ImageKit
 						// forced to Cancel to leave the strip loop.
 						if ((twMemXfer.Compression == 0) && checkStrip(twMemXfer.Rows, twMemXfer.YOffset, twImgInf.nHeight))
 						{
+							if (pBuf != IntPtr.Zero)
+							{
+								Marshal.FreeHGlobal(pBuf);
+								pBuf = IntPtr.Zero;
+							}
 							co.GlobalUnlock(hNewDIB);
 							co.GlobalFree(hNewDIB);
 							bCancel = true;
@@ -683,6 +688,11 @@ namespace Gartavan.ImageKit
 						break;
 					case TwRC.Cancel:
 						el = co.toError(twRC);
+						if (pBuf != IntPtr.Zero)
+						{
+							Marshal.FreeHGlobal(pBuf);
+							pBuf = IntPtr.Zero;
+						}
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, twPending);
 						co.GlobalUnlock(hNewDIB);
 						co.GlobalFree(hNewDIB);
@@ -691,6 +701,11 @@ namespace Gartavan.ImageKit
 						break;
 					default:
 						el = co.toError(twRC);
+						if (pBuf != IntPtr.Zero)
+						{
+							Marshal.FreeHGlobal(pBuf);
+							pBuf = IntPtr.Zero;
+						}
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, twPending);
 						co.GlobalUnlock(hNewDIB);
 						co.GlobalFree(hNewDIB);
