@@ -431,7 +431,7 @@ namespace Gartavan.ImageKit.Win
 			//图元宽度
 			int width = uc - ub;
 			//图元高度
-			int height = Math.Abs(ue - ud);
+			int height = ue - ud;
 
 			//允许鼠标拖动图元区域在视口范围内下移一个图元高度和横移一个图元宽度的空间
 			//因单位是逻辑单位，所以有可能是小数
