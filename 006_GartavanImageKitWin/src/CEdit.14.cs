@@ -48,9 +48,9 @@ namespace Gartavan.ImageKit.Win
                     using (Graphics gs = this.tp.CreateGraphics())
                     {
                         // Only the first character is measured, so the minimum width is one
-                        // character. Remove(1) throws for an empty string, so this path needs Text
-                        // to be at least one character long.
-                        if (eo.Text.Length == 1)
+                        // character. Remove(1) is only used when Text is longer than one
+                        // character.
+                        if (eo.Text.Length <= 1)
                         {
                             fontWidth = gs.MeasureString(eo.Text, stringFont).Width;
                         }
