@@ -25,9 +25,9 @@ namespace Gartavan.ImageKit.Win {
             using (Graphics graphics = tp.CreateGraphics())
             {
                 // Only the first character is measured. It sets the narrowest allowed width for
-                // wrapped text, so at least one glyph always fits. An empty Text makes Remove(1)
-                // throw.
-                if (item.Text.Length == 1)
+                // wrapped text, so at least one glyph always fits. An empty Text is measured
+                // whole.
+                if (item.Text.Length <= 1)
                     charWidth = graphics.MeasureString(item.Text, font).Width;
                 else
                     charWidth = graphics.MeasureString(item.Text.Remove(1), font).Width;
@@ -956,8 +956,10 @@ namespace Gartavan.ImageKit.Win {
                             edgeX = (acb.Left + acb.Width);
                         else if (acb.Width >= acc && edgeX <= (acb.Left + acc))
                             edgeX = (acb.Left + acc);
-                        // Only the acd floor is applied to edgeY in this case.
-                        if (acb.Height >= acd && edgeY <= (acb.Top + acd))
+                        // edgeY is clamped just like handle 32.
+                        if (acb.Height < acd && edgeY <= (acb.Top + acb.Height))
+                            edgeY = (acb.Top + acb.Height);
+                        else if (acb.Height >= acd && edgeY <= (acb.Top + acd))
                             edgeY = (acb.Top + acd);
 
                         if (vertical)
