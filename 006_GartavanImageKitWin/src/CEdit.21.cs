@@ -88,19 +88,19 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        if (ug > objects[i].DrawPoints[j].X)
+                        if (ug > objects[i].DrawPoints[j].X - margin)
                         {
                             ug = objects[i].DrawPoints[j].X - margin;
                         }
-                        if (uh < objects[i].DrawPoints[j].X)
+                        if (uh < objects[i].DrawPoints[j].X + margin)
                         {
                             uh = objects[i].DrawPoints[j].X + margin;
                         }
-                        if (ui > objects[i].DrawPoints[j].Y)
+                        if (ui > objects[i].DrawPoints[j].Y - margin)
                         {
                             ui = objects[i].DrawPoints[j].Y - margin;
                         }
-                        if (uj < objects[i].DrawPoints[j].Y)
+                        if (uj < objects[i].DrawPoints[j].Y + margin)
                         {
                             uj = objects[i].DrawPoints[j].Y + margin;
                         }
@@ -387,6 +387,7 @@ namespace Gartavan.ImageKit.Win
             // vx is set only after both checks pass.
             vx = true;
             Image image = (Image)tp.Image.Clone();
+            image.Dispose();
             return true;
         }
 
