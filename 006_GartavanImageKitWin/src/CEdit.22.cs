@@ -152,10 +152,10 @@ namespace Gartavan.ImageKit.Win
 			{
 				try
 				{
-					// Angles are reduced modulo 360. Subtracting 90 makes 0 point up, because
-					// screen Y grows downward.
+					// Angles are reduced modulo 360; a sweep of whole turns stays one full turn.
+					// Subtracting 90 makes 0 point up, because screen Y grows downward.
 					stAngle %= 360;
-					drawAngle %= 360;
+					drawAngle = (drawAngle % 360 == 0) ? Math.Sign(drawAngle) * 360 : drawAngle % 360;
 					stAngle -= 90;
 					Point[] points = new Point[numPts];
 					double angleRad = 0.0;
