@@ -400,7 +400,7 @@ namespace Gartavan.ImageKit.Win
 
                     if (editObject.StartArrowCap)
                     {
-                        if (isFirstSegment || !(isSegment & isLastSegment))
+                        if (!isSegment || (isSegment & isFirstSegment))
                         {
                             // The head is drawn on a stub about one pixel long from points[0],
                             // pointing along the first segment, so that only the custom start cap
@@ -761,6 +761,10 @@ namespace Gartavan.ImageKit.Win
                 // flat so they sit under the separately drawn heads.
                 pen = new System.Drawing.Pen(Color.FromArgb((int)(255 * editObject.ForeColorOpacity / 100d), editObject.ForeColor.R, editObject.ForeColor.G, editObject.ForeColor.B), System.Convert.ToInt32(editObject.PenWidth * scale));
                 pen.DashStyle = editObject.DashStyle;
+                if (editObject.DashStyle == DashStyle.Custom)
+                {
+                    pen.DashPattern = editObject.DashPattern;
+                }
                 pen.LineJoin = editObject.LineJoin;
 
                 if (editObject.StartArrowCap)
@@ -795,7 +799,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (i == 0 && editObject.StartArrowCap)
                     {
-                        if (isFirstSegment || !(isSegment & isLastSegment))
+                        if (!isSegment || (isSegment & isFirstSegment))
                         {
                             linePoints[i].X = startSegment[0].X;
                             linePoints[i].Y = startSegment[0].Y;
@@ -830,6 +834,10 @@ namespace Gartavan.ImageKit.Win
                         {
                             System.Drawing.Pen fillPen = new System.Drawing.Pen(Color.FromArgb((int)(255 * editObject.BackColorOpacity / 100d), editObject.BackColor.R, editObject.BackColor.G, editObject.BackColor.B), System.Convert.ToInt32(editObject.PenWidth * scale));
                             fillPen.DashStyle = editObject.DashStyle;
+                            if (editObject.DashStyle == DashStyle.Custom)
+                            {
+                                fillPen.DashPattern = editObject.DashPattern;
+                            }
                             fillPen.LineJoin = editObject.LineJoin;
                             graphics.DrawPolygon(fillPen, linePoints);
                             fillPen.Dispose();
@@ -867,7 +875,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        graphics.DrawLines(pen, points);
+                        graphics.DrawLines(pen, linePoints);
                     }
                 }
             }
