@@ -1120,10 +1120,13 @@ namespace Gartavan.ImageKit.Win
                 for (int i = 0; i < iMax; i++)
                 {
                     this.wh.RemoveAt(0);
+                    this.adh.RemoveAt(0);
                 }
             }
             this.wi.Clear();
             this.wi.TrimExcess();
+            this.adi.Clear();
+            this.adi.TrimExcess();
         }
 
         internal void q()// 현재 개체 리스트와 좌표 리스트를 되돌리기 리스트에 저장
