@@ -629,7 +629,7 @@ namespace Gartavan.ImageKit.Win
                         ub = 0;
                         if (xn == true)
                             ub += wr;
-                        uc = (int)textSize.Width;
+                        uc = (int)(ub + textSize.Width) + (xn == true ? wr : 0);
                     }
 
                     if (ue > tp.I)
@@ -643,7 +643,7 @@ namespace Gartavan.ImageKit.Win
                     if (ud < 0)
                     {
                         ud = 0;
-                        ue = System.Convert.ToInt32(font.Height * xf.Split(new char[1] { '\n' }).Length);
+                        ue = System.Convert.ToInt32(font.Height * xf.Split(new char[1] { '\n' }).Length) + (xn == true ? wr : 0);
                     }
                 }
 

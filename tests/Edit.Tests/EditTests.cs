@@ -209,6 +209,26 @@ namespace Edit.Tests
         }
 
         [Fact]
+        public void BorderedTextMovedInsideTheImageKeepsItsSize()
+        {
+            CEdit ed = kit.Edit;
+            ed.Border = true;
+            ed.PenWidth = 6;
+            ed.WordWrap = false;
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new Point(50, 50)));
+            Assert.True(ed.DrawText(new Point(-20, -20)));
+            Size[] sizes = new Size[2];
+            for (int i = 0; i < 2; i++)
+            {
+                ed.SelectObject(i + 1);
+                Point[] p = ed.SelectedObjectDrawPoints;
+                sizes[i] = new Size(p[1].X - p[0].X, p[1].Y - p[0].Y);
+            }
+            Assert.Equal(sizes[0], sizes[1]);
+        }
+
+        [Fact]
         public void PastesAnImageFileWithSuccess()
         {
             string path = Path.Combine(dir, "p.png");
