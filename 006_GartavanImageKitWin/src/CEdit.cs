@@ -1686,10 +1686,10 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                // SelectedObjectNumber is one-based, and 0 means nothing is selected. This getter
-                // therefore needs a selection: at 0 the index is -1 and the list throws
-                // ArgumentOutOfRangeException. A null ImageFileName would also throw when Length
-                // is read.
+                // SelectedObjectNumber is one-based, and 0 means nothing is selected. At 0 the
+                // value comes from selectedObject and the list is not read. A null ImageFileName
+                // would throw when Length is read.
+                if (selectedObjectNumber == 0) return selectedObject.ImageFileName;
                 string fileName = editObjects[selectedObjectNumber - 1].ImageFileName;
                 int length = fileName.Length;
 
