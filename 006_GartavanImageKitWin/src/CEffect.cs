@@ -130,7 +130,7 @@ namespace Gartavan.ImageKit.Win
 			{
 				// The setter takes ownership of the assigned image. The mask held before is
 				// disposed, so an image must not be used again once another one has replaced it.
-				if(effect.SourceMask!=null)
+				if(effect.SourceMask!=null && effect.SourceMask!=value)
 				{
 					effect.SourceMask.Dispose();
 				}
@@ -148,8 +148,8 @@ namespace Gartavan.ImageKit.Win
 			set
 			{
 				// Same ownership rule as SourceMask: the previous mask is disposed on every
-				// assignment.
-				if(effect.DestinationMask!=null)
+				// assignment of another image.
+				if(effect.DestinationMask!=null && effect.DestinationMask!=value)
 				{
 					effect.DestinationMask.Dispose();
 				}

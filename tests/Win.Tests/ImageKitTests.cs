@@ -160,6 +160,16 @@ namespace Win.Tests
         }
 
         [Fact]
+        public void EffectRunsWithTheSameMaskAssignedTwice()
+        {
+            Load(WriteImage("a.png", ImageFormat.Png));
+            Bitmap mask = new Bitmap(100, 100, PixelFormat.Format1bppIndexed);
+            kit.Effect.SourceMask = mask;
+            kit.Effect.SourceMask = mask;
+            Assert.True(kit.Effect.Resize(50, 50, false), kit.ErrorStatus.ToString());
+        }
+
+        [Fact]
         public void PanWindowAndMagnifierOpenOnTheImage()
         {
             Load(WriteImage("a.png", ImageFormat.Png));
