@@ -1379,11 +1379,16 @@ namespace Gartavan.ImageKit.Win
                     }
                     
                     // Rotate180FlipX is the same as a flip about the horizontal axis: pixel (x, y)
-                    // moves to (x, H-1-y). RotateFlip works in place, so when no scaled copy was
-                    // made the kit's stored page is flipped as well. The cast throws for an image
-                    // that is not a Bitmap, and the catch below reports that as ERROR_IMAGE_SAVE.
+                    // moves to (x, H-1-y). RotateFlip works in place, so a stored page that was not
+                    // scaled is copied first and the kit's stored page stays as it is. The cast
+                    // throws for an image that is not a Bitmap, and the catch below reports that as
+                    // ERROR_IMAGE_SAVE.
                     if ((kit.mi_Scale >= 2) && kit.mb_HalfScaleDraftEnabled)
                     {
+                        if ((kit.m_nIndex >= 0) && (lpImg == kit.mi_Image[kit.m_nIndex]))
+                        {
+                            lpImg = (Image)lpImg.Clone();
+                        }
                         ((Bitmap) lpImg).RotateFlip(RotateFlipType.Rotate180FlipX);
                     }
                 }
@@ -1767,10 +1772,14 @@ namespace Gartavan.ImageKit.Win
                                 kit.mi_MultiPageWidth[kit.m_nIndex]);
                         }
                     }
-                    // Same in-place vertical flip as in CheckImage, with the same effect on a
-                    // stored page that was not copied.
+                    // Same vertical flip as in CheckImage, on a copy of a stored page that was
+                    // not scaled.
                     if ((kit.mi_Scale >= 2) && kit.mb_HalfScaleDraftEnabled)
                     {
+                        if ((kit.m_nIndex >= 0) && (ti_Image == kit.mi_Image[kit.m_nIndex]))
+                        {
+                            ti_Image = (Image)ti_Image.Clone();
+                        }
                         ((Bitmap)ti_Image).RotateFlip(RotateFlipType.Rotate180FlipX);
                     }
                 }
@@ -2041,17 +2050,25 @@ namespace Gartavan.ImageKit.Win
             }
 
             tb_RGBBmpPlaneFileSave = m_Effect.SplitRgbImage(ti_Image, ref ti_ImageRed, ref ti_ImageGreen, ref ti_ImageBlue);
+            // Taken from the split. A plane that cannot be written replaces it below with that
+            // save's status.
+            kit.er_ErrorStatus = m_Effect.ErrorStatus;
 
             if (tb_RGBBmpPlaneFileSave)
             {
                 nativeFile.FileName = RedFileName;
-                // The results of the three saves are not checked. The return value and status come
-                // only from SplitRgbImage.
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageRed);
+                // Writing stops at the first plane that cannot be saved, and the return value and
+                // status then come from that save.
+                tb_RGBBmpPlaneFileSave = nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageRed);
                 nativeFile.FileName = GreenFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageGreen);
+                tb_RGBBmpPlaneFileSave = tb_RGBBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageGreen);
                 nativeFile.FileName = BlueFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageBlue);
+                tb_RGBBmpPlaneFileSave = tb_RGBBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageBlue);
+
+                if (!tb_RGBBmpPlaneFileSave)
+                {
+                    kit.er_ErrorStatus = nativeFile.ErrorStatus;
+                }
             }
 
             if (ti_ImageRed != null)
@@ -2069,14 +2086,12 @@ namespace Gartavan.ImageKit.Win
                 ti_ImageBlue.Dispose();
             }
 
-            if (ti_Image != null)
+            // mi_MemImage hands out a copy, and only that copy is disposed here. A stored page or
+            // the caller's image is left to its owner.
+            if ((Img == null) && (kit.m_nIndex < 0) && (ti_Image != null))
             {
                 ti_Image.Dispose();
             }
-
-            // Taken after the saves, so it is the Effect's status from the split, not any save
-            // status.
-            kit.er_ErrorStatus = m_Effect.ErrorStatus;
 
             if (tb_RGBBmpPlaneFileSave == false)
             {
@@ -2165,8 +2180,8 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Four-plane version of RGBBmpPlaneFileSave. The plane saves are unchecked, and FileName
-        /// ends as KFileName.
+        /// Four-plane version of RGBBmpPlaneFileSave. The plane saves are checked the same way,
+        /// and FileName ends as KFileName.
         /// </summary>
         public bool CMYKBmpPlaneFileSave(string CFileName, string MFileName, string YFileName, string KFileName, Image Img)
         {
@@ -2208,17 +2223,23 @@ namespace Gartavan.ImageKit.Win
             }
 
             tb_RGBBmpPlaneFileSave = m_Effect.SplitCmykImage(ti_Image, ref ti_ImageCyan, ref ti_ImageMagenta, ref ti_ImageYellow, ref ti_ImageBlack);
+            kit.er_ErrorStatus = m_Effect.ErrorStatus;
 
             if (tb_RGBBmpPlaneFileSave)
             {
                 nativeFile.FileName = CFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageCyan);
+                tb_RGBBmpPlaneFileSave = nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageCyan);
                 nativeFile.FileName = MFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageMagenta);
+                tb_RGBBmpPlaneFileSave = tb_RGBBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageMagenta);
                 nativeFile.FileName = YFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageYellow);
+                tb_RGBBmpPlaneFileSave = tb_RGBBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageYellow);
                 nativeFile.FileName = KFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageBlack);
+                tb_RGBBmpPlaneFileSave = tb_RGBBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageBlack);
+
+                if (!tb_RGBBmpPlaneFileSave)
+                {
+                    kit.er_ErrorStatus = nativeFile.ErrorStatus;
+                }
             }
 
             if (ti_ImageCyan != null)
@@ -2241,12 +2262,12 @@ namespace Gartavan.ImageKit.Win
                 ti_ImageBlack.Dispose();
             }
 
-            if (ti_Image != null)
+            // mi_MemImage hands out a copy, and only that copy is disposed here. A stored page or
+            // the caller's image is left to its owner.
+            if ((Img == null) && (kit.m_nIndex < 0) && (ti_Image != null))
             {
                 ti_Image.Dispose();
             }
-
-            kit.er_ErrorStatus = m_Effect.ErrorStatus;
 
             if (tb_RGBBmpPlaneFileSave == false)
             {
@@ -2328,7 +2349,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// YCC version of RGBBmpPlaneFileSave. Planes are written in the order Y, Cr, Cb, and the
-        /// saves are unchecked.
+        /// saves are checked the same way.
         /// </summary>
         public bool YCCBmpPlaneFileSave(string YFileName, string CrFileName, string CbFileName, Image Img)
         {
@@ -2369,15 +2390,21 @@ namespace Gartavan.ImageKit.Win
             }
 
             tb_YCCBmpPlaneFileSave = m_Effect.SplitYccImage(ti_Image, ref ti_ImageY, ref ti_ImageCr, ref ti_ImageCb);
+            kit.er_ErrorStatus = m_Effect.ErrorStatus;
 
             if (tb_YCCBmpPlaneFileSave)
             {
                 nativeFile.FileName = YFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageY);
+                tb_YCCBmpPlaneFileSave = nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageY);
                 nativeFile.FileName = CrFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageCr);
+                tb_YCCBmpPlaneFileSave = tb_YCCBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageCr);
                 nativeFile.FileName = CbFileName;
-                nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageCb);
+                tb_YCCBmpPlaneFileSave = tb_YCCBmpPlaneFileSave && nativeFile.SaveImageToFile(SaveFileType.NOT_DIALOG, ti_ImageCb);
+
+                if (!tb_YCCBmpPlaneFileSave)
+                {
+                    kit.er_ErrorStatus = nativeFile.ErrorStatus;
+                }
             }
 
             if (ti_ImageY != null)
@@ -2395,12 +2422,12 @@ namespace Gartavan.ImageKit.Win
                 ti_ImageCb.Dispose();
             }
 
-            if (ti_Image != null)
+            // mi_MemImage hands out a copy, and only that copy is disposed here. A stored page or
+            // the caller's image is left to its owner.
+            if ((Img == null) && (kit.m_nIndex < 0) && (ti_Image != null))
             {
                 ti_Image.Dispose();
             }
-
-            kit.er_ErrorStatus = m_Effect.ErrorStatus;
 
             if (tb_YCCBmpPlaneFileSave == false)
             {

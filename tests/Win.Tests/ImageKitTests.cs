@@ -160,6 +160,18 @@ namespace Win.Tests
         }
 
         [Fact]
+        public void PlaneSaveKeepsTheCallersImageAndReportsAnUnwritablePlane()
+        {
+            Load(WriteImage("a.bmp", ImageFormat.Bmp));
+            using (Bitmap img = (Bitmap)kit.Image)
+            {
+                string r = Path.Combine(dir, "r.bmp"), g = Path.Combine(dir, "g.bmp"), b = Path.Combine(dir, "no", "b.bmp");
+                Assert.False(kit.File.RGBBmpPlaneFileSave(r, g, b, img));
+                Assert.Equal(Color.Red.ToArgb(), img.GetPixel(20, 50).ToArgb());
+            }
+        }
+
+        [Fact]
         public void EffectRunsWithTheSameMaskAssignedTwice()
         {
             Load(WriteImage("a.png", ImageFormat.Png));
