@@ -449,6 +449,9 @@ namespace Gartavan.ImageKit.Win {
 			if (CurImageKit.IsSaveBackImage) {
 				// The background is only rebuilt when IsSaveBackImage is set. It is cleared below,
 				// so later redraws reuse this bitmap.
+				if (PanBackImage != null) {
+					PanBackImage.Dispose();
+				}
 				PanBackImage = new System.Drawing.Bitmap(FormWidth, FormHeight, PixelFormat.Format24bppRgb);
 
 				using (Graphics pangra = Graphics.FromImage(PanBackImage)) {
@@ -546,11 +549,19 @@ namespace Gartavan.ImageKit.Win {
 				CEffect.SourceImage = PanBackImage;
 
 				if (CEffect.RGBReverse(true, true, true)) {
+					Image oldPanImage = PanImage;
 					PanImage = (Image)CEffect.DestinationImage.Clone();
+					if (oldPanImage != null) {
+						oldPanImage.Dispose();
+					}
 				}
 			} else {
 				// A copy is taken so that PanImage and PanBackImage can be disposed independently.
+				Image oldPanImage = PanImage;
 				PanImage = (Image)PanBackImage.Clone();
+				if (oldPanImage != null) {
+					oldPanImage.Dispose();
+				}
 			}
 
 			#endregion
