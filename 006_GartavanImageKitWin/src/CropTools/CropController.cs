@@ -336,7 +336,7 @@ namespace CropTools
 							// The new offset is the mapped point minus half of lf.ch scaled by lj,
 							// truncated. Example: mapped 400, width 200, lj 1.5 gives 250.
 							imageKit.rl.pm = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.lj);
-							imageKit.rl.pn = ToRoiX(y) - (int)(imgR.Height / 2d * imageKit.rl.lk);
+							imageKit.rl.pn = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.lk);
 							imageKit.p = ImageKitEnumState.ROI;
 
 							imageKit.rl.Refresh();
