@@ -344,6 +344,23 @@ namespace Edit.Tests
         }
 
         [Fact]
+        public void SavingSameNamedImagesFromSeveralFoldersKeepsEveryCopy()
+        {
+            foreach (string folder in new[] { "a", "b", "c", "d", "e", "f" })
+            {
+                string file = Path.Combine(dir, folder, folder.CompareTo("c") > 0 ? "q.bmp" : "p.bmp");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                WhiteImage().Save(file);
+                Assert.True(kit.Edit.PasteImage(file, new Rectangle(10, 10, 40, 30)));
+            }
+            Directory.CreateDirectory(Path.Combine(dir, "doc"));
+            kit.Edit.AnnotationFileName = Path.Combine(dir, "doc", "a.xml");
+            Assert.True(kit.Edit.SaveAnnotationFile());
+            // Six pictures and a copy of each, none written over another.
+            Assert.Equal(12, Directory.GetFiles(dir, "*.bmp", SearchOption.AllDirectories).Length);
+        }
+
+        [Fact]
         public void SaveIsRefusedWhileEditingIsOff()
         {
             kit.Edit.EditEnabled = false;

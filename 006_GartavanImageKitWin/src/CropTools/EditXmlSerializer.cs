@@ -701,6 +701,7 @@ namespace CropTools
                                             // is recorded with count 1.
                                             if (countIndex == duplicateFileNames.Count - 1)
                                             {
+                                                nameIndex = duplicateFileNames.Count;
                                                 //이미지 파일의 파일명을 List 객체에 추가
                                                 duplicateFileNames.Add(System.IO.Path.GetFileName(copiedImagePaths[searchIndex]));
 
@@ -876,6 +877,7 @@ namespace CropTools
 
                                         if (countIndex == duplicateFileNames.Count - 1)
                                         {
+                                            nameIndex = duplicateFileNames.Count;
                                             //이미지 파일의 파일명을 List 객체에 추가
                                             duplicateFileNames.Add(System.IO.Path.GetFileName(copiedImagePaths[searchIndex]));
 
@@ -1024,6 +1026,7 @@ namespace CropTools
 
                                             if (countIndex == duplicateFileNames.Count - 1)
                                             {
+                                                nameIndex = duplicateFileNames.Count;
                                                 //이미지 파일의 파일명을 List 객체에 추가
                                                 duplicateFileNames.Add(System.IO.Path.GetFileName(copiedImagePaths[searchIndex]));
 
@@ -1278,6 +1281,7 @@ namespace CropTools
 
                                             if (countIndex == duplicateFileNames.Count - 1)
                                             {
+                                                nameIndex = duplicateFileNames.Count;
                                                 //이미지 파일의 파일명을 List 객체에 추가
                                                 duplicateFileNames.Add(System.IO.Path.GetFileName(copiedImagePaths[searchIndex]));
 
@@ -1409,9 +1413,9 @@ namespace CropTools
                         //폴리라인 Read 구현
                         else if (reader.LocalName.Equals(UiStrings.Κ()))
                         {
-                            // Polylines resolve a bare image file name against imageKit.mz.wv even
-                            // in temp mode, because false is passed here instead of useTempPath.
-                            if (ReadPolyline(Gartavan.ImageKit.Win.KindOfEdit.Polyline, false) == false)
+                            // Polylines resolve a bare image file name against the same document
+                            // path as the other kinds, following useTempPath.
+                            if (ReadPolyline(Gartavan.ImageKit.Win.KindOfEdit.Polyline, useTempPath) == false)
                             {
                                 failed = true;
                             }
