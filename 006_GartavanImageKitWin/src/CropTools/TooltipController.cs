@@ -179,7 +179,7 @@ namespace CropTools
 			}
 			else if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.mm)
 			{
-				dx = imageKit.lc.bqp(x, imageKit.k);
+				dx = imageKit.lc.bu(x, imageKit.k);
 				dy = imageKit.lc.bu(y, imageKit.K);
 				str = dx.ToString(UiStrings.bqd()) + UiStrings.bqb() + dy.ToString(UiStrings.bqd()) + UiStrings.bqe();
 			}
