@@ -1348,6 +1348,7 @@ namespace CropTools
                             using (System.Drawing.Bitmap log = (System.Drawing.Bitmap)sCaret.Clone())
                             {
                                 log.MakeTransparent(Color.FromArgb(owner.CaretR[count], owner.CaretG[count], owner.CaretB[count]));
+                                sCaret.Dispose();
                                 sCaret = (System.Drawing.Bitmap)log.Clone();
                             }
                         }
@@ -1719,6 +1720,7 @@ namespace CropTools
         private void DrawCaret1(Graphics dr, int x, int y)
         {
             Image BitmapLook = null;
+            Image clonedLook = null;
 
             for (int count = 0; count < owner.PageCaret.Length; count++)
             {
@@ -1731,7 +1733,7 @@ namespace CropTools
                             try
                             {
                                 log.MakeTransparent(Color.FromArgb(owner.CaretR[count], owner.CaretG[count], owner.CaretB[count]));
-                                BitmapLook = (Image)log.Clone();
+                                BitmapLook = clonedLook = (Image)log.Clone();
                             }
                             catch
                             {
@@ -1756,6 +1758,14 @@ namespace CropTools
                         owner.setError = Gartavan.ImageKit.Error.OtherError;
                         owner.LookCaretImageSet(null, count);
                         break;
+                    }
+                    finally
+                    {
+                        if (clonedLook != null)
+                        {
+                            clonedLook.Dispose();
+                            clonedLook = null;
+                        }
                     }
                 }
             }
@@ -1966,7 +1976,7 @@ namespace CropTools
                     if (owner.DisplayModeSize == DisplayMode.FitToWidth && owner.ScrollBarsEnabled && (float)owner.Y_LEN * (float)TConv_rect.Width / owner.X_LEN <= TConv_rect.Height)
                     {
                         TConv_rect = new Rectangle(ViewArea_Left, ViewArea_Top, ViewArea_Width, ViewArea_Height);
-                        owner.HScrollControl.Hide();
+                        owner.VScrollControl.Hide();
                     }
                     else if (owner.ScrollBarsEnabled)
                     {
