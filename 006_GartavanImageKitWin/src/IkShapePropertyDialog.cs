@@ -419,16 +419,29 @@ namespace Gartavan.ImageKit.Win
             useri.ForeColorOpacity = (int)_NumericUpDown_ForeColorOpacity.Value;
             useri.BackColorOpacity = (int)_NumericUpDown_BackColorOpacity.Value;
             useri.Fill = _CheckBox_Fill.Checked;
-            useri.Angle = (float)Convert.ToDouble(_TextBox_Angle.Text);
+            double angle;
+            if (double.TryParse(_TextBox_Angle.Text, out angle))
+            {
+                useri.Angle = (float)angle;
+            }
             useri.RoundRectangleRadius = (int)_NumericUpDown_RoundRectangleRadius.Value;
 
             useri.Notes = _RichTextBox_Notes.Text;
 
             // Each combo index is cast straight to its enum. This relies on the item order set in
             // the Set... methods.
-            useri.BrushKind = (KindOfBrush)_ComboBox_BrushKind.SelectedIndex;
-            useri.HatchStyle = (System.Drawing.Drawing2D.HatchStyle)_ComboBox_HatchStyle.SelectedIndex;
-            useri.LinearGradientMode = (System.Drawing.Drawing2D.LinearGradientMode)_ComboBox_LinearGradientMode.SelectedIndex;
+            if (_ComboBox_BrushKind.SelectedIndex >= 0)
+            {
+                useri.BrushKind = (KindOfBrush)_ComboBox_BrushKind.SelectedIndex;
+            }
+            if (_ComboBox_HatchStyle.SelectedIndex >= 0)
+            {
+                useri.HatchStyle = (System.Drawing.Drawing2D.HatchStyle)_ComboBox_HatchStyle.SelectedIndex;
+            }
+            if (_ComboBox_LinearGradientMode.SelectedIndex >= 0)
+            {
+                useri.LinearGradientMode = (System.Drawing.Drawing2D.LinearGradientMode)_ComboBox_LinearGradientMode.SelectedIndex;
+            }
 
             if (iik.mz.DialogCustomBrushColor1Visible == true && iik.mz.DialogCustomBrushColor1Enabled == true)
             {
@@ -442,15 +455,15 @@ namespace Gartavan.ImageKit.Win
                 useri.CustomBrushColor2 = Color.FromArgb((int)((double)255 * (int)_NumericUpDown_CustomBrushAlpha2.Value / 100), Label_CustomBrushColor2.BackColor);
             }
 
-            // A bare file name with no directory means the box still shows the shortened name from
-            // Load, so the full path kept in imgfile is restored. A path typed in or chosen with
+            // A bare file name with no directory means the box still shows the name from Load, so
+            // the full path kept in imgfile is restored when there is one. A path typed in or chosen with
             // the browse button is stored as it is. An empty box stores an empty name.
             string strf = _RichTextBox_ImageFile.Text;
             if (strf != "" && strf == System.IO.Path.GetFileName(strf))
             {
-                if (imgfile == null)
+                if (string.IsNullOrEmpty(imgfile))
                 {
-                    useri.ImageFileName = "";
+                    useri.ImageFileName = strf;
                 }
                 else
                 {
