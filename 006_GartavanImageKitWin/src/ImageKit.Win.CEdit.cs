@@ -551,6 +551,8 @@ namespace Gartavan.ImageKit.Win
                 pen = new Pen(Color.FromArgb((int)(255.0 * editObject.ForeColorOpacity / 100.0), (int)(editObject.ForeColor.R), (int)(editObject.ForeColor.G), (int)(editObject.ForeColor.B)),
                 Convert.ToInt32(editObject.PenWidth * curXRatio));
                 pen.DashStyle = editObject.DashStyle;
+                if (editObject.DashStyle == DashStyle.Custom)
+                    pen.DashPattern = editObject.DashPattern;
                 pen.LineJoin = editObject.LineJoin;
                 if (editObject.Kind == KindOfEdit.Polygon || editObject.StartArrowCap)
                     pen.StartCap = LineCap.Flat;
