@@ -70,10 +70,18 @@ namespace Gartavan.ImageKit.Win.Interop {
 		/// 引入Guesture库
 		/// </summary>
 		[DllImport("user32", EntryPoint = "RegisterGestureHandlerWindow")]
-		internal static extern bool RegisterGestureHandlerWindow(IntPtr hwnd, ulong dwFlags);
+		private static extern bool RegisterGestureHandlerWindowNative(IntPtr hwnd, uint dwFlags);
+
+		internal static bool RegisterGestureHandlerWindow(IntPtr hwnd, ulong dwFlags) {
+			return RegisterGestureHandlerWindowNative(hwnd, (uint)dwFlags);
+		}
 
 		[DllImport("user32", EntryPoint = "UnregisterGestureHandlerWindow")]
-		internal static extern bool UnregisterGestureHandlerWindow(IntPtr hwnd, ulong dwFlags);
+		private static extern bool UnregisterGestureHandlerWindowNative(IntPtr hwnd, uint dwFlags);
+
+		internal static bool UnregisterGestureHandlerWindow(IntPtr hwnd, ulong dwFlags) {
+			return UnregisterGestureHandlerWindowNative(hwnd, (uint)dwFlags);
+		}
 
 		/// <summary>
 		/// pGestureInfo.cbSize must be set to the structure's marshalled size before calling.
