@@ -8,7 +8,7 @@ namespace Gartavan.ImageKit.Win
 	//	METAFILEPICT 構造体
 	//
 	//===========================================================================
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct METAFILEPICT
     {
         /// <summary>
