@@ -355,7 +355,7 @@ namespace aa
                 this.nudDoubleLineWidth1.Value = this.editObject.DoubleLineWidth1;
             }
 
-            if (this.editObject.DoubleLineWidth1 < 1)
+            if (this.editObject.DoubleLineWidth2 < 1)
             {
                 this.nudDoubleLineWidth2.Value = 33;
             }
