@@ -56,6 +56,7 @@ namespace SAConfig.SubWindow
             {
                 //企業ID利用なし
                 stpCompanyID.Visibility = Visibility.Hidden;
+                txtCompanyID.Text = myCompanyId;
             }
 
             if (myServiceIni.UseCertCode == 1)
@@ -70,6 +71,7 @@ namespace SAConfig.SubWindow
             {
                 //認証コード利用なし
                 stpAuthCode.Visibility = Visibility.Hidden;
+                psbAuthCode.Password = myAuthCode;
             }
 
             if (myServiceIni.UseConnectUrl == 1)
@@ -82,6 +84,7 @@ namespace SAConfig.SubWindow
             {
                 //接続URL利用なし
                 stpConnectUrl.Visibility = Visibility.Hidden;
+                txtConnectUrl.Text = myConnectUrl;
             }
 
             // Focus goes to the first visible field in display order. When no flag is 1, nothing
