@@ -31,7 +31,7 @@ namespace SAUpdate
             e.Handled = true;
 
             MessageBoxResult result = Common.Message.ShowMessageExeption(e.Exception);
-            if(result == MessageBoxResult.Yes)
+            if(result == MessageBoxResult.Yes || result == MessageBoxResult.OK)
             {
                 this.Shutdown();
             }
