@@ -2,6 +2,7 @@ using ScanApp.IniFile;
 using ScanApp.Common;
 using ScanApp.Properties;
 using System;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
@@ -45,7 +46,7 @@ namespace ScanApp
 
             int val = 0;
 
-            if (!Int32.TryParse(corpid, out val))
+            if (!Int32.TryParse(corpid, NumberStyles.None, CultureInfo.InvariantCulture, out val))
             {
                 string message = string.Format(ResourceMsgCustomize.MAIN_ERR_LISTNAME_INVALID, Environment.NewLine);
                 Message.ErrMessage(message);
