@@ -174,6 +174,8 @@ namespace ScanApp.SubWindow
             }
 
             // 選択項目を一つの文字列に変換する
+            string prevCategoryID = this.CategoryID;
+            string prevCategoryName = this.CategoryName;
             string strNO = "";
             this.CategoryID = "";
             this.CategoryName = "";
@@ -239,12 +241,17 @@ namespace ScanApp.SubWindow
             MessageBoxResult result =
                 System.Windows.MessageBox.Show(string.Format(Properties.ResourceMsgCustomize.CATEGORY_CONFIRM, CategoryName),
                 "確認", MessageBoxButton.YesNo, MessageBoxImage.Question);
-            // Choosing No leaves the dialog open, yet CategoryID and CategoryName already hold
-            // this selection, so a caller reading them after Cancel still sees it.
+            // Choosing No leaves the dialog open and restores CategoryID and CategoryName to
+            // their earlier values.
             if (result == MessageBoxResult.Yes)
             {
                 // メインへ戻る
                 this.Close();
+            }
+            else
+            {
+                this.CategoryID = prevCategoryID;
+                this.CategoryName = prevCategoryName;
             }
         }
         #endregion
