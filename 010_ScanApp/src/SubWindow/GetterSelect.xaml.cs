@@ -132,6 +132,11 @@ namespace ScanApp.SubWindow
                 {
                     Close();
                 }
+                else
+                {
+                    GetterID = null;
+                    GetterName = null;
+                }
             }
             else
             {
