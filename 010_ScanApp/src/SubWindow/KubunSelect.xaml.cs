@@ -256,12 +256,17 @@ namespace ScanApp.SubWindow
             MessageBoxResult result =
                 System.Windows.MessageBox.Show(string.Format(Properties.ResourceMsgCustomize.KUBUN_CONFIRM, KubunName),
                 "確認", MessageBoxButton.YesNo, MessageBoxImage.Question);
-            // Choosing No leaves the dialog open, yet KubunID and KubunName already hold this
-            // selection, so a caller reading them after Cancel still sees it.
+            // Choosing No leaves the dialog open and clears KubunID and KubunName, so a caller
+            // reading them after Cancel does not see the rejected selection.
             if (result == MessageBoxResult.Yes)
             {
                 // メインへ戻る
                 this.Close();
+            }
+            else
+            {
+                this.KubunID = null;
+                this.KubunName = null;
             }
         }
         #endregion
