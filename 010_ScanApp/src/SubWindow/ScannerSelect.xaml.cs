@@ -127,9 +127,9 @@ namespace ScanApp.SubWindow
         /// <param name="e"></param>
         private void lbxScannerList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // SelectedItem is dereferenced without a null check, so this assumes the selection is
-            // never cleared after an item has been chosen.
-            string SelectedScanner = lbxScannerList.SelectedItem.ToString().Trim();
+            // The selection can be cleared (for example by Ctrl+click), so a null item falls back
+            // to an empty string.
+            string SelectedScanner = lbxScannerList.SelectedItem?.ToString().Trim() ?? "";
             if (SelectedScanner.Equals(Properties.ResourceMsgScanner.SCANNER_PFU_SCANNER_NAME)) {
                 stpScansurface.Visibility = Visibility.Visible;
             }
