@@ -427,7 +427,7 @@ namespace ScanApp.SubWindow
             foreach (User user in UserList) {
                 string showString = user.OwnerUserName;
                 // Users with an empty name are skipped, so list indexes can drift away from
-                // searchedUserData indexes, which UserDecision relies on.
+                // searchedUserData indexes; each item therefore carries its user in Tag.
                 if (!showString.Equals("")) {
                     if (!isDivisionLevelMulti) {
                         // 単一階層の場合は、部署も追加する
@@ -436,7 +436,8 @@ namespace ScanApp.SubWindow
                         }
                     }
                     ListBoxItem listBoxItem = new ListBoxItem {
-                        Content = showString
+                        Content = showString,
+                        Tag = user
                     };
                     _ = lstUserList.Items.Add(listBoxItem);
                 }
@@ -474,10 +475,11 @@ namespace ScanApp.SubWindow
         {
             int selectedIndex = lstUserList.SelectedIndex;
             if (selectedIndex >= 0) {
-                // The selected list index is used directly into searchedUserData. This assumes
-                // every user in it was displayed.
-                OwnerDivisonID = searchedUserData[selectedIndex].OwnerDivisionId;
-                OwnerUserID = searchedUserData[selectedIndex].OwnerUserId;
+                // The selected item carries the user it was built from, so skipped users do not
+                // shift the lookup.
+                User selectedUser = (User)((ListBoxItem)lstUserList.SelectedItem).Tag;
+                OwnerDivisonID = selectedUser.OwnerDivisionId;
+                OwnerUserID = selectedUser.OwnerUserId;
                 OwnerUserName = lstUserList.SelectedItem.ToString();
                 // ListBoxItem.ToString() carries a type prefix, and this removes it to leave only
                 // the displayed text.
@@ -486,7 +488,7 @@ namespace ScanApp.SubWindow
                 // In multi-level mode the list shows only the name, so the division is appended
                 // here to give "name(division)".
                 if (isDivisionLevelMulti) {
-                    OwnerUserName = OwnerUserName + Properties.Resources.RoundBracketLeft + searchedUserData[selectedIndex].OwnerDivisionName + Properties.Resources.RoundBracketRight;
+                    OwnerUserName = OwnerUserName + Properties.Resources.RoundBracketLeft + selectedUser.OwnerDivisionName + Properties.Resources.RoundBracketRight;
                 }
                 Close();
             }
