@@ -516,7 +516,8 @@ namespace ScanApp
 
             // テンポラリーフォルダからコピー先を作成する
             int curCardNo = maxCardNo;
-            foreach (string newCard in newCardFiles)
+            // Pages are taken scan by scan (the time stamp before '_'), each in page-number order.
+            foreach (string newCard in newCardFiles.OrderBy(f => Path.GetFileNameWithoutExtension(f).Split('_')[0]).ThenBy(f => int.Parse(Path.GetFileNameWithoutExtension(f).Split('_')[1])))
             {
                 // ファイル名と保存先の設定
                 string[] splitFileName = Path.GetFileNameWithoutExtension(newCard).Split('_');
