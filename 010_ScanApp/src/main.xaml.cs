@@ -556,6 +556,7 @@ namespace ScanApp
                             pi.Close();
                             Message.ErrMessage(this.ErrMessage);
                             Message.WriteLog("ScanSnapManagerStartScan" + Environment.NewLine + this.ErrMessage, "ERR");
+                            ScanSnapManagerRelease();
                             AllContorolEnable(true);
                             return;
                         }
