@@ -47,11 +47,12 @@ namespace SAConfig
 
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            // Marking it handled keeps the application running; it shuts down only when the user
-            // answers Yes.
+            // Marking it handled keeps the application running until the message is answered; it
+            // then shuts down on OK (the message's only button) or Yes.
             e.Handled = true;
 
-            if (Message.ShowMessageException(e.Exception) == MessageBoxResult.Yes)
+            MessageBoxResult result = Message.ShowMessageException(e.Exception);
+            if (result == MessageBoxResult.Yes || result == MessageBoxResult.OK)
             {
                 this.Shutdown();
             }
