@@ -589,7 +589,10 @@ namespace Gartavan.ImageKit
             }
             // DIB resolution is given in pixels per meter; e converts it to the dots per inch that
             // SetResolution expects.
-            bmp.SetResolution((float)e(bmih.biXPelsPerMeter), (float)e(bmih.biYPelsPerMeter));
+            if (e(bmih.biXPelsPerMeter) > 0 && e(bmih.biYPelsPerMeter) > 0)
+            {
+                bmp.SetResolution((float)e(bmih.biXPelsPerMeter), (float)e(bmih.biYPelsPerMeter));
+            }
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
             if (lineByte > 0)
             {
