@@ -209,6 +209,26 @@ namespace Edit.Tests
         }
 
         [Fact]
+        public void BorderedTextMovedInsideTheImageKeepsItsSize()
+        {
+            CEdit ed = kit.Edit;
+            ed.Border = true;
+            ed.PenWidth = 6;
+            ed.WordWrap = false;
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new Point(50, 50)));
+            Assert.True(ed.DrawText(new Point(-20, -20)));
+            Size[] sizes = new Size[2];
+            for (int i = 0; i < 2; i++)
+            {
+                ed.SelectObject(i + 1);
+                Point[] p = ed.SelectedObjectDrawPoints;
+                sizes[i] = new Size(p[1].X - p[0].X, p[1].Y - p[0].Y);
+            }
+            Assert.Equal(sizes[0], sizes[1]);
+        }
+
+        [Fact]
         public void PastesAnImageFileWithSuccess()
         {
             string path = Path.Combine(dir, "p.png");
@@ -321,6 +341,23 @@ namespace Edit.Tests
             ed.SelectObject(5);
             other.Edit.SelectObject(5);
             Assert.Equal(ed.SelectedObjectText, other.Edit.SelectedObjectText);
+        }
+
+        [Fact]
+        public void SavingSameNamedImagesFromSeveralFoldersKeepsEveryCopy()
+        {
+            foreach (string folder in new[] { "a", "b", "c", "d", "e", "f" })
+            {
+                string file = Path.Combine(dir, folder, folder.CompareTo("c") > 0 ? "q.bmp" : "p.bmp");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                WhiteImage().Save(file);
+                Assert.True(kit.Edit.PasteImage(file, new Rectangle(10, 10, 40, 30)));
+            }
+            Directory.CreateDirectory(Path.Combine(dir, "doc"));
+            kit.Edit.AnnotationFileName = Path.Combine(dir, "doc", "a.xml");
+            Assert.True(kit.Edit.SaveAnnotationFile());
+            // Six pictures and a copy of each, none written over another.
+            Assert.Equal(12, Directory.GetFiles(dir, "*.bmp", SearchOption.AllDirectories).Length);
         }
 
         [Fact]

@@ -432,4 +432,71 @@ public class EffectTests
 		Assert.False(effect.SetBrightness(20));
 		Assert.Equal(Error.Cancelled, effect.ErrorStatus);
 	}
+
+	[Fact]
+	public void MosaicWritesOnlySelectedPixelsAndRefusesAZeroSide()
+	{
+		Effect effect = new Effect();
+		effect.SourceImage = Halves();
+		effect.SelectMode = AreaSelectMode.EffectMask;
+		effect.SourceMask = Mask(32, 32, (x, y) => x < 20);
+		effect.Inside = true;
+		Assert.True(effect.Mosaic(12, 12));
+		// The block from 12 to 23 is averaged, and written only where the mask is set.
+		Assert.False(Same(Px(effect.DestinationImage, 16, 4), Warm));
+		Assert.True(Same(Px(effect.DestinationImage, 21, 4), Warm));
+		Assert.False(effect.Mosaic(0, 4));
+	}
+
+	[Fact]
+	public void ASplinePointRepeatedOnTheSameXKeepsTheCurve()
+	{
+		Point[] curve = { new Point(0, 255), new Point(128, 127), new Point(128, 127), new Point(255, 0) };
+		Assert.InRange(Px(Run(Halves(), e => e.RGBSpline(curve, true, false, false)).DestinationImage, 28, 4).R, 53, 57);
+	}
+
+	[Fact]
+	public void PasteImageLeavesTheMaskToItsOwnerAndCanRunAgainWithAFlip()
+	{
+		Bitmap bottom = Make(16, 16, (x, y) => Color.Blue);
+		Effect effect = new Effect();
+		effect.SourceImage = Make(8, 8, (x, y) => x < 4 ? Color.Red : Color.Lime);
+		Image mask = Mask(8, 8, (x, y) => true);
+		effect.SourceMask = mask;
+		Assert.True(effect.PasteImage(bottom, 0, false, false, 0, false, 0, 0, 0, 0, 0, 0, 4, 4, true));
+		Assert.True(effect.PasteImage(bottom, 0, true, false, 0, false, 0, 0, 0, 0, 0, 0, 4, 4, true));
+		Assert.True(effect.PasteImage(bottom, 0, true, false, 0, false, 0, 0, 0, 0, 0, 0, 4, 4, true));
+		Assert.Equal(Color.FromArgb(0, 255, 0), Px(effect.DestinationImage, 4, 6));
+		Assert.Equal(8, mask.Width);
+	}
+
+	[Fact]
+	public void AnIndexedSelectionCutFillsOutsideWithTheFillColour()
+	{
+		Image indexed = Run(Halves(), e => e.ConvertColor(8, false, false, 0)).DestinationImage;
+		Image cut = Run((Bitmap)indexed, e => { e.SelectMode = AreaSelectMode.EffectEllipse; e.Rect = new Rectangle(4, 4, 16, 16); e.Inside = true; return e.SelectImage(0, 0, 255); }).DestinationImage;
+		Assert.Equal(Color.FromArgb(0, 0, 255), Px(cut, 0, 0));
+	}
+
+	[Fact]
+	public void AFlippedRotateLeavesTheSourceUnflipped()
+	{
+		Effect effect = new Effect();
+		effect.SourceImage = Halves();
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(effect.Rotate(0, true, false, false, 255, 0, 0, 0, true));
+			Assert.True(Same(Px(effect.DestinationImage, 4, 4), Warm));
+		}
+	}
+
+	[Fact]
+	public void WhirlStaysSymmetricAboutTheAreaCentre()
+	{
+		// Half a turn about the centre swaps the halves, and the whirl turns both alike.
+		Image whirl = Run(Halves(), e => e.WhirlPinch(90, 0, 0.5, 0, 0, 0)).DestinationImage;
+		for (int y = 0; y < 32; y++)
+			for (int x = 0; x < 32; x++)
+				Assert.InRange(Px(whirl, x, y).R + Px(whirl, 31 - x, 31 - y).R, Dark.R + Warm.R - 2, Dark.R + Warm.R + 2);
+	}
 }

@@ -160,6 +160,28 @@ namespace Win.Tests
         }
 
         [Fact]
+        public void PlaneSaveKeepsTheCallersImageAndReportsAnUnwritablePlane()
+        {
+            Load(WriteImage("a.bmp", ImageFormat.Bmp));
+            using (Bitmap img = (Bitmap)kit.Image)
+            {
+                string r = Path.Combine(dir, "r.bmp"), g = Path.Combine(dir, "g.bmp"), b = Path.Combine(dir, "no", "b.bmp");
+                Assert.False(kit.File.RGBBmpPlaneFileSave(r, g, b, img));
+                Assert.Equal(Color.Red.ToArgb(), img.GetPixel(20, 50).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void EffectRunsWithTheSameMaskAssignedTwice()
+        {
+            Load(WriteImage("a.png", ImageFormat.Png));
+            Bitmap mask = new Bitmap(100, 100, PixelFormat.Format1bppIndexed);
+            kit.Effect.SourceMask = mask;
+            kit.Effect.SourceMask = mask;
+            Assert.True(kit.Effect.Resize(50, 50, false), kit.ErrorStatus.ToString());
+        }
+
+        [Fact]
         public void PanWindowAndMagnifierOpenOnTheImage()
         {
             Load(WriteImage("a.png", ImageFormat.Png));
