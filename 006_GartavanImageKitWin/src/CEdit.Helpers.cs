@@ -11,7 +11,7 @@ namespace Gartavan.ImageKit.Win
     /// </summary>
     public partial class CEdit
     {
-        #region selected-object guard trio (CEdit.4, CEdit.24; CEdit.23 names them CheckSelectedObject, SaveUndoState, UpdateSelectedObject)
+        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTest; CEdit.FanAndBrush names them CheckSelectedObject, SaveUndoState, UpdateSelectedObject)
 
         /// <summary>
         /// True when editing is on and an object is selected. No editing active is not an error, so
@@ -54,7 +54,7 @@ namespace Gartavan.ImageKit.Win
 
         #region CEdit.cs context menu (twelve edit items, three crop items)
 
-        // Items by position as CEdit.20's s() enables them; each forwards to CEdit.20's handler.
+        // Items by position as CEdit.BurnInAndMenu's s() enables them; each forwards to CEdit.BurnInAndMenu's handler.
         private void CtxtRedTopMenu(object sender, EventArgs e) { I(sender, e); }
         private void CtxtRedraw(object sender, EventArgs e) { j(sender, e); }
         private void CtxtCopyAll(object sender, EventArgs e) { J(sender, e); }
@@ -320,7 +320,7 @@ namespace Gartavan.ImageKit.Win
             tempObject = eo;
         }
 
-        /// <summary>Commits the moved or rotated points of the group (CEdit.19 Draw).</summary>
+        /// <summary>Commits the moved or rotated points of the group (CEdit.ContinueDraw Draw).</summary>
         private void r() { Draw(); }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        #region CEdit.2's setters of the selected object's style (each forwards to its CEdit.4 setter)
+        #region CEdit.DrawAndSelect's setters of the selected object's style (each forwards to its CEdit.PropertySetters setter)
 
         private void Annotation_Backcolor_Image(int v) { SetSelectedObjectBackColorOpacity(v); }
         private void Annotation_Forecolor_Image(int v) { SetSelectedObjectColorOpacity(v); }
@@ -376,7 +376,7 @@ namespace Gartavan.ImageKit.Win
 
         #endregion
 
-        #region CEdit.2's selection refresh
+        #region CEdit.DrawAndSelect's selection refresh
 
         /// <summary>
         /// Makes the object xp (one-based) the selected object: loads it into the working fields,
@@ -424,13 +424,13 @@ namespace Gartavan.ImageKit.Win
 
         #endregion
 
-        /// <summary>CEdit.6's font: GetCustomFont with strikeout and underline in its own order.</summary>
+        /// <summary>CEdit.DrawObjects's font: GetCustomFont with strikeout and underline in its own order.</summary>
         private Font CreateScaledFont(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double scale)
         {
             return GetCustomFont(family, size, bold, italic, underline, strikeout, scale);
         }
 
-        #region CEdit.23's missing setters of the selected text
+        #region CEdit.FanAndBrush's missing setters of the selected text
 
         /// <summary>
         /// Sets the shadow blur of the selected text or stamp, capped like TextShadowBlur by the

@@ -11,7 +11,7 @@ namespace Gartavan.ImageKit.Win
     /// </summary>
     public partial class CEdit
     {
-        // Per-object painters (CEdit.7 paint dispatch)
+        // Per-object painters (CEdit.Redraw paint dispatch)
         private void agr(Graphics g, EDIT_OBJECT eo, float left, float right, float top, float bottom, float angle, bool isLast, int index) { DrawRectangle(g, eo, left, right, top, bottom, angle, isLast, index); }
         private void ags(Graphics g, EDIT_OBJECT eo, float left, float right, float top, float bottom, float angle, bool isLast, int index) { DrawElipse(g, eo, left, right, top, bottom, angle, isLast, index); }
         private void agt(Graphics g, EDIT_OBJECT eo, float left, float right, float top, float bottom, float angle, bool isPreview, int index) { DrawTextObject(g, eo, left, right, top, bottom, angle, isPreview, index); }
@@ -45,7 +45,7 @@ namespace Gartavan.ImageKit.Win
         private void rect(int index, int x, int y, ref int left, ref int right, ref int top, ref int bottom) { agr(index, x, y, ref left, ref right, ref top, ref bottom); }
         private bool brm(KindOfEdit kind) { return IsLineKind(kind); }
 
-        // Group resize by kind (CEdit.13) and single-object resize dispatch (CEdit.10 A)
+        // Group resize by kind (CEdit.Rotate) and single-object resize dispatch (CEdit.BoundsMoveResize A)
         private List<Point> brr(int index, int x, int y) { return AdjustEditObjectPoints(index, x, y); }
         private List<Point> agu(int index, int x, int y) { return GetRectVertex(index, x, y); }
         private void c(int x, int y) { ResizeShape(x, y); }
@@ -71,7 +71,7 @@ namespace Gartavan.ImageKit.Win
         private bool ApplySelectedObjectFontStrikeout(bool v) { return SetFontStrikeout(v); }
         private bool ApplySelectedObjectFontUnderline(bool v) { return SetFontUnderline(v); }
 
-        // CEdit.2's names for the drawing-from-code bodies of CEdit.20
+        // CEdit.DrawAndSelect's names for the drawing-from-code bodies of CEdit.BurnInAndMenu
         private bool NotAnnotation3_Line(Point[] points, KindOfEdit kind) { return brl(points, kind); }
         private void Annotation3(Rectangle rect, KindOfEdit kind) { agr(rect, kind); }
 
@@ -101,7 +101,7 @@ namespace Gartavan.ImageKit.Win
         private void agv(Graphics g) { PaintFanPreview(g); }
         private void agq(Graphics g) { RenderFan(g); }
 
-        // Text box and selection state (CEdit.4 and CEdit.7 bodies)
+        // Text box and selection state (CEdit.PropertySetters and CEdit.Redraw bodies)
         private void i() { U(); }
         private void Q() { AddTextObject(); }
         private void n() { EndTextEdit(); }

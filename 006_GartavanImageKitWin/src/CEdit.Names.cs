@@ -288,7 +288,7 @@ namespace Gartavan.ImageKit.Win
         internal int agf;
         internal int agg;
         internal ContextMenuStrip agj;
-        /// <summary>Save writes only the selected objects (CEdit.2 SaveAnnotationSelectedObjects).</summary>
+        /// <summary>Save writes only the selected objects (CEdit.DrawAndSelect SaveAnnotationSelectedObjects).</summary>
         internal bool abp;
         /// <summary>Read corrects the font size of documents without a border-shape entry.</summary>
         internal bool abt { get { return useArrowCurve; } set { useArrowCurve = value; } }
@@ -304,10 +304,10 @@ namespace Gartavan.ImageKit.Win
         internal int acv;
         internal float ada;
         internal int afa;
-        /// <summary>Backing flags of the TextDialog ForeColor/BackColor/BorderColor Visible/Enabled properties (CEdit.21).</summary>
+        /// <summary>Backing flags of the TextDialog ForeColor/BackColor/BorderColor Visible/Enabled properties (CEdit.Bounds).</summary>
         internal bool V, w, W, x, X, y;
 
-        // State that only CEdit.19's commit and frame routines keep.
+        // State that only CEdit.ContinueDraw's commit and frame routines keep.
         private RectangleF innerRectangle;
         private double widthAngle, heightAngle;
         private float boundLeft, boundTop, boundRight, boundBottom;
@@ -319,10 +319,10 @@ namespace Gartavan.ImageKit.Win
         private bool pointsChanged;
         private int startX, startY;
 
-        /// <summary>CEdit.15: group stretch may pass the minimum-size limits.</summary>
+        /// <summary>CEdit.AdjustPoints: group stretch may pass the minimum-size limits.</summary>
         private bool BeyondBound;
 
-        // CEdit.2's state that the core has no field for.
+        // CEdit.DrawAndSelect's state that the core has no field for.
         private bool _AutoEditingNotes, _ProcessCancel, _IfClickActive, _IfWritable, _IfNoClickActive, _WritingText, _Copied;
         private bool _WmfOCXMultipleSELWithFIRSTFIRSTOBJ, _LimitPastePosition, _CanDeselectAllSelect, _AdjustAnnotationElements;
         private bool _IfWriting, _IfTextEditing, _IfMultiMoving, _IfDrawing, _IfConfirm, _ProcessBar;
@@ -345,11 +345,11 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private bool _Editable { get { return CanEdit(); } }
 
-        // CEdit.6's text-path switches and pen-drawing state.
+        // CEdit.DrawObjects's text-path switches and pen-drawing state.
         private bool drawTextAsPath, forceTextPath, isPenDrawing;
         private int currentX, currentY;
 
-        // Backing flags of the Dialog*Visible/Enabled properties (CEdit.2); DefaultPropertyValues turns them on.
+        // Backing flags of the Dialog*Visible/Enabled properties (CEdit.DrawAndSelect); DefaultPropertyValues turns them on.
         private bool _DialogAngleEnabled, _DialogAngleVisible, _DialogAspectRatioEnabled, _DialogAspectRatioVisible;
         private bool _DialogBackColorEnabled, _DialogBackColorOpacityEnabled, _DialogBackColorOpacityVisible, _DialogBackColorVisible;
         private bool _DialogBorderColorEnabled, _DialogBorderColorOpacityEnabled, _DialogBorderColorOpacityVisible, _DialogBorderColorVisible;
@@ -371,7 +371,7 @@ namespace Gartavan.ImageKit.Win
         private bool _DialogTextEnabled, _DialogTextVisible, _DialogVerticalTextEnabled, _DialogVerticalTextVisible;
         private bool _DialogWordWrapEnabled, _DialogWordWrapVisible;
 
-        // CEdit.23: fan lines, text-box behaviour switches, and its Dialog*Visible/Enabled flags.
+        // CEdit.FanAndBrush: fan lines, text-box behaviour switches, and its Dialog*Visible/Enabled flags.
         private Point[] m_FanBaseLine;
         private Point m_FanCenter;
         private int m_FanLineCount;

@@ -1,7 +1,7 @@
 namespace Gartavan.ImageKit.Win
 {
     /// <summary>
-    /// CEdit.19's names for two hidden strings that the other editor files read from aa.ag: the
+    /// CEdit.ContinueDraw's names for two hidden strings that the other editor files read from aa.ag: the
     /// angle format and the four-character file-name suffix.
     /// </summary>
     internal static class Constants

@@ -3,7 +3,7 @@ using System;
 namespace CropTools
 {
 	/// <summary>
-	/// 注释编辑器使用的换算：浮点版本，以及 CEdit.19 的名字（GetWidthX/GetHeightY = 屏幕→图像，
+	/// 注释编辑器使用的换算：浮点版本，以及 CEdit.ContinueDraw 的名字（GetWidthX/GetHeightY = 屏幕→图像，
 	/// GetLeftX/GetTopY = 图像→屏幕）。
 	/// </summary>
 	internal partial class CoordinateMapper
