@@ -6,7 +6,7 @@ namespace ImageEffects
 {
 	/// <summary>
 	///  The common run of the neighbourhood filters (oil paint, outline, noise removal, emboss):
-	///  lock the source, build the selection mask, clone the source into effect.xe and let the
+	///  lock the source, build the selection mask, clone the source into effect.destinationImage and let the
 	///  filter compute each selected pixel of the clone from the untouched source.
 	/// </summary>
 	internal abstract class AreaFilter
@@ -58,16 +58,16 @@ namespace ImageEffects
 			bool bComplete = false;
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, HighFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, HighFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
 						//	 Clone the image
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, HighFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, HighFlags))
 						{
 							Prepare(ref MyBInf);
 
@@ -116,10 +116,10 @@ namespace ImageEffects
 			}
 
 			// On failure or cancel the caller is left with no result image.
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

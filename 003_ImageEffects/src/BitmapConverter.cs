@@ -83,7 +83,7 @@ namespace ImageEffects
 			//*****************************************************
 
 			//変換元bitmap情報 および bitmapデータ取得
-			if (pixelAccessor.LockBitmapData(source = (Bitmap)parent.xc, ref sourceInfo, MaxBoxIndex) == true)
+			if (pixelAccessor.LockBitmapData(source = (Bitmap)parent.sourceImage, ref sourceInfo, MaxBoxIndex) == true)
 			{
 				//1bitへの変換は常に固定パレットを使用
 				if (format == BitCount1)
@@ -135,29 +135,29 @@ namespace ImageEffects
 							{
 								case BitCount1:
 									//1bit
-									parent.xe = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
+									parent.destinationImage = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
 									break;
 								case BitCount4:
 								case 40:
 									//4bit
-									parent.xe = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format4bppIndexed);
+									parent.destinationImage = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format4bppIndexed);
 									break;
 								case 8:
 								case 80:
 									//8bit
-									parent.xe = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+									parent.destinationImage = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
 									break;
 								case BitCount16:
 									//16bit
-									parent.xe = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format16bppRgb555);
+									parent.destinationImage = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format16bppRgb555);
 									break;
 								case 24:
 									//24bit
-									parent.xe = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+									parent.destinationImage = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 									break;
 								case 32:
 									//32bit
-									parent.xe = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+									parent.destinationImage = new Bitmap(sourceInfo.PixelWidth, sourceInfo.PixelHeight, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
 									break;
 							}
 						}
@@ -169,7 +169,7 @@ namespace ImageEffects
 						}
 
 						//変換先のbitmap情報およびbitmapデータ取得
-						if (created == true && pixelAccessor.LockBitmapData(dest = (Bitmap)parent.xe, ref destInfo, MaxBoxIndex) == true)
+						if (created == true && pixelAccessor.LockBitmapData(dest = (Bitmap)parent.destinationImage, ref destInfo, MaxBoxIndex) == true)
 						{
 							dest.SetResolution(source.HorizontalResolution, source.VerticalResolution);
 							destInfo.bPalRgb = false;
@@ -220,14 +220,14 @@ namespace ImageEffects
 			//開放
 			pixelAccessor.UnlockBitmapData(dest, ref destInfo);
 			pixelAccessor.UnlockBitmapData(source, ref sourceInfo);
-			// On failure the partly built destination bitmap is disposed, so parent.xe is either a
+			// On failure the partly built destination bitmap is disposed, so parent.destinationImage is either a
 			// complete result or null.
 			if (result == false)
 			{
-				if (parent.xe != null)
+				if (parent.destinationImage != null)
 				{
-					parent.xe.Dispose();
-					parent.xe = null;
+					parent.destinationImage.Dispose();
+					parent.destinationImage = null;
 				}
 			}
 			return result;

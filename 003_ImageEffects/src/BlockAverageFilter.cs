@@ -55,7 +55,7 @@ namespace ImageEffects
 			}
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, AllFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, AllFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
@@ -63,9 +63,9 @@ namespace ImageEffects
 					//	 Use this to clone the image
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, AllFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, AllFlags))
 						{
 							int x, y, i, j, npixels, width, height;
 
@@ -146,10 +146,10 @@ namespace ImageEffects
 				bmDynWin.Dispose();
 			}
 
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

@@ -36,12 +36,12 @@ namespace ImageEffects
 			byte[,] reds, greens, blues;
 			byte selected = 1;
 
-			if (this.pixels.LockBitmapData(source = (Bitmap) this.effect.xc, ref sourceInfo, LockData) && this.selector.CreateSelectionMask(ref mask, ref area))
+			if (this.pixels.LockBitmapData(source = (Bitmap) this.effect.sourceImage, ref sourceInfo, LockData) && this.selector.CreateSelectionMask(ref mask, ref area))
 			{
 				if (mask == null || this.pixels.LockBitmapData(mask, ref maskInfo, LockReadPixels))
 				{
-					this.effect.xe = (Image) this.effect.xc.Clone();
-					if (this.pixels.LockBitmapData(result = (Bitmap) this.effect.xe, ref resultInfo, LockData))
+					this.effect.destinationImage = (Image) this.effect.sourceImage.Clone();
+					if (this.pixels.LockBitmapData(result = (Bitmap) this.effect.destinationImage, ref resultInfo, LockData))
 					{
 						int column, coordinate, ringRow, sumRed, sumGreen, row, sumBlue, count;
 						int width = area.Width;
@@ -211,10 +211,10 @@ namespace ImageEffects
 
 			// A failed or cancelled run drops the partial result, leaving the original image
 			// intact.
-			if (!success && this.effect.xe != null)
+			if (!success && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return (success);

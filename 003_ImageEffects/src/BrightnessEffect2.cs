@@ -34,7 +34,7 @@ namespace ImageEffects {
       }
 
       /// <summary>
-      /// Returns true only on a complete pass. On failure or cancel the clone in effect.xe is
+      /// Returns true only on a complete pass. On failure or cancel the clone in effect.destinationImage is
       /// disposed and set to null.
       /// </summary>
       internal Boolean ApplyBrightness(Int32 redOffset, Int32 greenOffset, Int32 blueOffset) {
@@ -57,7 +57,7 @@ namespace ImageEffects {
          greenOffset = greenOffset > ChannelMax ? ChannelMax : greenOffset < -ChannelMax ? -ChannelMax : greenOffset;
          blueOffset = blueOffset > ChannelMax ? ChannelMax : blueOffset < -ChannelMax ? -ChannelMax : blueOffset;
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Both conditions must hold before anything is cloned; otherwise only cleanup runs.
          if (pixelAccessor.LockBitmapData(source, ref sourceInfo, LockFlagsAll) && areaSelector.CreateSelectionMask(ref mask, ref area)) {
@@ -65,8 +65,8 @@ namespace ImageEffects {
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
                // Writes go to the clone, so source values read later in the loop are always the
                // originals.
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                if (pixelAccessor.LockBitmapData(target, ref targetInfo, LockFlagsAll)) {
                   // Indexed images store palette indices per pixel, so shifting the palette
@@ -157,9 +157,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

@@ -123,8 +123,8 @@ namespace ImageEffects
         /// <returns>凹陷位图结果</returns>
         internal bool ApplyCircularWarp(double param1, bool param3, byte param4, byte param5, byte param6)
         {
-            // ApplyCircularWarp warps effect.xc inside the ellipse that fills the selection
-            // rectangle and writes the result into effect.xe; param1 is the strength and is used
+            // ApplyCircularWarp warps effect.sourceImage inside the ellipse that fills the selection
+            // rectangle and writes the result into effect.destinationImage; param1 is the strength and is used
             // as a divisor.
             Bitmap bmpStart = null;
             Bitmap bmpDest = null;
@@ -142,7 +142,7 @@ namespace ImageEffects
             try
             {
                 // 取得对象信息
-                if (!pixelAccessor.LockBitmapData(bmpStart = (Bitmap)effect.xc, ref ciInf, APIECE_COLORS))
+                if (!pixelAccessor.LockBitmapData(bmpStart = (Bitmap)effect.sourceImage, ref ciInf, APIECE_COLORS))
                     return bResult;
 
                 if (!areaSelector.CreateSelectionMask(ref bmpSpot, ref rcArea))
@@ -152,10 +152,10 @@ namespace ImageEffects
                 if (bmpSpot == null || pixelAccessor.LockBitmapData(bmpSpot, ref cpInf, AVALUE_RED))
                 {
                     // 新建和原图相同的对象
-                    effect.xe = (Image)effect.xc.Clone();
+                    effect.destinationImage = (Image)effect.sourceImage.Clone();
 
                     // 取得对象信息
-                    if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.xe, ref cdInf, APIECE_COLORS))
+                    if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.destinationImage, ref cdInf, APIECE_COLORS))
                         return bResult;
 
                     int cp, cq;
@@ -272,8 +272,8 @@ namespace ImageEffects
                 }
 
                 // 失败时释放目的图片
-                if (!bResult && effect.xe != null)
-                    { effect.xe.Dispose(); effect.xe = null; }
+                if (!bResult && effect.destinationImage != null)
+                    { effect.destinationImage.Dispose(); effect.destinationImage = null; }
             }
 
             return bResult;

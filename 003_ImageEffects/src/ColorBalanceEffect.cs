@@ -50,7 +50,7 @@ namespace ImageEffects {
 
       /// <summary>
       /// Returns true only when all palette entries or all selected rows were processed. On failure
-      /// or cancel the clone in effect.xe is disposed and set to null.
+      /// or cancel the clone in effect.destinationImage is disposed and set to null.
       /// </summary>
       internal Boolean ApplyColorBalance(Double redValue, Double greenValue, Double blueValue) {
          Bitmap source = null;
@@ -69,7 +69,7 @@ namespace ImageEffects {
          Double[] greenTable = new Double[256];
          Double[] blueTable = new Double[256];
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Both conditions must hold before anything is cloned; a false from either skips straight
          // to cleanup.
@@ -78,8 +78,8 @@ namespace ImageEffects {
             // starts at 1.
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
                // The clone receives the edits while the source stays readable.
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                if (pixelAccessor.LockBitmapData(target, ref targetInfo, LockFlagsAll)) {
                   // One table per channel, indexed by the 0..255 input value, so each pixel costs
@@ -175,9 +175,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

@@ -67,8 +67,8 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ColorBalanceEffect2(Gartavan.ImageKit.Effect item)
 		{
-			// All three helpers share the same effect object, so they read and write the same xc,
-			// xe and xm state.
+			// All three helpers share the same effect object, so they read and write the same sourceImage,
+			// destinationImage and xm state.
 			effect = item;
 			pixelAccessor = new BitmapPixelAccessor(effect);
 			areaSelector = new AreaSelector(effect);
@@ -121,16 +121,16 @@ namespace ImageEffects
 
 
 			/* 原画像をBITMAPに変換出来るか */
-			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, MaxSignedByte)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
 					if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
 						/* 処理ウインドウのバッファを作成します */
-						effect.xe = (System.Drawing.Image)effect.xc.Clone();
+						effect.destinationImage = (System.Drawing.Image)effect.sourceImage.Clone();
 
 						/* 画像をBITMAPに変換出来るか */
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, MaxSignedByte)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -285,11 +285,11 @@ namespace ImageEffects
 				maskBitmap.Dispose();
 			}
 
-			// On failure or cancel the cloned working image is discarded, so callers find xe null
+			// On failure or cancel the cloned working image is discarded, so callers find destinationImage null
 			// and never see a partial result.
-			if (succeeded == false && effect.xe != null) {
-				effect.xe.Dispose();
-				effect.xe = null;
+			if (succeeded == false && effect.destinationImage != null) {
+				effect.destinationImage.Dispose();
+				effect.destinationImage = null;
 			}
 
 			return succeeded;

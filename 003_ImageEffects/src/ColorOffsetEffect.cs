@@ -65,7 +65,7 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ColorOffsetEffect(Gartavan.ImageKit.Effect item)
 		{
-			// All helpers are bound to the same effect, so they share its xc, xe and xm state.
+			// All helpers are bound to the same effect, so they share its sourceImage, destinationImage and xm state.
 			this.effect = item;
 			this.pixelAccessor = new BitmapPixelAccessor(this.effect);
 			this.areaSelector = new AreaSelector(this.effect);
@@ -105,16 +105,16 @@ namespace ImageEffects
             if (cbOffset > 255) cbOffset = 255; else if (cbOffset < -255) cbOffset = -255;
 
             /* 原画像をビットマップに変換出来るか */
-            if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+            if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, MaxSignedByte)) {
                 /* 処理範囲とマスクを取得出来るか */
                 if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
                     /* マスク情報をビットマップに変換出来るか */
                     if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
                         /* 処理ウインドウのバッファを作成します */
-                        effect.xe = (Image)effect.xc.Clone();
+                        effect.destinationImage = (Image)effect.sourceImage.Clone();
 
                         /* 処理画像をビットマップに変換出来るか */
-                        if (pixelAccessor.LockBitmapData(workBitmap = (Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+                        if (pixelAccessor.LockBitmapData(workBitmap = (Bitmap)effect.destinationImage, ref workInfo, MaxSignedByte)) {
 
                             /* RGBからYUVへ変換するための各種行列を呼び出します */
                             colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -262,10 +262,10 @@ namespace ImageEffects
                 maskBitmap.Dispose();
             }
 
-            // A failed or cancelled run discards the clone, so xe is never left half processed.
-            if (succeeded == false && effect.xe != null) {
-                effect.xe.Dispose();
-                effect.xe = null;
+            // A failed or cancelled run discards the clone, so destinationImage is never left half processed.
+            if (succeeded == false && effect.destinationImage != null) {
+                effect.destinationImage.Dispose();
+                effect.destinationImage = null;
             }
 
   	        return succeeded;

@@ -49,7 +49,7 @@ namespace ImageEffects {
       }
 
       /// <summary>
-      /// Returns true only on a complete pass. On failure or cancel the clone in effect.xe is
+      /// Returns true only on a complete pass. On failure or cancel the clone in effect.destinationImage is
       /// disposed and set to null. A tolerance of 0 matches only exact colours.
       /// </summary>
       internal Boolean ApplyColorReplace(Byte red, Byte green, Byte blue, Int32 tolerance) {
@@ -68,15 +68,15 @@ namespace ImageEffects {
          Double[] greenTable = new Double[256];
          Double[] blueTable = new Double[256];
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Locks with the high flag group, the same as the target below; both conditions must hold
          // before anything is cloned.
          if (pixelAccessor.LockBitmapData(source, ref sourceInfo, LockFlagsHigh) && areaSelector.CreateSelectionMask(ref mask, ref area)) {
             // A null mask leaves selected at 1, so the whole area is processed.
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                if (pixelAccessor.LockBitmapData(target, ref targetInfo, LockFlagsHigh)) {
                   colorSpaceConverter.BuildLumaComponentTables(ref redTable, ref greenTable, ref blueTable);
@@ -142,9 +142,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

@@ -49,16 +49,16 @@ namespace ImageEffects
 			sbyte[,] matrix = new sbyte[3, 3];
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, HighFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, HighFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
 					//	 Clone the image
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, HighFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, HighFlags))
 						{
 							//	 Compute the matrix
 							switch(direction)
@@ -219,10 +219,10 @@ namespace ImageEffects
 				bmDynWin.Dispose();
 			}
 
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

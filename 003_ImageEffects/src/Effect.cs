@@ -14,10 +14,10 @@ namespace Gartavan.ImageKit
 	{
 		#region state
 
-		internal Image xc;							// source image
-		internal Image xe;							// result image
-		internal Image xd;							// source mask
-		internal Image xf;							// result mask
+		internal Image sourceImage;	// source image
+		internal Image destinationImage;	// result image
+		internal Image sourceMask;	// source mask
+		internal Image destinationMask;	// result mask
 		internal Error xm = Error.ERR_OK;			// last error
 		internal Point[] xh;						// selection points
 		internal Rectangle xi;						// selection rectangle
@@ -47,10 +47,10 @@ namespace Gartavan.ImageKit
 		#region public property
 
 		/// <summary>A copy of the image given: CEffect disposes the source it handed over before the next run.</summary>
-		public Image SourceImage { get { return xc; } set { xc = value == null ? null : (Image)value.Clone(); } }
-		public Image DestinationImage { get { return xe; } }
-		public Image SourceMask { get { return xd; } set { xd = value; } }
-		public Image DestinationMask { get { return xf; } set { xf = value; } }
+		public Image SourceImage { get { return sourceImage; } set { sourceImage = value == null ? null : (Image)value.Clone(); } }
+		public Image DestinationImage { get { return destinationImage; } }
+		public Image SourceMask { get { return sourceMask; } set { sourceMask = value; } }
+		public Image DestinationMask { get { return destinationMask; } set { destinationMask = value; } }
 		public AreaSelectMode SelectMode { get { return selectMode; } set { selectMode = value; } }
 		/// <summary>When true the effect works inside the selection's bounds only.</summary>
 		public bool Inside { get { return inside; } set { inside = value; } }
@@ -62,15 +62,15 @@ namespace Gartavan.ImageKit
 
 		#region names the workers use
 
-		internal Image ResultImage { get { return xe; } set { xe = value; } }
-		internal Image ResultBitmap { get { return xe; } set { xe = value; } }
-		internal Image Target { get { return xe; } set { xe = value; } }
-		internal Image WorkBitmap { get { return xc; } set { xc = value; } }
-		internal Image Source { get { return xc; } set { xc = value; } }
-		internal Image Mask { get { return xd; } set { xd = value; } }
-		internal Image MaskBitmap { get { return xd; } set { xd = value; } }
-		internal Image TargetAlpha { get { return xf; } set { xf = value; } }
-		internal Image ResultMask { get { return xf; } set { xf = value; } }
+		internal Image ResultImage { get { return destinationImage; } set { destinationImage = value; } }
+		internal Image ResultBitmap { get { return destinationImage; } set { destinationImage = value; } }
+		internal Image Target { get { return destinationImage; } set { destinationImage = value; } }
+		internal Image WorkBitmap { get { return sourceImage; } set { sourceImage = value; } }
+		internal Image Source { get { return sourceImage; } set { sourceImage = value; } }
+		internal Image Mask { get { return sourceMask; } set { sourceMask = value; } }
+		internal Image MaskBitmap { get { return sourceMask; } set { sourceMask = value; } }
+		internal Image TargetAlpha { get { return destinationMask; } set { destinationMask = value; } }
+		internal Image ResultMask { get { return destinationMask; } set { destinationMask = value; } }
 		internal Error LastError { get { return xm; } set { xm = value; } }
 		internal Error Error { get { return xm; } set { xm = value; } }
 		internal Point[] PointS { get { return xh; } set { xh = value; } }
@@ -107,8 +107,8 @@ namespace Gartavan.ImageKit
 		private void Begin()
 		{
 			xm = Error.ERR_OK;
-			xe = null;
-			xf = null;
+			destinationImage = null;
+			destinationMask = null;
 		}
 
 		#region colour
@@ -247,12 +247,12 @@ namespace Gartavan.ImageKit
 				return false;
 			}
 			accessInfo = new BMPINFO();
-			if (!access.LockBitmapData((Bitmap)xc, ref accessInfo, 0x7F))
+			if (!access.LockBitmapData((Bitmap)sourceImage, ref accessInfo, 0x7F))
 			{
-				access.UnlockBitmapData((Bitmap)xc, ref accessInfo);
+				access.UnlockBitmapData((Bitmap)sourceImage, ref accessInfo);
 				return false;
 			}
-			accessBitmap = (Bitmap)xc;
+			accessBitmap = (Bitmap)sourceImage;
 			return true;
 		}
 
@@ -266,7 +266,7 @@ namespace Gartavan.ImageKit
 			}
 			// A source replaced since the start (CEffect disposes the old one first) leaves nothing to
 			// unlock; the newer source is the result.
-			bool result = accessBitmap != xc || access.UnlockBitmapData(accessBitmap, ref accessInfo);
+			bool result = accessBitmap != sourceImage || access.UnlockBitmapData(accessBitmap, ref accessInfo);
 			accessBitmap = null;
 			return result;
 		}

@@ -49,7 +49,7 @@ namespace ImageEffects {
       }
 
       /// <summary>
-      /// Returns true only on a complete pass. On failure or cancel the clone in effect.xe is
+      /// Returns true only on a complete pass. On failure or cancel the clone in effect.destinationImage is
       /// disposed and set to null.
       /// </summary>
       internal Boolean ApplyGrayscale() {
@@ -68,19 +68,19 @@ namespace ImageEffects {
          Double[] greenTable = new Double[256];
          Double[] blueTable = new Double[256];
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          if (pixelAccessor.LockBitmapData(source, ref sourceInfo, LockFlagsAll)) {
             // Unlike the other effects, area starts as the whole image before CreateSelectionMask
             // is called. It still receives the area by ref, so it can narrow it.
-            Rectangle area = new Rectangle(0, 0, effect.xc.Width, effect.xc.Height);
+            Rectangle area = new Rectangle(0, 0, effect.sourceImage.Width, effect.sourceImage.Height);
 
             if (areaSelector.CreateSelectionMask(ref mask, ref area)) {
                // A null mask leaves selected at 1, so the whole area is processed.
                if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
                   // The clone takes the edits while the source is read unchanged.
-                  effect.xe = (Image)effect.xc.Clone();
-                  target = (Bitmap)effect.xe;
+                  effect.destinationImage = (Image)effect.sourceImage.Clone();
+                  target = (Bitmap)effect.destinationImage;
 
                   if (pixelAccessor.LockBitmapData(target, ref targetInfo, LockFlagsAll)) {
                      // Tables hold each channel's weighted luma contribution per 0..255 value, so
@@ -160,9 +160,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

@@ -7,7 +7,7 @@ namespace ImageEffects
 {
     /// <summary>
     /// Blends an overlay onto a base image with a given opacity, an optional transparent key color,
-    /// an offset and a background fill. The result is stored in effect.xe.
+    /// an offset and a background fill. The result is stored in effect.destinationImage.
     /// </summary>
     class ImageBlender
     {
@@ -142,7 +142,7 @@ namespace ImageEffects
                             (((offsetX >= 0) && ((offsetX + overlayInfo.cxPixMax) <= baseInfo.cxPixMax)) &&
                             ((offsetY >= 0) && ((offsetY + overlayInfo.cyPixMax) <= baseInfo.cyPixMax))))
                         {
-                            effect.xe = (Image)baseImage.Clone();
+                            effect.destinationImage = (Image)baseImage.Clone();
                             cloned = true;
                             goto L0;
                         }
@@ -151,7 +151,7 @@ namespace ImageEffects
                     try
                     {
                         // An allocation failure jumps straight to cleanup, skipping the lock.
-                        effect.xe = new Bitmap(width, height, pixels.PixelFormatForBitCount(bitCount));
+                        effect.destinationImage = new Bitmap(width, height, pixels.PixelFormatForBitCount(bitCount));
 
                     }
                     catch
@@ -172,7 +172,7 @@ namespace ImageEffects
 
                     // The clone path joins here and locks the cloned image instead of a new one.
                     L0:
-                    if (pixels.LockBitmapData(resultBitmap = (Bitmap)(effect.xe), ref resultInfo, ModeAll))
+                    if (pixels.LockBitmapData(resultBitmap = (Bitmap)(effect.destinationImage), ref resultInfo, ModeAll))
                     {
                         int index;
 
@@ -186,7 +186,7 @@ namespace ImageEffects
                             {
 
                                 index = 0;
-                                while (index < (effect.xe.Palette.Entries.Length))
+                                while (index < (effect.destinationImage.Palette.Entries.Length))
                                 {
                                     resultInfo.rgbPal[index].byRed = baseInfo.rgbPal[index].byRed;
                                     resultInfo.rgbPal[index].byGre = baseInfo.rgbPal[index].byGre;
@@ -554,7 +554,7 @@ namespace ImageEffects
 
 
             // Common exit path. Every lock is released, and on failure or cancellation any result,
-            // including a clone, is disposed and effect.xe is set to null.
+            // including a clone, is disposed and effect.destinationImage is set to null.
             L1:
             pixels.UnlockBitmapData(resultBitmap, ref resultInfo);
             pixels.UnlockBitmapData(overlayBitmap, ref overlayInfo);
@@ -562,10 +562,10 @@ namespace ImageEffects
 
             if (result == false)
             {
-                if (effect.xe != null)
+                if (effect.destinationImage != null)
                 {
-                    effect.xe.Dispose();
-                    effect.xe = null;
+                    effect.destinationImage.Dispose();
+                    effect.destinationImage = null;
                 }
             }
 

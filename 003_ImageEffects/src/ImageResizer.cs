@@ -86,13 +86,13 @@ namespace ImageEffects
             alphaProgress = imageProgress = this.progress;
 
             // Get bitmap information.
-            if (!this.bitmapAccessor.LockBitmapData(sourceBitmap = (Bitmap)this.effect.xc, ref sourceInfo, Bits0To6))
+            if (!this.bitmapAccessor.LockBitmapData(sourceBitmap = (Bitmap)this.effect.sourceImage, ref sourceInfo, Bits0To6))
             {
                 goto L0;
             }
 
             // If you have transparent color information, the image to be processed convert to add the Alfa 8bit channel.
-            if (this.effect.xd != null)
+            if (this.effect.sourceMask != null)
             {
                 // Math.Abs lets the split work even if Start is above iEnd; the half is truncated
                 // to int.
@@ -100,7 +100,7 @@ namespace ImageEffects
                 imageProgress.Start = alphaProgress.iEnd + 1;
 
                 // Get a bitmap information.
-                if (!this.bitmapAccessor.LockBitmapData(alphaSourceBitmap = (Bitmap)this.effect.xd, ref alphaSourceInfo, Bit0))
+                if (!this.bitmapAccessor.LockBitmapData(alphaSourceBitmap = (Bitmap)this.effect.sourceMask, ref alphaSourceInfo, Bit0))
                 {
                     goto L0;
                 }
@@ -119,7 +119,7 @@ namespace ImageEffects
                 {
                     // The resized mask keeps the mask's own pixel format, not the image's, so it
                     // can be locked with the single-bit option below.
-                    this.effect.xf = new Bitmap(width, height, this.effect.xd.PixelFormat);
+                    this.effect.destinationMask = new Bitmap(width, height, this.effect.sourceMask.PixelFormat);
                 }
                 catch
                 {
@@ -128,7 +128,7 @@ namespace ImageEffects
                 }
 
                 // Get a bitmap information.
-                if (!this.bitmapAccessor.LockBitmapData(alphaDestBitmap = (Bitmap)this.effect.xf, ref alphaDestInfo, Bit0))
+                if (!this.bitmapAccessor.LockBitmapData(alphaDestBitmap = (Bitmap)this.effect.destinationMask, ref alphaDestInfo, Bit0))
                 {
                     goto L0;
                 }
@@ -178,7 +178,7 @@ namespace ImageEffects
             {
                 // This bitmap is created after the mask pass, so on any later failure both outputs
                 // are disposed together at L0.
-                this.effect.xe = new Bitmap(width, height, this.effect.xc.PixelFormat);
+                this.effect.destinationImage = new Bitmap(width, height, this.effect.sourceImage.PixelFormat);
             }
             catch
             {
@@ -186,7 +186,7 @@ namespace ImageEffects
                 goto L0;
             }
             // Get a bitmap information.
-            if (this.bitmapAccessor.LockBitmapData(destBitmap = (Bitmap)this.effect.xe, ref destInfo, Bits0To6))
+            if (this.bitmapAccessor.LockBitmapData(destBitmap = (Bitmap)this.effect.destinationImage, ref destInfo, Bits0To6))
             {
                 // Independent grayscale images, because the ARGB is created.
                 destInfo.bPalRgb = false;
@@ -239,8 +239,8 @@ namespace ImageEffects
             // When an error occurs, release the memory.
             if (!result)
             {
-                if (this.effect.xf != null) { this.effect.xf.Dispose(); this.effect.xf = null; }
-                if (this.effect.xe != null) { this.effect.xe.Dispose(); this.effect.xe = null; }
+                if (this.effect.destinationMask != null) { this.effect.destinationMask.Dispose(); this.effect.destinationMask = null; }
+                if (this.effect.destinationImage != null) { this.effect.destinationImage.Dispose(); this.effect.destinationImage = null; }
             }
 
             return result;

@@ -154,11 +154,11 @@ namespace ImageEffects
                 //
                 if (this.pixelAccessor.LockBitmapData(baseBitmap = (Bitmap)(image), ref baseInfo, 0x7F))
                 {   // 已经将底图读到了内存中
-                    if (this.pixelAccessor.LockBitmapData(layerBitmap = (Bitmap)(this.effect.xc), ref layerInfo, 0x7F))
+                    if (this.pixelAccessor.LockBitmapData(layerBitmap = (Bitmap)(this.effect.sourceImage), ref layerInfo, 0x7F))
                     {   // 已经将旋转图层读到了内存中
-                        if (this.effect.xd != null)
+                        if (this.effect.sourceMask != null)
                         {   // 用户指定了使用静态遮罩的叠加图像
-                            if (!this.pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)(this.effect.xd), ref maskInfo, 0x01))
+                            if (!this.pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)(this.effect.sourceMask), ref maskInfo, 0x01))
                             {   // 无法将静态遮罩装入内存
                                 return false;
                             }
@@ -184,10 +184,10 @@ namespace ImageEffects
                         {
                             // Clone gives separate bitmaps, so RotateFlip changes only the copies
                             // and leaves the layer and mask held by the effect untouched.
-                            flippedLayer = (Bitmap)(this.effect.xc.Clone());  // 复制一份旋转图层
-                            if (this.effect.xd != null)
+                            flippedLayer = (Bitmap)(this.effect.sourceImage.Clone());  // 复制一份旋转图层
+                            if (this.effect.sourceMask != null)
                             {
-                                flippedMask = (Bitmap)(this.effect.xd.Clone());   // 复制一份遮罩图像
+                                flippedMask = (Bitmap)(this.effect.sourceMask.Clone());   // 复制一份遮罩图像
                             } // end if
 
                             // 左右翻转
@@ -232,7 +232,7 @@ namespace ImageEffects
                                 maskBitmap = flippedMask;
                             } // end if
                             if (!this.pixelAccessor.LockBitmapData(layerBitmap = flippedLayer, ref layerInfo, 0x7F)
-                               || (this.effect.xd != null) && !this.pixelAccessor.LockBitmapData(maskBitmap = flippedMask, ref maskInfo, 0x01))
+                               || (this.effect.sourceMask != null) && !this.pixelAccessor.LockBitmapData(maskBitmap = flippedMask, ref maskInfo, 0x01))
                             {
                                 return false;
                             } // end if
@@ -312,7 +312,7 @@ namespace ImageEffects
                             } // end switch
 
                             // 对遮罩处理
-                            if (this.effect.xd != null)
+                            if (this.effect.sourceMask != null)
                             {
                                 // 进度条比例
                                 maskProgress.iEnd = maskProgress.Start + (byte)(Math.Abs(this.progress.Start - this.progress.iEnd) * 0.2);    // 0~20%计算遮罩
@@ -507,7 +507,7 @@ namespace ImageEffects
                             {
                                 // Any exception from creating the bitmap is reported as
                                 // OutOfMemory.
-                                this.effect.xe = new Bitmap(targetWidth, targetHeight, this.pixelAccessor.PixelFormatForBitCount(bitCount));
+                                this.effect.destinationImage = new Bitmap(targetWidth, targetHeight, this.pixelAccessor.PixelFormatForBitCount(bitCount));
                             }
                             catch
                             {
@@ -522,7 +522,7 @@ namespace ImageEffects
                             } // end if
 
                             // 获得属性
-                            if (this.pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)(this.effect.xe), ref resultInfo, 0x7F))
+                            if (this.pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)(this.effect.destinationImage), ref resultInfo, 0x7F))
                             {
                                 if (!baseInfo.bGray && !layerInfo.bGray && // 灰度位图的情况特殊处理过了
                                   this.pixelAccessor.HasSamePalette(ref baseInfo, ref layerInfo))
@@ -534,7 +534,7 @@ namespace ImageEffects
                                         // it and both are 4-bit or both 8-bit, so the palette
                                         // indices copied from either image stay valid in the
                                         // output.
-                                        for (i = 0; i < this.effect.xe.Palette.Entries.Length; i++)
+                                        for (i = 0; i < this.effect.destinationImage.Palette.Entries.Length; i++)
                                         {
                                             resultInfo.rgbPal[i].byRed = baseInfo.rgbPal[i].byRed;
                                             resultInfo.rgbPal[i].byGre = baseInfo.rgbPal[i].byGre;
@@ -1253,10 +1253,10 @@ namespace ImageEffects
                 } // end if
 
                 // 删除不再使用的图像
-                if (!succeeded && this.effect.xe != null)
+                if (!succeeded && this.effect.destinationImage != null)
                 {
-                    this.effect.xe.Dispose();
-                    this.effect.xe = null;
+                    this.effect.destinationImage.Dispose();
+                    this.effect.destinationImage = null;
 
                 } // end if
             }

@@ -34,7 +34,7 @@ namespace ImageEffects {
       }
 
       /// <summary>
-      /// Returns true only on a complete pass. On failure or cancel the clone in effect.xe is
+      /// Returns true only on a complete pass. On failure or cancel the clone in effect.destinationImage is
       /// disposed and set to null. Passing false for all three flags still writes an unchanged
       /// copy.
       /// </summary>
@@ -51,14 +51,14 @@ namespace ImageEffects {
          Byte selected = 1;
          Byte red, green, blue;
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Both conditions must hold before anything is cloned; otherwise only cleanup runs.
          if (pixelAccessor.LockBitmapData(source, ref sourceInfo, LockFlagsAll) && areaSelector.CreateSelectionMask(ref mask, ref area)) {
             // A null mask leaves selected at 1, so the whole area is processed.
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                if (pixelAccessor.LockBitmapData(target, ref targetInfo, LockFlagsAll)) {
                   // For indexed images only the palette is inverted, which affects every pixel
@@ -135,9 +135,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

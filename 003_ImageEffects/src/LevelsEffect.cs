@@ -50,7 +50,7 @@ namespace ImageEffects {
 
       /// <summary>
       /// One table is shared by all enabled channels, so the same curve applies to each. Returns
-      /// true only when the table was built and the pass completed; otherwise effect.xe is disposed
+      /// true only when the table was built and the pass completed; otherwise effect.destinationImage is disposed
       /// and set to null.
       /// </summary>
       internal Boolean ApplyLevels(Point[] curvePoints, Boolean applyRed, Boolean applyGreen, Boolean applyBlue) {
@@ -71,14 +71,14 @@ namespace ImageEffects {
          Byte newRed, newGreen, newBlue;
          Int32 index, row, column;
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Both conditions must hold before anything is cloned; otherwise only cleanup runs.
          if (pixelAccessor.LockBitmapData(source, ref sourceInfo, LockFlagsAll) && areaSelector.CreateSelectionMask(ref mask, ref area)) {
             // A null mask leaves selected at 1, so every pixel in the area is treated as selected.
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                // If the curve table cannot be built, succeeded stays false and the clone already
                // made is disposed in the cleanup below.
@@ -156,9 +156,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

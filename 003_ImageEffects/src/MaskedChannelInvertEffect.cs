@@ -108,17 +108,17 @@ namespace ImageEffects
 			double[] cbBlue = new double[256];
 
 			/* 原画像をBITMAPに変換出来るか */
-			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, MaxSignedByte)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
 					if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
 						/* 処理ウインドウのバッファを作成します */
-						effect.xe = (System.Drawing.Image)effect.xc.Clone();
+						effect.destinationImage = (System.Drawing.Image)effect.sourceImage.Clone();
 
 						/* 画像をBITMAPに変換出来るか */
 
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, MaxSignedByte)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -256,10 +256,10 @@ namespace ImageEffects
 				maskBitmap.Dispose();
 			}
 
-			// On failure the clone is disposed and xe cleared.
-			if (succeeded == false && effect.xe != null) {
-				effect.xe.Dispose();
-				effect.xe = null;
+			// On failure the clone is disposed and destinationImage cleared.
+			if (succeeded == false && effect.destinationImage != null) {
+				effect.destinationImage.Dispose();
+				effect.destinationImage = null;
 			}
 
 			return succeeded;

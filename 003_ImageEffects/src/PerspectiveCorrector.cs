@@ -116,10 +116,10 @@ namespace ImageEffects
         /// <returns>校正结果</returns>
         internal bool WarpQuadrilateral()
         {
-            // WarpQuadrilateral reads the source from effect.xc and the four picked corners from
-            // effect.xh, and leaves the upright result in effect.xe; on any failure it returns
+            // WarpQuadrilateral reads the source from effect.sourceImage and the four picked corners from
+            // effect.xh, and leaves the upright result in effect.destinationImage; on any failure it returns
             // false, sets effect.xm where the check is made here, and disposes and clears
-            // effect.xe.
+            // effect.destinationImage.
             Bitmap bmpStart = null;
             Bitmap bmpDest = null;
             BMPINFO ciInf = new BMPINFO();
@@ -132,7 +132,7 @@ namespace ImageEffects
             try
             {
                 // 取得原图像信息
-                if (!pixelAccessor.LockBitmapData(bmpStart = (Bitmap)effect.xc, ref ciInf, ALL_COLORS))
+                if (!pixelAccessor.LockBitmapData(bmpStart = (Bitmap)effect.sourceImage, ref ciInf, ALL_COLORS))
                     return bResult;
 
                 // 校验四边形顶点
@@ -186,11 +186,11 @@ namespace ImageEffects
                     { effect.xm = Error.PAR_ERR; return bResult; }
 
                 // 建立图像对象
-                try { effect.xe = new Bitmap(cxCopy, cyCopy, effect.xc.PixelFormat); }
+                try { effect.destinationImage = new Bitmap(cxCopy, cyCopy, effect.sourceImage.PixelFormat); }
                 catch { effect.xm = Error.LOW_MEM; return bResult; }
 
                 // 取得目的图像信息
-                if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.xe, ref cdInf, ALL_COLORS))
+                if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.destinationImage, ref cdInf, ALL_COLORS))
                     return bResult;
 
                 // 原图像精度
@@ -322,8 +322,8 @@ namespace ImageEffects
                 pixelAccessor.UnlockBitmapData(bmpStart, ref ciInf);
 
                 // 失败时释放目的图片
-                if (!bResult && effect.xe != null)
-                    { effect.xe.Dispose(); effect.xe = null; }
+                if (!bResult && effect.destinationImage != null)
+                    { effect.destinationImage.Dispose(); effect.destinationImage = null; }
             }
 
             return bResult;

@@ -426,21 +426,21 @@ namespace ImageEffects
                 this.imageRotator.progress.iEnd = 100;
 
                 // 以模板图象作为缩放的原图
-                effect.xc = pDesBit;
+                effect.sourceImage = pDesBit;
 
                 // 设置模板图象遮罩
-                effect.xd = bmpModifed;
+                effect.sourceMask = bmpModifed;
 
                 // 缩放模板图像
                 if (this.imageResizer.Resize(cdDesCX, cdDesCY, true))
                 {
                     // 缩放成功后读取缩放图象，然后写入到修改过的
                     // 位图中以便用来覆盖原图进行显示
-                    effect.xc = effect.xe;
+                    effect.sourceImage = effect.destinationImage;
 
                     // 修改遮罩
                     if (param1 != 0)
-                        effect.xd = effect.xf;
+                        effect.sourceMask = effect.destinationMask;
 
                     // 旋转位图
                     bResult = imageRotator.Rotate(pSrcBit, cdRotAngle, false, false, 255, false, 0, 0, 0, param10, param11, param12, cdOffsetX, cdOffsetY, false);

@@ -5,7 +5,7 @@ using Gartavan.ImageKit;
 namespace ImageEffects
 {
     /// <summary>
-    /// Copies the rectangle effect.xi from effect.xc into a new bitmap effect.xe of the same pixel
+    /// Copies the rectangle effect.xi from effect.sourceImage into a new bitmap effect.destinationImage of the same pixel
     /// format. The copy's origin is the rectangle's top-left corner.
     /// </summary>
     class RegionCopier2
@@ -38,20 +38,20 @@ namespace ImageEffects
 
 
             // ModeAll accepts any source depth, so the copy keeps the source's bits per pixel.
-            if (pixels.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, ModeAll))
+            if (pixels.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, ModeAll))
             {
                 try
                 {
                     // The target takes only the rectangle's size. Source coordinates are shifted
                     // by xi.Left and xi.Top on write.
-                    effect.xe = new Bitmap(effect.xi.Width, effect.xi.Height, sourceBitmap.PixelFormat);
+                    effect.destinationImage = new Bitmap(effect.xi.Width, effect.xi.Height, sourceBitmap.PixelFormat);
                 }
                 catch
                 {
                     effect.xm = Error.memory;
                     goto L0;
                 }
-                if (pixels.LockBitmapData(targetBitmap = (Bitmap)effect.xe, ref targetInfo, ModeAll))
+                if (pixels.LockBitmapData(targetBitmap = (Bitmap)effect.destinationImage, ref targetInfo, ModeAll))
                 {
                     int index;
                     targetBitmap.SetResolution(sourceBitmap.HorizontalResolution, sourceBitmap.VerticalResolution);
@@ -123,12 +123,12 @@ namespace ImageEffects
             L0:
             pixels.UnlockBitmapData(targetBitmap, ref targetInfo);
             pixels.UnlockBitmapData(sourceBitmap, ref sourceInfo);
-            // On failure or cancellation, the partial copy is dropped and effect.xe is set to
+            // On failure or cancellation, the partial copy is dropped and effect.destinationImage is set to
             // null.
-            if ((result == false) && (effect.xe != null))
+            if ((result == false) && (effect.destinationImage != null))
             {
-                effect.xe.Dispose();
-                effect.xe = null;
+                effect.destinationImage.Dispose();
+                effect.destinationImage = null;
             }
 
             return result;

@@ -47,18 +47,18 @@ namespace ImageEffects
 			byte memAlpha = 1;
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, HighFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, HighFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
 					//	 Use this to clone the image
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
 						// Pixels are read from the source and written to the clone, so reads never
 						// see earlier output.
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, HighFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, HighFlags))
 						{
 							int i, j, dx, dy, blockLeft, blockTop;
 							// Within a block, target column blockLeft+c reads the source at
@@ -150,10 +150,10 @@ namespace ImageEffects
 				bmDynWin.Dispose();
 			}
 
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

@@ -91,7 +91,7 @@ namespace ImageEffects
             }
 
             // Gets a bitmap information.
-            if (!this.bitmapAccessor.LockBitmapData(sourceBitmap = (Bitmap)this.effect.xc, ref sourceInfo, Bits3To6)) goto L0;
+            if (!this.bitmapAccessor.LockBitmapData(sourceBitmap = (Bitmap)this.effect.sourceImage, ref sourceInfo, Bits3To6)) goto L0;
 
             // Make effective area and get information.
             if (!this.areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) goto L0;
@@ -103,8 +103,8 @@ namespace ImageEffects
             }
 
             // Create a copy of the bitmap.
-            this.effect.xe = (Image)this.effect.xc.Clone();
-            if (!this.bitmapAccessor.LockBitmapData(destBitmap = (Bitmap)this.effect.xe, ref destInfo, Bits3To6)) goto L0;
+            this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
+            if (!this.bitmapAccessor.LockBitmapData(destBitmap = (Bitmap)this.effect.destinationImage, ref destInfo, Bits3To6)) goto L0;
 
             // Angle calculation.
             phase = phase * (Math.PI / 180.0f);
@@ -209,10 +209,10 @@ namespace ImageEffects
             // If there is an error.
             if (!result)
             {
-                if (this.effect.xe != null)
+                if (this.effect.destinationImage != null)
                 {
-                    this.effect.xe.Dispose();
-                    this.effect.xe = null;
+                    this.effect.destinationImage.Dispose();
+                    this.effect.destinationImage = null;
                 }
             }
 

@@ -139,7 +139,7 @@ namespace ImageEffects
 				#region 使用GDI+来实现运算
 
 				// 获取原始图像。
-				Image source = (flipHorizontal || flipVertical) ? (Image)effect.xc.Clone() : effect.xc;
+				Image source = (flipHorizontal || flipVertical) ? (Image)effect.sourceImage.Clone() : effect.sourceImage;
 				// 使用Image库存储图像宽度。
 				int sourceWidth = source.Width;
 				// 使用Image库存储图像高度。
@@ -292,7 +292,7 @@ namespace ImageEffects
 				// are normal for the axis that shrinks.
 				Rectangle destRect = new Rectangle(offsetX, offsetY, sourceWidth, sourceHeight);
 				graphics.DrawImage(source, destRect);
-				if (!ReferenceEquals(source, effect.xc))
+				if (!ReferenceEquals(source, effect.sourceImage))
 				{
 					source.Dispose();
 				}
@@ -302,7 +302,7 @@ namespace ImageEffects
 				graphics.Transform = originalTransform;
 
 				// 给内部公共结果图像赋值。
-				effect.xe = result;
+				effect.destinationImage = result;
 
 				graphics.Dispose();
 
@@ -317,13 +317,13 @@ namespace ImageEffects
 				#region 释放资源
 
 				// 清理内部公共结果图像操作所发生的存储缓冲区。
-				if (effect.xe != null)
+				if (effect.destinationImage != null)
 				{
 					// This also disposes whatever was stored there before this call failed.
-					effect.xe.Dispose();
+					effect.destinationImage.Dispose();
 				}
 
-				effect.xe = null;
+				effect.destinationImage = null;
 
 				#endregion
 			}
@@ -444,11 +444,11 @@ namespace ImageEffects
 			// cleanup section below.
 			do
 			{
-				if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, FlagAll))
+				if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FlagAll))
 				{   // 取得源亮度信息。
-					if (effect.xd != null)
+					if (effect.sourceMask != null)
 					{   // 取得源孔积信息。
-						if (!pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.xd, ref maskInfo, FlagIgnoreFlipX))
+						if (!pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.sourceMask, ref maskInfo, FlagIgnoreFlipX))
 						{
 							break;
 						}
@@ -482,10 +482,10 @@ namespace ImageEffects
 					// still used for the extents and palettes.
 					if (flipHorizontal || flipVertical)
 					{
-						flippedBitmap = (Bitmap)effect.xc.Clone();
-						if (effect.xd != null)
+						flippedBitmap = (Bitmap)effect.sourceImage.Clone();
+						if (effect.sourceMask != null)
 						{
-							flippedMaskBitmap = (Bitmap)effect.xd.Clone();
+							flippedMaskBitmap = (Bitmap)effect.sourceMask.Clone();
 						}
 
 						// 水平镜像。
@@ -527,7 +527,7 @@ namespace ImageEffects
 							break;
 						}
 
-						if (effect.xd != null && !pixelAccessor.LockBitmapData(flippedMaskBitmap, ref flippedMaskInfo, FlagIgnoreFlipX))
+						if (effect.sourceMask != null && !pixelAccessor.LockBitmapData(flippedMaskBitmap, ref flippedMaskInfo, FlagIgnoreFlipX))
 						{
 							break;
 						}
@@ -624,7 +624,7 @@ namespace ImageEffects
 					{
 						// The Bitmap constructor throws for a zero or oversized size. That is
 						// reported as Error.Mem instead of propagating.
-						effect.xe = new Bitmap(resultWidth, resultHeight, effect.xc.PixelFormat);
+						effect.destinationImage = new Bitmap(resultWidth, resultHeight, effect.sourceImage.PixelFormat);
 					}
 					catch
 					{
@@ -633,7 +633,7 @@ namespace ImageEffects
 					}
 
 					// 锁定旋转图像结果图像亮度信息。
-					if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FlagAll))
+					if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FlagAll))
 					{   // 设置图像旋转实行的基本状态。
 						resultInfo.bPalRgb = false;
 
@@ -663,11 +663,11 @@ namespace ImageEffects
 						}
 
 
-						if (effect.xd != null)
+						if (effect.sourceMask != null)
 						{   // 修正操作-尺寸为0的情况下。
 							try
 							{
-								effect.xf = new Bitmap(resultWidth, resultHeight, effect.xd.PixelFormat);
+								effect.destinationMask = new Bitmap(resultWidth, resultHeight, effect.sourceMask.PixelFormat);
 							}
 							catch
 							{
@@ -676,7 +676,7 @@ namespace ImageEffects
 							}
 
 							// 锁定透明结果图像孔积信息。
-							if (!pixelAccessor.LockBitmapData(resultMaskBitmap = (Bitmap)effect.xf, ref resultMaskInfo, FlagIgnoreFlipX))
+							if (!pixelAccessor.LockBitmapData(resultMaskBitmap = (Bitmap)effect.destinationMask, ref resultMaskInfo, FlagIgnoreFlipX))
 							{
 								break;
 							}
@@ -701,7 +701,7 @@ namespace ImageEffects
 
 						#region 旋转孔积
 
-						if (effect.xd != null)
+						if (effect.sourceMask != null)
 						{
 							// 孔积旋转进度条的范围设置为 0 至 40%
 							maskProgress.iEnd = maskProgress.Start + 40;
@@ -756,16 +756,16 @@ namespace ImageEffects
 			if (!succeeded)
 			{   // 清理内部公共结果图像操作所发生的存储缓冲区。
 				// On failure neither partial result survives. Both are disposed and set to null.
-				if (effect.xf != null)
+				if (effect.destinationMask != null)
 				{
-					effect.xf.Dispose();
-					effect.xf = null;
+					effect.destinationMask.Dispose();
+					effect.destinationMask = null;
 				}
 
-				if (effect.xe != null)
+				if (effect.destinationImage != null)
 				{
-					effect.xe.Dispose();
-					effect.xe = null;
+					effect.destinationImage.Dispose();
+					effect.destinationImage = null;
 				}
 			}
 

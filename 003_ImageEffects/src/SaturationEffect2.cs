@@ -51,7 +51,7 @@ namespace ImageEffects {
 
       /// <summary>
       /// Returns true only when every selected row was processed. On failure or cancel the clone in
-      /// effect.xe is disposed and set to null, leaving effect.xc untouched.
+      /// effect.destinationImage is disposed and set to null, leaving effect.sourceImage untouched.
       /// </summary>
       internal Boolean ApplySaturation(Byte red, Byte green, Byte blue, Int32 threshold) {
          Bitmap source = null;
@@ -70,7 +70,7 @@ namespace ImageEffects {
          Double[] greenTable = new Double[256];
          Double[] blueTable = new Double[256];
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Both conditions must hold before anything is cloned; a false from either skips straight
          // to the unlock and cleanup steps below.
@@ -80,8 +80,8 @@ namespace ImageEffects {
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
                // Edits go into a clone so the source bitmap can still be read unchanged while the
                // target is written.
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                if (pixelAccessor.LockBitmapData(target, ref targetInfo, (Byte)(LockFlag10 | LockFlag20 | LockFlag40))) {
                   colorSpaceConverter.BuildLumaComponentTables(ref redTable, ref greenTable, ref blueTable);
@@ -149,9 +149,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

@@ -40,12 +40,12 @@ namespace ImageEffects
 			// Stays 1 when no mask exists, so every pixel in the area is processed.
 			byte selected = 0x01;
 
-			if (this.pixels.LockBitmapData(source = (Bitmap) this.effect.xc, ref sourceInfo, LockData) && this.selector.CreateSelectionMask(ref mask, ref area))
+			if (this.pixels.LockBitmapData(source = (Bitmap) this.effect.sourceImage, ref sourceInfo, LockData) && this.selector.CreateSelectionMask(ref mask, ref area))
 			{
 				if (mask == null || this.pixels.LockBitmapData(mask, ref maskInfo, LockReadPixels))
 				{
-					this.effect.xe = (Image) this.effect.xc.Clone();
-					if (this.pixels.LockBitmapData(result = (Bitmap) this.effect.xe, ref resultInfo, LockData))
+					this.effect.destinationImage = (Image) this.effect.sourceImage.Clone();
+					if (this.pixels.LockBitmapData(result = (Bitmap) this.effect.destinationImage, ref resultInfo, LockData))
 					{
 						byte averageRed = 0x00;
 						byte centerRed = 0x00;
@@ -178,10 +178,10 @@ namespace ImageEffects
 
 			// On failure or cancel the partial result is discarded so the caller sees only the
 			// untouched original.
-			if (!success && this.effect.xe != null)
+			if (!success && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return (success);

@@ -79,10 +79,10 @@ namespace ImageEffects
 						double scaleX = 1d;
 						double scaleY = 1d;
 						try {
-						if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
+						if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 						if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, FormatFlag1)) {
-						effect.xe = (Aze)effect.xc.Clone();
-						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatDirect)) {
+						effect.destinationImage = (Aze)effect.sourceImage.Clone();
+						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatDirect)) {
 						halfWidth = area.Width * 1d / 2d;
 						halfHeight = area.Height * 1d / 2d;
 						centerX = (area.Left + area.Right - 1) / 2d;
@@ -200,9 +200,9 @@ namespace ImageEffects
 						pixelAccessor.UnlockBitmapData(maskBitmap, ref maskInfo);
 						maskBitmap.Dispose();
 						}
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);

@@ -63,7 +63,7 @@ namespace ImageEffects
 								effect.xm = Gartavan.ImageKit.Error.Parameter;
 						} else { if (pattern != 0 && pattern != 1) {
 								effect.xm = Gartavan.ImageKit.Error.Parameter;
-						} else { if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(
+						} else { if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(
 								ref maskBitmap, 
 								ref area
 						)) {
@@ -74,8 +74,8 @@ namespace ImageEffects
 						)) {
 						// The result starts as a full copy of the source, so pixels outside the
 						// area and outside the mask stay unchanged.
-						effect.xe = (Aze)effect.xc.Clone();
-						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatDirect)) {
+						effect.destinationImage = (Aze)effect.sourceImage.Clone();
+						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatDirect)) {
 						// A wavelength below 1 would divide by zero in the wave formulas, so it is
 						// raised to 1; a negative amplitude is treated as 0.
 						wavelength = wavelength < 1 ? 1 : wavelength;
@@ -485,10 +485,10 @@ namespace ImageEffects
 						maskBitmap.Dispose();
 						}
 						// On failure or cancel, the partial result is disposed so that the caller
-						// never sees a half-built image in xe.
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						// never sees a half-built image in destinationImage.
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);

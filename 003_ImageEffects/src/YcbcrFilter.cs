@@ -178,8 +178,8 @@ namespace ImageEffects
 								ref maskInfo, 
 								FormatFlag1
 						)) {
-						effect.xe = (Aze)source.Clone();
-						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatAll)) {
+						effect.destinationImage = (Aze)source.Clone();
+						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatAll)) {
 						colorConverter.BuildYCbCrTables(
 								ref lumaRed, 
 								ref lumaGreen, 
@@ -273,9 +273,9 @@ namespace ImageEffects
 						if (textBitmap != null) textBitmap.Dispose();
 						if (maskBitmap != null) maskBitmap.Dispose();
 						}
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);
@@ -321,7 +321,7 @@ namespace ImageEffects
 						else { try {
 						// A new 1bpp bitmap starts at index 0, so only differing pixels need to be
 						// written.
-						effect.xe = new Bitmap(
+						effect.destinationImage = new Bitmap(
 								secondInfo.PixelWidth, 
 								secondInfo.PixelHeight, 
 								PixelFormat.Format1bppIndexed
@@ -331,7 +331,7 @@ namespace ImageEffects
 						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
-						if (pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.xe, ref maskInfo, FormatFlag1)) {
+						if (pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.destinationImage, ref maskInfo, FormatFlag1)) {
 						maskInfo.bPalRgb = false;
 						// The mask takes the first image's resolution, so it lines up with that
 						// image when used with it.
@@ -401,9 +401,9 @@ namespace ImageEffects
 								secondBitmap, 
 								ref secondInfo
 						);
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);
