@@ -94,7 +94,7 @@ namespace ImageEffects
 								//	 Cancel the effect
 								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto AreaFilterExit;
 								}
 							}

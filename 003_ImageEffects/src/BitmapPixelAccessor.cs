@@ -26,7 +26,7 @@ namespace ImageEffects
         }
         /// <summary>
         /// Locks the whole bitmap for reading and writing and fills info with its geometry, pixel
-        /// bits and a palette copy. It returns false, and effect.xm holds an error, when the image
+        /// bits and a palette copy. It returns false, and effect.errorStatus holds an error, when the image
         /// is invalid, the format is not in acceptedFormats, or GDI+ fails. A successful call must
         /// be paired with UnlockBitmapData.
         /// </summary>
@@ -167,7 +167,7 @@ namespace ImageEffects
                 }
                 catch
                 {
-                    effect.xm = Error.ERR_INVALID_BITMAP;
+                    effect.errorStatus = Error.ERR_INVALID_BITMAP;
                     supported = false;
                 }
                 if (supported)
@@ -186,9 +186,9 @@ namespace ImageEffects
             }
             // An error code already stored, such as ERR_INVALID_BITMAP, is kept. The generic code
             // is set only when nothing else was recorded.
-            if (!result && effect.xm == Error.ERR_OK)
+            if (!result && effect.errorStatus == Error.ERR_OK)
             {
-                effect.xm = Error.ERR_INVALID_INPUT;
+                effect.errorStatus = Error.ERR_INVALID_INPUT;
             }
             return result;
         }
@@ -240,7 +240,7 @@ namespace ImageEffects
                 info.GreenValue = 0;
                 info.BlueValue = 0;
                 info.PaletteIndex = 0;
-                effect.xm = Error.ERR_X_OVER_RANGE;
+                effect.errorStatus = Error.ERR_X_OVER_RANGE;
             }
             else
             {
@@ -360,7 +360,7 @@ namespace ImageEffects
                 info.GreenValue = fallback.byGre;
                 info.BlueValue = fallback.byBlu;
                 info.PaletteIndex = fallback.byRev;
-                effect.xm = Error.ERR_X_OVER_RANGE;
+                effect.errorStatus = Error.ERR_X_OVER_RANGE;
             }
             else
             {
@@ -475,7 +475,7 @@ namespace ImageEffects
                 info.GreenValue = 0;
                 info.BlueValue = 0;
                 info.PaletteIndex = 0;
-                effect.xm = Error.ERR_X_OVER_RANGE;
+                effect.errorStatus = Error.ERR_X_OVER_RANGE;
             }
             else
             {
@@ -840,7 +840,7 @@ namespace ImageEffects
                 info.GreenValue = 0;
                 info.BlueValue = 0;
                 info.PaletteIndex = 0;
-                effect.xm = Error.ERR_X_OVER_RANGE;
+                effect.errorStatus = Error.ERR_X_OVER_RANGE;
             }
             else
             {
@@ -1166,7 +1166,7 @@ namespace ImageEffects
             bool result = false;
             if (x < 0 || x > info.cxPixMax || y < 0 || y > info.cyPixMax)
             {
-                effect.xm = Error.ERR_X_OVER_RANGE;
+                effect.errorStatus = Error.ERR_X_OVER_RANGE;
             }
             else
             {
@@ -1312,7 +1312,7 @@ namespace ImageEffects
             int position = 0;
             if ((index.iPalUse = info.iPalCnt) > 256)
             {
-                effect.xm = Error.ERR_PAL_CNT_OVER;
+                effect.errorStatus = Error.ERR_PAL_CNT_OVER;
             }
             else
             {
@@ -1485,7 +1485,7 @@ namespace ImageEffects
             }
         }
         /// <summary>
-        /// Checks an image before use and records ERR_INVALID_INPUT in effect.xm on rejection. Null
+        /// Checks an image before use and records ERR_INVALID_INPUT in effect.errorStatus on rejection. Null
         /// and zero-size images are rejected. The catch also covers a Width or Height read that
         /// throws, for example on an image whose handle is gone, and turns it into the same error.
         /// </summary>
@@ -1494,25 +1494,25 @@ namespace ImageEffects
             bool valid = true;
             try
             {
-                if (image == null && effect.xm == Error.ERR_OK)
+                if (image == null && effect.errorStatus == Error.ERR_OK)
                 {
-                    effect.xm = Error.ERR_INVALID_INPUT;
+                    effect.errorStatus = Error.ERR_INVALID_INPUT;
                     return false;
                 }
                 if (image == null)
                 {
-                    effect.xm = Error.ERR_INVALID_INPUT;
+                    effect.errorStatus = Error.ERR_INVALID_INPUT;
                     return false;
                 }
                 if (image.Width == 0 || image.Height == 0)
                 {
-                    effect.xm = Error.ERR_INVALID_INPUT;
+                    effect.errorStatus = Error.ERR_INVALID_INPUT;
                     return false;
                 }
             }
             catch
             {
-                effect.xm = Error.ERR_INVALID_INPUT;
+                effect.errorStatus = Error.ERR_INVALID_INPUT;
                 valid = false;
             }
             return valid;

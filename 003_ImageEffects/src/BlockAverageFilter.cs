@@ -50,7 +50,7 @@ namespace ImageEffects
 			// still averages along one axis.
 			if ((blockWidth < 2 && blockHeight < 2) || blockWidth < 1 || blockHeight < 1)
 			{
-				this.effect.xm = Error.Target;
+				this.effect.errorStatus = Error.Target;
 				goto MosaicExit;
 			}
 
@@ -124,7 +124,7 @@ namespace ImageEffects
                                 //	 Cancel the effect
 								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - blockHeight - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto MosaicExit;
 								}
 							}

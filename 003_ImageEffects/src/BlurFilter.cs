@@ -131,7 +131,7 @@ namespace ImageEffects
 									//	 Cancel the effect
 									if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 									{
-										this.effect.xm = Error.UserBreak;
+										this.effect.errorStatus = Error.UserBreak;
 										goto SwingExit;
 									}
 								}
@@ -163,7 +163,7 @@ namespace ImageEffects
 								// (int)(4*0.5236*10+2) = 22.
 								if ((memPointCount = (int)(4 * (angle / 180.0 * Pi) * Math.Sqrt(hypLen) + 2)) == 1)
 								{
-									this.effect.xm = Error.Target;
+									this.effect.errorStatus = Error.Target;
 									goto SwingExit;
 								}
 
@@ -267,7 +267,7 @@ namespace ImageEffects
 									//	 Cancel the effect
 									if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 									{
-										this.effect.xm = Error.UserBreak;
+										this.effect.errorStatus = Error.UserBreak;
 										goto SwingExit;
 									}
 								}
@@ -342,7 +342,7 @@ namespace ImageEffects
 									//	 Cancel the effect
 									if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 									{
-										this.effect.xm = Error.UserBreak;
+										this.effect.errorStatus = Error.UserBreak;
 										goto SwingExit;
 									}
 								}

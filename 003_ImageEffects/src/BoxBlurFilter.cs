@@ -190,7 +190,7 @@ namespace ImageEffects
 							// operation interrupted and stops.
 							if (!this.effect.xo(row - area.Top, area.Height - 0x01, 0x00, 0x64))
 							{
-								this.effect.xm = Error.ERR_OP_INTERRUPTED;
+								this.effect.errorStatus = Error.ERR_OP_INTERRUPTED;
 								interrupted = true;
 								break;
 							}

@@ -94,7 +94,7 @@ namespace ImageEffects {
 
                         // Progress is measured over palette entries on this path.
                         if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }
@@ -136,7 +136,7 @@ namespace ImageEffects {
                         // Progress is reported per row; a false return cancels, and the clone is
                         // discarded below.
                         if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }

@@ -73,7 +73,7 @@ namespace ImageEffects
                 {
                     // An allocation failure jumps to cleanup. Channels already created before the
                     // throw are still non-null and get disposed there.
-                    effect.xm = Error.memory;
+                    effect.errorStatus = Error.memory;
                     goto L0;
                 }
 
@@ -172,7 +172,7 @@ namespace ImageEffects
                                     // false, so the partial channels are discarded.
                                     if (!effect.xo(y, sourceInfo.cyPixMax, 0, 100))
                                     {
-                                        effect.xm = Error.break_;
+                                        effect.errorStatus = Error.break_;
                                         goto L0;
                                     }
                                     y++;
@@ -262,7 +262,7 @@ namespace ImageEffects
                             if ((cyan.Width != magenta.Width) || (cyan.Width != yellow.Width) || (cyan.Width != black.Width) ||
                                 (cyan.Height != magenta.Height) || (cyan.Height != yellow.Height) || (cyan.Height != black.Height))
                             {
-                                effect.xm = Error.cmsg_comb;
+                                effect.errorStatus = Error.cmsg_comb;
                             }
                             else
                             {
@@ -272,7 +272,7 @@ namespace ImageEffects
                                 }
                                 catch
                                 {
-                                    effect.xm = Error.memory;
+                                    effect.errorStatus = Error.memory;
                                     goto L0;
                                 }
 
@@ -319,7 +319,7 @@ namespace ImageEffects
                                         }
                                         if (!effect.xo(y, targetInfo.cyPixMax, 0, 100))
                                         {
-                                            effect.xm = Error.break_;
+                                            effect.errorStatus = Error.break_;
                                             goto L0;
                                         }
 

@@ -65,7 +65,7 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ChannelInvertEffect(Gartavan.ImageKit.Effect item)
 		{
-			// The helpers share this effect's sourceImage, destinationImage and xm state.
+			// The helpers share this effect's sourceImage, destinationImage and errorStatus state.
 			effect = item;
 			pixelAccessor = new BitmapPixelAccessor(effect);
 			areaSelector = new AreaSelector(effect);
@@ -168,10 +168,10 @@ namespace ImageEffects
 									workInfo.rgbPal[index].byGre = (byte)newGreen;
 									workInfo.rgbPal[index].byBlu = (byte)newBlue;
 
-									// A false progress return cancels: xm records it and the loop
+									// A false progress return cancels: errorStatus records it and the loop
 									// stops.
 									if (effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100) == false) {
-										effect.xm = Error.FILTER_CANCEL;
+										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
                                     }
@@ -239,7 +239,7 @@ namespace ImageEffects
 
 									// Cancellation is checked once per row.
 									if (effect.xo(y - area.Top, (area.Height - 1), 0, 100) == false) {
-										effect.xm = Error.FILTER_CANCEL;
+										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
                                     }

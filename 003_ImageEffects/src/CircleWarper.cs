@@ -252,7 +252,7 @@ namespace ImageEffects
 
                         // 报告进度
                         if (!effect.xo(cq - rcArea.Top, rcArea.Height - 1, 0, 100))
-                            { effect.xm = Error.CANCEL; return bResult; }
+                            { effect.errorStatus = Error.CANCEL; return bResult; }
                     }
 
                     bResult = true;

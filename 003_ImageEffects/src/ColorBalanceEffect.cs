@@ -111,7 +111,7 @@ namespace ImageEffects {
 
                         // Progress here is counted in palette entries, not rows.
                         if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }
@@ -154,7 +154,7 @@ namespace ImageEffects {
                         // A false return means cancel; the partly edited clone is thrown away in
                         // the cleanup below.
                         if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }

@@ -68,7 +68,7 @@ namespace ImageEffects
 		internal ColorBalanceEffect2(Gartavan.ImageKit.Effect item)
 		{
 			// All three helpers share the same effect object, so they read and write the same sourceImage,
-			// destinationImage and xm state.
+			// destinationImage and errorStatus state.
 			effect = item;
 			pixelAccessor = new BitmapPixelAccessor(effect);
 			areaSelector = new AreaSelector(effect);
@@ -191,9 +191,9 @@ namespace ImageEffects
 									workInfo.rgbPal[index].byBlu = (byte)newBlue;
 
 									// Progress runs from 0 to iPalCnt - 1; a false return means
-									// the user cancelled, and xm records the reason.
+									// the user cancelled, and errorStatus records the reason.
 									if (effect.xo(index , sourceInfo.iPalCnt-1, 0, 100) == false) {
-										effect.xm = Error.FILTER_CANCEL;
+										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
                                     }
@@ -262,7 +262,7 @@ namespace ImageEffects
                                     // Progress and cancellation are checked once per row, so a
                                     // cancel takes effect after the current row finishes.
                                     if (effect.xo(y - area.Top, (area.Height - 1), 0, 100) == false) {
-                                        effect.xm = Error.FILTER_CANCEL;
+                                        effect.errorStatus = Error.FILTER_CANCEL;
                                         cancelled = true;
                                         break;
                                     }

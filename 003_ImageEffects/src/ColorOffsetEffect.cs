@@ -65,7 +65,7 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ColorOffsetEffect(Gartavan.ImageKit.Effect item)
 		{
-			// All helpers are bound to the same effect, so they share its sourceImage, destinationImage and xm state.
+			// All helpers are bound to the same effect, so they share its sourceImage, destinationImage and errorStatus state.
 			this.effect = item;
 			this.pixelAccessor = new BitmapPixelAccessor(this.effect);
 			this.areaSelector = new AreaSelector(this.effect);
@@ -173,9 +173,9 @@ namespace ImageEffects
                                     workInfo.rgbPal[index].byGre = (byte)newGreen;
                                     workInfo.rgbPal[index].byBlu = (byte)newBlue;
 
-                                    // A false return from progress means cancel: xm is set and the
+                                    // A false return from progress means cancel: errorStatus is set and the
                                     // loop ends, leaving succeeded false.
-                                    if(effect.xo( index , sourceInfo.iPalCnt-1, 0,100 ) == false) { effect.xm = Error.FILTER_CANCEL; cancelled = true; break; }
+                                    if(effect.xo( index , sourceInfo.iPalCnt-1, 0,100 ) == false) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
                                 }
                             } else {
                                 /* 処理範囲の縦成分だけループします */
@@ -242,7 +242,7 @@ namespace ImageEffects
                                 }
                                     // Cancellation is checked once per row, after the row is
                                     // written.
-                                    if( effect.xo(y - area.Top, area.Height - 1, 0, 100) == false ) { effect.xm = Error.FILTER_CANCEL; cancelled = true; break; }
+                                    if( effect.xo(y - area.Top, area.Height - 1, 0, 100) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
                                 }
                             }
                             // Stays false when any lock fails or the user cancels.

@@ -122,7 +122,7 @@ namespace ImageEffects {
                      // Progress is reported per row; a false return cancels, and the partly edited
                      // clone is discarded below.
                      if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
-                        effect.xm = Error.Cancelled;
+                        effect.errorStatus = Error.Cancelled;
                         canceled = true;
                         break;
                      }

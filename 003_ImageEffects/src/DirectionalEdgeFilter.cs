@@ -111,7 +111,7 @@ namespace ImageEffects
 								// Any direction outside 0 to 7 fails with Error.Target and returns
 								// false.
 								default:
-									this.effect.xm = Error.Target;
+									this.effect.errorStatus = Error.Target;
 									goto EmbossMatrixExit;
 							}
 
@@ -197,7 +197,7 @@ namespace ImageEffects
 								//	 Cancel the effect
 								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto EmbossMatrixExit;
 								}
 							}

@@ -18,7 +18,7 @@ namespace Gartavan.ImageKit
 		internal Image destinationImage;	// result image
 		internal Image sourceMask;	// source mask
 		internal Image destinationMask;	// result mask
-		internal Error xm = Error.ERR_OK;			// last error
+		internal Error errorStatus = Error.ERR_OK;	// last error
 		internal Point[] xh;						// selection points
 		internal Rectangle xi;						// selection rectangle
 		private AreaSelectMode selectMode = AreaSelectMode.EffectAll;
@@ -56,7 +56,7 @@ namespace Gartavan.ImageKit
 		public bool Inside { get { return inside; } set { inside = value; } }
 		public Point[] Point { get { return xh; } set { xh = value; } }
 		public Rectangle Rect { get { return xi; } set { xi = value; } }
-		public Error ErrorStatus { get { return xm; } internal set { xm = value; } }
+		public Error ErrorStatus { get { return errorStatus; } internal set { errorStatus = value; } }
 
 		#endregion
 
@@ -71,8 +71,8 @@ namespace Gartavan.ImageKit
 		internal Image MaskBitmap { get { return sourceMask; } set { sourceMask = value; } }
 		internal Image TargetAlpha { get { return destinationMask; } set { destinationMask = value; } }
 		internal Image ResultMask { get { return destinationMask; } set { destinationMask = value; } }
-		internal Error LastError { get { return xm; } set { xm = value; } }
-		internal Error Error { get { return xm; } set { xm = value; } }
+		internal Error LastError { get { return errorStatus; } set { errorStatus = value; } }
+		internal Error Error { get { return errorStatus; } set { errorStatus = value; } }
 		internal Point[] PointS { get { return xh; } set { xh = value; } }
 		internal Rectangle Ellipse { get { return xi; } set { xi = value; } }
 		internal bool IsTracking { get { return inside; } set { inside = value; } }
@@ -106,7 +106,7 @@ namespace Gartavan.ImageKit
 		/// </summary>
 		private void Begin()
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			destinationImage = null;
 			destinationMask = null;
 		}
@@ -240,10 +240,10 @@ namespace Gartavan.ImageKit
 		/// <summary>Locks SourceImage for GetBitmapPixel/SetBitmapPixel until EndBitmapAccess.</summary>
 		public bool StartBitmapAccess(int index)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap != null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			accessInfo = new BMPINFO();
@@ -258,10 +258,10 @@ namespace Gartavan.ImageKit
 
 		public bool EndBitmapAccess(int index)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap == null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			// A source replaced since the start (CEffect disposes the old one first) leaves nothing to
@@ -280,10 +280,10 @@ namespace Gartavan.ImageKit
 		/// <summary>Alpha is 255 for images without an alpha channel.</summary>
 		public bool GetBitmapPixel(int index, int x, int y, ref byte palette, ref byte alpha, ref byte red, ref byte green, ref byte blue)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap == null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			accessInfo.bPalRgb = true;
@@ -313,10 +313,10 @@ namespace Gartavan.ImageKit
 
 		private bool SetPixel(int x, int y, byte palette, byte alpha, byte red, byte green, byte blue, bool keepAlpha)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap == null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			accessInfo.bPalRgb = false;

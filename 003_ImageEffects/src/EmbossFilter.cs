@@ -29,7 +29,7 @@ namespace ImageEffects
 		{
 			if (pattern < 0 || pattern > 15)
 			{
-				this.effect.xm = Error.Target;
+				this.effect.errorStatus = Error.Target;
 				return false;
 			}
 			this.edge = (edge > 100) ? 100 : ((edge < 0) ? 0 : edge);

@@ -156,7 +156,7 @@ namespace ImageEffects
                     }
                     catch
                     {
-                        effect.xm = Error.memory;
+                        effect.errorStatus = Error.memory;
                         goto L1;
                     }
 
@@ -362,7 +362,7 @@ namespace ImageEffects
                                 // not reach 100.
                                 if (effect.xo(y, baseInfo.cyPixMax, 0, 100) == false)
                                 {
-                                    effect.xm = Error.break_;
+                                    effect.errorStatus = Error.break_;
                                     goto L1;
                                 }
                                 y++;
@@ -539,7 +539,7 @@ namespace ImageEffects
 
                                 if (effect.xo(y - resultExtent.StartY, resultExtent.EndY - resultExtent.StartY, 0, 100) == false)
                                 {
-                                    effect.xm = Error.break_;
+                                    effect.errorStatus = Error.break_;
                                     goto L1;
                                 }
                                 y++;

@@ -76,7 +76,7 @@ namespace ImageEffects
 
             if (width < 1 || height < 1)
             {
-                this.effect.xm = Error.ERR_CMD_ARG;
+                this.effect.errorStatus = Error.ERR_CMD_ARG;
                 goto L0;
             }
 
@@ -110,7 +110,7 @@ namespace ImageEffects
                 {
                     // The mask is sampled with the same coordinates as the image, so its size must
                     // match exactly or the two would drift apart after resizing.
-                    this.effect.xm = Error.ERR_CMD_ARG;
+                    this.effect.errorStatus = Error.ERR_CMD_ARG;
                     goto L0;
                 }
 
@@ -123,7 +123,7 @@ namespace ImageEffects
                 }
                 catch
                 {
-                    this.effect.xm = Error.ERR_MEM_ALLOC;
+                    this.effect.errorStatus = Error.ERR_MEM_ALLOC;
                     goto L0;
                 }
 
@@ -182,7 +182,7 @@ namespace ImageEffects
             }
             catch
             {
-                this.effect.xm = Error.ERR_MEM_ALLOC;
+                this.effect.errorStatus = Error.ERR_MEM_ALLOC;
                 goto L0;
             }
             // Get a bitmap information.
@@ -294,7 +294,7 @@ namespace ImageEffects
                 // Callback.
                 if (!this.effect.xo(y, dest.cyPixMax, 0, 100))
                 {
-                    this.effect.xm = Error.ERR_CANCEL;
+                    this.effect.errorStatus = Error.ERR_CANCEL;
                     goto L0;
                 }
             }
@@ -354,7 +354,7 @@ namespace ImageEffects
                     }
                     catch
                     {
-                        this.effect.xm = Error.ERR_MEM_ALLOC;
+                        this.effect.errorStatus = Error.ERR_MEM_ALLOC;
                         goto L0;
                     }
 
@@ -433,7 +433,7 @@ namespace ImageEffects
                     // Callback.
                     if (!this.effect.xo(destY, reducedHeight - 1, firstProgress.Start, firstProgress.iEnd))
                     {
-                        this.effect.xm = Error.ERR_CANCEL;
+                        this.effect.errorStatus = Error.ERR_CANCEL;
                         goto L0;
                     }
                 }
@@ -472,7 +472,7 @@ namespace ImageEffects
                     // Callback.
                     if (!this.effect.xo(y, dest.cyPixMax, secondProgress.Start, secondProgress.iEnd))
                     {
-                        this.effect.xm = Error.ERR_CANCEL;
+                        this.effect.errorStatus = Error.ERR_CANCEL;
                         goto L0;
                     }
                 }

@@ -67,7 +67,7 @@ namespace ImageEffects
             bool keepImageSize)         // 目标图像保持底图的图框
 
         // return value: true  ---> 成功
-        //               false ---> 失败，错误码设置在 Effect.xm 中
+        //               false ---> 失败，错误码设置在 Effect.errorStatus 中
         {
 
             // Returns true on success. On false, an error code is set on the effect and any partly
@@ -164,7 +164,7 @@ namespace ImageEffects
                             }
                             else if ((layerInfo.PixelWidth != maskInfo.PixelWidth) || (layerInfo.PixelHeight != maskInfo.PixelHeight))
                             {   // 静态遮蔽与移动图层的尺寸不一致，设置错误码
-                                this.effect.xm = Error.ImageSizeMismatch;
+                                this.effect.errorStatus = Error.ImageSizeMismatch;
                                 return false;
                             } // end if
                         } // end if
@@ -357,7 +357,7 @@ namespace ImageEffects
                                     // 广播进度条
                                     if (!this.effect.xo(y - top, (bottom - top), maskProgress.Start, maskProgress.iEnd))
                                     {   // 设置错误码
-                                        this.effect.xm = Error.UserCancelled;
+                                        this.effect.errorStatus = Error.UserCancelled;
                                         return false;
                                     } // end if
 
@@ -511,7 +511,7 @@ namespace ImageEffects
                             }
                             catch
                             {
-                                this.effect.xm = Error.OutOfMemory;
+                                this.effect.errorStatus = Error.OutOfMemory;
                                 return false;
                             } // end try
 
@@ -768,7 +768,7 @@ namespace ImageEffects
                                         // 广播进度信息
                                         if (!this.effect.xo(y - targetFrame.StartY, targetFrame.EndY - targetFrame.StartY, rotateProgress.Start, rotateProgress.iEnd))
                                         {   // 设置错误码
-                                            this.effect.xm = Error.UserCancelled;
+                                            this.effect.errorStatus = Error.UserCancelled;
                                             return false;
                                         } // end if
 
@@ -1220,7 +1220,7 @@ namespace ImageEffects
                                         // 广播进度信息
                                         if (!this.effect.xo(y - targetFrame.StartY, targetFrame.EndY - targetFrame.StartY, rotateProgress.Start, rotateProgress.iEnd))
                                         {	// 设置错误码 
-                                            this.effect.xm = Error.UserCancelled;
+                                            this.effect.errorStatus = Error.UserCancelled;
                                             return false;
                                         }
 

@@ -81,7 +81,7 @@ namespace ImageEffects {
 
                         // Progress is counted in palette entries here.
                         if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }
@@ -114,7 +114,7 @@ namespace ImageEffects {
                         // Progress is reported per row; a false return cancels, and the partly
                         // inverted clone is discarded below.
                         if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }

@@ -23,7 +23,7 @@ namespace ImageEffects
 		{
 			if (mode != 0 && mode != 1)
 			{
-				this.effect.xm = Error.Target;
+				this.effect.errorStatus = Error.Target;
 				return false;
 			}
 			level = (level > 100) ? 100 : ((level < 0) ? 0 : level);

@@ -29,7 +29,7 @@ namespace ImageEffects
 		{
 			if (mode != 0 && mode != 1)
 			{
-				this.effect.xm = Error.Target;
+				this.effect.errorStatus = Error.Target;
 				return false;
 			}
 			this.round = (mode == 1);

@@ -24,7 +24,7 @@ namespace ImageEffects
 		{
 			if (plane < 0 || plane > 3 || mode < 0 || mode > 1)
 			{
-				this.effect.xm = Error.Target;
+				this.effect.errorStatus = Error.Target;
 				return false;
 			}
 			this.plane = plane;

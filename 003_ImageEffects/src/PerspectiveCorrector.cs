@@ -118,7 +118,7 @@ namespace ImageEffects
         {
             // WarpQuadrilateral reads the source from effect.sourceImage and the four picked corners from
             // effect.xh, and leaves the upright result in effect.destinationImage; on any failure it returns
-            // false, sets effect.xm where the check is made here, and disposes and clears
+            // false, sets effect.errorStatus where the check is made here, and disposes and clears
             // effect.destinationImage.
             Bitmap bmpStart = null;
             Bitmap bmpDest = null;
@@ -137,7 +137,7 @@ namespace ImageEffects
 
                 // 校验四边形顶点
                 if (effect.xh.Length < 4 || effect.xh.Length < 4)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 校正四边形顶点坐标
                 for (int iArr = 0; iArr < 4; iArr++)
@@ -183,11 +183,11 @@ namespace ImageEffects
 
                 // 四边形范围错误
                 if (cxCopy <= 2 || cyCopy <= 2)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 建立图像对象
                 try { effect.destinationImage = new Bitmap(cxCopy, cyCopy, effect.sourceImage.PixelFormat); }
-                catch { effect.xm = Error.LOW_MEM; return bResult; }
+                catch { effect.errorStatus = Error.LOW_MEM; return bResult; }
 
                 // 取得目的图像信息
                 if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.destinationImage, ref cdInf, ALL_COLORS))
@@ -226,7 +226,7 @@ namespace ImageEffects
                 // edges are parallel or one is empty, which would divide by zero below.
                 if ((fAreaAll = (ptsXY[3].X - ptsXY[0].X) * (ptsXY[1].Y - ptsXY[0].Y)
                               - (ptsXY[3].Y - ptsXY[0].Y) * (ptsXY[1].X - ptsXY[0].X)) == 0)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // fAreaDx and fAreaDy are corner 2 written in the frame of edges 0→3 and 0→1; both
                 // are 1 only when the shape is a parallelogram.
@@ -309,7 +309,7 @@ namespace ImageEffects
 
                     // 报告进度
                     if (!effect.xo(cy - yMin, yMax - yMin - 1, 0, 100))
-                        { effect.xm = Error.CANCEL; return bResult; }
+                        { effect.errorStatus = Error.CANCEL; return bResult; }
                 }
 
                 // 完成操作

@@ -172,13 +172,13 @@ namespace ImageEffects
 
                 // 起终点相同
                 if ((param2 == param4 && param3 == param5) || (param6 == param8 && param7 == param9))
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 校验给定模式
                 if (param1 != 0
                       && param1 != 1
                       && param1 != 2)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 防止位置越界
                 param2 = param2 < 0 ? 0 : param2 > ciInf.cxPixMax ? ciInf.cxPixMax : param2;
@@ -254,7 +254,7 @@ namespace ImageEffects
 
                     // 建立临时的 24 位位图
                     try { bmpModInvs = new Bitmap(cdInf.PixelWidth, cdInf.PixelHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb); }
-                    catch { effect.xm = Error.LOW_MEM; return bResult; }
+                    catch { effect.errorStatus = Error.LOW_MEM; return bResult; }
 
                     // 取得渲染图象方向勾股线
                     if (param6 == param8)
@@ -373,7 +373,7 @@ namespace ImageEffects
 
                     // 建立临时的 1 位位图作为覆盖模板
                     try { bmpModifed = new Bitmap(cdInf.PixelWidth, cdInf.PixelHeight, System.Drawing.Imaging.PixelFormat.Format1bppIndexed); }
-                    catch { effect.xm = Error.LOW_MEM; return bResult; }
+                    catch { effect.errorStatus = Error.LOW_MEM; return bResult; }
 
                     int cq, cp;
 
@@ -408,7 +408,7 @@ namespace ImageEffects
 
                     // 没有效地取得图像指针
                     if (!np || !nn)
-                        { effect.xm = Error.NOT_SUPPORT; return bResult; }
+                        { effect.errorStatus = Error.NOT_SUPPORT; return bResult; }
                 }
 
                 // 释放原图象和模板图象

@@ -48,7 +48,7 @@ namespace ImageEffects
                 }
                 catch
                 {
-                    effect.xm = Error.memory;
+                    effect.errorStatus = Error.memory;
                     goto L0;
                 }
                 if (pixels.LockBitmapData(targetBitmap = (Bitmap)effect.destinationImage, ref targetInfo, ModeAll))
@@ -109,7 +109,7 @@ namespace ImageEffects
                             // Progress is relative to the rectangle: row 0 through Height-1.
                             if (!effect.xo(y - effect.xi.Top, effect.xi.Height - 1, 0, 100))
                             {
-                                effect.xm = Error.break_;
+                                effect.errorStatus = Error.break_;
                                 goto L0;
                             }
                             y++;

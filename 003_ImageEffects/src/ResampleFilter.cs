@@ -129,7 +129,7 @@ namespace ImageEffects
 								//	 Cancel the effect
 								if (!this.effect.xo(j - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto FuzzExit;
 								}
 							}

@@ -86,7 +86,7 @@ namespace ImageEffects
             // locked or created.
             if (wavelength == 0)
             {
-                this.effect.xm = Error.ERR_CMD_ARG;
+                this.effect.errorStatus = Error.ERR_CMD_ARG;
                 goto L0;
             }
 
@@ -190,7 +190,7 @@ namespace ImageEffects
                 // Callback.
                 if (!this.effect.xo(y - area.Top, area.Height - 1, 0, 100))
                 {
-                    this.effect.xm = Error.ERR_CANCEL;
+                    this.effect.errorStatus = Error.ERR_CANCEL;
                     goto L0;
                 }
             }

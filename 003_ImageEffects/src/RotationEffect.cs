@@ -457,7 +457,7 @@ namespace ImageEffects
 						// stored and nothing is produced.
 						if (sourceInfo.PixelWidth != maskInfo.PixelWidth || sourceInfo.PixelHeight != maskInfo.PixelHeight)
 						{
-							effect.xm = Error.Nmb;
+							effect.errorStatus = Error.Nmb;
 							break;
 						}
 					}
@@ -628,7 +628,7 @@ namespace ImageEffects
 					}
 					catch
 					{
-						effect.xm = Error.Mem;
+						effect.errorStatus = Error.Mem;
 						break;
 					}
 
@@ -671,7 +671,7 @@ namespace ImageEffects
 							}
 							catch
 							{
-								effect.xm = Error.Mem;
+								effect.errorStatus = Error.Mem;
 								break;
 							}
 
@@ -875,7 +875,7 @@ namespace ImageEffects
 				// 进度条指示值更新。
 				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
-					effect.xm = Error.How;
+					effect.errorStatus = Error.How;
 					return succeeded;
 				}
 			}
@@ -946,7 +946,7 @@ namespace ImageEffects
 				// 进度条指示值更新。
 				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
-					effect.xm = Error.How;
+					effect.errorStatus = Error.How;
 					return succeeded;
 				}
 			}
@@ -996,7 +996,7 @@ namespace ImageEffects
 				// 进度条指示值更新。
 				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
-					effect.xm = Error.How;
+					effect.errorStatus = Error.How;
 					return succeeded;
 				}
 			}
@@ -1064,7 +1064,7 @@ namespace ImageEffects
 				// 进度条指示值更新。
 				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
-					effect.xm = Error.How;
+					effect.errorStatus = Error.How;
 					return succeeded;
 				}
 			}
@@ -1152,7 +1152,7 @@ namespace ImageEffects
 				// 进度条指示值更新。
 				if (!effect.xo(y - targetExtent.StartY, targetExtent.EndY - targetExtent.StartY, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
-					effect.xm = Error.How;
+					effect.errorStatus = Error.How;
 					return succeeded;
 				}
 			}
@@ -1427,7 +1427,7 @@ namespace ImageEffects
 				// 进度条指示值更新。
 				if (!effect.xo(y - targetExtent.StartY, targetExtent.EndY - targetExtent.StartY, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
-					effect.xm = Error.How;
+					effect.errorStatus = Error.How;
 					return succeeded;
 				}
 			}

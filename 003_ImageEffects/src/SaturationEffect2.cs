@@ -129,7 +129,7 @@ namespace ImageEffects {
                      // Progress is reported once per row; a false return means the caller asked to
                      // cancel, and the partly edited clone is discarded below.
                      if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
-                        effect.xm = Error.Cancelled;
+                        effect.errorStatus = Error.Cancelled;
                         canceled = true;
                         break;
                      }

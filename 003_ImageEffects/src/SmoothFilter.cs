@@ -155,7 +155,7 @@ namespace ImageEffects
 							// records the interruption and leaves the loop.
 							if (!this.effect.xo(y - area.Top, area.Height - 0x01, 0x00, 0x64))
 							{
-								this.effect.xm = Error.ERR_OP_INTERRUPTED;
+								this.effect.errorStatus = Error.ERR_OP_INTERRUPTED;
 								interrupted = true;
 								break;
 							}

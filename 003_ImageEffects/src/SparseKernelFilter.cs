@@ -68,7 +68,7 @@ namespace ImageEffects
 							// before indexing with i and j up to 8.
 							if (matrix.Length != 81)
 							{
-								this.effect.xm = Error.Target;
+								this.effect.errorStatus = Error.Target;
 								goto AvgMatrixExit;
 							}
 
@@ -172,7 +172,7 @@ namespace ImageEffects
 								//	 Cancel the effect
 								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto AvgMatrixExit;
 								}
 							}

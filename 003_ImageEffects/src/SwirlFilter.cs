@@ -184,7 +184,7 @@ namespace ImageEffects
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						}

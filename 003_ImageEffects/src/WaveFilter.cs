@@ -60,9 +60,9 @@ namespace ImageEffects
 						byte maskValue = 1;
 						try {
 						if (direction != 0 && direction != 1) {
-								effect.xm = Gartavan.ImageKit.Error.Parameter;
+								effect.errorStatus = Gartavan.ImageKit.Error.Parameter;
 						} else { if (pattern != 0 && pattern != 1) {
-								effect.xm = Gartavan.ImageKit.Error.Parameter;
+								effect.errorStatus = Gartavan.ImageKit.Error.Parameter;
 						} else { if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(
 								ref maskBitmap, 
 								ref area
@@ -295,7 +295,7 @@ namespace ImageEffects
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						y++;
@@ -462,7 +462,7 @@ namespace ImageEffects
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						y++;

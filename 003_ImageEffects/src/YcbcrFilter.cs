@@ -103,7 +103,7 @@ namespace ImageEffects
 						);
 						}
 						catch {
-						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
+						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
 						Graphics.FromImage((Aze)textBitmap).DrawString(
@@ -125,7 +125,7 @@ namespace ImageEffects
 						);
 						}
 						catch {
-						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
+						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
 						bool textLocked = pixelAccessor.LockBitmapData(
@@ -256,7 +256,7 @@ namespace ImageEffects
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						}
@@ -316,7 +316,7 @@ namespace ImageEffects
 						// Both images must have the same pixel size, because pixels are compared
 						// at the same coordinates.
 						if (firstInfo.PixelWidth != secondInfo.PixelWidth || firstInfo.PixelHeight != secondInfo.PixelHeight) {
-						effect.xm = Gartavan.ImageKit.Error.SameSize;
+						effect.errorStatus = Gartavan.ImageKit.Error.SameSize;
 						}
 						else { try {
 						// A new 1bpp bitmap starts at index 0, so only differing pixels need to be
@@ -328,7 +328,7 @@ namespace ImageEffects
 						);
 						}
 						catch {
-						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
+						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
 						if (pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.destinationImage, ref maskInfo, FormatFlag1)) {
@@ -378,7 +378,7 @@ namespace ImageEffects
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						}
