@@ -19,8 +19,8 @@ namespace Gartavan.ImageKit
 		internal Image sourceMask;	// source mask
 		internal Image destinationMask;	// result mask
 		internal Error errorStatus = Error.ERR_OK;	// last error
-		internal Point[] xh;						// selection points
-		internal Rectangle xi;						// selection rectangle
+		internal Point[] selectionPoints;	// selection points
+		internal Rectangle selectionRect;	// selection rectangle
 		private AreaSelectMode selectMode = AreaSelectMode.EffectAll;
 		private bool inside;
 
@@ -54,8 +54,8 @@ namespace Gartavan.ImageKit
 		public AreaSelectMode SelectMode { get { return selectMode; } set { selectMode = value; } }
 		/// <summary>When true the effect works inside the selection's bounds only.</summary>
 		public bool Inside { get { return inside; } set { inside = value; } }
-		public Point[] Point { get { return xh; } set { xh = value; } }
-		public Rectangle Rect { get { return xi; } set { xi = value; } }
+		public Point[] Point { get { return selectionPoints; } set { selectionPoints = value; } }
+		public Rectangle Rect { get { return selectionRect; } set { selectionRect = value; } }
 		public Error ErrorStatus { get { return errorStatus; } internal set { errorStatus = value; } }
 
 		#endregion
@@ -73,8 +73,8 @@ namespace Gartavan.ImageKit
 		internal Image ResultMask { get { return destinationMask; } set { destinationMask = value; } }
 		internal Error LastError { get { return errorStatus; } set { errorStatus = value; } }
 		internal Error Error { get { return errorStatus; } set { errorStatus = value; } }
-		internal Point[] PointS { get { return xh; } set { xh = value; } }
-		internal Rectangle Ellipse { get { return xi; } set { xi = value; } }
+		internal Point[] PointS { get { return selectionPoints; } set { selectionPoints = value; } }
+		internal Rectangle Ellipse { get { return selectionRect; } set { selectionRect = value; } }
 		internal bool IsTracking { get { return inside; } set { inside = value; } }
 
 		/// <summary>

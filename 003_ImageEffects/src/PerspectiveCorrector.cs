@@ -117,7 +117,7 @@ namespace ImageEffects
         internal bool WarpQuadrilateral()
         {
             // WarpQuadrilateral reads the source from effect.sourceImage and the four picked corners from
-            // effect.xh, and leaves the upright result in effect.destinationImage; on any failure it returns
+            // effect.selectionPoints, and leaves the upright result in effect.destinationImage; on any failure it returns
             // false, sets effect.errorStatus where the check is made here, and disposes and clears
             // effect.destinationImage.
             Bitmap bmpStart = null;
@@ -136,13 +136,13 @@ namespace ImageEffects
                     return bResult;
 
                 // 校验四边形顶点
-                if (effect.xh.Length < 4 || effect.xh.Length < 4)
+                if (effect.selectionPoints.Length < 4 || effect.selectionPoints.Length < 4)
                     { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 校正四边形顶点坐标
                 for (int iArr = 0; iArr < 4; iArr++)
                 {
-                    ptsXY[iArr] = effect.xh[iArr];
+                    ptsXY[iArr] = effect.selectionPoints[iArr];
                     // Each corner is clamped into the source bitmap, so a corner picked outside
                     // the image is pulled onto its edge rather than rejected.
                     ptsXY[iArr].X = ptsXY[iArr].X < 0 ? 0 : ptsXY[iArr].X > ciInf.cxPixMax ? ciInf.cxPixMax : ptsXY[iArr].X;

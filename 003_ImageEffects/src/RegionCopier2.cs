@@ -5,7 +5,7 @@ using Gartavan.ImageKit;
 namespace ImageEffects
 {
     /// <summary>
-    /// Copies the rectangle effect.xi from effect.sourceImage into a new bitmap effect.destinationImage of the same pixel
+    /// Copies the rectangle effect.selectionRect from effect.sourceImage into a new bitmap effect.destinationImage of the same pixel
     /// format. The copy's origin is the rectangle's top-left corner.
     /// </summary>
     class RegionCopier2
@@ -43,8 +43,8 @@ namespace ImageEffects
                 try
                 {
                     // The target takes only the rectangle's size. Source coordinates are shifted
-                    // by xi.Left and xi.Top on write.
-                    effect.destinationImage = new Bitmap(effect.xi.Width, effect.xi.Height, sourceBitmap.PixelFormat);
+                    // by selectionRect.Left and selectionRect.Top on write.
+                    effect.destinationImage = new Bitmap(effect.selectionRect.Width, effect.selectionRect.Height, sourceBitmap.PixelFormat);
                 }
                 catch
                 {
@@ -83,11 +83,11 @@ namespace ImageEffects
                     }
                     {
                         int x, y;
-                        y = effect.xi.Top;
-                        while (y < effect.xi.Bottom)
+                        y = effect.selectionRect.Top;
+                        while (y < effect.selectionRect.Bottom)
                         {
-                            x = effect.xi.Left;
-                            while (x < effect.xi.Right)
+                            x = effect.selectionRect.Left;
+                            while (x < effect.selectionRect.Right)
                             {
                                 pixels.ReadPixelIndex(x, y, ref sourceInfo);
                                 // All channels and the index are copied, so one loop serves both
@@ -100,14 +100,14 @@ namespace ImageEffects
                                 // KeepAlpha makes WritePixel store the source alpha rather than an
                                 // opaque value.
                                 pixels.KeepAlpha = true;
-                                pixels.WritePixel(x - effect.xi.Left, y - effect.xi.Top, ref targetInfo);
+                                pixels.WritePixel(x - effect.selectionRect.Left, y - effect.selectionRect.Top, ref targetInfo);
                                 
 
 
                                 x++;
                             }
                             // Progress is relative to the rectangle: row 0 through Height-1.
-                            if (!effect.xo(y - effect.xi.Top, effect.xi.Height - 1, 0, 100))
+                            if (!effect.xo(y - effect.selectionRect.Top, effect.selectionRect.Height - 1, 0, 100))
                             {
                                 effect.errorStatus = Error.break_;
                                 goto L0;
