@@ -353,7 +353,7 @@ namespace ImageEffects
 				}
 
 				//進捗管理＆エラー判定
-				if (parent.xo(y, source.cyPixMax, 0, 100) == false)
+				if (parent.ReportProgress(y, source.cyPixMax, 0, 100) == false)
 				{
 					parent.ErrorStatus = Error.Bytes;
 					return result;
@@ -598,7 +598,7 @@ namespace ImageEffects
 					}
 
 					//進捗状態をチェック
-					if (parent.xo(lastBox, maxBoxes - 1, splitProgress.Start, splitProgress.iEnd) == false)
+					if (parent.ReportProgress(lastBox, maxBoxes - 1, splitProgress.Start, splitProgress.iEnd) == false)
 					{
 						parent.ErrorStatus = Error.Bytes;
 						aborted = true;
@@ -668,7 +668,7 @@ namespace ImageEffects
 				}
 
 				//進捗状態をチェック
-				if (parent.xo(y, source.cyPixMax, progress.Start, progress.iEnd) == false)
+				if (parent.ReportProgress(y, source.cyPixMax, progress.Start, progress.iEnd) == false)
 				{
 					parent.ErrorStatus = Error.Bytes;
 					return result;
@@ -1178,7 +1178,7 @@ namespace ImageEffects
 				dest.rgbPal[index].byRev = (byte)((dest.rgbPal[index].byRed + dest.rgbPal[index].byGre + dest.rgbPal[index].byBlu) / 3);
 
 				//進捗状態をチェック
-				if (parent.xo(index, dest.iPalCnt - 1, progress.Start, progress.iEnd) == false)
+				if (parent.ReportProgress(index, dest.iPalCnt - 1, progress.Start, progress.iEnd) == false)
 				{
 					parent.ErrorStatus = Error.Bytes;
 					return result;
@@ -1318,7 +1318,7 @@ namespace ImageEffects
 				}
 
 				//進捗管理＆エラー判定
-				if (parent.xo(y, source.cyPixMax, progress.Start, progress.iEnd) == false)
+				if (parent.ReportProgress(y, source.cyPixMax, progress.Start, progress.iEnd) == false)
 				{
 					//エラーあり
 					parent.ErrorStatus = Error.Bytes;
@@ -1534,7 +1534,7 @@ namespace ImageEffects
 					}
 
 					//進捗管理＆エラー判定
-					if (parent.xo(y, source.cyPixMax, progress.Start, progress.iEnd) == false)
+					if (parent.ReportProgress(y, source.cyPixMax, progress.Start, progress.iEnd) == false)
 					{
 						//エラーあり
 						parent.ErrorStatus = Error.Bytes;
@@ -1607,7 +1607,7 @@ namespace ImageEffects
 					}
 
 					//進捗管理＆エラー判定
-					if (parent.xo(y, source.cyPixMax, 0, 100) == false)
+					if (parent.ReportProgress(y, source.cyPixMax, 0, 100) == false)
 					{
 						//エラーあり
 						parent.ErrorStatus = Error.Bytes;
@@ -1644,7 +1644,7 @@ namespace ImageEffects
 				}
 
 				//進捗管理＆エラー判定
-				if (parent.xo(y, source.cyPixMax, 0, 100) == false)
+				if (parent.ReportProgress(y, source.cyPixMax, 0, 100) == false)
 				{
 					//エラー判定
 					parent.ErrorStatus = Error.Bytes;

@@ -122,7 +122,7 @@ namespace ImageEffects
 								}
 
                                 //	 Cancel the effect
-								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - blockHeight - 1, 0, 100))
+								if (!this.effect.ReportProgress(y - DyWinLR.Top, DyWinLR.Height - blockHeight - 1, 0, 100))
 								{
 									this.effect.errorStatus = Error.UserBreak;
 									goto MosaicExit;

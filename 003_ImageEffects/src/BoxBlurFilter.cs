@@ -188,7 +188,7 @@ namespace ImageEffects
 
 							// Reports progress per row from 0 to 100; a false return marks the
 							// operation interrupted and stops.
-							if (!this.effect.xo(row - area.Top, area.Height - 0x01, 0x00, 0x64))
+							if (!this.effect.ReportProgress(row - area.Top, area.Height - 0x01, 0x00, 0x64))
 							{
 								this.effect.errorStatus = Error.ERR_OP_INTERRUPTED;
 								interrupted = true;

@@ -93,7 +93,7 @@ namespace ImageEffects {
                         targetInfo.rgbPal[index].byBlu = (Byte)newBlue;
 
                         // Progress is measured over palette entries on this path.
-                        if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
+                        if (!effect.ReportProgress(index, sourceInfo.iPalCnt - 1, 0, 100)) {
                            effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
@@ -135,7 +135,7 @@ namespace ImageEffects {
 
                         // Progress is reported per row; a false return cancels, and the clone is
                         // discarded below.
-                        if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
+                        if (!effect.ReportProgress(row - area.Top, area.Height - 1, 0, 100)) {
                            effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;

@@ -6,7 +6,7 @@ namespace ImageEffects
 {
     /// <summary>
     /// Splits a 32-bit picture into four 8-bit gray channel images and merges four such images back
-    /// into one 24-bit picture. Both directions report progress per row through effect.xo and stop
+    /// into one 24-bit picture. Both directions report progress per row through effect.ReportProgress and stop
     /// with Error.break_ when it returns false.
     /// </summary>
     class ChannelConverter
@@ -27,7 +27,7 @@ namespace ImageEffects
             effect = owner;
             pixels = new BitmapPixelAccessor(effect);
             areaSelector = new AreaSelector(effect);
-            // Progress runs from 0 to 100, the same range passed to effect.xo in both loops.
+            // Progress runs from 0 to 100, the same range passed to effect.ReportProgress in both loops.
             progress.Start = 0;
             progress.iEnd = 100;
         }
@@ -170,7 +170,7 @@ namespace ImageEffects
                                     }
                                     // Progress is checked once per row. Cancelling leaves result
                                     // false, so the partial channels are discarded.
-                                    if (!effect.xo(y, sourceInfo.cyPixMax, 0, 100))
+                                    if (!effect.ReportProgress(y, sourceInfo.cyPixMax, 0, 100))
                                     {
                                         effect.errorStatus = Error.break_;
                                         goto L0;
@@ -317,7 +317,7 @@ namespace ImageEffects
                                             x++;
 
                                         }
-                                        if (!effect.xo(y, targetInfo.cyPixMax, 0, 100))
+                                        if (!effect.ReportProgress(y, targetInfo.cyPixMax, 0, 100))
                                         {
                                             effect.errorStatus = Error.break_;
                                             goto L0;

@@ -170,7 +170,7 @@ namespace ImageEffects
 
 									// A false progress return cancels: errorStatus records it and the loop
 									// stops.
-									if (effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100) == false) {
+									if (effect.ReportProgress(index, sourceInfo.iPalCnt - 1, 0, 100) == false) {
 										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
@@ -238,7 +238,7 @@ namespace ImageEffects
                                     }
 
 									// Cancellation is checked once per row.
-									if (effect.xo(y - area.Top, (area.Height - 1), 0, 100) == false) {
+									if (effect.ReportProgress(y - area.Top, (area.Height - 1), 0, 100) == false) {
 										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;

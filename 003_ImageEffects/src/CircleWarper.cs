@@ -251,7 +251,7 @@ namespace ImageEffects
                         }
 
                         // 报告进度
-                        if (!effect.xo(cq - rcArea.Top, rcArea.Height - 1, 0, 100))
+                        if (!effect.ReportProgress(cq - rcArea.Top, rcArea.Height - 1, 0, 100))
                             { effect.errorStatus = Error.CANCEL; return bResult; }
                     }
 

@@ -110,7 +110,7 @@ namespace ImageEffects {
                         targetInfo.rgbPal[index].byBlu = (Byte)newBlue;
 
                         // Progress here is counted in palette entries, not rows.
-                        if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
+                        if (!effect.ReportProgress(index, sourceInfo.iPalCnt - 1, 0, 100)) {
                            effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
@@ -153,7 +153,7 @@ namespace ImageEffects {
 
                         // A false return means cancel; the partly edited clone is thrown away in
                         // the cleanup below.
-                        if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
+                        if (!effect.ReportProgress(row - area.Top, area.Height - 1, 0, 100)) {
                            effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;

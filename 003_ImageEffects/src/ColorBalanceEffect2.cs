@@ -192,7 +192,7 @@ namespace ImageEffects
 
 									// Progress runs from 0 to iPalCnt - 1; a false return means
 									// the user cancelled, and errorStatus records the reason.
-									if (effect.xo(index , sourceInfo.iPalCnt-1, 0, 100) == false) {
+									if (effect.ReportProgress(index , sourceInfo.iPalCnt-1, 0, 100) == false) {
 										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
@@ -261,7 +261,7 @@ namespace ImageEffects
 
                                     // Progress and cancellation are checked once per row, so a
                                     // cancel takes effect after the current row finishes.
-                                    if (effect.xo(y - area.Top, (area.Height - 1), 0, 100) == false) {
+                                    if (effect.ReportProgress(y - area.Top, (area.Height - 1), 0, 100) == false) {
                                         effect.errorStatus = Error.FILTER_CANCEL;
                                         cancelled = true;
                                         break;

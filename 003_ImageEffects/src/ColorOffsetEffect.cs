@@ -175,7 +175,7 @@ namespace ImageEffects
 
                                     // A false return from progress means cancel: errorStatus is set and the
                                     // loop ends, leaving succeeded false.
-                                    if(effect.xo( index , sourceInfo.iPalCnt-1, 0,100 ) == false) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
+                                    if(effect.ReportProgress( index , sourceInfo.iPalCnt-1, 0,100 ) == false) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
                                 }
                             } else {
                                 /* 処理範囲の縦成分だけループします */
@@ -242,7 +242,7 @@ namespace ImageEffects
                                 }
                                     // Cancellation is checked once per row, after the row is
                                     // written.
-                                    if( effect.xo(y - area.Top, area.Height - 1, 0, 100) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
+                                    if( effect.ReportProgress(y - area.Top, area.Height - 1, 0, 100) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
                                 }
                             }
                             // Stays false when any lock fails or the user cancels.

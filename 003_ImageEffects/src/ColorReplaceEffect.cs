@@ -121,7 +121,7 @@ namespace ImageEffects {
 
                      // Progress is reported per row; a false return cancels, and the partly edited
                      // clone is discarded below.
-                     if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
+                     if (!effect.ReportProgress(row - area.Top, area.Height - 1, 0, 100)) {
                         effect.errorStatus = Error.Cancelled;
                         canceled = true;
                         break;

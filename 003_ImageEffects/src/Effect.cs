@@ -81,7 +81,7 @@ namespace Gartavan.ImageKit
 		/// Reports row current of max as a percent within start..end (a worker may own only part
 		/// of the range) and returns false when the handler cancels.
 		/// </summary>
-		internal bool xo(int current, int max, int start, int end)
+		internal bool ReportProgress(int current, int max, int start, int end)
 		{
 			ProgressEventHandler handler = Progress;
 			if (handler == null)
@@ -94,9 +94,8 @@ namespace Gartavan.ImageKit
 			return !e.Cancel;
 		}
 
-		internal bool ReportProgress(int current, int max, int start, int end) { return xo(current, max, start, end); }
-		internal bool Process(int current, int max, int start, int end) { return xo(current, max, start, end); }
-		internal bool DoEvents(int current, int max, int start, int end) { return xo(current, max, start, end); }
+		internal bool Process(int current, int max, int start, int end) { return ReportProgress(current, max, start, end); }
+		internal bool DoEvents(int current, int max, int start, int end) { return ReportProgress(current, max, start, end); }
 
 		#endregion
 

@@ -360,7 +360,7 @@ namespace ImageEffects
                                 // Progress on the clone path is measured against the base height,
                                 // while the loop runs over overlay rows, so the reported value may
                                 // not reach 100.
-                                if (effect.xo(y, baseInfo.cyPixMax, 0, 100) == false)
+                                if (effect.ReportProgress(y, baseInfo.cyPixMax, 0, 100) == false)
                                 {
                                     effect.errorStatus = Error.break_;
                                     goto L1;
@@ -537,7 +537,7 @@ namespace ImageEffects
                                     x++;
                                 }
 
-                                if (effect.xo(y - resultExtent.StartY, resultExtent.EndY - resultExtent.StartY, 0, 100) == false)
+                                if (effect.ReportProgress(y - resultExtent.StartY, resultExtent.EndY - resultExtent.StartY, 0, 100) == false)
                                 {
                                     effect.errorStatus = Error.break_;
                                     goto L1;

@@ -292,7 +292,7 @@ namespace ImageEffects
                 }
 
                 // Callback.
-                if (!this.effect.xo(y, dest.cyPixMax, 0, 100))
+                if (!this.effect.ReportProgress(y, dest.cyPixMax, 0, 100))
                 {
                     this.effect.errorStatus = Error.ERR_CANCEL;
                     goto L0;
@@ -431,7 +431,7 @@ namespace ImageEffects
                     }
 
                     // Callback.
-                    if (!this.effect.xo(destY, reducedHeight - 1, firstProgress.Start, firstProgress.iEnd))
+                    if (!this.effect.ReportProgress(destY, reducedHeight - 1, firstProgress.Start, firstProgress.iEnd))
                     {
                         this.effect.errorStatus = Error.ERR_CANCEL;
                         goto L0;
@@ -470,7 +470,7 @@ namespace ImageEffects
                     }
 
                     // Callback.
-                    if (!this.effect.xo(y, dest.cyPixMax, secondProgress.Start, secondProgress.iEnd))
+                    if (!this.effect.ReportProgress(y, dest.cyPixMax, secondProgress.Start, secondProgress.iEnd))
                     {
                         this.effect.errorStatus = Error.ERR_CANCEL;
                         goto L0;

@@ -355,7 +355,7 @@ namespace ImageEffects
                                     } // end for
 
                                     // 广播进度条
-                                    if (!this.effect.xo(y - top, (bottom - top), maskProgress.Start, maskProgress.iEnd))
+                                    if (!this.effect.ReportProgress(y - top, (bottom - top), maskProgress.Start, maskProgress.iEnd))
                                     {   // 设置错误码
                                         this.effect.errorStatus = Error.UserCancelled;
                                         return false;
@@ -766,7 +766,7 @@ namespace ImageEffects
                                         } // end for
 
                                         // 广播进度信息
-                                        if (!this.effect.xo(y - targetFrame.StartY, targetFrame.EndY - targetFrame.StartY, rotateProgress.Start, rotateProgress.iEnd))
+                                        if (!this.effect.ReportProgress(y - targetFrame.StartY, targetFrame.EndY - targetFrame.StartY, rotateProgress.Start, rotateProgress.iEnd))
                                         {   // 设置错误码
                                             this.effect.errorStatus = Error.UserCancelled;
                                             return false;
@@ -1218,7 +1218,7 @@ namespace ImageEffects
                                         }
 
                                         // 广播进度信息
-                                        if (!this.effect.xo(y - targetFrame.StartY, targetFrame.EndY - targetFrame.StartY, rotateProgress.Start, rotateProgress.iEnd))
+                                        if (!this.effect.ReportProgress(y - targetFrame.StartY, targetFrame.EndY - targetFrame.StartY, rotateProgress.Start, rotateProgress.iEnd))
                                         {	// 设置错误码 
                                             this.effect.errorStatus = Error.UserCancelled;
                                             return false;

@@ -101,7 +101,7 @@ namespace ImageEffects {
                         targetInfo.rgbPal[index].byBlu = newBlue;
 
                         // Progress is counted in palette entries here.
-                        if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
+                        if (!effect.ReportProgress(index, sourceInfo.iPalCnt - 1, 0, 100)) {
                            effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
@@ -134,7 +134,7 @@ namespace ImageEffects {
 
                         // Progress is reported per row; a false return cancels, and the clone is
                         // discarded below.
-                        if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
+                        if (!effect.ReportProgress(row - area.Top, area.Height - 1, 0, 100)) {
                            effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;

@@ -174,7 +174,7 @@ namespace ImageEffects
 
 										// If the curve build above fails, processing never starts
 										// and succeeded stays false.
-										if( effect.xo(index,sourceInfo.iPalCnt - 1, 0, 100 ) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
+										if( effect.ReportProgress(index,sourceInfo.iPalCnt - 1, 0, 100 ) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
 									}
 								} else {
 									/* 処理範囲の縦成分だけループします */
@@ -235,7 +235,7 @@ namespace ImageEffects
 										}
 
 										// Cancellation is checked once per finished row.
-										if( effect.xo(y - area.Top,(area.Height - 1),0,100 ) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
+										if( effect.ReportProgress(y - area.Top,(area.Height - 1),0,100 ) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
 									}
 								}
 								// Set only after a successful curve build, and false on cancel.

@@ -308,7 +308,7 @@ namespace ImageEffects
                     }
 
                     // 报告进度
-                    if (!effect.xo(cy - yMin, yMax - yMin - 1, 0, 100))
+                    if (!effect.ReportProgress(cy - yMin, yMax - yMin - 1, 0, 100))
                         { effect.errorStatus = Error.CANCEL; return bResult; }
                 }
 

@@ -107,7 +107,7 @@ namespace ImageEffects
                                 x++;
                             }
                             // Progress is relative to the rectangle: row 0 through Height-1.
-                            if (!effect.xo(y - effect.selectionRect.Top, effect.selectionRect.Height - 1, 0, 100))
+                            if (!effect.ReportProgress(y - effect.selectionRect.Top, effect.selectionRect.Height - 1, 0, 100))
                             {
                                 effect.errorStatus = Error.break_;
                                 goto L0;

@@ -127,7 +127,7 @@ namespace ImageEffects
 								}
 
 								//	 Cancel the effect
-								if (!this.effect.xo(j - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
+								if (!this.effect.ReportProgress(j - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 								{
 									this.effect.errorStatus = Error.UserBreak;
 									goto FuzzExit;

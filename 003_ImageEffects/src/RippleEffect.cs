@@ -188,7 +188,7 @@ namespace ImageEffects
                 }
 
                 // Callback.
-                if (!this.effect.xo(y - area.Top, area.Height - 1, 0, 100))
+                if (!this.effect.ReportProgress(y - area.Top, area.Height - 1, 0, 100))
                 {
                     this.effect.errorStatus = Error.ERR_CANCEL;
                     goto L0;

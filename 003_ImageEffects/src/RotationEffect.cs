@@ -873,7 +873,7 @@ namespace ImageEffects
 				}
 
 				// 进度条指示值更新。
-				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
+				if (!effect.ReportProgress(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
 					effect.errorStatus = Error.How;
 					return succeeded;
@@ -944,7 +944,7 @@ namespace ImageEffects
 				}
 
 				// 进度条指示值更新。
-				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
+				if (!effect.ReportProgress(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
 					effect.errorStatus = Error.How;
 					return succeeded;
@@ -994,7 +994,7 @@ namespace ImageEffects
 				}
 
 				// 进度条指示值更新。
-				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
+				if (!effect.ReportProgress(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
 					effect.errorStatus = Error.How;
 					return succeeded;
@@ -1062,7 +1062,7 @@ namespace ImageEffects
 				}
 
 				// 进度条指示值更新。
-				if (!effect.xo(y, target.cyPixMax, progress.Start, progress.iEnd))
+				if (!effect.ReportProgress(y, target.cyPixMax, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
 					effect.errorStatus = Error.How;
 					return succeeded;
@@ -1150,7 +1150,7 @@ namespace ImageEffects
 				}
 
 				// 进度条指示值更新。
-				if (!effect.xo(y - targetExtent.StartY, targetExtent.EndY - targetExtent.StartY, progress.Start, progress.iEnd))
+				if (!effect.ReportProgress(y - targetExtent.StartY, targetExtent.EndY - targetExtent.StartY, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
 					effect.errorStatus = Error.How;
 					return succeeded;
@@ -1425,7 +1425,7 @@ namespace ImageEffects
 				}
 
 				// 进度条指示值更新。
-				if (!effect.xo(y - targetExtent.StartY, targetExtent.EndY - targetExtent.StartY, progress.Start, progress.iEnd))
+				if (!effect.ReportProgress(y - targetExtent.StartY, targetExtent.EndY - targetExtent.StartY, progress.Start, progress.iEnd))
 				{	// 操作被强行中断。
 					effect.errorStatus = Error.How;
 					return succeeded;

@@ -128,7 +128,7 @@ namespace ImageEffects {
 
                      // Progress is reported once per row; a false return means the caller asked to
                      // cancel, and the partly edited clone is discarded below.
-                     if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
+                     if (!effect.ReportProgress(row - area.Top, area.Height - 1, 0, 100)) {
                         effect.errorStatus = Error.Cancelled;
                         canceled = true;
                         break;

@@ -153,7 +153,7 @@ namespace ImageEffects
 
 							// Reports progress from 0 to 100 once per row; a false return cancels,
 							// records the interruption and leaves the loop.
-							if (!this.effect.xo(y - area.Top, area.Height - 0x01, 0x00, 0x64))
+							if (!this.effect.ReportProgress(y - area.Top, area.Height - 0x01, 0x00, 0x64))
 							{
 								this.effect.errorStatus = Error.ERR_OP_INTERRUPTED;
 								interrupted = true;

@@ -178,7 +178,7 @@ namespace ImageEffects
 						}
 						}
 						// Progress and cancel are checked once per row, after both passes.
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y - area.Top, 
 								area.Height - 1, 
 								0, 

@@ -289,7 +289,7 @@ namespace ImageEffects
 						}
 						// Reports progress once per row; a false return cancels the run, and the
 						// finally block then disposes the partial result.
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y - area.Top, 
 								area.Height - 1, 
 								0, 
@@ -456,7 +456,7 @@ namespace ImageEffects
 						}
 						x++;
 						}
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y - area.Top, 
 								area.Height - 1, 
 								0, 

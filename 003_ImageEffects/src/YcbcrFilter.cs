@@ -250,7 +250,7 @@ namespace ImageEffects
 						}
 						}
 						}
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y, 
 								maskInfo.cyPixMax, 
 								0, 
@@ -372,7 +372,7 @@ namespace ImageEffects
 						);
 						}
 						}
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y, 
 								firstInfo.cyPixMax, 
 								0, 
