@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Aze=System.Drawing.Image;
-
 namespace ImageEffects
 {
 		internal class SwirlFilter
@@ -81,7 +79,7 @@ namespace ImageEffects
 						try {
 						if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 						if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, FormatFlag1)) {
-						effect.destinationImage = (Aze)effect.sourceImage.Clone();
+						effect.destinationImage = (Image)effect.sourceImage.Clone();
 						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatDirect)) {
 						halfWidth = area.Width * 1d / 2d;
 						halfHeight = area.Height * 1d / 2d;

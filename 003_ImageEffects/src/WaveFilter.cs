@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Aze=System.Drawing.Image;
-
 namespace ImageEffects
 {
 		internal class WaveFilter
@@ -74,7 +72,7 @@ namespace ImageEffects
 						)) {
 						// The result starts as a full copy of the source, so pixels outside the
 						// area and outside the mask stay unchanged.
-						effect.destinationImage = (Aze)effect.sourceImage.Clone();
+						effect.destinationImage = (Image)effect.sourceImage.Clone();
 						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatDirect)) {
 						// A wavelength below 1 would divide by zero in the wave formulas, so it is
 						// raised to 1; a negative amplitude is treated as 0.

@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Aze=System.Drawing.Image;
-
 namespace ImageEffects
 {
 		internal class YcbcrFilter
@@ -47,8 +45,8 @@ namespace ImageEffects
 				}
 
 				internal bool ApplyTextMask(
-						Aze source, 
-						Aze mask, 
+						Image source, 
+						Image mask, 
 						string text, 
 						Font font, 
 						Rectangle textArea, 
@@ -106,7 +104,7 @@ namespace ImageEffects
 						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
-						Graphics.FromImage((Aze)textBitmap).DrawString(
+						Graphics.FromImage(textBitmap).DrawString(
 								text, 
 								font, 
 								new SolidBrush(Color.White), 
@@ -178,7 +176,7 @@ namespace ImageEffects
 								ref maskInfo, 
 								FormatFlag1
 						)) {
-						effect.destinationImage = (Aze)source.Clone();
+						effect.destinationImage = (Image)source.Clone();
 						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatAll)) {
 						colorConverter.BuildYCbCrTables(
 								ref lumaRed, 
@@ -282,8 +280,8 @@ namespace ImageEffects
 				}
 
 				internal bool ApplyDifferenceMask(
-						Aze first, 
-						Aze second, 
+						Image first, 
+						Image second, 
 						int threshold
 				)
 				{
