@@ -99,7 +99,7 @@ namespace ImageEffects
                     break;
                 }
                 bmpYIQ = (System.Drawing.Bitmap)_ImageKitEffect.Target;
-                if (_ImageKitColor.LockBitmapData(bmpYIQ, ref bmiYIQ, 0x40) == false)
+                if (_ImageKitColor.LockBitmapData(bmpYIQ, ref bmiYIQ, BitmapPixelAccessor.Accept32Bpp) == false)
                     break;
 
                 // Copying the source DPI keeps the output at the same physical size as the input.
@@ -173,7 +173,7 @@ namespace ImageEffects
             for (;;)
             {
                 bmpSource = (System.Drawing.Bitmap)_ImageKitEffect.Source;
-                if (_ImageKitColor.LockBitmapData(bmpSource, ref bmiSource, 0x40) == false)
+                if (_ImageKitColor.LockBitmapData(bmpSource, ref bmiSource, BitmapPixelAccessor.Accept32Bpp) == false)
                     break;
                 try
                 {
@@ -187,7 +187,7 @@ namespace ImageEffects
                     break;
                 }
                 bmpTarget = (System.Drawing.Bitmap)_ImageKitEffect.Target;
-                if (_ImageKitColor.LockBitmapData(bmpTarget, ref bmiTarget, 0x20) == false)
+                if (_ImageKitColor.LockBitmapData(bmpTarget, ref bmiTarget, BitmapPixelAccessor.Accept24Bpp) == false)
                     break;
                 try
                 {
@@ -201,7 +201,7 @@ namespace ImageEffects
                     break;
                 }
                 bmpYIQ = (System.Drawing.Bitmap)_ImageKitEffect.TargetAlpha;
-                if (_ImageKitColor.LockBitmapData(bmpYIQ, ref bmiYIQ, 0x04) == false)
+                if (_ImageKitColor.LockBitmapData(bmpYIQ, ref bmiYIQ, BitmapPixelAccessor.Accept8Bpp) == false)
                     break;
 
                 // The palette is an identity ramp (index i shows as i,i,i), so each stored alpha

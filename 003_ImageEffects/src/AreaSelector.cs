@@ -187,8 +187,8 @@ namespace ImageEffects
                     goto L_End;
                 }
 
-                bool bFlagBmpInfo = m_Image.LockBitmapData(pTempBitmap, ref bmpInfo, 32);
-                bool bFlagMaskInfo = m_Image.LockBitmapData(pBitmap, ref maskInfo, 1);
+                bool bFlagBmpInfo = m_Image.LockBitmapData(pTempBitmap, ref bmpInfo, BitmapPixelAccessor.Accept24Bpp);
+                bool bFlagMaskInfo = m_Image.LockBitmapData(pBitmap, ref maskInfo, BitmapPixelAccessor.Accept1Bpp);
                 if (bFlagBmpInfo && bFlagMaskInfo)
                 {
                     bmpInfo.bPalRgb = maskInfo.bPalRgb = false;

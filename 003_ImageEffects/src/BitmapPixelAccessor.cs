@@ -11,13 +11,13 @@ namespace ImageEffects
         /// These are bit flags for LockBitmapData's acceptedFormats and can be combined, for
         /// example Accept8Bpp | Accept24Bpp.
         /// </summary>
-        private const byte Accept1Bpp = 1;
-        private const byte Accept4Bpp = 2;
-        private const byte Accept8Bpp = 4;
-        private const byte Accept8BppGray = 8;
-        private const byte Accept16Bpp = 16;
-        private const byte Accept24Bpp = 32;
-        private const byte Accept32Bpp = 64;
+        internal const byte Accept1Bpp = 1;
+        internal const byte Accept4Bpp = 2;
+        internal const byte Accept8Bpp = 4;
+        internal const byte Accept8BppGray = 8;
+        internal const byte Accept16Bpp = 16;
+        internal const byte Accept24Bpp = 32;
+        internal const byte Accept32Bpp = 64;
         private Effect effect;
         internal bool KeepAlpha;
         internal BitmapPixelAccessor(Effect owner)

@@ -111,7 +111,7 @@ namespace ImageEffects
             if (!m_Geometry.CreateSelectionMask(ref pMaskAreaBmp, ref rtEffect))
                 goto L_End;
 
-            if (pMaskAreaBmp != null && !m_Image.LockBitmapData(pMaskAreaBmp, ref maskAreaInfo, 1))
+            if (pMaskAreaBmp != null && !m_Image.LockBitmapData(pMaskAreaBmp, ref maskAreaInfo, BitmapPixelAccessor.Accept1Bpp))
                 goto L_End;
 
             try
@@ -141,7 +141,7 @@ namespace ImageEffects
                 goto L_End;
             }
 
-            if (!m_Image.LockBitmapData(pDestBmp = (Bitmap)m_ImageKit.ResultMask, ref destInfo, 1))
+            if (!m_Image.LockBitmapData(pDestBmp = (Bitmap)m_ImageKit.ResultMask, ref destInfo, BitmapPixelAccessor.Accept1Bpp))
                 goto L_End;
 
             //对有调色板位图进行复制

@@ -158,7 +158,7 @@ namespace ImageEffects
                     {   // 已经将旋转图层读到了内存中
                         if (this.effect.sourceMask != null)
                         {   // 用户指定了使用静态遮罩的叠加图像
-                            if (!this.pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)(this.effect.sourceMask), ref maskInfo, 0x01))
+                            if (!this.pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)(this.effect.sourceMask), ref maskInfo, BitmapPixelAccessor.Accept1Bpp))
                             {   // 无法将静态遮罩装入内存
                                 return false;
                             }
@@ -232,7 +232,7 @@ namespace ImageEffects
                                 maskBitmap = flippedMask;
                             } // end if
                             if (!this.pixelAccessor.LockBitmapData(layerBitmap = flippedLayer, ref layerInfo, 0x7F)
-                               || (this.effect.sourceMask != null) && !this.pixelAccessor.LockBitmapData(maskBitmap = flippedMask, ref maskInfo, 0x01))
+                               || (this.effect.sourceMask != null) && !this.pixelAccessor.LockBitmapData(maskBitmap = flippedMask, ref maskInfo, BitmapPixelAccessor.Accept1Bpp))
                             {
                                 return false;
                             } // end if

@@ -64,7 +64,7 @@ namespace ImageEffects
                 // rectangle is copied.
                 if (_ImageKitCoder.CreateSelectionMask(ref bmpAlpha, ref rRegion) == false)
                     break;
-                if ((bmpAlpha != null) && (_ImageKitColor.LockBitmapData(bmpAlpha, ref bmiAlpha, 0x01) == false))
+                if ((bmpAlpha != null) && (_ImageKitColor.LockBitmapData(bmpAlpha, ref bmiAlpha, BitmapPixelAccessor.Accept1Bpp) == false))
                     break;
 
                 try
@@ -96,7 +96,7 @@ namespace ImageEffects
                 }
 
                 bmpRegion = (System.Drawing.Bitmap)_ImageKitEffect.TargetAlpha;
-                if (_ImageKitColor.LockBitmapData(bmpRegion, ref bmiRegion, 0x01) == false)
+                if (_ImageKitColor.LockBitmapData(bmpRegion, ref bmiRegion, BitmapPixelAccessor.Accept1Bpp) == false)
                     break;
 
                 bmpTarget.SetResolution(bmpSource.HorizontalResolution, bmpSource.VerticalResolution);

@@ -52,7 +52,7 @@ namespace ImageEffects
             for (;;)
             {
                 bmpSource = (System.Drawing.Bitmap)mapSource;
-                if (_ImageKitColor.LockBitmapData(bmpSource, ref bmiSource, 0x20) == false)
+                if (_ImageKitColor.LockBitmapData(bmpSource, ref bmiSource, BitmapPixelAccessor.Accept24Bpp) == false)
                     break;
                 try
                 {
@@ -87,13 +87,13 @@ namespace ImageEffects
                 mapRed.Palette = palGray;
 
                 bmpRed = (System.Drawing.Bitmap)mapRed;
-                if (_ImageKitColor.LockBitmapData(bmpRed, ref bmiRed, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpRed, ref bmiRed, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpGreen = (System.Drawing.Bitmap)mapGreen;
-                if (_ImageKitColor.LockBitmapData(bmpGreen, ref bmiGreen, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpGreen, ref bmiGreen, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpBlue = (System.Drawing.Bitmap)mapBlue;
-                if (_ImageKitColor.LockBitmapData(bmpBlue, ref bmiBlue, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpBlue, ref bmiBlue, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
 
                 bmpRed.SetResolution(bmpSource.HorizontalResolution, bmpSource.VerticalResolution);
@@ -202,13 +202,13 @@ namespace ImageEffects
             for (;;)
             {
                 bmpRed = (System.Drawing.Bitmap)mapRed;
-                if (_ImageKitColor.LockBitmapData(bmpRed, ref bmiRed, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpRed, ref bmiRed, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpGreen = (System.Drawing.Bitmap)mapGreen;
-                if (_ImageKitColor.LockBitmapData(bmpGreen, ref bmiGreen, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpGreen, ref bmiGreen, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpBlue = (System.Drawing.Bitmap)mapBlue;
-                if (_ImageKitColor.LockBitmapData(bmpBlue, ref bmiBlue, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpBlue, ref bmiBlue, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 // The size check happens after locking, so a mismatch still passes through the
                 // unlock code below.
@@ -225,7 +225,7 @@ namespace ImageEffects
                                        mapRed.Height,
                                        PixelFormat.Format24bppRgb);
                 bmpTarget = (System.Drawing.Bitmap)mapTarget;
-                if (_ImageKitColor.LockBitmapData(bmpTarget, ref bmiTarget, 0x20) == false)
+                if (_ImageKitColor.LockBitmapData(bmpTarget, ref bmiTarget, BitmapPixelAccessor.Accept24Bpp) == false)
                     break;
 
                 bmpTarget.SetResolution(bmpRed.HorizontalResolution, bmpRed.VerticalResolution);

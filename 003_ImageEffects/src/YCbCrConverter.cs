@@ -68,7 +68,7 @@ namespace ImageEffects
 
             for (;;)
             {
-                if (_ImageKitColor.LockBitmapData(bmpSource = (System.Drawing.Bitmap)mapSource, ref bmiSource, 0x20) == false)
+                if (_ImageKitColor.LockBitmapData(bmpSource = (System.Drawing.Bitmap)mapSource, ref bmiSource, BitmapPixelAccessor.Accept24Bpp) == false)
                     break;
 
                 try
@@ -101,13 +101,13 @@ namespace ImageEffects
                 mapY.Palette = palGray;
 
                 bmpY = (System.Drawing.Bitmap)mapY;
-                if (_ImageKitColor.LockBitmapData(bmpY, ref bmiY, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpY, ref bmiY, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpU = (System.Drawing.Bitmap)mapU;
-                if (_ImageKitColor.LockBitmapData(bmpU, ref bmiU, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpU, ref bmiU, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpV = (System.Drawing.Bitmap)mapV;
-                if (_ImageKitColor.LockBitmapData(bmpV, ref bmiV, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpV, ref bmiV, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
 
                 bmpY.SetResolution(bmpSource.HorizontalResolution, bmpSource.VerticalResolution);
@@ -234,13 +234,13 @@ namespace ImageEffects
             for (;;)
             {
                 bmpY = (System.Drawing.Bitmap)mapY;
-                if (_ImageKitColor.LockBitmapData(bmpY, ref bmiY, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpY, ref bmiY, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpU = (System.Drawing.Bitmap)mapU;
-                if (_ImageKitColor.LockBitmapData(bmpU, ref bmiU, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpU, ref bmiU, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 bmpV = (System.Drawing.Bitmap)mapV;
-                if (_ImageKitColor.LockBitmapData(bmpV, ref bmiV, 0x08) == false)
+                if (_ImageKitColor.LockBitmapData(bmpV, ref bmiV, BitmapPixelAccessor.Accept8BppGray) == false)
                     break;
                 // All three planes must match in size, because they are read at the same
                 // coordinates.
@@ -258,7 +258,7 @@ namespace ImageEffects
                                        PixelFormat.Format24bppRgb);
 
                 bmpTarget = (System.Drawing.Bitmap)mapTarget;
-                if (_ImageKitColor.LockBitmapData(bmpTarget, ref bmiTarget, 0x20) == false)
+                if (_ImageKitColor.LockBitmapData(bmpTarget, ref bmiTarget, BitmapPixelAccessor.Accept24Bpp) == false)
                     break;
                 
                 // Output resolution is taken from the luma plane.
