@@ -18,7 +18,7 @@ namespace ImageEffects
 	class ColorBalanceEffect2
 	{
 		/// <summary>
-		/// The bit constants below are not read in this method; only MaxSignedByte is used, as the
+		/// The bit constants below are not read in this method; only AcceptAllFormats is used, as the
 		/// flag passed when locking the source and work bitmaps.
 		/// </summary>
 		private const byte FlagOne = 0x1;
@@ -30,7 +30,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 		/// <summary>
 		/// The RGB to YCbCr weights are kept here for reference; the per-channel tables come from
@@ -121,7 +121,7 @@ namespace ImageEffects
 
 
 			/* 原画像をBITMAPに変換出来るか */
-			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, MaxSignedByte)) {
+			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
@@ -130,7 +130,7 @@ namespace ImageEffects
 						effect.destinationImage = (System.Drawing.Image)effect.sourceImage.Clone();
 
 						/* 画像をBITMAPに変換出来るか */
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);

@@ -19,7 +19,7 @@ namespace ImageEffects
 	class ColorOffsetEffect
 	{
 		/// <summary>
-		/// Only MaxSignedByte from this group is used, as the lock flag for the source and work
+		/// Only AcceptAllFormats from this group is used, as the lock flag for the source and work
 		/// bitmaps.
 		/// </summary>
 		private const byte FlagOne = 0x1;
@@ -31,7 +31,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 #pragma warning disable 169, 414
 		/// <summary>
@@ -105,7 +105,7 @@ namespace ImageEffects
             if (cbOffset > 255) cbOffset = 255; else if (cbOffset < -255) cbOffset = -255;
 
             /* 原画像をビットマップに変換出来るか */
-            if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, MaxSignedByte)) {
+            if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
                 /* 処理範囲とマスクを取得出来るか */
                 if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
                     /* マスク情報をビットマップに変換出来るか */
@@ -114,7 +114,7 @@ namespace ImageEffects
                         effect.destinationImage = (Image)effect.sourceImage.Clone();
 
                         /* 処理画像をビットマップに変換出来るか */
-                        if (pixelAccessor.LockBitmapData(workBitmap = (Bitmap)effect.destinationImage, ref workInfo, MaxSignedByte)) {
+                        if (pixelAccessor.LockBitmapData(workBitmap = (Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
                             /* RGBからYUVへ変換するための各種行列を呼び出します */
                             colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);

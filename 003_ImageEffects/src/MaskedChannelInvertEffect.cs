@@ -19,7 +19,7 @@ namespace ImageEffects
 	class MaskedChannelInvertEffect
 	{
 		/// <summary>
-		/// Only MaxSignedByte here is used, as the lock flag.
+		/// Only AcceptAllFormats here is used, as the lock flag.
 		/// </summary>
 		private const byte FlagOne = 0x1;
 		private const byte FlagTwo = 0x2;
@@ -30,7 +30,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 		/// <summary>
 		/// Kept for reference; the tables come from BuildYCbCrTables.
@@ -108,7 +108,7 @@ namespace ImageEffects
 			double[] cbBlue = new double[256];
 
 			/* 原画像をBITMAPに変換出来るか */
-			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, MaxSignedByte)) {
+			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
@@ -118,7 +118,7 @@ namespace ImageEffects
 
 						/* 画像をBITMAPに変換出来るか */
 
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);

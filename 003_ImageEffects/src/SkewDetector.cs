@@ -27,7 +27,7 @@ namespace ImageEffects
         private const byte AREA_POLYGONING = 64;		//mode for area
         private const byte SEL_METHOD = (byte)(AREA_EFFECT | AREA_TRACK | AREA_MASK);
         private const byte MASK_METHOD = (byte)(AREA_SELECTING | AREA_RECTING | AREA_ELLIPSING | AREA_POLYGONING);
-        private const byte TAGFLAG = 127;
+        private const byte AcceptAllFormats = 127;
 
 
         private Effect m_ImageKit = null;
@@ -54,7 +54,7 @@ namespace ImageEffects
             m_Image = new BitmapPixelAccessor(m_ImageKit);
             // The locked pixel data stays in fields because IsColorBlack reads it throughout the
             // Hough pass.
-            if (!m_Image.LockBitmapData(m_Bmp = (Bitmap)m_ImageKit.WorkBitmap, ref m_bmpinfo, TAGFLAG))
+            if (!m_Image.LockBitmapData(m_Bmp = (Bitmap)m_ImageKit.WorkBitmap, ref m_bmpinfo, AcceptAllFormats))
             {
                 m_Image.UnlockBitmapData(m_Bmp, ref m_bmpinfo);
                 return false;
