@@ -20,9 +20,9 @@ namespace ImageEffects
         private AreaSelector _ImageKitCoder;
         internal PROGRESS Progress;
 
-        internal AlphaMaskApplier(Effect ee)
+        internal AlphaMaskApplier(Effect effect)
         {
-            _ImageKitEffect = ee;
+            _ImageKitEffect = effect;
             _ImageKitColor = new BitmapPixelAccessor(_ImageKitEffect);
             _ImageKitCoder = new AreaSelector(_ImageKitEffect);
 

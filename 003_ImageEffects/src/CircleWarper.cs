@@ -102,12 +102,12 @@ namespace ImageEffects
         /// <summary>
         /// 图像处理方法
         /// </summary>
-        /// <param name="imgek">图像处理指针</param>
-        internal CircleWarper(Effect imgek)
+        /// <param name="effect">图像处理指针</param>
+        internal CircleWarper(Effect effect)
         {
             // The same Effect is shared with the pixel accessor and the area selector, so they
             // read the same source, selection and error field.
-            this.effect = imgek;
+            this.effect = effect;
             this.pixelAccessor = new BitmapPixelAccessor(this.effect);
             this.areaSelector = new AreaSelector(this.effect);
         }

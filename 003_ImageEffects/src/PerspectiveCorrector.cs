@@ -102,10 +102,10 @@ namespace ImageEffects
         /// <summary>
         /// 图像处理方法
         /// </summary>
-        /// <param name="imgek">图像处理指针</param>
-        internal PerspectiveCorrector(Effect imgek)
+        /// <param name="effect">图像处理指针</param>
+        internal PerspectiveCorrector(Effect effect)
         {
-            this.effect = imgek;
+            this.effect = effect;
             this.pixelAccessor = new BitmapPixelAccessor(this.effect);
             this.areaSelector = new AreaSelector(this.effect);
         }

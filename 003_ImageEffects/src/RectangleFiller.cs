@@ -18,9 +18,9 @@ namespace ImageEffects
         private BitmapPixelAccessor _ImageKitColor;
         private AreaSelector _ImageKitCoder;
 
-        internal RectangleFiller(Effect ee)
+        internal RectangleFiller(Effect effect)
         {
-            _ImageKitEffect = ee;
+            _ImageKitEffect = effect;
             _ImageKitColor = new BitmapPixelAccessor(_ImageKitEffect);
             _ImageKitCoder = new AreaSelector(_ImageKitEffect);
         }

@@ -112,10 +112,10 @@ namespace ImageEffects
         /// <summary>
         /// 图像图像缩放功能
         /// </summary>
-        /// <param name="imgek">图像处理指针</param>
-        internal RegionCopier(Effect imgek)
+        /// <param name="effect">图像处理指针</param>
+        internal RegionCopier(Effect effect)
         {
-            this.effect = imgek;
+            this.effect = effect;
             this.pixelAccessor = new BitmapPixelAccessor(this.effect);
             this.imageResizer = new ImageResizer(this.effect);
             this.imageRotator = new ImageRotator(this.effect);

@@ -19,9 +19,9 @@ namespace ImageEffects
         private AreaSelector _ImageKitCoder;
         internal PROGRESS Progress;
 
-        internal RgbPlaneConverter(Effect ee)
+        internal RgbPlaneConverter(Effect effect)
         {
-            _ImageKitEffect = ee;
+            _ImageKitEffect = effect;
             _ImageKitColor = new BitmapPixelAccessor(_ImageKitEffect);
             _ImageKitCoder = new AreaSelector(_ImageKitEffect);
 

@@ -20,9 +20,9 @@ namespace ImageEffects
         private ColorSpaceConverter _ImageKitTable;
         internal PROGRESS Progress;
 
-        internal YCbCrConverter(Effect ee)
+        internal YCbCrConverter(Effect effect)
         {
-            _ImageKitEffect = ee;
+            _ImageKitEffect = effect;
             _ImageKitColor = new BitmapPixelAccessor(_ImageKitEffect);
             _ImageKitCoder = new AreaSelector(_ImageKitEffect);
             _ImageKitTable = new ColorSpaceConverter(_ImageKitEffect);
