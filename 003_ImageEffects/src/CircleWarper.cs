@@ -115,16 +115,16 @@ namespace ImageEffects
         /// <summary>
         /// 过象素凹陷位图
         /// </summary>
-        /// <param name="param1">强度</param>
-        /// <param name="param3">是否替换</param>
-        /// <param name="param4">填充颜色红</param>
-        /// <param name="param5">填充颜色绿</param>
-        /// <param name="param6">填充颜色蓝</param>
+        /// <param name="refract">强度</param>
+        /// <param name="backColor">是否替换</param>
+        /// <param name="red">填充颜色红</param>
+        /// <param name="green">填充颜色绿</param>
+        /// <param name="blue">填充颜色蓝</param>
         /// <returns>凹陷位图结果</returns>
-        internal bool ApplyCircularWarp(double param1, bool param3, byte param4, byte param5, byte param6)
+        internal bool ApplyCircularWarp(double refract, bool backColor, byte red, byte green, byte blue)
         {
             // ApplyCircularWarp warps effect.sourceImage inside the ellipse that fills the selection
-            // rectangle and writes the result into effect.destinationImage; param1 is the strength and is used
+            // rectangle and writes the result into effect.destinationImage; refract is the strength and is used
             // as a divisor.
             Bitmap bmpStart = null;
             Bitmap bmpDest = null;
@@ -158,7 +158,7 @@ namespace ImageEffects
                     if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.destinationImage, ref cdInf, APIECE_COLORS))
                         return bResult;
 
-                    int cp, cq;
+                    int x, y;
                     double cxScale, cyScale;
                     double imin, jmin, aaElpoar;
 
@@ -168,24 +168,24 @@ namespace ImageEffects
                     cyScale = rcArea.Height / 2.0;
                     imin = cxScale * cxScale;
                     jmin = cyScale * cyScale;
-                    for (cq = rcArea.Top; cq < rcArea.Bottom; cq++)
+                    for (y = rcArea.Top; y < rcArea.Bottom; y++)
                     {
-                        double kdDiis, psi, aaRad, omega, pw, pu, cdDiis, rowDiis;
+                        double kdDiis, psi, aaRad, omega, sourceX, sourceY, cdDiis, rowDiis;
 
                         // Row and column offsets are measured from the ellipse centre at pixel
                         // centres, hence the ±0.5; rows count upward, so rowDiis is positive above
                         // the centre.
-                        rowDiis = -(cq - rcArea.Top - cyScale) - 0.5;
+                        rowDiis = -(y - rcArea.Top - cyScale) - 0.5;
                         psi = rowDiis * rowDiis;
-                        for (cp = rcArea.Left; cp < rcArea.Right; cp++)
+                        for (x = rcArea.Left; x < rcArea.Right; x++)
                         {
-                            cdDiis = cp - rcArea.Left - cxScale + 0.5;
+                            cdDiis = x - rcArea.Left - cxScale + 0.5;
                             kdDiis = cdDiis * cdDiis;
 
                             // 指定原图没有选区
                             if (bmpSpot != null)
                             {
-                                pixelAccessor.ReadPixelIndex(cp - rcArea.Left, cq - rcArea.Top, ref cpInf);
+                                pixelAccessor.ReadPixelIndex(x - rcArea.Left, y - rcArea.Top, ref cpInf);
                                 byLj = cpInf.PaletteIndex;
                             }
 
@@ -202,23 +202,23 @@ namespace ImageEffects
                                     // border and largest at the centre.
                                     pxs = Math.Sqrt((1.0 - cdDiis * cdDiis / (cxScale * cxScale) - rowDiis * rowDiis / (cyScale * cyScale)) * (aaElpoar * aaElpoar));
                                     omega = Math.Acos(cdDiis / Math.Sqrt(cdDiis * cdDiis + pxs * pxs));
-                                    // The angles follow a refraction rule with param1 as the
-                                    // index: sin(refracted) = sin(incident)/param1. When param1 is
+                                    // The angles follow a refraction rule with refract as the
+                                    // index: sin(refracted) = sin(incident)/refract. When refract is
                                     // 1 the offset is zero and the pixel maps to itself; values
                                     // above 1 keep Asin in range.
-                                    daabelt = Math.Asin(Math.Sin(HALF_PI - omega) * 1 / param1);
+                                    daabelt = Math.Asin(Math.Sin(HALF_PI - omega) * 1 / refract);
                                     daabelt = HALF_PI - omega - daabelt;
-                                    pw = cdDiis - Math.Tan(daabelt) * pxs + cxScale + rcArea.Left;
+                                    sourceX = cdDiis - Math.Tan(daabelt) * pxs + cxScale + rcArea.Left;
                                     aaRad = Math.Acos(rowDiis / Math.Sqrt(rowDiis * rowDiis + pxs * pxs));
-                                    daabelt = Math.Asin(Math.Sin(HALF_PI - aaRad) * 1 / param1);
+                                    daabelt = Math.Asin(Math.Sin(HALF_PI - aaRad) * 1 / refract);
                                     daabelt = HALF_PI - aaRad - daabelt;
                                     // The vertical result is flipped back to image rows by
                                     // negating it before the centre is added.
-                                    pu = -(rowDiis - Math.Tan(daabelt) * pxs) + cyScale + rcArea.Top;
+                                    sourceY = -(rowDiis - Math.Tan(daabelt) * pxs) + cyScale + rcArea.Top;
                                     // Sampling is done at a fractional position, so the warped
                                     // pixel is interpolated rather than taken from the nearest
                                     // pixel.
-                                    pixelAccessor.InterpolatePixel((float)pw, (float)pu, ref ciInf);
+                                    pixelAccessor.InterpolatePixel((float)sourceX, (float)sourceY, ref ciInf);
 
                                     // 取得起始图像
                                     if (ciInf.bGray && ciInf.iPixBit == 8)
@@ -234,24 +234,24 @@ namespace ImageEffects
                                 // 在椭圆外，设置填充颜色
                                 else
                                 {
-                                    // With param3 false, pixels outside the ellipse keep the
+                                    // With backColor false, pixels outside the ellipse keep the
                                     // original values of the cloned image; with it true they are
                                     // painted with the fill colour.
-                                    if (!param3)
+                                    if (!backColor)
                                         continue;
 
-                                    cdInf.byRed = param4;
-                                    cdInf.GreenValue = param5;
-                                    cdInf.BlueValue = param6;
+                                    cdInf.byRed = red;
+                                    cdInf.GreenValue = green;
+                                    cdInf.BlueValue = blue;
                                 }
 
                                 // 写入位图新的象素值
-                                pixelAccessor.WritePixel(cp, cq, ref cdInf);
+                                pixelAccessor.WritePixel(x, y, ref cdInf);
                             }
                         }
 
                         // 报告进度
-                        if (!effect.ReportProgress(cq - rcArea.Top, rcArea.Height - 1, 0, 100))
+                        if (!effect.ReportProgress(y - rcArea.Top, rcArea.Height - 1, 0, 100))
                             { effect.errorStatus = Error.CANCEL; return bResult; }
                     }
 
