@@ -126,26 +126,26 @@ namespace ImageEffects
         /// <summary>
         /// 过象素还原位图
         /// </summary>
-        /// <param name="pSrcBit">原图象</param>
-        /// <param name="pDesBit">模板图象</param>
-        /// <param name="param1">返回模式</param>
-        /// <param name="param2">原点 X </param>
-        /// <param name="param3">原点 Y </param>
-        /// <param name="param4">决定终点 X </param>
-        /// <param name="param5">决定终点 Y </param>
-        /// <param name="param6">模板原点X </param>
-        /// <param name="param7">模板原点Y </param>
-        /// <param name="param8">模板第二点X </param>
-        /// <param name="param9">模板第二点Y </param>
-        /// <param name="param10">填充颜色红</param>
-        /// <param name="param11">填充颜色绿</param>
-        /// <param name="param12">填充颜色蓝</param>
+        /// <param name="bottomImage">原图象</param>
+        /// <param name="topImage">模板图象</param>
+        /// <param name="cutMode">返回模式</param>
+        /// <param name="x11">原点 X </param>
+        /// <param name="y11">原点 Y </param>
+        /// <param name="x12">决定终点 X </param>
+        /// <param name="y12">决定终点 Y </param>
+        /// <param name="x21">模板原点X </param>
+        /// <param name="y21">模板原点Y </param>
+        /// <param name="x22">模板第二点X </param>
+        /// <param name="y22">模板第二点Y </param>
+        /// <param name="red">填充颜色红</param>
+        /// <param name="green">填充颜色绿</param>
+        /// <param name="blue">填充颜色蓝</param>
         /// <returns>还原位图结果</returns>
-        internal bool CopyRegionWithMask(Image pSrcBit, Image pDesBit, int param1, int param2, int param3, int param4, int param5, int param6, int param7, int param8, int param9, byte param10, byte param11, byte param12)
+        internal bool CopyRegionWithMask(Image bottomImage, Image topImage, int cutMode, int x11, int y11, int x12, int y12, int x21, int y21, int x22, int y22, byte red, byte green, byte blue)
         {
-            // CopyRegionWithMask scales and rotates the template pDesBit so that its line from
-            // (param6,param7) to (param8,param9) matches the source line from (param2,param3) to
-            // (param4,param5), then pastes it onto pSrcBit. Mode 0 pastes the whole template;
+            // CopyRegionWithMask scales and rotates the template topImage so that its line from
+            // (x21,y21) to (x22,y22) matches the source line from (x11,y11) to
+            // (x12,y12), then pastes it onto bottomImage. Mode 0 pastes the whole template;
             // modes 1 and 2 keep only one side of the template line.
             Bitmap bmpOldBit = null;
             Bitmap bmpModBit = null;
@@ -163,49 +163,49 @@ namespace ImageEffects
             try
             {
                 // 获取原图象文件的相关信息
-                if (!pixelAccessor.LockBitmapData(bmpOldBit = (Bitmap)pSrcBit, ref ciInf, APIECE_BLUE))
+                if (!pixelAccessor.LockBitmapData(bmpOldBit = (Bitmap)bottomImage, ref ciInf, APIECE_BLUE))
                     return bResult;
 
                 // 获取模板图象文件的相关信息
-                if (!pixelAccessor.LockBitmapData(bmpModBit = (Bitmap)pDesBit, ref cdInf, APIECE_BLUE))
+                if (!pixelAccessor.LockBitmapData(bmpModBit = (Bitmap)topImage, ref cdInf, APIECE_BLUE))
                     return bResult;
 
                 // 起终点相同
-                if ((param2 == param4 && param3 == param5) || (param6 == param8 && param7 == param9))
+                if ((x11 == x12 && y11 == y12) || (x21 == x22 && y21 == y22))
                     { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 校验给定模式
-                if (param1 != 0
-                      && param1 != 1
-                      && param1 != 2)
+                if (cutMode != 0
+                      && cutMode != 1
+                      && cutMode != 2)
                     { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 防止位置越界
-                param2 = param2 < 0 ? 0 : param2 > ciInf.cxPixMax ? ciInf.cxPixMax : param2;
+                x11 = x11 < 0 ? 0 : x11 > ciInf.cxPixMax ? ciInf.cxPixMax : x11;
                 // Every point is clamped into its own image, so the two lines are always measured
                 // inside the bitmaps.
-                param3 = param3 < 0 ? 0 : param3 > ciInf.cyPixMax ? ciInf.cyPixMax : param3;
-                param4 = param4 < 0 ? 0 : param4 > ciInf.cxPixMax ? ciInf.cxPixMax : param4;
-                param5 = param5 < 0 ? 0 : param5 > ciInf.cyPixMax ? ciInf.cyPixMax : param5;
-                param6 = param6 < 0 ? 0 : param6 > cdInf.cxPixMax ? cdInf.cxPixMax : param6;
-                param7 = param7 < 0 ? 0 : param7 > cdInf.cyPixMax ? cdInf.cyPixMax : param7;
-                param8 = param8 < 0 ? 0 : param8 > cdInf.cxPixMax ? cdInf.cxPixMax : param8;
-                param9 = param9 < 0 ? 0 : param9 > cdInf.cyPixMax ? cdInf.cyPixMax : param9;
+                y11 = y11 < 0 ? 0 : y11 > ciInf.cyPixMax ? ciInf.cyPixMax : y11;
+                x12 = x12 < 0 ? 0 : x12 > ciInf.cxPixMax ? ciInf.cxPixMax : x12;
+                y12 = y12 < 0 ? 0 : y12 > ciInf.cyPixMax ? ciInf.cyPixMax : y12;
+                x21 = x21 < 0 ? 0 : x21 > cdInf.cxPixMax ? cdInf.cxPixMax : x21;
+                y21 = y21 < 0 ? 0 : y21 > cdInf.cyPixMax ? cdInf.cyPixMax : y21;
+                x22 = x22 < 0 ? 0 : x22 > cdInf.cxPixMax ? cdInf.cxPixMax : x22;
+                y22 = y22 < 0 ? 0 : y22 > cdInf.cyPixMax ? cdInf.cyPixMax : y22;
 
                 // 目的象指针
-                param3 = ciInf.cyPixMax - param3;
+                y11 = ciInf.cyPixMax - y11;
                 // The Y values are flipped to a bottom-up frame, so GetLineAngle measures angles
                 // counter-clockwise; the mask code below flips them back where it needs image
                 // rows.
-                param5 = ciInf.cyPixMax - param5;
+                y12 = ciInf.cyPixMax - y12;
 
                 // 模板象指针
-                param7 = cdInf.cyPixMax - param7;
-                param9 = cdInf.cyPixMax - param9;
+                y21 = cdInf.cyPixMax - y21;
+                y22 = cdInf.cyPixMax - y22;
 
                 // 计算图象方向对角线
-                double fOldX = Math.Sqrt((param4 - param2) * (param4 - param2) + (param5 - param3) * (param5 - param3));
-                double fModX = Math.Sqrt((param8 - param6) * (param8 - param6) + (param9 - param7) * (param9 - param7));
+                double fOldX = Math.Sqrt((x12 - x11) * (x12 - x11) + (y12 - y11) * (y12 - y11));
+                double fModX = Math.Sqrt((x22 - x21) * (x22 - x21) + (y22 - y21) * (y22 - y21));
                 // fScale is the source line length divided by the template line length; the two
                 // points of each line were checked to differ above.
                 double fScale = fOldX / fModX;
@@ -218,10 +218,10 @@ namespace ImageEffects
                 int cdDesCY = (int)(cdInf.PixelHeight * fScale);
 
                 // 计算模板图象的方向与修复图象的方向夹角
-                double cdOldAngel = this.GetLineAngle(param2, param3, param4, param5);
+                double cdOldAngel = this.GetLineAngle(x11, y11, x12, y12);
                 double cdModAngel;
 
-                cdModAngel = this.GetLineAngle(param6, param7, param8, param9);
+                cdModAngel = this.GetLineAngle(x21, y21, x22, y22);
                 // The rotation is truncated to hundredths of a degree, and the same value is used
                 // both for the offsets here and for the Rotate call, so the two stay consistent.
                 int cdRotAngle = (int)((cdOldAngel - cdModAngel) * 100);
@@ -229,21 +229,21 @@ namespace ImageEffects
 
 
                 // 计算覆盖偏移值
-                ccOffsetX = (int)(param6 * fScale);
-                ccOffsetY = (int)(param7 * fScale);
+                ccOffsetX = (int)(x21 * fScale);
+                ccOffsetY = (int)(y21 * fScale);
                 int ccOffsetCX = cdDesCX / 2;
                 int ccOffsetCY = cdDesCY / 2;
                 cdMatchX = (int)(Math.Cos(cdModAngel) * (ccOffsetX - ccOffsetCX) - Math.Sin(cdModAngel) * (ccOffsetY - ccOffsetCY));
                 // The template start point is taken relative to the centre of the scaled template
                 // and rotated, which gives where it lands in the rotated output.
                 cdMatchY = (int)(Math.Sin(cdModAngel) * (ccOffsetX - ccOffsetCX) + Math.Cos(cdModAngel) * (ccOffsetY - ccOffsetCY));
-                int cdOffsetX = param2 - cdMatchX;
+                int cdOffsetX = x11 - cdMatchX;
                 // The offset puts the rotated template start point onto the source start point,
                 // and the Y is turned back into image rows.
-                int cdOffsetY = ciInf.cyPixMax - (param3 - cdMatchY);
+                int cdOffsetY = ciInf.cyPixMax - (y11 - cdMatchY);
 
                 // 新建模板图象遮罩
-                if (param1 != 0)
+                if (cutMode != 0)
                 {
                     // The corners lie 50 pixels outside the template, so the filled polygon covers
                     // the edges fully despite rounding.
@@ -257,23 +257,23 @@ namespace ImageEffects
                     catch { effect.errorStatus = Error.LOW_MEM; return bResult; }
 
                     // 取得渲染图象方向勾股线
-                    if (param6 == param8)
+                    if (x21 == x22)
                     {
                         // 绝对垂直方向
-                        cdPnts[0].X = param6;
+                        cdPnts[0].X = x21;
                         // For a vertical line the cut runs 10 pixels past the top and bottom
                         // edges.
                         cdPnts[0].Y = cdInf.cyPixMax - -10;
-                        cdPnts[1].X = param6;
+                        cdPnts[1].X = x21;
                         cdPnts[1].Y = cdInf.cyPixMax - (cdInf.cyPixMax + 10);
                     }
-                    else if (param7 == param9)
+                    else if (y21 == y22)
                     {
                         // 绝对水平方向
                         cdPnts[0].X = -10;
-                        cdPnts[0].Y = cdInf.cyPixMax - param7;
+                        cdPnts[0].Y = cdInf.cyPixMax - y21;
                         cdPnts[1].X = cdInf.cxPixMax + 10;
-                        cdPnts[1].Y = cdInf.cyPixMax - param7;
+                        cdPnts[1].Y = cdInf.cyPixMax - y21;
                     }
                     else
                     {
@@ -282,8 +282,8 @@ namespace ImageEffects
                         // gc and gb are the slope and intercept of the template line; if the line
                         // crosses both the left and right edges inside the image those crossings
                         // are used, otherwise its crossings with the bottom and top.
-                        gc = (param9 - param7) * 1.0 / (param8 - param6);
-                        gb = param7 - gc * param6;
+                        gc = (y22 - y21) * 1.0 / (x22 - x21);
+                        gb = y21 - gc * x21;
                         paa = 0;
                         pab = pixelAccessor.RoundToInt(gb);
                         pac = cdInf.cxPixMax;
@@ -314,9 +314,9 @@ namespace ImageEffects
 
                     // 计算四边形模板图象的方向与
                     // 存储半重叠区的整幅矩形模板图象的最近顶点
-                    if (param7 < param9)
+                    if (y21 < y22)
                     {
-                        if (param6 < param8)
+                        if (x21 < x22)
                         {
                             // 右下刺向
                             egy = this.GetPointDistance(ptsB, cdPnts[0]) + this.GetPointDistance(ptsD, cdPnts[1]);
@@ -326,7 +326,7 @@ namespace ImageEffects
                             // picks the corner that decides which side of the line is filled.
                             cdPnts[2] = egy < egx ? ptsD : ptsB;
                             cdPnts[4] = egy < egx ? ptsB : ptsD;
-                            cdPnts[3] = param1 == 1 ? ptsA : ptsC;
+                            cdPnts[3] = cutMode == 1 ? ptsA : ptsC;
                         }
                         else
                         {
@@ -335,19 +335,19 @@ namespace ImageEffects
                             egx = this.GetPointDistance(ptsA, cdPnts[1]) + this.GetPointDistance(ptsC, cdPnts[0]);
                             cdPnts[2] = egy < egx ? ptsC : ptsA;
                             cdPnts[4] = egy < egx ? ptsA : ptsC;
-                            cdPnts[3] = param1 == 1 ? ptsD : ptsB;
+                            cdPnts[3] = cutMode == 1 ? ptsD : ptsB;
                         }
                     }
                     else
                     {
-                        if (param6 < param8)
+                        if (x21 < x22)
                         {
                             // 右上刺向
                             egy = this.GetPointDistance(ptsA, cdPnts[0]) + this.GetPointDistance(ptsC, cdPnts[1]);
                             egx = this.GetPointDistance(ptsA, cdPnts[1]) + this.GetPointDistance(ptsC, cdPnts[0]);
                             cdPnts[2] = egy < egx ? ptsC : ptsA;
                             cdPnts[4] = egy < egx ? ptsA : ptsC;
-                            cdPnts[3] = param1 == 1 ? ptsB : ptsD;
+                            cdPnts[3] = cutMode == 1 ? ptsB : ptsD;
                         }
                         else
                         {
@@ -356,7 +356,7 @@ namespace ImageEffects
                             egx = this.GetPointDistance(ptsB, cdPnts[1]) + this.GetPointDistance(ptsD, cdPnts[0]);
                             cdPnts[2] = egy < egx ? ptsD : ptsB;
                             cdPnts[4] = egy < egx ? ptsB : ptsD;
-                            cdPnts[3] = param1 == 1 ? ptsC : ptsA;
+                            cdPnts[3] = cutMode == 1 ? ptsC : ptsA;
                         }
                     }
 
@@ -426,7 +426,7 @@ namespace ImageEffects
                 this.imageRotator.progress.iEnd = 100;
 
                 // 以模板图象作为缩放的原图
-                effect.sourceImage = pDesBit;
+                effect.sourceImage = topImage;
 
                 // 设置模板图象遮罩
                 effect.sourceMask = bmpModifed;
@@ -439,11 +439,11 @@ namespace ImageEffects
                     effect.sourceImage = effect.destinationImage;
 
                     // 修改遮罩
-                    if (param1 != 0)
+                    if (cutMode != 0)
                         effect.sourceMask = effect.destinationMask;
 
                     // 旋转位图
-                    bResult = imageRotator.Rotate(pSrcBit, cdRotAngle, false, false, 255, false, 0, 0, 0, param10, param11, param12, cdOffsetX, cdOffsetY, false);
+                    bResult = imageRotator.Rotate(bottomImage, cdRotAngle, false, false, 255, false, 0, 0, 0, red, green, blue, cdOffsetX, cdOffsetY, false);
                 }
             }
             finally
