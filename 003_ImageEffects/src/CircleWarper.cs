@@ -149,7 +149,7 @@ namespace ImageEffects
                     return bResult;
 
                 // 没有指定区域
-                if (bmpSpot == null || pixelAccessor.LockBitmapData(bmpSpot, ref cpInf, AVALUE_RED))
+                if (bmpSpot == null || pixelAccessor.LockBitmapData(bmpSpot, ref cpInf, BitmapPixelAccessor.Accept1Bpp))
                 {
                     // 新建和原图相同的对象
                     effect.destinationImage = (Image)effect.sourceImage.Clone();

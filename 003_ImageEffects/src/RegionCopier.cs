@@ -163,11 +163,11 @@ namespace ImageEffects
             try
             {
                 // 获取原图象文件的相关信息
-                if (!pixelAccessor.LockBitmapData(bmpOldBit = (Bitmap)bottomImage, ref ciInf, APIECE_BLUE))
+                if (!pixelAccessor.LockBitmapData(bmpOldBit = (Bitmap)bottomImage, ref ciInf, BitmapPixelAccessor.Accept24Bpp))
                     return bResult;
 
                 // 获取模板图象文件的相关信息
-                if (!pixelAccessor.LockBitmapData(bmpModBit = (Bitmap)topImage, ref cdInf, APIECE_BLUE))
+                if (!pixelAccessor.LockBitmapData(bmpModBit = (Bitmap)topImage, ref cdInf, BitmapPixelAccessor.Accept24Bpp))
                     return bResult;
 
                 // 起终点相同
@@ -379,8 +379,8 @@ namespace ImageEffects
 
                     // 取得临时 24 位位图和临时 1 位位图的指针
                     bool np, nn;
-                    np = pixelAccessor.LockBitmapData(bmpModInvs, ref cpInf, APIECE_BLUE);
-                    nn = pixelAccessor.LockBitmapData(bmpModifed, ref cqInf, AVALUE_RED);
+                    np = pixelAccessor.LockBitmapData(bmpModInvs, ref cpInf, BitmapPixelAccessor.Accept24Bpp);
+                    nn = pixelAccessor.LockBitmapData(bmpModifed, ref cqInf, BitmapPixelAccessor.Accept1Bpp);
 
                     // 提取模板图象遮罩和属性覆盖填充模式
                     if (np && nn)

@@ -448,7 +448,7 @@ namespace ImageEffects
 				{   // 取得源亮度信息。
 					if (effect.sourceMask != null)
 					{   // 取得源孔积信息。
-						if (!pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.sourceMask, ref maskInfo, FlagIgnoreFlipX))
+						if (!pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.sourceMask, ref maskInfo, BitmapPixelAccessor.Accept1Bpp))
 						{
 							break;
 						}
@@ -527,7 +527,7 @@ namespace ImageEffects
 							break;
 						}
 
-						if (effect.sourceMask != null && !pixelAccessor.LockBitmapData(flippedMaskBitmap, ref flippedMaskInfo, FlagIgnoreFlipX))
+						if (effect.sourceMask != null && !pixelAccessor.LockBitmapData(flippedMaskBitmap, ref flippedMaskInfo, BitmapPixelAccessor.Accept1Bpp))
 						{
 							break;
 						}
@@ -676,7 +676,7 @@ namespace ImageEffects
 							}
 
 							// 锁定透明结果图像孔积信息。
-							if (!pixelAccessor.LockBitmapData(resultMaskBitmap = (Bitmap)effect.destinationMask, ref resultMaskInfo, FlagIgnoreFlipX))
+							if (!pixelAccessor.LockBitmapData(resultMaskBitmap = (Bitmap)effect.destinationMask, ref resultMaskInfo, BitmapPixelAccessor.Accept1Bpp))
 							{
 								break;
 							}
