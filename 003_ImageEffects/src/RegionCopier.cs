@@ -375,29 +375,29 @@ namespace ImageEffects
                     try { bmpModifed = new Bitmap(cdInf.PixelWidth, cdInf.PixelHeight, System.Drawing.Imaging.PixelFormat.Format1bppIndexed); }
                     catch { effect.errorStatus = Error.LOW_MEM; return bResult; }
 
-                    int cq, cp;
+                    int y, x;
 
                     // 取得临时 24 位位图和临时 1 位位图的指针
-                    bool np, nn;
-                    np = pixelAccessor.LockBitmapData(bmpModInvs, ref cpInf, BitmapPixelAccessor.Accept24Bpp);
-                    nn = pixelAccessor.LockBitmapData(bmpModifed, ref cqInf, BitmapPixelAccessor.Accept1Bpp);
+                    bool polygonLocked, maskLocked;
+                    polygonLocked = pixelAccessor.LockBitmapData(bmpModInvs, ref cpInf, BitmapPixelAccessor.Accept24Bpp);
+                    maskLocked = pixelAccessor.LockBitmapData(bmpModifed, ref cqInf, BitmapPixelAccessor.Accept1Bpp);
 
                     // 提取模板图象遮罩和属性覆盖填充模式
-                    if (np && nn)
+                    if (polygonLocked && maskLocked)
                     {
                         // Any non-zero red becomes mask index 1, so anti-aliased edge pixels count
                         // as inside the mask.
                         cpInf.bPalRgb = cqInf.bPalRgb = false;
-                        for (cq = 0; cq < bmpModifed.Height; cq++)
+                        for (y = 0; y < bmpModifed.Height; y++)
                         {
-                            for (cp = 0; cp < bmpModifed.Width; cp++)
+                            for (x = 0; x < bmpModifed.Width; x++)
                             {
                                 // 读取覆盖模板图象遮罩指针
-                                pixelAccessor.ReadPixelIndex(cp, cq, ref cpInf);
+                                pixelAccessor.ReadPixelIndex(x, y, ref cpInf);
 
                                 // 复制提取到的模板图象遮罩指针到修改过的遮罩层
                                 cqInf.PaletteIndex = (byte)(cpInf.byRed != 0 ? 1 : 0);
-                                pixelAccessor.WritePixel(cp, cq, ref cqInf);
+                                pixelAccessor.WritePixel(x, y, ref cqInf);
                             }
                         }
                     }
@@ -407,7 +407,7 @@ namespace ImageEffects
                     pixelAccessor.UnlockBitmapData(bmpModInvs, ref cpInf);
 
                     // 没有效地取得图像指针
-                    if (!np || !nn)
+                    if (!polygonLocked || !maskLocked)
                         { effect.errorStatus = Error.NOT_SUPPORT; return bResult; }
                 }
 
