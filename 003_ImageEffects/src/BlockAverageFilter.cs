@@ -50,12 +50,12 @@ namespace ImageEffects
 			// still averages along one axis.
 			if ((blockWidth < 2 && blockHeight < 2) || blockWidth < 1 || blockHeight < 1)
 			{
-				this.effect.xm = Error.Target;
+				this.effect.errorStatus = Error.Target;
 				goto MosaicExit;
 			}
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, AllFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, AllFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
@@ -63,9 +63,9 @@ namespace ImageEffects
 					//	 Use this to clone the image
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, AllFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, AllFlags))
 						{
 							int x, y, i, j, npixels, width, height;
 
@@ -122,9 +122,9 @@ namespace ImageEffects
 								}
 
                                 //	 Cancel the effect
-								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - blockHeight - 1, 0, 100))
+								if (!this.effect.ReportProgress(y - DyWinLR.Top, DyWinLR.Height - blockHeight - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto MosaicExit;
 								}
 							}
@@ -146,10 +146,10 @@ namespace ImageEffects
 				bmDynWin.Dispose();
 			}
 
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

@@ -34,7 +34,7 @@ namespace ImageEffects {
       }
 
       /// <summary>
-      /// Returns true only on a complete pass. On failure or cancel the clone in effect.xe is
+      /// Returns true only on a complete pass. On failure or cancel the clone in effect.destinationImage is
       /// disposed and set to null.
       /// </summary>
       internal Boolean ApplyBrightness(Int32 redOffset, Int32 greenOffset, Int32 blueOffset) {
@@ -57,7 +57,7 @@ namespace ImageEffects {
          greenOffset = greenOffset > ChannelMax ? ChannelMax : greenOffset < -ChannelMax ? -ChannelMax : greenOffset;
          blueOffset = blueOffset > ChannelMax ? ChannelMax : blueOffset < -ChannelMax ? -ChannelMax : blueOffset;
 
-         source = (Bitmap)effect.xc;
+         source = (Bitmap)effect.sourceImage;
 
          // Both conditions must hold before anything is cloned; otherwise only cleanup runs.
          if (pixelAccessor.LockBitmapData(source, ref sourceInfo, LockFlagsAll) && areaSelector.CreateSelectionMask(ref mask, ref area)) {
@@ -65,8 +65,8 @@ namespace ImageEffects {
             if ((mask == null) || pixelAccessor.LockBitmapData(mask, ref maskInfo, LockFlag01)) {
                // Writes go to the clone, so source values read later in the loop are always the
                // originals.
-               effect.xe = (Image)effect.xc.Clone();
-               target = (Bitmap)effect.xe;
+               effect.destinationImage = (Image)effect.sourceImage.Clone();
+               target = (Bitmap)effect.destinationImage;
 
                if (pixelAccessor.LockBitmapData(target, ref targetInfo, LockFlagsAll)) {
                   // Indexed images store palette indices per pixel, so shifting the palette
@@ -93,8 +93,8 @@ namespace ImageEffects {
                         targetInfo.rgbPal[index].byBlu = (Byte)newBlue;
 
                         // Progress is measured over palette entries on this path.
-                        if (!effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                        if (!effect.ReportProgress(index, sourceInfo.iPalCnt - 1, 0, 100)) {
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }
@@ -135,8 +135,8 @@ namespace ImageEffects {
 
                         // Progress is reported per row; a false return cancels, and the clone is
                         // discarded below.
-                        if (!effect.xo(row - area.Top, area.Height - 1, 0, 100)) {
-                           effect.xm = Error.Cancelled;
+                        if (!effect.ReportProgress(row - area.Top, area.Height - 1, 0, 100)) {
+                           effect.errorStatus = Error.Cancelled;
                            canceled = true;
                            break;
                         }
@@ -157,9 +157,9 @@ namespace ImageEffects {
             mask.Dispose();
          }
 
-         if (!succeeded && (effect.xe != null)) {
-            effect.xe.Dispose();
-            effect.xe = null;
+         if (!succeeded && (effect.destinationImage != null)) {
+            effect.destinationImage.Dispose();
+            effect.destinationImage = null;
          }
 
          return succeeded;

@@ -18,7 +18,7 @@ namespace ImageEffects
 	class ChannelInvertEffect
 	{
 		/// <summary>
-		/// Only MaxSignedByte from this group is used, as the lock flag.
+		/// Only AcceptAllFormats from this group is used, as the lock flag.
 		/// </summary>
 		private const byte FlagOne = 0x1;
 		private const byte FlagTwo = 0x2;
@@ -29,7 +29,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 #pragma warning disable 169, 414
 		/// <summary>
@@ -65,7 +65,7 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ChannelInvertEffect(Gartavan.ImageKit.Effect item)
 		{
-			// The helpers share this effect's xc, xe and xm state.
+			// The helpers share this effect's sourceImage, destinationImage and errorStatus state.
 			effect = item;
 			pixelAccessor = new BitmapPixelAccessor(effect);
 			areaSelector = new AreaSelector(effect);
@@ -105,16 +105,16 @@ namespace ImageEffects
 			double[] cbBlue = new double[256];
 
 			/* 原画像をBITMAPに変換出来るか */
-            if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+            if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
 					if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
 						/* 処理ウインドウのバッファを作成します */
-						effect.xe = (System.Drawing.Image)effect.xc.Clone();
+						effect.destinationImage = (System.Drawing.Image)effect.sourceImage.Clone();
 
 						/* 画像をBITMAPに変換出来るか */
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -168,10 +168,10 @@ namespace ImageEffects
 									workInfo.rgbPal[index].byGre = (byte)newGreen;
 									workInfo.rgbPal[index].byBlu = (byte)newBlue;
 
-									// A false progress return cancels: xm records it and the loop
+									// A false progress return cancels: errorStatus records it and the loop
 									// stops.
-									if (effect.xo(index, sourceInfo.iPalCnt - 1, 0, 100) == false) {
-										effect.xm = Error.FILTER_CANCEL;
+									if (effect.ReportProgress(index, sourceInfo.iPalCnt - 1, 0, 100) == false) {
+										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
                                     }
@@ -238,8 +238,8 @@ namespace ImageEffects
                                     }
 
 									// Cancellation is checked once per row.
-									if (effect.xo(y - area.Top, (area.Height - 1), 0, 100) == false) {
-										effect.xm = Error.FILTER_CANCEL;
+									if (effect.ReportProgress(y - area.Top, (area.Height - 1), 0, 100) == false) {
+										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
                                     }
@@ -260,10 +260,10 @@ namespace ImageEffects
                 maskBitmap.Dispose();
             }
 
-            // On failure the clone is disposed and xe cleared, so no partial result remains.
-            if (succeeded == false && effect.xe != null) {
-                effect.xe.Dispose();
-                effect.xe = null;
+            // On failure the clone is disposed and destinationImage cleared, so no partial result remains.
+            if (succeeded == false && effect.destinationImage != null) {
+                effect.destinationImage.Dispose();
+                effect.destinationImage = null;
             }
 
   	        return succeeded;

@@ -18,7 +18,7 @@ namespace ImageEffects
 	class ColorBalanceEffect2
 	{
 		/// <summary>
-		/// The bit constants below are not read in this method; only MaxSignedByte is used, as the
+		/// The bit constants below are not read in this method; only AcceptAllFormats is used, as the
 		/// flag passed when locking the source and work bitmaps.
 		/// </summary>
 		private const byte FlagOne = 0x1;
@@ -30,7 +30,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 		/// <summary>
 		/// The RGB to YCbCr weights are kept here for reference; the per-channel tables come from
@@ -67,8 +67,8 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ColorBalanceEffect2(Gartavan.ImageKit.Effect item)
 		{
-			// All three helpers share the same effect object, so they read and write the same xc,
-			// xe and xm state.
+			// All three helpers share the same effect object, so they read and write the same sourceImage,
+			// destinationImage and errorStatus state.
 			effect = item;
 			pixelAccessor = new BitmapPixelAccessor(effect);
 			areaSelector = new AreaSelector(effect);
@@ -121,16 +121,16 @@ namespace ImageEffects
 
 
 			/* 原画像をBITMAPに変換出来るか */
-			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
 					if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
 						/* 処理ウインドウのバッファを作成します */
-						effect.xe = (System.Drawing.Image)effect.xc.Clone();
+						effect.destinationImage = (System.Drawing.Image)effect.sourceImage.Clone();
 
 						/* 画像をBITMAPに変換出来るか */
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -191,9 +191,9 @@ namespace ImageEffects
 									workInfo.rgbPal[index].byBlu = (byte)newBlue;
 
 									// Progress runs from 0 to iPalCnt - 1; a false return means
-									// the user cancelled, and xm records the reason.
-									if (effect.xo(index , sourceInfo.iPalCnt-1, 0, 100) == false) {
-										effect.xm = Error.FILTER_CANCEL;
+									// the user cancelled, and errorStatus records the reason.
+									if (effect.ReportProgress(index , sourceInfo.iPalCnt-1, 0, 100) == false) {
+										effect.errorStatus = Error.FILTER_CANCEL;
 										cancelled = true;
 										break;
                                     }
@@ -261,8 +261,8 @@ namespace ImageEffects
 
                                     // Progress and cancellation are checked once per row, so a
                                     // cancel takes effect after the current row finishes.
-                                    if (effect.xo(y - area.Top, (area.Height - 1), 0, 100) == false) {
-                                        effect.xm = Error.FILTER_CANCEL;
+                                    if (effect.ReportProgress(y - area.Top, (area.Height - 1), 0, 100) == false) {
+                                        effect.errorStatus = Error.FILTER_CANCEL;
                                         cancelled = true;
                                         break;
                                     }
@@ -285,11 +285,11 @@ namespace ImageEffects
 				maskBitmap.Dispose();
 			}
 
-			// On failure or cancel the cloned working image is discarded, so callers find xe null
+			// On failure or cancel the cloned working image is discarded, so callers find destinationImage null
 			// and never see a partial result.
-			if (succeeded == false && effect.xe != null) {
-				effect.xe.Dispose();
-				effect.xe = null;
+			if (succeeded == false && effect.destinationImage != null) {
+				effect.destinationImage.Dispose();
+				effect.destinationImage = null;
 			}
 
 			return succeeded;

@@ -52,7 +52,7 @@ namespace ImageEffects
 			bool bComplete = false;
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, HighFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, HighFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
@@ -60,15 +60,15 @@ namespace ImageEffects
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
 						//	 Clone
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, HighFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, HighFlags))
 						{
 							// A 9x9 array has exactly 81 elements, so this rejects any other shape
 							// before indexing with i and j up to 8.
 							if (matrix.Length != 81)
 							{
-								this.effect.xm = Error.Target;
+								this.effect.errorStatus = Error.Target;
 								goto AvgMatrixExit;
 							}
 
@@ -170,9 +170,9 @@ namespace ImageEffects
 								}
 
 								//	 Cancel the effect
-								if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
+								if (!this.effect.ReportProgress(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 								{
-									this.effect.xm = Error.UserBreak;
+									this.effect.errorStatus = Error.UserBreak;
 									goto AvgMatrixExit;
 								}
 							}
@@ -196,10 +196,10 @@ namespace ImageEffects
 			}
 
 			// On failure or cancel the caller is left with no result image.
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Aze=System.Drawing.Image;
-
 namespace ImageEffects
 {
 		internal class SwirlFilter
@@ -79,10 +77,10 @@ namespace ImageEffects
 						double scaleX = 1d;
 						double scaleY = 1d;
 						try {
-						if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
+						if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 						if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, FormatFlag1)) {
-						effect.xe = (Aze)effect.xc.Clone();
-						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatDirect)) {
+						effect.destinationImage = (Image)effect.sourceImage.Clone();
+						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatDirect)) {
 						halfWidth = area.Width * 1d / 2d;
 						halfHeight = area.Height * 1d / 2d;
 						centerX = (area.Left + area.Right - 1) / 2d;
@@ -178,13 +176,13 @@ namespace ImageEffects
 						}
 						}
 						// Progress and cancel are checked once per row, after both passes.
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y - area.Top, 
 								area.Height - 1, 
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						}
@@ -200,9 +198,9 @@ namespace ImageEffects
 						pixelAccessor.UnlockBitmapData(maskBitmap, ref maskInfo);
 						maskBitmap.Dispose();
 						}
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);

@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Aze=System.Drawing.Image;
-
 namespace ImageEffects
 {
 		internal class YcbcrFilter
@@ -47,8 +45,8 @@ namespace ImageEffects
 				}
 
 				internal bool ApplyTextMask(
-						Aze source, 
-						Aze mask, 
+						Image source, 
+						Image mask, 
 						string text, 
 						Font font, 
 						Rectangle textArea, 
@@ -103,10 +101,10 @@ namespace ImageEffects
 						);
 						}
 						catch {
-						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
+						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
-						Graphics.FromImage((Aze)textBitmap).DrawString(
+						Graphics.FromImage(textBitmap).DrawString(
 								text, 
 								font, 
 								new SolidBrush(Color.White), 
@@ -125,7 +123,7 @@ namespace ImageEffects
 						);
 						}
 						catch {
-						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
+						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
 						bool textLocked = pixelAccessor.LockBitmapData(
@@ -178,8 +176,8 @@ namespace ImageEffects
 								ref maskInfo, 
 								FormatFlag1
 						)) {
-						effect.xe = (Aze)source.Clone();
-						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatAll)) {
+						effect.destinationImage = (Image)source.Clone();
+						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatAll)) {
 						colorConverter.BuildYCbCrTables(
 								ref lumaRed, 
 								ref lumaGreen, 
@@ -250,13 +248,13 @@ namespace ImageEffects
 						}
 						}
 						}
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y, 
 								maskInfo.cyPixMax, 
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						}
@@ -273,17 +271,17 @@ namespace ImageEffects
 						if (textBitmap != null) textBitmap.Dispose();
 						if (maskBitmap != null) maskBitmap.Dispose();
 						}
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);
 				}
 
 				internal bool ApplyDifferenceMask(
-						Aze first, 
-						Aze second, 
+						Image first, 
+						Image second, 
 						int threshold
 				)
 				{
@@ -316,22 +314,22 @@ namespace ImageEffects
 						// Both images must have the same pixel size, because pixels are compared
 						// at the same coordinates.
 						if (firstInfo.PixelWidth != secondInfo.PixelWidth || firstInfo.PixelHeight != secondInfo.PixelHeight) {
-						effect.xm = Gartavan.ImageKit.Error.SameSize;
+						effect.errorStatus = Gartavan.ImageKit.Error.SameSize;
 						}
 						else { try {
 						// A new 1bpp bitmap starts at index 0, so only differing pixels need to be
 						// written.
-						effect.xe = new Bitmap(
+						effect.destinationImage = new Bitmap(
 								secondInfo.PixelWidth, 
 								secondInfo.PixelHeight, 
 								PixelFormat.Format1bppIndexed
 						);
 						}
 						catch {
-						effect.xm = Gartavan.ImageKit.Error.MemoryLimit;
+						effect.errorStatus = Gartavan.ImageKit.Error.MemoryLimit;
 						return false;
 						}
-						if (pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.xe, ref maskInfo, FormatFlag1)) {
+						if (pixelAccessor.LockBitmapData(maskBitmap = (Bitmap)effect.destinationImage, ref maskInfo, FormatFlag1)) {
 						maskInfo.bPalRgb = false;
 						// The mask takes the first image's resolution, so it lines up with that
 						// image when used with it.
@@ -372,13 +370,13 @@ namespace ImageEffects
 						);
 						}
 						}
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y, 
 								firstInfo.cyPixMax, 
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						}
@@ -401,9 +399,9 @@ namespace ImageEffects
 								secondBitmap, 
 								ref secondInfo
 						);
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);
