@@ -14,43 +14,43 @@ namespace Gartavan.ImageKit.Web
             get { return false; }
         }
 
-        private IkFile _cI;
+        private IkFile _ikFile;
 
+        private Int32 _width;
         private Int32 _height;
-        private Int32 _type;
         private Int32 _page;
         private Int32 _vw;
 
         private Int32 _vh;
 
         private Boolean _isFile;
-        private Boolean _useData;
+        private Boolean _backgroundPaint;
         private Boolean _imgType;
         private Boolean _liceAlert;
 
         private Byte _r;
         private Byte _g;
         private Byte _b;
-        private String _bp;
+        private String _format;
 
         private String _path;
 
         private Bitmap img;
-        private byte[] argvArray;
+        private byte[] _rawData;
 
         public void ProcessRequest(HttpContext context)
         {
             HttpRequest request = context.Request;
             HttpResponse response = context.Response;
 
-            _height = Convert.ToInt32(request[Settings.Default.HPN]);
-            _type = Convert.ToInt32(request[Settings.Default.TPN]);
+            _width = Convert.ToInt32(request[Settings.Default.HPN]);
+            _height = Convert.ToInt32(request[Settings.Default.TPN]);
 
-            //RESIM YOLU
+            //output format: jpg, png or gif
             if (request[Settings.Default.FPN] == null)
-                _bp = Settings.Default.FPND;
+                _format = Settings.Default.FPND;
             else
-                _bp = request[Settings.Default.FPN];
+                _format = request[Settings.Default.FPN];
 
             //GOSTERILECEK SAYFA
             if (request[Settings.Default.PPN] == null)
@@ -78,9 +78,9 @@ namespace Gartavan.ImageKit.Web
 
             //ARKA PLAN OLUSTURMA
             if (request[Settings.Default.BG] == null)
-                _useData = true;
+                _backgroundPaint = true;
             else
-                _useData = Convert.ToBoolean(request[Settings.Default.BG]);
+                _backgroundPaint = Convert.ToBoolean(request[Settings.Default.BG]);
 
             _liceAlert = Convert.ToBoolean(request[Settings.Default.LIC]);
 
@@ -123,55 +123,52 @@ namespace Gartavan.ImageKit.Web
             }
             #endregion
 
-            argvArray = null;
-            argvArray = (byte[])HttpContext.Current.Session[Settings.Default.SSN];
+            _rawData = (byte[])HttpContext.Current.Session[Settings.Default.SSN];
             HttpContext.Current.Session.Remove(Settings.Default.SSN);
-
-            _path = "";
 
             _path = request[Settings.Default.PPT];
 
-            String imgPath = HttpContext.Current.Request.MapPath(Settings.Default.BASEPATH);
-            _cI.CurrentPath = "";
-            if (System.IO.File.Exists(imgPath))
+            String assemblyPath = HttpContext.Current.Request.MapPath(Settings.Default.BASEPATH);
+            _ikFile.CurrentPath = "";
+            if (System.IO.File.Exists(assemblyPath))
             {
-                _cI.CurrentPath = HttpContext.Current.Request.MapPath("");
+                _ikFile.CurrentPath = HttpContext.Current.Request.MapPath("");
             }
             else
             {
-                imgPath = HttpContext.Current.Request.MapPath("") + Settings.Default.RESX;
-                if (System.IO.File.Exists(imgPath))
+                assemblyPath = HttpContext.Current.Request.MapPath("") + Settings.Default.RESX;
+                if (System.IO.File.Exists(assemblyPath))
                 {
-                    _cI.CurrentPath = HttpContext.Current.Request.MapPath("") + Settings.Default.BASEPATH;
+                    _ikFile.CurrentPath = HttpContext.Current.Request.MapPath("") + Settings.Default.BASEPATH;
                 }
             }
 
-            _cI.FileName = HttpContext.Current.Request.MapPath(_path);
-            _cI.LoadPage = _page;
-            _cI.VectorWidth = _vw;
-            _cI.VectorHeight = _vh;
-            _cI.BackgroundPaint = _useData;
-            _cI.BackgroundRed = _r;
-            _cI.BackgroundGreen = _g;
-            _cI.BackgroundBlue = _b;
+            _ikFile.FileName = HttpContext.Current.Request.MapPath(_path);
+            _ikFile.LoadPage = _page;
+            _ikFile.VectorWidth = _vw;
+            _ikFile.VectorHeight = _vh;
+            _ikFile.BackgroundPaint = _backgroundPaint;
+            _ikFile.BackgroundRed = _r;
+            _ikFile.BackgroundGreen = _g;
+            _ikFile.BackgroundBlue = _b;
 
-            _cI.WebIk = true;
+            _ikFile.WebIk = true;
 
-            if (argvArray != null)
+            if (_rawData != null)
             {
-                _cI.RawData = argvArray;
-                img = (Bitmap)_cI.LoadImageFromRawData(LoadFileType.RawData);
-                argvArray = null;
+                _ikFile.RawData = _rawData;
+                img = (Bitmap)_ikFile.LoadImageFromRawData(LoadFileType.RawData);
+                _rawData = null;
             }
             else
-                img = (Bitmap)_cI.LoadImageFromFile(LoadFileType.RawData);
+                img = (Bitmap)_ikFile.LoadImageFromFile(LoadFileType.RawData);
 
-            using (Bitmap b = new Bitmap(_height, _type))
+            using (Bitmap b = new Bitmap(_width, _height))
             {
                 using (Graphics g1 = Graphics.FromImage(b))
                 {
                     g1.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                    g1.DrawImage(img, 0, 0, _height, _type);
+                    g1.DrawImage(img, 0, 0, _width, _height);
                     img.Dispose();
                     img = null;
                     if (!_imgType)
@@ -190,7 +187,7 @@ namespace Gartavan.ImageKit.Web
                         }
                     }
                 }
-                if (_bp == Settings.Default._3)
+                if (_format == Settings.Default._3)
                 {
                     response.ContentType = Settings.Default._4;
                     using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
@@ -200,7 +197,7 @@ namespace Gartavan.ImageKit.Web
                     }
                     return;
                 }
-                if (_bp == Settings.Default.PNG)
+                if (_format == Settings.Default.PNG)
                 {
                     response.ContentType = Settings.Default._5;
                     using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
@@ -221,7 +218,7 @@ namespace Gartavan.ImageKit.Web
 
         public IkStream()
         {
-            _cI = new IkFile();
+            _ikFile = new IkFile();
         }
     }
 }
