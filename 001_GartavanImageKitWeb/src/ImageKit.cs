@@ -65,7 +65,7 @@ namespace Gartavan.ImageKit.Web
         private int _panTop;
         private int _panDivWidth;
         private int _panDivHeight;
-        private string _crtTmp;
+        private string _panClientId;
         private string _panCursor;
         private bool _ScrollBars = true;
         private Bitmap _img;
@@ -74,8 +74,8 @@ namespace Gartavan.ImageKit.Web
         private int _panHeight;
         private int _panImgWidth;
         private int _panImgHeight;
-        private double _panImgRate1;
-        private double _panImgRate;
+        private double _panImgRateY;
+        private double _panImgRateX;
         private int _imageWidth;
         private int _imageHeight;
         private int _drawWidth;
@@ -83,7 +83,7 @@ namespace Gartavan.ImageKit.Web
         private DisplayMode _displayMode;
         private bool _xpsBrowser;
         private string _structTmp = "";
-        private int _startOnpage = 0;
+        private int _loadPage = 0;
         private byte[] _RawData;
         private bool _rawLoaded;
 
@@ -570,11 +570,11 @@ namespace Gartavan.ImageKit.Web
         {
             get
             {
-                return _startOnpage;
+                return _loadPage;
             }
             set
             {
-                _startOnpage = value;
+                _loadPage = value;
             }
         }
 
@@ -1312,8 +1312,8 @@ namespace Gartavan.ImageKit.Web
                 // pan panel. Example: a 150 px wide thumbnail of a 600 px wide drawing gives 0.25.
                 // If _drawWidth or _drawHeight is still zero, floating division yields Infinity or
                 // NaN rather than throwing.
-                _panImgRate = (double)_panImgWidth / (double)_drawWidth;
-                _panImgRate1 = (double)_panImgHeight / (double)_drawHeight;
+                _panImgRateX = (double)_panImgWidth / (double)_drawWidth;
+                _panImgRateY = (double)_panImgHeight / (double)_drawHeight;
                 // This centres the thumbnail inside the pan panel with integer division. Example:
                 // panel 200 and thumbnail 150 give a left margin of 25. A thumbnail wider than the
                 // panel gives a negative margin.
@@ -1323,7 +1323,7 @@ namespace Gartavan.ImageKit.Web
                 _panDivHeight = Link.PanDivHeight;
                 // The pan panel's client id is stored so that the prerender script can address its
                 // element on the page.
-                _crtTmp = Link.ClientID;
+                _panClientId = Link.ClientID;
                 // Each cursor value maps to its CSS cursor name. A value not listed here leaves
                 // _panCursor as it was before this call.
                 switch (Link.Cursor)
@@ -1462,18 +1462,18 @@ namespace Gartavan.ImageKit.Web
                     // scale rates and the cursor name. The order of the pieces must stay as it is,
                     // because each number is placed right after the text that introduces it.
                     strFunc = StringTable.TextAt2086Len326() + this.ClientID + StringTable.TextAt188Len92() +
-                          _crtTmp + StringTable.TextAt2968Len82() + _panLeft + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.TextAt1088Len54() + _panTop + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.TextAt2912Len56() + 0 + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.TextAt2454Len50() + 0 + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.TextAt1242Len198() + this.ClientID + StringTable.TextAt1994Len92() + _crtTmp +
-                          StringTable.TextAt188Len92() + _crtTmp + StringTable.TextAt756Len164() + _panCursor +
-                          StringTable.PanScriptOffsetX() + ((_panDivWidth / 2 + _panLeft) * -1) + StringTable.PanScriptRate() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.PanScriptOffsetY() + ((_panDivHeight / 2 + _panTop) * -1) + StringTable.PanScriptRate() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.PanScriptResetLeft() + _panLeft + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.PanScriptResetTop() + _panTop + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.PanScriptZeroLeft() + 0 + StringTable.TextAt1656Len40() + _panImgRate.ToString(CultureInfo.InvariantCulture) +
-                          StringTable.PanScriptZeroTop() + 0 + StringTable.TextAt66Len38() + _panImgRate1.ToString(CultureInfo.InvariantCulture) +
+                          _panClientId + StringTable.TextAt2968Len82() + _panLeft + StringTable.TextAt1656Len40() + _panImgRateX.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt1088Len54() + _panTop + StringTable.TextAt66Len38() + _panImgRateY.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt2912Len56() + 0 + StringTable.TextAt1656Len40() + _panImgRateX.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt2454Len50() + 0 + StringTable.TextAt66Len38() + _panImgRateY.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.TextAt1242Len198() + this.ClientID + StringTable.TextAt1994Len92() + _panClientId +
+                          StringTable.TextAt188Len92() + _panClientId + StringTable.TextAt756Len164() + _panCursor +
+                          StringTable.PanScriptOffsetX() + ((_panDivWidth / 2 + _panLeft) * -1) + StringTable.PanScriptRate() + _panImgRateX.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptOffsetY() + ((_panDivHeight / 2 + _panTop) * -1) + StringTable.PanScriptRate() + _panImgRateY.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptResetLeft() + _panLeft + StringTable.TextAt1656Len40() + _panImgRateX.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptResetTop() + _panTop + StringTable.TextAt66Len38() + _panImgRateY.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptZeroLeft() + 0 + StringTable.TextAt1656Len40() + _panImgRateX.ToString(CultureInfo.InvariantCulture) +
+                          StringTable.PanScriptZeroTop() + 0 + StringTable.TextAt66Len38() + _panImgRateY.ToString(CultureInfo.InvariantCulture) +
                           StringTable.PanScriptEnd();
                 }
             }
