@@ -533,7 +533,7 @@ namespace Gartavan.ImageKit.Web
             {
                 // Out-of-range values are clamped to the range 0 to 2 instead of being rejected.
                 if ((int)value < 0) value = 0;
-                if ((int)value > 2) value = (JpegSubsamplingKind)2;
+                if (value > JpegSubsamplingKind.YCbCr444) value = JpegSubsamplingKind.YCbCr444;
                 _jpegSubsampling = value;
                 return;
             }
@@ -677,7 +677,7 @@ namespace Gartavan.ImageKit.Web
         {
             get
             {
-                return (TiffColorSpaceKind)this._TiffColorSpace;
+                return this._TiffColorSpace;
             }
             set
             {
@@ -1112,7 +1112,7 @@ namespace Gartavan.ImageKit.Web
                
                 // An exception from the save is swallowed and false is returned without updating
                 // ErrorStatus.
-                bool res = (bool)_ikFile.SaveImageToFile(SaveFormat, _img);
+                bool res = _ikFile.SaveImageToFile(SaveFormat, _img);
                 
                 if (!res) _error = _ikFile.ErrorStatus;
                 return res;
@@ -1199,7 +1199,7 @@ namespace Gartavan.ImageKit.Web
                 _ikFile.JPEG2000CodeBlockWidth = _JPEG2000CodeBlockWidth;
                 _ikFile.JPEG2000CodeBlockHeight = _JPEG2000CodeBlockHeight;
                
-                bool res = (bool)_ikFile.SaveImageToRawData(SaveFormat, SaveImg);
+                bool res = _ikFile.SaveImageToRawData(SaveFormat, SaveImg);
 
                 // RawData is taken from IkFile even when the save fails, so it may change on a
                 // failed save.
