@@ -27,7 +27,7 @@ namespace Gartavan.ImageKit.Web
             loadPage = LoadPage;
             vectorWidth = VectorWidth;
             vectorHeight = VectorHeight;
-            showOption = ShowFullView;
+            showFullView = ShowFullView;
             backgroundPaint = BackgroundPaint;
             backgroundRed = BackgroundRed;
             backgroundGreen = BackgroundGreen;

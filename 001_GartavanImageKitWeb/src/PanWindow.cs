@@ -22,7 +22,7 @@ namespace Gartavan.ImageKit.Web
         private bool enableViewer = true;
         private Color viewerBorderColor = Color.Black;
         private int dispWidth, dispHeight, loadPage;
-        private bool showOption = true, backgroundPaint = true;
+        private bool showFullView = true, backgroundPaint = true;
         private byte backgroundRed = 255, backgroundGreen = 255, backgroundBlue = 255;
         private int panDivHeight, panDivWidth, panImageHeight, panImageWidth, panHeight, panWidth, layoutValue1, layoutValue2, layoutValue3, layoutValue4, layoutValue5;
         private int layoutValue6;
