@@ -12,11 +12,11 @@ namespace App.Controls
 		/// </summary>
 		public void InstantiateIn(Control container)
 		{
-			container.Controls.Add(PageLink(iPrevImageNo, "&lt;"));
+			container.Controls.Add(PageLink(prevPage, "&lt;"));
 			for(int i=1;i<=noOfPages;i++)
 			{
 				container.Controls.Add(new LiteralControl(" "));
-				if(i==intImageNo)
+				if(i==currentPage)
 				{
 					Label current	= new Label();
 					current.Text	= i.ToString();
@@ -28,7 +28,7 @@ namespace App.Controls
 				}
 			}
 			container.Controls.Add(new LiteralControl(" "));
-			container.Controls.Add(PageLink(iNextImageNo, "&gt;"));
+			container.Controls.Add(PageLink(nextPage, "&gt;"));
 		}
 
 		private static LinkButton PageLink(int page, string text)

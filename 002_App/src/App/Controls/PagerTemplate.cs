@@ -10,36 +10,36 @@ namespace App.Controls
 	{
 		#region Property Declarations
 		int noOfPages;
-		int intImageNo;
-		int iNextImageNo;
-		int iPrevImageNo;		
+		int currentPage;
+		int nextPage;
+		int prevPage;		
 		string lang;				
 		#endregion
 		#region Constructor
 		/// <summary>
-		/// This constructor sets the number of pages, the current image number
-		/// and the language, and computes the previous and next image numbers.
+		/// This constructor sets the number of pages, the current page
+		/// and the language, and computes the previous and next pages.
 		/// </summary>
-		public PagerTemplate(int NoOfPages, int intImageNo, string lang)
+		public PagerTemplate(int NoOfPages, int currentPage, string lang)
 		{
 			this.noOfPages			= NoOfPages;
-			this.intImageNo			= intImageNo;
-			this.iNextImageNo		= intImageNo;
-			this.iPrevImageNo		= intImageNo;
+			this.currentPage		= currentPage;
+			this.nextPage			= currentPage;
+			this.prevPage			= currentPage;
 			this.lang				= lang;
 			
-			// Previous is clamped to 1; for image 1 it stays 1.
-			iPrevImageNo--;
-			if(iPrevImageNo<1)
+			// Previous is clamped to 1; for page 1 it stays 1.
+			prevPage--;
+			if(prevPage<1)
 			{
-				iPrevImageNo=1;
+				prevPage=1;
 			}
-			// Next is clamped to the page count: with 5 pages and image 5 it stays 5. A page count
+			// Next is clamped to the page count: with 5 pages and page 5 it stays 5. A page count
 			// below 1 lets next drop under 1.
-			iNextImageNo++;
-			if(iNextImageNo>this.noOfPages)
+			nextPage++;
+			if(nextPage>this.noOfPages)
 			{
-				iNextImageNo=this.noOfPages;
+				nextPage=this.noOfPages;
 			}
 		}
 		#endregion
