@@ -18,12 +18,12 @@ namespace App.Controls
 		private string theoriginalpath;
 		private string theimagepath;
 		private string thethumbpath;
-		private string theFilenames;
-		private string theImageLink;
+		private string theFileNameTextFile;
+		private string theHyperLinkFile;
 		private string thesetText;
 		private bool enableHyperLink;
 		private ButtonMode mode;
-		private int wat;
+		private int imageWidth;
 		private DataList TheDataList=null;
 		private TargetMode theTargetMode;
 
@@ -38,12 +38,12 @@ namespace App.Controls
 			this.thethumbpath		= ThumbnailImageDirectory;
 			this.mode				= ShowFileName;
 			this.enableHyperLink	= EnableHyperLink;
-			this.wat				= Imagewidth;
+			this.imageWidth				= Imagewidth;
 			this.TheDataList		= (DataList)TheObject;
 			this.thesetText			= FileNameSetText;
-			this.theImageLink		= HyperLinkFile;
+			this.theHyperLinkFile		= HyperLinkFile;
 			theTargetMode			= HyperlinkTarget;
-			this.theFilenames		= ShowFileNameText;
+			this.theFileNameTextFile		= ShowFileNameText;
 		}
 		#endregion
 
@@ -76,7 +76,7 @@ namespace App.Controls
 				TheDataListItemPanel.HorizontalAlign = HorizontalAlign.Center;
 				// The caption panel is as wide as the image width passed in, so captions line up
 				// under their thumbnails.
-				TheDataListItemPanel.Width = Unit.Pixel(this.wat);
+				TheDataListItemPanel.Width = Unit.Pixel(this.imageWidth);
 				datalistitem.Controls.Add(TheDataListItemPanel);
 			}
 		}
@@ -107,7 +107,7 @@ namespace App.Controls
 					ParseImageName(tTheDataListItem, ref tOriginalImageName, ref tLargeImageName, ref tMetaDataName);
 					if(TheDataList.Enabled)
 					{
-						string lstrFilePath = theoriginalpath+StringTable.LookupStringBi()+theImageLink;
+						string lstrFilePath = theoriginalpath+StringTable.LookupStringBi()+theHyperLinkFile;
 						if(File.Exists(lstrFilePath))
 						{
 							XmlTextReader tXmlTextRdr = new XmlTextReader(lstrFilePath);
@@ -169,7 +169,7 @@ namespace App.Controls
 		{
 			Panel tDataListItemPanel				= (Panel)sender; 
 			DataListItem tTheDataListItem			= (DataListItem)tDataListItemPanel.NamingContainer;
-			HyperButton evnargs						= new HyperButton();
+			HyperButton captionButton						= new HyperButton();
 			string tOriginalImageName				= "";
 			string tLargeImageName					= "";
 			string tMetaDataName					= "";
@@ -178,11 +178,11 @@ namespace App.Controls
 			{
 				ParseImageName(tTheDataListItem, ref tOriginalImageName, ref tLargeImageName, ref tMetaDataName);
 				
-				evnargs.Text_Event					= tOriginalImageName;
-				string lstrFilePath = theoriginalpath+StringTable.LookupStringBi()+theFilenames;
+				captionButton.Text_Event					= tOriginalImageName;
+				string lstrFilePath = theoriginalpath+StringTable.LookupStringBi()+theFileNameTextFile;
 				if(File.Exists(lstrFilePath))
 				{
-					evnargs.Text_Show				= "";
+					captionButton.Text_Show				= "";
 					XmlTextReader tXmlTextRdr = new XmlTextReader(lstrFilePath);
 					tXmlTextRdr.XmlResolver			= null;
 					tXmlTextRdr.WhitespaceHandling	= WhitespaceHandling.None;
@@ -192,7 +192,7 @@ namespace App.Controls
 						{
 							if(tXmlTextRdr.LocalName.Equals(tLargeImageName))
 							{
-								evnargs.Text_Show	= tXmlTextRdr.ReadString();
+								captionButton.Text_Show	= tXmlTextRdr.ReadString();
 								break;
 							}
 						}
@@ -201,21 +201,21 @@ namespace App.Controls
 					
 					// Caption order: XML text, then the fixed text if it is not empty, then the
 					// parsed file name.
-					if(evnargs.Text_Show=="")
+					if(captionButton.Text_Show=="")
 					{
-						evnargs.Text_Show			= tLargeImageName;
+						captionButton.Text_Show			= tLargeImageName;
 						if(thesetText.Length>0)
 						{
-							evnargs.Text_Show		= thesetText;
+							captionButton.Text_Show		= thesetText;
 						}
 					}
 				}
 				else
 				{
-					evnargs.Text_Show				= tLargeImageName;
+					captionButton.Text_Show				= tLargeImageName;
 					if(thesetText.Length>0)
 					{
-						evnargs.Text_Show			= thesetText;
+						captionButton.Text_Show			= thesetText;
 					}
 				}
 			}
@@ -224,12 +224,12 @@ namespace App.Controls
 				return;
 			}
 			
-			evnargs.ClickTarget = (Thumbnail)TheDataList;
+			captionButton.ClickTarget = (Thumbnail)TheDataList;
 			// A metadata suffix that is not numeric, for example "photo-abc.jpg", leaves the item
 			// without a caption.
 			try
 			{
-				evnargs.Number						= Convert.ToInt32(tMetaDataName); 
+				captionButton.Number						= Convert.ToInt32(tMetaDataName); 
 			}
 			catch
 			{
@@ -238,13 +238,13 @@ namespace App.Controls
 			//If TheDataList.Enabled equal false then only Label object should be displayed
 			if(TheDataList.Enabled)
 			{
-				evnargs.Mode						= mode;
+				captionButton.Mode						= mode;
 			}
 			else
 			{
-				evnargs.Mode						= ButtonMode.Label;
+				captionButton.Mode						= ButtonMode.Label;
 			}
-			tDataListItemPanel.Controls.Add(evnargs);
+			tDataListItemPanel.Controls.Add(captionButton);
 		}
 		#endregion
 
