@@ -28,12 +28,12 @@ namespace App.Controls
         {
             get
             {
-                object obj2 = this.ViewState[StringTable.ModeKey()];
-                if (obj2 == null)
+                object stored = this.ViewState[StringTable.ModeKey()];
+                if (stored == null)
                 {
                     return Gartavan.ImageKit.Web.ButtonMode.Hyperlink;
                 }
-                return (Gartavan.ImageKit.Web.ButtonMode) obj2;
+                return (Gartavan.ImageKit.Web.ButtonMode) stored;
             }
             set
             {
@@ -48,12 +48,12 @@ namespace App.Controls
         {
             get
             {
-                object obj2 = this.ViewState[StringTable.TextEventKey()];
-                if (obj2 == null)
+                object stored = this.ViewState[StringTable.TextEventKey()];
+                if (stored == null)
                 {
                     return string.Empty;
                 }
-                return (string) obj2;
+                return (string) stored;
             }
             set
             {
@@ -68,12 +68,12 @@ namespace App.Controls
         {
             get
             {
-                object obj2 = this.ViewState[StringTable.TextShowKey()];
-                if (obj2 == null)
+                object stored = this.ViewState[StringTable.TextShowKey()];
+                if (stored == null)
                 {
                     return string.Empty;
                 }
-                return (string) obj2;
+                return (string) stored;
             }
             set
             {
@@ -88,14 +88,14 @@ namespace App.Controls
         {
             get
             {
-                object obj2 = this.ViewState[StringTable.NumberKey()];
-                if (obj2 == null)
+                object stored = this.ViewState[StringTable.NumberKey()];
+                if (stored == null)
                 {
                     return 0;
                 }
                 // Parsing the value's text accepts both a stored int and a numeric string.
                 // Anything non-numeric throws FormatException here.
-                return Convert.ToInt32(obj2.ToString());
+                return Convert.ToInt32(stored.ToString());
             }
             set
             {
