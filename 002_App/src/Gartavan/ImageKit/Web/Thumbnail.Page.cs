@@ -30,7 +30,7 @@ namespace Gartavan.ImageKit.Web
 				int image_number = GetImageNumber(local_image_path, ImageFileExtension.Split(';'));
 				if (!Directory.Exists(local_thumbnail_path)
 					|| !System.IO.File.Exists(local_image_path + StringTable.LookupStringBi() + ConfigFile)
-					|| isSetElementValue(local_image_path, image_number, ImageHeight, ImageWidth, RowNumber, ColumnNumber, EnableMultiPageImage))
+					|| isConfigChanged(local_image_path, image_number, ImageHeight, ImageWidth, RowNumber, ColumnNumber, EnableMultiPageImage))
 				{
 					if (!CreateThumbImage()) return false;
 				}

@@ -613,7 +613,7 @@ namespace Gartavan.ImageKit.Web
 		/// Makes the thumbnail cache again: one JPEG per image file, or one per page with a "-page"
 		/// suffix when EnableMultiPageImage is set and the file has several pages. A file that cannot
 		/// be read gets no thumbnail. Then the settings are recorded in the gallery's config file,
-		/// which isSetElementValue compares on the next show.
+		/// which isConfigChanged compares on the next show.
 		/// </summary>
 		private bool CreateThumbImage()
 		{
@@ -673,7 +673,7 @@ namespace Gartavan.ImageKit.Web
 		/// Convert.ToInt32 of an empty string throws FormatException, so that case lands in the
 		/// catch as well.
 		/// </summary>
-		private bool isSetElementValue(string local_image_path, int imageNumber, int height, int width, int row, int column, bool enableMultiPageImage)
+		private bool isConfigChanged(string local_image_path, int imageNumber, int height, int width, int row, int column, bool enableMultiPageImage)
 		{
 			XmlTextReader xml_reader = null;
 
