@@ -54,7 +54,6 @@ namespace SAConfig
                 // shown once and the window closes.
                 for (int i = 0; i < processes.Length; i++)
                 {
-                    Process Process = processes[i];
                     ScanApp.Common.Message.ErrMessage(Properties.ResourceMessages.SACONFIG_ERR_SCANAPP_RUNNING);
                     // Close here does not stop the method; SAconfigDisplay below still runs on the
                     // closing window.
@@ -122,7 +121,7 @@ namespace SAConfig
 
             foreach (string Command_Line in Environment.GetCommandLineArgs())
             {
-                GetCommandLine[i] = Command_Line.Trim().ToString();
+                GetCommandLine[i] = Command_Line.Trim();
                 i++;
             }
 

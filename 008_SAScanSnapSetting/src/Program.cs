@@ -208,7 +208,7 @@ namespace SAScanSnapSetting
             {
                 // Trimming makes " /UnInstall " match, but the mode comparison in Main is still
                 // case-sensitive.
-                hashArg[index] = tmp.Trim().ToString();
+                hashArg[index] = tmp.Trim();
                 index++;
             }
             // After the loop index equals the count, so this makes it the last valid position;

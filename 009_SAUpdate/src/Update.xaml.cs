@@ -377,7 +377,7 @@ namespace SAUpdate
             // 引数を取得します。            
             foreach (string arg in Environment.GetCommandLineArgs())
             {
-                ht[count] = arg.Trim().ToString();                          //引数内容をHashtableに格納
+                ht[count] = arg.Trim();                          //引数内容をHashtableに格納
 
                 count++;                                                    //件数カウント
             }

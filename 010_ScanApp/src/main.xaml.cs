@@ -1153,7 +1153,7 @@ namespace ScanApp
             int argNum = 0;
             foreach (string str in Environment.GetCommandLineArgs())
             {
-                cmds[argNum] = str.Trim().ToString();
+                cmds[argNum] = str.Trim();
                 argNum++;
             }
             // Index 0 is the exe path, so only the first real argument is returned. Any further
