@@ -155,13 +155,13 @@ namespace ScanApp
                                 if (myImagekit.Scan.Value == 0)
                                 {   // 1面
                                     myScanner2.CardSeqLatest = ImageCopy_SingleSurface();
-                                    ScannerSurface = 1;
+                                    ScannerSurface = ConstData.ScannerSurface.SINGLE_SURFACE;
                                     result = true;
                                 }
                                 else
                                 {   // 両面
                                     myScanner2.CardSeqLatest = ImageCopy_DoubleSurface();
-                                    ScannerSurface = 0;
+                                    ScannerSurface = ConstData.ScannerSurface.DOUBLE_SURFACE;
                                     result = true;
                                 }
                             }

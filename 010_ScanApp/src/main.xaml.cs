@@ -768,7 +768,7 @@ namespace ScanApp
                 myScanner.CardSeqLatest = ImageCopy_SingleSurface(folderBrowserDialog1.SelectedPath);
 
                 // シーケンス・ファイル名をもとに、表面のみのカードとカード情報を特定する
-                mySAScanSnapExtensionIni.ScanningSide = 1;  // Front only.
+                mySAScanSnapExtensionIni.ScanningSide = ConstData.ScannerSurface.SINGLE_SURFACE;  // Front only.
 
                 if (CardsDataDisplay() == true)
                 {
@@ -2046,10 +2046,10 @@ namespace ScanApp
             // SendMsgResult is judged instead.
             switch (mySAScanSnapExtensionIni.ScanningSide)
             {
-                case 0:     // Scan both sides,
+                case ConstData.ScannerSurface.DOUBLE_SURFACE:     // Scan both sides,
                     SendMsgResult = ScanSnapStartScanBothSide();            // SCANSNAP_MANAGERに対して、読み取りを開始させる。
                     break;
-                case 1:     // Scan one side
+                case ConstData.ScannerSurface.SINGLE_SURFACE:     // Scan one side
                     SendMsgResult = ScanSnapStartScanOneSide();
                     break;
             }
@@ -2114,11 +2114,11 @@ namespace ScanApp
             // 直近のスキャンによって取得されたカードファイルのパスを全てを読みだして、カードリストに追加する
             FilePath myFilePath = new FilePath();
             string cardsPath = "";
-            if (mySAScanSnapExtensionIni.ScanningSide == 1)
+            if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.SINGLE_SURFACE)
             {	// 表面のみの場合
                 cardsPath = myFilePath.Scan_Cards_Folder;
             }
-            else if (mySAScanSnapExtensionIni.ScanningSide == 0)
+            else if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE)
             {	// 表面・裏面の場合
                 cardsPath = myFilePath.Scan_Cards_Omote_Folder;
             }
@@ -2184,12 +2184,12 @@ namespace ScanApp
                         }
                         else
                         {   // 上限枚数を超えた分はカードリストに追加しない
-                            if (mySAScanSnapExtensionIni.ScanningSide == 1)
+                            if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.SINGLE_SURFACE)
                             {	// 表面のみの場合
                                 ImageUtils.DeleteImageFile(filename);
                                 //ファイル削除
                             }
-                            else if (mySAScanSnapExtensionIni.ScanningSide == 0)
+                            else if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE)
                             {	// 表面・裏面の場合
                                 ImageUtils.DeleteImageFile(filename);
                                 //ファイル削除
@@ -2248,11 +2248,11 @@ namespace ScanApp
             // 残りの名刺を戻す
             FilePath myFilePath = new FilePath();
             string cardsPath = "";
-            if (mySAScanSnapExtensionIni.ScanningSide == 1)
+            if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.SINGLE_SURFACE)
             {	// 表面のみの場合
                 cardsPath = myFilePath.Scan_Cards_Folder;
             }
-            else if (mySAScanSnapExtensionIni.ScanningSide == 0)
+            else if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE)
             {	// 表面・裏面の場合
                 cardsPath = myFilePath.Scan_Cards_Omote_Folder;
             }
@@ -2328,7 +2328,7 @@ namespace ScanApp
             lblProgressMessage.Content = ResourceMessages.LABEL_PROGRESS_SCANIMAGE_CHECK;
             Forms.Application.DoEvents();
 
-            if (mySAScanSnapExtensionIni.ScanningSide == 1)
+            if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.SINGLE_SURFACE)
             {	// 表面のみの場合
                 int listCardCount = wrapCardsList.Children.Count;
 
@@ -2344,7 +2344,7 @@ namespace ScanApp
                     return false;
                 }
             }
-            else if (mySAScanSnapExtensionIni.ScanningSide == 0)
+            else if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE)
             {	// 表面・裏面の場合
                 int listCardCount = wrapCardsList.Children.Count;
 
@@ -2400,7 +2400,7 @@ namespace ScanApp
                     }
                 }
 
-                if (mySAScanSnapExtensionIni.ScanningSide == 0)
+                if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE)
                 { // 表・裏両面のスキャン
                     // 表・裏それぞれのフォルダで、合計10%をプログレスバーに付与するようにする。
                     pgbSendImage.Value += (10.0 / folderFilesCount);
@@ -2574,7 +2574,7 @@ namespace ScanApp
                     string omoteFilename = "";
 
                     // 表・裏の両面読み取りのケースのみ
-                    if (mySAScanSnapExtensionIni.ScanningSide == 0)
+                    if (mySAScanSnapExtensionIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE)
                     {
                         string fname = Path.GetFileName(dcard.CardsOmoteFilePath);
                         FilePath myFilePath = new FilePath();

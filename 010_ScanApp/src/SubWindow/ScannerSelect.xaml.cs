@@ -72,11 +72,11 @@ namespace ScanApp.SubWindow
                 _ = lbxScannerList.Items.Add(Properties.ResourceMsgScanner.SCANNER_PFU_SCANNER_NAME);
                 // Only 0 (double-sided) and 1 (single-sided) are recognised. Any other value
                 // leaves the XAML default, which is double-sided.
-                if (myScanSnapExtIni.ScanningSide == 0) {
+                if (myScanSnapExtIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE) {
                     rbnDoubleSurface.IsChecked = true;
                     rbnSingleSurface.IsChecked = false;
                 }
-                else if (myScanSnapExtIni.ScanningSide == 1) {
+                else if (myScanSnapExtIni.ScanningSide == ConstData.ScannerSurface.SINGLE_SURFACE) {
                     rbnDoubleSurface.IsChecked = false;
                     rbnSingleSurface.IsChecked = true;
                 }
@@ -175,11 +175,11 @@ namespace ScanApp.SubWindow
             if (SelectedScanner.Equals(Properties.ResourceMsgScanner.SCANNER_PFU_SCANNER_NAME)) {
                 stpScansurface.Visibility = Visibility.Visible;
                 // スキャン面の値をiniファイルから復元
-                if (myScanSnapExtIni.ScanningSide == 0) {
+                if (myScanSnapExtIni.ScanningSide == ConstData.ScannerSurface.DOUBLE_SURFACE) {
                     rbnDoubleSurface.IsChecked = true;
                     rbnSingleSurface.IsChecked = false;
                 }
-                else if (myScanSnapExtIni.ScanningSide == 1) {
+                else if (myScanSnapExtIni.ScanningSide == ConstData.ScannerSurface.SINGLE_SURFACE) {
                     rbnDoubleSurface.IsChecked = false;
                     rbnSingleSurface.IsChecked = true;
                 }
@@ -240,11 +240,11 @@ namespace ScanApp.SubWindow
                     int scanningSidePreference = 0;
                     // 両面スキャン
                     if (rbnDoubleSurface.IsChecked.Value == true) {
-                        scanningSidePreference = 0;
+                        scanningSidePreference = ConstData.ScannerSurface.DOUBLE_SURFACE;
                     }
                     //片面スキャン
                     else if (rbnSingleSurface.IsChecked.Value == true) {
-                        scanningSidePreference = 1; // 片面
+                        scanningSidePreference = ConstData.ScannerSurface.SINGLE_SURFACE; // 片面
                     }
                     // The ini file is written, and the user told, only when the side actually
                     // changes. For example, going from stored 0 to single-sided writes 1.
