@@ -1,3 +1,4 @@
+using ScanApp.Common;
 using System;
 using System.Collections;
 using System.Diagnostics;
@@ -175,7 +176,7 @@ namespace SAConfig
             txtServiceID.Text = myServiceId;
 
             // A flag value of 1 turns a field on; any other value hides its row.
-            if (myUseCompanyId == 1)
+            if (myUseCompanyId == ConstData.IniFileConst.ON)
             {
                 //企業ID利用あり
                 stpCompanyID.Visibility = Visibility.Visible;
@@ -187,7 +188,7 @@ namespace SAConfig
                 stpCompanyID.Visibility = Visibility.Hidden;
             }
 
-            if (myUseCertCode == 1)
+            if (myUseCertCode == ConstData.IniFileConst.ON)
             {
                 //認証コード利用あり
                 stpAuthCode.Visibility = Visibility.Visible;
@@ -209,7 +210,7 @@ namespace SAConfig
                 stpAuthCode.Visibility = Visibility.Hidden;
             }
 
-            if (myUseConnectUrl == 1)
+            if (myUseConnectUrl == ConstData.IniFileConst.ON)
             {
                 //接続URL利用あり
                 stpConnectUrl.Visibility = Visibility.Visible;
@@ -223,7 +224,7 @@ namespace SAConfig
 
             // The register button is hidden only when all three flags are exactly 0; it is never
             // made visible again here.
-            if (myUseCompanyId == 0 && myUseCertCode == 0 && myUseConnectUrl == 0)
+            if (myUseCompanyId == ConstData.IniFileConst.OFF && myUseCertCode == ConstData.IniFileConst.OFF && myUseConnectUrl == ConstData.IniFileConst.OFF)
             {
                 btnRegist.Visibility = Visibility.Hidden;
             }

@@ -106,14 +106,14 @@ namespace ScanApp
                 Message.DebugMode = 1;
             }
 
-            if (myServiceIni.LogDebugMode == 1)
+            if (myServiceIni.LogDebugMode == ConstData.IniFileConst.ON)
             {
                 Message.DebugMode = 1;
             }
 
             Message.WriteDebugLog("■接続先情報取得開始");
             // 接続先URL取得処理の実施
-            if (myServiceIni.UseConnectUrl == 1)
+            if (myServiceIni.UseConnectUrl == ConstData.IniFileConst.ON)
             {
                 MessageWindow pi = new MessageWindow();
                 pi.Title = ResourceMessages.titleMainRunning;
@@ -155,7 +155,7 @@ namespace ScanApp
 
             // Client authentication runs only when per-user login is off and the provider is not
             // the one named.
-            if (myServiceIni.LoginUser == 0 && myServiceIni.ServiceProvider != "DORBENIX")
+            if (myServiceIni.LoginUser == (int)ConstData.AuthType.COMPANY && myServiceIni.ServiceProvider != "DORBENIX")
             {	//ログイン認証を使用しない設定とする。かつ　INNOV様以外
                 //企業認証処理の実施
                 Message.WriteDebugLog("■企業認証開始");
@@ -208,7 +208,7 @@ namespace ScanApp
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            if (myServiceIni.LoginUser == 1)
+            if (myServiceIni.LoginUser == (int)ConstData.AuthType.USER)
             {
                 if (myScanAppUserIni.AutoLogin == 0)
                 {
@@ -1785,7 +1785,7 @@ namespace ScanApp
 
             setWindowTitle();
 
-            if (myServiceIni.AutoLoginClearUser == 0)
+            if (myServiceIni.AutoLoginClearUser == ConstData.IniFileConst.OFF)
             {   // オートログイン時にログインした人を送信者として扱う場合
                 userName = myUser.SenderUserName;
                 if (myUser.SenderDivisionName.Length > 0)

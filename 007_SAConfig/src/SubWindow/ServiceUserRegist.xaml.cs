@@ -1,3 +1,4 @@
+using ScanApp.Common;
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -46,7 +47,7 @@ namespace SAConfig.SubWindow
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Each row is shown only when its flag is 1, matching the main window.
-            if (myServiceIni.UseCompanyId == 1)
+            if (myServiceIni.UseCompanyId == ConstData.IniFileConst.ON)
             {
                 //企業ID利用あり
                 stpCompanyID.Visibility = Visibility.Visible;
@@ -59,7 +60,7 @@ namespace SAConfig.SubWindow
                 txtCompanyID.Text = myCompanyId;
             }
 
-            if (myServiceIni.UseCertCode == 1)
+            if (myServiceIni.UseCertCode == ConstData.IniFileConst.ON)
             {
                 //認証コード利用あり
                 stpAuthCode.Visibility = Visibility.Visible;
@@ -74,7 +75,7 @@ namespace SAConfig.SubWindow
                 psbAuthCode.Password = myAuthCode;
             }
 
-            if (myServiceIni.UseConnectUrl == 1)
+            if (myServiceIni.UseConnectUrl == ConstData.IniFileConst.ON)
             {
                 //接続URL利用あり
                 stpConnectUrl.Visibility = Visibility.Visible;
@@ -89,15 +90,15 @@ namespace SAConfig.SubWindow
 
             // Focus goes to the first visible field in display order. When no flag is 1, nothing
             // gets focus.
-            if (myServiceIni.UseCompanyId == 1)
+            if (myServiceIni.UseCompanyId == ConstData.IniFileConst.ON)
             {
                 txtCompanyID.Focus();
             }
-            else if (myServiceIni.UseCertCode == 1)
+            else if (myServiceIni.UseCertCode == ConstData.IniFileConst.ON)
             {
                 psbAuthCode.Focus();
             }
-            else if (myServiceIni.UseConnectUrl == 1)
+            else if (myServiceIni.UseConnectUrl == ConstData.IniFileConst.ON)
             {
                 txtConnectUrl.Focus();
             }
@@ -124,19 +125,19 @@ namespace SAConfig.SubWindow
         /// </summary>
         private void SaveCompanyData()
         {
-            if (myServiceIni.UseCompanyId == 1 && txtCompanyID.Text.Trim().Length == 0)
+            if (myServiceIni.UseCompanyId == ConstData.IniFileConst.ON && txtCompanyID.Text.Trim().Length == 0)
             {
                 ScanApp.Common.Message.ErrMessage(String.Format(Properties.ResourceMessages.SACONFIG_ERR_COMPANYID_REQUIRED, Environment.NewLine));
                 return;
             }
 
-            if (myServiceIni.UseCertCode == 1 && psbAuthCode.Password.Trim().Length == 0)
+            if (myServiceIni.UseCertCode == ConstData.IniFileConst.ON && psbAuthCode.Password.Trim().Length == 0)
             {
                 ScanApp.Common.Message.ErrMessage(String.Format(Properties.ResourceMessages.SACONFIG_ERR_AUTHCODE_REQUIRED, Environment.NewLine));
                 return;
             }
 
-            if (myServiceIni.UseConnectUrl == 1 && txtConnectUrl.Text.Trim().Length == 0)
+            if (myServiceIni.UseConnectUrl == ConstData.IniFileConst.ON && txtConnectUrl.Text.Trim().Length == 0)
             {
                 ScanApp.Common.Message.ErrMessage(String.Format(Properties.ResourceMessages.SACONFIG_ERR_CONNECTURL_REQUIRED, Environment.NewLine));
                 return;
