@@ -11,13 +11,13 @@ namespace Gartavan.ImageKit.Win
     /// </summary>
     public partial class CEdit
     {
-        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTest; CEdit.FanAndBrush names them CheckSelectedObject, SaveUndoState, UpdateSelectedObject)
+        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTest, CEdit.FanAndBrush)
 
         /// <summary>
         /// True when editing is on and an object is selected. No editing active is not an error, so
         /// the status is left as success.
         /// </summary>
-        private bool D()
+        private bool CheckSelectedObject()
         {
             tp.ou = Error.Success;
             return wp && xp > 0 && xp <= tx.Count;
@@ -27,7 +27,7 @@ namespace Gartavan.ImageKit.Win
         /// Saves the undo state, then loads the selected object's angle and points into the working
         /// fields the setters change.
         /// </summary>
-        private void I()
+        private void SaveUndoState()
         {
             q();
             SetEditKind();
@@ -36,14 +36,10 @@ namespace Gartavan.ImageKit.Win
         /// <summary>
         /// Commits the changed selected object and redraws it.
         /// </summary>
-        private void j()
+        private void UpdateSelectedObject()
         {
             EditObjectChanged();
         }
-
-        private bool CheckSelectedObject() { return D(); }
-        private void SaveUndoState() { I(); }
-        private void UpdateSelectedObject() { j(); }
 
         #endregion
 

@@ -21,7 +21,7 @@ namespace Gartavan.ImageKit.Win {
 		/// </summary>
 		private bool SetDrawPoints(Point[] drawPoints)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -33,7 +33,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			RectangleF bounds = new RectangleF();
 			float offsetX = 0;
@@ -152,7 +152,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// The redraw runs only after all coordinates are final, so a half-shifted shape is
 			// never painted.
-			j();
+			UpdateSelectedObject();
 			return true;
 		}
 		#endregion
@@ -160,13 +160,13 @@ namespace Gartavan.ImageKit.Win {
 		/// <summary>
 		/// This setter and the ones after it follow one pattern. They return false quietly when no
 		/// edit is active. They set tp.ou and return false when the selected kind does not support
-		/// the property. Otherwise I() runs before the change, and j() runs only when the value
+		/// the property. Otherwise SaveUndoState() runs before the change, and UpdateSelectedObject() runs only when the value
 		/// actually differs.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectDoubleLine(
 			bool setDouble)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -176,12 +176,12 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			// Setting the same value again returns true but does not redraw.
 			if (selectedObject.DoubleLine != setDouble) {
 				selectedObject.DoubleLine = setDouble;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -189,7 +189,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetDashStyle(DashStyle dashStyle)
 		private bool SetDashStyle(System.Drawing.Drawing2D.DashStyle dashStyle)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -199,11 +199,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.DashStyle != dashStyle) {
 				selectedObject.DashStyle = dashStyle;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -211,7 +211,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetDashPattern(float[] pattern)
 		private bool SetDashPattern(float[] pattern)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -221,13 +221,13 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			// This compares array references, not their contents. Passing the same array after
 			// changing it in place skips the redraw.
 			if (selectedObject.DashPattern != pattern) {
 				selectedObject.DashPattern = pattern;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -235,7 +235,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetStartLineCap(LineCap lineCap)
 		private bool SetStartLineCap(System.Drawing.Drawing2D.LineCap lineCap)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -245,11 +245,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.StartLineCap != lineCap) {
 				selectedObject.StartLineCap = lineCap;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -257,7 +257,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetEndLineCap(LineCap lineCap)
 		private bool SetEndLineCap(System.Drawing.Drawing2D.LineCap lineCap)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -267,11 +267,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.EndLineCap != lineCap) {
 				selectedObject.EndLineCap = lineCap;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -279,7 +279,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetLineJoin(LineJoin lineJoin)
 		private bool SetLineJoin(System.Drawing.Drawing2D.LineJoin lineJoin)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -289,11 +289,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.LineJoin != lineJoin) {
 				selectedObject.LineJoin = lineJoin;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -301,7 +301,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetStartArrowCap(bool startArrowCap)
 		private bool SetStartArrowCap(bool startArrowCap)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -310,19 +310,19 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			// Unlike most setters, the arrow on/off flags always redraw, even when the value does
 			// not change.
 			selectedObject.StartArrowCap = startArrowCap;
-			j();
+			UpdateSelectedObject();
 			return true;
 		}
 		#endregion
 		#region private bool SetStartArrowCapFilled(bool startArrowCapFilled)
 		private bool SetStartArrowCapFilled(bool startArrowCapFilled)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -331,11 +331,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.StartArrowCapFilled != startArrowCapFilled) {
 				selectedObject.StartArrowCapFilled = startArrowCapFilled;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -343,7 +343,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetStartArrowCapSize(int startArrowCapSize)
 		private bool SetStartArrowCapSize(int startArrowCapSize)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -352,11 +352,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.StartArrowCapSize != startArrowCapSize) {
 				selectedObject.StartArrowCapSize = startArrowCapSize;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -364,7 +364,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetEndArrowCap(bool endArrowCap)
 		private bool SetEndArrowCap(bool endArrowCap)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -373,17 +373,17 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			selectedObject.EndArrowCap = endArrowCap;
-			j();
+			UpdateSelectedObject();
 			return true;
 		}
 		#endregion
 		#region private bool SetEndArrowCapFilled(bool endArrowCapFilled)
 		private bool SetEndArrowCapFilled(bool endArrowCapFilled)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -392,11 +392,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.EndArrowCapFilled != endArrowCapFilled) {
 				selectedObject.EndArrowCapFilled = endArrowCapFilled;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -404,7 +404,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetEndArrowCapSize(int endArrowCapSize)
 		private bool SetEndArrowCapSize(int endArrowCapSize)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -413,11 +413,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.EndArrowCapSize != endArrowCapSize) {
 				selectedObject.EndArrowCapSize = endArrowCapSize;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -425,7 +425,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetClosePenLine(bool closePenLine)
 		private bool SetClosePenLine(bool closePenLine)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -434,11 +434,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.ClosePenLine != closePenLine) {
 				selectedObject.ClosePenLine = closePenLine;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -446,7 +446,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetRoundRectangleRadius(int radius)
 		private bool SetRoundRectangleRadius(int radius)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -455,11 +455,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.RoundRectangleRadius != radius) {
 				selectedObject.RoundRectangleRadius = radius;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -498,7 +498,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetFontBold(bool fontBold)
 		private bool SetFontBold(bool fontBold)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -507,11 +507,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.FontBold != fontBold) {
 				selectedObject.FontBold = fontBold;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -519,7 +519,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetFontItalic(bool fontItalic)
 		private bool SetFontItalic(bool fontItalic)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -528,11 +528,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.FontItalic != fontItalic) {
 				selectedObject.FontItalic = fontItalic;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -540,7 +540,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetFontName(string fontName)
 		private bool SetFontName(string fontName)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -549,11 +549,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.FontName != fontName) {
 				selectedObject.FontName = fontName;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -561,7 +561,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetFontSize(float fontSize)
 		private bool SetFontSize(float fontSize)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -570,11 +570,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.FontSize != fontSize) {
 				selectedObject.FontSize = fontSize;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -582,7 +582,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetFontStrikeout(bool fontStrikeout)
 		private bool SetFontStrikeout(bool fontStrikeout)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -591,11 +591,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.FontStrikeout != fontStrikeout) {
 				selectedObject.FontStrikeout = fontStrikeout;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -603,7 +603,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetFontUnderline(bool fontUnderline)
 		private bool SetFontUnderline(bool fontUnderline)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -612,11 +612,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.FontUnderline != fontUnderline) {
 				selectedObject.FontUnderline = fontUnderline;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -625,7 +625,7 @@ namespace Gartavan.ImageKit.Win {
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectText(
 			string setText)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -634,16 +634,16 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			// When afs is set, an unchanged text still redraws so that pending typed changes get
 			// rendered.
 			if (selectedObject.Text != setText) {
 				selectedObject.Text = setText;
-				j();
+				UpdateSelectedObject();
 			}
 			else if (afs) {
-				j();
+				UpdateSelectedObject();
 			}
 
 			return true;
@@ -653,7 +653,7 @@ namespace Gartavan.ImageKit.Win {
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectWordWrap(
 			bool setWwrap)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -662,11 +662,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.WordWrap != setWwrap) {
 				selectedObject.WordWrap = setWwrap;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -675,7 +675,7 @@ namespace Gartavan.ImageKit.Win {
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectBorder(
 			bool setBorder)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -684,11 +684,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.Border != setBorder) {
 				selectedObject.Border = setBorder;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -696,7 +696,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetBorderColor(Color borderColor)
 		private bool SetBorderColor(Color borderColor)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -705,11 +705,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.BorderColor != borderColor) {
 				selectedObject.BorderColor = borderColor;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -717,7 +717,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetBorderColorOpacity(int borderColorOpacity)
 		private bool SetBorderColorOpacity(int borderColorOpacity)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -726,11 +726,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.BorderColorOpacity != borderColorOpacity) {
 				selectedObject.BorderColorOpacity = borderColorOpacity;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -739,7 +739,7 @@ namespace Gartavan.ImageKit.Win {
 		// For Stamp
 		private bool SetBorderShape(Shape borderShape)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -748,11 +748,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.BorderShape != borderShape) {
 				selectedObject.BorderShape = borderShape;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -760,7 +760,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetTextAlign(Align alignment)
 		private bool SetTextAlign(Align alignment)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -769,11 +769,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.TextAlign != alignment) {
 				selectedObject.TextAlign = alignment;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -781,7 +781,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetVerticalText(bool vertical)
 		private bool SetVerticalText(bool vertical)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -790,11 +790,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.VerticalText != vertical) {
 				selectedObject.VerticalText = vertical;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -802,7 +802,7 @@ namespace Gartavan.ImageKit.Win {
 		#region private bool SetRightToLeft(bool setRightToLeft)
 		private bool SetRightToLeft(bool setRightToLeft)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -811,11 +811,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.RightToLeft != setRightToLeft) {
 				selectedObject.RightToLeft = setRightToLeft;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -824,7 +824,7 @@ namespace Gartavan.ImageKit.Win {
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectImage(
 			string setImageFile)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -834,7 +834,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			// The file name is always assigned and va is raised, even when the name is the same.
 			// This forces the image to reload on the next redraw.
@@ -842,7 +842,7 @@ namespace Gartavan.ImageKit.Win {
 
 			va = true;
 
-			j();
+			UpdateSelectedObject();
 
 			return true;
 		}
@@ -851,7 +851,7 @@ namespace Gartavan.ImageKit.Win {
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectAspectRatio(
 			bool setARatio)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -860,11 +860,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.AspectRatio != setARatio) {
 				selectedObject.AspectRatio = setARatio;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -873,7 +873,7 @@ namespace Gartavan.ImageKit.Win {
 		[EditorBrowsable(EditorBrowsableState.Never)] public bool SetSelectedObjectRefinePasteImage(
 			bool setRefine)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
@@ -882,11 +882,11 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			if (selectedObject.RefinePasteImage != setRefine) {
 				selectedObject.RefinePasteImage = setRefine;
-				j();
+				UpdateSelectedObject();
 			}
 			return true;
 		}
@@ -897,14 +897,14 @@ namespace Gartavan.ImageKit.Win {
 		/// </summary>
 		private bool SetNotes(string notes)
 		{
-			if (!D()) { // If no editing is active, no settings required (Not an error)
+			if (!CheckSelectedObject()) { // If no editing is active, no settings required (Not an error)
 				return false;
 			}
 
-			I();
+			SaveUndoState();
 
 			selectedObject.Notes = notes;
-			j();
+			UpdateSelectedObject();
 			return true;
 		}
 		#endregion

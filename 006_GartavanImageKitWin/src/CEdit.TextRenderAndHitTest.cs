@@ -11,20 +11,20 @@ namespace Gartavan.ImageKit.Win
 
         private bool ags(LinearGradientMode mode)
         {
-            if (!this.D()) return false;
-            this.I();
+            if (!this.CheckSelectedObject()) return false;
+            this.SaveUndoState();
 
             if (this.selectedObject.TextLinearGradientMode != mode)
             {
                 this.selectedObject.TextLinearGradientMode = mode;
-                this.j();
+                this.UpdateSelectedObject();
             }
             return true;
         }
 
         private bool B(int shadow)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
             if (this.selectedObject.Kind != KindOfEdit.Text && this.selectedObject.Kind != KindOfEdit.Stamp)
             {
@@ -32,7 +32,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.TextShadowBlur != shadow)
             {
@@ -46,7 +46,7 @@ namespace Gartavan.ImageKit.Win
                 }
 
                 this.selectedObject.TextShadowBlur = shadow;
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
@@ -806,7 +806,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private bool c(int tension)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
             if (!brm(this.selectedObject.Kind))
             {
@@ -814,7 +814,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.DoubleLineWidth1 != tension)
             {
@@ -830,14 +830,14 @@ namespace Gartavan.ImageKit.Win
                 {
                     this.selectedObject.DoubleLineWidth1 = tension;
                 }
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
 
         private bool C(int width)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
             if (!brm(this.selectedObject.Kind))
             {
@@ -845,7 +845,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.DoubleLineWidth2 != width)
             {
@@ -861,7 +861,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     this.selectedObject.DoubleLineWidth2 = width;
                 }
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
@@ -909,19 +909,19 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private bool d(int tension)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
             if (this.selectedObject.Kind != KindOfEdit.Polyline)
             {
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.CurveTension != tension)
             {
                 this.selectedObject.CurveTension = tension;
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
