@@ -768,12 +768,12 @@ namespace Gartavan.ImageKit.Win
 
             tx.Add(editObject);
 
-            // K() and n() run only when wb exists, and they run after the object has been added to
+            // ResetEditState() and EndTextEdit() run only when wb exists, and they run after the object has been added to
             // tx.
             if (wb != null)
             {
-                K();
-                n();
+                ResetEditState();
+                EndTextEdit();
             }
 
             AddObjectImages(editObject.Kind, editObject.ImageFileName, editObject.DrawPoints);
@@ -947,14 +947,14 @@ namespace Gartavan.ImageKit.Win
 
                 if (kind == KindOfEdit.Line || kind == KindOfEdit.Polyline || kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen)
                 {
-                    agr(graphics, drawOnly);
+                    DrawTrackingPoints(graphics, drawOnly);
 
                     if (drawOnly == false && xq == false)
                     {
-                        agq(graphics, false);
+                        DrawPolyline(graphics, false);
 
                         if (xs && selectedObject.Kind != KindOfEdit.Line)
-                            agr(graphics, xp - 1);
+                            DrawPointHandles(graphics, xp - 1);
                     }
 
                     return;
@@ -963,7 +963,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     agr(graphics, selectedObject.Kind, drawOnly);
 
-                    agq(graphics, drawOnly);
+                    DrawPolyline(graphics, drawOnly);
 
                     return;
                 }
@@ -974,7 +974,7 @@ namespace Gartavan.ImageKit.Win
 
                 if (kind == KindOfEdit.Line || kind == KindOfEdit.Polyline || kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen)
                 {
-                    agr(graphics, true);
+                    DrawTrackingPoints(graphics, true);
                     return;
                 }
                 else if (kind == KindOfEdit.Rectangle || kind == KindOfEdit.RoundRectangle || kind == KindOfEdit.Ellipse || kind == KindOfEdit.Image || kind == KindOfEdit.Text || kind == KindOfEdit.Stamp)
@@ -1033,7 +1033,7 @@ namespace Gartavan.ImageKit.Win
                 ve = 0f;
                 vf = 0;
                 agd = 0;
-                J();
+                ClearEditObject();
             }
         }
 
@@ -1063,12 +1063,12 @@ namespace Gartavan.ImageKit.Win
                     case KindOfEdit.Text:
                     case KindOfEdit.Image:
                     case KindOfEdit.RoundRectangle:
-                        if (agr(index, x, y, kind) == true)
+                        if (IsInRectangle(index, x, y, kind) == true)
                             hit = true;
 
                         break;
                     case KindOfEdit.Ellipse:
-                        if (agt(index, x, y) == true)
+                        if (HitTestRotatedEllipse(index, x, y) == true)
                             hit = true;
 
                         break;
@@ -1077,12 +1077,12 @@ namespace Gartavan.ImageKit.Win
                     case KindOfEdit.Stamp:
                         if (tx[index].BorderShape == Shape.Ellipse)
                         {
-                            if (agt(index, x, y) == true)
+                            if (HitTestRotatedEllipse(index, x, y) == true)
                                 hit = true;
                         }
                         else
                         {
-                            if (agr(index, x, y, kind) == true)
+                            if (IsInRectangle(index, x, y, kind) == true)
                                 hit = true;
                         }
                         break;
@@ -1104,11 +1104,11 @@ namespace Gartavan.ImageKit.Win
 
                     if (drawOnly == false && xq == false && graphics != null)
                     {
-                        agr(graphics, kind, left, right, top, bottom);
+                        DrawSelectionFrame(graphics, kind, left, right, top, bottom);
 
-                        if (ags(selectedObject.Kind) && xs)
+                        if (IsMultiPointKind(selectedObject.Kind) && xs)
                         {
-                            agr(graphics, index);
+                            DrawPointHandles(graphics, index);
                         }
                     }
                 }

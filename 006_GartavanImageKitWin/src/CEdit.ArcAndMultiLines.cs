@@ -264,13 +264,13 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						// The stored object indices are copied to an array for agr.
+						// The stored object indices are copied to an array for SelectMultiObjects.
 						int[] indices = new int[this.adg[num - 1].Count];
 						for (int i = 0; i < this.adg[num - 1].Count; i++)
 						{
 							indices[i] = this.adg[num - 1][i];
 						}
-						if (this.agr(indices))
+						if (this.SelectMultiObjects(indices))
 						{
 							this.adj = num;
 							result = true;
@@ -304,7 +304,7 @@ namespace Gartavan.ImageKit.Win
 			// indices stored in adg, and 0 means nothing was hit.
 			for (int i = this.tx.Count - 1; i >= 0; i--)
 			{
-				if (this.agr(i, (float)x, (float)y, KindOfEdit.Polyline))
+				if (this.IsInRectangle(i, (float)x, (float)y, KindOfEdit.Polyline))
 				{
 					hitIndex = i + 1;
 					break;
@@ -676,7 +676,7 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		/// <summary>
-		/// Turns the previewed multi-lines into real objects. Each agr(null, kind) call takes the
+		/// Turns the previewed multi-lines into real objects. Each AddLineObject(null, kind) call takes the
 		/// points now in ty, which is why ty is cleared and refilled before every call. The new
 		/// 1-based object indices are stored as one group in adg.
 		/// </summary>
@@ -684,7 +684,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			this.q();
 			// Indices are 1-based and are predicted from the current tx count. This assumes each
-			// agr call adds exactly one object.
+			// AddLineObject call adds exactly one object.
 			int nextIndex = this.tx.Count + 1;
 			List<int> group = new List<int>();
 			if (this.ty != null && this.ty.Count != 0)
@@ -737,7 +737,7 @@ namespace Gartavan.ImageKit.Win
 							{
 								corners.Add(this.ty[i]);
 							}
-							this.agr((Point[])null, KindOfEdit.Polygon);
+							this.AddLineObject((Point[])null, KindOfEdit.Polygon);
 							group.Add(nextIndex);
 							nextIndex++;
 							for (int i = 1; i <= this.acv; i++)
@@ -746,7 +746,7 @@ namespace Gartavan.ImageKit.Win
 								this.ty.TrimExcess();
 								this.ty.Add(new Point(Convert.ToInt32((float)corners[0].X + stepX * (float)i), Convert.ToInt32((float)corners[0].Y - stepY * (float)i)));
 								this.ty.Add(new Point(Convert.ToInt32((float)corners[1].X + stepX * (float)i), Convert.ToInt32((float)corners[1].Y - stepY * (float)i)));
-								this.agr((Point[])null, KindOfEdit.Line);
+								this.AddLineObject((Point[])null, KindOfEdit.Line);
 								group.Add(nextIndex);
 								nextIndex++;
 							}
@@ -761,7 +761,7 @@ namespace Gartavan.ImageKit.Win
 							{
 								corners.Add(this.ty[i]);
 							}
-							this.agr((Point[])null, KindOfEdit.Polygon);
+							this.AddLineObject((Point[])null, KindOfEdit.Polygon);
 							group.Add(nextIndex);
 							nextIndex++;
 							double stepX = (double)(corners[2].X - corners[1].X) * 1.0 / (double)this.acv;
@@ -780,7 +780,7 @@ namespace Gartavan.ImageKit.Win
 								endY[i - 1] = Convert.ToInt32((double)corners[1].Y + stepY * (double)i);
 								this.ty.Add(new Point(startX[i - 1], startY[i - 1]));
 								this.ty.Add(new Point(endX[i - 1], endY[i - 1]));
-								this.agr((Point[])null, KindOfEdit.Line);
+								this.AddLineObject((Point[])null, KindOfEdit.Line);
 								group.Add(nextIndex);
 								nextIndex++;
 							}
@@ -803,7 +803,7 @@ namespace Gartavan.ImageKit.Win
 								bottomY[i - 1] = Convert.ToInt32((double)corners[3].Y + columnStepY * (double)i);
 								this.ty.Add(new Point(topX[i - 1], topY[i - 1]));
 								this.ty.Add(new Point(bottomX[i - 1], bottomY[i - 1]));
-								this.agr((Point[])null, KindOfEdit.Line);
+								this.AddLineObject((Point[])null, KindOfEdit.Line);
 								group.Add(nextIndex);
 								nextIndex++;
 							}
@@ -845,7 +845,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							// With no columns, the baseline itself becomes the first line of the
 							// group.
-							this.agr((Point[])null, KindOfEdit.Line);
+							this.AddLineObject((Point[])null, KindOfEdit.Line);
 							group.Add(nextIndex);
 							nextIndex++;
 							for (int i = 1; i <= this.acv; i++)
@@ -854,7 +854,7 @@ namespace Gartavan.ImageKit.Win
 								this.ty.TrimExcess();
 								this.ty.Add(new Point(Convert.ToInt32((float)basePoints[0].X + stepX * (float)i), Convert.ToInt32((float)basePoints[0].Y - stepY * (float)i)));
 								this.ty.Add(new Point(Convert.ToInt32((float)basePoints[1].X + stepX * (float)i), Convert.ToInt32((float)basePoints[1].Y - stepY * (float)i)));
-								this.agr((Point[])null, KindOfEdit.Line);
+								this.AddLineObject((Point[])null, KindOfEdit.Line);
 								group.Add(nextIndex);
 								nextIndex++;
 							}
@@ -869,7 +869,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							basePoints.Add(new Point(this.uc, this.ue));
 							basePoints.Add(new Point(this.uc - dx, this.ue - dy));
-							this.agr((Point[])null, KindOfEdit.Line);
+							this.AddLineObject((Point[])null, KindOfEdit.Line);
 							group.Add(nextIndex);
 							nextIndex++;
 							double stepX = (double)(basePoints[2].X - basePoints[1].X) * 1.0 / (double)this.acv;
@@ -888,7 +888,7 @@ namespace Gartavan.ImageKit.Win
 								endY[i - 1] = Convert.ToInt32((double)basePoints[1].Y + stepY * (double)i);
 								this.ty.Add(new Point(startX[i - 1], startY[i - 1]));
 								this.ty.Add(new Point(endX[i - 1], endY[i - 1]));
-								this.agr((Point[])null, KindOfEdit.Line);
+								this.AddLineObject((Point[])null, KindOfEdit.Line);
 								group.Add(nextIndex);
 								nextIndex++;
 							}

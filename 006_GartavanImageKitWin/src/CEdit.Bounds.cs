@@ -1114,7 +1114,7 @@ namespace Gartavan.ImageKit.Win
                         // 360. For example, 350 + 20 gives 10. The result keeps the sign of the
                         // sum.
                         this.acl[k] = (float)((double)(obj.Angle + this.acm) % 360.0);
-                        this.agr(k, ordered, -this.acl[k]);
+                        this.RotateBounds(k, ordered, -this.acl[k]);
                     }
                 }
                 // The pending angle is cleared after it is applied, so a second call does not

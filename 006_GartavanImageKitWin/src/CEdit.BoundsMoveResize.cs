@@ -26,9 +26,9 @@ namespace Gartavan.ImageKit.Win
 			//图元绘制函数会给出一定的图元区域的修正措施，编辑函数需特别处理
 			float halfPixel = 0.0f;
 			// With an odd pen width the stroke sits half a pixel off the integer coordinates, so
-			// the corners are shifted by 0.5 first. Shapes for which brm(kind) is true are not
+			// the corners are shifted by 0.5 first. Shapes for which IsLineKind(kind) is true are not
 			// shifted.
-			if ((penWidth % 2) != 0 && brm(kind) == false)
+			if ((penWidth % 2) != 0 && IsLineKind(kind) == false)
 				halfPixel = 0.5f;
 			float padX = 1.0f;
 			float padY = 1.0f;
@@ -198,7 +198,7 @@ namespace Gartavan.ImageKit.Win
 			right = left + halfWidth * 2;
 			bottom = top + halfHeight * 2;
 			//图元Pin柱定位
-			if (brm(kind) == true)
+			if (IsLineKind(kind) == true)
 			{
 				padX = (float)(penWidth / 2.0);
 				padY = (float)(penWidth / 2.0);
@@ -351,7 +351,7 @@ namespace Gartavan.ImageKit.Win
 					vg = vg % 360;
 				}
 				
-				if (brm(selectedObject.Kind) == false) {
+				if (IsLineKind(selectedObject.Kind) == false) {
 					//直接使用图元坐标系中的坐标值，可不经单位转化
 					backScreenRect = new Rectangle(selectedObject.DrawPoints[0].X,selectedObject.DrawPoints[0].Y,selectedObject.DrawPoints[1].X-selectedObject.DrawPoints[0].X,selectedObject.DrawPoints[1].Y - selectedObject.DrawPoints[0].Y);
 					 
@@ -406,7 +406,7 @@ namespace Gartavan.ImageKit.Win
 					case 52: 
 					case 53:
 					case 54:
-						e(x, y);
+						RotateSelected(x, y);
 						return;
 					
 				}
@@ -485,7 +485,7 @@ namespace Gartavan.ImageKit.Win
 			};
 			//多边形和折线需更改图元的每个角点以达到更改区域的目的
 			//存储最初图元的每个角点对于定界矩形的右下角的差值
-			if (brm(selectedObject.Kind))
+			if (IsLineKind(selectedObject.Kind))
 			{
 				int dx = 0;
 				int dy = 0;
@@ -517,7 +517,7 @@ namespace Gartavan.ImageKit.Win
                 case KindOfEdit.Polyline:
                 case KindOfEdit.Polygon:
                 case KindOfEdit.Pen:
-                    c(x, y);
+                    ResizeShape(x, y);
                     break;
                 default:
                     B(x, y);
@@ -526,11 +526,11 @@ namespace Gartavan.ImageKit.Win
                 case KindOfEdit.Stamp:
                     if (selectedObject.WordWrap==false && xr==false)
                     {
-                        d(x, y);
+                        MdModifyEditObj(x, y);
                     }
                     else
                     {
-                        C(x, y);
+                        ResizeAnnotation(x, y);
                     };
                     return;
                 case KindOfEdit.Image:

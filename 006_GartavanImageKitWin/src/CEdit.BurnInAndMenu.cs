@@ -25,13 +25,13 @@ namespace Gartavan.ImageKit.Win
                     int maxX = 0;
                     int minY = 0;
                     int maxY = 0;
-                    // For kinds accepted by brm the frame is the bounding box of all points, grown
+                    // For kinds accepted by IsLineKind the frame is the bounding box of all points, grown
                     // by half the pen width on every side so the stroke is inside it. Example:
                     // points spanning x 10..50 with PenWidth 4 give Left 8 and Width 44.
-                    if (brm(editObject.Kind))
+                    if (IsLineKind(editObject.Kind))
                     {
                         float halfPen = (float) (editObject.PenWidth / 2.0);
-                        this.agr(this.tz[index], ref minX, ref maxX, ref minY, ref maxY);
+                        this.GetBounds(this.tz[index], ref minX, ref maxX, ref minY, ref maxY);
                         this.m_CursorBounds = new RectangleF((float) (((float) minX) - halfPen), (float) (((float) minY) - halfPen), (float) ((((float) maxX) - ((float) minX)) + (halfPen * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPen * 2f)));
                     }
                     else
@@ -48,7 +48,7 @@ namespace Gartavan.ImageKit.Win
                             maxX = 0;
                             minY = 0;
                             maxY = 0;
-                            this.agr(this.acp[index], ref minX, ref maxX, ref minY, ref maxY);
+                            this.GetBounds(this.acp[index], ref minX, ref maxX, ref minY, ref maxY);
                             this.m_CursorBounds = new RectangleF((float) (((float) minX) - halfPenWidth), (float) (((float) minY) - halfPenWidth), (float) ((((float) maxX) - ((float) minX)) + (halfPenWidth * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPenWidth * 2f)));
                         }
                     }
@@ -100,12 +100,12 @@ namespace Gartavan.ImageKit.Win
                             // Drawing uses the stored per-object size in acg, not the scaled size
                             // written to selectedObject above.
                             editObject.FontSize = this.acg[this.ur[index]];
-                            this.agt(graphics, editObject, this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles, this.ur[index]);
+                            this.DrawTextObject(graphics, editObject, this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles, this.ur[index]);
                         }
                     }
                     else if (((editObject.Kind == KindOfEdit.Image) && (this.ux != 0x63)) && (this.ux != 10))
                     {
-                        this.agr(graphics, editObject, this.ur[index], this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles);
+                        this.DrawImageObject(graphics, editObject, this.ur[index], this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles);
                     }
                     if (!skipHandles)
                     {
@@ -194,9 +194,9 @@ namespace Gartavan.ImageKit.Win
                         {
                             for (int m = 0; m < this.tx[i].DrawPoints.Length; m++)
                             {
-                                if (this.brm(this.tx[i].Kind))
+                                if (this.IsLineKind(this.tx[i].Kind))
                                 {
-                                    this.agz(i);
+                                    this.GetObjectBounds(i);
                                 }
                                 this.agr(this.tx[i].DrawPoints[0].X, this.tx[i].DrawPoints[1].X, this.tx[i].DrawPoints[0].Y, this.tx[i].DrawPoints[1].Y, this.tx[i].PenWidth, this.tx[i].Angle, this.tx[i].Kind, false);
                                 this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Left), Convert.ToInt32(this.m_CursorBounds.Top)));
@@ -221,7 +221,7 @@ namespace Gartavan.ImageKit.Win
                     int maxX = 0;
                     int minY = 0;
                     int maxY = 0;
-                    this.agr(this.ty, ref minX, ref maxX, ref minY, ref maxY);
+                    this.GetBounds(this.ty, ref minX, ref maxX, ref minY, ref maxY);
                     this.ty.Clear();
                     this.ty.TrimExcess();
                     this.ug = minX - margin;
@@ -430,8 +430,8 @@ namespace Gartavan.ImageKit.Win
                 {
                     hasSelection = true;
                 }
-                // Paste (item 4) is enabled whenever d() returns true, in every mode.
-                if (this.d())
+                // Paste (item 4) is enabled whenever ClipboardHasFiles() returns true, in every mode.
+                if (this.ClipboardHasFiles())
                 {
                     this.wf.Items[4].Enabled = true;
                 }
@@ -826,8 +826,8 @@ namespace Gartavan.ImageKit.Win
             }
             Rectangle bounds = this.tp.ln;
             // Clamping is skipped when no bound applies to the current mode, or when a handle
-            // moves an object that is neither a picture nor a kind accepted by brm.
-            if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.brm(this.selectedObject.Kind))))
+            // moves an object that is neither a picture nor a kind accepted by IsLineKind.
+            if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.IsLineKind(this.selectedObject.Kind))))
             {
                 adjustedX = x;
                 adjustedY = y;
@@ -1363,7 +1363,7 @@ namespace Gartavan.ImageKit.Win
             int maxY = 0;
             int offsetX = 0;
             int offsetY = 0;
-            this.agr(points, ref minX, ref maxX, ref minY, ref maxY);
+            this.GetBounds(points, ref minX, ref maxX, ref minY, ref maxY);
             if (this.yo || this.yp)
             {
                 if (minX < 0)
@@ -1392,7 +1392,7 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
             }
-            this.agr(points, kind);
+            this.AddLineObject(points, kind);
             // wq is set to kind only for the add and is restored afterwards.
             this.wq = previousKind;
             if (!this.adm)
@@ -1444,7 +1444,7 @@ namespace Gartavan.ImageKit.Win
             // Objects with zero width or height are not created.
             if ((this.ub != this.uc) && (this.ud != this.ue))
             {
-                this.agr(kind);
+                this.AddShapeObject(kind);
             }
         }
 

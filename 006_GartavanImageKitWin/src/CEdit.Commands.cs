@@ -84,17 +84,17 @@ namespace Gartavan.ImageKit.Win
             else wf.Items[0].Text = aa.ag.bjl();
             tp.mg = true;
 
-            L();
-            m();
+            ClearSelection();
+            ClearDrawPoints();
             q();
-            L();
-            m();
+            ClearSelection();
+            ClearDrawPoints();
             
             
             // The file is read a second time here; the result decides the return value and whether
             // the change event is raised.
             bool bRead = tr.ajm (wg, true, false);
-            agr(tr.aji, yo || yt);
+            GetBounds(tr.aji, yo || yt);
             #region SHIFT
             // The paste offset is the distance from the requested position to the current left and
             // top bounds.
@@ -142,7 +142,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 tx.Add(tr.aji[i]);
 
-                ags(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                AddObjectImages(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
                 // Every pasted object is added to the selection by its 0-based index.
                 ur.Add(tx.Count - 1);
                 if (adf)
@@ -200,7 +200,7 @@ namespace Gartavan.ImageKit.Win
             if (!tp.b()) { tp.__n4b227777d4dd1fc61c6f884f(); return false; }
             tp.ou = Error.Success;
 
-            if (wb != null) { n(); }
+            if (wb != null) { EndTextEdit(); }
             // Nothing is deleted unless there are objects and at least one is selected.
             if (tx.Count == 0 || ur.Count == 0)
             {
@@ -334,7 +334,7 @@ namespace Gartavan.ImageKit.Win
             wl.TrimExcess();
             wl = newedited_image;
             l();
-            L();
+            ClearSelection();
 		    tp.Refresh();
         }
         /// <summary>
@@ -359,7 +359,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             // Reordering is refused while any group exists, because group entries are positions
@@ -411,7 +411,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             if (tx.Count < 1 || xp < 1)
@@ -461,7 +461,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             if (tx.Count < 1 || xp < 1)
@@ -502,7 +502,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             // The object at the bottom (xp = 1) cannot move back.
@@ -605,8 +605,8 @@ namespace Gartavan.ImageKit.Win
                         moused_on_control = new System.Drawing.Point(-99999, -99999);
                         ub = 0;uc = 0;ud = 0;ue = 0;ve = 0;vf = 0;
                         
-                        M(); K ();
-                        if (wb != null) n();
+                        ResetMouseState(); ResetEditState ();
+                        if (wb != null) EndTextEdit();
                         vz = false;
                     }
                     else
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
                         // with the object list again.
                         for (int i = 0; i < tx.Count; i++)
                         {
-                            ags(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
+                            AddObjectImages(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
                         }
 
                         ub = 0; uc = 0; ud = 0; ue = 0;
@@ -633,10 +633,10 @@ namespace Gartavan.ImageKit.Win
 					}
                 }
             }
-	        L();
-            m();
+	        ClearSelection();
+            ClearDrawPoints();
             ux = 0;
-            if (wb != null) n();
+            if (wb != null) EndTextEdit();
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
             return true;
@@ -676,14 +676,14 @@ namespace Gartavan.ImageKit.Win
             wl.TrimExcess();
             for (int i = 0; i < tx.Count; i++)
             {
-                ags(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
+                AddObjectImages(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
             }
 
             wi.RemoveAt(wi.Count - 1);
             adi.RemoveAt(adi.Count - 1);
-            L();
-            m();
-            if (wb != null) n();
+            ClearSelection();
+            ClearDrawPoints();
+            if (wb != null) EndTextEdit();
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
             return true;
@@ -698,7 +698,7 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Success;
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz == true && afs == true && wb != null) n();
+                if (wz == true && afs == true && wb != null) EndTextEdit();
             }
             if (xp == 0)
             {
@@ -817,7 +817,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.ReadOnlyImage;
                 return false;
             }
-            if (wb != null) n();
+            if (wb != null) EndTextEdit();
             vx = false;
 
             tp.mg = true;
@@ -827,7 +827,7 @@ namespace Gartavan.ImageKit.Win
             for (int i = 0; i < tr.aji.Count; i++)
             {
                 tx.Add(tr.aji[i]);
-                ags(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                AddObjectImages(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
             }
 
             tp.Refresh();
@@ -850,7 +850,7 @@ namespace Gartavan.ImageKit.Win
             if (tx.Count == 0 || (acj && xp == 0 && ur.Count == 0)) { tp.ou = Error.NoAnnotationFound; return false; }
             // This pixel format is refused before any drawing is tried.
             if (tp.ow.PixelFormat == (PixelFormat)8207) { tp.ou = Error.Failure; return false; }
-            if (wb != null) n();
+            if (wb != null) EndTextEdit();
             tp.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool flag = false;
             try { flag = B(acj); }
@@ -862,11 +862,11 @@ namespace Gartavan.ImageKit.Win
                 flag = false;
             }
             // After a successful draw, the drawn objects are removed: only the selected ones when
-            // acj is set, otherwise through h().
+            // acj is set, otherwise through ClearAllObjects().
             if (flag && ack)
             {
                 if (acj) DeleteSelectedObjects();
-                else h();
+                else ClearAllObjects();
             }
             else
             {
@@ -888,7 +888,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (xp < 1)
             {
-                J();
+                ClearEditObject();
                 return;
             }
             selectedObject = tx[xp - 1];
@@ -912,7 +912,7 @@ namespace Gartavan.ImageKit.Win
             if (l > 4 && s.Remove(0, l - 4) == aa.ag.ayv()) s = Path.GetFullPath(s.Remove(l - 4));
             selectedObject.ImageFileName = s;
 
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
                 ty.Clear();
                 ty.TrimExcess();
@@ -1020,12 +1020,12 @@ namespace Gartavan.ImageKit.Win
             {
                 if (selectedObject.Kind == KindOfEdit.Line)
                 {
-                    bri(setAngle);
+                    SetLineAngle(setAngle);
                 }
-                else if (brm(selectedObject.Kind))
+                else if (IsLineKind(selectedObject.Kind))
                 {
                     
-                        ags(setAngle);
+                        RotatePointsToAngle(setAngle);
                     
                 }
                 else
@@ -1060,7 +1060,7 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Success;
             if (!SetSelectedObjectColor(setFCol)) return false;
             if (!SetSelectedObjectBackColor(setBCol)) return false;
-            if (!agt(setBdrCol)) return false;
+            if (!SetBorderColor(setBdrCol)) return false;
             return true;
         }
         /// <summary>
@@ -1178,7 +1178,7 @@ namespace Gartavan.ImageKit.Win
         {
             System.Drawing.Point[] p = new System.Drawing.Point[ptList.Count];
             for (int i = 0; i < ptList.Count; i++) p[i] = ptList[i];
-            return agr(p );
+            return SetDrawPoints(p );
         }
 
         #endregion DataBindingMethods

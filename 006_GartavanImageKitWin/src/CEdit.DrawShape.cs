@@ -92,9 +92,9 @@ namespace Gartavan.ImageKit.Win
                         // Fills left/top/right/bottom with the bounding box of the points, so the
                         // gradient or texture spans the shape. The width and height are then
                         // right-left and bottom-top.
-                        agr(points, ref left, ref right, ref top, ref bottom);
+                        GetBounds(points, ref left, ref right, ref top, ref bottom);
 
-                        brush = agr(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isOutput);
+                        brush = CreateBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isOutput);
 
                                     // A null brush from the factory falls back to the first custom
                                     // colour, as does any exception while building it.
@@ -113,7 +113,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Hatch and other brush kinds need no bounds, so zero rectangle values
                             // are passed. A null result falls back to the solid back colour.
-                            brush = agr(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, 0, 0, 0, 0, editObject.LinearGradientMode, objectIndex, isOutput);
+                            brush = CreateBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, 0, 0, 0, 0, editObject.LinearGradientMode, objectIndex, isOutput);
 
                             if (brush == null)
                             {

@@ -404,11 +404,11 @@ namespace Gartavan.ImageKit.Win
 
         private void RefreshInfo() { SetContextParameters(); }
         private void Update_Info_IfNoClickActive() { if (xp > 0) SetContextParameters(); }
-        private void Refresh_Info_IfNoClickActive() { if (!_IfClickActive) J(); }
+        private void Refresh_Info_IfNoClickActive() { if (!_IfClickActive) ClearEditObject(); }
         private void RefreshSelectedObjectInfo()
         {
             if (xp > 0 && xp <= tx.Count) SetContextParameters();
-            else J();
+            else ClearEditObject();
         }
 
         /// <summary>Forgets the position of the last paste.</summary>
@@ -491,9 +491,9 @@ namespace Gartavan.ImageKit.Win
         {
             if (xp < 1 || xp > tx.Count) return;
             int index = xp - 1;
-            if (brm(tx[index].Kind))
+            if (IsLineKind(tx[index].Kind))
             {
-                agz(index);
+                GetObjectBounds(index);
             }
             agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
         }

@@ -33,11 +33,11 @@ namespace Gartavan.ImageKit.Win
 				{
 					offset = 0.5f;
 				}
-				// For kinds accepted by brm the bounds come from ug..uj, which agz fills for this
+				// For kinds accepted by IsLineKind the bounds come from ug..uj, which GetObjectBounds fills for this
 				// index, and no rotation handling is applied below.
-				if (this.brm(kind))
+				if (this.IsLineKind(kind))
 				{
-					this.agz(index);
+					this.GetObjectBounds(index);
 					left = this.ts.bw((float)this.ug);
 					top = this.ts.bx((float)this.ui);
 					right = this.ts.bw((float)this.uh);
@@ -84,7 +84,7 @@ namespace Gartavan.ImageKit.Win
 				// Grows the box to the axis-aligned bounds of the rectangle turned by Angle. The
 				// half-extents are the largest projections of the two diagonals, so a 100 by 100
 				// box at 45 degrees becomes about 141 by 141.
-				if (!this.brm(kind))
+				if (!this.IsLineKind(kind))
 				{
 					PointF center = new PointF((float)((double)left + ((double)right - (double)left) / 2.0), (float)((double)top + ((double)bottom - (double)top) / 2.0));
 					double diagonalAngle = (float)(Math.Atan(((double)bottom - (double)top) * 1.0 / ((double)right - (double)left)) * 57.29577951308232);
@@ -104,7 +104,7 @@ namespace Gartavan.ImageKit.Win
 				PointF[] corners = new PointF[4];
 				// Whole multiples of 90 degrees keep the box axis-aligned, so a plain range test
 				// is enough.
-				if (this.brm(kind) || this.tx[index].Angle == 0f || (int)this.tx[index].Angle % 90 == 0)
+				if (this.IsLineKind(kind) || this.tx[index].Angle == 0f || (int)this.tx[index].Angle % 90 == 0)
 				{
 					// For the last item (wn - 1), the test point is moved onto the frame's
 					// top-left and moused_on_control gets its screen position, so the check always hits and the
@@ -174,7 +174,7 @@ namespace Gartavan.ImageKit.Win
 				if (hit)
 				{
 					this.m_CursorBounds = new RectangleF(this.ts.bu(left), this.ts.bv(top), this.ts.bu(right) - this.ts.bu(left), this.ts.bv(bottom) - this.ts.bv(top));
-					if (this.brm(kind))
+					if (this.IsLineKind(kind))
 					{
 						this.ub = this.ug;
 						this.uc = this.uh;

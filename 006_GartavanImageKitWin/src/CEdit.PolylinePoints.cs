@@ -65,7 +65,7 @@ namespace Gartavan.ImageKit.Win
 						disparr[k] = selectedObject.DrawPoints[k-1];
 					}
 				}
-				Op = agr(disparr);
+				Op = SetDrawPoints(disparr);
 			}
 			catch
 			{

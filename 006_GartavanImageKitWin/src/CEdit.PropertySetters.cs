@@ -25,7 +25,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (!agr(
+			if (!RefineObject(
 				drawPoints, selectedObject.Kind, selectedObject.AspectRatio, selectedObject.WordWrap)) {
 				// A point set that fails validation is reported as InvalidColor, not as a geometry
 				// error.
@@ -41,7 +41,7 @@ namespace Gartavan.ImageKit.Win {
 
 			// Brush-type kinds replace the stored point list completely. It is cleared and trimmed
 			// first, so no points from the previous shape survive.
-			if (brm(selectedObject.Kind)) {
+			if (IsLineKind(selectedObject.Kind)) {
 				ty.Clear();
 				ty.TrimExcess();
 
@@ -49,7 +49,7 @@ namespace Gartavan.ImageKit.Win {
 				// image. Every point is shifted by the same offset, so the shape's form stays the
 				// same.
 				if (yo || yq || yr) {
-					brf(drawPoints);
+					GetBounds(drawPoints);
 					bounds = agr(
 						ug, uh, ui, uj,
 						selectedObject.PenWidth, ve, selectedObject.Kind);
@@ -170,7 +170,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (!brm(
+			if (!IsLineKind(
 				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
@@ -193,7 +193,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (!brm(
+			if (!IsLineKind(
 				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
@@ -215,7 +215,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (!brm(
+			if (!IsLineKind(
 				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
@@ -283,7 +283,7 @@ namespace Gartavan.ImageKit.Win {
 				return false;
 			}
 
-			if (!ags(
+			if (!IsMultiPointKind(
 				selectedObject.Kind)) {
 				tp.ou = Gartavan.ImageKit.Error.InvalidSetMethod;
 				return false;
@@ -956,7 +956,7 @@ namespace Gartavan.ImageKit.Win {
 				}
 			}
 
-			if (brm(wq)) //TypeIsBrush
+			if (IsLineKind(wq)) //TypeIsBrush
 			{
 				ClearDrawPoints();
 			}

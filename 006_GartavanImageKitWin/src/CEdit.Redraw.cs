@@ -25,9 +25,9 @@ namespace Gartavan.ImageKit.Win
             }
 
 
-            // Checked before anything else because agr also does the drawing setup. Its result is
+            // Checked before anything else because DrawTrackingPoints also does the drawing setup. Its result is
             // passed through to ags below.
-            bool getrw = !agr(g, useOutputScale);
+            bool getrw = !DrawTrackingPoints(g, useOutputScale);
 
 
             if (!tp.oz && wq != KindOfEdit.Pen)
@@ -59,7 +59,7 @@ namespace Gartavan.ImageKit.Win
 
                     #region Polyline 편집그리기1
 
-                    // Handles the second click of a polyline. If E() fails, the pending points are
+                    // Handles the second click of a polyline. If CalculateFanBaseLine() fails, the pending points are
                     // discarded so the next click starts a new line.
                     if (adk && tempObject.Kind == KindOfEdit.Polyline)
                     {
@@ -67,7 +67,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (!adl)
                             {
-                                if (E())
+                                if (CalculateFanBaseLine())
                                     adl = true;
                                 else
                                 {
@@ -78,10 +78,10 @@ namespace Gartavan.ImageKit.Win
                                 }
                             }
 
-                            // Once two points exist, agv and agq draw the line themselves, and the
+                            // Once two points exist, PaintFanPreview and RenderFan draw the line themselves, and the
                             // generic shape path below is skipped.
-                            agv(g);
-                            agq(g);
+                            PaintFanPreview(g);
+                            RenderFan(g);
                             return;
                         }
                     }
@@ -89,7 +89,7 @@ namespace Gartavan.ImageKit.Win
                     if (acu && tempObject.Kind == KindOfEdit.Polyline && ty.Count == 2)
                     {
                         acy = true;
-                        agr(g, tempObject, useOutputScale);
+                        DrawMultiLinesPreview(g, tempObject, useOutputScale);
                         return;
                     }
 
@@ -405,17 +405,17 @@ namespace Gartavan.ImageKit.Win
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
-                            agr(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
+                            DrawRectangle(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
                             break;
                         case KindOfEdit.Ellipse:
-                            ags(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
+                            DrawElipse(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
-                            agt(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                            DrawTextObject(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Image:
-                            agr(g, tempObject, xp - 1, bx, cx, by, cy, angle, useOutputScale);
+                            DrawImageObject(g, tempObject, xp - 1, bx, cx, by, cy, angle, useOutputScale);
                             break;
                     }
                 }
@@ -436,15 +436,15 @@ namespace Gartavan.ImageKit.Win
                             // While ua is set the object is not yet stored, so its index is the
                             // next free slot, tx.Count. Otherwise it is xp - 1.
                             if (ua)
-                                agr(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
+                                DrawRectangle(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
                             else
-                                agr(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                                DrawRectangle(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Ellipse:
                             if (ua)
-                                ags(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
+                                DrawElipse(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
                             else
-                                ags(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                                DrawElipse(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
@@ -540,10 +540,10 @@ namespace Gartavan.ImageKit.Win
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
-                            agr(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
+                            DrawRectangle(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
                             break;
                         case KindOfEdit.Ellipse:
-                            ags(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
+                            DrawElipse(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
@@ -555,12 +555,12 @@ namespace Gartavan.ImageKit.Win
                                 if (tp.rl.mz.ux > 20 && tp.rl.mz.ux < 50)
                                     editObject.FontSize = tp.rl.mz.acg[ur[index]];
 
-                                agt(g, editObject, ix, ex, iy, ey, editObject.Angle, true, ur[index]);
+                                DrawTextObject(g, editObject, ix, ex, iy, ey, editObject.Angle, true, ur[index]);
                             }
                             break;
                         case KindOfEdit.Image:
                             if (tp.rn)
-                                agr(g, editObject, ur[index], ix, ex, iy, ey, editObject.Angle, true);
+                                DrawImageObject(g, editObject, ur[index], ix, ex, iy, ey, editObject.Angle, true);
                             break;
                     }
                 }
@@ -610,14 +610,14 @@ namespace Gartavan.ImageKit.Win
 
         private void agr(object sender, MouseEventArgs e)
         {
-            // A right click commits the typed text by passing it to Q() and then resets the handle
+            // A right click commits the typed text by passing it to AddTextObject() and then resets the handle
             // state ux.
             if (e.Button == MouseButtons.Right)
             {
                 if (afx)
                 {
                     xf = wb.Text;
-                    Q();
+                    AddTextObject();
                     ux = 0;
                 }
             }
@@ -673,7 +673,7 @@ namespace Gartavan.ImageKit.Win
                     if (foreColor == Color.Transparent)
                         wb.BackColor = Color.White;
                     else
-                        wb.BackColor = bre(foreColor);
+                        wb.BackColor = InvertColor(foreColor);
                 }
             }
 
@@ -909,9 +909,9 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rl.mz.ux == 10 || !(tp.rl.mz.uy && tp.rl.mz.ux != 0 && (index == tp.rl.mz.xp - 1 || sel)))
                     {
-                        // brm decides whether a kind is drawn from its full point list (agr) or as
+                        // IsLineKind decides whether a kind is drawn from its full point list (agr) or as
                         // a two-point box (ags).
-                        if (brm(tx[index].Kind))
+                        if (IsLineKind(tx[index].Kind))
                         {
                             agr(g, index, tx[index].Kind, useOutputScale);
                         }
@@ -925,7 +925,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (ux == 10 || !(uy && ux != 0 && (index == xp - 1 || sel)))
                     {
-                        if (brm(tx[index].Kind))
+                        if (IsLineKind(tx[index].Kind))
                         {
                             agr(g, index, tx[index].Kind, useOutputScale);
                         }
@@ -941,13 +941,13 @@ namespace Gartavan.ImageKit.Win
             // top.
             if (adk && adl && adm)
             {
-                agq(null);
+                RenderFan(null);
                 return;
             }
 
             if (acu && acy && acz)
             {
-                agr(g, tempObject);
+                AddMultiLines(g, tempObject);
             }
 
         }
@@ -962,7 +962,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (index == ur[i])
                     {
-                        if (brm(tx[index].Kind))
+                        if (IsLineKind(tx[index].Kind))
                         {
                             agr(g, index, tx[index].Kind, useOutputScale);
                         }
@@ -1090,20 +1090,20 @@ namespace Gartavan.ImageKit.Win
             {
                 case KindOfEdit.Rectangle:
                 case KindOfEdit.RoundRectangle:
-                    agr(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
+                    DrawRectangle(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Ellipse:
-                    ags(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
+                    DrawElipse(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    agt(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
+                    DrawTextObject(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Image:
                     if (tp.rl != null && tp.rn)
                         wk = tp.rl.mz.wk;
 
-                    agr(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
+                    DrawImageObject(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
                     break;
             }
         }

@@ -21,9 +21,9 @@ namespace Gartavan.ImageKit.Win
             double startAngle = 90D;
             double currentAngle = 90D;
             PointF center;
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
-                // Objects handled by brm are centred on the bounding box ub..uc by ud..ue. The
+                // Objects handled by IsLineKind are centred on the bounding box ub..uc by ud..ue. The
                 // rest are centred on the midpoint of their first two draw points.
                 center = new PointF(Convert.ToSingle(ub + (uc - ub) / 2), Convert.ToSingle(ud + (ue - ud) / 2));
             }
@@ -67,7 +67,7 @@ namespace Gartavan.ImageKit.Win
             vf = currentAngle - startAngle;
             // Point-based objects are rotated by moving each vertex rather than by keeping an
             // angle.
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
                 RotatePoints(mouseX, mouseY);
                 return;
@@ -535,7 +535,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     for (int i = 0; i < ur.Count; i++)
                     {
-                        brs(ur[i], mouseX, mouseY);
+                        ResizeGroupMember(ur[i], mouseX, mouseY);
                     }
                     break;
                 default:
@@ -570,13 +570,13 @@ namespace Gartavan.ImageKit.Win
                             {
                                 currentAngle = 90D;
                             }
-                            // acp is recreated so that brt starts from an empty list for each
+                            // acp is recreated so that AddRotatedObjectPoints starts from an empty list for each
                             // move.
                             acm = currentAngle - startAngle;
                             acp = new List<List<Point>>();
                             for (int i = 0; i < ur.Count; i++)
                             {
-                                brt(i, mouseX, mouseY);
+                                AddRotatedObjectPoints(i, mouseX, mouseY);
                             }
                         }
                     }
@@ -617,7 +617,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         catch
                         {
-                            m();
+                            ClearDrawPoints();
                             acb = Rectangle.Empty;
                         }
                     }
@@ -632,7 +632,7 @@ namespace Gartavan.ImageKit.Win
             int right = 0;
             int top = 0;
             int bottom = 0;
-            agr(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
+            GetBounds(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
             // The offset from the grab point to the member's right and bottom edges is stored for
             // the resize helpers.
             tp.P = right - uv;
@@ -643,7 +643,7 @@ namespace Gartavan.ImageKit.Win
                 case KindOfEdit.Polyline:
                 case KindOfEdit.Polygon:
                 case KindOfEdit.Pen:
-                    points = brr(index, mouseX, mouseY);
+                    points = AdjustEditObjectPoints(index, mouseX, mouseY);
                     break;
                 default:
                     points = ags(index, mouseX, mouseY);
@@ -653,7 +653,7 @@ namespace Gartavan.ImageKit.Win
                     points = agt(index, mouseX, mouseY);
                     break;
                 case KindOfEdit.Image:
-                    points = agu(index, mouseX, mouseY);
+                    points = GetRectVertex(index, mouseX, mouseY);
                     break;
             }
             // Exactly one list is added per member, so the positions in tz follow the order of ur.

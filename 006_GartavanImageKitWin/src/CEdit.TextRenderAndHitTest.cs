@@ -490,8 +490,8 @@ namespace Gartavan.ImageKit.Win
         private void ags(int x, int y, bool isMark)
         {
             if (this.aft == true) return;
-            L();
-            J();
+            ClearSelection();
+            ClearEditObject();
 
             for (int i = tx.Count - 1; i >= 0; i--)
             {
@@ -535,13 +535,13 @@ namespace Gartavan.ImageKit.Win
                 case KindOfEdit.Text:
                 case KindOfEdit.Image:
                 case KindOfEdit.RoundRectangle:
-                    if (agr(index, x, y, type))
+                    if (IsInRectangle(index, x, y, type))
                     {
                         result = true;
                     }
                     break;
                 case KindOfEdit.Ellipse:
-                    if (this.agt(index, x, y))
+                    if (this.HitTestRotatedEllipse(index, x, y))
                     {
                         result = true;
                     }
@@ -551,14 +551,14 @@ namespace Gartavan.ImageKit.Win
 
                     if (tx[index].BorderShape == Shape.Ellipse)
                     {
-                        if (this.agt(index, x, y))
+                        if (this.HitTestRotatedEllipse(index, x, y))
                         {
                             result = true;
                         }
                     }
                     else
                     {
-                        if (agr(index, x, y, type))
+                        if (IsInRectangle(index, x, y, type))
                         {
                             result = true;
                         }
@@ -620,7 +620,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    this.wb.BackColor = bre(this.selectedObject.ForeColor);
+                    this.wb.BackColor = InvertColor(this.selectedObject.ForeColor);
                 }
             }
 
@@ -808,7 +808,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (!this.CheckSelectedObject()) return false;
 
-            if (!brm(this.selectedObject.Kind))
+            if (!IsLineKind(this.selectedObject.Kind))
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
@@ -839,7 +839,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (!this.CheckSelectedObject()) return false;
 
-            if (!brm(this.selectedObject.Kind))
+            if (!IsLineKind(this.selectedObject.Kind))
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
@@ -1238,7 +1238,7 @@ namespace Gartavan.ImageKit.Win
 
 		/// <summary>
 		/// del_num is 1-based. The object keeps all points except that one. Deleting from a
-		/// single-point object yields an empty array, which is passed to agr as is.
+		/// single-point object yields an empty array, which is passed to SetDrawPoints as is.
 		/// </summary>
 		public bool DeletePolylinePoint(int del_num)
 		{
@@ -1276,7 +1276,7 @@ namespace Gartavan.ImageKit.Win
 						ta[i - 1] = this.selectedObject.DrawPoints[i];
 					}
 				}
-				result = agr(ta);
+				result = SetDrawPoints(ta);
 			}
 			catch
 			{

@@ -126,7 +126,7 @@ namespace Gartavan.ImageKit.Win
                                         wn = objectIndex + 1;
                                     }
                                 }
-                                if (agr(graphics, objectIndex, 0f, 0f, tx[objectIndex].Kind, fastDraw))
+                                if (HitTestObject(graphics, objectIndex, 0f, 0f, tx[objectIndex].Kind, fastDraw))
                                 {
                                     histObject[objectIndex] = true;
                                 }
@@ -168,7 +168,7 @@ namespace Gartavan.ImageKit.Win
                                 // topmost one drawn wins; only one object is toggled per click.
                                 for (hitIndex = tx.Count - 1; hitIndex >= 0; hitIndex--)
                                 {
-                                    if (agr(graphics, hitIndex, pointX, pointY, tx[hitIndex].Kind, fastDraw))
+                                    if (HitTestObject(graphics, hitIndex, pointX, pointY, tx[hitIndex].Kind, fastDraw))
                                     {
                                         // A second click on an already selected object deselects
                                         // it.
@@ -288,7 +288,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (ty.Count > 0)
                             {
-                                agr(ty);
+                                GetBounds(ty);
                             }
                             // Unless ua is set, the frame is rebuilt from the combined extents
                             // ug..uj with a 10-unit margin, e.g. ug=100, uh=200 gives left 90 and
@@ -404,7 +404,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Tests whether object index lies fully within the selection box m_CursorRect, after agr or brq fill
+        /// Tests whether object index lies fully within the selection box m_CursorRect, after agr or GetDrawRectangle fill
         /// m_CursorBounds with its bounds. selectedObject is set to the object only while bounds are computed and is reset
         /// to a None object on return.
         /// </summary>
@@ -416,13 +416,13 @@ namespace Gartavan.ImageKit.Win
             int bottom = 0;
 
             selectedObject = tx[index];
-            if (brm(tx[index].Kind))
+            if (IsLineKind(tx[index].Kind))
             {
-                agz(index);
+                GetObjectBounds(index);
             }
             if (tx[index].Kind == KindOfEdit.Line)
             {
-                brq(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].DoubleLine);
+                GetDrawRectangle(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].DoubleLine);
             }
             else
             {
@@ -491,7 +491,7 @@ namespace Gartavan.ImageKit.Win
                 int minY = 0;
                 int maxX = 0;
                 int maxY = 0;
-                agr(corners, ref minX, ref maxX, ref minY, ref maxY);
+                GetBounds(corners, ref minX, ref maxX, ref minY, ref maxY);
                 if (minX < ug)
                 {
                     ug = minX;
@@ -562,7 +562,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (ux == 234)
             {
-                agr(ty);
+                GetBounds(ty);
             }
 
             float left = ub = ug - 10;
@@ -663,10 +663,10 @@ namespace Gartavan.ImageKit.Win
                 EventArgs args = new EventArgs();
                 tp.sw(args);
             }
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
                 backScreenRect = new System.Drawing.Rectangle(ub, ud, uc - ub, ue - ud);
-                agz(xp - 1);
+                GetObjectBounds(xp - 1);
             }
             Point location = tp.lo;
             uv = ts.bu(location.X);
@@ -786,7 +786,7 @@ namespace Gartavan.ImageKit.Win
             }
             // Individual vertex handles of the current shape are tested before anything else; a
             // hit selects action 49 with vertex vc.
-            if (wq == KindOfEdit.Highlight && ags(selectedObject.Kind) && xs)
+            if (wq == KindOfEdit.Highlight && IsMultiPointKind(selectedObject.Kind) && xs)
             {
                 for (int pointIndex = 0; pointIndex < selectedObject.DrawPoints.Length; pointIndex++)
                 {
@@ -951,9 +951,9 @@ namespace Gartavan.ImageKit.Win
                 }
             }
             else if ((wq != KindOfEdit.Text && wq != KindOfEdit.Stamp && wq == KindOfEdit.MultiSelect && imageX >= left && imageX <= right && imageY >= top && imageY <= bottom) ||
-                        (((selectedObject.Kind == KindOfEdit.Rectangle || selectedObject.Kind == KindOfEdit.RoundRectangle || brm(selectedObject.Kind) || selectedObject.Kind == KindOfEdit.Text || 
+                        (((selectedObject.Kind == KindOfEdit.Rectangle || selectedObject.Kind == KindOfEdit.RoundRectangle || IsLineKind(selectedObject.Kind) || selectedObject.Kind == KindOfEdit.Text || 
                         (selectedObject.Kind == KindOfEdit.Stamp && (selectedObject.BorderShape == Shape.Rectangle || selectedObject.BorderShape == Shape.RoundRectangle)) || selectedObject.Kind == KindOfEdit.Image) &&
-                        agr(xp - 1, x, y, selectedObject.Kind)) || ((selectedObject.Kind == KindOfEdit.Ellipse || 
+                        IsInRectangle(xp - 1, x, y, selectedObject.Kind)) || ((selectedObject.Kind == KindOfEdit.Ellipse || 
                         (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && HitTestRotatedEllipse(xp - 1, x, y)))
                     )
             {
