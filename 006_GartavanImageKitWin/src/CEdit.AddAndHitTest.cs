@@ -35,7 +35,7 @@ namespace Gartavan.ImageKit.Win
                 return;
 
             if (acy == false && adl == false)
-                q();
+                PushUndoState();
 
             l();
 
@@ -238,7 +238,7 @@ namespace Gartavan.ImageKit.Win
         {
             EDIT_OBJECT editObject = default(EDIT_OBJECT);
 
-            q();
+            PushUndoState();
 
             // When the drag went leftward, X is swapped after the square constraint so ub stays
             // the left edge. With tp.mj set, the shorter side is matched to the longer one.
@@ -467,7 +467,7 @@ namespace Gartavan.ImageKit.Win
             if (xf.Length <= 0)
                 return;
 
-            q();
+            PushUndoState();
 
             editObject.Kind = wq;
             editObject.DrawPoints = new Point[2];
@@ -961,7 +961,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else if (kind == KindOfEdit.Rectangle || kind == KindOfEdit.RoundRectangle || kind == KindOfEdit.Ellipse || kind == KindOfEdit.Image || kind == KindOfEdit.Text || kind == KindOfEdit.Stamp)
                 {
-                    agr(graphics, selectedObject.Kind, drawOnly);
+                    DrawRubberBandBox(graphics, selectedObject.Kind, drawOnly);
 
                     DrawPolyline(graphics, drawOnly);
 
@@ -979,7 +979,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else if (kind == KindOfEdit.Rectangle || kind == KindOfEdit.RoundRectangle || kind == KindOfEdit.Ellipse || kind == KindOfEdit.Image || kind == KindOfEdit.Text || kind == KindOfEdit.Stamp)
                 {
-                    agr(graphics, selectedObject.Kind, true);
+                    DrawRubberBandBox(graphics, selectedObject.Kind, true);
                     return;
                 }
             }
@@ -1012,7 +1012,7 @@ namespace Gartavan.ImageKit.Win
                             ur.Add(xp - 1);
 
                             uf = selectedObject.FontSize;
-                            i();
+                            OpenTextBoxOnSelected();
                             return;
                         }
                     }

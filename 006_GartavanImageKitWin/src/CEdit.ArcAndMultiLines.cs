@@ -682,7 +682,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private void AddMultiLines(Graphics g, EDIT_OBJECT obj)
 		{
-			this.q();
+			this.PushUndoState();
 			// Indices are 1-based and are predicted from the current tx count. This assumes each
 			// AddLineObject call adds exactly one object.
 			int nextIndex = this.tx.Count + 1;

@@ -398,7 +398,7 @@ namespace Gartavan.ImageKit.Win
 						int adjustedY = 0;
 						// The pointer is first turned into a clamped move in the overload below,
 						// and the result is then handed to the per-kind resize dispatch.
-						agr(x, y, ref adjustedX, ref adjustedY);
+						AdjustDragPoint(x, y, ref adjustedX, ref adjustedY);
 						A(adjustedX, adjustedY);
 						return;
 					//批量创建图元 

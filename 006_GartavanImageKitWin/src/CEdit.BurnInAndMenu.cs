@@ -121,7 +121,7 @@ namespace Gartavan.ImageKit.Win
         /// outer catch. Images of 8 bits or less are drawn on a cropped true-colour copy, then
         /// converted back and layered in at (ug, ui).
         /// </summary>
-        private bool B(bool keepSelection)
+        private bool BurnInObjects(bool keepSelection)
         {
             this.tp.ou = Error.Success;
             if (!keepSelection)
@@ -277,11 +277,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (this.acj)
                         {
-                            this.agt(graphics, false);
+                            this.DrawSelectedObjects(graphics, false);
                         }
                         else
                         {
-                            this.ags(graphics, false);
+                            this.DrawAllObjects(graphics, false);
                         }
                     }
                     this.tp.Image = image;
@@ -372,24 +372,24 @@ namespace Gartavan.ImageKit.Win
         /// Unhooks the twelve context-menu handlers and disposes the menu and its items. It does
         /// nothing when the menu is missing or has no SourceControl.
         /// </summary>
-        private void R()
+        private void UnhookContextMenu()
         {
             if ((this.wf != null) && (this.wf.SourceControl != null))
             {
                 // Items 0 to 11 are bound in this order: select all, delete, cut, copy, paste, to
                 // front, forward, back, to back, undo, redo, properties.
-                this.wf.Items[0].Click -= new EventHandler(this.I);
-                this.wf.Items[1].Click -= new EventHandler(this.j);
-                this.wf.Items[2].Click -= new EventHandler(this.J);
-                this.wf.Items[3].Click -= new EventHandler(this.k);
-                this.wf.Items[4].Click -= new EventHandler(this.K);
-                this.wf.Items[5].Click -= new EventHandler(this.l);
-                this.wf.Items[6].Click -= new EventHandler(this.L);
-                this.wf.Items[7].Click -= new EventHandler(this.m);
-                this.wf.Items[8].Click -= new EventHandler(this.M);
-                this.wf.Items[9].Click -= new EventHandler(this.n);
-                this.wf.Items[10].Click -= new EventHandler(this.N);
-                this.wf.Items[11].Click -= new EventHandler(this.o);
+                this.wf.Items[0].Click -= new EventHandler(this.SelectAllClick);
+                this.wf.Items[1].Click -= new EventHandler(this.DeleteClick);
+                this.wf.Items[2].Click -= new EventHandler(this.CutClick);
+                this.wf.Items[3].Click -= new EventHandler(this.CopyClick);
+                this.wf.Items[4].Click -= new EventHandler(this.PasteClick);
+                this.wf.Items[5].Click -= new EventHandler(this.ToFrontClick);
+                this.wf.Items[6].Click -= new EventHandler(this.ForwardOneClick);
+                this.wf.Items[7].Click -= new EventHandler(this.BackOneClick);
+                this.wf.Items[8].Click -= new EventHandler(this.ToBackClick);
+                this.wf.Items[9].Click -= new EventHandler(this.UndoClick);
+                this.wf.Items[10].Click -= new EventHandler(this.RedoClick);
+                this.wf.Items[11].Click -= new EventHandler(this.PropertiesClick);
                 for (int i = 0; i < this.wf.Items.Count; i++)
                 {
                     if (this.wf.Items[i] != null)
@@ -406,7 +406,7 @@ namespace Gartavan.ImageKit.Win
         /// Enables or disables the context-menu items for the current state. When tp.oz is set,
         /// every item is disabled.
         /// </summary>
-        internal void s()
+        internal void CtxtControl()
         {
             bool hasSelection = false;
             if (this.tp.oz)
@@ -548,22 +548,22 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        private void I(object sender, EventArgs e)
+        private void SelectAllClick(object sender, EventArgs e)
         {
             this.SelectAllObjects();
         }
 
-        private void j(object sender, EventArgs e)
+        private void DeleteClick(object sender, EventArgs e)
         {
             this.DeleteSelectedObjects();
         }
 
-        private void J(object sender, EventArgs e)
+        private void CutClick(object sender, EventArgs e)
         {
             this.CutSelectedObjects();
         }
 
-        private void k(object sender, EventArgs e)
+        private void CopyClick(object sender, EventArgs e)
         {
             this.CopySelectedObjects();
         }
@@ -572,44 +572,44 @@ namespace Gartavan.ImageKit.Win
         /// Pastes at the point stored in tp.mi, then clears mouseBlockPoint so later pastes do not reuse that
         /// position.
         /// </summary>
-        private void K(object sender, EventArgs e)
+        private void PasteClick(object sender, EventArgs e)
         {
             this.mouseBlockPoint = this.tp.mi;
             this.PasteCopiedObjects();
             this.mouseBlockPoint = Point.Empty;
         }
 
-        private void l(object sender, EventArgs e)
+        private void ToFrontClick(object sender, EventArgs e)
         {
             this.MoveToFront();
         }
 
-        private void L(object sender, EventArgs e)
+        private void ForwardOneClick(object sender, EventArgs e)
         {
             this.MoveForwardOne();
         }
 
-        private void m(object sender, EventArgs e)
+        private void BackOneClick(object sender, EventArgs e)
         {
             this.MoveBackOne();
         }
 
-        private void M(object sender, EventArgs e)
+        private void ToBackClick(object sender, EventArgs e)
         {
             this.MoveToBack();
         }
 
-        private void n(object sender, EventArgs e)
+        private void UndoClick(object sender, EventArgs e)
         {
             this.Undo();
         }
 
-        private void N(object sender, EventArgs e)
+        private void RedoClick(object sender, EventArgs e)
         {
             this.Redo();
         }
 
-        private void o(object sender, EventArgs e)
+        private void PropertiesClick(object sender, EventArgs e)
         {
             this.ShowPropertyDialog();
         }
@@ -778,7 +778,7 @@ namespace Gartavan.ImageKit.Win
         /// half the pen width, and for constrained drags (tp.mj) it is snapped so the shape stays
         /// square or the line stays at 0, 45 or 90 degrees.
         /// </summary>
-        internal void agr(int x, int y, ref int adjustedX, ref int adjustedY)
+        internal void AdjustDragPoint(int x, int y, ref int adjustedX, ref int adjustedY)
         {
             int penWidth = this.wr;
             if (this.wq == KindOfEdit.Edit)
@@ -1333,7 +1333,7 @@ namespace Gartavan.ImageKit.Win
                 this.tp.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
-            return this.brl(new Point[] { new Point(x, y), new Point(x, y) }, KindOfEdit.Line);
+            return this.AddPointsObject(new Point[] { new Point(x, y), new Point(x, y) }, KindOfEdit.Line);
         }
 
         /// <summary>
@@ -1341,7 +1341,7 @@ namespace Gartavan.ImageKit.Win
         /// otherwise it sets BadArguments. When bounds apply, the points are shifted, and the
         /// caller's array is changed in place, so they lie in the image.
         /// </summary>
-        private bool brl(Point[] points, KindOfEdit kind)
+        private bool AddPointsObject(Point[] points, KindOfEdit kind)
         {
             this.tp.ou = Error.Success;
             if (!this.wp)
@@ -1406,7 +1406,7 @@ namespace Gartavan.ImageKit.Win
         /// Creates an object from a rectangle. When bounds apply, the rectangle is moved, keeping
         /// its size, so it lies within the image inset by half the pen. Pictures get no inset.
         /// </summary>
-        private void agr(Rectangle rect, KindOfEdit kind)
+        private void AddRectangleObject(Rectangle rect, KindOfEdit kind)
         {
             this.vx = false;
             this.ub = rect.Left;

@@ -86,7 +86,7 @@ namespace Gartavan.ImageKit.Win
 
             ClearSelection();
             ClearDrawPoints();
-            q();
+            PushUndoState();
             ClearSelection();
             ClearDrawPoints();
             
@@ -209,7 +209,7 @@ namespace Gartavan.ImageKit.Win
             }
             // This is called before the lists change, as in the other editing methods that support
             // undo.
-            q();
+            PushUndoState();
             DeleteMultipleObjectsPart1();
             vb = false;
             tp.Refresh();
@@ -375,7 +375,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             // The object, image-array and image lists are moved the same way so they stay aligned
             // by index.
             tx.RemoveAt(xp - 1);
@@ -425,7 +425,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             tx.RemoveAt(xp - 1);
             // After the removal, index xp is one place above the old position. Example: xp = 2
             // takes the object from index 1 to index 2.
@@ -469,7 +469,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             tx.RemoveAt(xp - 1);
             tx.Insert(0, selectedObject);
             IMAGE_ARRAY copy_array = wk[xp - 1];
@@ -511,7 +511,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             tx.RemoveAt(xp - 1);
             // After the removal, index xp - 2 is one place below the old position. Example: xp = 3
             // takes the object from index 2 to index 1.
@@ -853,7 +853,7 @@ namespace Gartavan.ImageKit.Win
             if (wb != null) EndTextEdit();
             tp.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool flag = false;
-            try { flag = B(acj); }
+            try { flag = BurnInObjects(acj); }
             catch
             {
                 // An error already set during drawing is kept; only an unset error becomes a

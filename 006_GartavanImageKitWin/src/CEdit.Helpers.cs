@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void SaveUndoState()
         {
-            q();
+            PushUndoState();
             SetEditKind();
         }
 
@@ -50,19 +50,19 @@ namespace Gartavan.ImageKit.Win
 
         #region CEdit.cs context menu (twelve edit items, three crop items)
 
-        // Items by position as CEdit.BurnInAndMenu's s() enables them; each forwards to CEdit.BurnInAndMenu's handler.
-        private void CtxtRedTopMenu(object sender, EventArgs e) { I(sender, e); }
-        private void CtxtRedraw(object sender, EventArgs e) { j(sender, e); }
-        private void CtxtCopyAll(object sender, EventArgs e) { J(sender, e); }
-        private void CtxtClearAll(object sender, EventArgs e) { k(sender, e); }
-        private void CtxtDelete(object sender, EventArgs e) { K(sender, e); }
-        private void CtxtCut(object sender, EventArgs e) { l(sender, e); }
-        private void CtxtCopy(object sender, EventArgs e) { L(sender, e); }
-        private void CtxtPaste(object sender, EventArgs e) { m(sender, e); }
-        private void CtxtUndo(object sender, EventArgs e) { M(sender, e); }
-        private void CtxtRedo(object sender, EventArgs e) { n(sender, e); }
-        private void CtxtProperty(object sender, EventArgs e) { N(sender, e); }
-        private void CtxtEnd(object sender, EventArgs e) { o(sender, e); }
+        // Items by position as CEdit.BurnInAndMenu's CtxtControl() enables them; each forwards to CEdit.BurnInAndMenu's handler.
+        private void CtxtRedTopMenu(object sender, EventArgs e) { SelectAllClick(sender, e); }
+        private void CtxtRedraw(object sender, EventArgs e) { DeleteClick(sender, e); }
+        private void CtxtCopyAll(object sender, EventArgs e) { CutClick(sender, e); }
+        private void CtxtClearAll(object sender, EventArgs e) { CopyClick(sender, e); }
+        private void CtxtDelete(object sender, EventArgs e) { PasteClick(sender, e); }
+        private void CtxtCut(object sender, EventArgs e) { ToFrontClick(sender, e); }
+        private void CtxtCopy(object sender, EventArgs e) { ForwardOneClick(sender, e); }
+        private void CtxtPaste(object sender, EventArgs e) { BackOneClick(sender, e); }
+        private void CtxtUndo(object sender, EventArgs e) { ToBackClick(sender, e); }
+        private void CtxtRedo(object sender, EventArgs e) { UndoClick(sender, e); }
+        private void CtxtProperty(object sender, EventArgs e) { RedoClick(sender, e); }
+        private void CtxtEnd(object sender, EventArgs e) { PropertiesClick(sender, e); }
 
         private void CtxtResetCrop(object sender, EventArgs e) { ResetCrop(); }
         /// <summary>Cuts the image to the crop rectangle, then ends cropping.</summary>

@@ -45,13 +45,9 @@ namespace Gartavan.ImageKit.Win
         private bool ApplySelectedObjectFontUnderline(bool v) { return SetFontUnderline(v); }
 
         // CEdit.DrawAndSelect's names for the drawing-from-code bodies of CEdit.BurnInAndMenu
-        private bool NotAnnotation3_Line(Point[] points, KindOfEdit kind) { return brl(points, kind); }
-        private void Annotation3(Rectangle rect, KindOfEdit kind) { agr(rect, kind); }
-
-        // Text box and selection state (CEdit.PropertySetters and CEdit.Redraw bodies)
-        private void i() { U(); }
+        private bool NotAnnotation3_Line(Point[] points, KindOfEdit kind) { return AddPointsObject(points, kind); }
+        private void Annotation3(Rectangle rect, KindOfEdit kind) { AddRectangleObject(rect, kind); }
         private void TextBoxOff() { EndTextEdit(); }
         private void Deselect() { ClearSelection(); }
-        private void CtxtControl() { s(); }
     }
 }

@@ -10,7 +10,7 @@ namespace Gartavan.ImageKit.Win
     public partial class CEdit : IDisposable
     {
         // 편집된 이미지에 있는 편집 개체를 다시 그려주는 함수
-        internal void brk(Graphics g, bool useOutputScale)
+        internal void DrawDraggedObject(Graphics g, bool useOutputScale)
         {
             // Redraws the shape being dragged right now (the one between ub,ud and uc,ue) in
             // screen coordinates, or in output coordinates when useOutputScale is set.
@@ -141,7 +141,7 @@ namespace Gartavan.ImageKit.Win
 
         // 화살표 선 끝의 연장 되는 선 길이 계산
         // 화살표 선 그리는 것과 겹치지 않기 위함  
-        private Point agr(EDIT_OBJECT editObject, Point[] points)
+        private Point GetArrowLineStart(EDIT_OBJECT editObject, Point[] points)
         {
             // Returns the point where a line leaving points[0] toward points[1] should start,
             // pushed back along the segment so the stroke does not poke past the arrow head drawn
@@ -305,7 +305,7 @@ namespace Gartavan.ImageKit.Win
 
         // 편집된 이미지에 있는 편집 개체를 그려줌...
         // 편집 개체를 그려주기 전에 Graphics이 미리 설정되어 있어야 함
-        internal void agr(Graphics g, KindOfEdit kind, bool useOutputScale)
+        internal void DrawRubberBandBox(Graphics g, KindOfEdit kind, bool useOutputScale)
         {
             // Draws the rubber-band box for a box-shaped kind. The corners are normalised so that
             // bx,by is the top-left and cx,cy the bottom-right.
@@ -451,10 +451,10 @@ namespace Gartavan.ImageKit.Win
                             // The text box is positioned only while wa is set. For Text and Stamp
                             // nothing is drawn here.
                             if (wa)
-                                agr(g, wt, wu, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), ws, useOutputScale);
+                                LayoutTextBox(g, wt, wu, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), ws, useOutputScale);
                             break;
                         case KindOfEdit.Image:
-                            agr(g, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), useOutputScale);
+                            DrawDashedFrame(g, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), useOutputScale);
                             break;
                     }
                 }
@@ -570,21 +570,21 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 편집 텍스트박스를 생성
-        internal void O()
+        internal void CreateTextBox()
         {
-            // The text box starts at 10×10. Its real position and size are set later by the
-            // overload of agr that takes colours.
+            // The text box starts at 10×10. Its real position and size are set later by
+            // LayoutTextBox.
             int left = ts.bw(ub);
             int top = ts.bx(ud);
 
             wb = new RichTextBox();
             // The ImeModeChanged handler copies the IME mode back into wx, so the next box opens
             // in the same input language.
-            wb.ImeModeChanged += H;
-            wb.Click += i;
-            wb.MouseUp += agr;
-            wb.TextChanged += O;
-            wb.MouseMove += ags;
+            wb.ImeModeChanged += TextBoxImeModeChanged;
+            wb.Click += TextBoxClick;
+            wb.MouseUp += NewTextBoxMouseUp;
+            wb.TextChanged += TextBoxTextChanged;
+            wb.MouseMove += TextBoxMouseMove;
             wb.BorderStyle = BorderStyle.None;
             wb.ScrollBars = RichTextBoxScrollBars.None;
 
@@ -597,18 +597,18 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 입력모드에서 한영키 등을 눌러서 한글/영문이 변경되었는지 체크
-        private void H(object sender, EventArgs e)
+        private void TextBoxImeModeChanged(object sender, EventArgs e)
         {
             wx = wb.ImeMode;
         }
 
-        private void i(object sender, EventArgs e)
+        private void TextBoxClick(object sender, EventArgs e)
         {
             EventArgs e1 = new EventArgs();
             tp.sv(e1);
         }
 
-        private void agr(object sender, MouseEventArgs e)
+        private void NewTextBoxMouseUp(object sender, MouseEventArgs e)
         {
             // A right click commits the typed text by passing it to AddTextObject() and then resets the handle
             // state ux.
@@ -640,7 +640,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 텍스트 또는 스탬프 입력용 텍스트박스의 색상, 위치, 크기, 글꼴을 설정
-        private void agr(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
+        private void LayoutTextBox(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
         {
             // Does nothing unless vz is set. Corners are swapped into order and, when yo or yp is
             // set, clamped to the image bounds (tp.i wide, tp.I high).
@@ -814,7 +814,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 사각형 그려주는 함수
-        private void agr(Graphics g, int x1i, int x2i, int y1i, int y2i, bool useOutputScale)
+        private void DrawDashedFrame(Graphics g, int x1i, int x2i, int y1i, int y2i, bool useOutputScale)
         {
             // Draws the capture frame, a black solid line with a white 5-on/5-off dash over it, so
             // it shows on both light and dark pixels.
@@ -874,7 +874,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
-        internal void ags(Graphics g, bool useOutputScale)
+        internal void DrawAllObjects(Graphics g, bool useOutputScale)
         {
             // Redraws every stored object. The object being dragged, and the selected objects
             // while uy is active, are skipped because their live versions are drawn elsewhere. ux
@@ -913,11 +913,11 @@ namespace Gartavan.ImageKit.Win
                         // a two-point box (ags).
                         if (IsLineKind(tx[index].Kind))
                         {
-                            agr(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
                         }
                         else
                         {
-                            ags(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectBox(g, index, tx[index].Kind, useOutputScale);
                         }
                     }
                 }
@@ -927,11 +927,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (IsLineKind(tx[index].Kind))
                         {
-                            agr(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
                         }
                         else
                         {
-                            ags(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectBox(g, index, tx[index].Kind, useOutputScale);
                         }
                     }
                 }
@@ -953,7 +953,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 선택된 개체를 캡쳐 이미지에 다시 그려주는 함수
-        private void agt(Graphics g, bool useOutputScale)
+        private void DrawSelectedObjects(Graphics g, bool useOutputScale)
         {
             for (int index = 0; index < tx.Count; index++)
             {
@@ -964,11 +964,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (IsLineKind(tx[index].Kind))
                         {
-                            agr(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
                         }
                         else
                         {
-                            ags(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectBox(g, index, tx[index].Kind, useOutputScale);
                         }
                     }
                 }
@@ -976,7 +976,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
-        private void agr(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
+        private void DrawObjectPoints(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
         {
             // When vx is set, the points are shifted by ug,ui instead of converted by bw/bx.
             int count = tx[index].DrawPoints.Length;
@@ -1016,7 +1016,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
-        private void ags(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
+        private void DrawObjectBox(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
         {
             float ix = 0;
             float iy = 0;
@@ -1110,7 +1110,7 @@ namespace Gartavan.ImageKit.Win
 
         #region 작업취소+재작업 저장/삭제(되돌리기 리스트에서 정리 : 커맨드 패턴)
         // 되돌리기 리스트가 최대 개수를 넘으면 앞쪽부터 삭제하고 재작업 리스트를 비움
-        private void P()
+        private void TrimUndoList()
         {
             // Drops the oldest undo entries until at most wy remain. Any new action clears the
             // redo list wi.
@@ -1129,7 +1129,7 @@ namespace Gartavan.ImageKit.Win
             this.adi.TrimExcess();
         }
 
-        internal void q()// 현재 개체 리스트와 좌표 리스트를 되돌리기 리스트에 저장
+        internal void PushUndoState()// 현재 개체 리스트와 좌표 리스트를 되돌리기 리스트에 저장
         {
             // The lists are new, but they hold the same EDIT_OBJECT and point-list items as tx and
             // adg.

@@ -586,7 +586,7 @@ namespace Gartavan.ImageKit.Win
         /// sits at the object's first draw point, converted to screen coordinates. Its starting
         /// size is stored in agb/agc as the minimum for later resizing.
         /// </summary>
-        internal void U()
+        internal void OpenTextBoxOnSelected()
         {
             if (this.xp == 0 || (this.selectedObject.Kind != KindOfEdit.Text && this.selectedObject.Kind != KindOfEdit.Stamp))
             {
@@ -595,11 +595,11 @@ namespace Gartavan.ImageKit.Win
 
 			double scale = tp.lm;
 			this.wb = new RichTextBox();
-            this.wb.ImeModeChanged += new System.EventHandler(this.H);
-            this.wb.Click += new System.EventHandler(this.i);
-            this.wb.MouseUp += new System.Windows.Forms.MouseEventHandler(this.agt);
-            this.wb.TextChanged += new System.EventHandler(this.O);
-            this.wb.MouseMove += new MouseEventHandler(this.ags);
+            this.wb.ImeModeChanged += new System.EventHandler(this.TextBoxImeModeChanged);
+            this.wb.Click += new System.EventHandler(this.TextBoxClick);
+            this.wb.MouseUp += new System.Windows.Forms.MouseEventHandler(this.EditTextBoxMouseUp);
+            this.wb.TextChanged += new System.EventHandler(this.TextBoxTextChanged);
+            this.wb.MouseMove += new MouseEventHandler(this.TextBoxMouseMove);
             this.wb.BorderStyle = BorderStyle.None;
             this.wb.ScrollBars = RichTextBoxScrollBars.None;
             this.wb.Location = new Point(this.ts.bw(this.selectedObject.DrawPoints[0].X), this.ts.bx(this.selectedObject.DrawPoints[0].Y));
@@ -628,7 +628,7 @@ namespace Gartavan.ImageKit.Win
 			this.wb.Font = this.agr(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
 			this.wb.Text = this.selectedObject.Text;
 
-			this.wb.Size = this.brz(this.wb.Text);
+			this.wb.Size = this.FitTextBoxSize(this.wb.Text);
 
 			this.agb = wb.Width;
 			this.agc = wb.Height;
@@ -642,7 +642,7 @@ namespace Gartavan.ImageKit.Win
             this.tp.sw(e1);
         }
 
-        private void ags(object sender, MouseEventArgs e)
+        private void TextBoxMouseMove(object sender, MouseEventArgs e)
         {
             if (this.wq == KindOfEdit.Text || this.wq == KindOfEdit.Stamp)
             {
@@ -654,9 +654,9 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        private void O(object sender, EventArgs e)
+        private void TextBoxTextChanged(object sender, EventArgs e)
         {
-            wb.Size = brz(wb.Text);
+            wb.Size = FitTextBoxSize(wb.Text);
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace Gartavan.ImageKit.Win
         /// measured with a placeholder string, so the box never collapses. Any error keeps the
         /// starting size.
         /// </summary>
-        private Size brz(string txt)
+        private Size FitTextBoxSize(string txt)
         {
             try
             {
@@ -703,7 +703,7 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        private void agt(object sender, MouseEventArgs e)
+        private void EditTextBoxMouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right && this.afx)
             {

@@ -14,7 +14,7 @@ namespace Gartavan.ImageKit.Win
         /// redraws only the selected objects (ur); otherwise it recomputes the selection from a
         /// drag box or a click and draws the frame with handles.
         /// </summary>
-        internal void agv(Graphics graphics, bool fastDraw)
+        internal void DrawSelectionState(Graphics graphics, bool fastDraw)
         {
             if (ux == 10 || ux == 20 || (uy && ux != 0 || (ux >= 20 && ux < 30 || (ux == 234 || (ux >= 50 && ux < 60 || ux == 111)))))
             {

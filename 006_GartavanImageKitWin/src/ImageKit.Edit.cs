@@ -40,10 +40,10 @@ namespace Gartavan.ImageKit.Win
 		private void PaintAnnotations(object sender, PaintEventArgs e)
 		{
 			if (edit == null || !edit.EditEnabled || ow == null) return;
-			edit.ags(e.Graphics, false);
-			if (editDrawing || edit.vy || edit.uy) edit.brk(e.Graphics, false);
-			if (edit.vz) edit.agr(e.Graphics, edit.wq, false);
-			if (edit.wq == KindOfEdit.MultiSelect) edit.agv(e.Graphics, false);
+			edit.DrawAllObjects(e.Graphics, false);
+			if (editDrawing || edit.vy || edit.uy) edit.DrawDraggedObject(e.Graphics, false);
+			if (edit.vz) edit.DrawRubberBandBox(e.Graphics, edit.wq, false);
+			if (edit.wq == KindOfEdit.MultiSelect) edit.DrawSelectionState(e.Graphics, false);
 		}
 
 		public event EventHandler EditKindChanged;
@@ -84,7 +84,7 @@ namespace Gartavan.ImageKit.Win
 		private void EditMouseDown(object sender, MouseEventArgs e)
 		{
 			// A right press opens the menu: its point is where a paste lands; the items follow the state.
-			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.s(); }
+			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.CtxtControl(); }
 			if (!EditActive || e.Button != MouseButtons.Left) return;
 			CEdit ed = edit;
 			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
@@ -109,7 +109,7 @@ namespace Gartavan.ImageKit.Win
 				// A press opens the in-place text box at the point (a drag sizes it); the next
 				// press outside the box stores the typed text as an object and closes the box.
 				if (ed.wb != null) { ed.xf = ed.wb.Text; ed.AddTextObject(); if (ed.wb != null) ed.ResetEditState(); }
-				else { ed.ub = ed.uc = p.X; ed.ud = ed.ue = p.Y; ed.vz = ed.wa = true; ed.O(); }
+				else { ed.ub = ed.uc = p.X; ed.ud = ed.ue = p.Y; ed.vz = ed.wa = true; ed.CreateTextBox(); }
 			}
 			else
 			{

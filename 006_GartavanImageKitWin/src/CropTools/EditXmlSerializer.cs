@@ -1506,7 +1506,7 @@ namespace CropTools
                     {
                         // This runs only after a successful parse. Groups from the file were
                         // already merged into imageKit.mz.adg during the parse, before this call.
-                        imageKit.mz.q();
+                        imageKit.mz.PushUndoState();
                     }
 
                     imageKit.ou = (Gartavan.ImageKit.Error.NoError);
