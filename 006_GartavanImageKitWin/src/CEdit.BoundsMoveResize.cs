@@ -599,13 +599,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         ub = mirrored;
                     };
-                    if (!ags((double)ud, dragY, yr))
+                    if (!IsYInImage((double)ud, dragY, yr))
                     {
-                        ud = agw(ud, dragY);
+                        ud = ClampYToImage(ud, dragY);
                     }
-                    else if (!ags((double)ue, dragY, yr))
+                    else if (!IsYInImage((double)ue, dragY, yr))
                     {
-                        ue = agw(ue, dragY);
+                        ue = ClampYToImage(ue, dragY);
                     };
                     break;
                 case 22:
@@ -619,13 +619,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         uc = mirrored;
                     };
-                    if (!ags((double)ud, dragY, yr))
+                    if (!IsYInImage((double)ud, dragY, yr))
                     {
-                        ud = agw(ud, dragY);
+                        ud = ClampYToImage(ud, dragY);
                     }
-                    else if (!ags((double)ue, dragY, yr))
+                    else if (!IsYInImage((double)ue, dragY, yr))
                     {
-                        ue = agw(ue, dragY);
+                        ue = ClampYToImage(ue, dragY);
                     };
                     break;
                 //上下调整图形
@@ -640,13 +640,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         ud = mirrored;
                     };
-                    if (!agr((double)ub, dragX, yr))
+                    if (!IsXInImage((double)ub, dragX, yr))
                     {
-                        ub = agq(ub, dragX);
+                        ub = ClampXToImage(ub, dragX);
                     }
-                    else if (!agr((double)uc, dragX, yr))
+                    else if (!IsXInImage((double)uc, dragX, yr))
                     {
-                        uc = agq(uc, dragX);
+                        uc = ClampXToImage(uc, dragX);
                     };
                     break;
                 case 32:
@@ -660,13 +660,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         ue = mirrored;
                     };
-                    if (!agr((double)ub, dragX, yr))
+                    if (!IsXInImage((double)ub, dragX, yr))
                     {
-                        ub = agq(ub, dragX);
+                        ub = ClampXToImage(ub, dragX);
                     }
-                    else if (!agr((double)uc, dragX, yr))
+                    else if (!IsXInImage((double)uc, dragX, yr))
                     {
-                        uc = agq(uc, dragX);
+                        uc = ClampXToImage(uc, dragX);
                     };
                     break;
                 //既上下调整图形又左右调整图形

@@ -38,7 +38,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         // Other kinds are framed from the two corner points, the pen width and the
                         // rotation angle. This call sets m_CursorBounds and ux.
-                        this.agr(this.tz[index][0].X, this.tz[index][1].X, this.tz[index][0].Y, (double) this.tz[index][1].Y, editObject.PenWidth, (double) editObject.Angle, editObject.Kind, skipHandles);
+                        this.ComputeSelectionFrame(this.tz[index][0].X, this.tz[index][1].X, this.tz[index][0].Y, (double) this.tz[index][1].Y, editObject.PenWidth, (double) editObject.Angle, editObject.Kind, skipHandles);
                         // For ux from 0x32 up to 59 the frame is rebuilt from the acp points
                         // instead, using the same half-pen padding.
                         if ((this.ux >= 0x32) && (this.ux < 60))
@@ -198,7 +198,7 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     this.GetObjectBounds(i);
                                 }
-                                this.agr(this.tx[i].DrawPoints[0].X, this.tx[i].DrawPoints[1].X, this.tx[i].DrawPoints[0].Y, this.tx[i].DrawPoints[1].Y, this.tx[i].PenWidth, this.tx[i].Angle, this.tx[i].Kind, false);
+                                this.ComputeSelectionFrame(this.tx[i].DrawPoints[0].X, this.tx[i].DrawPoints[1].X, this.tx[i].DrawPoints[0].Y, this.tx[i].DrawPoints[1].Y, this.tx[i].PenWidth, this.tx[i].Angle, this.tx[i].Kind, false);
                                 this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Left), Convert.ToInt32(this.m_CursorBounds.Top)));
                                 this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Right), Convert.ToInt32(this.m_CursorBounds.Bottom)));
                             }
@@ -618,7 +618,7 @@ namespace Gartavan.ImageKit.Win
         /// Tests an x value against 0..tp.i shrunk by margin on each side. When neither yo nor
         /// force is set, every value passes.
         /// </summary>
-        private bool agr(double value, double margin, bool force)
+        private bool IsXInImage(double value, double margin, bool force)
         {
             if (!this.yo && !force)
             {
@@ -634,7 +634,7 @@ namespace Gartavan.ImageKit.Win
         /// <summary>
         /// The same test for y against tp.I.
         /// </summary>
-        private bool ags(double value, double margin, bool force)
+        private bool IsYInImage(double value, double margin, bool force)
         {
             if (!this.yo && !force)
             {
@@ -647,7 +647,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private bool agr(double value, double margin)
+        private bool IsXInImage(double value, double margin)
         {
             if ((value >= margin) && (value <= (this.tp.i - margin)))
             {
@@ -656,7 +656,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private bool ags(double value, double margin)
+        private bool IsYInImage(double value, double margin)
         {
             if ((value >= margin) && (value <= (this.tp.I - margin)))
             {
@@ -669,7 +669,7 @@ namespace Gartavan.ImageKit.Win
         /// Clamps x into margin..tp.i-margin. If the margin is wider than half the range, the lower
         /// bound is returned.
         /// </summary>
-        private int agq(int value, double margin)
+        private int ClampXToImage(int value, double margin)
         {
             if (value < margin)
             {
@@ -682,7 +682,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private int agw(int value, double margin)
+        private int ClampYToImage(int value, double margin)
         {
             if (value < margin)
             {
@@ -695,7 +695,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private double brw(double value, double margin)
+        private double ClampXToImage(double value, double margin)
         {
             if (value < margin)
             {
@@ -708,7 +708,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private double brx(double value, double margin)
+        private double ClampYToImage(double value, double margin)
         {
             if (value < margin)
             {
@@ -725,7 +725,7 @@ namespace Gartavan.ImageKit.Win
         /// These overloads test and clamp against the display rectangle tp.ln rather than against
         /// the image size.
         /// </summary>
-        private bool agr(int value, double margin)
+        private bool IsXInDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if ((value >= (bounds.Left + margin)) && (value <= (bounds.Right - margin)))
@@ -735,7 +735,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private bool ags(int value, double margin)
+        private bool IsYInDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if ((value >= (bounds.Top + margin)) && (value <= (bounds.Bottom - margin)))
@@ -745,7 +745,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private int agx(int value, double margin)
+        private int ClampXToDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if (value < (bounds.Left + margin))
@@ -759,7 +759,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private int agy(int value, double margin)
+        private int ClampYToDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if (value < (bounds.Top + margin))
@@ -834,8 +834,8 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                adjustedX = this.agx(x, marginX);
-                adjustedY = this.agy(y, marginY);
+                adjustedX = this.ClampXToDisplay(x, marginX);
+                adjustedY = this.ClampYToDisplay(y, marginY);
             }
             int x1 = 0;
             int x2 = 0;
@@ -877,9 +877,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y1 = y2 + (x1 - x2);
                                     }
-                                    if (!this.ags(y1, marginY))
+                                    if (!this.IsYInDisplay(y1, marginY))
                                     {
-                                        y1 = this.agy(y1, marginY);
+                                        y1 = this.ClampYToDisplay(y1, marginY);
                                         x1 = x2 + Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -910,9 +910,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y1 = y2 + (x2 - x1);
                                 }
-                                if (!this.ags(y1, marginY))
+                                if (!this.IsYInDisplay(y1, marginY))
                                 {
-                                    y1 = this.agy(y1, marginY);
+                                    y1 = this.ClampYToDisplay(y1, marginY);
                                     x1 = x2 - Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -954,9 +954,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y2 = y1 - (x1 - x2);
                                     }
-                                    if (!this.ags(y2, marginY))
+                                    if (!this.IsYInDisplay(y2, marginY))
                                     {
-                                        y2 = this.agy(y2, marginY);
+                                        y2 = this.ClampYToDisplay(y2, marginY);
                                         x1 = x2 + Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -987,9 +987,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y2 = y1 - (x2 - x1);
                                 }
-                                if (!this.ags(y2, marginY))
+                                if (!this.IsYInDisplay(y2, marginY))
                                 {
-                                    y2 = this.agy(y2, marginY);
+                                    y2 = this.ClampYToDisplay(y2, marginY);
                                     x1 = x2 - Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -1031,9 +1031,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y1 = y2 + (x1 - x2);
                                     }
-                                    if (!this.ags(y1, marginY))
+                                    if (!this.IsYInDisplay(y1, marginY))
                                     {
-                                        y1 = this.agy(y1, marginY);
+                                        y1 = this.ClampYToDisplay(y1, marginY);
                                         x2 = x1 - Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -1064,9 +1064,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y1 = y2 + (x2 - x1);
                                 }
-                                if (!this.ags(y1, marginY))
+                                if (!this.IsYInDisplay(y1, marginY))
                                 {
-                                    y1 = this.agy(y1, marginY);
+                                    y1 = this.ClampYToDisplay(y1, marginY);
                                     x2 = x1 + Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -1108,9 +1108,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y2 = y1 - (x1 - x2);
                                     }
-                                    if (!this.ags(y2, marginY))
+                                    if (!this.IsYInDisplay(y2, marginY))
                                     {
-                                        y2 = this.agy(y2, marginY);
+                                        y2 = this.ClampYToDisplay(y2, marginY);
                                         x2 = x1 - Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -1141,9 +1141,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y2 = y1 - (x2 - x1);
                                 }
-                                if (!this.ags(y2, marginY))
+                                if (!this.IsYInDisplay(y2, marginY))
                                 {
-                                    y2 = this.agy(y2, marginY);
+                                    y2 = this.ClampYToDisplay(y2, marginY);
                                     x2 = x1 + Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -1221,7 +1221,7 @@ namespace Gartavan.ImageKit.Win
                                 double right = bounds.Right;
                                 if ((((double) (x2 - marginX)) < left) || (((double) (x2 + marginX)) > right))
                                 {
-                                    x2 = this.agx(x2, marginX);
+                                    x2 = this.ClampXToDisplay(x2, marginX);
                                 }
                                 if (y2 > y1)
                                 {
@@ -1235,7 +1235,7 @@ namespace Gartavan.ImageKit.Win
                                 double bottom = bounds.Bottom;
                                 if ((((double) (y2 - marginY)) < top) || (((double) (y2 + marginY)) > bottom))
                                 {
-                                    y2 = this.agy(y2, marginY);
+                                    y2 = this.ClampYToDisplay(y2, marginY);
                                 }
                                 if (x2 > x1)
                                 {
@@ -1260,9 +1260,9 @@ namespace Gartavan.ImageKit.Win
                             {
                                 y2 = y1 - (x1 - x2);
                             }
-                            if (!this.ags(y2, marginY))
+                            if (!this.IsYInDisplay(y2, marginY))
                             {
-                                y2 = this.agy(y2, marginY);
+                                y2 = this.ClampYToDisplay(y2, marginY);
                                 x2 = x1 - Math.Abs((int) (y2 - y1));
                             }
                         }
@@ -1293,9 +1293,9 @@ namespace Gartavan.ImageKit.Win
                         {
                             y2 = y1 - (x2 - x1);
                         }
-                        if (!this.ags(y2, marginY))
+                        if (!this.IsYInDisplay(y2, marginY))
                         {
-                            y2 = this.agy(y2, marginY);
+                            y2 = this.ClampYToDisplay(y2, marginY);
                             x2 = x1 + Math.Abs((int) (y2 - y1));
                         }
                     }

@@ -1127,7 +1127,7 @@ namespace Gartavan.ImageKit.Win
         /// Computes the selection frame for a shape: innerRectangle is the object's own box on
         /// screen, and um is the box around the pen width after turning by Angle.
         /// </summary>
-        private void DrawPolyline(double X1, double X2, double Y1, double Y2, int objectWidth, double Angle, KindOfEdit kind, bool refresh)
+        private void ComputeSelectionFrame(double X1, double X2, double Y1, double Y2, int objectWidth, double Angle, KindOfEdit kind, bool refresh)
         {
             float drawWidth = 0, drawHeight = 0;
             float eleft = 0;
@@ -1375,15 +1375,15 @@ namespace Gartavan.ImageKit.Win
             // current angle.
             if (selectedObject.Kind == KindOfEdit.Line && (ux > 50 && ux < 60))
             {
-                DrawPolyline(ty[0].X, ty[1].X, ty[0].Y, ty[1].Y, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
+                ComputeSelectionFrame(ty[0].X, ty[1].X, ty[0].Y, ty[1].Y, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
             else if ((selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse) || (selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None))
             {
-                DrawPolyline(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
+                ComputeSelectionFrame(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
             else
             {
-                DrawPolyline(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
+                ComputeSelectionFrame(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind, refresh);
             }
 
             // Text and picture layout needs innerRectangle, so it must run after the frame is

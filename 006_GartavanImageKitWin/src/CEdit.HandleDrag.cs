@@ -72,11 +72,11 @@ namespace Gartavan.ImageKit.Win
                         // on workPointF1.Y: 2.5 above it and 2.5 below.
                         if (top < bottom - 5.0D)
                         {
-                            // At exact multiples of 90 degrees, one axis check via agr decides. At
-                            // other angles both new vertical edges must pass ags against marginY.
+                            // At exact multiples of 90 degrees, one axis check via IsXInImage decides. At
+                            // other angles both new vertical edges must pass IsYInImage against marginY.
                             // If this test fails, nothing is written and the frame keeps its last
                             // accepted edges.
-                            if ((ve % 90.0F == 0.0F && agr(left, 0.0D, yr) || ve % 90.0F != 0.0F && ags(top, marginY, yr) && ags(bottom, marginY, yr)))
+                            if ((ve % 90.0F == 0.0F && IsXInImage(left, 0.0D, yr) || ve % 90.0F != 0.0F && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr)))
                             {
                                 ud = System.Convert.ToInt32(top);
                                 ue = System.Convert.ToInt32(bottom);
@@ -107,30 +107,30 @@ namespace Gartavan.ImageKit.Win
                             if (System.Convert.ToInt32((uc - ub) * 1.0D / (ue - ud) * 10.0D) != System.Convert.ToInt32(ratio * 10.0D))
                             {
                                 // The frame has drifted from the ratio, so the height is rebuilt
-                                // from the current width and centred on workPointF1.Y. The call to agr
+                                // from the current width and centred on workPointF1.Y. The call to ComputeSelectionFrame
                                 // refreshes m_CursorBounds, and the margins are then re-read from it. This
                                 // keeps later bound checks in step with the corrected frame.
                                 height = (uc - ub) / ratio;
                                 top = workPointF1.Y - height / 2.0D;
                                 bottom = workPointF1.Y + height / 2.0D;
 
-                                agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = m_CursorBounds.Right - uc;
                                 marginY = (m_CursorBounds.Height - height) / 2.0D;
                             }
                         }
-                        // When agr rejects the right side of m_CursorBounds, uc is pulled in by marginX
-                        // through agq. Height and the vertical centring are then rebuilt so the
+                        // When IsXInImage rejects the right side of m_CursorBounds, uc is pulled in by marginX
+                        // through ClampXToImage. Height and the vertical centring are then rebuilt so the
                         // ratio still holds before the drag itself is applied.
-                        if (!agr(System.Convert.ToInt32(m_CursorBounds.Right), 0.0D, yr))
+                        if (!IsXInImage(System.Convert.ToInt32(m_CursorBounds.Right), 0.0D, yr))
                         {
-                            uc = agq(uc, marginX);
+                            uc = ClampXToImage(uc, marginX);
                             height = (uc - ub) * 1.0D / ratio;
                             top = workPointF1.Y - height / 2.0D;
                             bottom = workPointF1.Y + height / 2.0D;
 
-                            agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                            ComputeSelectionFrame((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                             marginX = m_CursorBounds.Right - uc;
@@ -160,23 +160,23 @@ namespace Gartavan.ImageKit.Win
                     if (selectedObject.AspectRatio)
                     {
                         // Under a fixed ratio, moving this edge changes the height too, and the
-                        // height stays centred on workPointF1.Y. If the new top or bottom fails ags, that
-                        // edge is clamped by brx. The height is then rebuilt from the unchanged uc
+                        // height stays centred on workPointF1.Y. If the new top or bottom fails IsYInImage, that
+                        // edge is clamped by ClampYToImage. The height is then rebuilt from the unchanged uc
                         // - ub, so ub is not moved in those branches. Only when both pass is the
                         // new left accepted.
                         height = (uc - left) / ratio;
                         top = workPointF1.Y - height / 2.0D;
                         bottom = top + height;
-                        if (!ags(top, marginY, yr))
+                        if (!IsYInImage(top, marginY, yr))
                         {
-                            top = brx(top, marginY);
+                            top = ClampYToImage(top, marginY);
                             width = uc - ub;
                             height = width / ratio;
                             bottom = top + height;
                         }
-                        else if (!ags(bottom, marginY, yr))
+                        else if (!IsYInImage(bottom, marginY, yr))
                         {
-                            bottom = brx(bottom, marginY);
+                            bottom = ClampYToImage(bottom, marginY);
                             width = uc - ub;
                             height = width / ratio;
                             top = bottom - height;
@@ -189,13 +189,13 @@ namespace Gartavan.ImageKit.Win
                         ue = System.Convert.ToInt32(bottom);
                         return;
                     }
-                    // At angles that are multiples of 180 the plain agr check suffices. At any
-                    // other angle, agr is first called with the prospective frame so that m_CursorBounds
+                    // At angles that are multiples of 180 the plain IsXInImage check suffices. At any
+                    // other angle, ComputeSelectionFrame is first called with the prospective frame so that m_CursorBounds
                     // reflects it, and then marginY is taken from m_CursorBounds.Bottom. Both vertical edges
                     // must pass before ub moves.
                     if (ve % 180.0F == 0.0F)
                     {
-                        if (agr(left, 0.0D, yr))
+                        if (IsXInImage(left, 0.0D, yr))
                         {
                             ub = System.Convert.ToInt32(left);
                             return;
@@ -203,9 +203,9 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr(left, (double)uc, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame(left, (double)uc, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginY = m_CursorBounds.Bottom - ue;
-                        if (ags(ud, marginY, yr) && ags(ue, marginY, yr))
+                        if (IsYInImage(ud, marginY, yr) && IsYInImage(ue, marginY, yr))
                         {
                             ub = System.Convert.ToInt32(left);
                             return;
@@ -222,7 +222,7 @@ namespace Gartavan.ImageKit.Win
                         bottom = backScreenRect.Bottom + (ts.bu(x) - ts.bu(origin.X)) / 2.0D;
                         if (top < bottom - 5.0D)
                         {
-                            if ((ve % 90.0F == 0.0F && agr(right, 0.0D, yr) || ve % 90.0F != 0.0F && ags(top, marginY, yr) && ags(bottom, marginY, yr)))
+                            if ((ve % 90.0F == 0.0F && IsXInImage(right, 0.0D, yr) || ve % 90.0F != 0.0F && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr)))
                             {
                                 ud = System.Convert.ToInt32(top);
                                 ue = System.Convert.ToInt32(bottom);
@@ -249,22 +249,22 @@ namespace Gartavan.ImageKit.Win
                                 top = workPointF1.Y - height / 2.0D;
                                 bottom = workPointF1.Y + height / 2.0D;
 
-                                agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = m_CursorBounds.Right - uc;
                                 marginY = (m_CursorBounds.Height - height) / 2.0D;
                             }
                         }
                         // Mirrors the right-side check of the left handle, but tests m_CursorBounds.Left and
-                        // pulls ub in through agq.
-                        if (!agr(System.Convert.ToInt32(m_CursorBounds.Left), 0.0D, yr))
+                        // pulls ub in through ClampXToImage.
+                        if (!IsXInImage(System.Convert.ToInt32(m_CursorBounds.Left), 0.0D, yr))
                         {
-                            ub = agq(ub, marginX);
+                            ub = ClampXToImage(ub, marginX);
                             height = (uc - ub) * 1.0D / ratio;
                             top = workPointF1.Y - height / 2.0D;
                             bottom = workPointF1.Y + height / 2.0D;
 
-                            agr((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                            ComputeSelectionFrame((double)ub, (double)uc, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                             marginX = m_CursorBounds.Right - uc;
                             marginY = (m_CursorBounds.Height - height) / 2.0D;
@@ -295,16 +295,16 @@ namespace Gartavan.ImageKit.Win
                         height = (right - ub) / ratio;
                         top = workPointF1.Y - height / 2.0D;
                         bottom = top + height;
-                        if (!ags(top, marginY, yr))
+                        if (!IsYInImage(top, marginY, yr))
                         {
-                            top = brx(top, marginY);
+                            top = ClampYToImage(top, marginY);
                             width = uc - ub;
                             height = width / ratio;
                             bottom = top + height;
                         }
-                        else if (!ags(bottom, marginY, yr))
+                        else if (!IsYInImage(bottom, marginY, yr))
                         {
-                            bottom = brx(bottom, marginY);
+                            bottom = ClampYToImage(bottom, marginY);
                             width = uc - ub;
                             height = width / ratio;
                             top = bottom - height;
@@ -319,7 +319,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     if (ve % 180.0F == 0.0F)
                     {
-                        if (agr(right, 0.0D, yr))
+                        if (IsXInImage(right, 0.0D, yr))
                         {
                             uc = System.Convert.ToInt32(right);
                             return;
@@ -327,9 +327,9 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr((double)ub, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame((double)ub, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginY = m_CursorBounds.Bottom - ue;
-                        if (ags(ud, marginY, yr) && ags(ue, marginY, yr))
+                        if (IsYInImage(ud, marginY, yr) && IsYInImage(ue, marginY, yr))
                         {
                             uc = System.Convert.ToInt32(right);
                             return;
@@ -348,7 +348,7 @@ namespace Gartavan.ImageKit.Win
                         // them to a band 5 units wide around workPointF1.X.
                         if (left < right - 5.0D)
                         {
-                            if ((ve % 90.0F == 0.0F && ags(top, 0.0D, yr) || ve % 90.0F != 0.0F && agr(left, marginX, yr) && agr(right, marginX, yr)))
+                            if ((ve % 90.0F == 0.0F && IsYInImage(top, 0.0D, yr) || ve % 90.0F != 0.0F && IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr)))
                             {
                                 ub = System.Convert.ToInt32(left);
                                 uc = System.Convert.ToInt32(right);
@@ -377,22 +377,22 @@ namespace Gartavan.ImageKit.Win
                                 left = workPointF1.X - width / 2.0D;
                                 right = workPointF1.X + width / 2.0D;
 
-                                agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = (m_CursorBounds.Width - width) / 2.0D;
                                 marginY = m_CursorBounds.Bottom - ue;
                             }
                         }
-                        // When the bottom of m_CursorBounds fails ags, ue is pulled in by marginY through agw.
+                        // When the bottom of m_CursorBounds fails IsYInImage, ue is pulled in by marginY through ClampYToImage.
                         // The width is then rebuilt so the ratio holds before the drag is applied.
-                        if (!ags(System.Convert.ToInt32(m_CursorBounds.Bottom), 0.0D, yr))
+                        if (!IsYInImage(System.Convert.ToInt32(m_CursorBounds.Bottom), 0.0D, yr))
                         {
-                            ue = agw(ue, marginY);
+                            ue = ClampYToImage(ue, marginY);
                             width = (ue - ud) * 1.0D * ratio;
                             left = workPointF1.X - width / 2.0D;
                             right = workPointF1.X + width / 2.0D;
 
-                            agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                            ComputeSelectionFrame(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                             marginX = (m_CursorBounds.Width - width) / 2.0D;
                             marginY = m_CursorBounds.Bottom - ue;
@@ -418,22 +418,22 @@ namespace Gartavan.ImageKit.Win
                     }
                     if (selectedObject.AspectRatio)
                     {
-                        // Width follows the new top edge, centred on workPointF1.X. A side that fails agr
-                        // is clamped by brw, and the width is then rebuilt from the unchanged ue -
+                        // Width follows the new top edge, centred on workPointF1.X. A side that fails IsXInImage
+                        // is clamped by ClampXToImage, and the width is then rebuilt from the unchanged ue -
                         // ud, so ud is not moved in that case.
                         width = (ue - top) * ratio;
                         left = workPointF1.X - width / 2.0D;
                         right = left + width;
-                        if (!agr(left, marginX, yr))
+                        if (!IsXInImage(left, marginX, yr))
                         {
-                            left = brw(left, marginX);
+                            left = ClampXToImage(left, marginX);
                             height = ue - ud;
                             width = height * ratio;
                             right = left + width;
                         }
-                        else if (!agr(right, marginX, yr))
+                        else if (!IsXInImage(right, marginX, yr))
                         {
-                            right = brw(right, marginX);
+                            right = ClampXToImage(right, marginX);
                             height = ue - ud;
                             width = height * ratio;
                             left = right - width;
@@ -446,12 +446,12 @@ namespace Gartavan.ImageKit.Win
                         uc = System.Convert.ToInt32(right);
                         return;
                     }
-                    // Same angle split as the horizontal handles: a direct ags check at multiples
+                    // Same angle split as the horizontal handles: a direct IsYInImage check at multiples
                     // of 180 degrees. At other angles m_CursorBounds is refreshed first and both horizontal
                     // edges must pass.
                     if (ve % 180.0F == 0.0F)
                     {
-                        if (ags(top, 0.0D, yr))
+                        if (IsYInImage(top, 0.0D, yr))
                         {
                             ud = System.Convert.ToInt32(top);
                             return;
@@ -459,9 +459,9 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr((double)ub, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame((double)ub, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginX = m_CursorBounds.Right - uc;
-                        if (agr(ub, marginX, yr) && agr(uc, marginX, yr))
+                        if (IsXInImage(ub, marginX, yr) && IsXInImage(uc, marginX, yr))
                         {
                             ud = System.Convert.ToInt32(top);
                             return;
@@ -477,7 +477,7 @@ namespace Gartavan.ImageKit.Win
                         right = backScreenRect.Right + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                         if (left < right - 5.0D)
                         {
-                            if ((ve % 90.0F == 0.0F && ags(bottom, 0.0D, yr) || ve % 90.0F != 0.0F && agr(left, marginX, yr) && agr(right, marginX, yr)))
+                            if ((ve % 90.0F == 0.0F && IsYInImage(bottom, 0.0D, yr) || ve % 90.0F != 0.0F && IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr)))
                             {
                                 ub = System.Convert.ToInt32(left);
                                 uc = System.Convert.ToInt32(right);
@@ -504,21 +504,21 @@ namespace Gartavan.ImageKit.Win
                                 left = workPointF1.X - width / 2.0D;
                                 right = workPointF1.X + width / 2.0D;
 
-                                agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = (m_CursorBounds.Width - width) / 2.0D;
                                 marginY = m_CursorBounds.Bottom - ue;
                             }
                         }
-                        // Tests the top of m_CursorBounds and pulls ud in through agw when it fails.
-                        if (!ags(System.Convert.ToInt32(m_CursorBounds.Top), 0.0D, yr))
+                        // Tests the top of m_CursorBounds and pulls ud in through ClampYToImage when it fails.
+                        if (!IsYInImage(System.Convert.ToInt32(m_CursorBounds.Top), 0.0D, yr))
                         {
-                            ud = agw(ud, marginY);
+                            ud = ClampYToImage(ud, marginY);
                             width = (ue - ud) * 1.0D * ratio;
                             left = workPointF1.X - width / 2.0D;
                             right = workPointF1.X + width / 2.0D;
 
-                            agr(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                            ComputeSelectionFrame(left, right, (double)ud, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                             marginX = (m_CursorBounds.Width - width) / 2.0D;
                             marginY = m_CursorBounds.Bottom - ue;
@@ -546,16 +546,16 @@ namespace Gartavan.ImageKit.Win
                         width = (bottom - ud) * ratio;
                         left = workPointF1.X - width / 2.0D;
                         right = left + width;
-                        if (!agr(left, marginX, yr))
+                        if (!IsXInImage(left, marginX, yr))
                         {
-                            left = brw(left, marginX);
+                            left = ClampXToImage(left, marginX);
                             height = ue - ud;
                             width = height * ratio;
                             right = left + width;
                         }
-                        else if (!agr(right, marginX, yr))
+                        else if (!IsXInImage(right, marginX, yr))
                         {
-                            right = brw(right, marginX);
+                            right = ClampXToImage(right, marginX);
                             height = ue - ud;
                             width = height * ratio;
                             left = right - width;
@@ -570,7 +570,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     if (ve % 180.0F == 0.0F)
                     {
-                        if (ags(bottom, 0.0D, yr))
+                        if (IsYInImage(bottom, 0.0D, yr))
                         {
                             ue = System.Convert.ToInt32(bottom);
                             return;
@@ -578,9 +578,9 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        agr((double)ub, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame((double)ub, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                         marginX = m_CursorBounds.Right - uc;
-                        if (agr(ub, marginX, yr) && agr(uc, marginX, yr))
+                        if (IsXInImage(ub, marginX, yr) && IsXInImage(uc, marginX, yr))
                         {
                             ue = System.Convert.ToInt32(bottom);
                             return;
@@ -628,7 +628,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         // All four edges are accepted together or not at all: both spans must
                         // exceed 5 and every edge must pass its bound check.
-                        if (top < bottom - 5.0D && ags(top, marginY, yr) && ags(bottom, marginY, yr) && left < right - 5.0D && agr(left, marginX, yr) && agr(right, marginX, yr))
+                        if (top < bottom - 5.0D && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr) && left < right - 5.0D && IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr))
                         {
                             ud = System.Convert.ToInt32(top);
                             ue = System.Convert.ToInt32(bottom);
@@ -663,7 +663,7 @@ namespace Gartavan.ImageKit.Win
                                     bottom = ue;
                                 }
 
-                                agr((double)ub, right, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame((double)ub, right, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = m_CursorBounds.Right - right;
                                 marginY = m_CursorBounds.Bottom - bottom;
@@ -700,19 +700,19 @@ namespace Gartavan.ImageKit.Win
                                 top = ts.bv(origin.Y) + marginY;
                                 bottom = top + height;
 
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = m_CursorBounds.Right - right;
                                 marginY = m_CursorBounds.Bottom - bottom;
-                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Right, 0.0D, yr))
                                 {
-                                    right = brw(right, marginX);
+                                    right = ClampXToImage(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
-                                    bottom = brx(bottom, marginY);
+                                    bottom = ClampYToImage(bottom, marginY);
                                     height = (right - left) / ratio;
                                     top = bottom - height;
                                 }
@@ -742,20 +742,20 @@ namespace Gartavan.ImageKit.Win
                                 left = ts.bu(origin.X) + marginX;
                                 right = left + width;
 
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                                 marginX = m_CursorBounds.Right - right;
                                 marginY = m_CursorBounds.Bottom - bottom;
-                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Right, 0.0D, yr))
                                 {
-                                    right = brw(right, marginX);
+                                    right = ClampXToImage(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
-                                    bottom = brx(bottom, marginY);
+                                    bottom = ClampYToImage(bottom, marginY);
                                     height = (right - left) / ratio;
                                     top = bottom - height;
                                 }
@@ -770,30 +770,30 @@ namespace Gartavan.ImageKit.Win
                         // Left and top are clamped in turn, each time rebuilding the other
                         // dimension from the fixed right and bottom. If the top clamp runs, it
                         // recomputes left, so the left check is not repeated.
-                        if (!agr(left, marginX, yr))
+                        if (!IsXInImage(left, marginX, yr))
                         {
-                            left = brw(left, marginX);
+                            left = ClampXToImage(left, marginX);
                             height = (right - left) / ratio;
                             top = bottom - height;
                         }
-                        if (!ags(top, marginY, yr))
+                        if (!IsYInImage(top, marginY, yr))
                         {
-                            top = brx(top, marginY);
+                            top = ClampYToImage(top, marginY);
                             width = (bottom - top) * ratio;
                             left = right - width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
-                        // With rotation, the margins are re-read from m_CursorBounds after agr has seen the
+                        // With rotation, the margins are re-read from m_CursorBounds after ComputeSelectionFrame has seen the
                         // final frame, so the last acceptance test uses current bounds.
                         if (ve != 0.0F)
                         {
                             marginX = m_CursorBounds.Right - right;
                             marginY = m_CursorBounds.Bottom - bottom;
                         }
-                        if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
+                        if (IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr) && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr))
                         {
                             ub = System.Convert.ToInt32(left);
                             ud = System.Convert.ToInt32(top);
@@ -816,11 +816,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         top = ue - 5;
                     }
-                    if (agr(left, marginX, yr) && agr(uc, marginX, yr))
+                    if (IsXInImage(left, marginX, yr) && IsXInImage(uc, marginX, yr))
                     {
                         ud = System.Convert.ToInt32(top);
                     }
-                    if (ags(top, marginY, yr) && ags(ue, marginY, yr))
+                    if (IsYInImage(top, marginY, yr) && IsYInImage(ue, marginY, yr))
                     {
                         ub = System.Convert.ToInt32(left);
                         return;
@@ -864,7 +864,7 @@ namespace Gartavan.ImageKit.Win
                             bottom = bottom + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                             top = bottom - height;
                         }
-                        if ((bottom > top + 5.0D) && ags(top, marginY, yr) && ags(bottom, marginY, yr) && (left < right - 5.0D) && agr(left, marginX, yr) && agr(right, marginX, yr))
+                        if ((bottom > top + 5.0D) && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr) && (left < right - 5.0D) && IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr))
                         {
                             ud = System.Convert.ToInt32(top);
                             ue = System.Convert.ToInt32(bottom);
@@ -894,7 +894,7 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 // After this resync the vertical margin is measured at the top,
                                 // because top is the fixed edge for this handle.
-                                agr((double)ub, right, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame((double)ub, right, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 marginX = m_CursorBounds.Right - right;
                                 marginY = top - m_CursorBounds.Top;
                             }
@@ -923,19 +923,19 @@ namespace Gartavan.ImageKit.Win
                             {
                                 bottom = ts.bv(origin.Y) - marginY;
                                 top = bottom - height;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = m_CursorBounds.Right - right;
                                 marginY = top - m_CursorBounds.Top;
-                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Right, 0.0D, yr))
                                 {
-                                    right = brw(right, marginX);
+                                    right = ClampXToImage(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Top, 0.0D, yr))
                                 {
-                                    top = brx(top, marginY);
+                                    top = ClampYToImage(top, marginY);
                                     height = (right - left) / ratio;
                                     bottom = top + height;
                                 }
@@ -964,19 +964,19 @@ namespace Gartavan.ImageKit.Win
                             {
                                 left = ts.bu(origin.X) + marginX;
                                 right = left + width;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = m_CursorBounds.Right - right;
                                 marginY = top - m_CursorBounds.Top;
-                                if (!agr(m_CursorBounds.Right, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Right, 0.0D, yr))
                                 {
-                                    right = brw(right, marginX);
+                                    right = ClampXToImage(right, marginX);
                                     width = (bottom - top) * ratio;
                                     left = right - width;
                                 }
-                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Top, 0.0D, yr))
                                 {
-                                    top = brx(top, marginY);
+                                    top = ClampYToImage(top, marginY);
                                     height = (right - left) / ratio;
                                     bottom = top + height;
                                 }
@@ -988,27 +988,27 @@ namespace Gartavan.ImageKit.Win
                         }
                         // Left and bottom are the moving edges clamped here. Each clamp rebuilds
                         // the opposite dimension from the fixed right and top.
-                        if (!agr(left, marginX, yr))
+                        if (!IsXInImage(left, marginX, yr))
                         {
-                            left = brw(left, marginX);
+                            left = ClampXToImage(left, marginX);
                             height = (right - left) / ratio;
                             bottom = top + height;
                         }
-                        if (!ags(bottom, marginY, yr))
+                        if (!IsYInImage(bottom, marginY, yr))
                         {
-                            bottom = brx(bottom, marginY);
+                            bottom = ClampYToImage(bottom, marginY);
                             width = (bottom - top) * ratio;
                             left = right - width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                         if (ve != 0.0F)
                         {
                             marginX = m_CursorBounds.Right - right;
                             marginY = top - m_CursorBounds.Top;
                         }
-                        if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
+                        if (IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr) && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr))
                         {
                             ub = (System.Convert.ToInt32(left));
                             ud = (System.Convert.ToInt32(top));
@@ -1030,11 +1030,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         bottom = ud + 5;
                     }
-                    if (agr(left, marginX, yr) && agr(uc, marginX, yr))
+                    if (IsXInImage(left, marginX, yr) && IsXInImage(uc, marginX, yr))
                     {
                         ue = System.Convert.ToInt32(bottom);
                     }
-                    if (ags(bottom, marginY, yr) && ags(ud, marginY, yr))
+                    if (IsYInImage(bottom, marginY, yr) && IsYInImage(ud, marginY, yr))
                     {
                         ub = System.Convert.ToInt32(left);
                         return;
@@ -1077,7 +1077,7 @@ namespace Gartavan.ImageKit.Win
                             top = top - (ts.bv(origin.Y) - ts.bv(y)) / 2.0D;
                             bottom = top + height;
                         }
-                        if (top < bottom - 5.0D && ags(top, marginY, yr) && ags(bottom, marginY, yr) && right > left + 5.0D && agr(left, marginX, yr) && agr(right, marginX, yr))
+                        if (top < bottom - 5.0D && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr) && right > left + 5.0D && IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr))
                         {
                             ud = System.Convert.ToInt32(top);
                             ue = System.Convert.ToInt32(bottom);
@@ -1105,7 +1105,7 @@ namespace Gartavan.ImageKit.Win
                                     left = uc - width;
                                     bottom = ue;
                                 }
-                                agr(left, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, (double)uc, (double)ud, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 // The horizontal margin is taken at the left here, because left is
                                 // the fixed edge for this corner.
                                 marginX = left - m_CursorBounds.Left;
@@ -1135,19 +1135,19 @@ namespace Gartavan.ImageKit.Win
                             {
                                 top = ts.bv(origin.Y) + marginY;
                                 bottom = top + height;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - m_CursorBounds.Left;
                                 marginY = m_CursorBounds.Bottom - bottom;
-                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Left, 0.0D, yr))
                                 {
-                                    left = brw(left, marginX);
+                                    left = ClampXToImage(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
-                                    bottom = brx(bottom, marginY);
+                                    bottom = ClampYToImage(bottom, marginY);
                                     height = (right - left) / ratio;
                                     top = bottom - height;
                                 }
@@ -1176,19 +1176,19 @@ namespace Gartavan.ImageKit.Win
                             {
                                 right = ts.bu(origin.X) - marginX;
                                 left = right - width;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - m_CursorBounds.Left;
                                 marginY = m_CursorBounds.Bottom - bottom;
-                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Left, 0.0D, yr))
                                 {
-                                    left = brw(left, marginX);
+                                    left = ClampXToImage(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(m_CursorBounds.Bottom, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Bottom, 0.0D, yr))
                                 {
-                                    bottom = brx(bottom, marginY);
+                                    bottom = ClampYToImage(bottom, marginY);
                                     height = (right - left) / ratio;
                                     top = bottom - height;
                                 }
@@ -1199,20 +1199,20 @@ namespace Gartavan.ImageKit.Win
                             }
                         }
                         // Right and top are clamped here, with left and bottom held fixed.
-                        if (!agr(right, marginX, yr))
+                        if (!IsXInImage(right, marginX, yr))
                         {
-                            right = brw(right, marginX);
+                            right = ClampXToImage(right, marginX);
                             height = (right - left) / ratio;
                             top = bottom - height;
                         }
-                        if (!ags(top, marginY, yr))
+                        if (!IsYInImage(top, marginY, yr))
                         {
-                            top = brx(top, marginY);
+                            top = ClampYToImage(top, marginY);
                             width = (bottom - top) * ratio;
                             right = left + width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
 
                         if (ve != 0.0F)
@@ -1220,7 +1220,7 @@ namespace Gartavan.ImageKit.Win
                             marginX = left - m_CursorBounds.Left;
                             marginY = m_CursorBounds.Bottom - bottom;
                         }
-                        if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
+                        if (IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr) && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr))
                         {
                             ub = System.Convert.ToInt32(left);
                             ud = System.Convert.ToInt32(top);
@@ -1242,11 +1242,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         top = ue - 5;
                     }
-                    if (agr(ub, marginX, yr) && agr(right, marginX, yr))
+                    if (IsXInImage(ub, marginX, yr) && IsXInImage(right, marginX, yr))
                     {
                         ud = System.Convert.ToInt32(top);
                     }
-                    if (ags(top, marginY, yr) && ags(ue, marginY, yr))
+                    if (IsYInImage(top, marginY, yr) && IsYInImage(ue, marginY, yr))
                     {
                         uc = System.Convert.ToInt32(right);
                         return;
@@ -1288,7 +1288,7 @@ namespace Gartavan.ImageKit.Win
                             bottom = bottom + (ts.bv(y) - ts.bv(origin.Y)) / 2.0D;
                             top = bottom - height;
                         }
-                        if ((bottom > top + 5.0D) && ags(top, marginY, yr) && ags(bottom, marginY, yr) && (right > left + 5.0D) && agr(left, marginX, yr) && agr(right, marginX, yr))
+                        if ((bottom > top + 5.0D) && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr) && (right > left + 5.0D) && IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr))
                         {
                             ud = System.Convert.ToInt32(top);
                             ue = System.Convert.ToInt32(bottom);
@@ -1316,7 +1316,7 @@ namespace Gartavan.ImageKit.Win
                                     left = uc - width;
                                     top = ud;
                                 }
-                                agr(left, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, (double)uc, top, (double)ue, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
                                 marginX = left - m_CursorBounds.Left;
                                 marginY = top - m_CursorBounds.Top;
                             }
@@ -1345,19 +1345,19 @@ namespace Gartavan.ImageKit.Win
                             {
                                 bottom = ts.bv(origin.Y) - marginY;
                                 top = bottom - height;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - m_CursorBounds.Left;
                                 marginY = top - m_CursorBounds.Top;
-                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Left, 0.0D, yr))
                                 {
-                                    left = brw(left, marginX);
+                                    left = ClampXToImage(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Top, 0.0D, yr))
                                 {
-                                    top = brx(top, marginY);
+                                    top = ClampYToImage(top, marginY);
                                     height = (right - left) / ratio;
                                     bottom = top + height;
                                 }
@@ -1387,19 +1387,19 @@ namespace Gartavan.ImageKit.Win
                             {
                                 right = ts.bu(origin.X) - marginX;
                                 left = right - width;
-                                agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                                ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                                 marginX = left - m_CursorBounds.Left;
                                 marginY = top - m_CursorBounds.Top;
-                                if (!agr(m_CursorBounds.Left, 0.0D, yr))
+                                if (!IsXInImage(m_CursorBounds.Left, 0.0D, yr))
                                 {
-                                    left = brw(left, marginX);
+                                    left = ClampXToImage(left, marginX);
                                     width = (bottom - top) * ratio;
                                     right = left + width;
                                 }
-                                if (!ags(m_CursorBounds.Top, 0.0D, yr))
+                                if (!IsYInImage(m_CursorBounds.Top, 0.0D, yr))
                                 {
-                                    top = brx(top, marginY);
+                                    top = ClampYToImage(top, marginY);
                                     height = (right - left) / ratio;
                                     bottom = top + height;
                                 }
@@ -1410,27 +1410,27 @@ namespace Gartavan.ImageKit.Win
                             }
                         }
                         // Right and bottom are clamped here, with left and top held fixed.
-                        if (!agr(right, marginX, yr))
+                        if (!IsXInImage(right, marginX, yr))
                         {
-                            right = brw(right, marginX);
+                            right = ClampXToImage(right, marginX);
                             height = (right - left) / ratio;
                             bottom = top + height;
                         }
-                        if (!ags(bottom, marginY, yr))
+                        if (!IsYInImage(bottom, marginY, yr))
                         {
-                            bottom = brx(bottom, marginY);
+                            bottom = ClampYToImage(bottom, marginY);
                             width = (bottom - top) * ratio;
                             right = left + width;
                         }
 
-                        agr(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
+                        ComputeSelectionFrame(left, right, top, bottom, 1, ve, Gartavan.ImageKit.Win.KindOfEdit.Image, false);
 
                         if (ve != 0.0F)
                         {
                             marginX = left - m_CursorBounds.Left;
                             marginY = top - m_CursorBounds.Top;
                         }
-                        if (agr(left, marginX, yr) && agr(right, marginX, yr) && ags(top, marginY, yr) && ags(bottom, marginY, yr))
+                        if (IsXInImage(left, marginX, yr) && IsXInImage(right, marginX, yr) && IsYInImage(top, marginY, yr) && IsYInImage(bottom, marginY, yr))
                         {
                             ub = System.Convert.ToInt32(left);
                             ud = System.Convert.ToInt32(top);
@@ -1452,11 +1452,11 @@ namespace Gartavan.ImageKit.Win
                     }
                     // Unlike the other corners, this path falls through to the closing return even
                     // when uc is written.
-                    if (agr(ub, marginX, yr) && agr(right, marginX, yr))
+                    if (IsXInImage(ub, marginX, yr) && IsXInImage(right, marginX, yr))
                     {
                         ue = System.Convert.ToInt32(bottom);
                     }
-                    if (ags(bottom, marginY, yr) && ags(ud, marginY, yr))
+                    if (IsYInImage(bottom, marginY, yr) && IsYInImage(ud, marginY, yr))
                     {
                         uc = System.Convert.ToInt32(right);
                     }

@@ -495,7 +495,7 @@ namespace Gartavan.ImageKit.Win
             {
                 GetObjectBounds(index);
             }
-            agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
+            ComputeSelectionFrame(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
         }
     }
 }

@@ -21,7 +21,6 @@ namespace Gartavan.ImageKit.Win
         private Brush GetCustomBrush(KindOfBrush kind, HatchStyle hatch, Color c1, Color c2, float x, float y, float w, float h, LinearGradientMode mode, int imageIndex, bool test) { return CreateBrush(kind, hatch, c1, c2, x, y, w, h, mode, imageIndex, test); }
 
         // Frames and bounds
-        private void agr(double x1, double x2, double y1, double y2, int width, double angle, KindOfEdit kind, bool refresh) { DrawPolyline(x1, x2, y1, y2, width, angle, kind, refresh); }
         private void GetEditObjectRegion(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
         private void GetEditObjectRegion(List<Point> points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
         private void GetObjectSize(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }

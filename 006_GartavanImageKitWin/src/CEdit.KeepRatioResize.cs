@@ -391,7 +391,7 @@ namespace Gartavan.ImageKit.Win
 
             // The box is handed over before the font is measured. It is called with the rotation
             // angle ve and the text kind.
-            agr(dMdLeft, dMdRight, dLinePointY, dBottom, 1, ve, KindOfEdit.Text, false);
+            ComputeSelectionFrame(dMdLeft, dMdRight, dLinePointY, dBottom, 1, ve, KindOfEdit.Text, false);
 
             // With a rotation, the edge offsets are taken again from the new left and top.
             if (ve != 0)

@@ -650,7 +650,7 @@ namespace Gartavan.ImageKit.Win
 						// on workPointF1.Y.
 						if (top < bottom - (lineHeight + borderY + effectY))
 						{
-							if (ve % 90 == 0 && agr(left, 0.0) || ve % 90 != 0 && ags(top, marginY) && ags(bottom, marginY))
+							if (ve % 90 == 0 && IsXInImage(left, 0.0) || ve % 90 != 0 && IsYInImage(top, marginY) && IsYInImage(bottom, marginY))
 							{
 								ud = Convert.ToInt32(top);
 								ue = Convert.ToInt32(bottom);
@@ -692,7 +692,7 @@ namespace Gartavan.ImageKit.Win
 						bottom = backScreenRect.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
 						if (top < bottom - (lineHeight + borderY + effectY))
 						{
-							if (ve % 90 == 0 && agr(right, 0.0) || ve % 90 != 0 && ags(top, marginY) && ags(bottom, marginY))
+							if (ve % 90 == 0 && IsXInImage(right, 0.0) || ve % 90 != 0 && IsYInImage(top, marginY) && IsYInImage(bottom, marginY))
 							{
 								ud = Convert.ToInt32(top);
 								ue = Convert.ToInt32(bottom);
@@ -734,7 +734,7 @@ namespace Gartavan.ImageKit.Win
 						right = backScreenRect.Right + (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						if (left < right - (wc + borderX + effectX))
 						{
-							if (ve % 90 == 0 && ags(top, 0.0) || ve % 90 != 0 && agr(left, marginX) && agr(right, marginX))
+							if (ve % 90 == 0 && IsYInImage(top, 0.0) || ve % 90 != 0 && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 							{
 								ub = Convert.ToInt32(left);
 								uc = Convert.ToInt32(right);
@@ -774,7 +774,7 @@ namespace Gartavan.ImageKit.Win
 						right = backScreenRect.Right + (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						if (left < right - (wc + borderX + effectX))
 						{
-							if (ve % 90 == 0 && ags(bottom, 0.0) || ve % 90 != 0 && agr(left, marginX) && agr(right, marginX))
+							if (ve % 90 == 0 && IsYInImage(bottom, 0.0) || ve % 90 != 0 && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 							{
 								ub = Convert.ToInt32(left);
 								uc = Convert.ToInt32(right);
@@ -826,7 +826,7 @@ namespace Gartavan.ImageKit.Win
 					{
 						// The horizontal drag grows the height and shifts the box. The vertical
 						// drag then widens it and moves the top, with height preserved. All four
-						// edges are committed only if both minimum sizes and the ags/agr margin
+						// edges are committed only if both minimum sizes and the IsYInImage/IsXInImage margin
 						// checks pass.
 						top = backScreenRect.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
 						bottom = backScreenRect.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
@@ -837,7 +837,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						top -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						bottom = top + height;
-						if (top < bottom - (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && left < right - (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (top < bottom - (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && left < right - (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -893,7 +893,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						bottom += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						top = bottom - height;
-						if (bottom > top + (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && left < right - (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (bottom > top + (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && left < right - (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -949,7 +949,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						top -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						bottom = top + height;
-						if (top < bottom - (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && right > left + (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (top < bottom - (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && right > left + (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -1005,7 +1005,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						bottom += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						top = bottom - height;
-						if (bottom > top + (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && right > left + (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (bottom > top + (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && right > left + (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);

@@ -514,7 +514,7 @@ namespace Gartavan.ImageKit.Win
                     height = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(ui));
                     if (yo || yq)
                     {
-                        mouseX = agx(mouseX, Convert.ToDouble(0));
+                        mouseX = ClampXToDisplay(mouseX, Convert.ToDouble(0));
                         if (mouseX < ts.bw(width - offsetX))
                         {
                             mouseX = ts.bw(width - offsetX);
@@ -523,7 +523,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             mouseX = ts.bw((int)Convert.ToDouble(tp.i - offsetX));
                         }
-                        mouseY = agy(mouseY, Convert.ToDouble(0));
+                        mouseY = ClampYToDisplay(mouseY, Convert.ToDouble(0));
                         if (mouseY < ts.bx(height - offsetY))
                         {
                             mouseY = ts.bx(height - offsetY);
@@ -605,8 +605,8 @@ namespace Gartavan.ImageKit.Win
                         }
                         if (yo || yr)
                         {
-                            mouseX = agx(mouseX, Convert.ToDouble(0));
-                            mouseY = agy(mouseY, Convert.ToDouble(0));
+                            mouseX = ClampXToDisplay(mouseX, Convert.ToDouble(0));
+                            mouseY = ClampYToDisplay(mouseY, Convert.ToDouble(0));
                         }
                         try
                         {

@@ -404,7 +404,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Tests whether object index lies fully within the selection box m_CursorRect, after agr or GetDrawRectangle fill
+        /// Tests whether object index lies fully within the selection box m_CursorRect, after ComputeSelectionFrame or GetDrawRectangle fill
         /// m_CursorBounds with its bounds. selectedObject is set to the object only while bounds are computed and is reset
         /// to a None object on return.
         /// </summary>
@@ -426,7 +426,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
+                ComputeSelectionFrame(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
             }
             selectedObject = new EDIT_OBJECT();
             selectedObject.Kind = KindOfEdit.None;
