@@ -37,7 +37,7 @@ namespace Gartavan.ImageKit.Win
             if (acy == false && adl == false)
                 PushUndoState();
 
-            l();
+            ClearMultiSelection();
 
             editObject.Kind = kind;
             LineCap startCap = yc;
@@ -445,9 +445,9 @@ namespace Gartavan.ImageKit.Win
 
             tx.Add(editObject);
 
-            // l() runs after the object is stored, whereas AddLineObject calls it before building
+            // ClearMultiSelection() runs after the object is stored, whereas AddLineObject calls it before building
             // the object.
-            l();
+            ClearMultiSelection();
 
             AddObjectImages(editObject.Kind, editObject.ImageFileName, editObject.DrawPoints);
 
@@ -496,7 +496,7 @@ namespace Gartavan.ImageKit.Win
             Font font;
             int offset;
 
-            font = agr(xi, xj, xg, xh, xk, xl, 1);
+            font = GetFont(xi, xj, xg, xh, xk, xl, 1);
             // offset is always 0 here, so every "+ offset" below has no effect.
             offset = 0;
 

@@ -1120,7 +1120,7 @@ namespace Gartavan.ImageKit.Win
                 // The pending angle is cleared after it is applied, so a second call does not
                 // rotate again.
                 this.acm = 0.0;
-                this.r();
+                this.Draw();
                 // The bounds start inverted (min = full size, max = 0), so any later min/max scan
                 // will replace them with real values.
                 this.ug = this.tp.ow.Width;

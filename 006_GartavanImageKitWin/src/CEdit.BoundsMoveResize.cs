@@ -13,7 +13,7 @@ namespace Gartavan.ImageKit.Win
 		// 该定界矩形的两边均与坐标轴平行。
 
 		//第一种方法
-		private RectangleF agr(int x1, int x2, int y1, int y2, int penWidth, double angle, KindOfEdit kind)
+		private RectangleF GetRotatedBounds(int x1, int x2, int y1, int y2, int penWidth, double angle, KindOfEdit kind)
 		{
 			// Overload one returns the axis-aligned box around a shape rotated by angle about its
 			// own center. It also records in vk and vl the angles that gave the widest and tallest
@@ -319,7 +319,7 @@ namespace Gartavan.ImageKit.Win
 		/// is copied from tp.rl.mz and nothing is recomputed; otherwise the selected shape's state
 		/// is rebuilt and the work is routed on ux.
 		/// </summary>
-		internal void a(int x, int y )
+		internal void DragSelectedTo(int x, int y )
 		{
 			if (tp.rl != null && tp.rn == true) {
 				//EO对象的属性值
@@ -399,7 +399,7 @@ namespace Gartavan.ImageKit.Win
 						// The pointer is first turned into a clamped move in the overload below,
 						// and the result is then handed to the per-kind resize dispatch.
 						AdjustDragPoint(x, y, ref adjustedX, ref adjustedY);
-						A(adjustedX, adjustedY);
+						ResizeByKind(adjustedX, adjustedY);
 						return;
 					//批量创建图元 
 					case 51: 
@@ -506,10 +506,10 @@ namespace Gartavan.ImageKit.Win
 			ue = newBottom;
 		}
         /// <summary>
-        /// Dispatches the resize by shape kind. Text and Stamp go to d only when they neither wrap
-        /// words nor have xr set; otherwise they go to C.
+        /// Dispatches the resize by shape kind. Text and Stamp go to MdModifyEditObj only when they neither wrap
+        /// words nor have xr set; otherwise they go to ResizeAnnotation.
         /// </summary>
-        private void A(int x, int y)
+        private void ResizeByKind(int x, int y)
         {
             switch (selectedObject.Kind)
             {
@@ -520,7 +520,7 @@ namespace Gartavan.ImageKit.Win
                     ResizeShape(x, y);
                     break;
                 default:
-                    B(x, y);
+                    ResizeTwoPointObject(x, y);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
@@ -534,13 +534,13 @@ namespace Gartavan.ImageKit.Win
                     };
                     return;
                 case KindOfEdit.Image:
-                    D(x, y);
+                    DragFrameHandle(x, y);
                     break;
             }
         }
 
         //更改图元端点：两点画图元	
-        private void b(int x, int y)
+        private void ResizeTwoPointObject(int x, int y)
         {
             //在一维方向拖动图元改变图元大小
             int oldLeft = ub;
@@ -988,7 +988,7 @@ namespace Gartavan.ImageKit.Win
             {
                 //使用旋转后的定界矩形判断图元是否超出视口，
                 //超出视口的编辑恢复到编辑前的定界矩形
-                RectangleF bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
+                RectangleF bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
                 //90度倍数的角度逐边处理
                 if (ve % 90 == 0 && (xe == false || tp.mj == false))
                 {

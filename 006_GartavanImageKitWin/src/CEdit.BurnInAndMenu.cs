@@ -109,7 +109,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     if (!skipHandles)
                     {
-                        this.ags(graphics);
+                        this.AddFrameHandles(graphics);
                     }
                 }
             }
@@ -1461,7 +1461,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Stored in ack, which B itself never reads.
+        /// Stored in ack, which BurnInObjects itself never reads.
         /// </summary>
         public bool DeleteEmbededObjects
         {

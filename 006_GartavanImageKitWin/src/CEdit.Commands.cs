@@ -333,7 +333,7 @@ namespace Gartavan.ImageKit.Win
             wl.Clear();
             wl.TrimExcess();
             wl = newedited_image;
-            l();
+            ClearMultiSelection();
             ClearSelection();
 		    tp.Refresh();
         }
@@ -554,7 +554,7 @@ namespace Gartavan.ImageKit.Win
                         vy = false;
                         ty.Clear();
                         ty.TrimExcess();
-                        l();
+                        ClearMultiSelection();
                     }
                     else
                     {
@@ -773,7 +773,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     ux = 20;
                     ve = selectedObject.Angle;
-                    brg(xp);
+                    EndDraw(xp);
                     SelectObject(xp);
                     tp.Refresh();
                     return true;
@@ -938,7 +938,7 @@ namespace Gartavan.ImageKit.Win
         {
             // Code 80 is kept; any other code is replaced by 99 to mark a property change.
             if (ux != 80) ux = 99;
-            brg(xp);
+            EndDraw(xp);
             SelectObject(xp);
             tp.Refresh();
         }

@@ -3349,7 +3349,7 @@ namespace Gartavan.ImageKit.Win
 
             // Deselection also resets the Select All/Deselect All toggle to its "Select All"
             // state.
-            l();
+            ClearMultiSelection();
             _ProcessCancel = false;
 
             if (_ik.la)
@@ -3400,7 +3400,7 @@ namespace Gartavan.ImageKit.Win
             if (editKind != KindOfEdit.MultiSelect)
             {
                 _ik.ou = Error.ERR_35_CANNOT_PROCESS_USER_REQUEST;
-                l();
+                ClearMultiSelection();
                 RefreshSelectedObjectInfo();
                 return false;
             }
@@ -3436,7 +3436,7 @@ namespace Gartavan.ImageKit.Win
 
             // Selection is cleared in both branches. The toggle state is applied during the
             // refresh that follows.
-            l();
+            ClearMultiSelection();
             RefreshSelectedObjectInfo();
             _ik.Refresh();
             return true;

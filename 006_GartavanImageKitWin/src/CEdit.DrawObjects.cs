@@ -361,7 +361,7 @@ namespace Gartavan.ImageKit.Win
                             if (!this.drawTextAsPath || (isPreview && this._ik.rl != null && !this._ik.rl.mz.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
-                                using (Bitmap shadowBitmap = this.agr(g, editObject, font, shadowRect, stringFormat, isPreview))
+                                using (Bitmap shadowBitmap = this.RenderTextSilhouette(g, editObject, font, shadowRect, stringFormat, isPreview))
                                 {
                                     if (shadowBitmap != null)
                                     {
@@ -389,7 +389,7 @@ namespace Gartavan.ImageKit.Win
                         // The effect area extends by the shadow extent to the right and down, so
                         // the shadow is not clipped.
                         RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
-                        bool drawn = this.agr(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
+                        bool drawn = this.DrawTextAndKeepCopy(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
                         // Non-short-circuit &; both operands are plain booleans, so it behaves
                         // like &&. The rendered effect is cached per object only for the main
                         // view, and only on a full redraw, for the object being modified, or in
@@ -480,7 +480,7 @@ namespace Gartavan.ImageKit.Win
                             if (!this.drawTextAsPath || (isPreview && this._ik.rl != null && !this._ik.rl.mz.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
-                                using (Bitmap shadowBitmap = this.agr(g, editObject, font, shadowRect, stringFormat, isPreview))
+                                using (Bitmap shadowBitmap = this.RenderTextSilhouette(g, editObject, font, shadowRect, stringFormat, isPreview))
                                 {
                                     if (shadowBitmap != null)
                                     {
@@ -512,7 +512,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (this.wl[objectIndex] == null)
                         {
-                            if (this.agr(g, editObject, font, stringFormat, textRect, effectRect, isPreview))
+                            if (this.DrawTextAndKeepCopy(g, editObject, font, stringFormat, textRect, effectRect, isPreview))
                             {
                                 this.ReloadObjectImage(objectIndex, textureFileName, 0, 0);
                             }
@@ -528,7 +528,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        bool drawn = this.agr(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
+                        bool drawn = this.DrawTextAndKeepCopy(g, editObject, font, stringFormat, textRect, effectRect, isPreview);
                         if (!isPreview & drawn && (this.wm || this.xp == objectIndex + 1 || this.ux == 999 || this.ux == 100))
                         {
                             this.ReloadObjectImage(objectIndex, textureFileName, 0, 0);
@@ -831,20 +831,20 @@ namespace Gartavan.ImageKit.Win
                 }
                 if (this.uy)
                 {
-                    // The stored index is 1-based, and agr takes it 0-based. A new,
+                    // The stored index is 1-based, and DrawShape takes it 0-based. A new,
                     // unsaved object passes -1.
-                    this.agr(g, this.tempObject, points, this.tempObject.Kind, this.ve, false, false, false, isPreview, this.xp - 1);
+                    this.DrawShape(g, this.tempObject, points, this.tempObject.Kind, this.ve, false, false, false, isPreview, this.xp - 1);
                 }
                 else
                 {
                     this.UpdateCurrentEditObject();
                     if (this.editKind == Win.KindOfEdit.Pen)
                     {
-                        this.agr(g, this.selectedObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
+                        this.DrawShape(g, this.selectedObject, points, Win.KindOfEdit.Pen, 0f, true, true, false, isPreview, -1);
                     }
                     else
                     {
-                        this.agr(g, this.selectedObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
+                        this.DrawShape(g, this.selectedObject, points, Win.KindOfEdit.Polyline, 0f, true, true, false, isPreview, -1);
                     }
                 }
                 return true;

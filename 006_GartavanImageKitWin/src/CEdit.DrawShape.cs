@@ -17,7 +17,7 @@ namespace Gartavan.ImageKit.Win
         /// from the output settings when isOutput is set, otherwise from the view, and stays 1 when
         /// neither branch applies.
         /// </summary>
-        void agr(System.Drawing.Graphics graphics, EDIT_OBJECT editObject, System.Drawing.Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirstSegment, bool isLastSegment, bool isOutput, int objectIndex)
+        void DrawShape(System.Drawing.Graphics graphics, EDIT_OBJECT editObject, System.Drawing.Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirstSegment, bool isLastSegment, bool isOutput, int objectIndex)
         {
             // A stroke needs at least two points, and the double-line code below reads points[0],
             // points[1] and the last two entries without further checks.
@@ -854,7 +854,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (!isSegment)
                             {
-                                agr(graphics, editObject, points, isOutput);
+                                DrawLineCurve(graphics, editObject, points, isOutput);
                             }
                         }
                         else
@@ -870,7 +870,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!isSegment)
                         {
-                            agr(graphics, editObject, points, isOutput);
+                            DrawLineCurve(graphics, editObject, points, isOutput);
                         }
                     }
                     else
@@ -895,7 +895,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 if (!isSegment)
                                 {
-                                    agr(graphics, editObject, points, isOutput);
+                                    DrawLineCurve(graphics, editObject, points, isOutput);
                                 }
                             }
                             else

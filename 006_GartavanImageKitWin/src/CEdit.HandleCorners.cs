@@ -12,7 +12,7 @@ namespace Gartavan.ImageKit.Win
             /// points: [0] is (left, top) and [1] is (right, bottom). If ux matches no case below,
             /// both points are (0, 0).
             /// </summary>
-            private List<Point> ags(int objectIndex, int mouseX, int mouseY)
+            private List<Point> GetShapeResizeCorners(int objectIndex, int mouseX, int mouseY)
             {
                 // 需要调整的临时对象
                 EDIT_OBJECT editObject = tx[objectIndex];
@@ -402,14 +402,14 @@ namespace Gartavan.ImageKit.Win
                             right = points[1].X;
                         }
                         break;
-                    // Top-left corner. When ach is set, agr fills all four edges through ref
+                    // Top-left corner. When ach is set, GetTextDrawRectangle fills all four edges through ref
                     // parameters and nothing below runs. Otherwise X is scaled toward acb.Right
                     // and Y toward acb.Bottom independently.
                     case 41:
                         // 左上
                         if (ach)
                         {
-                            agr(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
+                            GetTextDrawRectangle(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
                         }
                         else
                         {
@@ -553,12 +553,12 @@ namespace Gartavan.ImageKit.Win
                         }
                         break;
                     // Bottom-left corner. X is anchored at acb.Right and Y at acb.Top. The ach and
-                    // agr behaviour is the same as in case 41.
+                    // GetTextDrawRectangle behaviour is the same as in case 41.
                     case 42:
                         // 左下
                         if (ach)
                         {
-                            agr(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
+                            GetTextDrawRectangle(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
                         }
                         else
                         {
@@ -698,7 +698,7 @@ namespace Gartavan.ImageKit.Win
                         // 右上
                         if (ach)
                         {
-                            agr(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
+                            GetTextDrawRectangle(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
                         }
                         else
                         {
@@ -838,7 +838,7 @@ namespace Gartavan.ImageKit.Win
                         // 右下
                         if (ach)
                         {
-                            agr(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
+                            GetTextDrawRectangle(objectIndex, mouseX, mouseY, ref left, ref right, ref top, ref bottom);
                         }
                         else
                         {

@@ -8,7 +8,7 @@ namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable
     {
-        private void D(int x, int y)
+        private void DragFrameHandle(int x, int y)
         {
             // Works out new frame edges for a handle drag from origin to (x, y) and writes them
             // into ub, uc, ud and ue. Any path that fails its bound checks returns without

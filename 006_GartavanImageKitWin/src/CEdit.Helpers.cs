@@ -43,11 +43,6 @@ namespace Gartavan.ImageKit.Win
 
         #endregion
 
-        /// <summary>
-        /// Commits the selected object (one-based index) from the working fields.
-        /// </summary>
-        private void brg(int index) { EndDraw(index); }
-
         #region CEdit.cs context menu (twelve edit items, three crop items)
 
         // Items by position as CEdit.BurnInAndMenu's CtxtControl() enables them; each forwards to CEdit.BurnInAndMenu's handler.
@@ -265,7 +260,7 @@ namespace Gartavan.ImageKit.Win
         #endregion
 
         /// <summary>Clears the multi-selection and its per-object flags.</summary>
-        private void l()
+        private void ClearMultiSelection()
         {
             ur.Clear();
             ur.TrimExcess();
@@ -276,7 +271,7 @@ namespace Gartavan.ImageKit.Win
         /// Builds the preview object tempObject for the shape being drawn from the current drawing
         /// settings.
         /// </summary>
-        private void N()
+        private void BuildPreviewObject()
         {
             EDIT_OBJECT eo = default(EDIT_OBJECT);
             eo.Kind = wq;
@@ -316,15 +311,12 @@ namespace Gartavan.ImageKit.Win
             tempObject = eo;
         }
 
-        /// <summary>Commits the moved or rotated points of the group (CEdit.ContinueDraw Draw).</summary>
-        private void r() { Draw(); }
-
         /// <summary>
         /// End point for a box whose shape follows its content: an image keeping its aspect ratio
         /// or unwrapped text. The width from left to right is kept; the height follows the ratio
         /// of the previous points' box.
         /// </summary>
-        private Point agr(Point[] previous, int left, int right, int top, int bottom)
+        private Point GetContentBoxEnd(Point[] previous, int left, int right, int top, int bottom)
         {
             int minX = 0, maxX = 0, minY = 0, maxY = 0;
             GetBounds(previous, ref minX, ref maxX, ref minY, ref maxY);
@@ -337,7 +329,7 @@ namespace Gartavan.ImageKit.Win
         /// Sets the font size of the selected unwrapped text so that its line is textLength image
         /// pixels long.
         /// </summary>
-        private void agr(double textLength)
+        private void FitFontSizeToLength(double textLength)
         {
             if (string.IsNullOrEmpty(selectedObject.Text) || selectedObject.FontSize <= 0) return;
             using (Graphics g = tp.CreateGraphics())

@@ -11,13 +11,9 @@ namespace Gartavan.ImageKit.Win
     /// </summary>
     public partial class CEdit
     {
-        // Shape painter (CEdit.Redraw paint dispatch)
-        private void ags(Graphics g, EDIT_OBJECT eo, Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirst, bool isLast, bool isOutput, int index) { agr(g, eo, points, kind, factor, isSegment, isFirst, isLast, isOutput, index); }
-
         // Fonts and brushes
         // Callers pass strikeout before underline; GetCustomFont takes underline first.
-        internal Font agr(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
-        private Font GetFont(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
+        internal Font GetFont(string family, float size, bool bold, bool italic, bool strikeout, bool underline, double ratio) { return GetCustomFont(family, size, bold, italic, underline, strikeout, ratio); }
         private Brush GetCustomBrush(KindOfBrush kind, HatchStyle hatch, Color c1, Color c2, float x, float y, float w, float h, LinearGradientMode mode, int imageIndex, bool test) { return CreateBrush(kind, hatch, c1, c2, x, y, w, h, mode, imageIndex, test); }
 
         // Frames and bounds
@@ -26,10 +22,7 @@ namespace Gartavan.ImageKit.Win
         private void GetObjectSize(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
         private void GetRectanglePoints(Point[] points, ref int minX, ref int maxX, ref int minY, ref int maxY) { GetBounds(points, ref minX, ref maxX, ref minY, ref maxY); }
         private bool GetFlipHoriPoint(bool scaled, ref float angle, ref PointF center) { return TryGetRotation(scaled, ref angle, ref center); }
-        private void rect(int index, int x, int y, ref int left, ref int right, ref int top, ref int bottom) { agr(index, x, y, ref left, ref right, ref top, ref bottom); }
-
-        // Single-object resize dispatch (CEdit.BoundsMoveResize A)
-        private void B(int x, int y) { b(x, y); }
+        private void rect(int index, int x, int y, ref int left, ref int right, ref int top, ref int bottom) { GetTextDrawRectangle(index, x, y, ref left, ref right, ref top, ref bottom); }
 
         // Property setters of the selected object
         private bool ApplySelectedObjectForeColor(Color c) { return SetSelectedObjectColor(c); }
@@ -46,6 +39,8 @@ namespace Gartavan.ImageKit.Win
         // CEdit.DrawAndSelect's names for the drawing-from-code bodies of CEdit.BurnInAndMenu
         private bool NotAnnotation3_Line(Point[] points, KindOfEdit kind) { return AddPointsObject(points, kind); }
         private void Annotation3(Rectangle rect, KindOfEdit kind) { AddRectangleObject(rect, kind); }
+
+        // CEdit.cs's names for the text box and selection bodies of CEdit.PropertySetters
         private void TextBoxOff() { EndTextEdit(); }
         private void Deselect() { ClearSelection(); }
     }

@@ -417,7 +417,7 @@ namespace Gartavan.ImageKit.Win
             // the extra widths, so the decorations are not clipped.
             if (selectedObject.Border || aeq)
             {
-                Font ModifyFont = agr(selectedObject.FontName, FModify_NewFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
+                Font ModifyFont = GetFont(selectedObject.FontName, FModify_NewFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
                 SizeF mdModify_TextSize = new Size();
                 mdModify_TextSize = this.tp.CreateGraphics().MeasureString(selectedObject.Text, ModifyFont);
 
@@ -536,7 +536,7 @@ namespace Gartavan.ImageKit.Win
 
             // Rounds to whole pixels and obtains the screen rectangle with pen width and rotation
             // applied. That rotated rectangle is the one checked against the picture.
-            scrNewLine = agr(Convert.ToInt32(dMdLeft), Convert.ToInt32(dMdRight), Convert.ToInt32(dLinePointY), Convert.ToInt32(dBottom), selectedObject.PenWidth, ve, selectedObject.Kind);
+            scrNewLine = GetRotatedBounds(Convert.ToInt32(dMdLeft), Convert.ToInt32(dMdRight), Convert.ToInt32(dLinePointY), Convert.ToInt32(dBottom), selectedObject.PenWidth, ve, selectedObject.Kind);
 
             bool bRollBack = false;
 
@@ -612,7 +612,7 @@ namespace Gartavan.ImageKit.Win
                 if (dFontSize < 1.2)
                     dFontSize = 1.2f;
 
-                Font font = agr(selectedObject.FontName, dFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
+                Font font = GetFont(selectedObject.FontName, dFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
                 SizeF ModifyFontSize = new Size();
                 ModifyFontSize = tp.CreateGraphics().MeasureString(selectedObject.Text, font);
 
@@ -670,7 +670,7 @@ namespace Gartavan.ImageKit.Win
                     ue = Convert.ToInt32(change_LineCenterPoint.Y + nModify_Height / 2.0);
                 }
 
-                NewLine = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
+                NewLine = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
 
                 bool bRollBack = false;
 

@@ -50,7 +50,7 @@ namespace Gartavan.ImageKit.Win {
 				// same.
 				if (yo || yq || yr) {
 					GetBounds(drawPoints);
-					bounds = agr(
+					bounds = GetRotatedBounds(
 						ug, uh, ui, uj,
 						selectedObject.PenWidth, ve, selectedObject.Kind);
 
@@ -103,7 +103,7 @@ namespace Gartavan.ImageKit.Win {
 				if ((selectedObject.Kind == KindOfEdit.Image && selectedObject.AspectRatio)
 					|| ((selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
 					&& !selectedObject.WordWrap)) {
-					Point point = agr(
+					Point point = GetContentBoxEnd(
 						selectedObject.DrawPoints, ub, uc, ud, ue);
 
 					uc = point.X;
@@ -119,7 +119,7 @@ namespace Gartavan.ImageKit.Win {
 							selectedObject.PenWidth, selectedObject.DoubleLine);
 					}
 					else {
-						bounds = agr(
+						bounds = GetRotatedBounds(
 							ub, uc, ud, ue,
 							selectedObject.PenWidth, ve, selectedObject.Kind);
 					}

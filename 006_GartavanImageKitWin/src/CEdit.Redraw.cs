@@ -26,7 +26,7 @@ namespace Gartavan.ImageKit.Win
 
 
             // Checked before anything else because DrawTrackingPoints also does the drawing setup. Its result is
-            // passed through to ags below.
+            // passed through to DrawShape below.
             bool getrw = !DrawTrackingPoints(g, useOutputScale);
 
 
@@ -55,7 +55,7 @@ namespace Gartavan.ImageKit.Win
                     if (pt[0].X == pt[1].X && pt[0].Y == pt[1].Y)
                         return;
 
-                    N();
+                    BuildPreviewObject();
 
                     #region Polyline 편집그리기1
 
@@ -125,7 +125,7 @@ namespace Gartavan.ImageKit.Win
                             ptProc[ty.Count].Y = pt[1].Y;     // 마지막 y 
 
                         }
-                        agr(g, tempObject, ptProc, false);
+                        DrawLineCurve(g, tempObject, ptProc, false);
 
 
                         return;
@@ -133,7 +133,7 @@ namespace Gartavan.ImageKit.Win
                     #endregion
 
 
-                    ags(g, tempObject, pt, wq, 0, true, getrw, true, useOutputScale, -1);
+                    DrawShape(g, tempObject, pt, wq, 0, true, getrw, true, useOutputScale, -1);
                 }
             }
 
@@ -296,7 +296,7 @@ namespace Gartavan.ImageKit.Win
                         }
 
                         acq = true;
-                        ags(g, editObject, pt, editObject.Kind, editObject.Angle, false, false, false, useOutputScale, ur[index]);
+                        DrawShape(g, editObject, pt, editObject.Kind, editObject.Angle, false, false, false, useOutputScale, ur[index]);
                     }
                 }
 
@@ -427,7 +427,7 @@ namespace Gartavan.ImageKit.Win
                         angle = ve;
                     }
                     else
-                        N();
+                        BuildPreviewObject();
 
                     switch (kind)
                     {
@@ -724,7 +724,7 @@ namespace Gartavan.ImageKit.Win
 
             if (useOutputScale)
                 ta = tp.mx.aow;
-            wb.Font = agr(xi, xj, xg, xh, xk, xl, ta);
+            wb.Font = GetFont(xi, xj, xg, xh, xk, xl, ta);
 
             wb.Focus();
         }
@@ -909,8 +909,8 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rl.mz.ux == 10 || !(tp.rl.mz.uy && tp.rl.mz.ux != 0 && (index == tp.rl.mz.xp - 1 || sel)))
                     {
-                        // IsLineKind decides whether a kind is drawn from its full point list (agr) or as
-                        // a two-point box (ags).
+                        // IsLineKind decides whether a kind is drawn from its full point list (DrawObjectPoints) or as
+                        // a two-point box (DrawObjectBox).
                         if (IsLineKind(tx[index].Kind))
                         {
                             DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
@@ -1012,7 +1012,7 @@ namespace Gartavan.ImageKit.Win
 
             acq = false;
 
-            ags(g, tx[index], pt, kind, tx[index].Angle, false, false, false, useOutputScale, index);
+            DrawShape(g, tx[index], pt, kind, tx[index].Angle, false, false, false, useOutputScale, index);
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수

@@ -593,7 +593,7 @@ namespace Gartavan.ImageKit.Win
 			var lineHeight = 1;
 			if (selectedObject.WordWrap)
 			{
-				var font = agr(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0);
+				var font = GetFont(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0);
 				using (var graphics = tp.CreateGraphics())
 				{
 					// wc is the width of the first character only, which sets the narrowest the
@@ -637,7 +637,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Cos(vk * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -684,7 +684,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Cos(vk * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -726,7 +726,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -766,7 +766,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -820,7 +820,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -880,7 +880,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -936,7 +936,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -992,7 +992,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -1039,13 +1039,13 @@ namespace Gartavan.ImageKit.Win
 					break;
 			}
 
-			// With yo or yr set, the new bounds from agr must stay within 0..tp.i and 0..tp.I. At
+			// With yo or yr set, the new bounds from GetRotatedBounds must stay within 0..tp.i and 0..tp.I. At
 			// multiples of 180 degrees each overflowing edge reverts by itself, and its partner
 			// reverts too if they would cross. At any other angle, any overflow restores all four
 			// edges.
 			if (yo || yr)
 			{
-				var bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
+				var bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
 
 				if (ve % 180 == 0)
 				{

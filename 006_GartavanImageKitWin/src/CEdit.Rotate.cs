@@ -95,11 +95,11 @@ namespace Gartavan.ImageKit.Win
                         vg = ve;
                     }
                     vg = vg % 360;
-                    bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, vg + Convert.ToSingle(vf), selectedObject.Kind);
+                    bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, vg + Convert.ToSingle(vf), selectedObject.Kind);
                 }
                 else
                 {
-                    bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
+                    bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
                 }
                 // tp.i and tp.I are used as the right and bottom image limits.
                 if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.i || bounds.Bottom > tp.I)
@@ -646,11 +646,11 @@ namespace Gartavan.ImageKit.Win
                     points = AdjustEditObjectPoints(index, mouseX, mouseY);
                     break;
                 default:
-                    points = ags(index, mouseX, mouseY);
+                    points = GetShapeResizeCorners(index, mouseX, mouseY);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    points = agt(index, mouseX, mouseY);
+                    points = GetTextResizeCorners(index, mouseX, mouseY);
                     break;
                 case KindOfEdit.Image:
                     points = GetRectVertex(index, mouseX, mouseY);

@@ -21,7 +21,7 @@ namespace Gartavan.ImageKit.Win
         /// <param name="mRight">返回右侧X坐标。</param>
         /// <param name="mTop">返回顶部Y坐标。</param>
         /// <param name="mBottom">返回底部Y坐标。</param>
-        private void agr(int mEditIndex, int mX, int mY, ref int mLeft, ref int mRight, ref int mTop, ref int mBottom)
+        private void GetTextDrawRectangle(int mEditIndex, int mX, int mY, ref int mLeft, ref int mRight, ref int mTop, ref int mBottom)
         {
             EDIT_OBJECT eo = tx[mEditIndex];
             // ik is the width over the height of the current DrawPoints, and every branch uses it
@@ -43,7 +43,7 @@ namespace Gartavan.ImageKit.Win
             {
                 if (eo.Kind == KindOfEdit.Text || eo.Kind == KindOfEdit.Stamp)
                 {
-                    stringFont = agr(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, 1.0);
+                    stringFont = GetFont(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, 1.0);
                     fontHeight = stringFont.Height;
                     using (Graphics gs = this.tp.CreateGraphics())
                     {

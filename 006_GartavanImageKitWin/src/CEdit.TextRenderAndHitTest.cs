@@ -9,7 +9,7 @@ namespace Gartavan.ImageKit.Win
     {
         #region private user methods
 
-        private bool ags(LinearGradientMode mode)
+        private bool SetTextGradientMode(LinearGradientMode mode)
         {
             if (!this.CheckSelectedObject()) return false;
             this.SaveUndoState();
@@ -22,7 +22,7 @@ namespace Gartavan.ImageKit.Win
             return true;
         }
 
-        private bool B(int shadow)
+        private bool SetTextShadowBlur(int shadow)
         {
             if (!this.CheckSelectedObject()) return false;
 
@@ -56,7 +56,7 @@ namespace Gartavan.ImageKit.Win
         /// every non-transparent pixel to the shadow colour and opacity. It returns null if pixel
         /// access fails. The caller owns the returned bitmap.
         /// </summary>
-        private Bitmap agr(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
+        private Bitmap RenderTextSilhouette(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
         {
             // Scale rule, repeated in every text render helper. Printing mode (vx) always uses 1.
             // Auto-scaled rendering uses either the averaged zoom times tp.ro or tp.mx.aow.
@@ -205,16 +205,16 @@ namespace Gartavan.ImageKit.Win
         /// m_NewRect. On any failure, afy falls back to the no-image resource and the method
         /// returns false.
         /// </summary>
-        private bool agr(Graphics g, EDIT_OBJECT eo, Font tmpFont, System.Drawing.StringFormat format, RectangleF m_NewRect, RectangleF rect, bool autoScale)
+        private bool DrawTextAndKeepCopy(Graphics g, EDIT_OBJECT eo, Font tmpFont, System.Drawing.StringFormat format, RectangleF m_NewRect, RectangleF rect, bool autoScale)
         {
             bool res = false;
             try
             {
-                using (Bitmap curText = this.agr(eo, tmpFont, m_NewRect, format, autoScale))
+                using (Bitmap curText = this.RenderTextBitmap(eo, tmpFont, m_NewRect, format, autoScale))
                 {
                     if (eo.TextShadowOffsetX != 0 || eo.TextShadowOffsetY != 0)
                     {
-                        using (Bitmap shadowBmp = this.agr(curText, eo, autoScale))
+                        using (Bitmap shadowBmp = this.AddDropShadow(curText, eo, autoScale))
                         {
                             g.DrawImage(shadowBmp, rect);
                             this.afy = (Image)shadowBmp.Clone();
@@ -241,7 +241,7 @@ namespace Gartavan.ImageKit.Win
         /// Renders the coloured text with its border and fill into a new bitmap sized to rect. The
         /// caller must dispose the result.
         /// </summary>
-        private Bitmap agr(EDIT_OBJECT eo, Font tmpFont, RectangleF rect, System.Drawing.StringFormat format, bool autoScale)
+        private Bitmap RenderTextBitmap(EDIT_OBJECT eo, Font tmpFont, RectangleF rect, System.Drawing.StringFormat format, bool autoScale)
         {
             double scale = tp.lm;
             if (this.vx)
@@ -264,7 +264,7 @@ namespace Gartavan.ImageKit.Win
             }
             // This call is made only for its side effect on font state. Its return value is
             // discarded.
-            this.agr(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, scale);
+            this.GetFont(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, scale);
 
             // Both dimensions are kept at 2 pixels or more, because Bitmap rejects a zero size.
             if(rect.Width < 2)
@@ -338,7 +338,7 @@ namespace Gartavan.ImageKit.Win
 		/// box-blurred, moved by the scaled shadow offset and tinted with the shadow colour. The
 		/// text is then drawn over it at its own place.
 		/// </summary>
-		private unsafe Bitmap agr(Bitmap curText, EDIT_OBJECT eo, bool autoScale)
+		private unsafe Bitmap AddDropShadow(Bitmap curText, EDIT_OBJECT eo, bool autoScale)
 		{
 			Point offsetPoint = new Point(eo.TextShadowOffsetX, eo.TextShadowOffsetY);
 			Color shadowColor = eo.TextShadowColor;
@@ -487,7 +487,7 @@ namespace Gartavan.ImageKit.Win
         /// a 99 state (ux) and no mark flag, the hit is ignored past the loop. Otherwise it selects
         /// the hit object (xp is 1-based) and sets ux to 1.
         /// </summary>
-        private void ags(int x, int y, bool isMark)
+        private void SelectObjectAt(int x, int y, bool isMark)
         {
             if (this.aft == true) return;
             ClearSelection();
@@ -495,7 +495,7 @@ namespace Gartavan.ImageKit.Win
 
             for (int i = tx.Count - 1; i >= 0; i--)
             {
-                if (agr(i, (float)x, (float)y, tx[i].Kind, false))
+                if (HitTestByKind(i, (float)x, (float)y, tx[i].Kind, false))
                 {
                     tp.Cursor = this.tp.pg;
                     this.selectedObject.Kind = tx[i].Kind;
@@ -517,7 +517,7 @@ namespace Gartavan.ImageKit.Win
         /// use the ellipse test. On a miss, the cached hit data (ub..ue, m_CursorBounds) is cleared so stale
         /// values are not reused.
         /// </summary>
-        private bool agr(int index, float x, float y, KindOfEdit type, bool checkOnly)
+        private bool HitTestByKind(int index, float x, float y, KindOfEdit type, bool checkOnly)
         {
             if (this.tp.oz)
             {
@@ -625,7 +625,7 @@ namespace Gartavan.ImageKit.Win
             }
 
 			// The font is built with tp.lm, so the editor text matches the on-screen zoom.
-			this.wb.Font = this.agr(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
+			this.wb.Font = this.GetFont(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
 			this.wb.Text = this.selectedObject.Text;
 
 			this.wb.Size = this.FitTextBoxSize(this.wb.Text);
@@ -784,7 +784,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			set
 			{
-				c(value);
+				SetDoubleLineWidth1(value);
 			}
 		}
 
@@ -796,7 +796,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			set
 			{
-				C(value);
+				SetDoubleLineWidth2(value);
 			}
 		}
 
@@ -804,7 +804,7 @@ namespace Gartavan.ImageKit.Win
         /// These setters on the selected object limit each width to 10..80 but do not enforce the
         /// 90 sum. Drawing enforces that limit instead.
         /// </summary>
-        private bool c(int tension)
+        private bool SetDoubleLineWidth1(int tension)
         {
             if (!this.CheckSelectedObject()) return false;
 
@@ -835,7 +835,7 @@ namespace Gartavan.ImageKit.Win
             return true;
         }
 
-        private bool C(int width)
+        private bool SetDoubleLineWidth2(int width)
         {
             if (!this.CheckSelectedObject()) return false;
 
@@ -899,7 +899,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			set
 			{
-				d(value);
+				SetCurveTension(value);
 			}
 		}
 
@@ -907,7 +907,7 @@ namespace Gartavan.ImageKit.Win
         /// The tension is stored unclamped here. Drawing divides it by 10, so 0..10 maps to GDI+
         /// curve tension 0..1.
         /// </summary>
-        private bool d(int tension)
+        private bool SetCurveTension(int tension)
         {
             if (!this.CheckSelectedObject()) return false;
 
@@ -963,7 +963,7 @@ namespace Gartavan.ImageKit.Win
 		/// then pulled back along the first segment, so the two strokes do not overlap the arrow.
 		/// This mutates the caller's array.
 		/// </summary>
-		private void agr(Graphics g, EDIT_OBJECT eo, System.Drawing.Point[] p, bool isPrint)
+		private void DrawLineCurve(Graphics g, EDIT_OBJECT eo, System.Drawing.Point[] p, bool isPrint)
 		{
 			double sx = 1.0;
 			double sy = 1.0;
@@ -1290,7 +1290,7 @@ namespace Gartavan.ImageKit.Win
         /// Copies the current points into ty and appends the new point after converting it from
         /// screen to image coordinates. The new point is always added at the end.
         /// </summary>
-        internal void G(int addX, int addY)
+        internal void AppendPolylinePoint(int addX, int addY)
         {
             if (this.xs == false || !this.agn || this.xp == 0 ||
                 ((this.selectedObject.Kind != KindOfEdit.Polyline &&
@@ -1334,7 +1334,7 @@ namespace Gartavan.ImageKit.Win
             this.ux = 49;
             try
             {
-                G(addX, addY);
+                AppendPolylinePoint(addX, addY);
                 result = SetSelectedObjectDrawPoints(this.ty);
             }
             catch

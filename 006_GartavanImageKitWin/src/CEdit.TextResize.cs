@@ -12,13 +12,13 @@ namespace Gartavan.ImageKit.Win {
         /// the bottom and top edges, and 41 to 44 a corner. Any other ux value leaves all four
         /// edges at 0, so the result is two points at the origin.
         /// </summary>
-        private List<Point> agt (int index, int pointX, int pointY)
+        private List<Point> GetTextResizeCorners (int index, int pointX, int pointY)
         {
             EDIT_OBJECT item = tx[index];
             List<Point> result = new List<Point>();
             // The font is built at the stored size so that its Height can serve as the minimum
             // line height below.
-            Font font = agr(item.FontName, item.FontSize, item.FontBold, item.FontItalic, item.FontStrikeout, item.FontUnderline, 1);
+            Font font = GetFont(item.FontName, item.FontSize, item.FontBold, item.FontItalic, item.FontStrikeout, item.FontUnderline, 1);
             // The pre-drag font size is kept in uf before any scaling.
             uf = item.FontSize;
             double charWidth = 10;
@@ -533,11 +533,11 @@ namespace Gartavan.ImageKit.Win {
                     }
                     break;
                 case 41:
-                    // When ach is set, corner handles defer entirely to the overload of agr, which
+                    // When ach is set, corner handles defer entirely to GetTextDrawRectangle, which
                     // fills the four edges through ref. The wrap and vertical logic in this branch
                     // is skipped.
                     if (ach)
-                        agr(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
+                        GetTextDrawRectangle(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
                     else
                     {
                         // The corner moves both edges. Each axis is shifted 10 units and clamped
@@ -681,7 +681,7 @@ namespace Gartavan.ImageKit.Win {
                     break;
                 case 42:
                     if (ach)
-                        agr(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
+                        GetTextDrawRectangle(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
                     else
                     {
                         // Corner with the right edge and top edge scaled. The x axis is clamped as
@@ -817,7 +817,7 @@ namespace Gartavan.ImageKit.Win {
                     break;
                 case 43:
                     if (ach)
-                        agr(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
+                        GetTextDrawRectangle(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
                     else
                     {
                         // Corner with the left edge and bottom edge scaled. The x axis mirrors
@@ -944,7 +944,7 @@ namespace Gartavan.ImageKit.Win {
                     break;
                 case 44:
                     if (ach)
-                        agr(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
+                        GetTextDrawRectangle(index, pointX, pointY, ref left, ref right, ref top, ref bottom);
                     else
                     {
                         // Corner with the left edge and top edge scaled. Both axes scale about
@@ -1089,7 +1089,7 @@ namespace Gartavan.ImageKit.Win {
                 // frame hugs the rendered string instead of the dragged rectangle.
                 if (item.Border)
                 {
-                    font = agr(item.FontName, newFontSize, item.FontBold, item.FontItalic, item.FontStrikeout, item.FontUnderline, 1);
+                    font = GetFont(item.FontName, newFontSize, item.FontBold, item.FontItalic, item.FontStrikeout, item.FontUnderline, 1);
                     SizeF textSize = new SizeF();
                     textSize = tp.CreateGraphics().MeasureString(item.Text, font);
                     // Without aeq, the pen width is the only padding around the text. With aeq,

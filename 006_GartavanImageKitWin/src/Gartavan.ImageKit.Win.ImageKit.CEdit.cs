@@ -50,7 +50,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (!fastDraw)
                     {
-                        agt(graphics);
+                        DrawGroupFrame(graphics);
                     }
                 }
             }
@@ -138,17 +138,17 @@ namespace Gartavan.ImageKit.Win
                             ut = false;
                             for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                             {
-                                // The first operand is subsumed by the second, so agx runs only
+                                // The first operand is subsumed by the second, so IsInsideSelectionBox runs only
                                 // for its side effects on m_CursorBounds and selectedObject; any object marked in histObject is
                                 // kept selected whether or not it lies inside m_CursorRect.
-                                if ((histObject[objectIndex] && agx(objectIndex)) || histObject[objectIndex])
+                                if ((histObject[objectIndex] && IsInsideSelectionBox(objectIndex)) || histObject[objectIndex])
                                 {
-                                    ags(graphics);
+                                    AddFrameHandles(graphics);
                                     ur.Add(objectIndex);
                                     ut = true;
                                 }
                             }
-                            // ty receives two points per selected object from ags, so an empty ty
+                            // ty receives two points per selected object from AddFrameHandles, so an empty ty
                             // means nothing was selected and the box is reset to zero.
                             if (ty.Count == 0)
                             {
@@ -189,11 +189,11 @@ namespace Gartavan.ImageKit.Win
                                 for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                                 {
                                     // As in the box-select pass, every object marked in histObject is
-                                    // kept, and agx is still called for each one before ags reads
+                                    // kept, and IsInsideSelectionBox is still called for each one before AddFrameHandles reads
                                     // m_CursorBounds.
-                                    if ((histObject[objectIndex] && agx(objectIndex)) || histObject[objectIndex])
+                                    if ((histObject[objectIndex] && IsInsideSelectionBox(objectIndex)) || histObject[objectIndex])
                                     {
-                                        ags(graphics);
+                                        AddFrameHandles(graphics);
                                         ur.Add(objectIndex);
                                         ut = true;
                                     }
@@ -239,10 +239,10 @@ namespace Gartavan.ImageKit.Win
                                         for (int selIndex = 0; selIndex < ur.Count; selIndex++)
                                         {
                                             // uu and the 999 state keep an object selected even
-                                            // when agx finds it outside m_CursorRect.
-                                            if (agx(ur[selIndex]) || uu || ux == 999)
+                                            // when IsInsideSelectionBox finds it outside m_CursorRect.
+                                            if (IsInsideSelectionBox(ur[selIndex]) || uu || ux == 999)
                                             {
-                                                ags(graphics);
+                                                AddFrameHandles(graphics);
                                                 histObject[ur[selIndex]] = true;
                                             }
                                             else
@@ -264,9 +264,9 @@ namespace Gartavan.ImageKit.Win
                                     ur.Clear();
                                     for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                                     {
-                                        if (agx(objectIndex))
+                                        if (IsInsideSelectionBox(objectIndex))
                                         {
-                                            ags(graphics);
+                                            AddFrameHandles(graphics);
                                             ur.Add(objectIndex);
                                             if (!yx)
                                             {
@@ -408,7 +408,7 @@ namespace Gartavan.ImageKit.Win
         /// m_CursorBounds with its bounds. selectedObject is set to the object only while bounds are computed and is reset
         /// to a None object on return.
         /// </summary>
-        private bool agx(int index)
+        private bool IsInsideSelectionBox(int index)
         {
             int left = 0;
             int right = 0;
@@ -472,7 +472,7 @@ namespace Gartavan.ImageKit.Win
         /// Adds the current m_CursorBounds to ty as two image-space points (top-left and bottom-right) and,
         /// unless act is set, draws eight 6-unit handles around it.
         /// </summary>
-        private void ags(Graphics graphics)
+        private void AddFrameHandles(Graphics graphics)
         {
             if (graphics == null)
             {
@@ -558,7 +558,7 @@ namespace Gartavan.ImageKit.Win
         /// Draws the group frame around ug..uj with a 10-unit margin and stores it in ub..ue and m_CursorRect
         /// so later hit tests use the same box.
         /// </summary>
-        private void agt(Graphics graphics)
+        private void DrawGroupFrame(Graphics graphics)
         {
             if (ux == 234)
             {
@@ -626,7 +626,7 @@ namespace Gartavan.ImageKit.Win
         /// Mouse-down handler: picks the action under the point, then pins the dragged edge for
         /// side resizes (21/22 fix wd, 31/32 fix we) against the area tp.ow.
         /// </summary>
-        internal void agr(int x, int y)
+        internal void EditMouseDown(int x, int y)
         {
             if (wq == KindOfEdit.Highlight && xq)
             {
@@ -636,11 +636,11 @@ namespace Gartavan.ImageKit.Win
             wn = 0;
             if (afq && wq == KindOfEdit.Highlight)
             {
-                ags(x, y, false);
+                SelectObjectAt(x, y, false);
             }
             else
             {
-                agr(x, y, true);
+                UpdateCursorAction(x, y, true);
             }
             if (ux == 21)
             {
@@ -685,7 +685,7 @@ namespace Gartavan.ImageKit.Win
         /// Mouse-move handler: updates cursor and action without committing, since mouseDown is
         /// false; aft suppresses it entirely.
         /// </summary>
-        internal void ags(int x, int y)
+        internal void EditMouseMove(int x, int y)
         {
             if (aft)
             {
@@ -696,11 +696,11 @@ namespace Gartavan.ImageKit.Win
             {
                 if (afq && wq == KindOfEdit.Highlight)
                 {
-                    ags(x, y, false);
+                    SelectObjectAt(x, y, false);
                 }
                 else
                 {
-                    agr(x, y, false);
+                    UpdateCursorAction(x, y, false);
                 }
             }
         }
@@ -710,7 +710,7 @@ namespace Gartavan.ImageKit.Win
         /// outer rotate zones first, then corners, sides, then the body, so where zones overlap the
         /// first match wins. The code is not changed while ux is 99 unless the button is down.
         /// </summary>
-        private void agr(int x, int y, bool mouseDown)
+        private void UpdateCursorAction(int x, int y, bool mouseDown)
         {
             if (wq != KindOfEdit.Highlight && wq != KindOfEdit.MultiSelect && wq != KindOfEdit.Text && wq != KindOfEdit.Stamp)
             {

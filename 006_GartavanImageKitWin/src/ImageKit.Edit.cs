@@ -117,7 +117,7 @@ namespace Gartavan.ImageKit.Win
 				if (ed.xp > 0)
 				{
 					ed.UpdateSelectionFrame();
-					ed.agr(e.X, e.Y);
+					ed.EditMouseDown(e.X, e.Y);
 				}
 				if (ed.ux != 0)
 				{
@@ -148,7 +148,7 @@ namespace Gartavan.ImageKit.Win
 			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
 			if (e.Button != MouseButtons.Left)
 			{
-				if (ed.xp > 0) ed.ags(e.X, e.Y);
+				if (ed.xp > 0) ed.EditMouseMove(e.X, e.Y);
 				return;
 			}
 			if (editDrawing)
@@ -166,9 +166,9 @@ namespace Gartavan.ImageKit.Win
 			}
 			else if (ed.xp > 0 && ed.ux != 0)
 			{
-				// a() measures each move from the frame of the press, as the selection frame is.
+				// DragSelectedTo() measures each move from the frame of the press, as the selection frame is.
 				ed.ub = editFrame.Left; ed.uc = editFrame.Right; ed.ud = editFrame.Top; ed.ue = editFrame.Bottom;
-				ed.a(e.X, e.Y);
+				ed.DragSelectedTo(e.X, e.Y);
 			}
 			Invalidate();
 		}

@@ -8,7 +8,7 @@ namespace Gartavan.ImageKit.Win
 {
     public partial class CEdit : IDisposable
     {
-#if CEDIT_POLYGON_COPY // Same routine as CEdit.DrawShape.cs agr(Graphics, EDIT_OBJECT, Point[], KindOfEdit, ...), which is the one built (called as ags).
+#if CEDIT_POLYGON_COPY // Same routine as CEdit.DrawShape.cs DrawShape(Graphics, EDIT_OBJECT, Point[], KindOfEdit, ...), which is the one built.
         /// <summary>
         /// Draws a polygon, polyline, line or freehand pen stroke through keyPointArray. It also
         /// handles fill, custom brushes, caps, arrowheads, dashes and double lines. IsFirstPoints,

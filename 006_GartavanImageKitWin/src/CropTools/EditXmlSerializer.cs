@@ -3910,7 +3910,7 @@ namespace CropTools
                             // Unless WordWrap is on, the stored end point is replaced by one
                             // computed from the text. The font comes from imageKit.mz.agr, called
                             // with the object's font name, size and style flags and the factor 1d.
-                            System.Drawing.Font font = imageKit.mz.agr(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1d);
+                            System.Drawing.Font font = imageKit.mz.GetFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1d);
                             System.Drawing.SizeF textSize = default(System.Drawing.SizeF);
                             using (System.Drawing.Graphics graphics = imageKit.CreateGraphics())
                             {
