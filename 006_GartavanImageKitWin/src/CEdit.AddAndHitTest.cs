@@ -1001,10 +1001,10 @@ namespace Gartavan.ImageKit.Win
                             // is selected, and ur stores the 0-based index.
                             xp = index + 1;
 
-                            // p() runs only when the selection moves to a different object than
+                            // ReleaseTextBox() runs only when the selection moves to a different object than
                             // the one in agd.
                             if (xp != agd)
-                                p();
+                                ReleaseTextBox();
 
                             agd = xp;
                             ur.Clear();

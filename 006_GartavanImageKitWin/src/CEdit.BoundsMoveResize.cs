@@ -211,7 +211,7 @@ namespace Gartavan.ImageKit.Win
 							         ts.bv(bottom) - ts.bv(top));
 		}
 		//第二种方法
-		private RectangleF agr(int x1, int x2, int y1, int y2, int penWidth, bool forPin)
+		private RectangleF GetStrokeBounds(int x1, int x2, int y1, int y2, int penWidth, bool forPin)
 		{
 			//考虑到笔宽
 			float left = 0;
@@ -375,7 +375,7 @@ namespace Gartavan.ImageKit.Win
 				// returns without moving or resizing.
 				switch (ux) {
 					case 1 : 
-						agr(x, y, slope);
+						MoveShapeTo(x, y, slope);
 						return;
 					//改变图元宽度
 					case 21: 
@@ -414,7 +414,7 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		//更改图元区域
-		private void agr(int x, int y, double slope)
+		private void MoveShapeTo(int x, int y, double slope)
 		{
 			//确定编辑视区即原始定界矩形的范围
 			Rectangle viewport = tp.ln;

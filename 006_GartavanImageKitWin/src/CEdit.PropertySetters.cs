@@ -114,7 +114,7 @@ namespace Gartavan.ImageKit.Win {
 					// Lines have their own bounds calculation that takes the double-line setting
 					// into account. Other kinds use the angle ve instead.
 					if (selectedObject.Kind == KindOfEdit.Line) {
-						bounds = agr(
+						bounds = GetStrokeBounds(
 							ub, uc, ud, ue,
 							selectedObject.PenWidth, selectedObject.DoubleLine);
 					}
@@ -1056,9 +1056,9 @@ namespace Gartavan.ImageKit.Win {
 
 		void EndTextEdit()
 		{
-			// p() runs before the points are cleared, because it still needs them to render the
+			// ReleaseTextBox() runs before the points are cleared, because it still needs them to render the
 			// final text.
-			p(); // Show_R_Text
+			ReleaseTextBox(); // Show_R_Text
 			ClearPoints();
 
 			wa = false; // Set_Refresh_Text

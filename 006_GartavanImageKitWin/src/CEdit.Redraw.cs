@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 편집 텍스트박스를 해제
-        internal void p()
+        internal void ReleaseTextBox()
         {
             // Releases the box and clears the typed text and the stored box width and height, so a
             // later box starts empty.
@@ -730,7 +730,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 편집시 마우스를 움직이는 위치를 기준으로 시작접을 변경
-        internal void agz(int x, int y)
+        internal void MoveBoxHandle(int x, int y)
         {
             // Moves the edge or corner given by the handle code in ux to x,y. Codes 21/22 are
             // left/right, 31/32 top/bottom, and 41–44 the corners. Each edge is kept at least 1

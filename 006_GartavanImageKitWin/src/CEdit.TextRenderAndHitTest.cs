@@ -708,7 +708,7 @@ namespace Gartavan.ImageKit.Win
             if (e.Button == MouseButtons.Right && this.afx)
             {
                 this.SelectedObjectText = this.wb.Text;
-                p();
+                ReleaseTextBox();
             }
         }
         #endregion
