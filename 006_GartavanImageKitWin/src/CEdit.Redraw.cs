@@ -245,7 +245,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 편집된 이미지에 있는 편집 개체 중에서 하나의 개체만 다시 그려주는 함수
-        internal void agr(Graphics g, int index, bool useOutputScale)
+        internal void DrawSelectedPoints(Graphics g, int index, bool useOutputScale)
         {
             // Redraws one selected object, by position in the selection, using the point list
             // saved for it in tz. ur maps that position to the index in tx.
@@ -463,10 +463,10 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Like the index overload of agr above, but for two-point shapes, redrawn from the first
+        /// Like DrawSelectedPoints above, but for two-point shapes, redrawn from the first
         /// two saved points of the selection entry.
         /// </summary>
-        private void ags(Graphics g, int index, bool useOutputScale)
+        private void DrawSelectedBox(Graphics g, int index, bool useOutputScale)
         {
             if (tz.Count == 0)
                 return;

@@ -28,7 +28,7 @@ namespace Gartavan.ImageKit.Win
                         case KindOfEdit.Ellipse:
                         case KindOfEdit.RoundRectangle:
                         case KindOfEdit.Image:
-                            agr(graphics, index, fastDraw);
+                            DrawSelectedPoints(graphics, index, fastDraw);
                             if (!fastDraw)
                             {
                                 agt(graphics, index, false);
@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit.Win
                         case KindOfEdit.Pen:
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
-                            ags(graphics, index, fastDraw);
+                            DrawSelectedBox(graphics, index, fastDraw);
                             agt(graphics, index, fastDraw);
                             break;
                         default:
@@ -67,14 +67,14 @@ namespace Gartavan.ImageKit.Win
                             case KindOfEdit.Ellipse:
                             case KindOfEdit.RoundRectangle:
                             case KindOfEdit.Image:
-                                agr(graphics, index, true);
+                                DrawSelectedPoints(graphics, index, true);
                                 break;
                             case KindOfEdit.Line:
                             case KindOfEdit.Angle:
                             case KindOfEdit.Pen:
                             case KindOfEdit.Text:
                             case KindOfEdit.Stamp:
-                                ags(graphics, index, true);
+                                DrawSelectedBox(graphics, index, true);
                                 break;
                             default:
                                 break;
