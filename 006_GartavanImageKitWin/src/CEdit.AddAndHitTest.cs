@@ -40,8 +40,8 @@ namespace Gartavan.ImageKit.Win
             ClearMultiSelection();
 
             editObject.Kind = kind;
-            LineCap startCap = yc;
-            LineCap endCap = yd;
+            LineCap startCap = drawingStartCap;
+            LineCap endCap = drawingEndCap;
             bool startArrow = yf;
             int startArrowSize = yh;
             bool startArrowFilled = yg;
@@ -70,7 +70,7 @@ namespace Gartavan.ImageKit.Win
             else
                 editObject.ClosePenLine = false;
 
-            if ((kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen) && ws == true)
+            if ((kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen) && fill == true)
                 editObject.Fill = true;
             else
                 editObject.Fill = false;
@@ -112,16 +112,16 @@ namespace Gartavan.ImageKit.Win
             editObject.Angle = System.Convert.ToSingle(double.Parse(angle.ToString(aa.ag.bjh())));
 
             editObject.ForeColor = wt;
-            editObject.BackColor = wu;
+            editObject.BackColor = backColor;
             editObject.ForeColorOpacity = xt;
-            editObject.BackColorOpacity = xu;
-            editObject.DashStyle = ya;
-            editObject.DashPattern = abv;
+            editObject.BackColorOpacity = backAlpha;
+            editObject.DashStyle = drawingDashStyle;
+            editObject.DashPattern = dashPattern;
             editObject.StartLineCap = startCap;
             editObject.EndLineCap = endCap;
-            editObject.LineJoin = ye;
+            editObject.LineJoin = drawingJoin;
 
-            // For a Polyline under these mode flags, both caps are forced flat whatever yc and yd
+            // For a Polyline under these mode flags, both caps are forced flat whatever drawingStartCap and drawingEndCap
             // hold.
             if (wq == KindOfEdit.Polyline && acu && !adk && acw > 0)
             {
@@ -129,7 +129,7 @@ namespace Gartavan.ImageKit.Win
                 editObject.EndLineCap = LineCap.Flat;
             }
 
-            editObject.DoubleLine = xa;
+            editObject.DoubleLine = doubleLine;
 
             // Arrow caps are kept only for a Polyline or for a Line when the acu, adk and acw
             // conditions allow them. Every other case clears them, while the arrow sizes are still
@@ -164,7 +164,7 @@ namespace Gartavan.ImageKit.Win
             editObject.TextAlign = Align.TopLeft;
             editObject.WordWrap = false;
             editObject.Border = false;
-            editObject.BorderColor = xo;
+            editObject.BorderColor = borderColor;
             editObject.BorderColorOpacity = 100;
             editObject.BorderShape = Shape.Rectangle;
 
@@ -181,7 +181,7 @@ namespace Gartavan.ImageKit.Win
             // picture. AddObjectImages loads it from there.
             if (adw)
             {
-                editObject.BrushKind = adx;
+                editObject.BrushKind = brushKind;
                 editObject.ImageFileName = aec;
             }
             else
@@ -190,10 +190,10 @@ namespace Gartavan.ImageKit.Win
                 editObject.ImageFileName = "";
             }
 
-            editObject.HatchStyle = ady;
+            editObject.HatchStyle = hatchStyle;
             editObject.CustomBrushColor1 = adz;
             editObject.CustomBrushColor2 = aea;
-            editObject.LinearGradientMode = aeb;
+            editObject.LinearGradientMode = gradientMode;
 
             editObject.TextBorderWidth = 2;
             editObject.TextBorderColor = Color.Black;
@@ -299,7 +299,7 @@ namespace Gartavan.ImageKit.Win
 
                 // The file is opened and closed here only to read its dimensions. The stored image
                 // is loaded separately in AddObjectImages.
-                using (FileStream stream = File.OpenRead(xb))
+                using (FileStream stream = File.OpenRead(drawingImage))
                 {
                     using (Image image = Image.FromStream(stream, false, false))
                     {
@@ -353,12 +353,12 @@ namespace Gartavan.ImageKit.Win
             editObject.DrawPoints[1].Y = ue;
             editObject.PenWidth = wr;
 
-            editObject.Fill = ws;
+            editObject.Fill = fill;
             editObject.Angle = 0;
             editObject.ForeColor = wt;
-            editObject.BackColor = wu;
+            editObject.BackColor = backColor;
             editObject.ForeColorOpacity = xt;
-            editObject.BackColorOpacity = xu;
+            editObject.BackColorOpacity = backAlpha;
 
             if (kind == KindOfEdit.RoundRectangle)
                 editObject.RoundRectangleRadius = ym;
@@ -367,7 +367,7 @@ namespace Gartavan.ImageKit.Win
 
             if (kind == KindOfEdit.Image)
             {
-                editObject.ImageFileName = xb;
+                editObject.ImageFileName = drawingImage;
                 editObject.RefinePasteImage = showProperty;
             }
             else
@@ -389,7 +389,7 @@ namespace Gartavan.ImageKit.Win
             editObject.TextAlign = Align.TopLeft;
             editObject.WordWrap = false;
             editObject.Border = false;
-            editObject.BorderColor = xo;
+            editObject.BorderColor = borderColor;
             editObject.BorderShape = Shape.Rectangle;
             editObject.BorderColorOpacity = 100;
             editObject.DoubleLine = false;
@@ -414,7 +414,7 @@ namespace Gartavan.ImageKit.Win
             // file that AddObjectImages loads.
             if (kind != KindOfEdit.Image && adw)
             {
-                editObject.BrushKind = adx;
+                editObject.BrushKind = brushKind;
                 editObject.ImageFileName = aec;
             }
             else
@@ -422,10 +422,10 @@ namespace Gartavan.ImageKit.Win
                 editObject.BrushKind = KindOfBrush.Solid;
             }
 
-            editObject.HatchStyle = ady;
+            editObject.HatchStyle = hatchStyle;
             editObject.CustomBrushColor1 = adz;
             editObject.CustomBrushColor2 = aea;
-            editObject.LinearGradientMode = aeb;
+            editObject.LinearGradientMode = gradientMode;
 
             editObject.TextBorderWidth = 2;
             editObject.TextBorderColor = Color.Black;
@@ -458,7 +458,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Creates a Text or Stamp object (kind taken from wq) for the string xf. Empty text adds
-        /// nothing. The box is grown to fit the text and, when yo or yp is set, moved to stay
+        /// nothing. The box is grown to fit the text and, when yo or movePositionToInsideClip_Draw is set, moved to stay
         /// inside the image bounds tp.i by tp.I.
         /// </summary>
         internal void AddTextObject()
@@ -496,7 +496,7 @@ namespace Gartavan.ImageKit.Win
             Font font;
             int offset;
 
-            font = GetFont(xi, xj, xg, xh, xk, xl, 1);
+            font = GetFont(fontName, fontSize, fontBold, fontItalic, fontStrikeout, fontUnderline, 1);
             // offset is always 0 here, so every "+ offset" below has no effect.
             offset = 0;
 
@@ -510,7 +510,7 @@ namespace Gartavan.ImageKit.Win
             // When word wrap is on, the box only has to be at least one character wide plus the
             // border, effect and shadow extras. Otherwise the box is sized to the whole measured
             // text.
-            if (xm)
+            if (wordWrap)
             {
                 using (Graphics graphics = tp.CreateGraphics())
                 {
@@ -562,7 +562,7 @@ namespace Gartavan.ImageKit.Win
                 // Clamping keeps the box size and moves the box inside the image, right and bottom
                 // edges first, then left and top. A box larger than the image therefore ends up
                 // pinned at 0.
-                if (yo || yp)
+                if (yo || movePositionToInsideClip_Draw)
                 {
                     if (uc + offset > tp.i)
                     {
@@ -612,7 +612,7 @@ namespace Gartavan.ImageKit.Win
                     ue += wr;
                 }
 
-                if (yo || yp)
+                if (yo || movePositionToInsideClip_Draw)
                 {
                     if (uc > tp.i)
                     {
@@ -663,25 +663,25 @@ namespace Gartavan.ImageKit.Win
 
             editObject.PenWidth = wr;
 
-            editObject.Fill = ws;
+            editObject.Fill = fill;
             editObject.Angle = 0;
             editObject.ForeColor = wt;
-            editObject.BackColor = wu;
+            editObject.BackColor = backColor;
             editObject.ForeColorOpacity = xt;
-            editObject.BackColorOpacity = xu;
+            editObject.BackColorOpacity = backAlpha;
 
             editObject.Text = xf;
             editObject.VerticalText = xy;
             editObject.RightToLeft = xz;
-            editObject.FontName = xi;
-            editObject.FontSize = xj;
-            editObject.FontBold = xg;
-            editObject.FontItalic = xh;
-            editObject.FontStrikeout = xk;
-            editObject.FontUnderline = xl;
-            editObject.WordWrap = xm;
+            editObject.FontName = fontName;
+            editObject.FontSize = fontSize;
+            editObject.FontBold = fontBold;
+            editObject.FontItalic = fontItalic;
+            editObject.FontStrikeout = fontStrikeout;
+            editObject.FontUnderline = fontUnderline;
+            editObject.WordWrap = wordWrap;
             editObject.Border = xn;
-            editObject.BorderColor = xo;
+            editObject.BorderColor = borderColor;
             editObject.BorderColorOpacity = xv;
 
             // Only a Stamp keeps the chosen alignment and border shape. Plain text is always
@@ -689,7 +689,7 @@ namespace Gartavan.ImageKit.Win
             if (editObject.Kind == KindOfEdit.Stamp)
             {
                 editObject.TextAlign = align;
-                editObject.BorderShape = xw;
+                editObject.BorderShape = shape;
             }
             else
             {
@@ -719,7 +719,7 @@ namespace Gartavan.ImageKit.Win
 
             if (adw)
             {
-                editObject.BrushKind = adx;
+                editObject.BrushKind = brushKind;
                 editObject.ImageFileName = aec;
             }
             else
@@ -729,10 +729,10 @@ namespace Gartavan.ImageKit.Win
             }
 
 
-            editObject.HatchStyle = ady;
+            editObject.HatchStyle = hatchStyle;
             editObject.CustomBrushColor1 = adz;
             editObject.CustomBrushColor2 = aea;
-            editObject.LinearGradientMode = aeb;
+            editObject.LinearGradientMode = gradientMode;
             // The effect settings are read from tp.mz.aeq, while the box size above used this
             // instance's aeq.
             if (tp.mz.aeq)
@@ -745,7 +745,7 @@ namespace Gartavan.ImageKit.Win
                 editObject.TextShadowOffsetX = aew;
                 editObject.TextShadowOffsetY = aex;
                 editObject.ForeColor2 = aey;
-                editObject.TextLinearGradientMode = aez;
+                editObject.TextLinearGradientMode = gradientMode2;
                 editObject.TextShadowBlur = afa;
             }
             else
@@ -949,11 +949,11 @@ namespace Gartavan.ImageKit.Win
                 {
                     DrawTrackingPoints(graphics, drawOnly);
 
-                    if (drawOnly == false && xq == false)
+                    if (drawOnly == false && hideSelectionBorder == false)
                     {
                         DrawPolyline(graphics, false);
 
-                        if (xs && selectedObject.Kind != KindOfEdit.Line)
+                        if (editByPoint && selectedObject.Kind != KindOfEdit.Line)
                             DrawPointHandles(graphics, xp - 1);
                     }
 
@@ -1093,7 +1093,7 @@ namespace Gartavan.ImageKit.Win
             {
                 // The selection frame is drawn only with no active tool, or in multi-select under
                 // these specific flag states. A hit still returns true when nothing is drawn.
-                if (wq == default(KindOfEdit) || (wq == KindOfEdit.MultiSelect && tp.mr == false && abx == false && yx && afq == false))
+                if (wq == default(KindOfEdit) || (wq == KindOfEdit.MultiSelect && tp.mr == false && abx == false && selectOnClick && afq == false))
                 {
                     // m_CursorBounds holds the bounds set by the shape test. They are converted to the same
                     // space as the pointer.
@@ -1102,11 +1102,11 @@ namespace Gartavan.ImageKit.Win
                     float top = ts.bx(m_CursorBounds.Top);
                     float bottom = ts.bx(m_CursorBounds.Bottom);
 
-                    if (drawOnly == false && xq == false && graphics != null)
+                    if (drawOnly == false && hideSelectionBorder == false && graphics != null)
                     {
                         DrawSelectionFrame(graphics, kind, left, right, top, bottom);
 
-                        if (IsMultiPointKind(selectedObject.Kind) && xs)
+                        if (IsMultiPointKind(selectedObject.Kind) && editByPoint)
                         {
                             DrawPointHandles(graphics, index);
                         }

@@ -237,7 +237,7 @@ namespace Gartavan.ImageKit.Win
 				this.tp.ou = Error.Err_Value;
 				result = false;
 			}
-			else if (this.yx && !this.afq)
+			else if (this.selectOnClick && !this.afq)
 			{
 				this.tp.ou = Error.Err_Value;
 				result = false;
@@ -245,7 +245,7 @@ namespace Gartavan.ImageKit.Win
 			else
 			{
 				this.tp.ou = Error.Err_None;
-				if (!this.wp)
+				if (!this.editEnabled)
 				{
 					this.tp.ou = Error.Err_Value;
 					result = false;

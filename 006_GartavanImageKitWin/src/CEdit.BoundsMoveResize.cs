@@ -460,7 +460,7 @@ namespace Gartavan.ImageKit.Win
 			int newTop = newBottom - height;
 			//考虑放大图元，不能超出视口的边界，并且图元区域大小不能变换过快看不出图元变化端倪
 			//批量修改与单个修改区域处理方式略有不同
-			if (yo == true || yq == true)
+			if (yo == true || movePositionToInsideClip_Move == true)
 			{
 				//限制更改后的图元位于视口之内使定界矩形刚好位于限制范围内
 				if (newLeft < minLeft)
@@ -507,7 +507,7 @@ namespace Gartavan.ImageKit.Win
 		}
         /// <summary>
         /// Dispatches the resize by shape kind. Text and Stamp go to MdModifyEditObj only when they neither wrap
-        /// words nor have xr set; otherwise they go to ResizeAnnotation.
+        /// words nor have resizeTextOnCenter set; otherwise they go to ResizeAnnotation.
         /// </summary>
         private void ResizeByKind(int x, int y)
         {
@@ -524,7 +524,7 @@ namespace Gartavan.ImageKit.Win
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    if (selectedObject.WordWrap==false && xr==false)
+                    if (selectedObject.WordWrap==false && resizeTextOnCenter==false)
                     {
                         MdModifyEditObj(x, y);
                     }

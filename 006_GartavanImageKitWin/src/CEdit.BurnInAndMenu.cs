@@ -489,7 +489,7 @@ namespace Gartavan.ImageKit.Win
                         this.wf.Items[11].Enabled = false;
                         return;
                     }
-                    if (((this.tx.Count > 0) && this.yx) && (!this.afq && this.wq.Equals(KindOfEdit.Edit)))
+                    if (((this.tx.Count > 0) && this.selectOnClick) && (!this.afq && this.wq.Equals(KindOfEdit.Edit)))
                     {
                         this.wf.Items[0].Enabled = true;
                     }
@@ -827,7 +827,7 @@ namespace Gartavan.ImageKit.Win
             Rectangle bounds = this.tp.ln;
             // Clamping is skipped when no bound applies to the current mode, or when a handle
             // moves an object that is neither a picture nor a kind accepted by IsLineKind.
-            if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.IsLineKind(this.selectedObject.Kind))))
+            if ((!this.yo && ((((this.ux == 0) && !this.movePositionToInsideClip_Draw) || ((this.ux == 1) && !this.movePositionToInsideClip_Move)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.movePositionToInsideClip_Rotate) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.IsLineKind(this.selectedObject.Kind))))
             {
                 adjustedX = x;
                 adjustedY = y;
@@ -848,7 +848,7 @@ namespace Gartavan.ImageKit.Win
             {
                 rotated = true;
             }
-            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.xm && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
+            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.wordWrap && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
             {
                 if (this.wq.Equals(KindOfEdit.Edit))
                 {
@@ -1215,7 +1215,7 @@ namespace Gartavan.ImageKit.Win
                             }
                             // After clamping one axis, the other is recomputed so the line stays
                             // at 45 degrees inside the bounds.
-                            if (this.yo || this.yp)
+                            if (this.yo || this.movePositionToInsideClip_Draw)
                             {
                                 double left = bounds.Left;
                                 double right = bounds.Right;
@@ -1337,14 +1337,14 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Adds an object from points. Needs wp to be set, at least 2 points, and 3 for a polygon;
+        /// Adds an object from points. Needs editEnabled to be set, at least 2 points, and 3 for a polygon;
         /// otherwise it sets BadArguments. When bounds apply, the points are shifted, and the
         /// caller's array is changed in place, so they lie in the image.
         /// </summary>
         private bool AddPointsObject(Point[] points, KindOfEdit kind)
         {
             this.tp.ou = Error.Success;
-            if (!this.wp)
+            if (!this.editEnabled)
             {
                 this.tp.ou = Error.BadArguments;
                 return false;
@@ -1364,7 +1364,7 @@ namespace Gartavan.ImageKit.Win
             int offsetX = 0;
             int offsetY = 0;
             this.GetBounds(points, ref minX, ref maxX, ref minY, ref maxY);
-            if (this.yo || this.yp)
+            if (this.yo || this.movePositionToInsideClip_Draw)
             {
                 if (minX < 0)
                 {
@@ -1413,7 +1413,7 @@ namespace Gartavan.ImageKit.Win
             this.uc = rect.Right;
             this.ud = rect.Top;
             this.ue = rect.Bottom;
-            if (this.yo || this.yp)
+            if (this.yo || this.movePositionToInsideClip_Draw)
             {
                 double halfPen = 0.0;
                 if (!kind.Equals(KindOfEdit.Image))

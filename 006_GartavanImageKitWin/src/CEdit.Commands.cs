@@ -79,7 +79,7 @@ namespace Gartavan.ImageKit.Win
             uu = false;
             if (!ClipboardHasFiles ()) { tp.ou = Error.NoAnnotationFound; return false; }
             vx = false;
-            vb = false;
+            multiSelectFlag = false;
             if (tp.la) wf.Items[0].Text = aa.ag.bjk();
             else wf.Items[0].Text = aa.ag.bjl();
             tp.mg = true;
@@ -94,7 +94,7 @@ namespace Gartavan.ImageKit.Win
             // The file is read a second time here; the result decides the return value and whether
             // the change event is raised.
             bool bRead = tr.ajm (wg, true, false);
-            GetBounds(tr.aji, yo || yt);
+            GetBounds(tr.aji, yo || movePositionToInsideClip_Resize);
             #region SHIFT
             // The paste offset is the distance from the requested position to the current left and
             // top bounds.
@@ -122,7 +122,7 @@ namespace Gartavan.ImageKit.Win
 
             // The offset is clamped so the pasted bounds stay inside the image. Example: left 10
             // with offset -30 gives offset -10, so the left edge lands at 0.
-            if (yo || yt)
+            if (yo || movePositionToInsideClip_Resize)
             {
                 if (ug + extrax < 0) extrax = -ug;
                 if (uh + extrax > tp.i) extrax = tp.i - uh;
@@ -211,7 +211,7 @@ namespace Gartavan.ImageKit.Win
             // undo.
             PushUndoState();
             DeleteMultipleObjectsPart1();
-            vb = false;
+            multiSelectFlag = false;
             tp.Refresh();
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
@@ -730,24 +730,24 @@ namespace Gartavan.ImageKit.Win
                     case KindOfEdit.Rectangle:
                     case KindOfEdit.Ellipse:
                     case KindOfEdit.RoundRectangle:
-                        tu = new IkShapePropertyDialog(tp);
-                        flag = tu.ShowDialog();
-                        tu.Dispose();
+                        ik_form_shape_property = new IkShapePropertyDialog(tp);
+                        flag = ik_form_shape_property.ShowDialog();
+                        ik_form_shape_property.Dispose();
                         break;
                     case KindOfEdit.Text:
                     case KindOfEdit.Stamp:
-                        tv = new IkTextPropertyDialog(tp);
-                        flag = tv.ShowDialog();
-                        tv.Dispose();
+                        ik_form_text_property = new IkTextPropertyDialog(tp);
+                        flag = ik_form_text_property.ShowDialog();
+                        ik_form_text_property.Dispose();
                         break;
                     case KindOfEdit.Image:
                         // The file name and refine flag are kept before the dialog so a change to
                         // either can be detected afterwards.
                         string fs = selectedObject.ImageFileName;
                         bool fq = selectedObject.RefinePasteImage;
-                        tw = new IkImagePropertyDialog(tp);
-                        flag = tw.ShowDialog();
-                        tw.Dispose();
+                        ik_form_image_property = new IkImagePropertyDialog(tp);
+                        flag = ik_form_image_property.ShowDialog();
+                        ik_form_image_property.Dispose();
                         if (flag == DialogResult.OK)
                         {
                             if (selectedObject.ImageFileName != fs || selectedObject.RefinePasteImage != fq) va = true;
@@ -796,12 +796,12 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Success;
             // Saving and loading require the flag checked here; without it the call reports a
             // read-only image.
-            if (!wp)
+            if (!editEnabled)
             {
                 tp.ou = Error.ReadOnlyImage;
                 return false;
             }
-            return tr.ajm(wv, false);
+            return tr.ajm(annotationFileName, false);
         }
         /// <summary>
         /// Loads previously saved edited_objects from filename exists at ImageKit.AnnotationFile and adds them to the edited objects
@@ -812,7 +812,7 @@ namespace Gartavan.ImageKit.Win
             if (tp.rn) { tp.ou = Error.ReadOnlyImage; return false; }
             if (!tp.b()) { tp.__n4b227777d4dd1fc61c6f884f(); return false; }
             tp.ou = Error.Success;
-            if (!wp)
+            if (!editEnabled)
             {
                 tp.ou = Error.ReadOnlyImage;
                 return false;
@@ -822,7 +822,7 @@ namespace Gartavan.ImageKit.Win
 
             tp.mg = true;
             moused_on_control = new System.Drawing.Point(-99999, -99999);
-            bool flag = tr.ajm (wv, false, false);
+            bool flag = tr.ajm (annotationFileName, false, false);
             // Loaded objects are appended to the existing ones, not used to replace them.
             for (int i = 0; i < tr.aji.Count; i++)
             {

@@ -1409,7 +1409,7 @@ namespace Gartavan.ImageKit.Win
             float top = ts.GetTopY(um.Top);
             float bottom = ts.GetTopY(um.Bottom);
 
-            if (refresh == false && xq == false)
+            if (refresh == false && hideSelectionBorder == false)
             {
                 DrawSelectionFrame(g, selectedObject.Kind, left, right, top, bottom);
             }

@@ -114,21 +114,21 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return xu;
+                return backAlpha;
             }
             set
             {
                 // The value is clamped to 0 through 100, like ForeColorOpacity.
-                xu = value;
-                if (xu < 0)
+                backAlpha = value;
+                if (backAlpha < 0)
                 {
-                    xu = 0;
+                    backAlpha = 0;
                 }
                 else
                 {
-                    if (xu > 100)
+                    if (backAlpha > 100)
                     {
-                        xu = 100;
+                        backAlpha = 100;
                     }
                 }
             }
@@ -143,11 +143,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return ya;
+                return drawingDashStyle;
             }
             set
             {
-                ya = value;
+                drawingDashStyle = value;
             }
         }
         #endregion
@@ -160,13 +160,13 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return abv;
+                return dashPattern;
             }
             set
             {
                 // The array is stored by reference, so a caller changing it afterwards changes
                 // this default pattern too.
-                abv = value;
+                dashPattern = value;
             }
         }
         #endregion
@@ -179,11 +179,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return yc;
+                return drawingStartCap;
             }
             set
             {
-                yc = value;
+                drawingStartCap = value;
             }
         }
         #endregion
@@ -196,11 +196,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return yd;
+                return drawingEndCap;
             }
             set
             {
-                yd = value;
+                drawingEndCap = value;
             }
         }
         #endregion
@@ -213,11 +213,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return ye;
+                return drawingJoin;
             }
             set
             {
-                ye = value;
+                drawingJoin = value;
             }
         }
         #endregion
@@ -439,11 +439,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return xw;
+                return shape;
             }
             set
             {
-                xw = value;
+                shape = value;
             }
         }
         #endregion
@@ -2558,7 +2558,7 @@ namespace Gartavan.ImageKit.Win
             // The flag array is kept at length 1 rather than emptied, so code indexing element 0
             // still works.
             Array.Resize<bool>(ref histObject, 1);
-            Array.Clear(us, 0, 1);
+            Array.Clear(histObject, 0, 1);
             _OldPreKind = 0;
             _CurIndex = 0;
             _DragAngle = 0f;

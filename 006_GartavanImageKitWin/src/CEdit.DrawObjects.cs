@@ -676,7 +676,7 @@ namespace Gartavan.ImageKit.Win
             this.selectedObject.HatchStyle = this.hatchStyle;
             this.selectedObject.CustomBrushColor1 = this.adz;
             this.selectedObject.CustomBrushColor2 = this.aea;
-            this.selectedObject.LinearGradientMode = this.aeb;
+            this.selectedObject.LinearGradientMode = this.gradientMode;
             if (this.adw)
             {
                 this.selectedObject.ImageFileName = this.aec;
@@ -684,13 +684,13 @@ namespace Gartavan.ImageKit.Win
             this.selectedObject.ForeColor = this.foreColor;
             this.selectedObject.BackColor = this.backColor;
             this.selectedObject.ForeColorOpacity = this.xt;
-            this.selectedObject.BackColorOpacity = this.xu;
-            this.selectedObject.DashStyle = this.ya;
+            this.selectedObject.BackColorOpacity = this.backAlpha;
+            this.selectedObject.DashStyle = this.drawingDashStyle;
             this.selectedObject.DashPattern = this.dashPattern;
             this.selectedObject.DoubleLine = this.doubleLine;
-            this.selectedObject.StartLineCap = this.yc;
-            this.selectedObject.EndLineCap = this.yd;
-            this.selectedObject.LineJoin = this.ye;
+            this.selectedObject.StartLineCap = this.drawingStartCap;
+            this.selectedObject.EndLineCap = this.drawingEndCap;
+            this.selectedObject.LineJoin = this.drawingJoin;
             if (this.selectedObject.Kind == Win.KindOfEdit.Line || this.selectedObject.Kind == Win.KindOfEdit.Polyline)
             {
                 this.selectedObject.StartArrowCap = this.yf;
@@ -731,7 +731,7 @@ namespace Gartavan.ImageKit.Win
             this.selectedObject.Border = this.border;
             this.selectedObject.BorderColor = this.borderColor;
             this.selectedObject.BorderColorOpacity = this._BorderColorOpacity;
-            this.selectedObject.BorderShape = this.xw;
+            this.selectedObject.BorderShape = this.shape;
             this.selectedObject.DoubleLineWidth1 = this.age;
             this.selectedObject.DoubleLineWidth2 = this.agf;
             this.selectedObject.CurveTension = this.agg;

@@ -290,10 +290,10 @@ namespace Gartavan.ImageKit.Win
             // the horizontal zoom so the preview looks like the final line.
             using (Pen pen = new Pen(Color.FromArgb((int)(255 * xt / 100d), (int)wt.R, (int)wt.G, (int)wt.B), (float)Convert.ToInt32(wr * this.tp.ll)))
             {
-                pen.DashStyle = ya;
-                pen.StartCap = yc;
-                pen.EndCap = yd;
-                pen.LineJoin = ye;
+                pen.DashStyle = drawingDashStyle;
+                pen.StartCap = drawingStartCap;
+                pen.EndCap = drawingEndCap;
+                pen.LineJoin = drawingJoin;
                 if (graphics == null)
                 {
                     // When committing, the preview lines are removed before the real line objects
@@ -371,16 +371,16 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public KindOfBrush BrushKind
         {
-            get { return adx; }
-            set { adx = value; }
+            get { return brushKind; }
+            set { brushKind = value; }
         }
         /// <summary>
         /// Specify the HatchStyle property's value in the CEdit object.
         /// </summary>
         public HatchStyle HatchStyle
         {
-            get { return ady; }
-            set { ady = value; }
+            get { return hatchStyle; }
+            set { hatchStyle = value; }
         }
         /// <summary>
         /// Specify the CustomBrushColor1 property's value in the CEdit object.
@@ -403,8 +403,8 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         public LinearGradientMode LinearGradientMode
         {
-            get { return aeb; }
-            set { aeb = value; }
+            get { return gradientMode; }
+            set { gradientMode = value; }
         }
         /// <summary>
         /// Get or set the path and name of the custombrush image file. The Path of the 
@@ -945,11 +945,11 @@ namespace Gartavan.ImageKit.Win
         {
             get
             {
-                return aez;
+                return gradientMode2;
             }
             set
             {
-                aez = value;
+                gradientMode2 = value;
             }
         }
         /// <summary>

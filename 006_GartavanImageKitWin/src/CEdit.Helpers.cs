@@ -20,7 +20,7 @@ namespace Gartavan.ImageKit.Win
         private bool CheckSelectedObject()
         {
             tp.ou = Error.Success;
-            return wp && xp > 0 && xp <= tx.Count;
+            return editEnabled && xp > 0 && xp <= tx.Count;
         }
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace Gartavan.ImageKit.Win
         {
             ur.Clear();
             ur.TrimExcess();
-            if (us != null) Array.Clear(us, 0, us.Length);
+            if (histObject != null) Array.Clear(histObject, 0, histObject.Length);
         }
 
         /// <summary>
@@ -277,36 +277,36 @@ namespace Gartavan.ImageKit.Win
             eo.Kind = wq;
             eo.DrawPoints = ty.ToArray();
             eo.PenWidth = wr;
-            eo.Fill = ws;
+            eo.Fill = fill;
             eo.ForeColor = wt;
-            eo.BackColor = wu;
+            eo.BackColor = backColor;
             eo.ForeColorOpacity = xt;
-            eo.BackColorOpacity = xu;
-            eo.DoubleLine = xa;
-            eo.DashStyle = ya;
-            eo.DashPattern = abv;
-            eo.StartLineCap = yc;
-            eo.EndLineCap = yd;
-            eo.LineJoin = ye;
+            eo.BackColorOpacity = backAlpha;
+            eo.DoubleLine = doubleLine;
+            eo.DashStyle = drawingDashStyle;
+            eo.DashPattern = dashPattern;
+            eo.StartLineCap = drawingStartCap;
+            eo.EndLineCap = drawingEndCap;
+            eo.LineJoin = drawingJoin;
             eo.Text = xf;
-            eo.FontName = xi;
-            eo.FontSize = xj;
-            eo.FontBold = xg;
-            eo.FontItalic = xh;
-            eo.FontStrikeout = xk;
-            eo.FontUnderline = xl;
-            eo.WordWrap = xm;
+            eo.FontName = fontName;
+            eo.FontSize = fontSize;
+            eo.FontBold = fontBold;
+            eo.FontItalic = fontItalic;
+            eo.FontStrikeout = fontStrikeout;
+            eo.FontUnderline = fontUnderline;
+            eo.WordWrap = wordWrap;
             eo.Border = xn;
-            eo.BorderColor = xo;
-            eo.BorderShape = xw;
+            eo.BorderColor = borderColor;
+            eo.BorderShape = shape;
             eo.TextAlign = align;
-            eo.ImageFileName = xb;
+            eo.ImageFileName = drawingImage;
             eo.AspectRatio = xe;
-            eo.BrushKind = adx;
-            eo.HatchStyle = ady;
+            eo.BrushKind = brushKind;
+            eo.HatchStyle = hatchStyle;
             eo.CustomBrushColor1 = adz;
             eo.CustomBrushColor2 = aea;
-            eo.LinearGradientMode = aeb;
+            eo.LinearGradientMode = gradientMode;
             eo.Angle = 0;
             tempObject = eo;
         }

@@ -41,7 +41,6 @@ namespace Gartavan.ImageKit.Win
         internal bool abn { get { return useCircle; } set { useCircle = value; } }
         internal bool abo { get { return useSquare; } set { useSquare = value; } }
         internal bool abu { get { return featureFlag01; } set { featureFlag01 = value; } }
-        internal float[] abv { get { return dashPattern; } set { dashPattern = value; } }
         internal bool abx { get { return featureFlag03; } set { featureFlag03 = value; } }
         internal int[] aby { get { return workArray1; } set { workArray1 = value; } }
         internal bool ach { get { return featureFlag06; } set { featureFlag06 = value; } }
@@ -59,18 +58,14 @@ namespace Gartavan.ImageKit.Win
         internal bool adl { get { return featureFlag24; } set { featureFlag24 = value; } }
         internal bool adm { get { return featureFlag25; } set { featureFlag25 = value; } }
         internal bool adw { get { return featureFlag35; } set { featureFlag35 = value; } }
-        internal KindOfBrush adx { get { return brushKind; } set { brushKind = value; } }
-        internal HatchStyle ady { get { return hatchStyle; } set { hatchStyle = value; } }
         internal Color adz { get { return hatchForeColor; } set { hatchForeColor = value; } }
         internal Color aea { get { return hatchBackColor; } set { hatchBackColor = value; } }
-        internal LinearGradientMode aeb { get { return gradientMode; } set { gradientMode = value; } }
         internal bool aeq { get { return featureFlag49; } set { featureFlag49 = value; } }
         internal int aer { get { return workInt4; } set { workInt4 = value; } }
         internal int aet { get { return workInt5; } set { workInt5 = value; } }
         internal int aev { get { return workInt6; } set { workInt6 = value; } }
         internal int aew { get { return workInt7; } set { workInt7 = value; } }
         internal int aex { get { return workInt8; } set { workInt8 = value; } }
-        internal LinearGradientMode aez { get { return gradientMode2; } set { gradientMode2 = value; } }
         internal bool afq { get { return optionFlag10; } set { optionFlag10 = value; } }
         internal bool afs { get { return optionFlag11; } set { optionFlag11 = value; } }
         internal bool aft { get { return optionFlag12; } set { optionFlag12 = value; } }
@@ -82,9 +77,6 @@ namespace Gartavan.ImageKit.Win
         internal bool ago { get { return optionFlag21; } set { optionFlag21 = value; } }
         internal bool agp { get { return optionFlag22; } set { optionFlag22 = value; } }
         internal ImageKit tp { get { return _ik; } set { _ik = value; } }
-        internal IkShapePropertyDialog tu { get { return ik_form_shape_property; } set { ik_form_shape_property = value; } }
-        internal IkTextPropertyDialog tv { get { return ik_form_text_property; } set { ik_form_text_property = value; } }
-        internal IkImagePropertyDialog tw { get { return ik_form_image_property; } set { ik_form_image_property = value; } }
         internal List<EDIT_OBJECT> tx { get { return editObjects; } set { editObjects = value; } }
         internal List<Point> ty { get { return tempCurvePoints; } set { tempCurvePoints = value; } }
         internal List<List<Point>> tz { get { return curvePointsList; } set { curvePointsList = value; } }
@@ -105,16 +97,12 @@ namespace Gartavan.ImageKit.Win
         internal bool uo { get { return m_bDownLine; } set { m_bDownLine = value; } }
         internal Rectangle uq { get { return selectedRect; } set { selectedRect = value; } }
         internal List<int> ur { get { return multiSelected; } set { multiSelected = value; } }
-        internal bool[] us { get { return histObject; } set { histObject = value; } }
         internal bool ut { get { return histFlag; } set { histFlag = value; } }
         internal bool uu { get { return histAllScreenFlag; } set { histAllScreenFlag = value; } }
-        internal int uv { get { return moveOnMouseDownX; } set { moveOnMouseDownX = value; } }
-        internal int uw { get { return moveOnMouseDownY; } set { moveOnMouseDownY = value; } }
         internal int ux { get { return resize_tick; } set { resize_tick = value; } }
         internal bool uy { get { return editMoveRotateFlag; } set { editMoveRotateFlag = value; } }
         internal bool uz { get { return insideMoveFlag; } set { insideMoveFlag = value; } }
         internal bool va { get { return kindOfOperation; } set { kindOfOperation = value; } }
-        internal bool vb { get { return multiSelectFlag; } set { multiSelectFlag = value; } }
         internal int vc { get { return workInt1; } set { workInt1 = value; } }
         internal float ve { get { return workFloat1; } set { workFloat1 = value; } }
         internal double vf { get { return workDouble1; } set { workDouble1 = value; } }
@@ -153,43 +141,18 @@ namespace Gartavan.ImageKit.Win
         internal bool wm { get { return display_all_change; } set { display_all_change = value; } }
         internal int wn { get { return backScreenWidthX4; } set { backScreenWidthX4 = value; } }
         internal int wo { get { return backScreenHeight; } set { backScreenHeight = value; } }
-        internal bool wp { get { return editEnabled; } set { editEnabled = value; } }
         internal KindOfEdit wq { get { return editKind; } set { editKind = value; } }
         internal int wr { get { return penWidth; } set { penWidth = value; } }
-        internal bool ws { get { return fill; } set { fill = value; } }
         internal Color wt { get { return foreColor; } set { foreColor = value; } }
-        internal Color wu { get { return backColor; } set { backColor = value; } }
-        internal string wv { get { return annotationFileName; } set { annotationFileName = value; } }
-        internal ImeMode wx { get { return imeMode; } set { imeMode = value; } }
-        internal int wy { get { return undoMax; } set { undoMax = value; } }
         internal bool wz { get { return showDialogOnDoubleClick; } set { showDialogOnDoubleClick = value; } }
-        internal bool xa { get { return doubleLine; } set { doubleLine = value; } }
-        internal string xb { get { return drawingImage; } set { drawingImage = value; } }
         internal bool xe { get { return drawingImageAspectRatio; } set { drawingImageAspectRatio = value; } }
         internal string xf { get { return text; } set { text = value; } }
-        internal bool xg { get { return fontBold; } set { fontBold = value; } }
-        internal bool xh { get { return fontItalic; } set { fontItalic = value; } }
-        internal string xi { get { return fontName; } set { fontName = value; } }
-        internal float xj { get { return fontSize; } set { fontSize = value; } }
-        internal bool xk { get { return fontStrikeout; } set { fontStrikeout = value; } }
-        internal bool xl { get { return fontUnderline; } set { fontUnderline = value; } }
-        internal bool xm { get { return wordWrap; } set { wordWrap = value; } }
         internal bool xn { get { return border; } set { border = value; } }
-        internal Color xo { get { return borderColor; } set { borderColor = value; } }
         internal int xp { get { return selectedObjectNumber; } set { selectedObjectNumber = value; } }
-        internal bool xq { get { return hideSelectionBorder; } set { hideSelectionBorder = value; } }
-        internal bool xr { get { return resizeTextOnCenter; } set { resizeTextOnCenter = value; } }
-        internal bool xs { get { return editByPoint; } set { editByPoint = value; } }
         internal int xt { get { return foreAlpha; } set { foreAlpha = value; } }
-        internal int xu { get { return backAlpha; } set { backAlpha = value; } }
         internal int xv { get { return drawingShapeAlpha; } set { drawingShapeAlpha = value; } }
-        internal Shape xw { get { return shape; } set { shape = value; } }
         internal bool xy { get { return drawingTextUnLimitSize; } set { drawingTextUnLimitSize = value; } }
         internal bool xz { get { return drawingTextPile; } set { drawingTextPile = value; } }
-        internal DashStyle ya { get { return drawingDashStyle; } set { drawingDashStyle = value; } }
-        internal LineCap yc { get { return drawingStartCap; } set { drawingStartCap = value; } }
-        internal LineCap yd { get { return drawingEndCap; } set { drawingEndCap = value; } }
-        internal LineJoin ye { get { return drawingJoin; } set { drawingJoin = value; } }
         internal bool yf { get { return drawingArrowShape; } set { drawingArrowShape = value; } }
         internal bool yg { get { return drawingArrowShapeStart; } set { drawingArrowShapeStart = value; } }
         internal int yh { get { return drawingArrowShapeLength; } set { drawingArrowShapeLength = value; } }
@@ -200,14 +163,9 @@ namespace Gartavan.ImageKit.Win
         internal int ym { get { return drawingArrowShapeLength3; } set { drawingArrowShapeLength3 = value; } }
         internal Point yn { get { return mouseBlockPoint; } set { mouseBlockPoint = value; } }
         internal bool yo { get { return movePositionToInsideClip_Annotation; } set { movePositionToInsideClip_Annotation = value; } }
-        internal bool yp { get { return movePositionToInsideClip_Draw; } set { movePositionToInsideClip_Draw = value; } }
-        internal bool yq { get { return movePositionToInsideClip_Move; } set { movePositionToInsideClip_Move = value; } }
         internal bool yr { get { return movePositionToInsideClip_Zoom; } set { movePositionToInsideClip_Zoom = value; } }
-        internal bool ys { get { return movePositionToInsideClip_Rotate; } set { movePositionToInsideClip_Rotate = value; } }
-        internal bool yt { get { return movePositionToInsideClip_Resize; } set { movePositionToInsideClip_Resize = value; } }
         internal double yu { get { return drawingWidthOnZoom; } set { drawingWidthOnZoom = value; } }
         internal Form yw { get { return minimum_editForm; } set { minimum_editForm = value; } }
-        internal bool yx { get { return selectOnClick; } set { selectOnClick = value; } }
         internal bool zb { get { return workBool3; } set { workBool3 = value; } }
         internal bool zc { get { return workBool4; } set { workBool4 = value; } }
         internal bool zd { get { return workBool5; } set { workBool5 = value; } }
@@ -242,7 +200,6 @@ namespace Gartavan.ImageKit.Win
         internal bool zx { get { return workBool12; } set { workBool12 = value; } }
         internal bool zy { get { return KindChanged; } set { KindChanged = value; } }
         internal bool zz { get { return workBool13; } set { workBool13 = value; } }
-        internal int yv { get { return dialogMaxPenWidth; } set { dialogMaxPenWidth = value; } }
         /// <summary>Flags the line property dialog (aa.B) reads: which of its items are shown and editable.</summary>
         internal bool aaa, aab, aac, aad, zh, zj, zk;
         internal bool zl, zm, zn, zp, zq, zt, Y, Z;
@@ -331,8 +288,8 @@ namespace Gartavan.ImageKit.Win
         private Point _PastePoint, _PanelOffset;
         private float _DragAngle;
         private double _DragRatio;
-        /// <summary>The image file PasteImage hands to AddShapeObject, which reads it as xb.</summary>
-        private string _Bmpfile { get { return xb; } set { xb = value; } }
+        /// <summary>The image file PasteImage hands to AddShapeObject, which reads it as drawingImage.</summary>
+        private string _Bmpfile { get { return drawingImage; } set { drawingImage = value; } }
         /// <summary>File name of the copy-and-paste annotation file in the temporary folder.</summary>
         private string _EditTempFile = "ikedit.tmp";
         private List<EDIT_OBJECT> _TempNotes, _TempNotesBackup;

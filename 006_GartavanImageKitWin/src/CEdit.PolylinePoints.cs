@@ -26,7 +26,7 @@ namespace Gartavan.ImageKit.Win
 			// The error code is cleared first, so a stale code never survives a successful call.
 			tp.ou = 0;
 
-			if( !xs || !agn || xp == 0 ||
+			if( !editByPoint || !agn || xp == 0 ||
 				(selectedObject.Kind != KindOfEdit.Polyline && 
 				 selectedObject.Kind != KindOfEdit.Polygon &&
 				 selectedObject.Kind != KindOfEdit.Pen ) )

@@ -48,7 +48,7 @@ namespace Gartavan.ImageKit.Win {
 				// When any of these flags is set, the shape's bounds are moved back inside the
 				// image. Every point is shifted by the same offset, so the shape's form stays the
 				// same.
-				if (yo || yq || yr) {
+				if (yo || movePositionToInsideClip_Move || yr) {
 					GetBounds(drawPoints);
 					bounds = GetRotatedBounds(
 						ug, uh, ui, uj,
@@ -110,7 +110,7 @@ namespace Gartavan.ImageKit.Win {
 					ue = point.Y;
 				}
 
-				if (yo || yq || yr) {
+				if (yo || movePositionToInsideClip_Move || yr) {
 					// Lines have their own bounds calculation that takes the double-line setting
 					// into account. Other kinds use the angle ve instead.
 					if (selectedObject.Kind == KindOfEdit.Line) {

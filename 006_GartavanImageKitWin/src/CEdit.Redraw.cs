@@ -451,7 +451,7 @@ namespace Gartavan.ImageKit.Win
                             // The text box is positioned only while wa is set. For Text and Stamp
                             // nothing is drawn here.
                             if (wa)
-                                LayoutTextBox(g, wt, wu, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), ws, useOutputScale);
+                                LayoutTextBox(g, wt, backColor, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), fill, useOutputScale);
                             break;
                         case KindOfEdit.Image:
                             DrawDashedFrame(g, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), useOutputScale);
@@ -578,7 +578,7 @@ namespace Gartavan.ImageKit.Win
             int top = ts.bx(ud);
 
             wb = new RichTextBox();
-            // The ImeModeChanged handler copies the IME mode back into wx, so the next box opens
+            // The ImeModeChanged handler copies the IME mode back into imeMode, so the next box opens
             // in the same input language.
             wb.ImeModeChanged += TextBoxImeModeChanged;
             wb.Click += TextBoxClick;
@@ -591,7 +591,7 @@ namespace Gartavan.ImageKit.Win
             wb.ForeColor = wt;
             wb.Size = new Size(10, 10);
 
-            wb.ImeMode = wx;
+            wb.ImeMode = imeMode;
             tp.Controls.Add(wb);
             wb.Focus();
         }
@@ -599,7 +599,7 @@ namespace Gartavan.ImageKit.Win
         // 입력모드에서 한영키 등을 눌러서 한글/영문이 변경되었는지 체크
         private void TextBoxImeModeChanged(object sender, EventArgs e)
         {
-            wx = wb.ImeMode;
+            imeMode = wb.ImeMode;
         }
 
         private void TextBoxClick(object sender, EventArgs e)
@@ -642,7 +642,7 @@ namespace Gartavan.ImageKit.Win
         // 텍스트 또는 스탬프 입력용 텍스트박스의 색상, 위치, 크기, 글꼴을 설정
         private void LayoutTextBox(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
         {
-            // Does nothing unless vz is set. Corners are swapped into order and, when yo or yp is
+            // Does nothing unless vz is set. Corners are swapped into order and, when yo or movePositionToInsideClip_Draw is
             // set, clamped to the image bounds (tp.i wide, tp.I high).
             if (!this.vz)
                 return;
@@ -650,7 +650,7 @@ namespace Gartavan.ImageKit.Win
             if (x1i == x2i && y1i == y2i)
                 return;
 
-            this.wb.WordWrap = xm;
+            this.wb.WordWrap = wordWrap;
 
             // afz and aga, when set, override both text colours. Otherwise a transparent colour
             // falls back to white.
@@ -691,7 +691,7 @@ namespace Gartavan.ImageKit.Win
                 y2i = tmpi;
             }
 
-            if (yo || yp)
+            if (yo || movePositionToInsideClip_Draw)
             {
                 // Only one side of each axis is clamped: when the left edge is already out, the
                 // right edge is left as it is.
@@ -724,7 +724,7 @@ namespace Gartavan.ImageKit.Win
 
             if (useOutputScale)
                 ta = tp.mx.aow;
-            wb.Font = GetFont(xi, xj, xg, xh, xk, xl, ta);
+            wb.Font = GetFont(fontName, fontSize, fontBold, fontItalic, fontStrikeout, fontUnderline, ta);
 
             wb.Focus();
         }
@@ -838,7 +838,7 @@ namespace Gartavan.ImageKit.Win
                 y2i = tmpi;
             }
 
-            if (yo || yp)
+            if (yo || movePositionToInsideClip_Draw)
             {
                 if (ts.bu(x1i) < 0)
                     x1i = ts.bw(0);
@@ -1112,9 +1112,9 @@ namespace Gartavan.ImageKit.Win
         // 되돌리기 리스트가 최대 개수를 넘으면 앞쪽부터 삭제하고 재작업 리스트를 비움
         private void TrimUndoList()
         {
-            // Drops the oldest undo entries until at most wy remain. Any new action clears the
+            // Drops the oldest undo entries until at most undoMax remain. Any new action clears the
             // redo list wi.
-            int iMax = this.wh.Count - wy;
+            int iMax = this.wh.Count - undoMax;
             if (iMax > 0)
             {
                 for (int i = 0; i < iMax; i++)
@@ -1144,9 +1144,9 @@ namespace Gartavan.ImageKit.Win
             for (int i = 0; i < this.adg.Count; i++)
                 t2.Add(adg[i]);
 
-            // Once the limit wy is reached, the oldest entry of both parallel lists wh and adh is
-            // removed, so they stay the same length. With wy of 0 there is no limit.
-            if (wy > 0 && wh.Count >= wy)
+            // Once the limit undoMax is reached, the oldest entry of both parallel lists wh and adh is
+            // removed, so they stay the same length. With undoMax of 0 there is no limit.
+            if (undoMax > 0 && wh.Count >= undoMax)
             {
                 wh.RemoveAt(0);
                 adh.RemoveAt(0);

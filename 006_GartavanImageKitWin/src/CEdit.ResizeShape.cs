@@ -580,9 +580,9 @@ namespace Gartavan.ImageKit.Win
 				}
 				marginX = ub - (m_CursorBounds.Left + borderX);
 				marginY = ud - (m_CursorBounds.Top + borderY);
-				// Without wrap and with xr, the margin is halved and made non-negative before it
+				// Without wrap and with resizeTextOnCenter, the margin is halved and made non-negative before it
 				// is used as an offset.
-				if (!selectedObject.WordWrap && xr)
+				if (!selectedObject.WordWrap && resizeTextOnCenter)
 				{
 					marginX = (float)System.Math.Abs(marginX / 2.0);
 					marginY = (float)System.Math.Abs(marginY / 2.0);
@@ -626,9 +626,9 @@ namespace Gartavan.ImageKit.Win
 			switch (ux)
 			{
 				case 21:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
-						// Without wrap and with xr, the handle sets the text length, not the box.
+						// Without wrap and with resizeTextOnCenter, the handle sets the text length, not the box.
 						// The distance from workPointF1 to the cursor is floored at 1.2 and projected along
 						// the baseline angle vk. Example: distance 50 at vk 60 gives length 100.
 						distance = workPointF1.X - ts.bu(x + borderX) - marginX;
@@ -676,7 +676,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 22:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						distance = ts.bu(x - borderX) - workPointF1.X - marginX;
 						if (distance < 1.2)
@@ -716,7 +716,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 31:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						// Vertical counterpart: the projection uses sin of vl instead of cos of
 						// vk.
@@ -758,7 +758,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 32:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						distance = ts.bv(y - borderY) - workPointF1.Y - marginY;
 						if (distance < 1.2)
@@ -798,7 +798,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 41:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						// On a corner, whichever axis the cursor moved further along from
 						// startPoint drives the text length.
@@ -860,7 +860,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 42:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						if (startPoint.X - x >= y - startPoint.Y)
 						{
@@ -916,7 +916,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 43:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						if (x - startPoint.X >= startPoint.Y - y)
 						{
@@ -972,7 +972,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 44:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						if (x - startPoint.X >= y - startPoint.Y)
 						{

@@ -74,7 +74,7 @@ namespace Gartavan.ImageKit.Win
             }
             // When the image edges are enforced, the rotated bounds are tested, and if they are
             // out of range the delta falls back to its previous value.
-            if (yo || ys)
+            if (yo || movePositionToInsideClip_Rotate)
             {
                 RectangleF bounds = new RectangleF(0, 0, 0, 0);
                 if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None)
@@ -210,7 +210,7 @@ namespace Gartavan.ImageKit.Win
             // selectedObject.PenWidth / 2 is computed before it is stored as a double, so an integer pen width
             // loses its half. For example, a width of 3 gives 1.
             double halfPen = selectedObject.PenWidth / 2;
-            if (yo || ys)
+            if (yo || movePositionToInsideClip_Rotate)
             {
                 if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.i || Convert.ToDouble(uj) + halfPen > tp.I)
                 {
@@ -394,7 +394,7 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
             }
-            if (yo || ys)
+            if (yo || movePositionToInsideClip_Rotate)
             {
                 // Unlike RotatePoints, the pen width is not included in this edge test.
                 if (ug < 0 || ui < 0 || uh > tp.i || uj > tp.I)
@@ -506,13 +506,13 @@ namespace Gartavan.ImageKit.Win
             switch (mode)
             {
                 // Mode 1 moves the group. The mouse is clamped so that the group's box, offset
-                // from the grab point uv,uw, stays inside the image.
+                // from the grab point moveOnMouseDownX,moveOnMouseDownY, stays inside the image.
                 case 1:
-                    offsetX = Convert.ToInt32(Convert.ToDouble(uh) - Convert.ToDouble(uv));
-                    offsetY = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(uw));
+                    offsetX = Convert.ToInt32(Convert.ToDouble(uh) - Convert.ToDouble(moveOnMouseDownX));
+                    offsetY = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(moveOnMouseDownY));
                     width = Convert.ToInt32(Convert.ToDouble(uh) - Convert.ToDouble(ug));
                     height = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(ui));
-                    if (yo || yq)
+                    if (yo || movePositionToInsideClip_Move)
                     {
                         mouseX = ClampXToDisplay(mouseX, Convert.ToDouble(0));
                         if (mouseX < ts.bw(width - offsetX))
@@ -635,8 +635,8 @@ namespace Gartavan.ImageKit.Win
             GetBounds(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
             // The offset from the grab point to the member's right and bottom edges is stored for
             // the resize helpers.
-            tp.P = right - uv;
-            tp.q = bottom - uw;
+            tp.P = right - moveOnMouseDownX;
+            tp.q = bottom - moveOnMouseDownY;
             switch (editObject.Kind)
             {
                 case KindOfEdit.Line:

@@ -603,7 +603,7 @@ namespace Gartavan.ImageKit.Win
             this.wb.BorderStyle = BorderStyle.None;
             this.wb.ScrollBars = RichTextBoxScrollBars.None;
             this.wb.Location = new Point(this.ts.bw(this.selectedObject.DrawPoints[0].X), this.ts.bx(this.selectedObject.DrawPoints[0].Y));
-			this.wb.ImeMode = this.wx;
+			this.wb.ImeMode = this.imeMode;
 
             this.wb.WordWrap = false;
             if (this.afz != Color.Empty)
@@ -625,7 +625,7 @@ namespace Gartavan.ImageKit.Win
             }
 
 			// The font is built with tp.lm, so the editor text matches the on-screen zoom.
-			this.wb.Font = this.GetFont(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
+			this.wb.Font = this.GetFont(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.fontUnderline, scale);
 			this.wb.Text = this.selectedObject.Text;
 
 			this.wb.Size = this.FitTextBoxSize(this.wb.Text);
@@ -1246,7 +1246,7 @@ namespace Gartavan.ImageKit.Win
 			this.ua = false;
 			this.vy = false;
 			this.tp.ou = Error.OK;
-			if (this.xs == false || !this.agn || this.xp == 0 ||
+			if (this.editByPoint == false || !this.agn || this.xp == 0 ||
 				((this.selectedObject.Kind != KindOfEdit.Polyline &&
 				this.selectedObject.Kind != KindOfEdit.Polygon &&
 				this.selectedObject.Kind != KindOfEdit.Pen)))
@@ -1292,7 +1292,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal void AppendPolylinePoint(int addX, int addY)
         {
-            if (this.xs == false || !this.agn || this.xp == 0 ||
+            if (this.editByPoint == false || !this.agn || this.xp == 0 ||
                 ((this.selectedObject.Kind != KindOfEdit.Polyline &&
                 this.selectedObject.Kind != KindOfEdit.Polygon &&
                 this.selectedObject.Kind != KindOfEdit.Pen)))
@@ -1318,7 +1318,7 @@ namespace Gartavan.ImageKit.Win
         {
             bool result = false;
             this.tp.ou = Error.OK;
-            if (this.xs == false || !this.agn || this.xp == 0 ||
+            if (this.editByPoint == false || !this.agn || this.xp == 0 ||
                 ((this.selectedObject.Kind != KindOfEdit.Polyline &&
                 this.selectedObject.Kind != KindOfEdit.Polygon &&
                 this.selectedObject.Kind != KindOfEdit.Pen)))

@@ -158,7 +158,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            if (tp.mr && (!vb || abo))
+                            if (tp.mr && (!multiSelectFlag || abo))
                             {
                                 ade = false;
                                 float pointX = ts.bw(moused_on_control.X + 1);
@@ -268,14 +268,14 @@ namespace Gartavan.ImageKit.Win
                                         {
                                             AddFrameHandles(graphics);
                                             ur.Add(objectIndex);
-                                            if (!yx)
+                                            if (!selectOnClick)
                                             {
                                                 histObject[objectIndex] = true;
                                             }
                                         }
                                         else
                                         {
-                                            if (!yx)
+                                            if (!selectOnClick)
                                             {
                                                 histObject[objectIndex] = false;
                                             }
@@ -367,7 +367,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             m_CursorBounds = System.Drawing.RectangleF.Empty;
                         }
-                        if (!vb)
+                        if (!multiSelectFlag)
                         {
                             if (tp.la)
                             {
@@ -458,8 +458,8 @@ namespace Gartavan.ImageKit.Win
                 bottom = tp.ow.Height;
                 top = bottom - height;
             }
-            // When vb is set every object counts as inside.
-            if (vb || (left >= m_CursorRect.Left && right <= m_CursorRect.Right && top >= m_CursorRect.Top && bottom <= m_CursorRect.Bottom))
+            // When multiSelectFlag is set every object counts as inside.
+            if (multiSelectFlag || (left >= m_CursorRect.Left && right <= m_CursorRect.Right && top >= m_CursorRect.Top && bottom <= m_CursorRect.Bottom))
             {
                 return true;
             }
@@ -628,7 +628,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal void EditMouseDown(int x, int y)
         {
-            if (wq == KindOfEdit.Highlight && xq)
+            if (wq == KindOfEdit.Highlight && hideSelectionBorder)
             {
                 return;
             }
@@ -669,8 +669,8 @@ namespace Gartavan.ImageKit.Win
                 GetObjectBounds(xp - 1);
             }
             Point location = tp.lo;
-            uv = ts.bu(location.X);
-            uw = ts.bv(location.Y);
+            moveOnMouseDownX = ts.bu(location.X);
+            moveOnMouseDownY = ts.bv(location.Y);
             // Marks wm when an image is resized with xe set and its box ratio, rounded to tenths,
             // differs from the stored AspectRatio; e.g. 200x100 gives 20 against 1.5 giving 15.
             if (wq == KindOfEdit.Highlight && selectedObject.Kind == KindOfEdit.Image &&
@@ -692,7 +692,7 @@ namespace Gartavan.ImageKit.Win
                 return;
             }
             tp.mk = true;
-            if (!(wq == KindOfEdit.Highlight && xq))
+            if (!(wq == KindOfEdit.Highlight && hideSelectionBorder))
             {
                 if (afq && wq == KindOfEdit.Highlight)
                 {
@@ -786,7 +786,7 @@ namespace Gartavan.ImageKit.Win
             }
             // Individual vertex handles of the current shape are tested before anything else; a
             // hit selects action 49 with vertex vc.
-            if (wq == KindOfEdit.Highlight && IsMultiPointKind(selectedObject.Kind) && xs)
+            if (wq == KindOfEdit.Highlight && IsMultiPointKind(selectedObject.Kind) && editByPoint)
             {
                 for (int pointIndex = 0; pointIndex < selectedObject.DrawPoints.Length; pointIndex++)
                 {

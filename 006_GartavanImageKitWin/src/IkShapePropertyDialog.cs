@@ -186,7 +186,7 @@ namespace Gartavan.ImageKit.Win
             }
             // Maximum must be set before Value. Assigning a Value above Maximum makes
             // NumericUpDown throw ArgumentOutOfRangeException.
-            _NumericUpDown_PenWidth.Maximum = iik.mz.yv;
+            _NumericUpDown_PenWidth.Maximum = iik.mz.dialogMaxPenWidth;
             // A stored width at or above the configured maximum is clamped to it. For example, a
             // stored width of 50 with a maximum of 20 shows 20, and OK then saves 20.
             if (useri.PenWidth < _NumericUpDown_PenWidth.Maximum)

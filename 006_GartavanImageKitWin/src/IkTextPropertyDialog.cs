@@ -444,7 +444,7 @@ namespace Gartavan.ImageKit.Win
             // Maximum is set before Value. The clamp below then keeps PenWidth within 1 to
             // m_PenWidthMax. For example, with a max of 50, a stored 80 shows as 50 and a stored 0
             // shows as 1.
-            this.nUDPenWidth.Maximum = this.m_ik.mz.yv;
+            this.nUDPenWidth.Maximum = this.m_ik.mz.dialogMaxPenWidth;
             if ( this.m_eo.PenWidth < 1 )
             {
                 this.nUDPenWidth.Value = 1;

@@ -471,7 +471,7 @@ namespace CropTools
             // WritePolyline writes a Polyline, Polygon or Pen element with one numbered X and Y
             // pair per point. When imageKit.mz.adw is set, it also writes the brush settings. If
             // the object has an image file, it copies that file beside the document and stores
-            // only the file name. useTempPath selects imageKit.mz.wg instead of imageKit.mz.wv as
+            // only the file name. useTempPath selects imageKit.mz.wg instead of imageKit.mz.annotationFileName as
             // the document location.
             string xKey = "";
             string yKey = "";
@@ -500,7 +500,7 @@ namespace CropTools
 
             // The image is copied into the folder of this path. The same folder decides whether
             // the image counts as already beside the document.
-            string documentPath = imageKit.mz.wv;
+            string documentPath = imageKit.mz.annotationFileName;
 
             //임시 경로 저장이면 임시 파일 경로를 기준으로 함.
             if (useTempPath == true)
@@ -795,7 +795,7 @@ namespace CropTools
             }
 
             // In temp mode, the image copy goes beside the temp file instead of the document.
-            string documentPath = imageKit.mz.wv;
+            string documentPath = imageKit.mz.annotationFileName;
 
             //임시 경로 저장이면 임시 파일 경로를 기준으로 함.
             if (useTempPath == true)
@@ -1093,7 +1093,7 @@ namespace CropTools
                 imagePath = imagePath.Remove(pathLength - 4);
             }
 
-            string documentPath = imageKit.mz.wv;
+            string documentPath = imageKit.mz.annotationFileName;
 
             //임시 경로 저장이면 임시 파일 경로를 기준으로 함.
             if (useTempPath == true)
@@ -2195,7 +2195,7 @@ namespace CropTools
             string imagePath = "";
 
             //상대 경로의 기준이 되는 문서 경로
-            string documentPath = imageKit.mz.wv;
+            string documentPath = imageKit.mz.annotationFileName;
 
             //임시 경로 읽기면 임시 파일 경로를 기준으로 함.
             if (useTempPath == true)
@@ -2865,7 +2865,7 @@ namespace CropTools
             int gradientMode = 0;
 
             //상대 경로의 기준이 되는 문서 경로
-            string documentPath = imageKit.mz.wv;
+            string documentPath = imageKit.mz.annotationFileName;
 
             //임시 경로 읽기면 임시 파일 경로를 기준으로 함.
             if (useTempPath == true)
@@ -3322,7 +3322,7 @@ namespace CropTools
             string imagePath = "";
 
             //상대 경로의 기준이 되는 문서 경로
-            string documentPath = imageKit.mz.wv;
+            string documentPath = imageKit.mz.annotationFileName;
 
             //임시 경로 읽기면 임시 파일 경로를 기준으로 함.
             if (useTempPath == true)

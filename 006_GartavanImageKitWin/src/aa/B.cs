@@ -277,7 +277,7 @@ namespace aa
             // Maximum is set before Value because NumericUpDown throws when Value falls outside
             // Minimum..Maximum. A pen width above the limit is shown as the limit instead. The
             // designer Minimum is 1, so PenWidth must be at least 1 here.
-            this.txtLineWidth.Maximum = (decimal)this.mParent.mz.yv;
+            this.txtLineWidth.Maximum = (decimal)this.mParent.mz.dialogMaxPenWidth;
             if (this.editObject.PenWidth <= this.txtLineWidth.Maximum)
             {
                 this.txtLineWidth.Value = this.editObject.PenWidth;
