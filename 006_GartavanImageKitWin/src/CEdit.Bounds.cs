@@ -1114,13 +1114,13 @@ namespace Gartavan.ImageKit.Win
                         // 360. For example, 350 + 20 gives 10. The result keeps the sign of the
                         // sum.
                         this.acl[k] = (float)((double)(obj.Angle + this.acm) % 360.0);
-                        this.agr(k, ordered, -this.acl[k]);
+                        this.RotateBounds(k, ordered, -this.acl[k]);
                     }
                 }
                 // The pending angle is cleared after it is applied, so a second call does not
                 // rotate again.
                 this.acm = 0.0;
-                this.r();
+                this.Draw();
                 // The bounds start inverted (min = full size, max = 0), so any later min/max scan
                 // will replace them with real values.
                 this.ug = this.tp.ow.Width;

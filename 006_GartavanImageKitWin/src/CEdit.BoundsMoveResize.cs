@@ -13,7 +13,7 @@ namespace Gartavan.ImageKit.Win
 		// 该定界矩形的两边均与坐标轴平行。
 
 		//第一种方法
-		private RectangleF agr(int x1, int x2, int y1, int y2, int penWidth, double angle, KindOfEdit kind)
+		private RectangleF GetRotatedBounds(int x1, int x2, int y1, int y2, int penWidth, double angle, KindOfEdit kind)
 		{
 			// Overload one returns the axis-aligned box around a shape rotated by angle about its
 			// own center. It also records in vk and vl the angles that gave the widest and tallest
@@ -26,9 +26,9 @@ namespace Gartavan.ImageKit.Win
 			//图元绘制函数会给出一定的图元区域的修正措施，编辑函数需特别处理
 			float halfPixel = 0.0f;
 			// With an odd pen width the stroke sits half a pixel off the integer coordinates, so
-			// the corners are shifted by 0.5 first. Shapes for which brm(kind) is true are not
+			// the corners are shifted by 0.5 first. Shapes for which IsLineKind(kind) is true are not
 			// shifted.
-			if ((penWidth % 2) != 0 && brm(kind) == false)
+			if ((penWidth % 2) != 0 && IsLineKind(kind) == false)
 				halfPixel = 0.5f;
 			float padX = 1.0f;
 			float padY = 1.0f;
@@ -198,7 +198,7 @@ namespace Gartavan.ImageKit.Win
 			right = left + halfWidth * 2;
 			bottom = top + halfHeight * 2;
 			//图元Pin柱定位
-			if (brm(kind) == true)
+			if (IsLineKind(kind) == true)
 			{
 				padX = (float)(penWidth / 2.0);
 				padY = (float)(penWidth / 2.0);
@@ -211,7 +211,7 @@ namespace Gartavan.ImageKit.Win
 							         ts.bv(bottom) - ts.bv(top));
 		}
 		//第二种方法
-		private RectangleF agr(int x1, int x2, int y1, int y2, int penWidth, bool forPin)
+		private RectangleF GetStrokeBounds(int x1, int x2, int y1, int y2, int penWidth, bool forPin)
 		{
 			//考虑到笔宽
 			float left = 0;
@@ -319,7 +319,7 @@ namespace Gartavan.ImageKit.Win
 		/// is copied from tp.rl.mz and nothing is recomputed; otherwise the selected shape's state
 		/// is rebuilt and the work is routed on ux.
 		/// </summary>
-		internal void a(int x, int y )
+		internal void DragSelectedTo(int x, int y )
 		{
 			if (tp.rl != null && tp.rn == true) {
 				//EO对象的属性值
@@ -351,7 +351,7 @@ namespace Gartavan.ImageKit.Win
 					vg = vg % 360;
 				}
 				
-				if (brm(selectedObject.Kind) == false) {
+				if (IsLineKind(selectedObject.Kind) == false) {
 					//直接使用图元坐标系中的坐标值，可不经单位转化
 					backScreenRect = new Rectangle(selectedObject.DrawPoints[0].X,selectedObject.DrawPoints[0].Y,selectedObject.DrawPoints[1].X-selectedObject.DrawPoints[0].X,selectedObject.DrawPoints[1].Y - selectedObject.DrawPoints[0].Y);
 					 
@@ -375,7 +375,7 @@ namespace Gartavan.ImageKit.Win
 				// returns without moving or resizing.
 				switch (ux) {
 					case 1 : 
-						agr(x, y, slope);
+						MoveShapeTo(x, y, slope);
 						return;
 					//改变图元宽度
 					case 21: 
@@ -398,15 +398,15 @@ namespace Gartavan.ImageKit.Win
 						int adjustedY = 0;
 						// The pointer is first turned into a clamped move in the overload below,
 						// and the result is then handed to the per-kind resize dispatch.
-						agr(x, y, ref adjustedX, ref adjustedY);
-						A(adjustedX, adjustedY);
+						AdjustDragPoint(x, y, ref adjustedX, ref adjustedY);
+						ResizeByKind(adjustedX, adjustedY);
 						return;
 					//批量创建图元 
 					case 51: 
 					case 52: 
 					case 53:
 					case 54:
-						e(x, y);
+						RotateSelected(x, y);
 						return;
 					
 				}
@@ -414,7 +414,7 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		//更改图元区域
-		private void agr(int x, int y, double slope)
+		private void MoveShapeTo(int x, int y, double slope)
 		{
 			//确定编辑视区即原始定界矩形的范围
 			Rectangle viewport = tp.ln;
@@ -460,7 +460,7 @@ namespace Gartavan.ImageKit.Win
 			int newTop = newBottom - height;
 			//考虑放大图元，不能超出视口的边界，并且图元区域大小不能变换过快看不出图元变化端倪
 			//批量修改与单个修改区域处理方式略有不同
-			if (yo == true || yq == true)
+			if (yo == true || movePositionToInsideClip_Move == true)
 			{
 				//限制更改后的图元位于视口之内使定界矩形刚好位于限制范围内
 				if (newLeft < minLeft)
@@ -485,7 +485,7 @@ namespace Gartavan.ImageKit.Win
 			};
 			//多边形和折线需更改图元的每个角点以达到更改区域的目的
 			//存储最初图元的每个角点对于定界矩形的右下角的差值
-			if (brm(selectedObject.Kind))
+			if (IsLineKind(selectedObject.Kind))
 			{
 				int dx = 0;
 				int dy = 0;
@@ -506,10 +506,10 @@ namespace Gartavan.ImageKit.Win
 			ue = newBottom;
 		}
         /// <summary>
-        /// Dispatches the resize by shape kind. Text and Stamp go to d only when they neither wrap
-        /// words nor have xr set; otherwise they go to C.
+        /// Dispatches the resize by shape kind. Text and Stamp go to MdModifyEditObj only when they neither wrap
+        /// words nor have resizeTextOnCenter set; otherwise they go to ResizeAnnotation.
         /// </summary>
-        private void A(int x, int y)
+        private void ResizeByKind(int x, int y)
         {
             switch (selectedObject.Kind)
             {
@@ -517,30 +517,30 @@ namespace Gartavan.ImageKit.Win
                 case KindOfEdit.Polyline:
                 case KindOfEdit.Polygon:
                 case KindOfEdit.Pen:
-                    c(x, y);
+                    ResizeShape(x, y);
                     break;
                 default:
-                    B(x, y);
+                    ResizeTwoPointObject(x, y);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    if (selectedObject.WordWrap==false && xr==false)
+                    if (selectedObject.WordWrap==false && resizeTextOnCenter==false)
                     {
-                        d(x, y);
+                        MdModifyEditObj(x, y);
                     }
                     else
                     {
-                        C(x, y);
+                        ResizeAnnotation(x, y);
                     };
                     return;
                 case KindOfEdit.Image:
-                    D(x, y);
+                    DragFrameHandle(x, y);
                     break;
             }
         }
 
         //更改图元端点：两点画图元	
-        private void b(int x, int y)
+        private void ResizeTwoPointObject(int x, int y)
         {
             //在一维方向拖动图元改变图元大小
             int oldLeft = ub;
@@ -599,13 +599,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         ub = mirrored;
                     };
-                    if (!ags((double)ud, dragY, yr))
+                    if (!IsYInImage((double)ud, dragY, yr))
                     {
-                        ud = agw(ud, dragY);
+                        ud = ClampYToImage(ud, dragY);
                     }
-                    else if (!ags((double)ue, dragY, yr))
+                    else if (!IsYInImage((double)ue, dragY, yr))
                     {
-                        ue = agw(ue, dragY);
+                        ue = ClampYToImage(ue, dragY);
                     };
                     break;
                 case 22:
@@ -619,13 +619,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         uc = mirrored;
                     };
-                    if (!ags((double)ud, dragY, yr))
+                    if (!IsYInImage((double)ud, dragY, yr))
                     {
-                        ud = agw(ud, dragY);
+                        ud = ClampYToImage(ud, dragY);
                     }
-                    else if (!ags((double)ue, dragY, yr))
+                    else if (!IsYInImage((double)ue, dragY, yr))
                     {
-                        ue = agw(ue, dragY);
+                        ue = ClampYToImage(ue, dragY);
                     };
                     break;
                 //上下调整图形
@@ -640,13 +640,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         ud = mirrored;
                     };
-                    if (!agr((double)ub, dragX, yr))
+                    if (!IsXInImage((double)ub, dragX, yr))
                     {
-                        ub = agq(ub, dragX);
+                        ub = ClampXToImage(ub, dragX);
                     }
-                    else if (!agr((double)uc, dragX, yr))
+                    else if (!IsXInImage((double)uc, dragX, yr))
                     {
-                        uc = agq(uc, dragX);
+                        uc = ClampXToImage(uc, dragX);
                     };
                     break;
                 case 32:
@@ -660,13 +660,13 @@ namespace Gartavan.ImageKit.Win
                     {
                         ue = mirrored;
                     };
-                    if (!agr((double)ub, dragX, yr))
+                    if (!IsXInImage((double)ub, dragX, yr))
                     {
-                        ub = agq(ub, dragX);
+                        ub = ClampXToImage(ub, dragX);
                     }
-                    else if (!agr((double)uc, dragX, yr))
+                    else if (!IsXInImage((double)uc, dragX, yr))
                     {
-                        uc = agq(uc, dragX);
+                        uc = ClampXToImage(uc, dragX);
                     };
                     break;
                 //既上下调整图形又左右调整图形
@@ -988,7 +988,7 @@ namespace Gartavan.ImageKit.Win
             {
                 //使用旋转后的定界矩形判断图元是否超出视口，
                 //超出视口的编辑恢复到编辑前的定界矩形
-                RectangleF bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
+                RectangleF bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
                 //90度倍数的角度逐边处理
                 if (ve % 90 == 0 && (xe == false || tp.mj == false))
                 {

@@ -25,20 +25,20 @@ namespace Gartavan.ImageKit.Win
                     int maxX = 0;
                     int minY = 0;
                     int maxY = 0;
-                    // For kinds accepted by brm the frame is the bounding box of all points, grown
+                    // For kinds accepted by IsLineKind the frame is the bounding box of all points, grown
                     // by half the pen width on every side so the stroke is inside it. Example:
                     // points spanning x 10..50 with PenWidth 4 give Left 8 and Width 44.
-                    if (brm(editObject.Kind))
+                    if (IsLineKind(editObject.Kind))
                     {
                         float halfPen = (float) (editObject.PenWidth / 2.0);
-                        this.agr(this.tz[index], ref minX, ref maxX, ref minY, ref maxY);
+                        this.GetBounds(this.tz[index], ref minX, ref maxX, ref minY, ref maxY);
                         this.m_CursorBounds = new RectangleF((float) (((float) minX) - halfPen), (float) (((float) minY) - halfPen), (float) ((((float) maxX) - ((float) minX)) + (halfPen * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPen * 2f)));
                     }
                     else
                     {
                         // Other kinds are framed from the two corner points, the pen width and the
                         // rotation angle. This call sets m_CursorBounds and ux.
-                        this.agr(this.tz[index][0].X, this.tz[index][1].X, this.tz[index][0].Y, (double) this.tz[index][1].Y, editObject.PenWidth, (double) editObject.Angle, editObject.Kind, skipHandles);
+                        this.ComputeSelectionFrame(this.tz[index][0].X, this.tz[index][1].X, this.tz[index][0].Y, (double) this.tz[index][1].Y, editObject.PenWidth, (double) editObject.Angle, editObject.Kind, skipHandles);
                         // For ux from 0x32 up to 59 the frame is rebuilt from the acp points
                         // instead, using the same half-pen padding.
                         if ((this.ux >= 0x32) && (this.ux < 60))
@@ -48,7 +48,7 @@ namespace Gartavan.ImageKit.Win
                             maxX = 0;
                             minY = 0;
                             maxY = 0;
-                            this.agr(this.acp[index], ref minX, ref maxX, ref minY, ref maxY);
+                            this.GetBounds(this.acp[index], ref minX, ref maxX, ref minY, ref maxY);
                             this.m_CursorBounds = new RectangleF((float) (((float) minX) - halfPenWidth), (float) (((float) minY) - halfPenWidth), (float) ((((float) maxX) - ((float) minX)) + (halfPenWidth * 2f)), (float) ((((float) maxY) - ((float) minY)) + (halfPenWidth * 2f)));
                         }
                     }
@@ -100,16 +100,16 @@ namespace Gartavan.ImageKit.Win
                             // Drawing uses the stored per-object size in acg, not the scaled size
                             // written to selectedObject above.
                             editObject.FontSize = this.acg[this.ur[index]];
-                            this.agt(graphics, editObject, this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles, this.ur[index]);
+                            this.DrawTextObject(graphics, editObject, this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles, this.ur[index]);
                         }
                     }
                     else if (((editObject.Kind == KindOfEdit.Image) && (this.ux != 0x63)) && (this.ux != 10))
                     {
-                        this.agr(graphics, editObject, this.ur[index], this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles);
+                        this.DrawImageObject(graphics, editObject, this.ur[index], this.cropDefaultRect.Left, this.cropDefaultRect.Right, this.cropDefaultRect.Top, this.cropDefaultRect.Bottom, editObject.Angle, skipHandles);
                     }
                     if (!skipHandles)
                     {
-                        this.ags(graphics);
+                        this.AddFrameHandles(graphics);
                     }
                 }
             }
@@ -121,7 +121,7 @@ namespace Gartavan.ImageKit.Win
         /// outer catch. Images of 8 bits or less are drawn on a cropped true-colour copy, then
         /// converted back and layered in at (ug, ui).
         /// </summary>
-        private bool B(bool keepSelection)
+        private bool BurnInObjects(bool keepSelection)
         {
             this.tp.ou = Error.Success;
             if (!keepSelection)
@@ -194,11 +194,11 @@ namespace Gartavan.ImageKit.Win
                         {
                             for (int m = 0; m < this.tx[i].DrawPoints.Length; m++)
                             {
-                                if (this.brm(this.tx[i].Kind))
+                                if (this.IsLineKind(this.tx[i].Kind))
                                 {
-                                    this.agz(i);
+                                    this.GetObjectBounds(i);
                                 }
-                                this.agr(this.tx[i].DrawPoints[0].X, this.tx[i].DrawPoints[1].X, this.tx[i].DrawPoints[0].Y, this.tx[i].DrawPoints[1].Y, this.tx[i].PenWidth, this.tx[i].Angle, this.tx[i].Kind, false);
+                                this.ComputeSelectionFrame(this.tx[i].DrawPoints[0].X, this.tx[i].DrawPoints[1].X, this.tx[i].DrawPoints[0].Y, this.tx[i].DrawPoints[1].Y, this.tx[i].PenWidth, this.tx[i].Angle, this.tx[i].Kind, false);
                                 this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Left), Convert.ToInt32(this.m_CursorBounds.Top)));
                                 this.ty.Add(new Point(Convert.ToInt32(this.m_CursorBounds.Right), Convert.ToInt32(this.m_CursorBounds.Bottom)));
                             }
@@ -221,7 +221,7 @@ namespace Gartavan.ImageKit.Win
                     int maxX = 0;
                     int minY = 0;
                     int maxY = 0;
-                    this.agr(this.ty, ref minX, ref maxX, ref minY, ref maxY);
+                    this.GetBounds(this.ty, ref minX, ref maxX, ref minY, ref maxY);
                     this.ty.Clear();
                     this.ty.TrimExcess();
                     this.ug = minX - margin;
@@ -277,11 +277,11 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (this.acj)
                         {
-                            this.agt(graphics, false);
+                            this.DrawSelectedObjects(graphics, false);
                         }
                         else
                         {
-                            this.ags(graphics, false);
+                            this.DrawAllObjects(graphics, false);
                         }
                     }
                     this.tp.Image = image;
@@ -372,24 +372,24 @@ namespace Gartavan.ImageKit.Win
         /// Unhooks the twelve context-menu handlers and disposes the menu and its items. It does
         /// nothing when the menu is missing or has no SourceControl.
         /// </summary>
-        private void R()
+        private void UnhookContextMenu()
         {
             if ((this.wf != null) && (this.wf.SourceControl != null))
             {
                 // Items 0 to 11 are bound in this order: select all, delete, cut, copy, paste, to
                 // front, forward, back, to back, undo, redo, properties.
-                this.wf.Items[0].Click -= new EventHandler(this.I);
-                this.wf.Items[1].Click -= new EventHandler(this.j);
-                this.wf.Items[2].Click -= new EventHandler(this.J);
-                this.wf.Items[3].Click -= new EventHandler(this.k);
-                this.wf.Items[4].Click -= new EventHandler(this.K);
-                this.wf.Items[5].Click -= new EventHandler(this.l);
-                this.wf.Items[6].Click -= new EventHandler(this.L);
-                this.wf.Items[7].Click -= new EventHandler(this.m);
-                this.wf.Items[8].Click -= new EventHandler(this.M);
-                this.wf.Items[9].Click -= new EventHandler(this.n);
-                this.wf.Items[10].Click -= new EventHandler(this.N);
-                this.wf.Items[11].Click -= new EventHandler(this.o);
+                this.wf.Items[0].Click -= new EventHandler(this.SelectAllClick);
+                this.wf.Items[1].Click -= new EventHandler(this.DeleteClick);
+                this.wf.Items[2].Click -= new EventHandler(this.CutClick);
+                this.wf.Items[3].Click -= new EventHandler(this.CopyClick);
+                this.wf.Items[4].Click -= new EventHandler(this.PasteClick);
+                this.wf.Items[5].Click -= new EventHandler(this.ToFrontClick);
+                this.wf.Items[6].Click -= new EventHandler(this.ForwardOneClick);
+                this.wf.Items[7].Click -= new EventHandler(this.BackOneClick);
+                this.wf.Items[8].Click -= new EventHandler(this.ToBackClick);
+                this.wf.Items[9].Click -= new EventHandler(this.UndoClick);
+                this.wf.Items[10].Click -= new EventHandler(this.RedoClick);
+                this.wf.Items[11].Click -= new EventHandler(this.PropertiesClick);
                 for (int i = 0; i < this.wf.Items.Count; i++)
                 {
                     if (this.wf.Items[i] != null)
@@ -406,7 +406,7 @@ namespace Gartavan.ImageKit.Win
         /// Enables or disables the context-menu items for the current state. When tp.oz is set,
         /// every item is disabled.
         /// </summary>
-        internal void s()
+        internal void CtxtControl()
         {
             bool hasSelection = false;
             if (this.tp.oz)
@@ -430,8 +430,8 @@ namespace Gartavan.ImageKit.Win
                 {
                     hasSelection = true;
                 }
-                // Paste (item 4) is enabled whenever d() returns true, in every mode.
-                if (this.d())
+                // Paste (item 4) is enabled whenever ClipboardHasFiles() returns true, in every mode.
+                if (this.ClipboardHasFiles())
                 {
                     this.wf.Items[4].Enabled = true;
                 }
@@ -489,7 +489,7 @@ namespace Gartavan.ImageKit.Win
                         this.wf.Items[11].Enabled = false;
                         return;
                     }
-                    if (((this.tx.Count > 0) && this.yx) && (!this.afq && this.wq.Equals(KindOfEdit.Edit)))
+                    if (((this.tx.Count > 0) && this.selectOnClick) && (!this.afq && this.wq.Equals(KindOfEdit.Edit)))
                     {
                         this.wf.Items[0].Enabled = true;
                     }
@@ -548,22 +548,22 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        private void I(object sender, EventArgs e)
+        private void SelectAllClick(object sender, EventArgs e)
         {
             this.SelectAllObjects();
         }
 
-        private void j(object sender, EventArgs e)
+        private void DeleteClick(object sender, EventArgs e)
         {
             this.DeleteSelectedObjects();
         }
 
-        private void J(object sender, EventArgs e)
+        private void CutClick(object sender, EventArgs e)
         {
             this.CutSelectedObjects();
         }
 
-        private void k(object sender, EventArgs e)
+        private void CopyClick(object sender, EventArgs e)
         {
             this.CopySelectedObjects();
         }
@@ -572,44 +572,44 @@ namespace Gartavan.ImageKit.Win
         /// Pastes at the point stored in tp.mi, then clears mouseBlockPoint so later pastes do not reuse that
         /// position.
         /// </summary>
-        private void K(object sender, EventArgs e)
+        private void PasteClick(object sender, EventArgs e)
         {
             this.mouseBlockPoint = this.tp.mi;
             this.PasteCopiedObjects();
             this.mouseBlockPoint = Point.Empty;
         }
 
-        private void l(object sender, EventArgs e)
+        private void ToFrontClick(object sender, EventArgs e)
         {
             this.MoveToFront();
         }
 
-        private void L(object sender, EventArgs e)
+        private void ForwardOneClick(object sender, EventArgs e)
         {
             this.MoveForwardOne();
         }
 
-        private void m(object sender, EventArgs e)
+        private void BackOneClick(object sender, EventArgs e)
         {
             this.MoveBackOne();
         }
 
-        private void M(object sender, EventArgs e)
+        private void ToBackClick(object sender, EventArgs e)
         {
             this.MoveToBack();
         }
 
-        private void n(object sender, EventArgs e)
+        private void UndoClick(object sender, EventArgs e)
         {
             this.Undo();
         }
 
-        private void N(object sender, EventArgs e)
+        private void RedoClick(object sender, EventArgs e)
         {
             this.Redo();
         }
 
-        private void o(object sender, EventArgs e)
+        private void PropertiesClick(object sender, EventArgs e)
         {
             this.ShowPropertyDialog();
         }
@@ -618,7 +618,7 @@ namespace Gartavan.ImageKit.Win
         /// Tests an x value against 0..tp.i shrunk by margin on each side. When neither yo nor
         /// force is set, every value passes.
         /// </summary>
-        private bool agr(double value, double margin, bool force)
+        private bool IsXInImage(double value, double margin, bool force)
         {
             if (!this.yo && !force)
             {
@@ -634,7 +634,7 @@ namespace Gartavan.ImageKit.Win
         /// <summary>
         /// The same test for y against tp.I.
         /// </summary>
-        private bool ags(double value, double margin, bool force)
+        private bool IsYInImage(double value, double margin, bool force)
         {
             if (!this.yo && !force)
             {
@@ -647,7 +647,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private bool agr(double value, double margin)
+        private bool IsXInImage(double value, double margin)
         {
             if ((value >= margin) && (value <= (this.tp.i - margin)))
             {
@@ -656,7 +656,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private bool ags(double value, double margin)
+        private bool IsYInImage(double value, double margin)
         {
             if ((value >= margin) && (value <= (this.tp.I - margin)))
             {
@@ -669,7 +669,7 @@ namespace Gartavan.ImageKit.Win
         /// Clamps x into margin..tp.i-margin. If the margin is wider than half the range, the lower
         /// bound is returned.
         /// </summary>
-        private int agq(int value, double margin)
+        private int ClampXToImage(int value, double margin)
         {
             if (value < margin)
             {
@@ -682,7 +682,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private int agw(int value, double margin)
+        private int ClampYToImage(int value, double margin)
         {
             if (value < margin)
             {
@@ -695,7 +695,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private double brw(double value, double margin)
+        private double ClampXToImage(double value, double margin)
         {
             if (value < margin)
             {
@@ -708,7 +708,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private double brx(double value, double margin)
+        private double ClampYToImage(double value, double margin)
         {
             if (value < margin)
             {
@@ -725,7 +725,7 @@ namespace Gartavan.ImageKit.Win
         /// These overloads test and clamp against the display rectangle tp.ln rather than against
         /// the image size.
         /// </summary>
-        private bool agr(int value, double margin)
+        private bool IsXInDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if ((value >= (bounds.Left + margin)) && (value <= (bounds.Right - margin)))
@@ -735,7 +735,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private bool ags(int value, double margin)
+        private bool IsYInDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if ((value >= (bounds.Top + margin)) && (value <= (bounds.Bottom - margin)))
@@ -745,7 +745,7 @@ namespace Gartavan.ImageKit.Win
             return false;
         }
 
-        private int agx(int value, double margin)
+        private int ClampXToDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if (value < (bounds.Left + margin))
@@ -759,7 +759,7 @@ namespace Gartavan.ImageKit.Win
             return value;
         }
 
-        private int agy(int value, double margin)
+        private int ClampYToDisplay(int value, double margin)
         {
             Rectangle bounds = this.tp.ln;
             if (value < (bounds.Top + margin))
@@ -778,7 +778,7 @@ namespace Gartavan.ImageKit.Win
         /// half the pen width, and for constrained drags (tp.mj) it is snapped so the shape stays
         /// square or the line stays at 0, 45 or 90 degrees.
         /// </summary>
-        internal void agr(int x, int y, ref int adjustedX, ref int adjustedY)
+        internal void AdjustDragPoint(int x, int y, ref int adjustedX, ref int adjustedY)
         {
             int penWidth = this.wr;
             if (this.wq == KindOfEdit.Edit)
@@ -826,16 +826,16 @@ namespace Gartavan.ImageKit.Win
             }
             Rectangle bounds = this.tp.ln;
             // Clamping is skipped when no bound applies to the current mode, or when a handle
-            // moves an object that is neither a picture nor a kind accepted by brm.
-            if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.brm(this.selectedObject.Kind))))
+            // moves an object that is neither a picture nor a kind accepted by IsLineKind.
+            if ((!this.yo && ((((this.ux == 0) && !this.movePositionToInsideClip_Draw) || ((this.ux == 1) && !this.movePositionToInsideClip_Move)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.movePositionToInsideClip_Rotate) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.IsLineKind(this.selectedObject.Kind))))
             {
                 adjustedX = x;
                 adjustedY = y;
             }
             else
             {
-                adjustedX = this.agx(x, marginX);
-                adjustedY = this.agy(y, marginY);
+                adjustedX = this.ClampXToDisplay(x, marginX);
+                adjustedY = this.ClampYToDisplay(y, marginY);
             }
             int x1 = 0;
             int x2 = 0;
@@ -848,7 +848,7 @@ namespace Gartavan.ImageKit.Win
             {
                 rotated = true;
             }
-            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.xm && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
+            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.wordWrap && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
             {
                 if (this.wq.Equals(KindOfEdit.Edit))
                 {
@@ -877,9 +877,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y1 = y2 + (x1 - x2);
                                     }
-                                    if (!this.ags(y1, marginY))
+                                    if (!this.IsYInDisplay(y1, marginY))
                                     {
-                                        y1 = this.agy(y1, marginY);
+                                        y1 = this.ClampYToDisplay(y1, marginY);
                                         x1 = x2 + Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -910,9 +910,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y1 = y2 + (x2 - x1);
                                 }
-                                if (!this.ags(y1, marginY))
+                                if (!this.IsYInDisplay(y1, marginY))
                                 {
-                                    y1 = this.agy(y1, marginY);
+                                    y1 = this.ClampYToDisplay(y1, marginY);
                                     x1 = x2 - Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -954,9 +954,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y2 = y1 - (x1 - x2);
                                     }
-                                    if (!this.ags(y2, marginY))
+                                    if (!this.IsYInDisplay(y2, marginY))
                                     {
-                                        y2 = this.agy(y2, marginY);
+                                        y2 = this.ClampYToDisplay(y2, marginY);
                                         x1 = x2 + Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -987,9 +987,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y2 = y1 - (x2 - x1);
                                 }
-                                if (!this.ags(y2, marginY))
+                                if (!this.IsYInDisplay(y2, marginY))
                                 {
-                                    y2 = this.agy(y2, marginY);
+                                    y2 = this.ClampYToDisplay(y2, marginY);
                                     x1 = x2 - Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -1031,9 +1031,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y1 = y2 + (x1 - x2);
                                     }
-                                    if (!this.ags(y1, marginY))
+                                    if (!this.IsYInDisplay(y1, marginY))
                                     {
-                                        y1 = this.agy(y1, marginY);
+                                        y1 = this.ClampYToDisplay(y1, marginY);
                                         x2 = x1 - Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -1064,9 +1064,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y1 = y2 + (x2 - x1);
                                 }
-                                if (!this.ags(y1, marginY))
+                                if (!this.IsYInDisplay(y1, marginY))
                                 {
-                                    y1 = this.agy(y1, marginY);
+                                    y1 = this.ClampYToDisplay(y1, marginY);
                                     x2 = x1 + Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -1108,9 +1108,9 @@ namespace Gartavan.ImageKit.Win
                                     {
                                         y2 = y1 - (x1 - x2);
                                     }
-                                    if (!this.ags(y2, marginY))
+                                    if (!this.IsYInDisplay(y2, marginY))
                                     {
-                                        y2 = this.agy(y2, marginY);
+                                        y2 = this.ClampYToDisplay(y2, marginY);
                                         x2 = x1 - Math.Abs((int) (y2 - y1));
                                     }
                                 }
@@ -1141,9 +1141,9 @@ namespace Gartavan.ImageKit.Win
                                 {
                                     y2 = y1 - (x2 - x1);
                                 }
-                                if (!this.ags(y2, marginY))
+                                if (!this.IsYInDisplay(y2, marginY))
                                 {
-                                    y2 = this.agy(y2, marginY);
+                                    y2 = this.ClampYToDisplay(y2, marginY);
                                     x2 = x1 + Math.Abs((int) (y2 - y1));
                                 }
                             }
@@ -1215,13 +1215,13 @@ namespace Gartavan.ImageKit.Win
                             }
                             // After clamping one axis, the other is recomputed so the line stays
                             // at 45 degrees inside the bounds.
-                            if (this.yo || this.yp)
+                            if (this.yo || this.movePositionToInsideClip_Draw)
                             {
                                 double left = bounds.Left;
                                 double right = bounds.Right;
                                 if ((((double) (x2 - marginX)) < left) || (((double) (x2 + marginX)) > right))
                                 {
-                                    x2 = this.agx(x2, marginX);
+                                    x2 = this.ClampXToDisplay(x2, marginX);
                                 }
                                 if (y2 > y1)
                                 {
@@ -1235,7 +1235,7 @@ namespace Gartavan.ImageKit.Win
                                 double bottom = bounds.Bottom;
                                 if ((((double) (y2 - marginY)) < top) || (((double) (y2 + marginY)) > bottom))
                                 {
-                                    y2 = this.agy(y2, marginY);
+                                    y2 = this.ClampYToDisplay(y2, marginY);
                                 }
                                 if (x2 > x1)
                                 {
@@ -1260,9 +1260,9 @@ namespace Gartavan.ImageKit.Win
                             {
                                 y2 = y1 - (x1 - x2);
                             }
-                            if (!this.ags(y2, marginY))
+                            if (!this.IsYInDisplay(y2, marginY))
                             {
-                                y2 = this.agy(y2, marginY);
+                                y2 = this.ClampYToDisplay(y2, marginY);
                                 x2 = x1 - Math.Abs((int) (y2 - y1));
                             }
                         }
@@ -1293,9 +1293,9 @@ namespace Gartavan.ImageKit.Win
                         {
                             y2 = y1 - (x2 - x1);
                         }
-                        if (!this.ags(y2, marginY))
+                        if (!this.IsYInDisplay(y2, marginY))
                         {
-                            y2 = this.agy(y2, marginY);
+                            y2 = this.ClampYToDisplay(y2, marginY);
                             x2 = x1 + Math.Abs((int) (y2 - y1));
                         }
                     }
@@ -1333,18 +1333,18 @@ namespace Gartavan.ImageKit.Win
                 this.tp.__n4b227777d4dd1fc61c6f884f();
                 return false;
             }
-            return this.brl(new Point[] { new Point(x, y), new Point(x, y) }, KindOfEdit.Line);
+            return this.AddPointsObject(new Point[] { new Point(x, y), new Point(x, y) }, KindOfEdit.Line);
         }
 
         /// <summary>
-        /// Adds an object from points. Needs wp to be set, at least 2 points, and 3 for a polygon;
+        /// Adds an object from points. Needs editEnabled to be set, at least 2 points, and 3 for a polygon;
         /// otherwise it sets BadArguments. When bounds apply, the points are shifted, and the
         /// caller's array is changed in place, so they lie in the image.
         /// </summary>
-        private bool brl(Point[] points, KindOfEdit kind)
+        private bool AddPointsObject(Point[] points, KindOfEdit kind)
         {
             this.tp.ou = Error.Success;
-            if (!this.wp)
+            if (!this.editEnabled)
             {
                 this.tp.ou = Error.BadArguments;
                 return false;
@@ -1363,8 +1363,8 @@ namespace Gartavan.ImageKit.Win
             int maxY = 0;
             int offsetX = 0;
             int offsetY = 0;
-            this.agr(points, ref minX, ref maxX, ref minY, ref maxY);
-            if (this.yo || this.yp)
+            this.GetBounds(points, ref minX, ref maxX, ref minY, ref maxY);
+            if (this.yo || this.movePositionToInsideClip_Draw)
             {
                 if (minX < 0)
                 {
@@ -1392,7 +1392,7 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
             }
-            this.agr(points, kind);
+            this.AddLineObject(points, kind);
             // wq is set to kind only for the add and is restored afterwards.
             this.wq = previousKind;
             if (!this.adm)
@@ -1406,14 +1406,14 @@ namespace Gartavan.ImageKit.Win
         /// Creates an object from a rectangle. When bounds apply, the rectangle is moved, keeping
         /// its size, so it lies within the image inset by half the pen. Pictures get no inset.
         /// </summary>
-        private void agr(Rectangle rect, KindOfEdit kind)
+        private void AddRectangleObject(Rectangle rect, KindOfEdit kind)
         {
             this.vx = false;
             this.ub = rect.Left;
             this.uc = rect.Right;
             this.ud = rect.Top;
             this.ue = rect.Bottom;
-            if (this.yo || this.yp)
+            if (this.yo || this.movePositionToInsideClip_Draw)
             {
                 double halfPen = 0.0;
                 if (!kind.Equals(KindOfEdit.Image))
@@ -1444,7 +1444,7 @@ namespace Gartavan.ImageKit.Win
             // Objects with zero width or height are not created.
             if ((this.ub != this.uc) && (this.ud != this.ue))
             {
-                this.agr(kind);
+                this.AddShapeObject(kind);
             }
         }
 
@@ -1461,7 +1461,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Stored in ack, which B itself never reads.
+        /// Stored in ack, which BurnInObjects itself never reads.
         /// </summary>
         public bool DeleteEmbededObjects
         {

@@ -79,22 +79,22 @@ namespace Gartavan.ImageKit.Win
             uu = false;
             if (!ClipboardHasFiles ()) { tp.ou = Error.NoAnnotationFound; return false; }
             vx = false;
-            vb = false;
+            multiSelectFlag = false;
             if (tp.la) wf.Items[0].Text = aa.ag.bjk();
             else wf.Items[0].Text = aa.ag.bjl();
             tp.mg = true;
 
-            L();
-            m();
-            q();
-            L();
-            m();
+            ClearSelection();
+            ClearDrawPoints();
+            PushUndoState();
+            ClearSelection();
+            ClearDrawPoints();
             
             
             // The file is read a second time here; the result decides the return value and whether
             // the change event is raised.
             bool bRead = tr.ajm (wg, true, false);
-            agr(tr.aji, yo || yt);
+            GetBounds(tr.aji, yo || movePositionToInsideClip_Resize);
             #region SHIFT
             // The paste offset is the distance from the requested position to the current left and
             // top bounds.
@@ -122,7 +122,7 @@ namespace Gartavan.ImageKit.Win
 
             // The offset is clamped so the pasted bounds stay inside the image. Example: left 10
             // with offset -30 gives offset -10, so the left edge lands at 0.
-            if (yo || yt)
+            if (yo || movePositionToInsideClip_Resize)
             {
                 if (ug + extrax < 0) extrax = -ug;
                 if (uh + extrax > tp.i) extrax = tp.i - uh;
@@ -142,7 +142,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 tx.Add(tr.aji[i]);
 
-                ags(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                AddObjectImages(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
                 // Every pasted object is added to the selection by its 0-based index.
                 ur.Add(tx.Count - 1);
                 if (adf)
@@ -200,7 +200,7 @@ namespace Gartavan.ImageKit.Win
             if (!tp.b()) { tp.__n4b227777d4dd1fc61c6f884f(); return false; }
             tp.ou = Error.Success;
 
-            if (wb != null) { n(); }
+            if (wb != null) { EndTextEdit(); }
             // Nothing is deleted unless there are objects and at least one is selected.
             if (tx.Count == 0 || ur.Count == 0)
             {
@@ -209,9 +209,9 @@ namespace Gartavan.ImageKit.Win
             }
             // This is called before the lists change, as in the other editing methods that support
             // undo.
-            q();
+            PushUndoState();
             DeleteMultipleObjectsPart1();
-            vb = false;
+            multiSelectFlag = false;
             tp.Refresh();
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
@@ -333,8 +333,8 @@ namespace Gartavan.ImageKit.Win
             wl.Clear();
             wl.TrimExcess();
             wl = newedited_image;
-            l();
-            L();
+            ClearMultiSelection();
+            ClearSelection();
 		    tp.Refresh();
         }
         /// <summary>
@@ -359,7 +359,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             // Reordering is refused while any group exists, because group entries are positions
@@ -375,7 +375,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             // The object, image-array and image lists are moved the same way so they stay aligned
             // by index.
             tx.RemoveAt(xp - 1);
@@ -411,7 +411,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             if (tx.Count < 1 || xp < 1)
@@ -425,7 +425,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             tx.RemoveAt(xp - 1);
             // After the removal, index xp is one place above the old position. Example: xp = 2
             // takes the object from index 1 to index 2.
@@ -461,7 +461,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             if (tx.Count < 1 || xp < 1)
@@ -469,7 +469,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             tx.RemoveAt(xp - 1);
             tx.Insert(0, selectedObject);
             IMAGE_ARRAY copy_array = wk[xp - 1];
@@ -502,7 +502,7 @@ namespace Gartavan.ImageKit.Win
 
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz && afs && wb != null) n();
+                if (wz && afs && wb != null) EndTextEdit();
             }
             tp.ou = Error.Success;
             // The object at the bottom (xp = 1) cannot move back.
@@ -511,7 +511,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.NoAnnotationFound;
                 return false;
             }
-            q();
+            PushUndoState();
             tx.RemoveAt(xp - 1);
             // After the removal, index xp - 2 is one place below the old position. Example: xp = 3
             // takes the object from index 2 to index 1.
@@ -554,7 +554,7 @@ namespace Gartavan.ImageKit.Win
                         vy = false;
                         ty.Clear();
                         ty.TrimExcess();
-                        l();
+                        ClearMultiSelection();
                     }
                     else
                     {
@@ -605,8 +605,8 @@ namespace Gartavan.ImageKit.Win
                         moused_on_control = new System.Drawing.Point(-99999, -99999);
                         ub = 0;uc = 0;ud = 0;ue = 0;ve = 0;vf = 0;
                         
-                        M(); K ();
-                        if (wb != null) n();
+                        ResetMouseState(); ResetEditState ();
+                        if (wb != null) EndTextEdit();
                         vz = false;
                     }
                     else
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
                         // with the object list again.
                         for (int i = 0; i < tx.Count; i++)
                         {
-                            ags(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
+                            AddObjectImages(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
                         }
 
                         ub = 0; uc = 0; ud = 0; ue = 0;
@@ -633,10 +633,10 @@ namespace Gartavan.ImageKit.Win
 					}
                 }
             }
-	        L();
-            m();
+	        ClearSelection();
+            ClearDrawPoints();
             ux = 0;
-            if (wb != null) n();
+            if (wb != null) EndTextEdit();
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
             return true;
@@ -676,14 +676,14 @@ namespace Gartavan.ImageKit.Win
             wl.TrimExcess();
             for (int i = 0; i < tx.Count; i++)
             {
-                ags(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
+                AddObjectImages(tx[i].Kind, tx[i].ImageFileName, tx[i].DrawPoints);
             }
 
             wi.RemoveAt(wi.Count - 1);
             adi.RemoveAt(adi.Count - 1);
-            L();
-            m();
-            if (wb != null) n();
+            ClearSelection();
+            ClearDrawPoints();
+            if (wb != null) EndTextEdit();
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
             return true;
@@ -698,7 +698,7 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Success;
             if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp)
             {
-                if (wz == true && afs == true && wb != null) n();
+                if (wz == true && afs == true && wb != null) EndTextEdit();
             }
             if (xp == 0)
             {
@@ -730,24 +730,24 @@ namespace Gartavan.ImageKit.Win
                     case KindOfEdit.Rectangle:
                     case KindOfEdit.Ellipse:
                     case KindOfEdit.RoundRectangle:
-                        tu = new IkShapePropertyDialog(tp);
-                        flag = tu.ShowDialog();
-                        tu.Dispose();
+                        ik_form_shape_property = new IkShapePropertyDialog(tp);
+                        flag = ik_form_shape_property.ShowDialog();
+                        ik_form_shape_property.Dispose();
                         break;
                     case KindOfEdit.Text:
                     case KindOfEdit.Stamp:
-                        tv = new IkTextPropertyDialog(tp);
-                        flag = tv.ShowDialog();
-                        tv.Dispose();
+                        ik_form_text_property = new IkTextPropertyDialog(tp);
+                        flag = ik_form_text_property.ShowDialog();
+                        ik_form_text_property.Dispose();
                         break;
                     case KindOfEdit.Image:
                         // The file name and refine flag are kept before the dialog so a change to
                         // either can be detected afterwards.
                         string fs = selectedObject.ImageFileName;
                         bool fq = selectedObject.RefinePasteImage;
-                        tw = new IkImagePropertyDialog(tp);
-                        flag = tw.ShowDialog();
-                        tw.Dispose();
+                        ik_form_image_property = new IkImagePropertyDialog(tp);
+                        flag = ik_form_image_property.ShowDialog();
+                        ik_form_image_property.Dispose();
                         if (flag == DialogResult.OK)
                         {
                             if (selectedObject.ImageFileName != fs || selectedObject.RefinePasteImage != fq) va = true;
@@ -773,7 +773,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     ux = 20;
                     ve = selectedObject.Angle;
-                    brg(xp);
+                    EndDraw(xp);
                     SelectObject(xp);
                     tp.Refresh();
                     return true;
@@ -796,12 +796,12 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Success;
             // Saving and loading require the flag checked here; without it the call reports a
             // read-only image.
-            if (!wp)
+            if (!editEnabled)
             {
                 tp.ou = Error.ReadOnlyImage;
                 return false;
             }
-            return tr.ajm(wv, false);
+            return tr.ajm(annotationFileName, false);
         }
         /// <summary>
         /// Loads previously saved edited_objects from filename exists at ImageKit.AnnotationFile and adds them to the edited objects
@@ -812,22 +812,22 @@ namespace Gartavan.ImageKit.Win
             if (tp.rn) { tp.ou = Error.ReadOnlyImage; return false; }
             if (!tp.b()) { tp.__n4b227777d4dd1fc61c6f884f(); return false; }
             tp.ou = Error.Success;
-            if (!wp)
+            if (!editEnabled)
             {
                 tp.ou = Error.ReadOnlyImage;
                 return false;
             }
-            if (wb != null) n();
+            if (wb != null) EndTextEdit();
             vx = false;
 
             tp.mg = true;
             moused_on_control = new System.Drawing.Point(-99999, -99999);
-            bool flag = tr.ajm (wv, false, false);
+            bool flag = tr.ajm (annotationFileName, false, false);
             // Loaded objects are appended to the existing ones, not used to replace them.
             for (int i = 0; i < tr.aji.Count; i++)
             {
                 tx.Add(tr.aji[i]);
-                ags(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                AddObjectImages(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
             }
 
             tp.Refresh();
@@ -850,10 +850,10 @@ namespace Gartavan.ImageKit.Win
             if (tx.Count == 0 || (acj && xp == 0 && ur.Count == 0)) { tp.ou = Error.NoAnnotationFound; return false; }
             // This pixel format is refused before any drawing is tried.
             if (tp.ow.PixelFormat == (PixelFormat)8207) { tp.ou = Error.Failure; return false; }
-            if (wb != null) n();
+            if (wb != null) EndTextEdit();
             tp.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool flag = false;
-            try { flag = B(acj); }
+            try { flag = BurnInObjects(acj); }
             catch
             {
                 // An error already set during drawing is kept; only an unset error becomes a
@@ -862,11 +862,11 @@ namespace Gartavan.ImageKit.Win
                 flag = false;
             }
             // After a successful draw, the drawn objects are removed: only the selected ones when
-            // acj is set, otherwise through h().
+            // acj is set, otherwise through ClearAllObjects().
             if (flag && ack)
             {
                 if (acj) DeleteSelectedObjects();
-                else h();
+                else ClearAllObjects();
             }
             else
             {
@@ -888,7 +888,7 @@ namespace Gartavan.ImageKit.Win
         {
             if (xp < 1)
             {
-                J();
+                ClearEditObject();
                 return;
             }
             selectedObject = tx[xp - 1];
@@ -912,7 +912,7 @@ namespace Gartavan.ImageKit.Win
             if (l > 4 && s.Remove(0, l - 4) == aa.ag.ayv()) s = Path.GetFullPath(s.Remove(l - 4));
             selectedObject.ImageFileName = s;
 
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
                 ty.Clear();
                 ty.TrimExcess();
@@ -938,7 +938,7 @@ namespace Gartavan.ImageKit.Win
         {
             // Code 80 is kept; any other code is replaced by 99 to mark a property change.
             if (ux != 80) ux = 99;
-            brg(xp);
+            EndDraw(xp);
             SelectObject(xp);
             tp.Refresh();
         }
@@ -1020,12 +1020,12 @@ namespace Gartavan.ImageKit.Win
             {
                 if (selectedObject.Kind == KindOfEdit.Line)
                 {
-                    bri(setAngle);
+                    SetLineAngle(setAngle);
                 }
-                else if (brm(selectedObject.Kind))
+                else if (IsLineKind(selectedObject.Kind))
                 {
                     
-                        ags(setAngle);
+                        RotatePointsToAngle(setAngle);
                     
                 }
                 else
@@ -1060,7 +1060,7 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Success;
             if (!SetSelectedObjectColor(setFCol)) return false;
             if (!SetSelectedObjectBackColor(setBCol)) return false;
-            if (!agt(setBdrCol)) return false;
+            if (!SetBorderColor(setBdrCol)) return false;
             return true;
         }
         /// <summary>
@@ -1178,7 +1178,7 @@ namespace Gartavan.ImageKit.Win
         {
             System.Drawing.Point[] p = new System.Drawing.Point[ptList.Count];
             for (int i = 0; i < ptList.Count; i++) p[i] = ptList[i];
-            return agr(p );
+            return SetDrawPoints(p );
         }
 
         #endregion DataBindingMethods

@@ -17,7 +17,7 @@ namespace Gartavan.ImageKit.Win
         /// from the output settings when isOutput is set, otherwise from the view, and stays 1 when
         /// neither branch applies.
         /// </summary>
-        void agr(System.Drawing.Graphics graphics, EDIT_OBJECT editObject, System.Drawing.Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirstSegment, bool isLastSegment, bool isOutput, int objectIndex)
+        void DrawShape(System.Drawing.Graphics graphics, EDIT_OBJECT editObject, System.Drawing.Point[] points, KindOfEdit kind, float factor, bool isSegment, bool isFirstSegment, bool isLastSegment, bool isOutput, int objectIndex)
         {
             // A stroke needs at least two points, and the double-line code below reads points[0],
             // points[1] and the last two entries without further checks.
@@ -92,9 +92,9 @@ namespace Gartavan.ImageKit.Win
                         // Fills left/top/right/bottom with the bounding box of the points, so the
                         // gradient or texture spans the shape. The width and height are then
                         // right-left and bottom-top.
-                        agr(points, ref left, ref right, ref top, ref bottom);
+                        GetBounds(points, ref left, ref right, ref top, ref bottom);
 
-                        brush = agr(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isOutput);
+                        brush = CreateBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, left, top, right - left, bottom - top, editObject.LinearGradientMode, objectIndex, isOutput);
 
                                     // A null brush from the factory falls back to the first custom
                                     // colour, as does any exception while building it.
@@ -113,7 +113,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             // Hatch and other brush kinds need no bounds, so zero rectangle values
                             // are passed. A null result falls back to the solid back colour.
-                            brush = agr(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, 0, 0, 0, 0, editObject.LinearGradientMode, objectIndex, isOutput);
+                            brush = CreateBrush(editObject.BrushKind, editObject.HatchStyle, editObject.CustomBrushColor1, editObject.CustomBrushColor2, 0, 0, 0, 0, editObject.LinearGradientMode, objectIndex, isOutput);
 
                             if (brush == null)
                             {
@@ -854,7 +854,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (!isSegment)
                             {
-                                agr(graphics, editObject, points, isOutput);
+                                DrawLineCurve(graphics, editObject, points, isOutput);
                             }
                         }
                         else
@@ -870,7 +870,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (!isSegment)
                         {
-                            agr(graphics, editObject, points, isOutput);
+                            DrawLineCurve(graphics, editObject, points, isOutput);
                         }
                     }
                     else
@@ -895,7 +895,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 if (!isSegment)
                                 {
-                                    agr(graphics, editObject, points, isOutput);
+                                    DrawLineCurve(graphics, editObject, points, isOutput);
                                 }
                             }
                             else

@@ -11,62 +11,53 @@ namespace Gartavan.ImageKit.Win
     /// </summary>
     public partial class CEdit
     {
-        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTest; CEdit.FanAndBrush names them CheckSelectedObject, SaveUndoState, UpdateSelectedObject)
+        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTest, CEdit.FanAndBrush)
 
         /// <summary>
         /// True when editing is on and an object is selected. No editing active is not an error, so
         /// the status is left as success.
         /// </summary>
-        private bool D()
+        private bool CheckSelectedObject()
         {
             tp.ou = Error.Success;
-            return wp && xp > 0 && xp <= tx.Count;
+            return editEnabled && xp > 0 && xp <= tx.Count;
         }
 
         /// <summary>
         /// Saves the undo state, then loads the selected object's angle and points into the working
         /// fields the setters change.
         /// </summary>
-        private void I()
+        private void SaveUndoState()
         {
-            q();
+            PushUndoState();
             SetEditKind();
         }
 
         /// <summary>
         /// Commits the changed selected object and redraws it.
         /// </summary>
-        private void j()
+        private void UpdateSelectedObject()
         {
             EditObjectChanged();
         }
 
-        private bool CheckSelectedObject() { return D(); }
-        private void SaveUndoState() { I(); }
-        private void UpdateSelectedObject() { j(); }
-
         #endregion
-
-        /// <summary>
-        /// Commits the selected object (one-based index) from the working fields.
-        /// </summary>
-        private void brg(int index) { EndDraw(index); }
 
         #region CEdit.cs context menu (twelve edit items, three crop items)
 
-        // Items by position as CEdit.BurnInAndMenu's s() enables them; each forwards to CEdit.BurnInAndMenu's handler.
-        private void CtxtRedTopMenu(object sender, EventArgs e) { I(sender, e); }
-        private void CtxtRedraw(object sender, EventArgs e) { j(sender, e); }
-        private void CtxtCopyAll(object sender, EventArgs e) { J(sender, e); }
-        private void CtxtClearAll(object sender, EventArgs e) { k(sender, e); }
-        private void CtxtDelete(object sender, EventArgs e) { K(sender, e); }
-        private void CtxtCut(object sender, EventArgs e) { l(sender, e); }
-        private void CtxtCopy(object sender, EventArgs e) { L(sender, e); }
-        private void CtxtPaste(object sender, EventArgs e) { m(sender, e); }
-        private void CtxtUndo(object sender, EventArgs e) { M(sender, e); }
-        private void CtxtRedo(object sender, EventArgs e) { n(sender, e); }
-        private void CtxtProperty(object sender, EventArgs e) { N(sender, e); }
-        private void CtxtEnd(object sender, EventArgs e) { o(sender, e); }
+        // Items by position as CEdit.BurnInAndMenu's CtxtControl() enables them; each forwards to CEdit.BurnInAndMenu's handler.
+        private void CtxtRedTopMenu(object sender, EventArgs e) { SelectAllClick(sender, e); }
+        private void CtxtRedraw(object sender, EventArgs e) { DeleteClick(sender, e); }
+        private void CtxtCopyAll(object sender, EventArgs e) { CutClick(sender, e); }
+        private void CtxtClearAll(object sender, EventArgs e) { CopyClick(sender, e); }
+        private void CtxtDelete(object sender, EventArgs e) { PasteClick(sender, e); }
+        private void CtxtCut(object sender, EventArgs e) { ToFrontClick(sender, e); }
+        private void CtxtCopy(object sender, EventArgs e) { ForwardOneClick(sender, e); }
+        private void CtxtPaste(object sender, EventArgs e) { BackOneClick(sender, e); }
+        private void CtxtUndo(object sender, EventArgs e) { ToBackClick(sender, e); }
+        private void CtxtRedo(object sender, EventArgs e) { UndoClick(sender, e); }
+        private void CtxtProperty(object sender, EventArgs e) { RedoClick(sender, e); }
+        private void CtxtEnd(object sender, EventArgs e) { PropertiesClick(sender, e); }
 
         private void CtxtResetCrop(object sender, EventArgs e) { ResetCrop(); }
         /// <summary>Cuts the image to the crop rectangle, then ends cropping.</summary>
@@ -269,66 +260,63 @@ namespace Gartavan.ImageKit.Win
         #endregion
 
         /// <summary>Clears the multi-selection and its per-object flags.</summary>
-        private void l()
+        private void ClearMultiSelection()
         {
             ur.Clear();
             ur.TrimExcess();
-            if (us != null) Array.Clear(us, 0, us.Length);
+            if (histObject != null) Array.Clear(histObject, 0, histObject.Length);
         }
 
         /// <summary>
         /// Builds the preview object tempObject for the shape being drawn from the current drawing
         /// settings.
         /// </summary>
-        private void N()
+        private void BuildPreviewObject()
         {
             EDIT_OBJECT eo = default(EDIT_OBJECT);
             eo.Kind = wq;
             eo.DrawPoints = ty.ToArray();
             eo.PenWidth = wr;
-            eo.Fill = ws;
+            eo.Fill = fill;
             eo.ForeColor = wt;
-            eo.BackColor = wu;
+            eo.BackColor = backColor;
             eo.ForeColorOpacity = xt;
-            eo.BackColorOpacity = xu;
-            eo.DoubleLine = xa;
-            eo.DashStyle = ya;
-            eo.DashPattern = abv;
-            eo.StartLineCap = yc;
-            eo.EndLineCap = yd;
-            eo.LineJoin = ye;
+            eo.BackColorOpacity = backAlpha;
+            eo.DoubleLine = doubleLine;
+            eo.DashStyle = drawingDashStyle;
+            eo.DashPattern = dashPattern;
+            eo.StartLineCap = drawingStartCap;
+            eo.EndLineCap = drawingEndCap;
+            eo.LineJoin = drawingJoin;
             eo.Text = xf;
-            eo.FontName = xi;
-            eo.FontSize = xj;
-            eo.FontBold = xg;
-            eo.FontItalic = xh;
-            eo.FontStrikeout = xk;
-            eo.FontUnderline = xl;
-            eo.WordWrap = xm;
+            eo.FontName = fontName;
+            eo.FontSize = fontSize;
+            eo.FontBold = fontBold;
+            eo.FontItalic = fontItalic;
+            eo.FontStrikeout = fontStrikeout;
+            eo.FontUnderline = fontUnderline;
+            eo.WordWrap = wordWrap;
             eo.Border = xn;
-            eo.BorderColor = xo;
-            eo.BorderShape = xw;
+            eo.BorderColor = borderColor;
+            eo.BorderShape = shape;
             eo.TextAlign = align;
-            eo.ImageFileName = xb;
+            eo.ImageFileName = drawingImage;
             eo.AspectRatio = xe;
-            eo.BrushKind = adx;
-            eo.HatchStyle = ady;
+            eo.BrushKind = brushKind;
+            eo.HatchStyle = hatchStyle;
             eo.CustomBrushColor1 = adz;
             eo.CustomBrushColor2 = aea;
-            eo.LinearGradientMode = aeb;
+            eo.LinearGradientMode = gradientMode;
             eo.Angle = 0;
             tempObject = eo;
         }
-
-        /// <summary>Commits the moved or rotated points of the group (CEdit.ContinueDraw Draw).</summary>
-        private void r() { Draw(); }
 
         /// <summary>
         /// End point for a box whose shape follows its content: an image keeping its aspect ratio
         /// or unwrapped text. The width from left to right is kept; the height follows the ratio
         /// of the previous points' box.
         /// </summary>
-        private Point agr(Point[] previous, int left, int right, int top, int bottom)
+        private Point GetContentBoxEnd(Point[] previous, int left, int right, int top, int bottom)
         {
             int minX = 0, maxX = 0, minY = 0, maxY = 0;
             GetBounds(previous, ref minX, ref maxX, ref minY, ref maxY);
@@ -341,7 +329,7 @@ namespace Gartavan.ImageKit.Win
         /// Sets the font size of the selected unwrapped text so that its line is textLength image
         /// pixels long.
         /// </summary>
-        private void agr(double textLength)
+        private void FitFontSizeToLength(double textLength)
         {
             if (string.IsNullOrEmpty(selectedObject.Text) || selectedObject.FontSize <= 0) return;
             using (Graphics g = tp.CreateGraphics())
@@ -408,11 +396,11 @@ namespace Gartavan.ImageKit.Win
 
         private void RefreshInfo() { SetContextParameters(); }
         private void Update_Info_IfNoClickActive() { if (xp > 0) SetContextParameters(); }
-        private void Refresh_Info_IfNoClickActive() { if (!_IfClickActive) J(); }
+        private void Refresh_Info_IfNoClickActive() { if (!_IfClickActive) ClearEditObject(); }
         private void RefreshSelectedObjectInfo()
         {
             if (xp > 0 && xp <= tx.Count) SetContextParameters();
-            else J();
+            else ClearEditObject();
         }
 
         /// <summary>Forgets the position of the last paste.</summary>
@@ -495,11 +483,11 @@ namespace Gartavan.ImageKit.Win
         {
             if (xp < 1 || xp > tx.Count) return;
             int index = xp - 1;
-            if (brm(tx[index].Kind))
+            if (IsLineKind(tx[index].Kind))
             {
-                agz(index);
+                GetObjectBounds(index);
             }
-            agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
+            ComputeSelectionFrame(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Gartavan.ImageKit.Win
     public partial class CEdit : IDisposable
     {
         // 편집된 이미지에 있는 편집 개체를 다시 그려주는 함수
-        internal void brk(Graphics g, bool useOutputScale)
+        internal void DrawDraggedObject(Graphics g, bool useOutputScale)
         {
             // Redraws the shape being dragged right now (the one between ub,ud and uc,ue) in
             // screen coordinates, or in output coordinates when useOutputScale is set.
@@ -25,9 +25,9 @@ namespace Gartavan.ImageKit.Win
             }
 
 
-            // Checked before anything else because agr also does the drawing setup. Its result is
-            // passed through to ags below.
-            bool getrw = !agr(g, useOutputScale);
+            // Checked before anything else because DrawTrackingPoints also does the drawing setup. Its result is
+            // passed through to DrawShape below.
+            bool getrw = !DrawTrackingPoints(g, useOutputScale);
 
 
             if (!tp.oz && wq != KindOfEdit.Pen)
@@ -55,11 +55,11 @@ namespace Gartavan.ImageKit.Win
                     if (pt[0].X == pt[1].X && pt[0].Y == pt[1].Y)
                         return;
 
-                    N();
+                    BuildPreviewObject();
 
                     #region Polyline 편집그리기1
 
-                    // Handles the second click of a polyline. If E() fails, the pending points are
+                    // Handles the second click of a polyline. If CalculateFanBaseLine() fails, the pending points are
                     // discarded so the next click starts a new line.
                     if (adk && tempObject.Kind == KindOfEdit.Polyline)
                     {
@@ -67,7 +67,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (!adl)
                             {
-                                if (E())
+                                if (CalculateFanBaseLine())
                                     adl = true;
                                 else
                                 {
@@ -78,10 +78,10 @@ namespace Gartavan.ImageKit.Win
                                 }
                             }
 
-                            // Once two points exist, agv and agq draw the line themselves, and the
+                            // Once two points exist, PaintFanPreview and RenderFan draw the line themselves, and the
                             // generic shape path below is skipped.
-                            agv(g);
-                            agq(g);
+                            PaintFanPreview(g);
+                            RenderFan(g);
                             return;
                         }
                     }
@@ -89,7 +89,7 @@ namespace Gartavan.ImageKit.Win
                     if (acu && tempObject.Kind == KindOfEdit.Polyline && ty.Count == 2)
                     {
                         acy = true;
-                        agr(g, tempObject, useOutputScale);
+                        DrawMultiLinesPreview(g, tempObject, useOutputScale);
                         return;
                     }
 
@@ -125,7 +125,7 @@ namespace Gartavan.ImageKit.Win
                             ptProc[ty.Count].Y = pt[1].Y;     // 마지막 y 
 
                         }
-                        agr(g, tempObject, ptProc, false);
+                        DrawLineCurve(g, tempObject, ptProc, false);
 
 
                         return;
@@ -133,7 +133,7 @@ namespace Gartavan.ImageKit.Win
                     #endregion
 
 
-                    ags(g, tempObject, pt, wq, 0, true, getrw, true, useOutputScale, -1);
+                    DrawShape(g, tempObject, pt, wq, 0, true, getrw, true, useOutputScale, -1);
                 }
             }
 
@@ -141,7 +141,7 @@ namespace Gartavan.ImageKit.Win
 
         // 화살표 선 끝의 연장 되는 선 길이 계산
         // 화살표 선 그리는 것과 겹치지 않기 위함  
-        private Point agr(EDIT_OBJECT editObject, Point[] points)
+        private Point GetArrowLineStart(EDIT_OBJECT editObject, Point[] points)
         {
             // Returns the point where a line leaving points[0] toward points[1] should start,
             // pushed back along the segment so the stroke does not poke past the arrow head drawn
@@ -245,7 +245,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 편집된 이미지에 있는 편집 개체 중에서 하나의 개체만 다시 그려주는 함수
-        internal void agr(Graphics g, int index, bool useOutputScale)
+        internal void DrawSelectedPoints(Graphics g, int index, bool useOutputScale)
         {
             // Redraws one selected object, by position in the selection, using the point list
             // saved for it in tz. ur maps that position to the index in tx.
@@ -296,7 +296,7 @@ namespace Gartavan.ImageKit.Win
                         }
 
                         acq = true;
-                        ags(g, editObject, pt, editObject.Kind, editObject.Angle, false, false, false, useOutputScale, ur[index]);
+                        DrawShape(g, editObject, pt, editObject.Kind, editObject.Angle, false, false, false, useOutputScale, ur[index]);
                     }
                 }
 
@@ -305,7 +305,7 @@ namespace Gartavan.ImageKit.Win
 
         // 편집된 이미지에 있는 편집 개체를 그려줌...
         // 편집 개체를 그려주기 전에 Graphics이 미리 설정되어 있어야 함
-        internal void agr(Graphics g, KindOfEdit kind, bool useOutputScale)
+        internal void DrawRubberBandBox(Graphics g, KindOfEdit kind, bool useOutputScale)
         {
             // Draws the rubber-band box for a box-shaped kind. The corners are normalised so that
             // bx,by is the top-left and cx,cy the bottom-right.
@@ -405,17 +405,17 @@ namespace Gartavan.ImageKit.Win
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
-                            agr(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
+                            DrawRectangle(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
                             break;
                         case KindOfEdit.Ellipse:
-                            ags(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
+                            DrawElipse(g, tempObject, bx, cx, by, cy, angle, true, xp - 1);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
-                            agt(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                            DrawTextObject(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Image:
-                            agr(g, tempObject, xp - 1, bx, cx, by, cy, angle, useOutputScale);
+                            DrawImageObject(g, tempObject, xp - 1, bx, cx, by, cy, angle, useOutputScale);
                             break;
                     }
                 }
@@ -427,7 +427,7 @@ namespace Gartavan.ImageKit.Win
                         angle = ve;
                     }
                     else
-                        N();
+                        BuildPreviewObject();
 
                     switch (kind)
                     {
@@ -436,25 +436,25 @@ namespace Gartavan.ImageKit.Win
                             // While ua is set the object is not yet stored, so its index is the
                             // next free slot, tx.Count. Otherwise it is xp - 1.
                             if (ua)
-                                agr(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
+                                DrawRectangle(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
                             else
-                                agr(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                                DrawRectangle(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Ellipse:
                             if (ua)
-                                ags(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
+                                DrawElipse(g, tempObject, bx, cx, by, cy, angle, useOutputScale, tx.Count);
                             else
-                                ags(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
+                                DrawElipse(g, tempObject, bx, cx, by, cy, angle, useOutputScale, xp - 1);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
                             // The text box is positioned only while wa is set. For Text and Stamp
                             // nothing is drawn here.
                             if (wa)
-                                agr(g, wt, wu, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), ws, useOutputScale);
+                                LayoutTextBox(g, wt, backColor, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), fill, useOutputScale);
                             break;
                         case KindOfEdit.Image:
-                            agr(g, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), useOutputScale);
+                            DrawDashedFrame(g, System.Convert.ToInt32(bx), System.Convert.ToInt32(cx), System.Convert.ToInt32(by), System.Convert.ToInt32(cy), useOutputScale);
                             break;
                     }
                 }
@@ -463,10 +463,10 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Like the index overload of agr above, but for two-point shapes, redrawn from the first
+        /// Like DrawSelectedPoints above, but for two-point shapes, redrawn from the first
         /// two saved points of the selection entry.
         /// </summary>
-        private void ags(Graphics g, int index, bool useOutputScale)
+        private void DrawSelectedBox(Graphics g, int index, bool useOutputScale)
         {
             if (tz.Count == 0)
                 return;
@@ -540,10 +540,10 @@ namespace Gartavan.ImageKit.Win
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
-                            agr(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
+                            DrawRectangle(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
                             break;
                         case KindOfEdit.Ellipse:
-                            ags(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
+                            DrawElipse(g, editObject, ix, ex, iy, ey, editObject.Angle, useOutputScale, ur[index]);
                             break;
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
@@ -555,12 +555,12 @@ namespace Gartavan.ImageKit.Win
                                 if (tp.rl.mz.ux > 20 && tp.rl.mz.ux < 50)
                                     editObject.FontSize = tp.rl.mz.acg[ur[index]];
 
-                                agt(g, editObject, ix, ex, iy, ey, editObject.Angle, true, ur[index]);
+                                DrawTextObject(g, editObject, ix, ex, iy, ey, editObject.Angle, true, ur[index]);
                             }
                             break;
                         case KindOfEdit.Image:
                             if (tp.rn)
-                                agr(g, editObject, ur[index], ix, ex, iy, ey, editObject.Angle, true);
+                                DrawImageObject(g, editObject, ur[index], ix, ex, iy, ey, editObject.Angle, true);
                             break;
                     }
                 }
@@ -570,61 +570,61 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 편집 텍스트박스를 생성
-        internal void O()
+        internal void CreateTextBox()
         {
-            // The text box starts at 10×10. Its real position and size are set later by the
-            // overload of agr that takes colours.
+            // The text box starts at 10×10. Its real position and size are set later by
+            // LayoutTextBox.
             int left = ts.bw(ub);
             int top = ts.bx(ud);
 
             wb = new RichTextBox();
-            // The ImeModeChanged handler copies the IME mode back into wx, so the next box opens
+            // The ImeModeChanged handler copies the IME mode back into imeMode, so the next box opens
             // in the same input language.
-            wb.ImeModeChanged += H;
-            wb.Click += i;
-            wb.MouseUp += agr;
-            wb.TextChanged += O;
-            wb.MouseMove += ags;
+            wb.ImeModeChanged += TextBoxImeModeChanged;
+            wb.Click += TextBoxClick;
+            wb.MouseUp += NewTextBoxMouseUp;
+            wb.TextChanged += TextBoxTextChanged;
+            wb.MouseMove += TextBoxMouseMove;
             wb.BorderStyle = BorderStyle.None;
             wb.ScrollBars = RichTextBoxScrollBars.None;
 
             wb.ForeColor = wt;
             wb.Size = new Size(10, 10);
 
-            wb.ImeMode = wx;
+            wb.ImeMode = imeMode;
             tp.Controls.Add(wb);
             wb.Focus();
         }
 
         // 입력모드에서 한영키 등을 눌러서 한글/영문이 변경되었는지 체크
-        private void H(object sender, EventArgs e)
+        private void TextBoxImeModeChanged(object sender, EventArgs e)
         {
-            wx = wb.ImeMode;
+            imeMode = wb.ImeMode;
         }
 
-        private void i(object sender, EventArgs e)
+        private void TextBoxClick(object sender, EventArgs e)
         {
             EventArgs e1 = new EventArgs();
             tp.sv(e1);
         }
 
-        private void agr(object sender, MouseEventArgs e)
+        private void NewTextBoxMouseUp(object sender, MouseEventArgs e)
         {
-            // A right click commits the typed text by passing it to Q() and then resets the handle
+            // A right click commits the typed text by passing it to AddTextObject() and then resets the handle
             // state ux.
             if (e.Button == MouseButtons.Right)
             {
                 if (afx)
                 {
                     xf = wb.Text;
-                    Q();
+                    AddTextObject();
                     ux = 0;
                 }
             }
         }
 
         // 편집 텍스트박스를 해제
-        internal void p()
+        internal void ReleaseTextBox()
         {
             // Releases the box and clears the typed text and the stored box width and height, so a
             // later box starts empty.
@@ -640,9 +640,9 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 텍스트 또는 스탬프 입력용 텍스트박스의 색상, 위치, 크기, 글꼴을 설정
-        private void agr(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
+        private void LayoutTextBox(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
         {
-            // Does nothing unless vz is set. Corners are swapped into order and, when yo or yp is
+            // Does nothing unless vz is set. Corners are swapped into order and, when yo or movePositionToInsideClip_Draw is
             // set, clamped to the image bounds (tp.i wide, tp.I high).
             if (!this.vz)
                 return;
@@ -650,7 +650,7 @@ namespace Gartavan.ImageKit.Win
             if (x1i == x2i && y1i == y2i)
                 return;
 
-            this.wb.WordWrap = xm;
+            this.wb.WordWrap = wordWrap;
 
             // afz and aga, when set, override both text colours. Otherwise a transparent colour
             // falls back to white.
@@ -673,7 +673,7 @@ namespace Gartavan.ImageKit.Win
                     if (foreColor == Color.Transparent)
                         wb.BackColor = Color.White;
                     else
-                        wb.BackColor = bre(foreColor);
+                        wb.BackColor = InvertColor(foreColor);
                 }
             }
 
@@ -691,7 +691,7 @@ namespace Gartavan.ImageKit.Win
                 y2i = tmpi;
             }
 
-            if (yo || yp)
+            if (yo || movePositionToInsideClip_Draw)
             {
                 // Only one side of each axis is clamped: when the left edge is already out, the
                 // right edge is left as it is.
@@ -724,13 +724,13 @@ namespace Gartavan.ImageKit.Win
 
             if (useOutputScale)
                 ta = tp.mx.aow;
-            wb.Font = agr(xi, xj, xg, xh, xk, xl, ta);
+            wb.Font = GetFont(fontName, fontSize, fontBold, fontItalic, fontStrikeout, fontUnderline, ta);
 
             wb.Focus();
         }
 
         // 편집시 마우스를 움직이는 위치를 기준으로 시작접을 변경
-        internal void agz(int x, int y)
+        internal void MoveBoxHandle(int x, int y)
         {
             // Moves the edge or corner given by the handle code in ux to x,y. Codes 21/22 are
             // left/right, 31/32 top/bottom, and 41–44 the corners. Each edge is kept at least 1
@@ -814,7 +814,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 사각형 그려주는 함수
-        private void agr(Graphics g, int x1i, int x2i, int y1i, int y2i, bool useOutputScale)
+        private void DrawDashedFrame(Graphics g, int x1i, int x2i, int y1i, int y2i, bool useOutputScale)
         {
             // Draws the capture frame, a black solid line with a white 5-on/5-off dash over it, so
             // it shows on both light and dark pixels.
@@ -838,7 +838,7 @@ namespace Gartavan.ImageKit.Win
                 y2i = tmpi;
             }
 
-            if (yo || yp)
+            if (yo || movePositionToInsideClip_Draw)
             {
                 if (ts.bu(x1i) < 0)
                     x1i = ts.bw(0);
@@ -874,7 +874,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
-        internal void ags(Graphics g, bool useOutputScale)
+        internal void DrawAllObjects(Graphics g, bool useOutputScale)
         {
             // Redraws every stored object. The object being dragged, and the selected objects
             // while uy is active, are skipped because their live versions are drawn elsewhere. ux
@@ -909,15 +909,15 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rl.mz.ux == 10 || !(tp.rl.mz.uy && tp.rl.mz.ux != 0 && (index == tp.rl.mz.xp - 1 || sel)))
                     {
-                        // brm decides whether a kind is drawn from its full point list (agr) or as
-                        // a two-point box (ags).
-                        if (brm(tx[index].Kind))
+                        // IsLineKind decides whether a kind is drawn from its full point list (DrawObjectPoints) or as
+                        // a two-point box (DrawObjectBox).
+                        if (IsLineKind(tx[index].Kind))
                         {
-                            agr(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
                         }
                         else
                         {
-                            ags(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectBox(g, index, tx[index].Kind, useOutputScale);
                         }
                     }
                 }
@@ -925,13 +925,13 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (ux == 10 || !(uy && ux != 0 && (index == xp - 1 || sel)))
                     {
-                        if (brm(tx[index].Kind))
+                        if (IsLineKind(tx[index].Kind))
                         {
-                            agr(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
                         }
                         else
                         {
-                            ags(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectBox(g, index, tx[index].Kind, useOutputScale);
                         }
                     }
                 }
@@ -941,19 +941,19 @@ namespace Gartavan.ImageKit.Win
             // top.
             if (adk && adl && adm)
             {
-                agq(null);
+                RenderFan(null);
                 return;
             }
 
             if (acu && acy && acz)
             {
-                agr(g, tempObject);
+                AddMultiLines(g, tempObject);
             }
 
         }
 
         // 선택된 개체를 캡쳐 이미지에 다시 그려주는 함수
-        private void agt(Graphics g, bool useOutputScale)
+        private void DrawSelectedObjects(Graphics g, bool useOutputScale)
         {
             for (int index = 0; index < tx.Count; index++)
             {
@@ -962,13 +962,13 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (index == ur[i])
                     {
-                        if (brm(tx[index].Kind))
+                        if (IsLineKind(tx[index].Kind))
                         {
-                            agr(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectPoints(g, index, tx[index].Kind, useOutputScale);
                         }
                         else
                         {
-                            ags(g, index, tx[index].Kind, useOutputScale);
+                            DrawObjectBox(g, index, tx[index].Kind, useOutputScale);
                         }
                     }
                 }
@@ -976,7 +976,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
-        private void agr(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
+        private void DrawObjectPoints(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
         {
             // When vx is set, the points are shifted by ug,ui instead of converted by bw/bx.
             int count = tx[index].DrawPoints.Length;
@@ -1012,11 +1012,11 @@ namespace Gartavan.ImageKit.Win
 
             acq = false;
 
-            ags(g, tx[index], pt, kind, tx[index].Angle, false, false, false, useOutputScale, index);
+            DrawShape(g, tx[index], pt, kind, tx[index].Angle, false, false, false, useOutputScale, index);
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
-        private void ags(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
+        private void DrawObjectBox(Graphics g, int index, KindOfEdit kind, bool useOutputScale)
         {
             float ix = 0;
             float iy = 0;
@@ -1090,31 +1090,31 @@ namespace Gartavan.ImageKit.Win
             {
                 case KindOfEdit.Rectangle:
                 case KindOfEdit.RoundRectangle:
-                    agr(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
+                    DrawRectangle(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Ellipse:
-                    ags(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
+                    DrawElipse(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    agt(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
+                    DrawTextObject(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Image:
                     if (tp.rl != null && tp.rn)
                         wk = tp.rl.mz.wk;
 
-                    agr(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
+                    DrawImageObject(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
                     break;
             }
         }
 
         #region 작업취소+재작업 저장/삭제(되돌리기 리스트에서 정리 : 커맨드 패턴)
         // 되돌리기 리스트가 최대 개수를 넘으면 앞쪽부터 삭제하고 재작업 리스트를 비움
-        private void P()
+        private void TrimUndoList()
         {
-            // Drops the oldest undo entries until at most wy remain. Any new action clears the
+            // Drops the oldest undo entries until at most undoMax remain. Any new action clears the
             // redo list wi.
-            int iMax = this.wh.Count - wy;
+            int iMax = this.wh.Count - undoMax;
             if (iMax > 0)
             {
                 for (int i = 0; i < iMax; i++)
@@ -1129,7 +1129,7 @@ namespace Gartavan.ImageKit.Win
             this.adi.TrimExcess();
         }
 
-        internal void q()// 현재 개체 리스트와 좌표 리스트를 되돌리기 리스트에 저장
+        internal void PushUndoState()// 현재 개체 리스트와 좌표 리스트를 되돌리기 리스트에 저장
         {
             // The lists are new, but they hold the same EDIT_OBJECT and point-list items as tx and
             // adg.
@@ -1144,9 +1144,9 @@ namespace Gartavan.ImageKit.Win
             for (int i = 0; i < this.adg.Count; i++)
                 t2.Add(adg[i]);
 
-            // Once the limit wy is reached, the oldest entry of both parallel lists wh and adh is
-            // removed, so they stay the same length. With wy of 0 there is no limit.
-            if (wy > 0 && wh.Count >= wy)
+            // Once the limit undoMax is reached, the oldest entry of both parallel lists wh and adh is
+            // removed, so they stay the same length. With undoMax of 0 there is no limit.
+            if (undoMax > 0 && wh.Count >= undoMax)
             {
                 wh.RemoveAt(0);
                 adh.RemoveAt(0);

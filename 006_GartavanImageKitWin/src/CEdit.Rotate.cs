@@ -21,9 +21,9 @@ namespace Gartavan.ImageKit.Win
             double startAngle = 90D;
             double currentAngle = 90D;
             PointF center;
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
-                // Objects handled by brm are centred on the bounding box ub..uc by ud..ue. The
+                // Objects handled by IsLineKind are centred on the bounding box ub..uc by ud..ue. The
                 // rest are centred on the midpoint of their first two draw points.
                 center = new PointF(Convert.ToSingle(ub + (uc - ub) / 2), Convert.ToSingle(ud + (ue - ud) / 2));
             }
@@ -67,14 +67,14 @@ namespace Gartavan.ImageKit.Win
             vf = currentAngle - startAngle;
             // Point-based objects are rotated by moving each vertex rather than by keeping an
             // angle.
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
                 RotatePoints(mouseX, mouseY);
                 return;
             }
             // When the image edges are enforced, the rotated bounds are tested, and if they are
             // out of range the delta falls back to its previous value.
-            if (yo || ys)
+            if (yo || movePositionToInsideClip_Rotate)
             {
                 RectangleF bounds = new RectangleF(0, 0, 0, 0);
                 if (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse || selectedObject.Kind == KindOfEdit.Ellipse && selectedObject.BrushKind != KindOfBrush.None)
@@ -95,11 +95,11 @@ namespace Gartavan.ImageKit.Win
                         vg = ve;
                     }
                     vg = vg % 360;
-                    bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, vg + Convert.ToSingle(vf), selectedObject.Kind);
+                    bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, vg + Convert.ToSingle(vf), selectedObject.Kind);
                 }
                 else
                 {
-                    bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
+                    bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
                 }
                 // tp.i and tp.I are used as the right and bottom image limits.
                 if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.i || bounds.Bottom > tp.I)
@@ -210,7 +210,7 @@ namespace Gartavan.ImageKit.Win
             // selectedObject.PenWidth / 2 is computed before it is stored as a double, so an integer pen width
             // loses its half. For example, a width of 3 gives 1.
             double halfPen = selectedObject.PenWidth / 2;
-            if (yo || ys)
+            if (yo || movePositionToInsideClip_Rotate)
             {
                 if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.i || Convert.ToDouble(uj) + halfPen > tp.I)
                 {
@@ -394,7 +394,7 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
             }
-            if (yo || ys)
+            if (yo || movePositionToInsideClip_Rotate)
             {
                 // Unlike RotatePoints, the pen width is not included in this edge test.
                 if (ug < 0 || ui < 0 || uh > tp.i || uj > tp.I)
@@ -506,15 +506,15 @@ namespace Gartavan.ImageKit.Win
             switch (mode)
             {
                 // Mode 1 moves the group. The mouse is clamped so that the group's box, offset
-                // from the grab point uv,uw, stays inside the image.
+                // from the grab point moveOnMouseDownX,moveOnMouseDownY, stays inside the image.
                 case 1:
-                    offsetX = Convert.ToInt32(Convert.ToDouble(uh) - Convert.ToDouble(uv));
-                    offsetY = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(uw));
+                    offsetX = Convert.ToInt32(Convert.ToDouble(uh) - Convert.ToDouble(moveOnMouseDownX));
+                    offsetY = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(moveOnMouseDownY));
                     width = Convert.ToInt32(Convert.ToDouble(uh) - Convert.ToDouble(ug));
                     height = Convert.ToInt32(Convert.ToDouble(uj) - Convert.ToDouble(ui));
-                    if (yo || yq)
+                    if (yo || movePositionToInsideClip_Move)
                     {
-                        mouseX = agx(mouseX, Convert.ToDouble(0));
+                        mouseX = ClampXToDisplay(mouseX, Convert.ToDouble(0));
                         if (mouseX < ts.bw(width - offsetX))
                         {
                             mouseX = ts.bw(width - offsetX);
@@ -523,7 +523,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             mouseX = ts.bw((int)Convert.ToDouble(tp.i - offsetX));
                         }
-                        mouseY = agy(mouseY, Convert.ToDouble(0));
+                        mouseY = ClampYToDisplay(mouseY, Convert.ToDouble(0));
                         if (mouseY < ts.bx(height - offsetY))
                         {
                             mouseY = ts.bx(height - offsetY);
@@ -535,7 +535,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     for (int i = 0; i < ur.Count; i++)
                     {
-                        brs(ur[i], mouseX, mouseY);
+                        ResizeGroupMember(ur[i], mouseX, mouseY);
                     }
                     break;
                 default:
@@ -570,13 +570,13 @@ namespace Gartavan.ImageKit.Win
                             {
                                 currentAngle = 90D;
                             }
-                            // acp is recreated so that brt starts from an empty list for each
+                            // acp is recreated so that AddRotatedObjectPoints starts from an empty list for each
                             // move.
                             acm = currentAngle - startAngle;
                             acp = new List<List<Point>>();
                             for (int i = 0; i < ur.Count; i++)
                             {
-                                brt(i, mouseX, mouseY);
+                                AddRotatedObjectPoints(i, mouseX, mouseY);
                             }
                         }
                     }
@@ -605,8 +605,8 @@ namespace Gartavan.ImageKit.Win
                         }
                         if (yo || yr)
                         {
-                            mouseX = agx(mouseX, Convert.ToDouble(0));
-                            mouseY = agy(mouseY, Convert.ToDouble(0));
+                            mouseX = ClampXToDisplay(mouseX, Convert.ToDouble(0));
+                            mouseY = ClampYToDisplay(mouseY, Convert.ToDouble(0));
                         }
                         try
                         {
@@ -617,7 +617,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         catch
                         {
-                            m();
+                            ClearDrawPoints();
                             acb = Rectangle.Empty;
                         }
                     }
@@ -632,28 +632,28 @@ namespace Gartavan.ImageKit.Win
             int right = 0;
             int top = 0;
             int bottom = 0;
-            agr(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
+            GetBounds(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
             // The offset from the grab point to the member's right and bottom edges is stored for
             // the resize helpers.
-            tp.P = right - uv;
-            tp.q = bottom - uw;
+            tp.P = right - moveOnMouseDownX;
+            tp.q = bottom - moveOnMouseDownY;
             switch (editObject.Kind)
             {
                 case KindOfEdit.Line:
                 case KindOfEdit.Polyline:
                 case KindOfEdit.Polygon:
                 case KindOfEdit.Pen:
-                    points = brr(index, mouseX, mouseY);
+                    points = AdjustEditObjectPoints(index, mouseX, mouseY);
                     break;
                 default:
-                    points = ags(index, mouseX, mouseY);
+                    points = GetShapeResizeCorners(index, mouseX, mouseY);
                     break;
                 case KindOfEdit.Text:
                 case KindOfEdit.Stamp:
-                    points = agt(index, mouseX, mouseY);
+                    points = GetTextResizeCorners(index, mouseX, mouseY);
                     break;
                 case KindOfEdit.Image:
-                    points = agu(index, mouseX, mouseY);
+                    points = GetRectVertex(index, mouseX, mouseY);
                     break;
             }
             // Exactly one list is added per member, so the positions in tz follow the order of ur.

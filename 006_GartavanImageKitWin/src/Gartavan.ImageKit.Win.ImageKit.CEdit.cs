@@ -14,7 +14,7 @@ namespace Gartavan.ImageKit.Win
         /// redraws only the selected objects (ur); otherwise it recomputes the selection from a
         /// drag box or a click and draws the frame with handles.
         /// </summary>
-        internal void agv(Graphics graphics, bool fastDraw)
+        internal void DrawSelectionState(Graphics graphics, bool fastDraw)
         {
             if (ux == 10 || ux == 20 || (uy && ux != 0 || (ux >= 20 && ux < 30 || (ux == 234 || (ux >= 50 && ux < 60 || ux == 111)))))
             {
@@ -28,7 +28,7 @@ namespace Gartavan.ImageKit.Win
                         case KindOfEdit.Ellipse:
                         case KindOfEdit.RoundRectangle:
                         case KindOfEdit.Image:
-                            agr(graphics, index, fastDraw);
+                            DrawSelectedPoints(graphics, index, fastDraw);
                             if (!fastDraw)
                             {
                                 agt(graphics, index, false);
@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit.Win
                         case KindOfEdit.Pen:
                         case KindOfEdit.Text:
                         case KindOfEdit.Stamp:
-                            ags(graphics, index, fastDraw);
+                            DrawSelectedBox(graphics, index, fastDraw);
                             agt(graphics, index, fastDraw);
                             break;
                         default:
@@ -50,7 +50,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (!fastDraw)
                     {
-                        agt(graphics);
+                        DrawGroupFrame(graphics);
                     }
                 }
             }
@@ -67,14 +67,14 @@ namespace Gartavan.ImageKit.Win
                             case KindOfEdit.Ellipse:
                             case KindOfEdit.RoundRectangle:
                             case KindOfEdit.Image:
-                                agr(graphics, index, true);
+                                DrawSelectedPoints(graphics, index, true);
                                 break;
                             case KindOfEdit.Line:
                             case KindOfEdit.Angle:
                             case KindOfEdit.Pen:
                             case KindOfEdit.Text:
                             case KindOfEdit.Stamp:
-                                ags(graphics, index, true);
+                                DrawSelectedBox(graphics, index, true);
                                 break;
                             default:
                                 break;
@@ -126,7 +126,7 @@ namespace Gartavan.ImageKit.Win
                                         wn = objectIndex + 1;
                                     }
                                 }
-                                if (agr(graphics, objectIndex, 0f, 0f, tx[objectIndex].Kind, fastDraw))
+                                if (HitTestObject(graphics, objectIndex, 0f, 0f, tx[objectIndex].Kind, fastDraw))
                                 {
                                     histObject[objectIndex] = true;
                                 }
@@ -138,17 +138,17 @@ namespace Gartavan.ImageKit.Win
                             ut = false;
                             for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                             {
-                                // The first operand is subsumed by the second, so agx runs only
+                                // The first operand is subsumed by the second, so IsInsideSelectionBox runs only
                                 // for its side effects on m_CursorBounds and selectedObject; any object marked in histObject is
                                 // kept selected whether or not it lies inside m_CursorRect.
-                                if ((histObject[objectIndex] && agx(objectIndex)) || histObject[objectIndex])
+                                if ((histObject[objectIndex] && IsInsideSelectionBox(objectIndex)) || histObject[objectIndex])
                                 {
-                                    ags(graphics);
+                                    AddFrameHandles(graphics);
                                     ur.Add(objectIndex);
                                     ut = true;
                                 }
                             }
-                            // ty receives two points per selected object from ags, so an empty ty
+                            // ty receives two points per selected object from AddFrameHandles, so an empty ty
                             // means nothing was selected and the box is reset to zero.
                             if (ty.Count == 0)
                             {
@@ -158,7 +158,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            if (tp.mr && (!vb || abo))
+                            if (tp.mr && (!multiSelectFlag || abo))
                             {
                                 ade = false;
                                 float pointX = ts.bw(moused_on_control.X + 1);
@@ -168,7 +168,7 @@ namespace Gartavan.ImageKit.Win
                                 // topmost one drawn wins; only one object is toggled per click.
                                 for (hitIndex = tx.Count - 1; hitIndex >= 0; hitIndex--)
                                 {
-                                    if (agr(graphics, hitIndex, pointX, pointY, tx[hitIndex].Kind, fastDraw))
+                                    if (HitTestObject(graphics, hitIndex, pointX, pointY, tx[hitIndex].Kind, fastDraw))
                                     {
                                         // A second click on an already selected object deselects
                                         // it.
@@ -189,11 +189,11 @@ namespace Gartavan.ImageKit.Win
                                 for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                                 {
                                     // As in the box-select pass, every object marked in histObject is
-                                    // kept, and agx is still called for each one before ags reads
+                                    // kept, and IsInsideSelectionBox is still called for each one before AddFrameHandles reads
                                     // m_CursorBounds.
-                                    if ((histObject[objectIndex] && agx(objectIndex)) || histObject[objectIndex])
+                                    if ((histObject[objectIndex] && IsInsideSelectionBox(objectIndex)) || histObject[objectIndex])
                                     {
-                                        ags(graphics);
+                                        AddFrameHandles(graphics);
                                         ur.Add(objectIndex);
                                         ut = true;
                                     }
@@ -239,10 +239,10 @@ namespace Gartavan.ImageKit.Win
                                         for (int selIndex = 0; selIndex < ur.Count; selIndex++)
                                         {
                                             // uu and the 999 state keep an object selected even
-                                            // when agx finds it outside m_CursorRect.
-                                            if (agx(ur[selIndex]) || uu || ux == 999)
+                                            // when IsInsideSelectionBox finds it outside m_CursorRect.
+                                            if (IsInsideSelectionBox(ur[selIndex]) || uu || ux == 999)
                                             {
-                                                ags(graphics);
+                                                AddFrameHandles(graphics);
                                                 histObject[ur[selIndex]] = true;
                                             }
                                             else
@@ -264,18 +264,18 @@ namespace Gartavan.ImageKit.Win
                                     ur.Clear();
                                     for (int objectIndex = 0; objectIndex < tx.Count; objectIndex++)
                                     {
-                                        if (agx(objectIndex))
+                                        if (IsInsideSelectionBox(objectIndex))
                                         {
-                                            ags(graphics);
+                                            AddFrameHandles(graphics);
                                             ur.Add(objectIndex);
-                                            if (!yx)
+                                            if (!selectOnClick)
                                             {
                                                 histObject[objectIndex] = true;
                                             }
                                         }
                                         else
                                         {
-                                            if (!yx)
+                                            if (!selectOnClick)
                                             {
                                                 histObject[objectIndex] = false;
                                             }
@@ -288,7 +288,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             if (ty.Count > 0)
                             {
-                                agr(ty);
+                                GetBounds(ty);
                             }
                             // Unless ua is set, the frame is rebuilt from the combined extents
                             // ug..uj with a 10-unit margin, e.g. ug=100, uh=200 gives left 90 and
@@ -367,7 +367,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             m_CursorBounds = System.Drawing.RectangleF.Empty;
                         }
-                        if (!vb)
+                        if (!multiSelectFlag)
                         {
                             if (tp.la)
                             {
@@ -404,11 +404,11 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Tests whether object index lies fully within the selection box m_CursorRect, after agr or brq fill
+        /// Tests whether object index lies fully within the selection box m_CursorRect, after ComputeSelectionFrame or GetDrawRectangle fill
         /// m_CursorBounds with its bounds. selectedObject is set to the object only while bounds are computed and is reset
         /// to a None object on return.
         /// </summary>
-        private bool agx(int index)
+        private bool IsInsideSelectionBox(int index)
         {
             int left = 0;
             int right = 0;
@@ -416,17 +416,17 @@ namespace Gartavan.ImageKit.Win
             int bottom = 0;
 
             selectedObject = tx[index];
-            if (brm(tx[index].Kind))
+            if (IsLineKind(tx[index].Kind))
             {
-                agz(index);
+                GetObjectBounds(index);
             }
             if (tx[index].Kind == KindOfEdit.Line)
             {
-                brq(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].DoubleLine);
+                GetDrawRectangle(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].DoubleLine);
             }
             else
             {
-                agr(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
+                ComputeSelectionFrame(tx[index].DrawPoints[0].X, tx[index].DrawPoints[1].X, tx[index].DrawPoints[0].Y, tx[index].DrawPoints[1].Y, tx[index].PenWidth, tx[index].Angle, tx[index].Kind, false);
             }
             selectedObject = new EDIT_OBJECT();
             selectedObject.Kind = KindOfEdit.None;
@@ -458,8 +458,8 @@ namespace Gartavan.ImageKit.Win
                 bottom = tp.ow.Height;
                 top = bottom - height;
             }
-            // When vb is set every object counts as inside.
-            if (vb || (left >= m_CursorRect.Left && right <= m_CursorRect.Right && top >= m_CursorRect.Top && bottom <= m_CursorRect.Bottom))
+            // When multiSelectFlag is set every object counts as inside.
+            if (multiSelectFlag || (left >= m_CursorRect.Left && right <= m_CursorRect.Right && top >= m_CursorRect.Top && bottom <= m_CursorRect.Bottom))
             {
                 return true;
             }
@@ -472,7 +472,7 @@ namespace Gartavan.ImageKit.Win
         /// Adds the current m_CursorBounds to ty as two image-space points (top-left and bottom-right) and,
         /// unless act is set, draws eight 6-unit handles around it.
         /// </summary>
-        private void ags(Graphics graphics)
+        private void AddFrameHandles(Graphics graphics)
         {
             if (graphics == null)
             {
@@ -491,7 +491,7 @@ namespace Gartavan.ImageKit.Win
                 int minY = 0;
                 int maxX = 0;
                 int maxY = 0;
-                agr(corners, ref minX, ref maxX, ref minY, ref maxY);
+                GetBounds(corners, ref minX, ref maxX, ref minY, ref maxY);
                 if (minX < ug)
                 {
                     ug = minX;
@@ -558,11 +558,11 @@ namespace Gartavan.ImageKit.Win
         /// Draws the group frame around ug..uj with a 10-unit margin and stores it in ub..ue and m_CursorRect
         /// so later hit tests use the same box.
         /// </summary>
-        private void agt(Graphics graphics)
+        private void DrawGroupFrame(Graphics graphics)
         {
             if (ux == 234)
             {
-                agr(ty);
+                GetBounds(ty);
             }
 
             float left = ub = ug - 10;
@@ -626,9 +626,9 @@ namespace Gartavan.ImageKit.Win
         /// Mouse-down handler: picks the action under the point, then pins the dragged edge for
         /// side resizes (21/22 fix wd, 31/32 fix we) against the area tp.ow.
         /// </summary>
-        internal void agr(int x, int y)
+        internal void EditMouseDown(int x, int y)
         {
-            if (wq == KindOfEdit.Highlight && xq)
+            if (wq == KindOfEdit.Highlight && hideSelectionBorder)
             {
                 return;
             }
@@ -636,11 +636,11 @@ namespace Gartavan.ImageKit.Win
             wn = 0;
             if (afq && wq == KindOfEdit.Highlight)
             {
-                ags(x, y, false);
+                SelectObjectAt(x, y, false);
             }
             else
             {
-                agr(x, y, true);
+                UpdateCursorAction(x, y, true);
             }
             if (ux == 21)
             {
@@ -663,14 +663,14 @@ namespace Gartavan.ImageKit.Win
                 EventArgs args = new EventArgs();
                 tp.sw(args);
             }
-            if (brm(selectedObject.Kind))
+            if (IsLineKind(selectedObject.Kind))
             {
                 backScreenRect = new System.Drawing.Rectangle(ub, ud, uc - ub, ue - ud);
-                agz(xp - 1);
+                GetObjectBounds(xp - 1);
             }
             Point location = tp.lo;
-            uv = ts.bu(location.X);
-            uw = ts.bv(location.Y);
+            moveOnMouseDownX = ts.bu(location.X);
+            moveOnMouseDownY = ts.bv(location.Y);
             // Marks wm when an image is resized with xe set and its box ratio, rounded to tenths,
             // differs from the stored AspectRatio; e.g. 200x100 gives 20 against 1.5 giving 15.
             if (wq == KindOfEdit.Highlight && selectedObject.Kind == KindOfEdit.Image &&
@@ -685,22 +685,22 @@ namespace Gartavan.ImageKit.Win
         /// Mouse-move handler: updates cursor and action without committing, since mouseDown is
         /// false; aft suppresses it entirely.
         /// </summary>
-        internal void ags(int x, int y)
+        internal void EditMouseMove(int x, int y)
         {
             if (aft)
             {
                 return;
             }
             tp.mk = true;
-            if (!(wq == KindOfEdit.Highlight && xq))
+            if (!(wq == KindOfEdit.Highlight && hideSelectionBorder))
             {
                 if (afq && wq == KindOfEdit.Highlight)
                 {
-                    ags(x, y, false);
+                    SelectObjectAt(x, y, false);
                 }
                 else
                 {
-                    agr(x, y, false);
+                    UpdateCursorAction(x, y, false);
                 }
             }
         }
@@ -710,7 +710,7 @@ namespace Gartavan.ImageKit.Win
         /// outer rotate zones first, then corners, sides, then the body, so where zones overlap the
         /// first match wins. The code is not changed while ux is 99 unless the button is down.
         /// </summary>
-        private void agr(int x, int y, bool mouseDown)
+        private void UpdateCursorAction(int x, int y, bool mouseDown)
         {
             if (wq != KindOfEdit.Highlight && wq != KindOfEdit.MultiSelect && wq != KindOfEdit.Text && wq != KindOfEdit.Stamp)
             {
@@ -786,7 +786,7 @@ namespace Gartavan.ImageKit.Win
             }
             // Individual vertex handles of the current shape are tested before anything else; a
             // hit selects action 49 with vertex vc.
-            if (wq == KindOfEdit.Highlight && ags(selectedObject.Kind) && xs)
+            if (wq == KindOfEdit.Highlight && IsMultiPointKind(selectedObject.Kind) && editByPoint)
             {
                 for (int pointIndex = 0; pointIndex < selectedObject.DrawPoints.Length; pointIndex++)
                 {
@@ -951,9 +951,9 @@ namespace Gartavan.ImageKit.Win
                 }
             }
             else if ((wq != KindOfEdit.Text && wq != KindOfEdit.Stamp && wq == KindOfEdit.MultiSelect && imageX >= left && imageX <= right && imageY >= top && imageY <= bottom) ||
-                        (((selectedObject.Kind == KindOfEdit.Rectangle || selectedObject.Kind == KindOfEdit.RoundRectangle || brm(selectedObject.Kind) || selectedObject.Kind == KindOfEdit.Text || 
+                        (((selectedObject.Kind == KindOfEdit.Rectangle || selectedObject.Kind == KindOfEdit.RoundRectangle || IsLineKind(selectedObject.Kind) || selectedObject.Kind == KindOfEdit.Text || 
                         (selectedObject.Kind == KindOfEdit.Stamp && (selectedObject.BorderShape == Shape.Rectangle || selectedObject.BorderShape == Shape.RoundRectangle)) || selectedObject.Kind == KindOfEdit.Image) &&
-                        agr(xp - 1, x, y, selectedObject.Kind)) || ((selectedObject.Kind == KindOfEdit.Ellipse || 
+                        IsInRectangle(xp - 1, x, y, selectedObject.Kind)) || ((selectedObject.Kind == KindOfEdit.Ellipse || 
                         (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && HitTestRotatedEllipse(xp - 1, x, y)))
                     )
             {

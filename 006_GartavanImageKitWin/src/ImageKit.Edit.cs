@@ -40,10 +40,10 @@ namespace Gartavan.ImageKit.Win
 		private void PaintAnnotations(object sender, PaintEventArgs e)
 		{
 			if (edit == null || !edit.EditEnabled || ow == null) return;
-			edit.ags(e.Graphics, false);
-			if (editDrawing || edit.vy || edit.uy) edit.brk(e.Graphics, false);
-			if (edit.vz) edit.agr(e.Graphics, edit.wq, false);
-			if (edit.wq == KindOfEdit.MultiSelect) edit.agv(e.Graphics, false);
+			edit.DrawAllObjects(e.Graphics, false);
+			if (editDrawing || edit.vy || edit.uy) edit.DrawDraggedObject(e.Graphics, false);
+			if (edit.vz) edit.DrawRubberBandBox(e.Graphics, edit.wq, false);
+			if (edit.wq == KindOfEdit.MultiSelect) edit.DrawSelectionState(e.Graphics, false);
 		}
 
 		public event EventHandler EditKindChanged;
@@ -84,7 +84,7 @@ namespace Gartavan.ImageKit.Win
 		private void EditMouseDown(object sender, MouseEventArgs e)
 		{
 			// A right press opens the menu: its point is where a paste lands; the items follow the state.
-			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.s(); }
+			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.CtxtControl(); }
 			if (!EditActive || e.Button != MouseButtons.Left) return;
 			CEdit ed = edit;
 			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
@@ -109,7 +109,7 @@ namespace Gartavan.ImageKit.Win
 				// A press opens the in-place text box at the point (a drag sizes it); the next
 				// press outside the box stores the typed text as an object and closes the box.
 				if (ed.wb != null) { ed.xf = ed.wb.Text; ed.AddTextObject(); if (ed.wb != null) ed.ResetEditState(); }
-				else { ed.ub = ed.uc = p.X; ed.ud = ed.ue = p.Y; ed.vz = ed.wa = true; ed.O(); }
+				else { ed.ub = ed.uc = p.X; ed.ud = ed.ue = p.Y; ed.vz = ed.wa = true; ed.CreateTextBox(); }
 			}
 			else
 			{
@@ -117,7 +117,7 @@ namespace Gartavan.ImageKit.Win
 				if (ed.xp > 0)
 				{
 					ed.UpdateSelectionFrame();
-					ed.agr(e.X, e.Y);
+					ed.EditMouseDown(e.X, e.Y);
 				}
 				if (ed.ux != 0)
 				{
@@ -148,7 +148,7 @@ namespace Gartavan.ImageKit.Win
 			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
 			if (e.Button != MouseButtons.Left)
 			{
-				if (ed.xp > 0) ed.ags(e.X, e.Y);
+				if (ed.xp > 0) ed.EditMouseMove(e.X, e.Y);
 				return;
 			}
 			if (editDrawing)
@@ -166,9 +166,9 @@ namespace Gartavan.ImageKit.Win
 			}
 			else if (ed.xp > 0 && ed.ux != 0)
 			{
-				// a() measures each move from the frame of the press, as the selection frame is.
+				// DragSelectedTo() measures each move from the frame of the press, as the selection frame is.
 				ed.ub = editFrame.Left; ed.uc = editFrame.Right; ed.ud = editFrame.Top; ed.ue = editFrame.Bottom;
-				ed.a(e.X, e.Y);
+				ed.DragSelectedTo(e.X, e.Y);
 			}
 			Invalidate();
 		}
