@@ -266,11 +266,11 @@ namespace Gartavan.ImageKit
                         {
                             // Epson builds the range from its own capability 32782 on top of the
                             // one just read. A null result turns into not supported.
-                            range = eu((ushort)32782, itemType, range, 0);
+                            range = SetCapabilityRange((ushort)32782, itemType, range, 0);
                         }
                         else if (manufacturer == ManufacturerNumber.PFU)
                         {
-                            range = eu(0, itemType, range);
+                            range = AdjustSharpnessRange(0, itemType, range);
                         }
                         if (null == range)
                             cq = Error.ImageKitNotSupported;
@@ -295,7 +295,7 @@ namespace Gartavan.ImageKit
                 // read fails.
                 if (name == 1 && manufacturer == ManufacturerNumber.Epson)
                 {
-                    range = eu((ushort)32782, itemType, (CapabilityRange)null, 0);
+                    range = SetCapabilityRange((ushort)32782, itemType, (CapabilityRange)null, 0);
                     if (null != range)
                     {
                         cq = Error.ImageKitSuccess;
@@ -496,7 +496,7 @@ namespace Gartavan.ImageKit
                     isText = true;
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        ret = eu((ushort)32779, TwTy.Fix32, ref state);
+                        ret = GetImageSicesIndex((ushort)32779, TwTy.Fix32, ref state);
                     }
                     break;
 
@@ -504,12 +504,12 @@ namespace Gartavan.ImageKit
                     isText = true;
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        ret = eu((ushort)32795, TwTy.Bool, ref state);
+                        ret = GetImageSicesIndex((ushort)32795, TwTy.Bool, ref state);
                     }
                     else if (manufacturer == ManufacturerNumber.Canon
                         && co.IsDrScanner)
                     {
-                        ret = eu((ushort)32829, ref state);
+                        ret = CapOpenFeeder((ushort)32829, ref state);
                     }
                     break;
 
@@ -522,7 +522,7 @@ namespace Gartavan.ImageKit
                     else if (manufacturer == ManufacturerNumber.Canon)
                     {
                         if (co.IsDrScanner)
-                            ret = eu((ushort)32876, ref state);
+                            ret = CapOpenFeeder((ushort)32876, ref state);
                         else
                             ret = GetBoolValue((ushort)4441, false, ref state);
                     }
@@ -588,7 +588,7 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Canon)
                     {
                         if (co.IsDrScanner)
-                            ret = eu((ushort)32827, ref state);
+                            ret = CapOpenFeeder((ushort)32827, ref state);
                         // If the DR read fails or the scanner is not DR, the generic capability is
                         // used, and failure then reports the source's condition code instead of
                         // not supported.
@@ -755,17 +755,17 @@ namespace Gartavan.ImageKit
                         if (capability == ScanCapability.DropoutColor)
                         {
                             // Canon's own capability is tried first for these two, and its values
-                            // are converted by eu or ev. If that yields nothing, the generic
+                            // are converted by CheckImageBits or DecImage. If that yields nothing, the generic
                             // capability is read below.
                             values = co.lq(32776, ref valueType, ref currentValue, ref defaultValue);
                             if (null != values)
-                                eu(ref values);
+                                CheckImageBits(ref values);
                         }
                         else if (capability == ScanCapability.Orientation)
                         {
                             values = co.lq(32873, ref valueType, ref currentValue, ref defaultValue);
                             if (null != values)
-                                ev(ref values);
+                                DecImage(ref values);
                         }
 
                         if (null != values)
@@ -797,12 +797,12 @@ namespace Gartavan.ImageKit
                     break;
 
                 case ScanCapability.ImageMerge:
-                    // The feeder must accept being enabled, and ew(true) is called, before 4115 is
+                    // The feeder must accept being enabled, and SetFrameWindow(true) is called, before 4115 is
                     // switched on. Only then are the values read, so any failed step leaves values
                     // null.
                     if (co.le((ushort)4098, TwTy.Bool, 1))
                     {
-                        ew(true);
+                        SetFrameWindow(true);
 
                         if (co.le((ushort)4115, TwTy.Bool, 1))
                         {
@@ -858,7 +858,7 @@ namespace Gartavan.ImageKit
                     switch (manufacturer)
                     {
                         case ManufacturerNumber.Epson:
-                            values = eu((ushort)32772, ref valueType, ref currentValue, ref defaultValue);
+                            values = TwoGetBits((ushort)32772, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             values = co.lq(33068, ref valueType, ref currentValue, ref defaultValue);
@@ -871,13 +871,13 @@ namespace Gartavan.ImageKit
                     switch (manufacturer)
                     {
                         case ManufacturerNumber.Epson:
-                            values = eu((ushort)32778, (ushort)32800, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetImageSize((ushort)32778, (ushort)32800, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Canon:
                             values = co.lq(32880, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.PFU:
-                            values = eu(1, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetSharpnessValues(1, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             // Panasonic's moire filter is on/off only, so it is presented as the
@@ -894,7 +894,7 @@ namespace Gartavan.ImageKit
                     switch (manufacturer)
                     {
                         case ManufacturerNumber.Epson:
-                            values = eu((ushort)32782, (ushort)32804, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetImageSize((ushort)32782, (ushort)32804, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             // Panasonic's sharpness depends on the pixel type being reset, as done
@@ -906,7 +906,7 @@ namespace Gartavan.ImageKit
                             values = co.lq(32777, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.PFU:
-                            values = eu(0, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetSharpnessValues(0, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         default:
                             break;
@@ -966,11 +966,11 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Canon)
                     {
                         // The trailing 0 and 1 are passed only for Canon.
-                        values = eu((ushort)32809, (ushort)32861, ref valueType, ref currentValue, ref defaultValue, 0, 1);
+                        values = GetBits((ushort)32809, (ushort)32861, ref valueType, ref currentValue, ref defaultValue, 0, 1);
                     }
                     else if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        values = eu((ushort)32835, (ushort)32865, ref valueType, ref currentValue, ref defaultValue);
+                        values = GetImageSize((ushort)32835, (ushort)32865, ref valueType, ref currentValue, ref defaultValue);
                     }
                     break;
             }
@@ -1313,7 +1313,7 @@ namespace Gartavan.ImageKit
                 return true;
             }
 
-            ew(true);
+            SetFrameWindow(true);
 
             if (!co.le((ushort)4099, TwMsg.Get, ref tempValue))
                 return false;
@@ -1340,11 +1340,11 @@ namespace Gartavan.ImageKit
             {
                 if (manufacturer == ManufacturerNumber.Canon)
                 {
-                    ret = eu((ushort)32768, ref state);
+                    ret = CapOpenFeeder((ushort)32768, ref state);
                 }
                 else if (manufacturer == ManufacturerNumber.Epson)
                 {
-                    ret = eu((ushort)32785, TwTy.Bool, ref state);
+                    ret = GetImageSicesIndex((ushort)32785, TwTy.Bool, ref state);
                     if (!ret)
                     {
                         int value = 0;

@@ -117,7 +117,7 @@ namespace Gartavan.ImageKit
                         if (this.cq == Error.Success)
                         {
                             // A page count below 1 is sent as -1.
-                            this.eu(arg.mz, (arg.nd < 1) ? -1 : arg.nd, false);
+                            this.SetTransferCount(arg.mz, (arg.nd < 1) ? -1 : arg.nd, false);
                             ready = true;
                         }
                     }
@@ -136,7 +136,7 @@ namespace Gartavan.ImageKit
                     }
                     // Mode and page count are sent after normalisation, so the count is already
                     // rounded to an even number for duplex and two-image scans.
-                    this.eu(arg.mz, arg.nd, bothImages);
+                    this.SetTransferCount(arg.mz, arg.nd, bothImages);
                     bool all = false;
                     if ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile)))
                     {
@@ -798,11 +798,11 @@ namespace Gartavan.ImageKit
                             break;
 
                         case ScanTransfer.File:
-                            this.fd();
+                            this.ScanByFile();
                             break;
 
                         case ScanTransfer.Memory:
-                            this.fc();
+                            this.ScanByMemory();
                             break;
                     }
                     // With NoUi the session stays open after a transfer; in the other modes a
@@ -845,7 +845,7 @@ namespace Gartavan.ImageKit
             // Transfers one page per pass while the source reports more pages pending.
             do
             {
-                this.el = this.eu(info, ref frame);
+                this.el = this.getImageInfo(info, ref frame);
                 if (this.el != Error.Success)
                 {
                     break;
@@ -881,7 +881,7 @@ namespace Gartavan.ImageKit
                 {
                     hDIB = handle;
                     this.el = Error.Success;
-                    this.eu(hDIB, (ScanPixelType) info.hx, info.hv, ScanTransfer.Native);
+                    this.ReversalBmp(hDIB, (ScanPixelType) info.hx, info.hv, ScanTransfer.Native);
                 }
                 else
                 {
@@ -900,7 +900,7 @@ namespace Gartavan.ImageKit
                     bool dispose;
                     // Returns either a second converted image, the original handle, or zero. Each
                     // case decides which bitmap is first and which is second.
-                    converted = this.eu(hDIB, info, out num, this.eo);
+                    converted = this.GetBmpHandle(hDIB, info, out num, this.eo);
                     if (converted != IntPtr.Zero)
                     {
                         secondHandle = hDIB;
@@ -920,8 +920,8 @@ namespace Gartavan.ImageKit
                     }
                     // The page number is increased only after a handle was actually received.
                     this.k++;
-                    first = this.eu(firstHandle, (ScanPixelType) info.hx);
-                    second = this.eu(secondHandle, (ScanPixelType) info.hx);
+                    first = this.DIB_To_Bitmap(firstHandle, (ScanPixelType) info.hx);
+                    second = this.DIB_To_Bitmap(secondHandle, (ScanPixelType) info.hx);
                     if ((first == null) && (second == null))
                     {
                         this.el = Error.ImageConvert;
@@ -998,7 +998,7 @@ namespace Gartavan.ImageKit
             }
             while (pending.ir != 0);
             // This always runs after the loop, whatever way the loop ended.
-            this.eu(info, frame, 0x3e8);
+            this.storeParameters(info, frame, 0x3e8);
         }
     }
 }

@@ -470,7 +470,7 @@ namespace Gartavan.ImageKit
                 // The file name is split into a stem and an extension, and the page number goes
                 // between them. For example, with a stem of scan and an extension of .tif, page 3
                 // gives scan3.tif, with digits formatted by bk.ob().
-                eu(fileName, out path, out ext, true);
+                IsolatePathnameAndExt(fileName, out path, out ext, true);
                 StringBuilder sb = new StringBuilder() { Length = 0 };
                 sb.Append(path);
                 sb.Append(page.ToString(CultureHelper.GetCulture()));
@@ -551,10 +551,10 @@ namespace Gartavan.ImageKit
                     }
                     else
                     {
-                        // For 16-bit color, eu reads the DIB color masks. Types 1 and 3 map to
+                        // For 16-bit color, Is16bpp reads the DIB color masks. Types 1 and 3 map to
                         // 555, and 2 maps to 565. Any other value leaves PixelFormat.Gdi, which
                         // the Bitmap constructor may reject.
-                        int maskType = eu(hdib, bmih);
+                        int maskType = Is16bpp(hdib, bmih);
                         if (maskType == 1 || maskType == 3)
                         {
                             format = PixelFormat.Format16bppRgb555;
@@ -1459,7 +1459,7 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// Passing 0 for both resolutions lets eu choose the resolution.
+        /// Passing 0 for both resolutions lets SetDisplayWidthAndHeight choose the resolution.
         /// </summary>
         public SizeF GetPhysicalSize()
         {
@@ -1506,7 +1506,7 @@ namespace Gartavan.ImageKit
             {
                 return retVal;
             }
-            if (eu(db, da, dpiX, dpiY, ref retVal))
+            if (SetDisplayWidthAndHeight(db, da, dpiX, dpiY, ref retVal))
             {
                 cq = Error.Success;
             }
@@ -1561,7 +1561,7 @@ namespace Gartavan.ImageKit
             {
                 return retVal;
             }
-            if (ev(db, da, dpiX, dpiY, ref retVal))
+            if (GetMinimumSize(db, da, dpiX, dpiY, ref retVal))
             {
                 cq = Error.Success;
             }
@@ -1609,7 +1609,7 @@ namespace Gartavan.ImageKit
                 return null;
             }
 
-            int[] array = eu(dd, cw);
+            int[] array = GetSupportedBitDepths(dd, cw);
             if (array != null)
             {
                 cq = Error.Success;
@@ -1646,7 +1646,7 @@ namespace Gartavan.ImageKit
                 cq = Error.OperationSequenceError;
                 return null;
             }
-            if (!eu(capability))
+            if (!IsRangeCapability(capability))
             {
                 cq = Error.ParameterError;
                 return null;
@@ -1657,7 +1657,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            CapabilityRange range = eu((ushort)capability, ref cr, (int)dd);
+            CapabilityRange range = GetCapabilityRange((ushort)capability, ref cr, (int)dd);
             a(retDs);
 
             return range;
@@ -1686,7 +1686,7 @@ namespace Gartavan.ImageKit
                 cq = Error.OperationSequenceError;
                 return false;
             }
-            if (!ev(capability))
+            if (!IsBoolCapability(capability))
             {
                 cq = Error.ParameterError;
                 return false;
@@ -1697,7 +1697,7 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            bool flag = eu(capability, ref cv);
+            bool flag = GetBoolCapability(capability, ref cv);
             a(retDs);
 
             return flag;
@@ -1727,7 +1727,7 @@ namespace Gartavan.ImageKit
             }
             // The second argument marks the capability as numeric (true) or string-valued (false).
             // The string version passes false.
-            if (!eu(capability, true))
+            if (!IsListCapability(capability, true))
             {
                 cq = Error.ParameterError;
                 return null;
@@ -1738,7 +1738,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            float[] retVal = eu(capability, ref cr, ref ct, ref cu, (int)dd, (int)cw);
+            float[] retVal = GetCapabilityValues(capability, ref cr, ref ct, ref cu, (int)dd, (int)cw);
             a(retDs);
 
             return retVal;
@@ -1765,7 +1765,7 @@ namespace Gartavan.ImageKit
                 cq = Error.OperationSequenceError;
                 return null;
             }
-            if (!eu(capability, false))
+            if (!IsListCapability(capability, false))
             {
                 cq = Error.ParameterError;
                 return null;
@@ -1776,7 +1776,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            string[] retVal = eu(capability, ref cr, ref ct, ref cu);
+            string[] retVal = GetHalftoneValues(capability, ref cr, ref ct, ref cu);
             a(retDs);
 
             return retVal;

@@ -674,7 +674,7 @@ namespace Gartavan.ImageKit
 									twImgInf = twInfomation;
 								}
 
-								delblocScanBufAdd(pBuf, twImgInf);
+								VReverse(pBuf, twImgInf);
 							}
 							else
 							{
@@ -962,7 +962,7 @@ namespace Gartavan.ImageKit
 			el = Error.Ok;
 
 			path = eo.SavePath;
-			fragmentation(eo.SavePath, out path2, out str, true);
+			IsolatePathnameAndExt(eo.SavePath, out path2, out str, true);
 
 			bCancel = false;
 			bool lowFatal = false;
