@@ -318,8 +318,8 @@ namespace Gartavan.ImageKit
 
 			// From here on, the resolution values are in pixels per metre, the unit that
 			// BITMAPINFOHEADER expects.
-			nXResolution = midpm(nXResolution);
-			nYResolution = midpm(nYResolution);
+			nXResolution = DpiToPelsPerMeter(nXResolution);
+			nYResolution = DpiToPelsPerMeter(nYResolution);
 
 			nValue = 1;
 			// ICAP_BITORDER
@@ -353,7 +353,7 @@ namespace Gartavan.ImageKit
 
 			// biSizeImage is recalculated from the padded row length times the height. Resolution
 			// fields are filled only when the driver left them at 0.
-			Bpfx = (uint)(Convert(BmpHeader.biWidth * BmpHeader.biBitCount));
+			Bpfx = (uint)(GetLineBytes(BmpHeader.biWidth * BmpHeader.biBitCount));
 			Size = (uint)(BmpHeader.biHeight * Bpfx);
 
 			BmpHeader.biSizeImage = Size;
@@ -454,20 +454,20 @@ namespace Gartavan.ImageKit
 			// Pixel data starts after the header and any colour table or bitfield masks. The new
 			// DIB has no table, so its pixels start right after the header.
 			Offset = BmpInfoHeaderSize + GetNumPaletteColors(ToSource);
-			SourcePixelBits = Convert(Header.biWidth * Header.biBitCount);
+			SourcePixelBits = GetLineBytes(Header.biWidth * Header.biBitCount);
 			HeaderNew.biSize = (uint)BmpInfoHeaderSize;
 			HeaderNew.biWidth = Header.biWidth;
 			HeaderNew.biHeight = Header.biHeight;
 			HeaderNew.biPlanes = 1;
 			HeaderNew.biBitCount = 24;
 			HeaderNew.biCompression = 0;
-			HeaderNew.biSizeImage = (uint)(Convert(HeaderNew.biWidth * HeaderNew.biBitCount) * HeaderNew.biHeight);
+			HeaderNew.biSizeImage = (uint)(GetLineBytes(HeaderNew.biWidth * HeaderNew.biBitCount) * HeaderNew.biHeight);
 			HeaderNew.biXPelsPerMeter = 0;
 			HeaderNew.biYPelsPerMeter = 0;
 			HeaderNew.biClrUsed = 0;
 			HeaderNew.biClrImportant = 0;
 			TargetOffset = BmpInfoHeaderSize;    // Since is no color, not add
-			TargetPixelBits = Convert(Header.biWidth * 24);
+			TargetPixelBits = GetLineBytes(Header.biWidth * 24);
 			TargetLineByteCount = TargetPixelBits * Header.biHeight;
 
 			// If allocation or locking fails, the original handle comes back unlocked. Callers
@@ -581,20 +581,20 @@ namespace Gartavan.ImageKit
 
 			BmpInfoHeaderSize = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 			Offset = BmpInfoHeaderSize + GetNumPaletteColors(ToSource);
-			SourcePixelBits = Convert(Header.biWidth * Header.biBitCount);
+			SourcePixelBits = GetLineBytes(Header.biWidth * Header.biBitCount);
 			HeaderNew.biSize = (uint)BmpInfoHeaderSize;
 			HeaderNew.biWidth = Header.biWidth;
 			HeaderNew.biHeight = Header.biHeight;
 			HeaderNew.biPlanes = 1;
 			HeaderNew.biBitCount = 24;
 			HeaderNew.biCompression = 0;
-			HeaderNew.biSizeImage = (uint)(Convert(HeaderNew.biWidth * HeaderNew.biBitCount) * HeaderNew.biHeight);
+			HeaderNew.biSizeImage = (uint)(GetLineBytes(HeaderNew.biWidth * HeaderNew.biBitCount) * HeaderNew.biHeight);
 			HeaderNew.biXPelsPerMeter = 0;
 			HeaderNew.biYPelsPerMeter = 0;
 			HeaderNew.biClrUsed = 0;
 			HeaderNew.biClrImportant = 0;
 			TargetOffset = BmpInfoHeaderSize;    // Since is no color, not add
-			TargetPixelBits = Convert(Header.biWidth * 24);
+			TargetPixelBits = GetLineBytes(Header.biWidth * 24);
 			TargetLineByteCount = TargetPixelBits * Header.biHeight;
 
 			hNewDIB = co.GlobalAlloc((uint)(TargetLineByteCount + TargetOffset));
@@ -714,7 +714,7 @@ namespace Gartavan.ImageKit
 			HeaderSize = Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER));
 			nOffset1 = HeaderSize + GetNumPaletteColors(pDIB);
 
-			nNewPixelCounter = Convert(pInfo.biWidth * pInfo.biBitCount);
+			nNewPixelCounter = GetLineBytes(pInfo.biWidth * pInfo.biBitCount);
 			nHeight = System.Math.Abs(pInfo.biHeight);
 
 			pStart1 = IntPtr.Add(pDIB, nOffset1);
@@ -839,9 +839,9 @@ namespace Gartavan.ImageKit
 		/// </summary>
 		/// <param name="iTemp"></param>
 		/// <returns></returns>
-		private int i1000PerInchtomm(int iTemp)
+		private int PelsPerMeterToDpi(int iTemp)
 		{
-			// Reverses midpm by turning pixels per metre back into dots per inch. Example: 11811
+			// Reverses DpiToPelsPerMeter by turning pixels per metre back into dots per inch. Example: 11811
 			// becomes 300. The result feeds Bitmap.SetResolution; a header value of 0 gives 0, and
 			// the callers then leave the bitmap's own resolution.
 			int nRetValue = (int)(((double)iTemp * 25.4 / 1000.0) + 0.5);
@@ -853,7 +853,7 @@ namespace Gartavan.ImageKit
 		/// </summary>
 		/// <param name="iTemp"></param>
 		/// <returns></returns>
-		private int midpm(int iTemp)
+		private int DpiToPelsPerMeter(int iTemp)
 		{
 			// Converts dots per inch to pixels per metre, since 39.37 inches make one metre.
 			// Example: 300 dpi becomes 11811 pixels per metre. The +0.5 rounds to the nearest
@@ -998,7 +998,7 @@ namespace Gartavan.ImageKit
 		/// </summary>
 		/// <param name="nNewPixelCounter"></param>
 		/// <returns></returns>
-		private int Convert(int nNewPixelCounter)
+		private int GetLineBytes(int nNewPixelCounter)
 		{
 			int doublesize = nNewPixelCounter / 32 * 32;
 			if (nNewPixelCounter == doublesize)
@@ -1019,7 +1019,7 @@ namespace Gartavan.ImageKit
 			if (pDIB == IntPtr.Zero) return null;
 			//头
 			NativeMethods.BITMAPINFOHEADER pInfo = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(pDIB, typeof(NativeMethods.BITMAPINFOHEADER));
-			int PixelBits = Convert(pInfo.biWidth * pInfo.biBitCount);
+			int PixelBits = GetLineBytes(pInfo.biWidth * pInfo.biBitCount);
 			IntPtr pStart;
 			// A positive height means bottom-up rows. The copy then starts at the last stored row
 			// and steps backward, so the Bitmap ends up top-down.
@@ -1071,8 +1071,8 @@ namespace Gartavan.ImageKit
 				co.GlobalUnlock(hDIB);
 				return null;
 			}
-			int nDpiX = i1000PerInchtomm(pInfo.biXPelsPerMeter);
-			int nDpiY = i1000PerInchtomm(pInfo.biYPelsPerMeter);
+			int nDpiX = PelsPerMeterToDpi(pInfo.biXPelsPerMeter);
+			int nDpiY = PelsPerMeterToDpi(pInfo.biYPelsPerMeter);
 			if (nDpiX > 0 && nDpiY > 0)
 				bmp.SetResolution(nDpiX, nDpiY);
 			BitmapData pData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
@@ -1187,8 +1187,8 @@ namespace Gartavan.ImageKit
 				}
 			}
 
-			nXResolution = midpm(nXResolution);
-			nYResolution = midpm(nYResolution);
+			nXResolution = DpiToPelsPerMeter(nXResolution);
+			nYResolution = DpiToPelsPerMeter(nYResolution);
 
 			nValue = 1;
 			// ICAP_BITORDER
@@ -1210,7 +1210,7 @@ namespace Gartavan.ImageKit
 			// conversion in this overload works on DataHandle, not BmpHandle.
 			BmpHeader.biWidth = ImageInfo.ImageWidth;
 			BmpHeader.biHeight = ImageInfo.ImageLength;
-			Bpfx = (uint)(Convert(BmpHeader.biWidth * BmpHeader.biBitCount));
+			Bpfx = (uint)(GetLineBytes(BmpHeader.biWidth * BmpHeader.biBitCount));
 			Size = (uint)(BmpHeader.biHeight * Bpfx);
 
 			BmpHeader.biSizeImage = Size;

@@ -24,10 +24,10 @@ namespace Gartavan.ImageKit
             // Source stride in bytes for one row, from width times source bit depth (hv) through
             // E. If E pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
             // bits, which is 6 bytes padded to 8.
-            int lineByte16 = E(info.hr * info.hv);
+            int lineByte16 = GetLineBytes(info.hr * info.hv);
             // Destination stride for the same width at 24 bits per pixel, so a width of 3 gives 9
             // bytes padded to 12. The output is always 24-bit however deep the source is.
-            int lineByte24 = E(info.hr * 24);
+            int lineByte24 = GetLineBytes(info.hr * 24);
             IntPtr dest;
             try
             {
@@ -96,8 +96,8 @@ namespace Gartavan.ImageKit
         private IntPtr To16bit(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
             // Source stride for 48-bit data, 6 bytes per pixel before padding.
-            int lineByte48 = E(info.hr * info.hv);
-            int lineByte24 = E(info.hr * 24);
+            int lineByte48 = GetLineBytes(info.hr * info.hv);
+            int lineByte24 = GetLineBytes(info.hr * 24);
             IntPtr dest;
             try
             {
@@ -167,7 +167,7 @@ namespace Gartavan.ImageKit
             // The number of rows is the same either way.
             int h = Math.Abs(info.hs);
             int times;
-            int lineByte = E(w * info.hv);
+            int lineByte = GetLineBytes(w * info.hv);
 
             p = source;
             // s starts at the last row. Rows are swapped in pairs from the two ends, moving toward
@@ -268,8 +268,8 @@ namespace Gartavan.ImageKit
             {
                 IntPtr src, dst;
                 uint line;
-                int destLineByte = E(width * destInfo.hv);
-                int srcLineByte = E(width * srcInfo.hv);
+                int destLineByte = GetLineBytes(width * destInfo.hv);
+                int srcLineByte = GetLineBytes(width * srcInfo.hv);
 
                 src = source;
                 dst = dest;
@@ -515,7 +515,7 @@ namespace Gartavan.ImageKit
 
             NativeMethods.BITMAPINFOHEADER bmih = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(hdib, typeof(NativeMethods.BITMAPINFOHEADER));
             // イメージデータは伏せてるので１ラインの byte 数はサイズから算出
-            int lineByte = E(bmih.biWidth * bitDepth);
+            int lineByte = GetLineBytes(bmih.biWidth * bitDepth);
 
             IntPtr top;
             // A positive biHeight means bottom-up rows. The read starts at the last row and the
@@ -589,9 +589,9 @@ namespace Gartavan.ImageKit
             }
             // DIB resolution is given in pixels per meter; e converts it to the dots per inch that
             // SetResolution expects.
-            if (e(bmih.biXPelsPerMeter) > 0 && e(bmih.biYPelsPerMeter) > 0)
+            if (PelsPerMeterToDpi(bmih.biXPelsPerMeter) > 0 && PelsPerMeterToDpi(bmih.biYPelsPerMeter) > 0)
             {
-                bmp.SetResolution((float)e(bmih.biXPelsPerMeter), (float)e(bmih.biYPelsPerMeter));
+                bmp.SetResolution((float)PelsPerMeterToDpi(bmih.biXPelsPerMeter), (float)PelsPerMeterToDpi(bmih.biYPelsPerMeter));
             }
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
             if (lineByte > 0)

@@ -438,7 +438,7 @@ namespace Gartavan.ImageKit
 
 				if (twImgInf.nWidth != -1)
 				{
-					tiffWidth = get1LineBytes(twImgInf.nWidth * twImgInf.nDepth);
+					tiffWidth = GetLineBytes(twImgInf.nWidth * twImgInf.nDepth);
 				}
 				else
 				{
@@ -638,7 +638,7 @@ namespace Gartavan.ImageKit
 											twInfomation.nHeight = (int)lRows;
 										}
 									}
-									iMemSize = (uint)(get1LineBytes(twInfomation.nWidth * twInfomation.nDepth) * twInfomation.nHeight);
+									iMemSize = (uint)(GetLineBytes(twInfomation.nWidth * twInfomation.nDepth) * twInfomation.nHeight);
 									// If the pixel type or depth changed during transfer, the
 									// header and palette are rebuilt for the new layout.
 									if ((twImgInf.nPixelType != twInfomation.nPixelType) || (twImgInf.nDepth != twInfomation.nDepth))
@@ -648,7 +648,7 @@ namespace Gartavan.ImageKit
 								}
 								else
 								{
-									iMemSize = (uint)get1LineBytes((int)((long)lColumns * twImgInf.nDepth)) * lRows;
+									iMemSize = (uint)GetLineBytes((int)((long)lColumns * twImgInf.nDepth)) * lRows;
 									if (isMutiXfer == false)
 									{
 										if (twImgInf.nWidth != lColumns)
@@ -865,7 +865,7 @@ namespace Gartavan.ImageKit
 			if (twMemXfer.Columns != lColumns)
 			{
 				lColumns = twMemXfer.Columns;
-				lWidthBytes = get1LineBytes((int)lColumns * nDepth);
+				lWidthBytes = GetLineBytes((int)lColumns * nDepth);
 			}
 			lRows = lRows + twMemXfer.Rows;
 		}

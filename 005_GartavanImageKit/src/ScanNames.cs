@@ -7,9 +7,6 @@ namespace Gartavan.ImageKit
     public partial class Scan
     {
         // The short names the parts call Scan's own routines by; each forwards to the written body.
-        private int E(int bits) { return Convert(bits); }
-        private int get1LineBytes(int bits) { return Convert(bits); }
-        private int e(int pelsPerMeter) { return i1000PerInchtomm(pelsPerMeter); }
         private IntPtr createDIBSection(WiaTwain session, IntPtr hDIB, IntPtr data, TW_IMAGEINFO info, out int bitOrder, ScanSettings settings) { return GetBmpHandle(session, hDIB, data, info, out bitOrder, settings); }
         private IntPtr GetBmpHead1(IntPtr source, TW_IMAGEINFO info, TwBO order) { return To24bit16(source, info, order); }
         private IntPtr GetBmpHead2(IntPtr source, TW_IMAGEINFO info, TwBO order) { return To16bit(source, info, order); }
