@@ -12,7 +12,7 @@ namespace Gartavan.ImageKit
         {
             NativeMethods.MSG msg;
             ushort capability = 0;
-            bool cancel = false;
+            bool hasArea = false;
             Error error;
             ManufacturerNumber mn;
             ScanSettings arg = new ScanSettings();
@@ -28,7 +28,7 @@ namespace Gartavan.ImageKit
                 this.cq = Error.NotInitialized;
                 return false;
             }
-            this.ev(ref arg);
+            this.CopyPropertiesToSettings(ref arg);
             if ((arg.nb < ScanUserInterface.NoUi) || (arg.nb > ScanUserInterface.SetOnly))
             {
                 this.cq = Error.ParameterInvalid;
@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if (!this.eu(arg.nf, arg.nm))
+            if (!this.IsFileNameValid(arg.nf, arg.nm))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
@@ -91,7 +91,7 @@ namespace Gartavan.ImageKit
                 return false;
             }
             bool open = false;
-            if (!this.eu(arg.na, ref open))
+            if (!this.OpenDataSourceIfClosed(arg.na, ref open))
             {
                 return false;
             }
@@ -103,7 +103,7 @@ namespace Gartavan.ImageKit
             {
                 if (arg.mz == ScanMode.InformationFile)
                 {
-                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
                     {
                         this.cq = this.co.le(TwRC.CustomBase);
                     }
@@ -128,7 +128,7 @@ namespace Gartavan.ImageKit
                 }
                 else
                 {
-                    this.eu(ref arg, out cancel, mn, drScanner);
+                    this.NormalizeSettings(ref arg, out hasArea, mn, drScanner);
                     bool bothImages = false;
                     if (((mn == ManufacturerNumber.PFU) || drScanner || (mn == ManufacturerNumber.Epson)) && ((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)))
                     {
@@ -142,7 +142,7 @@ namespace Gartavan.ImageKit
                     {
                         all = true;
                     }
-                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, all, capability))
+                    if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, all, capability))
                     {
                         this.cq = this.co.le(TwRC.CustomBase);
                     }
@@ -151,18 +151,18 @@ namespace Gartavan.ImageKit
                         // For DR scanners with D equal to -1 or 1, the area is sent before the
                         // image settings and is not sent again afterwards.
                         bool group = drScanner && ((arg.D == -1) || (arg.D == 1));
-                        if (group && !this.fe(arg, cancel))
+                        if (group && !this.SendScanArea(arg, hasArea))
                         {
                             this.cq = this.co.le(TwRC.CustomBase);
                         }
                         else
                         {
-                            error = this.eu(ref arg, index);
+                            error = this.ApplySettings(ref arg, index);
                             if (error != Error.Success)
                             {
                                 this.cq = error;
                             }
-                            else if (((arg.mz >= ScanMode.DocumentPlateEx) && ((arg.mz <= ScanMode.ADFDuplexFlatbed) || (arg.mz == ScanMode.InformationFile))) || group || this.fe(arg, cancel))
+                            else if (((arg.mz >= ScanMode.DocumentPlateEx) && ((arg.mz <= ScanMode.ADFDuplexFlatbed) || (arg.mz == ScanMode.InformationFile))) || group || this.SendScanArea(arg, hasArea))
                             {
                                 ready = true;
                             }
@@ -208,7 +208,7 @@ namespace Gartavan.ImageKit
                     // In the UI modes the capability value is 1. It selects a different settings
                     // path and is also passed when the source is enabled.
                     capability = 1;
-                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
                     {
                         this.cq = this.co.le(TwRC.CustomBase);
                     }
@@ -238,14 +238,14 @@ namespace Gartavan.ImageKit
                 {
                     msg = new NativeMethods.MSG();
                     Error status = Error.Success;
-                    this.oy(arg, cancel);
+                    this.StartSession(arg, hasArea);
                     // Pumps window messages for the whole session; the loop ends only when a
                     // handler sets the done flag or GetMessage returns false on WM_QUIT.
                     while (NativeMethods.GetMessage(ref msg, IntPtr.Zero, 0, 0))
                     {
                         // Every message goes to the data source first; only messages it does not
                         // claim are translated and dispatched as ordinary window messages.
-                        if (!this.eu(ref msg))
+                        if (!this.ProcessSourceEvent(ref msg))
                         {
                             NativeMethods.TranslateMessage(ref msg);
                             NativeMethods.DispatchMessage(ref msg);
@@ -279,16 +279,16 @@ namespace Gartavan.ImageKit
                     // successful scan, so a failed run leaves what the caller set unchanged.
                     if (this.cq == Error.Success)
                     {
-                        this.pa(this.eo);
+                        this.CopySettingsToProperties(this.eo);
                     }
                     // The unmanaged message buffer made for this session is freed on every path
                     // past a successful enable. The enable call and this free must stay paired.
-                    this.fa();
+                    this.FreeEventBuffer();
                 }
             }
             // The source is closed only when this call opened it; a source that was already open
             // is left open for the caller.
-            this.a(open);
+            this.CloseDataSourceIf(open);
             return (this.cq == Error.Success);
         }
 
@@ -351,7 +351,7 @@ namespace Gartavan.ImageKit
             this.ek = false;
         }
 
-        private bool eu(string sourceName, ref bool opened)
+        private bool OpenDataSourceIfClosed(string sourceName, ref bool opened)
         {
             bool flag = true;
             if (!this.co.SrcId.mf)
@@ -369,7 +369,7 @@ namespace Gartavan.ImageKit
             return flag;
         }
 
-        private void a(bool close)
+        private void CloseDataSourceIf(bool close)
         {
             if (close)
             {
@@ -377,7 +377,7 @@ namespace Gartavan.ImageKit
             }
         }
 
-        private void eu(ref ScanSettings settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
+        private void NormalizeSettings(ref ScanSettings settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
         {
             // Values below -1 are clamped to -1, and scale factors below 0.001 become 1, so a zero
             // or negative scale never reaches the driver.
@@ -549,7 +549,7 @@ namespace Gartavan.ImageKit
         /// Converts to inches. A pixel value needs a positive resolution; with 0 it is left
         /// unchanged. For example 254 mm gives 10 inches, and 600 pixels at 300 dpi gives 2 inches.
         /// </summary>
-        private void eu(ref float value, ScanUnit unit, int resolution)
+        private void ToInches(ref float value, ScanUnit unit, int resolution)
         {
             if (unit != ScanUnit.Inch)
             {
@@ -589,7 +589,7 @@ namespace Gartavan.ImageKit
         /// Converts from inches, the inverse of the conversion above. Pixels are rounded half up,
         /// so 2.5 inches at 300 dpi gives 750.5, stored as a float that is not truncated.
         /// </summary>
-        private void ev(ref float value, ScanUnit unit, int resolution)
+        private void FromInches(ref float value, ScanUnit unit, int resolution)
         {
             if (unit != ScanUnit.Inch)
             {
@@ -622,7 +622,7 @@ namespace Gartavan.ImageKit
             }
         }
 
-        private bool eu(ScanTransfer transfer, string fileName)
+        private bool IsFileNameValid(ScanTransfer transfer, string fileName)
         {
             if (transfer != ScanTransfer.File)
             {
@@ -640,7 +640,7 @@ namespace Gartavan.ImageKit
             return true;
         }
 
-        private void ev(ref ScanSettings settings)
+        private void CopyPropertiesToSettings(ref ScanSettings settings)
         {
             settings.nf = this.cw;
             settings.ng = this.cx;
@@ -700,7 +700,7 @@ namespace Gartavan.ImageKit
             settings.nw = this.ej;
         }
 
-        private void pa(ScanSettings settings)
+        private void CopySettingsToProperties(ScanSettings settings)
         {
             this.dd = settings.mi;
             this.f = settings.mn;
@@ -712,14 +712,14 @@ namespace Gartavan.ImageKit
             this.cz = settings.nk;
         }
 
-        private bool eu(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        private bool RaiseBeforeScan(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
         {
             BeforeScanEventArgs e = new BeforeScanEventArgs(xResolution, yResolution, width, height, bitDepth, pixelType, compression, page);
             this.OnBeforeScan(e);
             return e.Cancel;
         }
 
-        private bool eu(uint done, uint current, int total)
+        private bool RaiseScanning(uint done, uint current, int total)
         {
             // A total of -1 means no progress is reported. A total of 0 reports 0%, and the result
             // is capped at 100%.
@@ -743,7 +743,7 @@ namespace Gartavan.ImageKit
             return e.Cancel;
         }
 
-        private bool eu(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose)
+        private bool RaiseAfterScan(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose)
         {
             AfterScanEventArgs e = new AfterScanEventArgs(image, secondImage, data, page, bitDepth, fileName);
             this.OnAfterScan(e);
@@ -762,7 +762,7 @@ namespace Gartavan.ImageKit
             return true;
         }
 
-        private void oy(ScanSettings settings, bool hasArea)
+        private void StartSession(ScanSettings settings, bool hasArea)
         {
             this.k = 0;
             this.eo = settings;
@@ -770,17 +770,17 @@ namespace Gartavan.ImageKit
             this.en = false;
             this.el = Error.Success;
             this.ep = new TW_EVENT();
-            // The buffer holds one MSG for the data source event call and must be freed by fa.
+            // The buffer holds one MSG for the data source event call and must be freed by FreeEventBuffer.
             this.ep.hf = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
         }
 
-        private void fa()
+        private void FreeEventBuffer()
         {
             Marshal.FreeHGlobal(this.ep.hf);
             this.ep.hf = IntPtr.Zero;
         }
 
-        private bool eu(ref NativeMethods.MSG message)
+        private bool ProcessSourceEvent(ref NativeMethods.MSG message)
         {
             TwRC rc = TwRC.NotDSEvent;
             // The message field is cleared first, so a leftover value from an earlier event is
@@ -794,7 +794,7 @@ namespace Gartavan.ImageKit
                     switch (this.eo.nf)
                     {
                         case ScanTransfer.Native:
-                            this.fb();
+                            this.ScanByNative();
                             break;
 
                         case ScanTransfer.File:
@@ -830,7 +830,7 @@ namespace Gartavan.ImageKit
             return (rc == TwRC.DSEvent);
         }
 
-        private void fb()
+        private void ScanByNative()
         {
             TW_PENDINGXFERS pending = new TW_PENDINGXFERS();
             TwRC rc;
@@ -850,7 +850,7 @@ namespace Gartavan.ImageKit
                 {
                     break;
                 }
-                if (this.eu(info.hp.gy(), info.hq.gy(), info.hr, info.hs, (int) info.hv, (ScanPixelType) info.hx, (ScanCompression) info.hy, this.k + 1))
+                if (this.RaiseBeforeScan(info.hp.gy(), info.hq.gy(), info.hr, info.hs, (int) info.hv, (ScanPixelType) info.hx, (ScanCompression) info.hy, this.k + 1))
                 {
                     cancelled = true;
                     this.el = Error.User;
@@ -952,7 +952,7 @@ namespace Gartavan.ImageKit
                     }
                     hDIB = converted = IntPtr.Zero;
                     handle = IntPtr.Zero;
-                    if (this.eu(first, second, null, this.k, num, "", out dispose))
+                    if (this.RaiseAfterScan(first, second, null, this.k, num, "", out dispose))
                     {
                         if (dispose)
                         {

@@ -1500,9 +1500,9 @@ namespace Gartavan.ImageKit
             }
 
             retDs = false;
-            // eu opens the source if it is not already open. retDs records that, and a(retDs)
+            // OpenDataSourceIfClosed opens the source if it is not already open. retDs records that, and CloseDataSourceIf(retDs)
             // closes only a source opened here, keeping the caller's open state.
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return retVal;
             }
@@ -1514,7 +1514,7 @@ namespace Gartavan.ImageKit
             {
                 cq = co.le(TwRC.Failure);
             }
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
@@ -1557,7 +1557,7 @@ namespace Gartavan.ImageKit
             }
 
             retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return retVal;
             }
@@ -1570,7 +1570,7 @@ namespace Gartavan.ImageKit
                 cq = co.le(TwRC.Failure);
             }
 
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
@@ -1604,7 +1604,7 @@ namespace Gartavan.ImageKit
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
@@ -1619,7 +1619,7 @@ namespace Gartavan.ImageKit
                 cq = co.le(TwRC.Failure);
             }
 
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return array;
         }
@@ -1653,12 +1653,12 @@ namespace Gartavan.ImageKit
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
             CapabilityRange range = GetCapabilityRange((ushort)capability, ref cr, (int)dd);
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return range;
         }
@@ -1693,12 +1693,12 @@ namespace Gartavan.ImageKit
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return false;
             }
             bool flag = GetBoolCapability(capability, ref cv);
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return flag;
         }
@@ -1734,12 +1734,12 @@ namespace Gartavan.ImageKit
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
             float[] retVal = GetCapabilityValues(capability, ref cr, ref ct, ref cu, (int)dd, (int)cw);
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
@@ -1772,12 +1772,12 @@ namespace Gartavan.ImageKit
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
             string[] retVal = GetHalftoneValues(capability, ref cr, ref ct, ref cu);
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }

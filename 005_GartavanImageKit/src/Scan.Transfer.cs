@@ -389,9 +389,9 @@ namespace Gartavan.ImageKit
 
 				#endregion
 
-				// A true result from checkImage means the caller asked to stop; buffers are
+				// A true result from RaiseBeforeScan means the caller asked to stop; buffers are
 				// released and remaining pending pages are reset.
-				if (checkImage(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, k + 1))
+				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, k + 1))
 				{
 					if (pBuf != IntPtr.Zero)
 					{
@@ -459,10 +459,10 @@ namespace Gartavan.ImageKit
 					switch (twRC)
 					{
 					case TwRC.Success:
-						// checkStrip returning true cancels the page: the DIB is released and
+						// RaiseScanning returning true cancels the page: the DIB is released and
 						// EndXfer is sent, then Reset if more pages are pending, and twRC is
 						// forced to Cancel to leave the strip loop.
-						if ((twMemXfer.Compression == 0) && checkStrip(twMemXfer.Rows, twMemXfer.YOffset, twImgInf.nHeight))
+						if ((twMemXfer.Compression == 0) && RaiseScanning(twMemXfer.Rows, twMemXfer.YOffset, twImgInf.nHeight))
 						{
 							if (pBuf != IntPtr.Zero)
 							{
@@ -538,7 +538,7 @@ namespace Gartavan.ImageKit
 						}
 						break;
 					case TwRC.XferDone:
-						if ((twMemXfer.Compression == 0) && checkStrip(twMemXfer.Rows, twMemXfer.YOffset, twImgInf.nHeight))
+						if ((twMemXfer.Compression == 0) && RaiseScanning(twMemXfer.Rows, twMemXfer.YOffset, twImgInf.nHeight))
 						{
 							if (pBuf != IntPtr.Zero)
 							{
@@ -777,9 +777,9 @@ namespace Gartavan.ImageKit
 
 					k++;
 					bool bLowMem;
-					// A true result from saveBitmapFile means stop scanning. The bitmaps are
+					// A true result from RaiseAfterScan means stop scanning. The bitmaps are
 					// disposed here only when bLowMem is set.
-					if (saveBitmapFile(bitmap0, bitmap1, byListData, k, nSize, "", out bLowMem))
+					if (RaiseAfterScan(bitmap0, bitmap1, byListData, k, nSize, "", out bLowMem))
 					{
 						if (bLowMem)
 						{
@@ -986,7 +986,7 @@ namespace Gartavan.ImageKit
 				#endregion
 
 				#region イメージファイル転送項目設定
-				if (checkImage(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, k + 1))
+				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, k + 1))
 				{
 					bCancel = true;
 					el = Error.Cancel;
@@ -1142,7 +1142,7 @@ namespace Gartavan.ImageKit
 					k++;
 
 					bool bLowMem;
-					if (saveBitmapFile(null, null, null, k, tiffPageCnt, path, out bLowMem))
+					if (RaiseAfterScan(null, null, null, k, tiffPageCnt, path, out bLowMem))
 					{
 						bCancel = true;
 						el = Error.Cancel;

@@ -10,7 +10,7 @@ namespace Gartavan.ImageKit
         /// routine (Canon DR or the generic one used by the others) sends resolution, pixel type
         /// and bit depth, scaling, binarization, file format, compression and skew correction.
         /// </summary>
-        private Error eu(ref ScanSettings settings, int[] index)
+        private Error ApplySettings(ref ScanSettings settings, int[] index)
         {
             ImageInfo info = new ImageInfo();
             info.ScanMode = settings.Mode;
@@ -65,7 +65,7 @@ namespace Gartavan.ImageKit
         /// Sends the scan area (without an area of its own the source's default frame) only for a
         /// user size or a rotated paper, as SetImageInfo does: an area resets a chosen paper size.
         /// </summary>
-        private bool fe(ScanSettings settings, bool hasArea)
+        private bool SendScanArea(ScanSettings settings, bool hasArea)
         {
             return (short)settings.PaperSize > 0 || co.SetImageLayout(settings.Left, settings.Top, settings.Right, settings.Bottom, hasArea);
         }
@@ -75,7 +75,7 @@ namespace Gartavan.ImageKit
         /// the file format. Otherwise (the UI modes and the driver settings file) the source keeps
         /// its own compression and format.
         /// </summary>
-        private bool eu(ScanTransfer transfer, ScanCompression compression, int quality, ScanFileFormat format, ScanPixelType pixelType, bool all, ushort option)
+        private bool SetTransferAndFormat(ScanTransfer transfer, ScanCompression compression, int quality, ScanFileFormat format, ScanPixelType pixelType, bool all, ushort option)
         {
             if (!co.le((ushort)0x103, TwTy.UInt16, (int)transfer))
             {

@@ -14,9 +14,6 @@ namespace Gartavan.ImageKit
         private IntPtr reallocMemFix(IntPtr source, TW_IMAGEINFO srcInfo, TW_IMAGEINFO destInfo, int width, uint size) { return CopyImageData(source, srcInfo, destInfo, width, size); }
         private byte[] listData2Image(ref List<byte> data, string fileName, int page) { return IRGBROT(ref data, fileName, page); }
         private Bitmap createBitmap(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth) { return IBMDIB2(hbmp, bits, pixelType, bitDepth); }
-        private bool checkImage(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page) { return eu(xResolution, yResolution, width, height, bitDepth, pixelType, compression, page); }
-        private bool checkStrip(uint done, uint current, int total) { return eu(done, current, total); }
-        private bool saveBitmapFile(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose) { return eu(image, secondImage, data, page, bitDepth, fileName, out dispose); }
         private SizeF GetPaperSize(ScanUnit unit, int xResolution, int yResolution, float xScaling, float yScaling, ScanPaperSize paperSize) { return GetScanPaperSize(unit, xResolution, yResolution, xScaling, yScaling, paperSize); }
         private bool SetPixelType(ScanPixelType pixelType, int bitDepth, bool strict) { return SetPixelTypeWithBitDepth(pixelType, bitDepth, strict); }
         private bool GetResolutionIndex(ushort capability, int resolution, out int index) { return SetResolutionValue(capability, resolution, out index); }
