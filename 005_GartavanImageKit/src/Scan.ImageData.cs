@@ -459,7 +459,7 @@ namespace Gartavan.ImageKit
         /// <param name="data">イメージデータ（処理後に空にする）</param>
         /// <param name="fileName">保存先のファイル名</param>
         /// <param name="page">ページ番号</param>
-        private byte[] IRGBROT(ref List<byte> data, string fileName, int page)
+        private byte[] FlushListData(ref List<byte> data, string fileName, int page)
         {
             // The bytes are copied out before the list is cleared, so the returned array stays
             // valid.
@@ -469,7 +469,7 @@ namespace Gartavan.ImageKit
                 string path, ext;
                 // The file name is split into a stem and an extension, and the page number goes
                 // between them. For example, with a stem of scan and an extension of .tif, page 3
-                // gives scan3.tif, with digits formatted by bk.ob().
+                // gives scan3.tif, with digits formatted by CultureHelper.GetCulture().
                 IsolatePathnameAndExt(fileName, out path, out ext, true);
                 StringBuilder sb = new StringBuilder() { Length = 0 };
                 sb.Append(path);
@@ -500,7 +500,7 @@ namespace Gartavan.ImageKit
         /// <param name="pixelType">イメージの色</param>
         /// <param name="bitDepth">実際のビット深度</param>
         /// <returns>元イメージハンドルから生成したビットマップ</returns>
-        private Bitmap IBMDIB2(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth)
+        private Bitmap CreateBitmap(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth)
         {
             if (hbmp == IntPtr.Zero)
             {

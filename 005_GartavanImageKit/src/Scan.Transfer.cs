@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit
 							}
 							else
 							{
-								byListData = listData2Image(ref listData, eo.SavePath, k + 1);
+								byListData = FlushListData(ref listData, eo.SavePath, k + 1);
 							}
 
 							// EndXfer updates twPending.Count, which the outer loop uses to decide
@@ -734,13 +734,13 @@ namespace Gartavan.ImageKit
 							// When createDIBSection returns nothing, a single bitmap is built from
 							// the raw buffer; otherwise a 24-bit bitmap and the native-depth
 							// bitmap are both produced.
-							bitmap0 = createBitmap(hNewDIB, pBuf, (ScanPixelType)(int)twImgInf.nPixelType, (int)twImgInf.nDepth);
+							bitmap0 = CreateBitmap(hNewDIB, pBuf, (ScanPixelType)(int)twImgInf.nPixelType, (int)twImgInf.nDepth);
 							bitmap1 = null;
 						}
 						else
 						{
-							bitmap0 = createBitmap(hNewDIB, hDIB, (ScanPixelType)(int)twImgInf.nPixelType, 24);
-							bitmap1 = createBitmap(hNewDIB, pBuf, (ScanPixelType)(int)twImgInf.nPixelType, (int)twImgInf.nDepth);
+							bitmap0 = CreateBitmap(hNewDIB, hDIB, (ScanPixelType)(int)twImgInf.nPixelType, 24);
+							bitmap1 = CreateBitmap(hNewDIB, pBuf, (ScanPixelType)(int)twImgInf.nPixelType, (int)twImgInf.nDepth);
 						}
 
 						if (bitmap0 == null && bitmap1 == null)

@@ -12,8 +12,6 @@ namespace Gartavan.ImageKit
         private IntPtr GetBmpHead2(IntPtr source, TW_IMAGEINFO info, TwBO order) { return To16bit(source, info, order); }
         private IntPtr reallocHeader(IntPtr hdib, TW_IMAGEINFO info, uint imageSize) { return CreateDIB(hdib, info, imageSize); }
         private IntPtr reallocMemFix(IntPtr source, TW_IMAGEINFO srcInfo, TW_IMAGEINFO destInfo, int width, uint size) { return CopyImageData(source, srcInfo, destInfo, width, size); }
-        private byte[] listData2Image(ref List<byte> data, string fileName, int page) { return IRGBROT(ref data, fileName, page); }
-        private Bitmap createBitmap(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth) { return IBMDIB2(hbmp, bits, pixelType, bitDepth); }
         private SizeF GetPaperSize(ScanUnit unit, int xResolution, int yResolution, float xScaling, float yScaling, ScanPaperSize paperSize) { return GetScanPaperSize(unit, xResolution, yResolution, xScaling, yScaling, paperSize); }
         private bool SetPixelType(ScanPixelType pixelType, int bitDepth, bool strict) { return SetPixelTypeWithBitDepth(pixelType, bitDepth, strict); }
         private bool GetResolutionIndex(ushort capability, int resolution, out int index) { return SetResolutionValue(capability, resolution, out index); }
