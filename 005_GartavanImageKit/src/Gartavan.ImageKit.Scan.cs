@@ -680,7 +680,7 @@ namespace Gartavan.ImageKit
                     result = scanAPI.CapSet(32892, TwTy.Int32, 1);
                 }
                 result = scanAPI.CapSet(32869, TwTy.Int32, file.UseImageEdit);
-                if (scanAPI.CapBool(32929) == 1)
+                if (scanAPI.QuerySupport(32929) == 1)
                 {
                     // A zero X or Y resolution switches to automatic sizing. Setting width_ and
                     // height_ to 0 skips the resolution lookup below.
@@ -796,7 +796,7 @@ namespace Gartavan.ImageKit
                     return false;
                 }
             }
-            if (scanAPI.IsDrScanner && (scanAPI.CapBool(32873) != 0))
+            if (scanAPI.IsDrScanner && (scanAPI.QuerySupport(32873) != 0))
             {
                 // When the vendor orientation is accepted, UserOrientation is applied only for
                 // Rotate0 with a non-zero user angle and only if 4385 reports support.
@@ -804,7 +804,7 @@ namespace Gartavan.ImageKit
                 {
                     if (((int) file.PageRotate == 0) && (file.UserOrientation != 0))
                     {
-                        funtype = scanAPI.CapBool(4385);
+                        funtype = scanAPI.QuerySupport(4385);
                         if (funtype != 0)
                         {
                             fix32.SetFloat(file.UserOrientation);
@@ -848,11 +848,11 @@ namespace Gartavan.ImageKit
                 {
                     return false;
                 }
-                funtype = scanAPI.CapBool(4385);
+                funtype = scanAPI.QuerySupport(4385);
                 if (funtype != 0)
                 {
                     bool r2 = true;
-                    // CapBool returns -1 when support is unknown, so in that case the capability
+                    // QuerySupport returns -1 when support is unknown, so in that case the capability
                     // is read first to confirm it exists.
                     if (funtype == -1)
                     {

@@ -23,15 +23,15 @@ namespace Gartavan.ImageKit
 
             // Transfer and pixel type are set before the depths are read, because the source
             // reports depths for its current settings. A failure to set the transfer is ignored.
-            co.le((ushort)259, TwTy.Uint16, (int)transfer);
+            co.SetCapabilityOneValue((ushort)259, TwTy.Uint16, (int)transfer);
 
             // Without the requested pixel type, the depths read next would belong to another type.
-            if (!co.le((ushort)257, TwTy.Uint16, (int)pixelType))
+            if (!co.SetCapabilityOneValue((ushort)257, TwTy.Uint16, (int)pixelType))
                 return null;
 
             uint defaultValue = 0;
             uint currentValue = 0;
-            int[] pixelDepthes = co.le((ushort)4395, ref nextMsg, ref defaultValue, ref currentValue);
+            int[] pixelDepthes = co.GetCapability((ushort)4395, ref nextMsg, ref defaultValue, ref currentValue);
 
             if (null == pixelDepthes)
                 return null;
@@ -239,10 +239,10 @@ namespace Gartavan.ImageKit
             // that write fails, itemType becomes 0 and cq takes the source's condition code.
             if (capability == 4376 || capability == 4377)
             {
-                if (!co.le((ushort)258, TwTy.Uint16, 0))
+                if (!co.SetCapabilityOneValue((ushort)258, TwTy.Uint16, 0))
                 {
                     itemType = 0;
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     return null;
                 }
 
@@ -255,7 +255,7 @@ namespace Gartavan.ImageKit
 
             // On success, itemType and range are filled in by the source; the per-maker
             // adjustments below may replace them.
-            if (co.le(capability, ref itemType, ref range))
+            if (co.GetCapability(capability, ref itemType, ref range))
             {
                 cq = Error.ImageKitSuccess;
 
@@ -307,7 +307,7 @@ namespace Gartavan.ImageKit
             }
             else
             {
-                cq = co.le(TwRC.CustomBase);
+                cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                 range = null;
             }
             return range;
@@ -377,7 +377,7 @@ namespace Gartavan.ImageKit
                     {
                         // A positive result from f counts as supported without touching the
                         // source.
-                        if (0 < co.f(4438))
+                        if (0 < co.QuerySupport(4438))
                         {
                             ret = true;
                             // Support is probed with the feeder off and on; see GetMergedState for
@@ -391,7 +391,7 @@ namespace Gartavan.ImageKit
                     }
                     else
                     {
-                        if (0 < co.f((int)capability))
+                        if (0 < co.QuerySupport((int)capability))
                         {
                             ret = true;
                             state = 1;
@@ -409,7 +409,7 @@ namespace Gartavan.ImageKit
                     break;
 
                 case ScanCapability.BorderDetection:
-                    if (0 < co.f((int)capability))
+                    if (0 < co.QuerySupport((int)capability))
                     {
                         ret = true;
                         state = 1;
@@ -420,11 +420,11 @@ namespace Gartavan.ImageKit
                         int flag = 0;
                         // Canon scanners that are not DR need 4432 to be readable first. state
                         // stays 0 unless writing true to it succeeds.
-                        ret = co.le((ushort)4432, TwMsg.Get, ref flag);
+                        ret = co.GetCapabilityOneValue((ushort)4432, TwMsg.Get, ref flag);
                         if (ret)
                         {
                             state = 0;
-                            ret = co.le((ushort)4432, TwTy.Bool, 1);
+                            ret = co.SetCapabilityOneValue((ushort)4432, TwTy.Bool, 1);
                             if (ret)
                                 state = 1;
                         }
@@ -434,10 +434,10 @@ namespace Gartavan.ImageKit
                         state = 0;
                         // Other makers must accept 4397 being turned on before 4432 is tried.
                         // state is 1 only when both writes succeed.
-                        ret = co.le((ushort)4397, TwTy.Bool, 1);
+                        ret = co.SetCapabilityOneValue((ushort)4397, TwTy.Bool, 1);
                         if (ret)
                         {
-                            ret = co.le((ushort)4432, TwTy.Bool, 1);
+                            ret = co.SetCapabilityOneValue((ushort)4432, TwTy.Bool, 1);
                             if (ret)
                                 state = 1;
                         }
@@ -467,15 +467,15 @@ namespace Gartavan.ImageKit
                         int value = 0;
                         // This one-argument call is made before the read, and its result is
                         // ignored.
-                        co.le((ushort)4398);
-                        ret = co.le((ushort)4398, TwMsg.Get, ref value);
+                        co.ResetCapability((ushort)4398);
+                        ret = co.GetCapabilityOneValue((ushort)4398, TwMsg.Get, ref value);
                         if (ret)
                         {
                             // When the first read gives 0, the current value is read as well, and
                             // state takes that value.
                             if (value == 0)
                             {
-                                ret = co.le((ushort)4398, TwMsg.GetCurrent, ref value);
+                                ret = co.GetCapabilityOneValue((ushort)4398, TwMsg.GetCurrent, ref value);
                             }
                             state = value;
                         }
@@ -567,15 +567,15 @@ namespace Gartavan.ImageKit
                         // On DR scanners 32876 is cleared, and 32929 is too when f reports 1,
                         // before the range of 32841 is read. These writes stay in effect. Support
                         // means a maximum above 1.
-                        co.le((ushort)32876, TwTy.Int32, 0);
-                        if (co.f(32929) == 1)
+                        co.SetCapabilityOneValue((ushort)32876, TwTy.Int32, 0);
+                        if (co.QuerySupport(32929) == 1)
                         {
-                            co.le((ushort)32929, TwTy.Int32, 0);
+                            co.SetCapabilityOneValue((ushort)32929, TwTy.Int32, 0);
                         }
 
                         CapabilityRange ss = new CapabilityRange();
                         int d = 0;
-                        ret = co.le((ushort)32841, ref d, ref ss);
+                        ret = co.GetCapability((ushort)32841, ref d, ref ss);
                         if (ret && 1 < ss.Maximum)
                         {
                             state = 1;
@@ -629,7 +629,7 @@ namespace Gartavan.ImageKit
                     {
                         // PFU support comes only from f returning exactly 1; the source is not
                         // queried.
-                        ret = (co.f(33009) == 1);
+                        ret = (co.QuerySupport(33009) == 1);
                         if (ret)
                             state = 1;
                     }
@@ -652,7 +652,7 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
                         // Epson counts as supported when f is positive or when 32775 can be read.
-                        if (0 < co.f(32775))
+                        if (0 < co.QuerySupport(32775))
                         {
                             ret = true;
                             state = 1;
@@ -660,7 +660,7 @@ namespace Gartavan.ImageKit
                         else
                         {
                             int value = 0;
-                            ret = co.le((ushort)32775, TwMsg.Get, ref value);
+                            ret = co.GetCapabilityOneValue((ushort)32775, TwMsg.Get, ref value);
                             if (ret)
                             {
                                 state = 1;
@@ -681,7 +681,7 @@ namespace Gartavan.ImageKit
                 if (isText)
                     cq = Error.ImageKitNotSupported;
                 else
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
             }
 
             return ret;
@@ -757,13 +757,13 @@ namespace Gartavan.ImageKit
                             // Canon's own capability is tried first for these two, and its values
                             // are converted by CheckImageBits or DecImage. If that yields nothing, the generic
                             // capability is read below.
-                            values = co.lq(32776, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32776, ref valueType, ref currentValue, ref defaultValue);
                             if (null != values)
                                 CheckImageBits(ref values);
                         }
                         else if (capability == ScanCapability.Orientation)
                         {
-                            values = co.lq(32873, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32873, ref valueType, ref currentValue, ref defaultValue);
                             if (null != values)
                                 DecImage(ref values);
                         }
@@ -771,7 +771,7 @@ namespace Gartavan.ImageKit
                         if (null != values)
                             break;
                     }
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.Brightness:
@@ -788,25 +788,25 @@ namespace Gartavan.ImageKit
                     // These ranges depend on the current pixel type or transfer, so they are
                     // prepared first.
                     PrepareCapability((ushort)capability, pixelType, transfer);
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.JpegQuality:
                     // JPEG quality is read without preparing the pixel type or transfer.
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.ImageMerge:
                     // The feeder must accept being enabled, and SetFrameWindow(true) is called, before 4115 is
                     // switched on. Only then are the values read, so any failed step leaves values
                     // null.
-                    if (co.le((ushort)4098, TwTy.Bool, 1))
+                    if (co.SetCapabilityOneValue((ushort)4098, TwTy.Bool, 1))
                     {
                         SetFrameWindow(true);
 
-                        if (co.le((ushort)4115, TwTy.Bool, 1))
+                        if (co.SetCapabilityOneValue((ushort)4115, TwTy.Bool, 1))
                         {
-                            values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                         }
                     }
                     break;
@@ -822,22 +822,22 @@ namespace Gartavan.ImageKit
                 case ScanCapability.BorderDetection:
                 case ScanCapability.AutomaticRotate:
                 case ScanCapability.AutomaticColorEnabled:
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.AutoSize:
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.Deskew:
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     // For Panasonic, a plain on/off list gains a third value, 2, for automatic
                     // when 33298 is readable. A current or default of 1 becomes 2 when the
                     // automatic capability also reports 1.
                     if (manufacturer == ManufacturerNumber.Panasonic && null != values && values.Length == 2)
                     {
                         int autoType = 0, autoCurrent = 0, autoDefault = 0;
-                        if (null != co.lq(33298, ref autoType, ref autoCurrent, ref autoDefault) && values.Length == 2)
+                        if (null != co.GetCapabilityFloats(33298, ref autoType, ref autoCurrent, ref autoDefault) && values.Length == 2)
                         {
                             values = new float[] { values[0], values[1], (float)2 };
                             if (currentValue == 1 && 1 == autoType)
@@ -849,8 +849,8 @@ namespace Gartavan.ImageKit
                     break;
 
                 case ScanCapability.Filter:
-                    // Filter is read as an array rather than through lq.
-                    values = co.le((ushort)capability, TwOn.Array, ref valueType, ref currentValue, ref defaultValue);
+                    // Filter is read as an array rather than through GetCapabilityFloats.
+                    values = co.GetCapabilityFloats((ushort)capability, TwOn.Array, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.ScanningSpeed:
@@ -861,7 +861,7 @@ namespace Gartavan.ImageKit
                             values = TwoGetBits((ushort)32772, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
-                            values = co.lq(33068, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(33068, ref valueType, ref currentValue, ref defaultValue);
                             break;
                     }
                     break;
@@ -874,7 +874,7 @@ namespace Gartavan.ImageKit
                             values = GetImageSize((ushort)32778, (ushort)32800, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Canon:
-                            values = co.lq(32880, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32880, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.PFU:
                             values = GetSharpnessValues(1, ref valueType, ref currentValue, ref defaultValue);
@@ -900,10 +900,10 @@ namespace Gartavan.ImageKit
                             // Panasonic's sharpness depends on the pixel type being reset, as done
                             // in PrepareCapability.
                             PrepareCapability((ushort)33280, pixelType, transfer);
-                            values = co.lq(33280, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(33280, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Canon:
-                            values = co.lq(32777, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32777, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.PFU:
                             values = GetSharpnessValues(0, ref valueType, ref currentValue, ref defaultValue);
@@ -917,7 +917,7 @@ namespace Gartavan.ImageKit
                     isText = true;
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        values = co.lq(32783, ref valueType, ref currentValue, ref defaultValue);
+                        values = co.GetCapabilityFloats(32783, ref valueType, ref currentValue, ref defaultValue);
                     }
                     break;
 
@@ -926,7 +926,7 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Panasonic)
                     {
                         PrepareCapability((ushort)33291, pixelType, transfer);
-                        values = co.lq(33291, ref valueType, ref currentValue, ref defaultValue);
+                        values = co.GetCapabilityFloats(33291, ref valueType, ref currentValue, ref defaultValue);
                     }
                     break;
 
@@ -940,23 +940,23 @@ namespace Gartavan.ImageKit
                             if (co.IsDrScanner)
                             {
                                 isText = true;
-                                values = co.lq(32769, ref valueType, ref currentValue, ref defaultValue);
+                                values = co.GetCapabilityFloats(32769, ref valueType, ref currentValue, ref defaultValue);
                             }
                             else
                             {
-                                values = co.lq(4404, ref valueType, ref currentValue, ref defaultValue);
+                                values = co.GetCapabilityFloats(4404, ref valueType, ref currentValue, ref defaultValue);
                             }
                             break;
                         case ManufacturerNumber.Epson:
                             isText = true;
-                            values = co.lq(32851, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32851, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             isText = true;
-                            values = co.lq(33302, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(33302, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         default:
-                            values = co.lq(4404, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(4404, ref valueType, ref currentValue, ref defaultValue);
                             break;
                     }
                     break;
@@ -985,7 +985,7 @@ namespace Gartavan.ImageKit
                 if (isText)
                     cq = Error.ImageKitNotSupported;
                 else
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
             }
 
             return values;
@@ -1003,7 +1003,7 @@ namespace Gartavan.ImageKit
             {
                 PrepareCapability((ushort)capability, 255, 255);
 
-                values = co.le((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                values = co.GetCapability((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
 
                 if ((null != values) && 0 < values.Length)
                 {
@@ -1011,7 +1011,7 @@ namespace Gartavan.ImageKit
                 }
                 else
                 {
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                 }
             }
 
@@ -1158,7 +1158,7 @@ namespace Gartavan.ImageKit
                     {
                         // On DR scanners 32876 is cleared before the pixel type is reset. This
                         // write is made even though it is outside the ordered steps below.
-                        co.le((ushort)32876, TwTy.Int32, 0);
+                        co.SetCapabilityOneValue((ushort)32876, TwTy.Int32, 0);
                         newPixelType = 0;
                     }
                     break;
@@ -1168,17 +1168,17 @@ namespace Gartavan.ImageKit
             // applied against the earlier ones.
             if (255 != newTransfer)
             {
-                co.le((ushort)259, TwTy.Uint16, newTransfer);
+                co.SetCapabilityOneValue((ushort)259, TwTy.Uint16, newTransfer);
             }
 
             if (255 != newPixelType)
             {
-                co.le((ushort)257, TwTy.Uint16, newPixelType);
+                co.SetCapabilityOneValue((ushort)257, TwTy.Uint16, newPixelType);
             }
 
             if (-1 != newFileFormat)
             {
-                co.le((ushort)4364, TwTy.Uint16, newFileFormat);
+                co.SetCapabilityOneValue((ushort)4364, TwTy.Uint16, newFileFormat);
             }
 
             // The reduction and halftone steps only run when the pixel type was changed.
@@ -1186,24 +1186,24 @@ namespace Gartavan.ImageKit
                 return;
 
             if (resetLevel)
-                co.le((ushort)33291, TwTy.Uint16, 0);
+                co.SetCapabilityOneValue((ushort)33291, TwTy.Uint16, 0);
 
             if (255 == newReduction)
                 return;
 
             // The reduction is set only after the pixel type, and only for the cases that named
             // one.
-            co.le((ushort)4396, TwTy.Uint16, newReduction);
+            co.SetCapabilityOneValue((ushort)4396, TwTy.Uint16, newReduction);
 
             if (!applyDefaultHalftone)
                 return;
 
             // The halftone is set back to the source's default by reading the default and writing
             // it back. If the read returns null, nothing is written.
-            byte[] temp = co.le((ushort)4361, TwMsg.GetDefault);
+            byte[] temp = co.GetCapabilityOneValue((ushort)4361, TwMsg.GetDefault);
             if (null != temp)
             {
-                co.le((ushort)4361, TwTy.Str32, temp);
+                co.SetCapabilityOneValue((ushort)4361, TwTy.Str32, temp);
             }
         }
 
@@ -1218,7 +1218,7 @@ namespace Gartavan.ImageKit
 
             state = tempValue = 0;
 
-            if (!co.le(capability, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue(capability, TwMsg.Get, ref tempValue))
                 return false;
 
             if (reverse)
@@ -1236,14 +1236,14 @@ namespace Gartavan.ImageKit
             {
                 int temp = 1;
 
-                if (co.le(capability, TwTy.Bool, temp))
+                if (co.SetCapabilityOneValue(capability, TwTy.Bool, temp))
                 {
                     // The earlier value is written back so the probe leaves the setting as it was,
                     // except for 4433, which stays true.
                     if (capability != 4433
                         && tempValue != temp)
                     {
-                        co.le(capability, TwTy.Bool, tempValue);
+                        co.SetCapabilityOneValue(capability, TwTy.Bool, tempValue);
                     }
                     state = 1;
                 }
@@ -1261,7 +1261,7 @@ namespace Gartavan.ImageKit
         private bool GetCurrentValue(ushort capability, ref int state)
         {
             int tempValue = 0;
-            if (!co.le(capability, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue(capability, TwMsg.Get, ref tempValue))
                 return false;
 
             state = tempValue;
@@ -1279,7 +1279,7 @@ namespace Gartavan.ImageKit
 
             int value = 0;
 
-            if (!co.le((ushort)4098, TwMsg.Get, ref value))
+            if (!co.GetCapabilityOneValue((ushort)4098, TwMsg.Get, ref value))
                 return false;
 
             if (value == 0)
@@ -1287,7 +1287,7 @@ namespace Gartavan.ImageKit
                 tempValue = 1;
                 // The feeder must be on before anything else here. A refusal is itself the answer
                 // for 4098, so that path still returns true.
-                if (!co.le((ushort)4098, TwTy.Bool, tempValue))
+                if (!co.SetCapabilityOneValue((ushort)4098, TwTy.Bool, tempValue))
                 {
                     if (capability == 4098)
                     {
@@ -1302,7 +1302,7 @@ namespace Gartavan.ImageKit
             {
                 tempValue = 0;
                 // Writing false is the probe. If it succeeds the feeder is left off.
-                if (co.le((ushort)4098, TwTy.Bool, tempValue))
+                if (co.SetCapabilityOneValue((ushort)4098, TwTy.Bool, tempValue))
                 {
                     state = 2;
                 }
@@ -1315,7 +1315,7 @@ namespace Gartavan.ImageKit
 
             SetFrameWindow(true);
 
-            if (!co.le((ushort)4099, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue((ushort)4099, TwMsg.Get, ref tempValue))
                 return false;
 
             if (tempValue != 0)
@@ -1349,7 +1349,7 @@ namespace Gartavan.ImageKit
                     {
                         int value = 0;
                         // For Epson, a readable 32848 counts as support, reported as 2.
-                        if (co.le((ushort)32848, TwMsg.Get, ref value))
+                        if (co.GetCapabilityOneValue((ushort)32848, TwMsg.Get, ref value))
                         {
                             ret = true;
                             state = 2;
@@ -1362,7 +1362,7 @@ namespace Gartavan.ImageKit
                 if (manufacturer == ManufacturerNumber.Panasonic)
                 {
                     int value = 0;
-                    ret = co.le((ushort)33298, TwMsg.Get, ref value);
+                    ret = co.GetCapabilityOneValue((ushort)33298, TwMsg.Get, ref value);
                     if (ret)
                     {
                         state = 2;
@@ -1387,18 +1387,18 @@ namespace Gartavan.ImageKit
 
             state = current = 0;
 
-            co.le(toggleCapability, TwMsg.Get, ref current);
+            co.GetCapabilityOneValue(toggleCapability, TwMsg.Get, ref current);
             if (current == 0)
             {
                 enable = 1;
-                if (co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(capability, type, enable))
                 {
                     state = 1;
                 }
 
                 // Both the feeder write and the capability write must succeed for the second
                 // setting to count.
-                if (co.le(toggleCapability, TwTy.Bool, enable) && co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(toggleCapability, TwTy.Bool, enable) && co.SetCapabilityOneValue(capability, type, enable))
                 {
                     if (state == 1)
                     {
@@ -1413,12 +1413,12 @@ namespace Gartavan.ImageKit
             else
             {
                 enable = 1;
-                if (co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(capability, type, enable))
                 {
                     state = 2;
                 }
 
-                if (co.le(toggleCapability, TwTy.Bool, 0) && co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(toggleCapability, TwTy.Bool, 0) && co.SetCapabilityOneValue(capability, type, enable))
                 {
                     if (state == 2)
                     {
@@ -1446,7 +1446,7 @@ namespace Gartavan.ImageKit
             // valueType is reset to 0 so a failed read leaves no stale type.
             valueType = 0;
 
-            if (!co.le(capability, TwMsg.Get, ref value))
+            if (!co.GetCapabilityOneValue(capability, TwMsg.Get, ref value))
                 return null;
 
             float[] values = new float[] { 0.0f, 1.0f };
@@ -1488,7 +1488,7 @@ namespace Gartavan.ImageKit
             {
                 n = count;
             }
-            if (co.le((ushort)1, TwTy.Int16, n))
+            if (co.SetCapabilityOneValue((ushort)1, TwTy.Int16, n))
             {
                 return true;
             }
@@ -1496,7 +1496,7 @@ namespace Gartavan.ImageKit
             // If the source rejects the count, -1 is tried as a fallback, and that write decides
             // the result.
             n = -1;
-            return co.le((ushort)1, TwTy.Int16, n);
+            return co.SetCapabilityOneValue((ushort)1, TwTy.Int16, n);
         }
     }
 }

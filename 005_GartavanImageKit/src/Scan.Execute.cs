@@ -105,15 +105,15 @@ namespace Gartavan.ImageKit
                 {
                     if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
-                    else if (!this.co.le(258, TwTy.Uint16, (int) arg.nc))
+                    else if (!this.co.SetCapabilityOneValue(258, TwTy.Uint16, (int) arg.nc))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        this.cq = this.co.lg(arg.nv);
+                        this.cq = this.co.FileDestToSrc(arg.nv);
                         if (this.cq == Error.Success)
                         {
                             // A page count below 1 is sent as -1.
@@ -144,7 +144,7 @@ namespace Gartavan.ImageKit
                     }
                     if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, all, capability))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
@@ -153,7 +153,7 @@ namespace Gartavan.ImageKit
                         bool group = drScanner && ((arg.D == -1) || (arg.D == 1));
                         if (group && !this.SendScanArea(arg, hasArea))
                         {
-                            this.cq = this.co.le(TwRC.CustomBase);
+                            this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                         }
                         else
                         {
@@ -168,7 +168,7 @@ namespace Gartavan.ImageKit
                             }
                             else
                             {
-                                this.cq = this.co.le(TwRC.CustomBase);
+                                this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                             }
                         }
                     }
@@ -177,30 +177,30 @@ namespace Gartavan.ImageKit
             else
             {
                 // Capability 0x102 is set to 0 before the UI modes, and its result is ignored.
-                this.co.le(0x102, TwTy.Uint16, 0);
+                this.co.SetCapabilityOneValue(0x102, TwTy.Uint16, 0);
                 bool prepared = true;
                 if (mn == ManufacturerNumber.Epson)
                 {
                     int pVal = 0;
                     // The Epson value is written only when the driver answers a read of 0x800f, so
                     // drivers without that capability do not fail the scan.
-                    if (this.co.le(0x800f, TwMsg.Get, ref pVal) && !this.co.le(0x800f, TwTy.Uint16, arg.C))
+                    if (this.co.GetCapabilityOneValue(0x800f, TwMsg.Get, ref pVal) && !this.co.SetCapabilityOneValue(0x800f, TwTy.Uint16, arg.C))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                         prepared = false;
                     }
                 }
                 else if (drScanner)
                 {
-                    this.co.le(0x8049, TwTy.Int32, 1);
-                    this.co.le(0x804a, TwTy.Int32, 1);
+                    this.co.SetCapabilityOneValue(0x8049, TwTy.Int32, 1);
+                    this.co.SetCapabilityOneValue(0x804a, TwTy.Int32, 1);
                 }
                 else if ((mn == ManufacturerNumber.PFU) && ((arg.nf != ScanTransfer.Native) && (arg.ng != ScanCompression.None)))
                 {
                     int num4 = 0;
-                    if (this.co.le(0x80f2, TwMsg.Get, ref num4) && (num4 != 0))
+                    if (this.co.GetCapabilityOneValue(0x80f2, TwMsg.Get, ref num4) && (num4 != 0))
                     {
-                        this.co.le(0x80f2, TwTy.Uint16, 0);
+                        this.co.SetCapabilityOneValue(0x80f2, TwTy.Uint16, 0);
                     }
                 }
                 if (prepared)
@@ -210,7 +210,7 @@ namespace Gartavan.ImageKit
                     capability = 1;
                     if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
@@ -218,11 +218,11 @@ namespace Gartavan.ImageKit
                         {
                             if (mn == ManufacturerNumber.PFU)
                             {
-                                this.co.le(0xa01d, TwTy.Uint32, 0);
+                                this.co.SetCapabilityOneValue(0xa01d, TwTy.Uint32, 0);
                             }
                             // The result of loading the settings file is ignored here, unlike the
                             // Suppress path.
-                            this.co.lg(arg.nv);
+                            this.co.FileDestToSrc(arg.nv);
                         }
                         ready = true;
                     }
@@ -230,7 +230,7 @@ namespace Gartavan.ImageKit
             }
             if (ready)
             {
-                if (!this.co.le(capability, this.dc == ScanUserInterface.SetOnly))
+                if (!this.co.EnableDs(capability, this.dc == ScanUserInterface.SetOnly))
                 {
                     this.cq = this.co.ErrorStatus;
                 }
@@ -252,7 +252,7 @@ namespace Gartavan.ImageKit
                         }
                         if (this.en)
                         {
-                            this.co.lp();
+                            this.co.DisableDs();
                             // A session without SetOnly, or one that ended in error, stops here. A
                             // successful SetOnly session still has to write the settings out to
                             // the file named in the path before it stops.
@@ -260,7 +260,7 @@ namespace Gartavan.ImageKit
                             {
                                 break;
                             }
-                            status = this.co.pb(arg.nv);
+                            status = this.co.FileSrcToDest(arg.nv);
                             break;
                         }
                     }
@@ -356,7 +356,7 @@ namespace Gartavan.ImageKit
             bool flag = true;
             if (!this.co.SrcId.mf)
             {
-                flag = this.co.c(sourceName);
+                flag = this.co.OpenSrc(sourceName);
                 if (!flag)
                 {
                     this.cq = this.co.ErrorStatus;
@@ -373,7 +373,7 @@ namespace Gartavan.ImageKit
         {
             if (close)
             {
-                this.co.G(false);
+                this.co.CloseSrc(false);
             }
         }
 
@@ -787,7 +787,7 @@ namespace Gartavan.ImageKit
             // never acted on.
             this.ep.hg = 0;
             Marshal.StructureToPtr(message, this.ep.hf, false);
-            rc = this.co.le(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.ep);
+            rc = this.co.DSMEntry(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.ep);
             switch (((TwMsg) this.ep.hg))
             {
                 case TwMsg.XferReady:
@@ -858,11 +858,11 @@ namespace Gartavan.ImageKit
                     // discarded.
                     if (pending.ir != 0)
                     {
-                        this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                        this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }
                     break;
                 }
-                rc = this.co.le(TwDG.Image, TwDAT.ImageNativeXfer, TwMsg.Get, ref handle);
+                rc = this.co.DSMEntry(TwDG.Image, TwDAT.ImageNativeXfer, TwMsg.Get, ref handle);
                 if (rc == TwRC.Cancel)
                 {
                     cancelled = true;
@@ -871,11 +871,11 @@ namespace Gartavan.ImageKit
                     {
                         // A cancelled transfer may still return a handle; it is released so that
                         // it does not leak.
-                        this.co.le(hDIB);
+                        this.co.GlobalFree(hDIB);
                         hDIB = IntPtr.Zero;
                         handle = IntPtr.Zero;
                     }
-                    this.el = this.co.le(rc);
+                    this.el = this.co.GetErrorByTwainReturnCode(rc);
                 }
                 else if (rc == TwRC.XferDone)
                 {
@@ -885,11 +885,11 @@ namespace Gartavan.ImageKit
                 }
                 else
                 {
-                    this.el = this.co.le(rc);
+                    this.el = this.co.GetErrorByTwainReturnCode(rc);
                 }
                 // EndXfer must follow every transfer attempt; it also updates the pending count
                 // that the loop tests.
-                this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, pending);
+                this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, pending);
                 if (hDIB != IntPtr.Zero)
                 {
                     IntPtr firstHandle;
@@ -927,16 +927,16 @@ namespace Gartavan.ImageKit
                         this.el = Error.ImageConvert;
                         if (hDIB != IntPtr.Zero)
                         {
-                            this.co.le(hDIB);
+                            this.co.GlobalFree(hDIB);
                         }
                         if (converted != IntPtr.Zero)
                         {
-                            this.co.le(converted);
+                            this.co.GlobalFree(converted);
                         }
                         hDIB = converted = IntPtr.Zero;
                         if (pending.ir != 0)
                         {
-                            this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                            this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                         }
                         break;
                     }
@@ -944,11 +944,11 @@ namespace Gartavan.ImageKit
                     // event, so event handlers own only the managed bitmaps.
                     if (hDIB != IntPtr.Zero)
                     {
-                        this.co.le(hDIB);
+                        this.co.GlobalFree(hDIB);
                     }
                     if (converted != IntPtr.Zero)
                     {
-                        this.co.le(converted);
+                        this.co.GlobalFree(converted);
                     }
                     hDIB = converted = IntPtr.Zero;
                     handle = IntPtr.Zero;
@@ -969,7 +969,7 @@ namespace Gartavan.ImageKit
                         this.el = Error.User;
                         if (pending.ir != 0)
                         {
-                            this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                            this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                         }
                         break;
                     }
@@ -988,7 +988,7 @@ namespace Gartavan.ImageKit
                     // with a count of -1 this never matches.
                     if ((pending.ir != 0) && (this.eo.nb == ScanUserInterface.Suppress) && (this.k == this.eo.nd))
                     {
-                        this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                        this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }
                 }
                 else if (cancelled)

@@ -304,9 +304,9 @@ namespace Gartavan.ImageKit
         private IntPtr CreateDIB(IntPtr hdib, TW_IMAGEINFO info, uint imageSize)
         {
             IntPtr hNew, pSrc;
-            // co.pf is used as the lock step that gives a pointer for the handle. If it fails,
+            // co.GlobalLock is used as the lock step that gives a pointer for the handle. If it fails,
             // hdib is left untouched.
-            if ((pSrc = co.pf(hdib)) == IntPtr.Zero)
+            if ((pSrc = co.GlobalLock(hdib)) == IntPtr.Zero)
             {
                 return IntPtr.Zero;
             }
@@ -351,19 +351,19 @@ namespace Gartavan.ImageKit
             // The new block holds only the header and the color table. The pixel data is kept
             // apart and its size is recorded in biSizeImage.
             size = (uint)(Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER)) + entries * quadLength);
-            if ((hNew = co.le(size)) == IntPtr.Zero)
+            if ((hNew = co.GlobalAlloc(size)) == IntPtr.Zero)
             {
                 // On failure the source DIB is still released, so ownership of hdib always passes
                 // to this method.
-                co.lg(hdib);
-                co.le(hdib);
+                co.GlobalUnlock(hdib);
+                co.GlobalFree(hdib);
                 return IntPtr.Zero;
             }
-            if ((pNew = co.pf(hNew)) == IntPtr.Zero)
+            if ((pNew = co.GlobalLock(hNew)) == IntPtr.Zero)
             {
-                co.lg(hdib);
-                co.le(hdib);
-                co.le(hNew);
+                co.GlobalUnlock(hdib);
+                co.GlobalFree(hdib);
+                co.GlobalFree(hNew);
                 return IntPtr.Zero;
             }
 
@@ -447,9 +447,9 @@ namespace Gartavan.ImageKit
 
             // Unlock and release the source DIB, then unlock the new one, which stays allocated
             // and now belongs to the caller.
-            co.lg(hdib);
-            co.le(hdib);
-            co.lg(hNew);
+            co.GlobalUnlock(hdib);
+            co.GlobalFree(hdib);
+            co.GlobalUnlock(hNew);
             return hNew;
         }
 
@@ -507,7 +507,7 @@ namespace Gartavan.ImageKit
                 return null;
             }
 
-            IntPtr hdib = co.pf(hbmp);
+            IntPtr hdib = co.GlobalLock(hbmp);
             if (hdib == IntPtr.Zero)
             {
                 return null;
@@ -584,7 +584,7 @@ namespace Gartavan.ImageKit
             catch
             {
                 // If the Bitmap cannot be created, the handle is unlocked before null is returned.
-                co.lg(hbmp);
+                co.GlobalUnlock(hbmp);
                 return null;
             }
             // DIB resolution is given in pixels per meter; e converts it to the dots per inch that
@@ -657,7 +657,7 @@ namespace Gartavan.ImageKit
             }
 
             // This only unlocks hbmp; it does not free it.
-            co.lg(hbmp);
+            co.GlobalUnlock(hbmp);
             return bmp;
         }
 
@@ -678,15 +678,15 @@ namespace Gartavan.ImageKit
             // データソースがいれば閉じる
             if (co.SrcId.mf)
             {
-                co.G(false);
+                co.CloseSrc(false);
             }
             // アプリケーションがいれば切る
             if (co.AppId.mf)
             {
-                co.ln();
+                co.CloseDsm();
             }
             // OS 固有の後片付け
-            co.ll();
+            co.Unload();
         }
 
         #region プロパティ
@@ -1095,25 +1095,25 @@ namespace Gartavan.ImageKit
                 {
                     // Changing the DLL first tears down any session with the loaded one, so no
                     // source or application handle is left behind that refers to the old DLL.
-                    if (co.lj())
+                    if (co.ValidateDsmLibHandle())
                     {
                         if (co.SrcId.mf)
                         {
-                            co.G(false);
+                            co.CloseSrc(false);
                         }
                         if (co.AppId.mf)
                         {
-                            co.ln();
+                            co.CloseDsm();
                         }
-                        co.ll();
+                        co.Unload();
                     }
 
                     // Loading a new DLL updates cp. The entry points are resolved only if the load
                     // succeeded.
-                    cp = co.B(value);
+                    cp = co.LoadDsmLibrary(value);
                     if (cp)
                     {
-                        co.lk();
+                        co.LoadDsm();
                     }
                 }
                 // The new name is stored even if the load failed. cp then records the failure.
@@ -1226,14 +1226,14 @@ namespace Gartavan.ImageKit
             }
 
             // DLL がロードできていなければ
-            if (!co.lj())
+            if (!co.ValidateDsmLibHandle())
             {
                 // If the DLL is not loaded yet, the name stored in DllFileName is used.
-                cp = co.B(eh);
+                cp = co.LoadDsmLibrary(eh);
                 // 取り敢えず、DLL のロードだけは行っておく
                 if (cp)
                 {
-                    if (!co.lk())
+                    if (!co.LoadDsm())
                     {
                         // DLL のエントリ・ポイントが見付からなかった
                         cq = Error.StillImageDllMissing;
@@ -1256,7 +1256,7 @@ namespace Gartavan.ImageKit
             }
 
             // アプリケーションを TWAIN DSM に登録する
-            co.le(hWnd, (ushort)majorNumber, (ushort)minorNumber, versionInfomation, manufacturer, productFamily, productName);
+            co.OpenDsm(hWnd, (ushort)majorNumber, (ushort)minorNumber, versionInfomation, manufacturer, productFamily, productName);
             cq = co.ErrorStatus;
 
             // アプリケーションが登録できたかどうか
@@ -1287,7 +1287,7 @@ namespace Gartavan.ImageKit
             }
 
             // データソースの選択を開始する
-            DataSourceInformation info = co.pc();
+            DataSourceInformation info = co.SelectSrcId();
             cq = co.ErrorStatus;
 
             // 呼び出し元で値がわかるようにして返す
@@ -1305,7 +1305,7 @@ namespace Gartavan.ImageKit
                 return null;
             }
             // ct is reset before the checks so that an early return leaves no earlier index in
-            // place. co.le then fills in the current source index.
+            // place. co.GetSources then fills in the current source index.
             ct = -1;
             if (!cp)
             {
@@ -1319,7 +1319,7 @@ namespace Gartavan.ImageKit
             }
 
             // データソースの一覧取得開始する
-            DataSourceInformation[] info = co.le(ref ct);
+            DataSourceInformation[] info = co.GetSources(ref ct);
             cq = co.ErrorStatus;
 
             // 呼び出し元で値がわかるようにして返す
@@ -1343,7 +1343,7 @@ namespace Gartavan.ImageKit
                 return null;
             }
 
-            DataSourceInformation info = co.pd();
+            DataSourceInformation info = co.GetDefaultSrcId();
             cq = co.ErrorStatus;
             return info;
         }
@@ -1377,7 +1377,7 @@ namespace Gartavan.ImageKit
 
             // The source is opened by the name in DataSourceName. Unlike other paths, cq is not
             // set here from co.ErrorStatus.
-            return co.c(cs);
+            return co.OpenSrc(cs);
         }
 
         /// <summary>
@@ -1422,7 +1422,7 @@ namespace Gartavan.ImageKit
                 return false;
             }
 
-            bool ret = co.G(true);
+            bool ret = co.CloseSrc(true);
             cq = co.ErrorStatus;
             return ret;
         }
@@ -1450,11 +1450,11 @@ namespace Gartavan.ImageKit
                 return false;
             }
 
-            bool ret = co.ln();
+            bool ret = co.CloseDsm();
             cq = co.ErrorStatus;
             // OS cleanup runs even when unregistering fails. cq holds the result of the
             // unregister.
-            co.ll();
+            co.Unload();
             return ret;
         }
 
@@ -1512,7 +1512,7 @@ namespace Gartavan.ImageKit
             }
             else
             {
-                cq = co.le(TwRC.Failure);
+                cq = co.GetErrorByTwainReturnCode(TwRC.Failure);
             }
             CloseDataSourceIf(retDs);
 
@@ -1567,7 +1567,7 @@ namespace Gartavan.ImageKit
             }
             else
             {
-                cq = co.le(TwRC.Failure);
+                cq = co.GetErrorByTwainReturnCode(TwRC.Failure);
             }
 
             CloseDataSourceIf(retDs);
@@ -1616,7 +1616,7 @@ namespace Gartavan.ImageKit
             }
             else
             {
-                cq = co.le(TwRC.Failure);
+                cq = co.GetErrorByTwainReturnCode(TwRC.Failure);
             }
 
             CloseDataSourceIf(retDs);

@@ -58,7 +58,7 @@ namespace Gartavan.ImageKit
             // Epson sources get their feeder and duplex from SetImageInfo; the other generic ones here.
             bool success = co.IsDrScanner || co.ManufacturerNumber == ManufacturerNumber.Epson || SetScanMode(settings.Mode);
             success = success && (co.IsDrScanner ? SetDrImageInfo(info, hasArea) : SetImageInfo(info, hasArea));
-            return success ? Error.Success : co.le(TwRC.CustomBase);
+            return success ? Error.Success : co.GetErrorByTwainReturnCode(TwRC.CustomBase);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Gartavan.ImageKit
         /// </summary>
         private bool SetTransferAndFormat(ScanTransfer transfer, ScanCompression compression, int quality, ScanFileFormat format, ScanPixelType pixelType, bool all, ushort option)
         {
-            if (!co.le((ushort)0x103, TwTy.UInt16, (int)transfer))
+            if (!co.SetCapabilityOneValue((ushort)0x103, TwTy.UInt16, (int)transfer))
             {
                 return false;
             }
@@ -100,11 +100,11 @@ namespace Gartavan.ImageKit
             {
                 type = ScanPixelType.RGB;
             }
-            if (!co.le((ushort)0x101, TwTy.UInt16, (int)type))
+            if (!co.SetCapabilityOneValue((ushort)0x101, TwTy.UInt16, (int)type))
             {
                 return false;
             }
-            bool success = co.le((ushort)0x112B, TwTy.UInt16, bitDepth);
+            bool success = co.SetCapabilityOneValue((ushort)0x112B, TwTy.UInt16, bitDepth);
             return success || !strict;
         }
 
@@ -120,12 +120,12 @@ namespace Gartavan.ImageKit
             {
                 byte[] name = new byte[34];
                 System.Text.Encoding.Default.GetBytes(halftone, 0, Math.Min(halftone.Length, 33), name, 0);
-                co.le((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Halftone);
-                co.le((ushort)0x1109, TwTy.Str32, name);
+                co.SetCapabilityOneValue((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Halftone);
+                co.SetCapabilityOneValue((ushort)0x1109, TwTy.Str32, name);
             }
             else
             {
-                co.le((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Threshold);
+                co.SetCapabilityOneValue((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Threshold);
                 fix32.SetValue(threshold);
                 if (!co.Invoke((ushort)0x1123, TwTy.Fix32, fix32))
                 {
@@ -167,7 +167,7 @@ namespace Gartavan.ImageKit
         /// </summary>
         private int SetScalingValue(ushort capability, float scaling)
         {
-            if (co.f(capability) != 1)
+            if (co.QuerySupport(capability) != 1)
             {
                 return Math.Abs(scaling - 1f) < 0.0001f ? 2 : 1;
             }
@@ -184,7 +184,7 @@ namespace Gartavan.ImageKit
 
         private bool SetFileFormat(ScanFileFormat format, ScanPixelType pixelType, int option)
         {
-            return co.le((ushort)0x110C, TwTy.UInt16, (int)format);
+            return co.SetCapabilityOneValue((ushort)0x110C, TwTy.UInt16, (int)format);
         }
 
         /// <summary>
@@ -196,13 +196,13 @@ namespace Gartavan.ImageKit
             {
                 return true;
             }
-            if (!co.le((ushort)0x100, TwTy.UInt16, (int)compression))
+            if (!co.SetCapabilityOneValue((ushort)0x100, TwTy.UInt16, (int)compression))
             {
                 return compression == ScanCompression.None;
             }
             if (compression == ScanCompression.Jpeg && quality > 0)
             {
-                co.le((ushort)0x1153, TwTy.Int16, quality);
+                co.SetCapabilityOneValue((ushort)0x1153, TwTy.Int16, quality);
             }
             return true;
         }
@@ -220,7 +220,7 @@ namespace Gartavan.ImageKit
         {
             bool feeder = scanMode == ScanMode.ADFOneSide || scanMode == ScanMode.ADFBothSide;
             bool success = co.Invoke(CapabilityId.FeederEnabled, TwTy.Bool, feeder ? 1 : 0) || !feeder;
-            if (success && (feeder || co.f(0x1013) == 1))
+            if (success && (feeder || co.QuerySupport(0x1013) == 1))
             {
                 success = co.Invoke((ushort)0x1013, TwTy.Bool, scanMode == ScanMode.ADFBothSide ? 1 : 0) || scanMode != ScanMode.ADFBothSide;
             }

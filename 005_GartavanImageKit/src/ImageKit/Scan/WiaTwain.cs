@@ -1037,7 +1037,7 @@ namespace Gartavan.ImageKit
             UInt16 nItemObjectType = 0;
             UInt32 nMaxItems = 0, nCurrentIndex = 0;
             // The supported capability list is cached once per open source and cleared on close.
-            // FindOutCancelInfoForSpecifiedResoultion depends on it.
+            // QuerySupport depends on it.
             pSupportedCapabilityList =
                 GetCapability(CAP_SUPPORTEDCAPS, ref nItemObjectType, ref nMaxItems,
                     ref nCurrentIndex);
@@ -2420,9 +2420,9 @@ namespace Gartavan.ImageKit
         /// <summary>
         /// 지정한 값이 지원되는 캐퍼빌리티 목록에 있는지 확인한다.
         /// </summary>
-        /// <param name="nCancelMainInfo"></param>
+        /// <param name="nCap"></param>
         /// <returns>목록이 없으면 -1, 있으면 1, 없으면 0</returns>
-        internal Int32 FindOutCancelInfoForSpecifiedResoultion(Int32 nCancelMainInfo)
+        internal Int32 QuerySupport(Int32 nCap)
         {
             // -1 means the supported list was never read or the source did not return it, which is
             // distinct from 0, not found.
@@ -2432,7 +2432,7 @@ namespace Gartavan.ImageKit
             }
 
             Int32 nRet = 0;
-            if (Array.IndexOf(pSupportedCapabilityList, nCancelMainInfo) != -1)
+            if (Array.IndexOf(pSupportedCapabilityList, nCap) != -1)
             {
                 nRet = 1;
             }
