@@ -1245,9 +1245,10 @@ namespace Gartavan.ImageKit
         }
 
         /// <summary>
-        /// ret reports which attempts succeeded: 1 the first, 2 the second, 3 both. 4098 is toggled
-        /// around the second attempt and left at the toggled value. When 4098 can be read the
-        /// method always returns true, so only ret shows failure.
+        /// ret reports with which feeder state 32785 could be set: 1 feeder off, 2 feeder on, 3 both
+        /// (1 also when 4098 cannot be read). 4098 is toggled around the second attempt and left at
+        /// the toggled value. When 4098 can be read the method always returns true, so only ret
+        /// shows failure.
         /// </summary>
         private bool CapPostCam(ref int ret)
         {
