@@ -232,7 +232,7 @@ namespace Gartavan.ImageKit
 			{
 				nScanMode = 1;
 				// ICAP_LIGHTPATH
-				if (!co.SetCapability((ushort)0x111E, TwTy.TWTY_UINT16, nScanMode))
+				if (!co.SetCapability((ushort)TwICap.LightPath, TwTy.TWTY_UINT16, nScanMode))
 					return false;
 
 				if (iScanMode == ScanMode.PositiveFilm1)
@@ -251,7 +251,7 @@ namespace Gartavan.ImageKit
 				// For every other mode the light path goes back to 0, and the result is ignored.
 				// Because of that, this branch always returns true.
 				nScanMode = 0;
-				co.SetCapability((ushort)0x111E, TwTy.TWTY_UINT16, nScanMode);
+				co.SetCapability((ushort)TwICap.LightPath, TwTy.TWTY_UINT16, nScanMode);
 			}
 
 			return true;
@@ -323,7 +323,7 @@ namespace Gartavan.ImageKit
 
 			nValue = 1;
 			// ICAP_BITORDER
-			co.GetCapability((ushort)0x111C, TwMsg.MSG_GETCURRENT, ref nValue);
+			co.GetCapability((ushort)TwICap.BitOrder, TwMsg.MSG_GETCURRENT, ref nValue);
 			BitOrder = nValue;
 
 			// A compressed transfer is left untouched, so the header is never patched.
@@ -1192,7 +1192,7 @@ namespace Gartavan.ImageKit
 
 			nValue = 1;
 			// ICAP_BITORDER
-			co.GetCapability((ushort)0x111C, TwMsg.MSG_GETCURRENT, ref nValue);
+			co.GetCapability((ushort)TwICap.BitOrder, TwMsg.MSG_GETCURRENT, ref nValue);
 			BitOrder = nValue;
 
 			if (ImageInfo.Compression != 0)

@@ -388,7 +388,7 @@ namespace Gartavan.ImageKit
             bool autoBright = false;
             // This call must succeed before anything else is set. Its failure ends the whole setup
             // with no driver state changed here.
-            bool result = scanAPI.CapSet(258, TwTy.Uint16, 0);
+            bool result = scanAPI.CapSet(CapabilityId.Units, TwTy.Uint16, 0);
             if (!result)
             {
                 return false;
@@ -478,12 +478,12 @@ namespace Gartavan.ImageKit
                     int cap2 = 0;
                     // The capability is probed first so an unsupported device fails cleanly
                     // instead of taking a half-applied set.
-                    if (!scanAPI.CapGet(4441, TwMsg.Get, ref cap2))
+                    if (!scanAPI.CapGet((ushort)TwICap.AutomaticColorEnabled, TwMsg.Get, ref cap2))
                     {
                         return false;
                     }
                 }
-                result = scanAPI.CapSet(4441, TwTy.Bool, srctype);
+                result = scanAPI.CapSet((ushort)TwICap.AutomaticColorEnabled, TwTy.Bool, srctype);
                 if (srctype != 0)
                 {
                     if (!result)
@@ -491,7 +491,7 @@ namespace Gartavan.ImageKit
                         return false;
                     }
                     cap = 0;
-                    result = scanAPI.CapSet(4442, TwTy.Uint16, cap);
+                    result = scanAPI.CapSet((ushort)TwICap.AutomaticColorNonColorPixelType, TwTy.Uint16, cap);
                     // On these devices automatic mode is then handled as plain RGB. srctype is
                     // reset, so none of the later srctype branches run, but flag2 stays true and
                     // the pixel type is not set again below.
@@ -502,7 +502,7 @@ namespace Gartavan.ImageKit
             }
             if (!flag2)
             {
-                result = scanAPI.CapSet(0x101, TwTy.Uint16, (int) file.FileType);
+                result = scanAPI.CapSet(CapabilityId.PixelType, TwTy.Uint16, (int) file.FileType);
                 if (!result)
                 {
                     return false;
@@ -519,29 +519,29 @@ namespace Gartavan.ImageKit
             if ((int) file.FileType != 0)
             {
                 cropMode = 0;
-                if (scanAPI.CapGet(0x1100, TwMsg.Get, ref cropMode))
+                if (scanAPI.CapGet(CapabilityId.AutoBright, TwMsg.Get, ref cropMode))
                 {
                     // cachedUsingADFLikeDuplex doubles as the requested state of 0x1100.
                     // Brightness is written manually unless that state was both accepted and on.
-                    autoBright = scanAPI.CapSet(0x1100, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
+                    autoBright = scanAPI.CapSet(CapabilityId.AutoBright, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
                 }
                 if (srctype == 0)
                 {
                     if (!autoBright || !cachedUsingADFLikeDuplex)
                     {
                         fix32.SetFloat(file.Brightness);
-                        result = scanAPI.CapSet(0x1101, TwTy.Fix32, fix32);
+                        result = scanAPI.CapSet(CapabilityId.Brightness, TwTy.Fix32, fix32);
                     }
                     fix32.SetFloat(file.Contrast);
-                    result = scanAPI.CapSet(0x1103, TwTy.Fix32, fix32);
+                    result = scanAPI.CapSet(CapabilityId.Contrast, TwTy.Fix32, fix32);
                 }
                 fix32.SetFloat(file.Highlight);
-                result = scanAPI.CapSet(4362, TwTy.Fix32, fix32);
+                result = scanAPI.CapSet(CapabilityId.Highlight, TwTy.Fix32, fix32);
                 fix32.SetFloat(file.Shadow);
-                result = scanAPI.CapSet(4371, TwTy.Fix32, fix32);
+                result = scanAPI.CapSet(CapabilityId.Shadow, TwTy.Fix32, fix32);
             }
             fix32.SetFloat(file.Gamma);
-            result = scanAPI.CapSet(0x1108, TwTy.Fix32, fix32);
+            result = scanAPI.CapSet(CapabilityId.Gamma, TwTy.Fix32, fix32);
             // In a two-output or automatic mode, the BW page is configured second by switching
             // 32820 to 2 and forcing BW at 1 bit.
             if ((srctype != 0) || (funtype != -1))
@@ -561,11 +561,11 @@ namespace Gartavan.ImageKit
                 }
                 file.FileType = ScanPixelType.BW;
                 file.DepthValue = 1;
-                result = scanAPI.CapSet(0x101, TwTy.Uint16, (int) file.FileType);
+                result = scanAPI.CapSet(CapabilityId.PixelType, TwTy.Uint16, (int) file.FileType);
                 result = SetPixelType(file.FileType, file.DepthValue, false);
             }
-            result = scanAPI.CapSet(4383, TwTy.Uint16, 0);
-            result = scanAPI.CapSet(4384, TwTy.Uint16, 0);
+            result = scanAPI.CapSet(CapabilityId.PixelFlavor, TwTy.Uint16, 0);
+            result = scanAPI.CapSet(CapabilityId.PlanarChunky, TwTy.Uint16, 0);
             // This also runs for the BW page forced just above, so its threshold and quality table
             // are applied after its pixel type.
             if ((int) file.FileType == 0)
@@ -577,9 +577,9 @@ namespace Gartavan.ImageKit
                 if (file.QualityTable < 1)
                 {
                     cropMode = 0;
-                    if (scanAPI.CapGet(0x1100, TwMsg.Get, ref cropMode))
+                    if (scanAPI.CapGet(CapabilityId.AutoBright, TwMsg.Get, ref cropMode))
                     {
-                        autoBright = scanAPI.CapSet(0x1100, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
+                        autoBright = scanAPI.CapSet(CapabilityId.AutoBright, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
                     }
                 }
                 else
@@ -593,12 +593,12 @@ namespace Gartavan.ImageKit
                     if (!autoBright || !cachedUsingADFLikeDuplex)
                     {
                         fix32.SetFloat(file.Brightness);
-                        result = scanAPI.CapSet(0x1101, TwTy.Fix32, fix32);
+                        result = scanAPI.CapSet(CapabilityId.Brightness, TwTy.Fix32, fix32);
                     }
                     fix32.SetFloat(file.Contrast);
-                    result = scanAPI.CapSet(0x1103, TwTy.Fix32, fix32);
+                    result = scanAPI.CapSet(CapabilityId.Contrast, TwTy.Fix32, fix32);
                     fix32.SetFloat(file.Gamma);
-                    result = scanAPI.CapSet(0x1108, TwTy.Fix32, fix32);
+                    result = scanAPI.CapSet(CapabilityId.Gamma, TwTy.Fix32, fix32);
                 }
             }
             if (srctype != 0)
@@ -616,14 +616,14 @@ namespace Gartavan.ImageKit
                     result = scanAPI.CapSet(32876, TwTy.Int32, 0);
                 }
                 result = scanAPI.CapSet(32820, TwTy.Int32, 0);
-                autoBright = scanAPI.CapSet(0x1100, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
+                autoBright = scanAPI.CapSet(CapabilityId.AutoBright, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
                 if (!autoBright || !cachedUsingADFLikeDuplex)
                 {
                     fix32.SetFloat(file.Brightness);
-                    result = scanAPI.CapSet(0x1101, TwTy.Fix32, fix32);
+                    result = scanAPI.CapSet(CapabilityId.Brightness, TwTy.Fix32, fix32);
                 }
                 fix32.SetFloat(file.Contrast);
-                result = scanAPI.CapSet(0x1103, TwTy.Fix32, fix32);
+                result = scanAPI.CapSet(CapabilityId.Contrast, TwTy.Fix32, fix32);
             }
             else if (funtype != -1)
             {
@@ -636,7 +636,7 @@ namespace Gartavan.ImageKit
                 }
                 result = scanAPI.CapSet(32820, TwTy.Int32, 0);
             }
-            result = scanAPI.CapSet(4424, TwTy.Uint16, (int) file.Unit);
+            result = scanAPI.CapSet(CapabilityId.NoiseFilter, TwTy.Uint16, (int) file.Unit);
             if (scanAPI.IsDrScanner)
             {
                 result = CheckScannerDropoutColor(file.DropoutColor);
@@ -644,18 +644,18 @@ namespace Gartavan.ImageKit
             else
             {
                 result = false;
-                if (scanAPI.CapGet(4366, TwMsg.Get, ref cap))
+                if (scanAPI.CapGet(CapabilityId.LightSource, TwMsg.Get, ref cap))
                 {
-                    result = scanAPI.CapSet(4366, TwTy.Uint16, (int) file.DropoutColor);
+                    result = scanAPI.CapSet(CapabilityId.LightSource, TwTy.Uint16, (int) file.DropoutColor);
                 }
                 // Capability 4358 is a fallback used only when 4366 is missing or rejects the
                 // value.
-                if (!result && scanAPI.CapGet(4358, TwMsg.Get, ref cap))
+                if (!result && scanAPI.CapGet((ushort)TwICap.Filter, TwMsg.Get, ref cap))
                 {
-                    result = scanAPI.CapSet(4358, TwTy.Uint16, (int) file.DropoutColor);
+                    result = scanAPI.CapSet((ushort)TwICap.Filter, TwTy.Uint16, (int) file.DropoutColor);
                 }
             }
-            result = scanAPI.CapSet(4423, TwTy.Uint16, (int) file.BrightnessIndex);
+            result = scanAPI.CapSet(CapabilityId.ImageFilter, TwTy.Uint16, (int) file.BrightnessIndex);
             int width_ = -1;
             int height_ = -1;
             if (scanAPI.IsDrScanner)
@@ -718,18 +718,18 @@ namespace Gartavan.ImageKit
                         num10 = file.RotationAngle;
                         break;
                 }
-                result = scanAPI.CapSet(4404, TwTy.Int32, num10);
+                result = scanAPI.CapSet(CapabilityId.AutoDiscardBlankPages, TwTy.Int32, num10);
             }
             // width_ is still -1 unless the automatic sizing above set it. The resolution indices
             // are then needed by the scaling step.
             if (width_ == -1)
             {
-                result = GetResolutionIndex(4376, file.XResolution, out width_);
+                result = GetResolutionIndex(CapabilityId.XResolution, file.XResolution, out width_);
                 if (!result)
                 {
                     return false;
                 }
-                result = GetResolutionIndex(4377, file.YResolution, out height_);
+                result = GetResolutionIndex(CapabilityId.YResolution, file.YResolution, out height_);
                 if (!result)
                 {
                     return false;
@@ -757,21 +757,21 @@ namespace Gartavan.ImageKit
             }
             // GetScalingState returns 0 on failure and 1 when resolution-based scaling has to be
             // applied. Both axes are checked before either one is applied.
-            funtype = GetScalingState(4388, file.XScaling);
+            funtype = GetScalingState(CapabilityId.XScaling, file.XScaling);
             if (funtype == 0)
             {
                 return false;
             }
-            int pageParam = GetScalingState(4389, file.YScaling);
+            int pageParam = GetScalingState(CapabilityId.YScaling, file.YScaling);
             if (pageParam == 0)
             {
                 return false;
             }
-            if ((funtype == 1) && !SetResolutionScaling(4376, 4388, width_, file.XScaling))
+            if ((funtype == 1) && !SetResolutionScaling(CapabilityId.XResolution, CapabilityId.XScaling, width_, file.XScaling))
             {
                 return false;
             }
-            if ((pageParam == 1) && !SetResolutionScaling(4377, 4389, height_, file.YScaling))
+            if ((pageParam == 1) && !SetResolutionScaling(CapabilityId.YResolution, CapabilityId.YScaling, height_, file.YScaling))
             {
                 return false;
             }
@@ -790,7 +790,7 @@ namespace Gartavan.ImageKit
             }
             if ((int) file.MeasureUnits != 0)
             {
-                result = scanAPI.CapSet(0x102, TwTy.Uint16, (int) file.MeasureUnits);
+                result = scanAPI.CapSet(CapabilityId.Units, TwTy.Uint16, (int) file.MeasureUnits);
                 if (!result)
                 {
                     return false;
@@ -804,11 +804,11 @@ namespace Gartavan.ImageKit
                 {
                     if (((int) file.PageRotate == 0) && (file.UserOrientation != 0))
                     {
-                        funtype = scanAPI.QuerySupport(4385);
+                        funtype = scanAPI.QuerySupport(CapabilityId.Rotation);
                         if (funtype != 0)
                         {
                             fix32.SetFloat(file.UserOrientation);
-                            result = scanAPI.CapSet(4385, TwTy.Fix32, fix32);
+                            result = scanAPI.CapSet(CapabilityId.Rotation, TwTy.Fix32, fix32);
                             if (!result)
                             {
                                 return false;
@@ -818,15 +818,15 @@ namespace Gartavan.ImageKit
                 }
                 else if ((file.PageRotate & ScanOrientation.TextOrientationRecognition) == ScanOrientation.TextOrientationRecognition)
                 {
-                    if (!scanAPI.CapSet(0x1152, TwTy.Bool, 1))
+                    if (!scanAPI.CapSet(CapabilityId.AutomaticRotate, TwTy.Bool, 1))
                     {
                         return false;
                     }
                 }
                 else
                 {
-                    scanAPI.CapSet(0x1152, TwTy.Bool, 0);
-                    if (!scanAPI.CapSet(4368, TwTy.Uint16, (int) file.PageRotate))
+                    scanAPI.CapSet(CapabilityId.AutomaticRotate, TwTy.Bool, 0);
+                    if (!scanAPI.CapSet(CapabilityId.Orientation, TwTy.Uint16, (int) file.PageRotate))
                     {
                         return false;
                     }
@@ -835,20 +835,20 @@ namespace Gartavan.ImageKit
             else if ((file.PageRotate & ScanOrientation.TextOrientationRecognition) == ScanOrientation.TextOrientationRecognition)
             {
                 cropMode = 0;
-                if (!scanAPI.CapGet(0x1152, TwMsg.Get, ref cropMode))
+                if (!scanAPI.CapGet(CapabilityId.AutomaticRotate, TwMsg.Get, ref cropMode))
                 {
                     return false;
                 }
-                scanAPI.CapSet(0x1152, TwTy.Bool, 1);
+                scanAPI.CapSet(CapabilityId.AutomaticRotate, TwTy.Bool, 1);
             }
             else
             {
-                scanAPI.CapSet(0x1152, TwTy.Bool, 0);
-                if (scanAPI.CapGet(4368, TwMsg.Get, ref funtype) && !scanAPI.CapSet(4368, TwTy.Uint16, (int) file.PageRotate))
+                scanAPI.CapSet(CapabilityId.AutomaticRotate, TwTy.Bool, 0);
+                if (scanAPI.CapGet(CapabilityId.Orientation, TwMsg.Get, ref funtype) && !scanAPI.CapSet(CapabilityId.Orientation, TwTy.Uint16, (int) file.PageRotate))
                 {
                     return false;
                 }
-                funtype = scanAPI.QuerySupport(4385);
+                funtype = scanAPI.QuerySupport(CapabilityId.Rotation);
                 if (funtype != 0)
                 {
                     bool r2 = true;
@@ -856,12 +856,12 @@ namespace Gartavan.ImageKit
                     // is read first to confirm it exists.
                     if (funtype == -1)
                     {
-                        r2 = scanAPI.CapGet(4385, TwMsg.Get, ref fix32);
+                        r2 = scanAPI.CapGet(CapabilityId.Rotation, TwMsg.Get, ref fix32);
                     }
                     if (r2)
                     {
                         fix32.SetFloat(file.UserOrientation);
-                        if (!scanAPI.CapSet(4385, TwTy.Fix32, fix32))
+                        if (!scanAPI.CapSet(CapabilityId.Rotation, TwTy.Fix32, fix32))
                         {
                             return false;
                         }
@@ -882,13 +882,13 @@ namespace Gartavan.ImageKit
                 if (!scanAPI.IsDrScanner)
                 {
                     cropMode = 0;
-                    if (!scanAPI.CapGet(4397, TwMsg.Get, ref cropMode))
+                    if (!scanAPI.CapGet(CapabilityId.UndefinedImageSize, TwMsg.Get, ref cropMode))
                     {
                         return false;
                     }
                 }
                 cropMode = 1;
-                result = scanAPI.CapSet(4397, TwTy.Bool, cropMode);
+                result = scanAPI.CapSet(CapabilityId.UndefinedImageSize, TwTy.Bool, cropMode);
                 // When 4397 is refused on IsDrScanner devices, 0x8000 is used instead, and only a
                 // failure there is fatal.
                 if (!result && scanAPI.IsDrScanner)
@@ -908,22 +908,22 @@ namespace Gartavan.ImageKit
                 {
                     cap = 1;
                 }
-                result = scanAPI.CapSet(4432, TwTy.Bool, cap);
+                result = scanAPI.CapSet(CapabilityId.AutomaticBorderDetection, TwTy.Bool, cap);
             }
             else
             {
-                result = scanAPI.CapSet(4397, TwTy.Bool, 0);
+                result = scanAPI.CapSet(CapabilityId.UndefinedImageSize, TwTy.Bool, 0);
                 if (scanAPI.IsDrScanner)
                 {
                     result = scanAPI.CapSet(0x8000, TwTy.Int32, 0);
                 }
                 result = SetImageLayout(file.ScannerPreferedWindow);
-                result = scanAPI.CapSet(4432, TwTy.Bool, 0);
-                result = scanAPI.CapGet(4386, TwMsg.Get, ref cap);
+                result = scanAPI.CapSet(CapabilityId.AutomaticBorderDetection, TwTy.Bool, 0);
+                result = scanAPI.CapGet(CapabilityId.SupportedSizes, TwMsg.Get, ref cap);
                 if (result)
                 {
                     cap = num12;
-                    if (!scanAPI.CapSet(4386, TwTy.Uint16, cap))
+                    if (!scanAPI.CapSet(CapabilityId.SupportedSizes, TwTy.Uint16, cap))
                     {
                         return false;
                     }
@@ -980,7 +980,7 @@ namespace Gartavan.ImageKit
                 file.FileType = ScanPixelType.RGB;
                 file.DepthValue = 0x18;
             }
-            if (!scanAPI.CapSet(0x101, TwTy.Uint16, (int)file.FileType))
+            if (!scanAPI.CapSet(CapabilityId.PixelType, TwTy.Uint16, (int)file.FileType))
             {
                 return false;
             }
@@ -990,33 +990,33 @@ namespace Gartavan.ImageKit
             }
             int cropMode = 0;
             bool r2 = false;
-            if (scanAPI.CapGet(0x1100, TwMsg.Get, ref cropMode))
+            if (scanAPI.CapGet(CapabilityId.AutoBright, TwMsg.Get, ref cropMode))
             {
-                r2 = scanAPI.CapSet(0x1100, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
+                r2 = scanAPI.CapSet(CapabilityId.AutoBright, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
             }
             if (!r2 || !cachedUsingADFLikeDuplex)
             {
                 num32.SetFloat(file.Brightness);
-                scanAPI.CapSet(0x1101, TwTy.Fix32, num32);
+                scanAPI.CapSet(CapabilityId.Brightness, TwTy.Fix32, num32);
             }
             num32.SetFloat(file.Contrast);
-            scanAPI.CapSet(0x1103, TwTy.Fix32, num32);
+            scanAPI.CapSet(CapabilityId.Contrast, TwTy.Fix32, num32);
             num32.SetFloat(file.Highlight);
-            scanAPI.CapSet(4362, TwTy.Fix32, num32);
+            scanAPI.CapSet(CapabilityId.Highlight, TwTy.Fix32, num32);
             num32.SetFloat(file.Shadow);
-            scanAPI.CapSet(4371, TwTy.Fix32, num32);
+            scanAPI.CapSet(CapabilityId.Shadow, TwTy.Fix32, num32);
             num32.SetFloat(file.Gamma);
-            scanAPI.CapSet(0x1108, TwTy.Fix32, num32);
+            scanAPI.CapSet(CapabilityId.Gamma, TwTy.Fix32, num32);
             if (!scanAPI.CapSet(32820, TwTy.Int32, -2))
             {
                 return false;
             }
             file.FileType = ScanPixelType.BW;
             file.DepthValue = 1;
-            scanAPI.CapSet(0x101, TwTy.Uint16, (int) file.FileType);
+            scanAPI.CapSet(CapabilityId.PixelType, TwTy.Uint16, (int) file.FileType);
             SetPixelType(file.FileType, file.DepthValue, false);
-            scanAPI.CapSet(4383, TwTy.Uint16, 0);
-            scanAPI.CapSet(4384, TwTy.Uint16, 0);
+            scanAPI.CapSet(CapabilityId.PixelFlavor, TwTy.Uint16, 0);
+            scanAPI.CapSet(CapabilityId.PlanarChunky, TwTy.Uint16, 0);
             if (!GetImageQualityTable(file.Halftones, file.Threshold, file.Halftone, file.Brightness, file.Contrast, file.QualityTable))
             {
                 return false;
@@ -1024,9 +1024,9 @@ namespace Gartavan.ImageKit
             if (file.QualityTable < 1)
             {
                 cropMode = 0;
-                if (scanAPI.CapGet(0x1100, TwMsg.Get, ref cropMode))
+                if (scanAPI.CapGet(CapabilityId.AutoBright, TwMsg.Get, ref cropMode))
                 {
-                    r2 = scanAPI.CapSet(0x1100, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
+                    r2 = scanAPI.CapSet(CapabilityId.AutoBright, TwTy.Bool, cachedUsingADFLikeDuplex != false ? 1 : 0);
                 }
             }
             else
@@ -1036,12 +1036,12 @@ namespace Gartavan.ImageKit
             if (!r2 || !cachedUsingADFLikeDuplex)
             {
                 num32.SetFloat(file.Brightness);
-                scanAPI.CapSet(0x1101, TwTy.Fix32, num32);
+                scanAPI.CapSet(CapabilityId.Brightness, TwTy.Fix32, num32);
             }
             num32.SetFloat(file.Contrast);
-            scanAPI.CapSet(0x1103, TwTy.Fix32, num32);
+            scanAPI.CapSet(CapabilityId.Contrast, TwTy.Fix32, num32);
             num32.SetFloat(file.Gamma);
-            return scanAPI.CapSet(0x1108, TwTy.Fix32, num32);
+            return scanAPI.CapSet(CapabilityId.Gamma, TwTy.Fix32, num32);
         }
 
         /// <summary>
@@ -1233,7 +1233,7 @@ namespace Gartavan.ImageKit
                 {
                     // The result of this call is overwritten by the read below, so only the read
                     // decides the return value.
-                    flag = scanAPI.CapSet(258, TwTy.Uint16, 0);
+                    flag = scanAPI.CapSet(CapabilityId.Units, TwTy.Uint16, 0);
                 }
                 flag = scanAPI.CapGet(type, TwMsg.Get, ref num4);
                 if (flag)
@@ -1256,7 +1256,7 @@ namespace Gartavan.ImageKit
             int sts = 0;
             int sets = 1;
 
-            r2 = scanAPI.CapGet(4098, TwMsg.Get, ref sts);
+            r2 = scanAPI.CapGet(CapabilityId.FeederEnabled, TwMsg.Get, ref sts);
             if (!r2)
             {
                 bool b = scanAPI.CapSet(32785, TwTy.Bool, sets);
@@ -1273,7 +1273,7 @@ namespace Gartavan.ImageKit
                 if (r2) { ret = 2; }
                 sets = 0;
 
-                scanAPI.CapSet(4098, TwTy.Bool, sets);
+                scanAPI.CapSet(CapabilityId.FeederEnabled, TwTy.Bool, sets);
                 sets = 1;
                 if (scanAPI.CapSet(32785, TwTy.Bool, sets))
                 {
@@ -1285,7 +1285,7 @@ namespace Gartavan.ImageKit
             {
                 r2 = scanAPI.CapSet(32785, TwTy.Bool, sets);
                 if (r2) { ret = 1; }
-                scanAPI.CapSet(4098, TwTy.Bool, sets);
+                scanAPI.CapSet(CapabilityId.FeederEnabled, TwTy.Bool, sets);
                 if (scanAPI.CapSet(32785, TwTy.Bool, sets))
                 {
                     if (r2) { ret = 3; }
@@ -1309,7 +1309,7 @@ namespace Gartavan.ImageKit
             int set1 = 1;
             int open = 0;
 
-            sts = scanAPI.CapGet(4098, TwMsg.Get, ref set);
+            sts = scanAPI.CapGet(CapabilityId.FeederEnabled, TwMsg.Get, ref set);
 
             if (!sts)
             {
@@ -1318,14 +1318,14 @@ namespace Gartavan.ImageKit
 
             if (set == 0)
             {
-                sts = scanAPI.CapSet(4098, TwTy.Bool, set1);
+                sts = scanAPI.CapSet(CapabilityId.FeederEnabled, TwTy.Bool, set1);
                 if (!sts)
                 {
                     return false;
                 }
             }
 
-            sts = scanAPI.CapGet(4114, TwMsg.Get, ref open);
+            sts = scanAPI.CapGet((ushort)TwCap.Duplex, TwMsg.Get, ref open);
             if (!sts)
             {
                 return false;
@@ -1336,7 +1336,7 @@ namespace Gartavan.ImageKit
                 return false;
             }
 
-            sts = scanAPI.CapGet(4115, TwMsg.Get, ref loaded);
+            sts = scanAPI.CapGet((ushort)TwCap.DuplexEnabled, TwMsg.Get, ref loaded);
             if (!sts)
             {
                 return false;
@@ -1344,7 +1344,7 @@ namespace Gartavan.ImageKit
 
             if (loaded == 0)
             {
-                sts = scanAPI.CapSet(4115, TwTy.Bool, set1);
+                sts = scanAPI.CapSet((ushort)TwCap.DuplexEnabled, TwTy.Bool, set1);
                 if (!sts)
                 {
                     return false;
@@ -1359,7 +1359,7 @@ namespace Gartavan.ImageKit
             set1 = 0;
             if (loaded == 0)
             {
-                sts = scanAPI.CapSet(4115, TwTy.Bool, set1);
+                sts = scanAPI.CapSet((ushort)TwCap.DuplexEnabled, TwTy.Bool, set1);
             }
             return sts;
         }

@@ -23,15 +23,15 @@ namespace Gartavan.ImageKit
 
             // Transfer and pixel type are set before the depths are read, because the source
             // reports depths for its current settings. A failure to set the transfer is ignored.
-            co.SetCapabilityOneValue((ushort)259, TwTy.Uint16, (int)transfer);
+            co.SetCapabilityOneValue((ushort)TwICap.XferMech, TwTy.Uint16, (int)transfer);
 
             // Without the requested pixel type, the depths read next would belong to another type.
-            if (!co.SetCapabilityOneValue((ushort)257, TwTy.Uint16, (int)pixelType))
+            if (!co.SetCapabilityOneValue(CapabilityId.PixelType, TwTy.Uint16, (int)pixelType))
                 return null;
 
             uint defaultValue = 0;
             uint currentValue = 0;
-            int[] pixelDepthes = co.GetCapability((ushort)4395, ref nextMsg, ref defaultValue, ref currentValue);
+            int[] pixelDepthes = co.GetCapability((ushort)TwICap.BitDepth, ref nextMsg, ref defaultValue, ref currentValue);
 
             if (null == pixelDepthes)
                 return null;
@@ -207,7 +207,7 @@ namespace Gartavan.ImageKit
                         }
                         else
                         {
-                            capability = 4404;
+                            capability = CapabilityId.AutoDiscardBlankPages;
                         }
                         break;
                     case ManufacturerNumber.Panasonic:
@@ -221,7 +221,7 @@ namespace Gartavan.ImageKit
                     // Makers other than Canon, Panasonic and Epson use 4404, which also covers
                     // Canon scanners that are not DR.
                     default:
-                        capability = 4404;
+                        capability = CapabilityId.AutoDiscardBlankPages;
                         break;
                 }
             }
@@ -237,9 +237,9 @@ namespace Gartavan.ImageKit
 
             // These two are only read after 258 has been set to 0 and the pixel type prepared. If
             // that write fails, itemType becomes 0 and cq takes the source's condition code.
-            if (capability == 4376 || capability == 4377)
+            if (capability == CapabilityId.XResolution || capability == CapabilityId.YResolution)
             {
-                if (!co.SetCapabilityOneValue((ushort)258, TwTy.Uint16, 0))
+                if (!co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, 0))
                 {
                     itemType = 0;
                     cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
@@ -248,7 +248,7 @@ namespace Gartavan.ImageKit
 
                 PrepareCapability(capability, pixelType, 255);
             }
-            else if (capability == 4387)
+            else if (capability == (ushort)TwICap.Threshold)
             {
                 PrepareCapability(capability, pixelType, 255);
             }
@@ -375,14 +375,14 @@ namespace Gartavan.ImageKit
                 case ScanCapability.UndefinedImageSize:
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        // A positive result from f counts as supported without touching the
+                        // A positive result from QuerySupport counts as supported without touching the
                         // source.
-                        if (0 < co.QuerySupport(4438))
+                        if (0 < co.QuerySupport((int)TwICap.AutoSize))
                         {
                             ret = true;
                             // Support is probed with the feeder off and on; see GetMergedState for
                             // the meaning of 1, 2 and 3.
-                            GetMergedState((ushort)4438, TwTy.Uint16, ref state);
+                            GetMergedState((ushort)TwICap.AutoSize, TwTy.Uint16, ref state);
                         }
                         else
                         {
@@ -420,11 +420,11 @@ namespace Gartavan.ImageKit
                         int flag = 0;
                         // Canon scanners that are not DR need 4432 to be readable first. state
                         // stays 0 unless writing true to it succeeds.
-                        ret = co.GetCapabilityOneValue((ushort)4432, TwMsg.Get, ref flag);
+                        ret = co.GetCapabilityOneValue(CapabilityId.AutomaticBorderDetection, TwMsg.Get, ref flag);
                         if (ret)
                         {
                             state = 0;
-                            ret = co.SetCapabilityOneValue((ushort)4432, TwTy.Bool, 1);
+                            ret = co.SetCapabilityOneValue(CapabilityId.AutomaticBorderDetection, TwTy.Bool, 1);
                             if (ret)
                                 state = 1;
                         }
@@ -434,10 +434,10 @@ namespace Gartavan.ImageKit
                         state = 0;
                         // Other makers must accept 4397 being turned on before 4432 is tried.
                         // state is 1 only when both writes succeed.
-                        ret = co.SetCapabilityOneValue((ushort)4397, TwTy.Bool, 1);
+                        ret = co.SetCapabilityOneValue(CapabilityId.UndefinedImageSize, TwTy.Bool, 1);
                         if (ret)
                         {
-                            ret = co.SetCapabilityOneValue((ushort)4432, TwTy.Bool, 1);
+                            ret = co.SetCapabilityOneValue(CapabilityId.AutomaticBorderDetection, TwTy.Bool, 1);
                             if (ret)
                                 state = 1;
                         }
@@ -467,15 +467,15 @@ namespace Gartavan.ImageKit
                         int value = 0;
                         // This one-argument call is made before the read, and its result is
                         // ignored.
-                        co.ResetCapability((ushort)4398);
-                        ret = co.GetCapabilityOneValue((ushort)4398, TwMsg.Get, ref value);
+                        co.ResetCapability((ushort)TwICap.ImageDataSet);
+                        ret = co.GetCapabilityOneValue((ushort)TwICap.ImageDataSet, TwMsg.Get, ref value);
                         if (ret)
                         {
                             // When the first read gives 0, the current value is read as well, and
                             // state takes that value.
                             if (value == 0)
                             {
-                                ret = co.GetCapabilityOneValue((ushort)4398, TwMsg.GetCurrent, ref value);
+                                ret = co.GetCapabilityOneValue((ushort)TwICap.ImageDataSet, TwMsg.GetCurrent, ref value);
                             }
                             state = value;
                         }
@@ -524,7 +524,7 @@ namespace Gartavan.ImageKit
                         if (co.IsDrScanner)
                             ret = CapOpenFeeder((ushort)32876, ref state);
                         else
-                            ret = GetBoolValue((ushort)4441, false, ref state);
+                            ret = GetBoolValue((ushort)TwICap.AutomaticColorEnabled, false, ref state);
                     }
                     else if (manufacturer == ManufacturerNumber.Epson)
                     {
@@ -541,7 +541,7 @@ namespace Gartavan.ImageKit
                         }
                     }
                     else
-                        ret = GetBoolValue((ushort)4441, false, ref state);
+                        ret = GetBoolValue((ushort)TwICap.AutomaticColorEnabled, false, ref state);
                     break;
 
                 case ScanCapability.MultiStream:
@@ -595,7 +595,7 @@ namespace Gartavan.ImageKit
                         if (!ret)
                         {
                             isText = false;
-                            ret = GetBoolValue((ushort)4434, false, ref state);
+                            ret = GetBoolValue(CapabilityId.AutomaticRotate, false, ref state);
                         }
                     }
                     else if (manufacturer == ManufacturerNumber.Panasonic)
@@ -605,7 +605,7 @@ namespace Gartavan.ImageKit
                     else
                     {
                         isText = false;
-                        ret = GetBoolValue((ushort)4434, false, ref state);
+                        ret = GetBoolValue(CapabilityId.AutomaticRotate, false, ref state);
                     }
                     break;
 
@@ -800,11 +800,11 @@ namespace Gartavan.ImageKit
                     // The feeder must accept being enabled, and SetFrameWindow(true) is called, before 4115 is
                     // switched on. Only then are the values read, so any failed step leaves values
                     // null.
-                    if (co.SetCapabilityOneValue((ushort)4098, TwTy.Bool, 1))
+                    if (co.SetCapabilityOneValue(CapabilityId.FeederEnabled, TwTy.Bool, 1))
                     {
                         SetFrameWindow(true);
 
-                        if (co.SetCapabilityOneValue((ushort)4115, TwTy.Bool, 1))
+                        if (co.SetCapabilityOneValue((ushort)TwCap.DuplexEnabled, TwTy.Bool, 1))
                         {
                             values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                         }
@@ -944,7 +944,7 @@ namespace Gartavan.ImageKit
                             }
                             else
                             {
-                                values = co.GetCapabilityFloats(4404, ref valueType, ref currentValue, ref defaultValue);
+                                values = co.GetCapabilityFloats(CapabilityId.AutoDiscardBlankPages, ref valueType, ref currentValue, ref defaultValue);
                             }
                             break;
                         case ManufacturerNumber.Epson:
@@ -956,7 +956,7 @@ namespace Gartavan.ImageKit
                             values = co.GetCapabilityFloats(33302, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         default:
-                            values = co.GetCapabilityFloats(4404, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(CapabilityId.AutoDiscardBlankPages, ref valueType, ref currentValue, ref defaultValue);
                             break;
                     }
                     break;
@@ -1099,21 +1099,21 @@ namespace Gartavan.ImageKit
             int newFileFormat = -1;
             switch (capability)
             {
-                case 4396:
+                case (ushort)TwICap.BitDepthReduction:
                     newPixelType = 0;
                     break;
 
-                case 4361:
+                case (ushort)TwICap.Halftones:
                     newPixelType = 0;
                     newReduction = 1;
                     break;
 
-                case 4387:
+                case (ushort)TwICap.Threshold:
                     newPixelType = 0;
                     newReduction = 0;
                     break;
 
-                case 4424:
+                case CapabilityId.NoiseFilter:
                     newPixelType = 0;
                     newReduction = 1;
                     applyDefaultHalftone = true;
@@ -1128,12 +1128,12 @@ namespace Gartavan.ImageKit
                     newPixelType = 0;
                     break;
 
-                case 4376:
-                case 4377:
+                case CapabilityId.XResolution:
+                case CapabilityId.YResolution:
                     newPixelType = pixelType;
                     break;
 
-                case 256:
+                case (ushort)TwICap.Compression:
                     // On DR scanners the file format is only set when transfer equals 1, using cz.
                     if (co.IsDrScanner)
                     {
@@ -1144,7 +1144,7 @@ namespace Gartavan.ImageKit
                     newTransfer = transfer;
                     break;
 
-                case 4364:
+                case (ushort)TwICap.ImageFileFormat:
                     if (co.IsDrScanner)
                     {
                         newPixelType = pixelType;
@@ -1153,7 +1153,7 @@ namespace Gartavan.ImageKit
                     newTransfer = 1;
                     break;
 
-                case 4366:
+                case CapabilityId.LightSource:
                     if (co.IsDrScanner)
                     {
                         // On DR scanners 32876 is cleared before the pixel type is reset. This
@@ -1168,17 +1168,17 @@ namespace Gartavan.ImageKit
             // applied against the earlier ones.
             if (255 != newTransfer)
             {
-                co.SetCapabilityOneValue((ushort)259, TwTy.Uint16, newTransfer);
+                co.SetCapabilityOneValue((ushort)TwICap.XferMech, TwTy.Uint16, newTransfer);
             }
 
             if (255 != newPixelType)
             {
-                co.SetCapabilityOneValue((ushort)257, TwTy.Uint16, newPixelType);
+                co.SetCapabilityOneValue(CapabilityId.PixelType, TwTy.Uint16, newPixelType);
             }
 
             if (-1 != newFileFormat)
             {
-                co.SetCapabilityOneValue((ushort)4364, TwTy.Uint16, newFileFormat);
+                co.SetCapabilityOneValue((ushort)TwICap.ImageFileFormat, TwTy.Uint16, newFileFormat);
             }
 
             // The reduction and halftone steps only run when the pixel type was changed.
@@ -1193,17 +1193,17 @@ namespace Gartavan.ImageKit
 
             // The reduction is set only after the pixel type, and only for the cases that named
             // one.
-            co.SetCapabilityOneValue((ushort)4396, TwTy.Uint16, newReduction);
+            co.SetCapabilityOneValue((ushort)TwICap.BitDepthReduction, TwTy.Uint16, newReduction);
 
             if (!applyDefaultHalftone)
                 return;
 
             // The halftone is set back to the source's default by reading the default and writing
             // it back. If the read returns null, nothing is written.
-            byte[] temp = co.GetCapabilityOneValue((ushort)4361, TwMsg.GetDefault);
+            byte[] temp = co.GetCapabilityOneValue((ushort)TwICap.Halftones, TwMsg.GetDefault);
             if (null != temp)
             {
-                co.SetCapabilityOneValue((ushort)4361, TwTy.Str32, temp);
+                co.SetCapabilityOneValue((ushort)TwICap.Halftones, TwTy.Str32, temp);
             }
         }
 
@@ -1240,7 +1240,7 @@ namespace Gartavan.ImageKit
                 {
                     // The earlier value is written back so the probe leaves the setting as it was,
                     // except for 4433, which stays true.
-                    if (capability != 4433
+                    if (capability != CapabilityId.AutomaticDeskew
                         && tempValue != temp)
                     {
                         co.SetCapabilityOneValue(capability, TwTy.Bool, tempValue);
@@ -1279,7 +1279,7 @@ namespace Gartavan.ImageKit
 
             int value = 0;
 
-            if (!co.GetCapabilityOneValue((ushort)4098, TwMsg.Get, ref value))
+            if (!co.GetCapabilityOneValue(CapabilityId.FeederEnabled, TwMsg.Get, ref value))
                 return false;
 
             if (value == 0)
@@ -1287,9 +1287,9 @@ namespace Gartavan.ImageKit
                 tempValue = 1;
                 // The feeder must be on before anything else here. A refusal is itself the answer
                 // for 4098, so that path still returns true.
-                if (!co.SetCapabilityOneValue((ushort)4098, TwTy.Bool, tempValue))
+                if (!co.SetCapabilityOneValue(CapabilityId.FeederEnabled, TwTy.Bool, tempValue))
                 {
-                    if (capability == 4098)
+                    if (capability == CapabilityId.FeederEnabled)
                     {
                         state = 0;
                         return true;
@@ -1298,11 +1298,11 @@ namespace Gartavan.ImageKit
                 }
             }
 
-            if (capability == 4098)
+            if (capability == CapabilityId.FeederEnabled)
             {
                 tempValue = 0;
                 // Writing false is the probe. If it succeeds the feeder is left off.
-                if (co.SetCapabilityOneValue((ushort)4098, TwTy.Bool, tempValue))
+                if (co.SetCapabilityOneValue(CapabilityId.FeederEnabled, TwTy.Bool, tempValue))
                 {
                     state = 2;
                 }
@@ -1315,7 +1315,7 @@ namespace Gartavan.ImageKit
 
             SetFrameWindow(true);
 
-            if (!co.GetCapabilityOneValue((ushort)4099, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue((ushort)TwCap.FeederLoaded, TwMsg.Get, ref tempValue))
                 return false;
 
             if (tempValue != 0)
@@ -1380,7 +1380,7 @@ namespace Gartavan.ImageKit
         /// </summary>
         private bool GetMergedState(ushort capability, TwTy type, ref int state)
         {
-            ushort toggleCapability = 4098;
+            ushort toggleCapability = CapabilityId.FeederEnabled;
 
             int current = 0;
             int enable;
@@ -1488,7 +1488,7 @@ namespace Gartavan.ImageKit
             {
                 n = count;
             }
-            if (co.SetCapabilityOneValue((ushort)1, TwTy.Int16, n))
+            if (co.SetCapabilityOneValue((ushort)TwCap.XferCount, TwTy.Int16, n))
             {
                 return true;
             }
@@ -1496,7 +1496,7 @@ namespace Gartavan.ImageKit
             // If the source rejects the count, -1 is tried as a fallback, and that write decides
             // the result.
             n = -1;
-            return co.SetCapabilityOneValue((ushort)1, TwTy.Int16, n);
+            return co.SetCapabilityOneValue((ushort)TwCap.XferCount, TwTy.Int16, n);
         }
     }
 }

@@ -107,7 +107,7 @@ namespace Gartavan.ImageKit
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
-                    else if (!this.co.SetCapabilityOneValue(258, TwTy.Uint16, (int) arg.nc))
+                    else if (!this.co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, (int) arg.nc))
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
@@ -177,7 +177,7 @@ namespace Gartavan.ImageKit
             else
             {
                 // Capability 0x102 is set to 0 before the UI modes, and its result is ignored.
-                this.co.SetCapabilityOneValue(0x102, TwTy.Uint16, 0);
+                this.co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, 0);
                 bool prepared = true;
                 if (mn == ManufacturerNumber.Epson)
                 {

@@ -66,7 +66,7 @@ namespace Gartavan.ImageKit
 
 			int capValue = 0;
 			bool isMutiXfer = false;
-			if (co.getCapability(0x111B, TwMsg.GetCurrent, ref capValue) && capValue == 1)
+			if (co.getCapability((ushort)TwICap.Tiles, TwMsg.GetCurrent, ref capValue) && capValue == 1)
 			{
 				isMutiXfer = true;
 			}
@@ -241,7 +241,7 @@ namespace Gartavan.ImageKit
 				case ScanPixelType.BW:
 					biHed.biClrUsed = nColors;
 					biHed.biClrImportant = 0;
-					twCap.Cap = 0x111F;
+					twCap.Cap = CapabilityId.PixelFlavor;
 					twCap.ConType = 0xFFFF;
 					twCap.hContainer = IntPtr.Zero;
 					twRC = co.dsEntry(TwDG.Control, TwDAT.Capability, TwMsg.GetCurrent, twCap);
@@ -1292,12 +1292,12 @@ namespace Gartavan.ImageKit
 				// For 16-bit gray and 48-bit RGB, the stored bit depth comes from capability
 				// 0x112B; a 48-bit value under 24 is treated as bits per channel and multiplied by
 				// 3.
-				co.getCapability(0x112B, TwMsg.GetCurrent, ref depth);
+				co.getCapability((ushort)TwICap.BitDepth, TwMsg.GetCurrent, ref depth);
 				eo.iBit = depth;
 			}
 			else if (twImgInf.nDepth == 48 && twImgInf.nPixelType == (int)ScanPixelType.RGB)
 			{
-				co.getCapability(0x112B, TwMsg.GetCurrent, ref depth);
+				co.getCapability((ushort)TwICap.BitDepth, TwMsg.GetCurrent, ref depth);
 				if (depth < 24)
 				{
 					eo.iBit = depth * 3;

@@ -77,7 +77,7 @@ namespace Gartavan.ImageKit
         /// </summary>
         private bool SetTransferAndFormat(ScanTransfer transfer, ScanCompression compression, int quality, ScanFileFormat format, ScanPixelType pixelType, bool all, ushort option)
         {
-            if (!co.SetCapabilityOneValue((ushort)0x103, TwTy.UInt16, (int)transfer))
+            if (!co.SetCapabilityOneValue((ushort)TwICap.XferMech, TwTy.UInt16, (int)transfer))
             {
                 return false;
             }
@@ -100,11 +100,11 @@ namespace Gartavan.ImageKit
             {
                 type = ScanPixelType.RGB;
             }
-            if (!co.SetCapabilityOneValue((ushort)0x101, TwTy.UInt16, (int)type))
+            if (!co.SetCapabilityOneValue(CapabilityId.PixelType, TwTy.UInt16, (int)type))
             {
                 return false;
             }
-            bool success = co.SetCapabilityOneValue((ushort)0x112B, TwTy.UInt16, bitDepth);
+            bool success = co.SetCapabilityOneValue((ushort)TwICap.BitDepth, TwTy.UInt16, bitDepth);
             return success || !strict;
         }
 
@@ -120,23 +120,23 @@ namespace Gartavan.ImageKit
             {
                 byte[] name = new byte[34];
                 System.Text.Encoding.Default.GetBytes(halftone, 0, Math.Min(halftone.Length, 33), name, 0);
-                co.SetCapabilityOneValue((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Halftone);
-                co.SetCapabilityOneValue((ushort)0x1109, TwTy.Str32, name);
+                co.SetCapabilityOneValue((ushort)TwICap.BitDepthReduction, TwTy.UInt16, (int)ScanBitDepthReduction.Halftone);
+                co.SetCapabilityOneValue((ushort)TwICap.Halftones, TwTy.Str32, name);
             }
             else
             {
-                co.SetCapabilityOneValue((ushort)0x112C, TwTy.UInt16, (int)ScanBitDepthReduction.Threshold);
+                co.SetCapabilityOneValue((ushort)TwICap.BitDepthReduction, TwTy.UInt16, (int)ScanBitDepthReduction.Threshold);
                 fix32.SetValue(threshold);
-                if (!co.Invoke((ushort)0x1123, TwTy.Fix32, fix32))
+                if (!co.Invoke((ushort)TwICap.Threshold, TwTy.Fix32, fix32))
                 {
                     return false;
                 }
             }
-            co.Invoke((ushort)0x1106, TwTy.UInt16, (int)dropoutColor);
+            co.Invoke((ushort)TwICap.Filter, TwTy.UInt16, (int)dropoutColor);
             fix32.SetValue(brightness);
-            co.Invoke((ushort)0x1101, TwTy.Fix32, fix32);
+            co.Invoke(CapabilityId.Brightness, TwTy.Fix32, fix32);
             fix32.SetValue(contrast);
-            co.Invoke((ushort)0x1103, TwTy.Fix32, fix32);
+            co.Invoke(CapabilityId.Contrast, TwTy.Fix32, fix32);
             return true;
         }
 
@@ -184,7 +184,7 @@ namespace Gartavan.ImageKit
 
         private bool SetFileFormat(ScanFileFormat format, ScanPixelType pixelType, int option)
         {
-            return co.SetCapabilityOneValue((ushort)0x110C, TwTy.UInt16, (int)format);
+            return co.SetCapabilityOneValue((ushort)TwICap.ImageFileFormat, TwTy.UInt16, (int)format);
         }
 
         /// <summary>
@@ -196,13 +196,13 @@ namespace Gartavan.ImageKit
             {
                 return true;
             }
-            if (!co.SetCapabilityOneValue((ushort)0x100, TwTy.UInt16, (int)compression))
+            if (!co.SetCapabilityOneValue((ushort)TwICap.Compression, TwTy.UInt16, (int)compression))
             {
                 return compression == ScanCompression.None;
             }
             if (compression == ScanCompression.Jpeg && quality > 0)
             {
-                co.SetCapabilityOneValue((ushort)0x1153, TwTy.Int16, quality);
+                co.SetCapabilityOneValue((ushort)TwICap.JpegQuality, TwTy.Int16, quality);
             }
             return true;
         }
@@ -220,9 +220,9 @@ namespace Gartavan.ImageKit
         {
             bool feeder = scanMode == ScanMode.ADFOneSide || scanMode == ScanMode.ADFBothSide;
             bool success = co.Invoke(CapabilityId.FeederEnabled, TwTy.Bool, feeder ? 1 : 0) || !feeder;
-            if (success && (feeder || co.QuerySupport(0x1013) == 1))
+            if (success && (feeder || co.QuerySupport((int)TwCap.DuplexEnabled) == 1))
             {
-                success = co.Invoke((ushort)0x1013, TwTy.Bool, scanMode == ScanMode.ADFBothSide ? 1 : 0) || scanMode != ScanMode.ADFBothSide;
+                success = co.Invoke((ushort)TwCap.DuplexEnabled, TwTy.Bool, scanMode == ScanMode.ADFBothSide ? 1 : 0) || scanMode != ScanMode.ADFBothSide;
             }
             return success;
         }
