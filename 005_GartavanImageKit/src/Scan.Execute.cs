@@ -29,39 +29,39 @@ namespace Gartavan.ImageKit
                 return false;
             }
             this.CopyPropertiesToSettings(ref arg);
-            if ((arg.nb < ScanUserInterface.NoUi) || (arg.nb > ScanUserInterface.SetOnly))
+            if ((arg.UserInterface < ScanUserInterface.NoUi) || (arg.UserInterface > ScanUserInterface.SetOnly))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if ((arg.nf < ScanTransfer.Native) || (arg.nf > ScanTransfer.Memory))
+            if ((arg.Transfer < ScanTransfer.Native) || (arg.Transfer > ScanTransfer.Memory))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if (!this.IsFileNameValid(arg.nf, arg.nm))
+            if (!this.IsFileNameValid(arg.Transfer, arg.FileName))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
             // SetOnly, and Suppress with InformationFile, both need a settings-file path; it must
             // be non-empty and shorter than 260 characters.
-            if (((arg.nb == ScanUserInterface.SetOnly) || ((arg.nb == ScanUserInterface.Suppress) && (arg.mz == ScanMode.InformationFile))) && (string.IsNullOrEmpty(arg.nv) || (arg.nv.Length >= 260)))
+            if (((arg.UserInterface == ScanUserInterface.SetOnly) || ((arg.UserInterface == ScanUserInterface.Suppress) && (arg.Mode == ScanMode.InformationFile))) && (string.IsNullOrEmpty(arg.InformationFileName) || (arg.InformationFileName.Length >= 260)))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if (arg.nb == ScanUserInterface.Suppress)
+            if (arg.UserInterface == ScanUserInterface.Suppress)
             {
                 // InformationFile sits outside the contiguous ScanMode range and is accepted as
                 // its own case.
-                if ((arg.mz < ScanMode.NoImage) || ((arg.mz > ScanMode.IBMFExtendfFormat) && (arg.mz != ScanMode.InformationFile)))
+                if ((arg.Mode < ScanMode.NoImage) || ((arg.Mode > ScanMode.IBMFExtendfFormat) && (arg.Mode != ScanMode.InformationFile)))
                 {
                     this.cq = Error.ParameterInvalid;
                     return false;
                 }
                 // Above RGB only the three combined or automatic pixel types are accepted.
-                if ((arg.mi < ScanPixelType.BW) || ((arg.mi > ScanPixelType.RGB) && ((arg.mi != ScanPixelType.Automation) && ((arg.mi != ScanPixelType.GrayAndBW) && (arg.mi != ScanPixelType.RGBAndBW)))))
+                if ((arg.PixelType < ScanPixelType.BW) || ((arg.PixelType > ScanPixelType.RGB) && ((arg.PixelType != ScanPixelType.Automation) && ((arg.PixelType != ScanPixelType.GrayAndBW) && (arg.PixelType != ScanPixelType.RGBAndBW)))))
                 {
                     this.cq = Error.ParameterInvalid;
                     return false;
@@ -69,17 +69,17 @@ namespace Gartavan.ImageKit
                 // The user-defined area is checked only for modes outside the
                 // DocumentPlateEx..ADFDuplexFlatbed range, the same modes for which the area is
                 // later sent.
-                if ((arg.nh == ScanPaperSize.UserSize) && ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile))))
+                if ((arg.PaperSize == ScanPaperSize.UserSize) && ((arg.Mode < ScanMode.DocumentPlateEx) || ((arg.Mode > ScanMode.ADFDuplexFlatbed) && (arg.Mode != ScanMode.InformationFile))))
                 {
                     // Left must not exceed right and top must not exceed bottom; a zero-width or
                     // zero-height area still passes.
-                    if ((arg.mj > arg.ml) || (arg.mk > arg.mm))
+                    if ((arg.Left > arg.Right) || (arg.Top > arg.Bottom))
                     {
                         this.cq = Error.ParameterInvalid;
                         return false;
                     }
                 }
-                if ((arg.mi == ScanPixelType.BW) && (arg.ni == ScanBitDepthReduction.CustomHalftone))
+                if ((arg.PixelType == ScanPixelType.BW) && (arg.BitDepthReduction == ScanBitDepthReduction.CustomHalftone))
                 {
                     this.cq = Error.ParameterInvalid;
                     return false;
@@ -91,7 +91,7 @@ namespace Gartavan.ImageKit
                 return false;
             }
             bool open = false;
-            if (!this.OpenDataSourceIfClosed(arg.na, ref open))
+            if (!this.OpenDataSourceIfClosed(arg.DataSourceName, ref open))
             {
                 return false;
             }
@@ -99,30 +99,30 @@ namespace Gartavan.ImageKit
             drScanner = this.co.IsDrScanner;
             // Three set-up paths: Suppress with an information file, Suppress with explicit
             // settings, and every other UI mode.
-            if (arg.nb == ScanUserInterface.Suppress)
+            if (arg.UserInterface == ScanUserInterface.Suppress)
             {
-                if (arg.mz == ScanMode.InformationFile)
+                if (arg.Mode == ScanMode.InformationFile)
                 {
-                    if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    if (!this.SetTransferAndFormat(arg.Transfer, arg.Compression, arg.JpegQuality, arg.FileFormat, arg.PixelType, false, capability))
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
-                    else if (!this.co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, (int) arg.nc))
+                    else if (!this.co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, (int) arg.Unit))
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        this.cq = this.co.FileDestToSrc(arg.nv);
+                        this.cq = this.co.FileDestToSrc(arg.InformationFileName);
                         if (this.cq == Error.Success)
                         {
                             // A page count below 1 is sent as -1.
-                            this.SetTransferCount(arg.mz, (arg.nd < 1) ? -1 : arg.nd, false);
+                            this.SetTransferCount(arg.Mode, (arg.PageCount < 1) ? -1 : arg.PageCount, false);
                             ready = true;
                         }
                     }
                 }
-                else if (((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)) && ((mn != ManufacturerNumber.Panasonic) && (mn != ManufacturerNumber.PFU) && !drScanner && (mn != ManufacturerNumber.Epson)))
+                else if (((arg.PixelType == ScanPixelType.GrayAndBW) || (arg.PixelType == ScanPixelType.RGBAndBW)) && ((mn != ManufacturerNumber.Panasonic) && (mn != ManufacturerNumber.PFU) && !drScanner && (mn != ManufacturerNumber.Epson)))
                 {
                     this.cq = Error.NotSupported;
                 }
@@ -130,27 +130,27 @@ namespace Gartavan.ImageKit
                 {
                     this.NormalizeSettings(ref arg, out hasArea, mn, drScanner);
                     bool bothImages = false;
-                    if (((mn == ManufacturerNumber.PFU) || drScanner || (mn == ManufacturerNumber.Epson)) && ((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)))
+                    if (((mn == ManufacturerNumber.PFU) || drScanner || (mn == ManufacturerNumber.Epson)) && ((arg.PixelType == ScanPixelType.GrayAndBW) || (arg.PixelType == ScanPixelType.RGBAndBW)))
                     {
                         bothImages = true;
                     }
                     // Mode and page count are sent after normalisation, so the count is already
                     // rounded to an even number for duplex and two-image scans.
-                    this.SetTransferCount(arg.mz, arg.nd, bothImages);
+                    this.SetTransferCount(arg.Mode, arg.PageCount, bothImages);
                     bool all = false;
-                    if ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile)))
+                    if ((arg.Mode < ScanMode.DocumentPlateEx) || ((arg.Mode > ScanMode.ADFDuplexFlatbed) && (arg.Mode != ScanMode.InformationFile)))
                     {
                         all = true;
                     }
-                    if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, all, capability))
+                    if (!this.SetTransferAndFormat(arg.Transfer, arg.Compression, arg.JpegQuality, arg.FileFormat, arg.PixelType, all, capability))
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        // For DR scanners with D equal to -1 or 1, the area is sent before the
+                        // For DR scanners with SkipBlankPage equal to -1 or 1, the area is sent before the
                         // image settings and is not sent again afterwards.
-                        bool group = drScanner && ((arg.D == -1) || (arg.D == 1));
+                        bool group = drScanner && ((arg.SkipBlankPage == -1) || (arg.SkipBlankPage == 1));
                         if (group && !this.SendScanArea(arg, hasArea))
                         {
                             this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
@@ -162,7 +162,7 @@ namespace Gartavan.ImageKit
                             {
                                 this.cq = error;
                             }
-                            else if (((arg.mz >= ScanMode.DocumentPlateEx) && ((arg.mz <= ScanMode.ADFDuplexFlatbed) || (arg.mz == ScanMode.InformationFile))) || group || this.SendScanArea(arg, hasArea))
+                            else if (((arg.Mode >= ScanMode.DocumentPlateEx) && ((arg.Mode <= ScanMode.ADFDuplexFlatbed) || (arg.Mode == ScanMode.InformationFile))) || group || this.SendScanArea(arg, hasArea))
                             {
                                 ready = true;
                             }
@@ -184,7 +184,7 @@ namespace Gartavan.ImageKit
                     int pVal = 0;
                     // The Epson value is written only when the driver answers a read of 0x800f, so
                     // drivers without that capability do not fail the scan.
-                    if (this.co.GetCapabilityOneValue(0x800f, TwMsg.Get, ref pVal) && !this.co.SetCapabilityOneValue(0x800f, TwTy.Uint16, arg.C))
+                    if (this.co.GetCapabilityOneValue(0x800f, TwMsg.Get, ref pVal) && !this.co.SetCapabilityOneValue(0x800f, TwTy.Uint16, arg.ExtendedUserInterface))
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                         prepared = false;
@@ -195,7 +195,7 @@ namespace Gartavan.ImageKit
                     this.co.SetCapabilityOneValue(0x8049, TwTy.Int32, 1);
                     this.co.SetCapabilityOneValue(0x804a, TwTy.Int32, 1);
                 }
-                else if ((mn == ManufacturerNumber.PFU) && ((arg.nf != ScanTransfer.Native) && (arg.ng != ScanCompression.None)))
+                else if ((mn == ManufacturerNumber.PFU) && ((arg.Transfer != ScanTransfer.Native) && (arg.Compression != ScanCompression.None)))
                 {
                     int num4 = 0;
                     if (this.co.GetCapabilityOneValue(0x80f2, TwMsg.Get, ref num4) && (num4 != 0))
@@ -208,13 +208,13 @@ namespace Gartavan.ImageKit
                     // In the UI modes the capability value is 1. It selects a different settings
                     // path and is also passed when the source is enabled.
                     capability = 1;
-                    if (!this.SetTransferAndFormat(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    if (!this.SetTransferAndFormat(arg.Transfer, arg.Compression, arg.JpegQuality, arg.FileFormat, arg.PixelType, false, capability))
                     {
                         this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        if (arg.nb == ScanUserInterface.SetOnly)
+                        if (arg.UserInterface == ScanUserInterface.SetOnly)
                         {
                             if (mn == ManufacturerNumber.PFU)
                             {
@@ -222,7 +222,7 @@ namespace Gartavan.ImageKit
                             }
                             // The result of loading the settings file is ignored here, unlike the
                             // Suppress path.
-                            this.co.FileDestToSrc(arg.nv);
+                            this.co.FileDestToSrc(arg.InformationFileName);
                         }
                         ready = true;
                     }
@@ -260,7 +260,7 @@ namespace Gartavan.ImageKit
                             {
                                 break;
                             }
-                            status = this.co.FileSrcToDest(arg.nv);
+                            status = this.co.FileSrcToDest(arg.InformationFileName);
                             break;
                         }
                     }
@@ -381,74 +381,74 @@ namespace Gartavan.ImageKit
         {
             // Values below -1 are clamped to -1, and scale factors below 0.001 become 1, so a zero
             // or negative scale never reaches the driver.
-            if (settings.mn < -1)
+            if (settings.XResolution < -1)
             {
-                settings.mn = -1;
+                settings.XResolution = -1;
             }
-            if (settings.mo < -1)
+            if (settings.YResolution < -1)
             {
-                settings.mo = -1;
+                settings.YResolution = -1;
             }
-            if (settings.mp < 0.001)
+            if (settings.XScaling < 0.001)
             {
-                settings.mp = 1f;
+                settings.XScaling = 1f;
             }
-            if (settings.mq < 0.001)
+            if (settings.YScaling < 0.001)
             {
-                settings.mq = 1f;
+                settings.YScaling = 1f;
             }
-            if ((settings.mz >= ScanMode.DocumentPlateEx) && (settings.mz <= ScanMode.ADFDuplexFlatbed))
+            if ((settings.Mode >= ScanMode.DocumentPlateEx) && (settings.Mode <= ScanMode.ADFDuplexFlatbed))
             {
                 // The DocumentPlateEx..ADFDuplexFlatbed modes force both values to 0.
-                settings.mn = settings.mo = 0;
+                settings.XResolution = settings.YResolution = 0;
             }
-            if (settings.nd < 1)
+            if (settings.PageCount < 1)
             {
-                settings.nd = -1;
+                settings.PageCount = -1;
             }
-            else if ((settings.mi == ScanPixelType.GrayAndBW) || (settings.mi == ScanPixelType.RGBAndBW))
+            else if ((settings.PixelType == ScanPixelType.GrayAndBW) || (settings.PixelType == ScanPixelType.RGBAndBW))
             {
                 if (manufacturer == ManufacturerNumber.Panasonic)
                 {
-                    settings.nd = -1;
+                    settings.PageCount = -1;
                 }
-                else if ((settings.nd % 2) != 0)
+                else if ((settings.PageCount % 2) != 0)
                 {
-                    settings.nd++;
+                    settings.PageCount++;
                 }
             }
-            else if ((settings.mz == ScanMode.ADFBothSide) && ((settings.nd % 2) != 0))
+            else if ((settings.Mode == ScanMode.ADFBothSide) && ((settings.PageCount % 2) != 0))
             {
-                settings.nd++;
+                settings.PageCount++;
             }
             // Values outside -1000..1000 are reset to 0, not clamped; for example 1200 becomes 0.
-            if ((settings.ms < -1000) || (settings.ms > 0x3e8))
+            if ((settings.Brightness < -1000) || (settings.Brightness > 0x3e8))
             {
-                settings.ms = 0;
+                settings.Brightness = 0;
             }
-            if ((settings.mt < -1000) || (settings.mt > 0x3e8))
+            if ((settings.Contrast < -1000) || (settings.Contrast > 0x3e8))
             {
-                settings.mt = 0;
+                settings.Contrast = 0;
             }
             // Out-of-range 0..255 values fall back to each field's ClearProperty default: 255, 128
             // and 0.
-            if ((settings.mv < 0) || (settings.mv > 0xff))
+            if ((settings.Highlight < 0) || (settings.Highlight > 0xff))
             {
-                settings.mv = 0xff;
+                settings.Highlight = 0xff;
             }
-            if ((settings.mw < 0) || (settings.mw > 0xff))
+            if ((settings.Threshold < 0) || (settings.Threshold > 0xff))
             {
-                settings.mw = 0x80;
+                settings.Threshold = 0x80;
             }
-            if ((settings.mx < 0) || (settings.mx > 0xff))
+            if ((settings.Shadow < 0) || (settings.Shadow > 0xff))
             {
-                settings.mx = 0;
+                settings.Shadow = 0;
             }
-            if (settings.nh == ScanPaperSize.UndefinedSize)
+            if (settings.PaperSize == ScanPaperSize.UndefinedSize)
             {
                 hasArea = false;
             }
-            else if ((settings.mj < 0.0001) && (settings.mk < 0.0001) && (settings.ml < 0.0001) && (settings.mm < 0.0001))
+            else if ((settings.Left < 0.0001) && (settings.Top < 0.0001) && (settings.Right < 0.0001) && (settings.Bottom < 0.0001))
             {
                 hasArea = false;
             }
@@ -457,38 +457,38 @@ namespace Gartavan.ImageKit
                 hasArea = true;
             }
             // A bit depth of 0 is passed on unchanged.
-            if (settings.mr == 0)
+            if (settings.BitDepth == 0)
             {
                 return;
             }
-            switch (settings.mi)
+            switch (settings.PixelType)
             {
                 case ScanPixelType.BW:
-                    settings.mr = 1;
+                    settings.BitDepth = 1;
                     break;
 
                 // Gray depths are rounded up to 4, 8, 12, 14 or 16; for example 10 becomes 12 and
                 // 13 becomes 14.
                 case ScanPixelType.Gray:
-                    if (settings.mr <= 4)
+                    if (settings.BitDepth <= 4)
                     {
-                        settings.mr = 4;
+                        settings.BitDepth = 4;
                     }
-                    else if (settings.mr >= 0x10)
+                    else if (settings.BitDepth >= 0x10)
                     {
-                        settings.mr = 0x10;
+                        settings.BitDepth = 0x10;
                     }
-                    else if (settings.mr > 12)
+                    else if (settings.BitDepth > 12)
                     {
-                        settings.mr = 14;
+                        settings.BitDepth = 14;
                     }
-                    else if (settings.mr > 8)
+                    else if (settings.BitDepth > 8)
                     {
-                        settings.mr = 12;
+                        settings.BitDepth = 12;
                     }
                     else
                     {
-                        settings.mr = 8;
+                        settings.BitDepth = 8;
                     }
                     break;
 
@@ -497,49 +497,49 @@ namespace Gartavan.ImageKit
                     // becomes 16, 42 becomes 14, 36 becomes 12 and anything less becomes 8.
                     if (((manufacturer == ManufacturerNumber.Epson) || (manufacturer == ManufacturerNumber.Canon)) && !this.co.Wia)
                     {
-                        if (settings.mr >= 0x30)
+                        if (settings.BitDepth >= 0x30)
                         {
-                            settings.mr = 0x10;
+                            settings.BitDepth = 0x10;
                         }
-                        else if (settings.mr >= 0x2a)
+                        else if (settings.BitDepth >= 0x2a)
                         {
-                            settings.mr = 14;
+                            settings.BitDepth = 14;
                         }
-                        else if (settings.mr >= 0x24)
+                        else if (settings.BitDepth >= 0x24)
                         {
-                            settings.mr = 12;
+                            settings.BitDepth = 12;
                         }
                         else
                         {
-                            settings.mr = 8;
+                            settings.BitDepth = 8;
                         }
                     }
-                    else if (settings.mr >= 0x30)
+                    else if (settings.BitDepth >= 0x30)
                     {
-                        settings.mr = 0x30;
+                        settings.BitDepth = 0x30;
                     }
-                    else if (settings.mr >= 0x2a)
+                    else if (settings.BitDepth >= 0x2a)
                     {
-                        settings.mr = 0x2a;
+                        settings.BitDepth = 0x2a;
                     }
-                    else if (settings.mr >= 0x24)
+                    else if (settings.BitDepth >= 0x24)
                     {
-                        settings.mr = 0x24;
+                        settings.BitDepth = 0x24;
                     }
                     else
                     {
-                        settings.mr = 0x18;
+                        settings.BitDepth = 0x18;
                     }
                     break;
 
                 case ScanPixelType.Palette:
-                    if (settings.mr < 4)
+                    if (settings.BitDepth < 4)
                     {
-                        settings.mr = 4;
+                        settings.BitDepth = 4;
                     }
-                    else if (settings.mr > 8)
+                    else if (settings.BitDepth > 8)
                     {
-                        settings.mr = 8;
+                        settings.BitDepth = 8;
                     }
                     break;
             }
@@ -642,74 +642,74 @@ namespace Gartavan.ImageKit
 
         private void CopyPropertiesToSettings(ref ScanSettings settings)
         {
-            settings.nf = this.cw;
-            settings.ng = this.cx;
-            settings.nm = this.cy;
-            settings.nk = this.cz;
-            settings.nc = this.da;
-            settings.nb = this.dc;
-            settings.mi = this.dd;
-            settings.mr = this.df;
-            settings.ni = this.dh;
-            settings.nq = this.di;
-            settings.ms = this.dj;
-            settings.nr = this.dk;
-            settings.mt = this.dl;
-            settings.a = this.dm;
-            settings.np = this.dn;
-            settings.d = this.dp;
-            settings.C = this.dq;
-            settings.mu = this.dr;
-            settings.nj = this.ds;
-            settings.mv = this.A;
-            settings.ns = this.dt;
-            settings.nn = this.du;
-            settings.my = this.dv;
-            settings.nl = this.b;
-            settings.b = this.B;
-            settings.no = this.dw;
-            settings.ne = this.dx;
-            settings.nd = this.c;
-            settings.nh = this.dy;
-            settings.mj = this.dz.Left;
-            settings.mk = this.dz.Top;
-            settings.ml = this.dz.Right;
-            settings.mm = this.dz.Bottom;
-            settings.c = this.C;
-            settings.mz = this.db;
-            settings.na = this.cs;
-            settings.A = this.d;
-            settings.mx = this.ea;
-            settings.B = this.eb;
-            settings.mw = this.ec;
-            settings.mn = this.f;
-            settings.mo = this.F;
-            settings.mp = this.ed;
-            settings.mq = this.ee;
-            settings.nt = this.ef;
-            settings.D = this.g;
-            settings.nu = this.eg;
-            settings.e = this.G;
-            settings.E = this.h;
-            settings.f = this.H;
-            settings.F = this.i;
-            settings.nv = this.ei;
-            settings.g = this.I;
-            settings.G = this.j;
-            settings.h = this.J;
-            settings.nw = this.ej;
+            settings.Transfer = this.cw;
+            settings.Compression = this.cx;
+            settings.FileName = this.cy;
+            settings.FileFormat = this.cz;
+            settings.Unit = this.da;
+            settings.UserInterface = this.dc;
+            settings.PixelType = this.dd;
+            settings.BitDepth = this.df;
+            settings.BitDepthReduction = this.dh;
+            settings.BorderDetection = this.di;
+            settings.Brightness = this.dj;
+            settings.ColorBWRatio = this.dk;
+            settings.Contrast = this.dl;
+            settings.Deskew = this.dm;
+            settings.DropoutColor = this.dn;
+            settings.DynamicThreshold = this.dp;
+            settings.ExtendedUserInterface = this.dq;
+            settings.Gamma = this.dr;
+            settings.Halftone = this.ds;
+            settings.Highlight = this.A;
+            settings.IgnoreBackColor = this.dt;
+            settings.ImageFilter = this.du;
+            settings.Indicator = this.dv;
+            settings.JpegQuality = this.b;
+            settings.MoireFilter = this.B;
+            settings.NoiseFilter = this.dw;
+            settings.Orientation = this.dx;
+            settings.PageCount = this.c;
+            settings.PaperSize = this.dy;
+            settings.Left = this.dz.Left;
+            settings.Top = this.dz.Top;
+            settings.Right = this.dz.Right;
+            settings.Bottom = this.dz.Bottom;
+            settings.RotateBack = this.C;
+            settings.Mode = this.db;
+            settings.DataSourceName = this.cs;
+            settings.ScanningSpeed = this.d;
+            settings.Shadow = this.ea;
+            settings.Sharpness = this.eb;
+            settings.Threshold = this.ec;
+            settings.XResolution = this.f;
+            settings.YResolution = this.F;
+            settings.XScaling = this.ed;
+            settings.YScaling = this.ee;
+            settings.OverScan = this.ef;
+            settings.SkipBlankPage = this.g;
+            settings.SkipBlankThreshold = this.eg;
+            settings.RemoveHole = this.G;
+            settings.AdjustGamma = this.h;
+            settings.FocusPosition = this.H;
+            settings.Rotation = this.i;
+            settings.InformationFileName = this.ei;
+            settings.TextEnhancement = this.I;
+            settings.Border = this.j;
+            settings.BorderColor = this.J;
+            settings.ImageMerge = this.ej;
         }
 
         private void CopySettingsToProperties(ScanSettings settings)
         {
-            this.dd = settings.mi;
-            this.f = settings.mn;
-            this.F = settings.mo;
-            this.dz = RectangleF.FromLTRB(settings.mj, settings.mk, settings.ml, settings.mm);
-            this.df = settings.mr;
-            this.da = settings.nc;
-            this.cx = settings.ng;
-            this.cz = settings.nk;
+            this.dd = settings.PixelType;
+            this.f = settings.XResolution;
+            this.F = settings.YResolution;
+            this.dz = RectangleF.FromLTRB(settings.Left, settings.Top, settings.Right, settings.Bottom);
+            this.df = settings.BitDepth;
+            this.da = settings.Unit;
+            this.cx = settings.Compression;
+            this.cz = settings.FileFormat;
         }
 
         private bool RaiseBeforeScan(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
@@ -791,7 +791,7 @@ namespace Gartavan.ImageKit
             switch (((TwMsg) this.ep.hg))
             {
                 case TwMsg.XferReady:
-                    switch (this.eo.nf)
+                    switch (this.eo.Transfer)
                     {
                         case ScanTransfer.Native:
                             this.ScanByNative();
@@ -807,7 +807,7 @@ namespace Gartavan.ImageKit
                     }
                     // With NoUi the session stays open after a transfer; in the other modes a
                     // completed transfer ends the loop.
-                    if (this.eo.nb != ScanUserInterface.NoUi)
+                    if (this.eo.UserInterface != ScanUserInterface.NoUi)
                     {
                         this.en = true;
                     }
@@ -986,7 +986,7 @@ namespace Gartavan.ImageKit
                     }
                     // In Suppress mode the batch stops once the requested page count is reached;
                     // with a count of -1 this never matches.
-                    if ((pending.ir != 0) && (this.eo.nb == ScanUserInterface.Suppress) && (this.k == this.eo.nd))
+                    if ((pending.ir != 0) && (this.eo.UserInterface == ScanUserInterface.Suppress) && (this.k == this.eo.PageCount))
                     {
                         this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }

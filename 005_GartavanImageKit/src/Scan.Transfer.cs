@@ -832,7 +832,7 @@ namespace Gartavan.ImageKit
 					}
 					// With the UI suppressed, once the requested page count is reached the
 					// remaining pages are discarded so the loop ends.
-					if (twPending.Count != 0 && eo.UI == ScanUserInterface.Suppress && k == eo.PageCount)
+					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && k == eo.PageCount)
 					{
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					}
@@ -1001,7 +1001,7 @@ namespace Gartavan.ImageKit
 				#region 保存先ファイル名整形
 				// A page number is put in front of the extension for single-page formats, unless
 				// exactly one page is scanned with the UI suppressed.
-				if (eo.UI != ScanUserInterface.Suppress || eo.PageCount != 1)
+				if (eo.UserInterface != ScanUserInterface.Suppress || eo.PageCount != 1)
 				{
 					if ((eo.ImgFormat != ScanFileFormat.TiffMulti) && (eo.ImgFormat != ScanFileFormat.Pdf) && (eo.ImgFormat != ScanFileFormat.PdfA) && (eo.ImgFormat != ScanFileFormat.PdfA2))
 					{
@@ -1153,7 +1153,7 @@ namespace Gartavan.ImageKit
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 						break;
 					}
-					if (twPending.Count != 0 && eo.UI == ScanUserInterface.Suppress && k == eo.PageCount)
+					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && k == eo.PageCount)
 					{
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					}
@@ -1200,7 +1200,7 @@ namespace Gartavan.ImageKit
 
 			// The frame is restored only when the UI is suppressed, the feeder is in use, no paper
 			// size is set and em is true.
-			if (eo.UI != ScanUserInterface.Suppress)
+			if (eo.UserInterface != ScanUserInterface.Suppress)
 			{
 				return Error.Ok;
 			}

@@ -244,69 +244,12 @@ namespace Gartavan.ImageKit
         internal int Border;
         internal int BorderColor;
 
-        internal ScanPixelType mi { get { return PixelType; } set { PixelType = value; } }
         internal ScanPixelType Pix { get { return PixelType; } set { PixelType = value; } }
-        internal float mj { get { return Left; } set { Left = value; } }
-        internal float mk { get { return Top; } set { Top = value; } }
-        internal float ml { get { return Right; } set { Right = value; } }
-        internal float mm { get { return Bottom; } set { Bottom = value; } }
-        internal int mn { get { return XResolution; } set { XResolution = value; } }
-        internal int mo { get { return YResolution; } set { YResolution = value; } }
-        internal float mp { get { return XScaling; } set { XScaling = value; } }
-        internal float mq { get { return YScaling; } set { YScaling = value; } }
-        internal int mr { get { return BitDepth; } set { BitDepth = value; } }
         internal int iBit { get { return BitDepth; } set { BitDepth = value; } }
-        internal int ms { get { return Brightness; } set { Brightness = value; } }
-        internal int mt { get { return Contrast; } set { Contrast = value; } }
-        internal float mu { get { return Gamma; } set { Gamma = value; } }
-        internal int mv { get { return Highlight; } set { Highlight = value; } }
-        internal int mw { get { return Threshold; } set { Threshold = value; } }
-        internal int mx { get { return Shadow; } set { Shadow = value; } }
-        internal bool my { get { return Indicator; } set { Indicator = value; } }
-        internal ScanMode mz { get { return Mode; } set { Mode = value; } }
         internal ScanMode ADF { get { return Mode; } set { Mode = value; } }
         internal ScanMode ScanMode { get { return Mode; } set { Mode = value; } }
-        internal string na { get { return DataSourceName; } set { DataSourceName = value; } }
-        internal ScanUserInterface nb { get { return UserInterface; } set { UserInterface = value; } }
-        internal ScanUserInterface UI { get { return UserInterface; } set { UserInterface = value; } }
-        internal ScanUnit nc { get { return Unit; } set { Unit = value; } }
-        internal int nd { get { return PageCount; } set { PageCount = value; } }
-        internal ScanOrientation ne { get { return Orientation; } set { Orientation = value; } }
-        internal ScanTransfer nf { get { return Transfer; } set { Transfer = value; } }
-        internal ScanCompression ng { get { return Compression; } set { Compression = value; } }
-        internal ScanPaperSize nh { get { return PaperSize; } set { PaperSize = value; } }
-        internal ScanBitDepthReduction ni { get { return BitDepthReduction; } set { BitDepthReduction = value; } }
-        internal string nj { get { return Halftone; } set { Halftone = value; } }
-        internal ScanFileFormat nk { get { return FileFormat; } set { FileFormat = value; } }
         internal ScanFileFormat ImgFormat { get { return FileFormat; } set { FileFormat = value; } }
-        internal int nl { get { return JpegQuality; } set { JpegQuality = value; } }
-        internal string nm { get { return FileName; } set { FileName = value; } }
         internal string SavePath { get { return FileName; } set { FileName = value; } }
-        internal ScanImageFilter nn { get { return ImageFilter; } set { ImageFilter = value; } }
-        internal ScanNoiseFilter no { get { return NoiseFilter; } set { NoiseFilter = value; } }
-        internal ScanDropoutColor np { get { return DropoutColor; } set { DropoutColor = value; } }
-        internal bool nq { get { return BorderDetection; } set { BorderDetection = value; } }
-        internal float nr { get { return ColorBWRatio; } set { ColorBWRatio = value; } }
-        internal bool ns { get { return IgnoreBackColor; } set { IgnoreBackColor = value; } }
-        internal ScanOverScan nt { get { return OverScan; } set { OverScan = value; } }
-        internal float nu { get { return SkipBlankThreshold; } set { SkipBlankThreshold = value; } }
-        internal string nv { get { return InformationFileName; } set { InformationFileName = value; } }
-        internal ScanImageMerge nw { get { return ImageMerge; } set { ImageMerge = value; } }
-        internal int a { get { return Deskew; } set { Deskew = value; } }
-        internal int b { get { return MoireFilter; } set { MoireFilter = value; } }
-        internal int c { get { return RotateBack; } set { RotateBack = value; } }
-        internal int d { get { return DynamicThreshold; } set { DynamicThreshold = value; } }
-        internal int A { get { return ScanningSpeed; } set { ScanningSpeed = value; } }
-        internal int B { get { return Sharpness; } set { Sharpness = value; } }
-        internal int C { get { return ExtendedUserInterface; } set { ExtendedUserInterface = value; } }
-        internal int D { get { return SkipBlankPage; } set { SkipBlankPage = value; } }
-        internal int e { get { return RemoveHole; } set { RemoveHole = value; } }
-        internal int E { get { return AdjustGamma; } set { AdjustGamma = value; } }
-        internal int f { get { return FocusPosition; } set { FocusPosition = value; } }
-        internal int F { get { return Rotation; } set { Rotation = value; } }
-        internal int g { get { return TextEnhancement; } set { TextEnhancement = value; } }
-        internal int G { get { return Border; } set { Border = value; } }
-        internal int h { get { return BorderColor; } set { BorderColor = value; } }
     }
 
     /// <summary>
