@@ -22,7 +22,7 @@ namespace Gartavan.ImageKit
         private IntPtr To24bit16(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
             // Source stride in bytes for one row, from width times source bit depth (hv) through
-            // E. If E pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
+            // GetLineBytes. If GetLineBytes pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
             // bits, which is 6 bytes padded to 8.
             int lineByte16 = GetLineBytes(info.hr * info.hv);
             // Destination stride for the same width at 24 bits per pixel, so a width of 3 gives 9
@@ -587,7 +587,7 @@ namespace Gartavan.ImageKit
                 co.GlobalUnlock(hbmp);
                 return null;
             }
-            // DIB resolution is given in pixels per meter; e converts it to the dots per inch that
+            // DIB resolution is given in pixels per meter; PelsPerMeterToDpi converts it to the dots per inch that
             // SetResolution expects.
             if (PelsPerMeterToDpi(bmih.biXPelsPerMeter) > 0 && PelsPerMeterToDpi(bmih.biYPelsPerMeter) > 0)
             {
