@@ -173,7 +173,7 @@ namespace Gartavan.ImageKit
 
             var manufacturer = co.ManufacturerNumber;
 
-            if (capability == 61444)
+            if (capability == (ushort)ScanCapability.Sharpness)
             {
                 isText = true;
                 name = 1;
@@ -194,7 +194,7 @@ namespace Gartavan.ImageKit
                         break;
                 }
             }
-            else if (capability == 61451)
+            else if (capability == (ushort)ScanCapability.SkipBlankPage)
             {
                 name = 2;
                 switch (manufacturer)
@@ -225,7 +225,7 @@ namespace Gartavan.ImageKit
                         break;
                 }
             }
-            else if (capability == 61453)
+            else if (capability == (ushort)ScanCapability.FocusPosition)
             {
                 isText = true;
                 name = 3;
