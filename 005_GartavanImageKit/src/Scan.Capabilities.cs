@@ -282,9 +282,9 @@ namespace Gartavan.ImageKit
                             // Panasonic overwrites the item type and these three range fields with
                             // fixed values, whatever the source reported.
                             itemType = 6;
-                            range.cb = 1f;
-                            range.ca = -1f;
-                            range.bz = -2f;
+                            range.step = 1f;
+                            range.maxValue = -1f;
+                            range.minValue = -2f;
                         }
                         break;
                 }

@@ -85,7 +85,7 @@ namespace Gartavan.ImageKit
                     return false;
                 }
             }
-            if (!this.co.AppId.mf)
+            if (!this.co.AppId.IsIdUsed)
             {
                 this.cq = Error.ScannerNotOpen;
                 return false;
@@ -354,7 +354,7 @@ namespace Gartavan.ImageKit
         private bool OpenDataSourceIfClosed(string sourceName, ref bool opened)
         {
             bool flag = true;
-            if (!this.co.SrcId.mf)
+            if (!this.co.SrcId.IsIdUsed)
             {
                 flag = this.co.OpenSrc(sourceName);
                 if (!flag)
@@ -771,13 +771,13 @@ namespace Gartavan.ImageKit
             this.el = Error.Success;
             this.ep = new TW_EVENT();
             // The buffer holds one MSG for the data source event call and must be freed by FreeEventBuffer.
-            this.ep.hf = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
+            this.ep.pEvent = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
         }
 
         private void FreeEventBuffer()
         {
-            Marshal.FreeHGlobal(this.ep.hf);
-            this.ep.hf = IntPtr.Zero;
+            Marshal.FreeHGlobal(this.ep.pEvent);
+            this.ep.pEvent = IntPtr.Zero;
         }
 
         private bool ProcessSourceEvent(ref NativeMethods.MSG message)
@@ -785,10 +785,10 @@ namespace Gartavan.ImageKit
             TwRC rc = TwRC.NotDSEvent;
             // The message field is cleared first, so a leftover value from an earlier event is
             // never acted on.
-            this.ep.hg = 0;
-            Marshal.StructureToPtr(message, this.ep.hf, false);
+            this.ep.TWMessage = 0;
+            Marshal.StructureToPtr(message, this.ep.pEvent, false);
             rc = this.co.DSMEntry(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.ep);
-            switch (((TwMsg) this.ep.hg))
+            switch (((TwMsg) this.ep.TWMessage))
             {
                 case TwMsg.XferReady:
                     switch (this.eo.Transfer)
@@ -850,13 +850,13 @@ namespace Gartavan.ImageKit
                 {
                     break;
                 }
-                if (this.RaiseBeforeScan(info.hp.gy(), info.hq.gy(), info.hr, info.hs, (int) info.hv, (ScanPixelType) info.hx, (ScanCompression) info.hy, this.k + 1))
+                if (this.RaiseBeforeScan(info.XResolution.ToFloat(), info.YResolution.ToFloat(), info.ImageWidth, info.ImageLength, (int) info.BitsPerPixel, (ScanPixelType) info.PixelType, (ScanCompression) info.Compression, this.k + 1))
                 {
                     cancelled = true;
                     this.el = Error.User;
                     // A Reset is sent only while pages remain, so that the rest of the batch is
                     // discarded.
-                    if (pending.ir != 0)
+                    if (pending.Count != 0)
                     {
                         this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }
@@ -881,7 +881,7 @@ namespace Gartavan.ImageKit
                 {
                     hDIB = handle;
                     this.el = Error.Success;
-                    this.ReversalBmp(hDIB, (ScanPixelType) info.hx, info.hv, ScanTransfer.Native);
+                    this.ReversalBmp(hDIB, (ScanPixelType) info.PixelType, info.BitsPerPixel, ScanTransfer.Native);
                 }
                 else
                 {
@@ -920,8 +920,8 @@ namespace Gartavan.ImageKit
                     }
                     // The page number is increased only after a handle was actually received.
                     this.k++;
-                    first = this.DIB_To_Bitmap(firstHandle, (ScanPixelType) info.hx);
-                    second = this.DIB_To_Bitmap(secondHandle, (ScanPixelType) info.hx);
+                    first = this.DIB_To_Bitmap(firstHandle, (ScanPixelType) info.PixelType);
+                    second = this.DIB_To_Bitmap(secondHandle, (ScanPixelType) info.PixelType);
                     if ((first == null) && (second == null))
                     {
                         this.el = Error.ImageConvert;
@@ -934,7 +934,7 @@ namespace Gartavan.ImageKit
                             this.co.GlobalFree(converted);
                         }
                         hDIB = converted = IntPtr.Zero;
-                        if (pending.ir != 0)
+                        if (pending.Count != 0)
                         {
                             this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                         }
@@ -967,7 +967,7 @@ namespace Gartavan.ImageKit
                         }
                         cancelled = true;
                         this.el = Error.User;
-                        if (pending.ir != 0)
+                        if (pending.Count != 0)
                         {
                             this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                         }
@@ -986,7 +986,7 @@ namespace Gartavan.ImageKit
                     }
                     // In Suppress mode the batch stops once the requested page count is reached;
                     // with a count of -1 this never matches.
-                    if ((pending.ir != 0) && (this.eo.UserInterface == ScanUserInterface.Suppress) && (this.k == this.eo.PageCount))
+                    if ((pending.Count != 0) && (this.eo.UserInterface == ScanUserInterface.Suppress) && (this.k == this.eo.PageCount))
                     {
                         this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }
@@ -996,7 +996,7 @@ namespace Gartavan.ImageKit
                     break;
                 }
             }
-            while (pending.ir != 0);
+            while (pending.Count != 0);
             // This always runs after the loop, whatever way the loop ended.
             this.storeParameters(info, frame, 0x3e8);
         }

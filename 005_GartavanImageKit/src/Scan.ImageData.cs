@@ -21,19 +21,19 @@ namespace Gartavan.ImageKit
         /// <param name="order">バイト順序</param>
         private IntPtr To24bit16(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
-            // Source stride in bytes for one row, from width times source bit depth (hv) through
+            // Source stride in bytes for one row, from width times source bit depth (BitsPerPixel) through
             // GetLineBytes. If GetLineBytes pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
             // bits, which is 6 bytes padded to 8.
-            int lineByte16 = GetLineBytes(info.hr * info.hv);
+            int lineByte16 = GetLineBytes(info.ImageWidth * info.BitsPerPixel);
             // Destination stride for the same width at 24 bits per pixel, so a width of 3 gives 9
             // bytes padded to 12. The output is always 24-bit however deep the source is.
-            int lineByte24 = GetLineBytes(info.hr * 24);
+            int lineByte24 = GetLineBytes(info.ImageWidth * 24);
             IntPtr dest;
             try
             {
                 // The caller owns this buffer. Any exception during allocation or copying is
                 // caught below and IntPtr.Zero is returned, so callers must check for zero.
-                dest = Marshal.AllocHGlobal(lineByte24 * info.hs);
+                dest = Marshal.AllocHGlobal(lineByte24 * info.ImageLength);
 
                 // Row offsets advance by stride, not by pixel count, so any padding bytes at the
                 // end of each row are skipped in both buffers.
@@ -44,11 +44,11 @@ namespace Gartavan.ImageKit
                 byte data8;
                 byte[] data24 = new byte[3];
                 int i16, i24, w, h, c;
-                for (h = 0; h < info.hs; h++)
+                for (h = 0; h < info.ImageLength; h++)
                 {
                     i16 = srcLineTop;
                     i24 = destLineTop;
-                    for (w = 0; w < info.hr; w++)
+                    for (w = 0; w < info.ImageWidth; w++)
                     {
                         // Each gray sample is 2 bytes. ReadInt16 uses machine order, so which byte
                         // holds the high 8 bits depends on the TWAIN byte order (order) handled
@@ -96,12 +96,12 @@ namespace Gartavan.ImageKit
         private IntPtr To16bit(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
             // Source stride for 48-bit data, 6 bytes per pixel before padding.
-            int lineByte48 = GetLineBytes(info.hr * info.hv);
-            int lineByte24 = GetLineBytes(info.hr * 24);
+            int lineByte48 = GetLineBytes(info.ImageWidth * info.BitsPerPixel);
+            int lineByte24 = GetLineBytes(info.ImageWidth * 24);
             IntPtr dest;
             try
             {
-                dest = Marshal.AllocHGlobal(lineByte24 * info.hs);
+                dest = Marshal.AllocHGlobal(lineByte24 * info.ImageLength);
 
                 int srcLineTop = 0;
                 int destLineTop = 0;
@@ -111,11 +111,11 @@ namespace Gartavan.ImageKit
                 // of a pixel together.
                 short[] data16 = new short[3];
                 int i16, i24, w, h;
-                for (h = 0; h < info.hs; h++)
+                for (h = 0; h < info.ImageLength; h++)
                 {
                     i16 = srcLineTop;
                     i24 = destLineTop;
-                    for (w = 0; w < info.hr; w++)
+                    for (w = 0; w < info.ImageWidth; w++)
                     {
                         Marshal.Copy(source + i16, data16, 0, 3);
                         int c;
@@ -162,12 +162,12 @@ namespace Gartavan.ImageKit
         {
             IntPtr p, s;
             IntPtr dummy = IntPtr.Zero;
-            int w = info.hr;
+            int w = info.ImageWidth;
             // The absolute value is taken because a negative DIB height marks top-down row order.
             // The number of rows is the same either way.
-            int h = Math.Abs(info.hs);
+            int h = Math.Abs(info.ImageLength);
             int times;
-            int lineByte = GetLineBytes(w * info.hv);
+            int lineByte = GetLineBytes(w * info.BitsPerPixel);
 
             p = source;
             // s starts at the last row. Rows are swapped in pairs from the two ends, moving toward
@@ -201,7 +201,7 @@ namespace Gartavan.ImageKit
 
             // After the flip, RGB data also has its first and third channels swapped in every
             // pixel. This changes RGB order into the BGR order a DIB uses, or back again.
-            if ((ScanPixelType)info.hx == ScanPixelType.RGB)
+            if ((ScanPixelType)info.PixelType == ScanPixelType.RGB)
             {
                 int c, j;
                 int top = 0, pos = 0;
@@ -214,7 +214,7 @@ namespace Gartavan.ImageKit
                     {
                         // 48-bit pixels swap 16-bit channels; every other depth is handled as 3
                         // bytes per pixel.
-                        if (info.hv == 48)
+                        if (info.BitsPerPixel == 48)
                         {
                             Marshal.Copy(source + pos, data16, 0, 3);
                             short wk = data16[0];
@@ -264,18 +264,18 @@ namespace Gartavan.ImageKit
             // When the depths differ, only destLineByte bytes are copied from each source row,
             // while the source pointer still advances by its own wider stride. This packs the rows
             // to the destination stride.
-            if (srcInfo.hv != destInfo.hv)
+            if (srcInfo.BitsPerPixel != destInfo.BitsPerPixel)
             {
                 IntPtr src, dst;
                 uint line;
-                int destLineByte = GetLineBytes(width * destInfo.hv);
-                int srcLineByte = GetLineBytes(width * srcInfo.hv);
+                int destLineByte = GetLineBytes(width * destInfo.BitsPerPixel);
+                int srcLineByte = GetLineBytes(width * srcInfo.BitsPerPixel);
 
                 src = source;
                 dst = dest;
-                // The loop runs for destInfo.hs rows, so the destination height is assumed to be
+                // The loop runs for destInfo.ImageLength rows, so the destination height is assumed to be
                 // positive.
-                for (line = 0; line < destInfo.hs; line++)
+                for (line = 0; line < destInfo.ImageLength; line++)
                 {
                     NativeMethods.CopyMemory(dst, src, (uint)destLineByte);
                     src += srcLineByte;
@@ -321,17 +321,17 @@ namespace Gartavan.ImageKit
             uint entries = 0;
             // Palette size depends on depth: 1-bit BW uses 2 entries, 8-bit gray 256, 16-bit gray
             // and RGB none, and any other gray depth 16, which is the 4-bit case.
-            switch ((ScanPixelType)info.hx)
+            switch ((ScanPixelType)info.PixelType)
             {
                 case ScanPixelType.BW:
                     entries = 2;
                     break;
                 case ScanPixelType.Gray:
-                    if (info.hv == 16)
+                    if (info.BitsPerPixel == 16)
                     {
                         entries = 0;
                     }
-                    else if (info.hv == 8)
+                    else if (info.BitsPerPixel == 8)
                     {
                         entries = 256;
                     }
@@ -372,11 +372,11 @@ namespace Gartavan.ImageKit
             // biSize is copied from the source header, and the color table is written at that
             // offset below, right after the header.
             header.biSize = srcHeader.biSize;
-            header.biWidth = info.hr;
-            // The height is passed through with its sign, so a negative hs keeps top-down order.
-            header.biHeight = info.hs;
+            header.biWidth = info.ImageWidth;
+            // The height is passed through with its sign, so a negative ImageLength keeps top-down order.
+            header.biHeight = info.ImageLength;
             header.biPlanes = 1;
-            header.biBitCount = (ushort)info.hv;
+            header.biBitCount = (ushort)info.BitsPerPixel;
             header.biCompression = 0;
             header.biSizeImage = imageSize;
 
@@ -386,7 +386,7 @@ namespace Gartavan.ImageKit
             {
                 quads = new NativeMethods.RGBQUAD[entries];
             }
-            switch ((ScanPixelType)info.hx)
+            switch ((ScanPixelType)info.PixelType)
             {
                 case ScanPixelType.BW:
                     // quads[0] stays black because new array elements start at zero; rgbRed is not
@@ -400,7 +400,7 @@ namespace Gartavan.ImageKit
                     quads[1].rgbReserved = 0;
                     break;
                 case ScanPixelType.Gray:
-                    if (info.hv == 8)
+                    if (info.BitsPerPixel == 8)
                     {
                         for (i = 0; i < entries; i++)
                         {
@@ -410,7 +410,7 @@ namespace Gartavan.ImageKit
                             quads[i].rgbReserved = 0;
                         }
                     }
-                    else if (info.hv == 4)
+                    else if (info.BitsPerPixel == 4)
                     {
                         for (i = 0; i < entries; i++)
                         {
@@ -676,12 +676,12 @@ namespace Gartavan.ImageKit
         ~Scan()
         {
             // データソースがいれば閉じる
-            if (co.SrcId.mf)
+            if (co.SrcId.IsIdUsed)
             {
                 co.CloseSrc(false);
             }
             // アプリケーションがいれば切る
-            if (co.AppId.mf)
+            if (co.AppId.IsIdUsed)
             {
                 co.CloseDsm();
             }
@@ -1097,11 +1097,11 @@ namespace Gartavan.ImageKit
                     // source or application handle is left behind that refers to the old DLL.
                     if (co.ValidateDsmLibHandle())
                     {
-                        if (co.SrcId.mf)
+                        if (co.SrcId.IsIdUsed)
                         {
                             co.CloseSrc(false);
                         }
-                        if (co.AppId.mf)
+                        if (co.AppId.IsIdUsed)
                         {
                             co.CloseDsm();
                         }
@@ -1249,7 +1249,7 @@ namespace Gartavan.ImageKit
             }
 
             // アプリケーションは初期化済みかどうか
-            if (co.AppId.mf)
+            if (co.AppId.IsIdUsed)
             {
                 cq = Error.Success;
                 return true;
@@ -1260,7 +1260,7 @@ namespace Gartavan.ImageKit
             cq = co.ErrorStatus;
 
             // アプリケーションが登録できたかどうか
-            return co.AppId.mf;
+            return co.AppId.IsIdUsed;
         }
 
         /// <summary>
@@ -1280,7 +1280,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
@@ -1312,7 +1312,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
@@ -1362,14 +1362,14 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
             // 既に開いていたら
-            if (co.SrcId.mf)
+            if (co.SrcId.IsIdUsed)
             {
                 cq = Error.Success;
                 return true;
@@ -1395,14 +1395,14 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
             cq = Error.Success;
-            return co.SrcId.mf;
+            return co.SrcId.IsIdUsed;
         }
 
         /// <summary>
@@ -1416,7 +1416,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
@@ -1437,14 +1437,14 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
             // Terminating while a source is open is refused. The source must be closed first.
-            if (co.SrcId.mf)
+            if (co.SrcId.IsIdUsed)
             {
                 cq = Error.SequenceError;
                 return false;
@@ -1483,7 +1483,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return retVal;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return retVal;
@@ -1541,7 +1541,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return retVal;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return retVal;
@@ -1589,7 +1589,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
@@ -1641,7 +1641,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
@@ -1681,7 +1681,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
@@ -1720,7 +1720,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
@@ -1760,7 +1760,7 @@ namespace Gartavan.ImageKit
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;

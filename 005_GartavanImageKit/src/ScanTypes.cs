@@ -54,9 +54,6 @@ namespace Gartavan.ImageKit
         public float Step { get { return step; } set { step = value; } }
         public float DefaultValue { get { return defValue; } set { defValue = value; } }
         public float CurrentValue { get { return curValue; } set { curValue = value; } }
-        internal float bz { get { return minValue; } set { minValue = value; } }
-        internal float ca { get { return maxValue; } set { maxValue = value; } }
-        internal float cb { get { return step; } set { step = value; } }
     }
 
     public enum CapabilityBoolean
@@ -178,7 +175,6 @@ namespace Gartavan.ImageKit
         internal bool IsIdUsed;
         internal bool IsDSEnabled;
 
-        internal bool mf { get { return IsIdUsed; } set { IsIdUsed = value; } }
         internal TwIdentity Identity { get { return Id; } }
     }
 

@@ -69,11 +69,6 @@ namespace Gartavan.ImageKit
             return Whole + Frac / 65536f;
         }
 
-        internal float gy()
-        {
-            return ToFloat();
-        }
-
         internal float GetValue()
         {
             return ToFloat();
@@ -208,13 +203,6 @@ namespace Gartavan.ImageKit
         internal Int16 nDepth { get { return BitsPerPixel; } set { BitsPerPixel = value; } }
         internal Int16 nPixelType { get { return PixelType; } set { PixelType = value; } }
         internal UInt16 nCompression { get { return Compression; } set { Compression = value; } }
-        internal TW_FIX32 hp { get { return XResolution; } set { XResolution = value; } }
-        internal TW_FIX32 hq { get { return YResolution; } set { YResolution = value; } }
-        internal Int32 hr { get { return ImageWidth; } set { ImageWidth = value; } }
-        internal Int32 hs { get { return ImageLength; } set { ImageLength = value; } }
-        internal Int16 hv { get { return BitsPerPixel; } set { BitsPerPixel = value; } }
-        internal Int16 hx { get { return PixelType; } set { PixelType = value; } }
-        internal UInt16 hy { get { return Compression; } set { Compression = value; } }
 
         internal void reset()
         {
@@ -254,7 +242,6 @@ namespace Gartavan.ImageKit
         internal UInt16 Count;
         internal UInt32 EOJ;
 
-        internal UInt16 ir { get { return Count; } set { Count = value; } }
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 2, CharSet = CharSet.Ansi)]
@@ -289,8 +276,6 @@ namespace Gartavan.ImageKit
         internal IntPtr pEvent;
         internal UInt16 TWMessage;
 
-        internal IntPtr hf { get { return pEvent; } set { pEvent = value; } }
-        internal UInt16 hg { get { return TWMessage; } set { TWMessage = value; } }
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 2)]
