@@ -23,7 +23,7 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!this.cp)
+            if (!this.dsmLoaded)
             {
                 this.cq = Error.NotInitialized;
                 return false;
@@ -250,7 +250,7 @@ namespace Gartavan.ImageKit
                             NativeMethods.TranslateMessage(ref msg);
                             NativeMethods.DispatchMessage(ref msg);
                         }
-                        if (this.en)
+                        if (this.sessionDone)
                         {
                             this.co.DisableDs();
                             // A session without SetOnly, or one that ended in error, stops here. A
@@ -274,7 +274,7 @@ namespace Gartavan.ImageKit
                     {
                         this.cq = status;
                     }
-                    this.de = this.k;
+                    this.de = this.scannedPages;
                     // The adjusted settings are copied back into the properties only after a
                     // successful scan, so a failed run leaves what the caller set unchanged.
                     if (this.cq == Error.Success)
@@ -764,20 +764,20 @@ namespace Gartavan.ImageKit
 
         private void StartSession(ScanSettings settings, bool hasArea)
         {
-            this.k = 0;
+            this.scannedPages = 0;
             this.eo = settings;
-            this.em = hasArea;
-            this.en = false;
+            this.hasArea = hasArea;
+            this.sessionDone = false;
             this.el = Error.Success;
-            this.ep = new TW_EVENT();
+            this.sourceEvent = new TW_EVENT();
             // The buffer holds one MSG for the data source event call and must be freed by FreeEventBuffer.
-            this.ep.pEvent = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
+            this.sourceEvent.pEvent = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
         }
 
         private void FreeEventBuffer()
         {
-            Marshal.FreeHGlobal(this.ep.pEvent);
-            this.ep.pEvent = IntPtr.Zero;
+            Marshal.FreeHGlobal(this.sourceEvent.pEvent);
+            this.sourceEvent.pEvent = IntPtr.Zero;
         }
 
         private bool ProcessSourceEvent(ref NativeMethods.MSG message)
@@ -785,10 +785,10 @@ namespace Gartavan.ImageKit
             TwRC rc = TwRC.NotDSEvent;
             // The message field is cleared first, so a leftover value from an earlier event is
             // never acted on.
-            this.ep.TWMessage = 0;
-            Marshal.StructureToPtr(message, this.ep.pEvent, false);
-            rc = this.co.DSMEntry(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.ep);
-            switch (((TwMsg) this.ep.TWMessage))
+            this.sourceEvent.TWMessage = 0;
+            Marshal.StructureToPtr(message, this.sourceEvent.pEvent, false);
+            rc = this.co.DSMEntry(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.sourceEvent);
+            switch (((TwMsg) this.sourceEvent.TWMessage))
             {
                 case TwMsg.XferReady:
                     switch (this.eo.Transfer)
@@ -809,7 +809,7 @@ namespace Gartavan.ImageKit
                     // completed transfer ends the loop.
                     if (this.eo.UserInterface != ScanUserInterface.NoUi)
                     {
-                        this.en = true;
+                        this.sessionDone = true;
                     }
                     break;
 
@@ -820,11 +820,11 @@ namespace Gartavan.ImageKit
                     {
                         this.el = Error.User;
                     }
-                    this.en = true;
+                    this.sessionDone = true;
                     break;
 
                 case TwMsg.CloseDSOK:
-                    this.en = true;
+                    this.sessionDone = true;
                     break;
             }
             return (rc == TwRC.DSEvent);
@@ -850,7 +850,7 @@ namespace Gartavan.ImageKit
                 {
                     break;
                 }
-                if (this.RaiseBeforeScan(info.XResolution.ToFloat(), info.YResolution.ToFloat(), info.ImageWidth, info.ImageLength, (int) info.BitsPerPixel, (ScanPixelType) info.PixelType, (ScanCompression) info.Compression, this.k + 1))
+                if (this.RaiseBeforeScan(info.XResolution.ToFloat(), info.YResolution.ToFloat(), info.ImageWidth, info.ImageLength, (int) info.BitsPerPixel, (ScanPixelType) info.PixelType, (ScanCompression) info.Compression, this.scannedPages + 1))
                 {
                     cancelled = true;
                     this.el = Error.User;
@@ -919,7 +919,7 @@ namespace Gartavan.ImageKit
                         secondHandle = converted;
                     }
                     // The page number is increased only after a handle was actually received.
-                    this.k++;
+                    this.scannedPages++;
                     first = this.DIB_To_Bitmap(firstHandle, (ScanPixelType) info.PixelType);
                     second = this.DIB_To_Bitmap(secondHandle, (ScanPixelType) info.PixelType);
                     if ((first == null) && (second == null))
@@ -952,7 +952,7 @@ namespace Gartavan.ImageKit
                     }
                     hDIB = converted = IntPtr.Zero;
                     handle = IntPtr.Zero;
-                    if (this.RaiseAfterScan(first, second, null, this.k, num, "", out dispose))
+                    if (this.RaiseAfterScan(first, second, null, this.scannedPages, num, "", out dispose))
                     {
                         if (dispose)
                         {
@@ -986,7 +986,7 @@ namespace Gartavan.ImageKit
                     }
                     // In Suppress mode the batch stops once the requested page count is reached;
                     // with a count of -1 this never matches.
-                    if ((pending.Count != 0) && (this.eo.UserInterface == ScanUserInterface.Suppress) && (this.k == this.eo.PageCount))
+                    if ((pending.Count != 0) && (this.eo.UserInterface == ScanUserInterface.Suppress) && (this.scannedPages == this.eo.PageCount))
                     {
                         this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }

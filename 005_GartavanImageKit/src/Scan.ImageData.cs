@@ -1108,15 +1108,15 @@ namespace Gartavan.ImageKit
                         co.Unload();
                     }
 
-                    // Loading a new DLL updates cp. The entry points are resolved only if the load
+                    // Loading a new DLL updates dsmLoaded. The entry points are resolved only if the load
                     // succeeded.
-                    cp = co.LoadDsmLibrary(value);
-                    if (cp)
+                    dsmLoaded = co.LoadDsmLibrary(value);
+                    if (dsmLoaded)
                     {
                         co.LoadDsm();
                     }
                 }
-                // The new name is stored even if the load failed. cp then records the failure.
+                // The new name is stored even if the load failed. dsmLoaded then records the failure.
                 eh = value;
             }
         }
@@ -1229,9 +1229,9 @@ namespace Gartavan.ImageKit
             if (!co.ValidateDsmLibHandle())
             {
                 // If the DLL is not loaded yet, the name stored in DllFileName is used.
-                cp = co.LoadDsmLibrary(eh);
+                dsmLoaded = co.LoadDsmLibrary(eh);
                 // 取り敢えず、DLL のロードだけは行っておく
-                if (cp)
+                if (dsmLoaded)
                 {
                     if (!co.LoadDsm())
                     {
@@ -1273,9 +1273,9 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            // Each entry point checks in the same order: the state from ez, the DLL loaded (cp),
+            // Each entry point checks in the same order: the state from ez, the DLL loaded (dsmLoaded),
             // then the application registered. Calling out of order sets OperationSequenceError.
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
@@ -1307,7 +1307,7 @@ namespace Gartavan.ImageKit
             // ct is reset before the checks so that an early return leaves no earlier index in
             // place. co.GetSources then fills in the current source index.
             ct = -1;
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
@@ -1337,7 +1337,7 @@ namespace Gartavan.ImageKit
                 return null;
             }
             // DLL がロードされていなければ
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
@@ -1357,7 +1357,7 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
@@ -1390,7 +1390,7 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
@@ -1411,7 +1411,7 @@ namespace Gartavan.ImageKit
         public bool CloseDataSource()
         {
             // There is no ez check here, so closing still works from any state.
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
@@ -1432,7 +1432,7 @@ namespace Gartavan.ImageKit
         /// </summary>
         public bool Terminate()
         {
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
@@ -1478,7 +1478,7 @@ namespace Gartavan.ImageKit
             {
                 return retVal;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return retVal;
@@ -1536,7 +1536,7 @@ namespace Gartavan.ImageKit
             {
                 return retVal;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return retVal;
@@ -1584,7 +1584,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
@@ -1636,7 +1636,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
@@ -1676,7 +1676,7 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
@@ -1715,7 +1715,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
@@ -1755,7 +1755,7 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;

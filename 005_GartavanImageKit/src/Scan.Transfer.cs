@@ -391,7 +391,7 @@ namespace Gartavan.ImageKit
 
 				// A true result from RaiseBeforeScan means the caller asked to stop; buffers are
 				// released and remaining pending pages are reset.
-				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, k + 1))
+				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, scannedPages + 1))
 				{
 					if (pBuf != IntPtr.Zero)
 					{
@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit
 							}
 							else
 							{
-								byListData = FlushListData(ref listData, eo.SavePath, k + 1);
+								byListData = FlushListData(ref listData, eo.SavePath, scannedPages + 1);
 							}
 
 							// EndXfer updates twPending.Count, which the outer loop uses to decide
@@ -775,11 +775,11 @@ namespace Gartavan.ImageKit
 					co.GlobalFree(hNewDIB);
 					hNewDIB = IntPtr.Zero;
 
-					k++;
+					scannedPages++;
 					bool bLowMem;
 					// A true result from RaiseAfterScan means stop scanning. The bitmaps are
 					// disposed here only when bLowMem is set.
-					if (RaiseAfterScan(bitmap0, bitmap1, byListData, k, nSize, "", out bLowMem))
+					if (RaiseAfterScan(bitmap0, bitmap1, byListData, scannedPages, nSize, "", out bLowMem))
 					{
 						if (bLowMem)
 						{
@@ -832,7 +832,7 @@ namespace Gartavan.ImageKit
 					}
 					// With the UI suppressed, once the requested page count is reached the
 					// remaining pages are discarded so the loop ends.
-					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && k == eo.PageCount)
+					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && scannedPages == eo.PageCount)
 					{
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					}
@@ -986,7 +986,7 @@ namespace Gartavan.ImageKit
 				#endregion
 
 				#region イメージファイル転送項目設定
-				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, k + 1))
+				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, scannedPages + 1))
 				{
 					bCancel = true;
 					el = Error.Cancel;
@@ -1007,7 +1007,7 @@ namespace Gartavan.ImageKit
 					{
 						sb.Length = 0;
 						sb.Append(path2);
-						sb.Append((k + 1).ToString(CultureHelper.GetCulture()));
+						sb.Append((scannedPages + 1).ToString(CultureHelper.GetCulture()));
 						sb.Append(str);
 						path = sb.ToString();
 					}
@@ -1019,7 +1019,7 @@ namespace Gartavan.ImageKit
 				#region ファイルオープン
 				// Multi-page formats open the file only for the first page, so later pages add to
 				// the same file.
-				if (((eo.ImgFormat != ScanFileFormat.TiffMulti) && (eo.ImgFormat != ScanFileFormat.Pdf) && (eo.ImgFormat != ScanFileFormat.PdfA) && (eo.ImgFormat != ScanFileFormat.PdfA2)) || (k == 0))
+				if (((eo.ImgFormat != ScanFileFormat.TiffMulti) && (eo.ImgFormat != ScanFileFormat.Pdf) && (eo.ImgFormat != ScanFileFormat.PdfA) && (eo.ImgFormat != ScanFileFormat.PdfA2)) || (scannedPages == 0))
 				{
 					System.IO.FileStream fs = null;
 					try
@@ -1139,10 +1139,10 @@ namespace Gartavan.ImageKit
 					// The page count read from the device defaults to 1 when the capability cannot
 					// be read.
 					co.getCapability(0x111C, TwMsg.GetCurrent, ref tiffPageCnt);
-					k++;
+					scannedPages++;
 
 					bool bLowMem;
-					if (RaiseAfterScan(null, null, null, k, tiffPageCnt, path, out bLowMem))
+					if (RaiseAfterScan(null, null, null, scannedPages, tiffPageCnt, path, out bLowMem))
 					{
 						bCancel = true;
 						el = Error.Cancel;
@@ -1153,7 +1153,7 @@ namespace Gartavan.ImageKit
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 						break;
 					}
-					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && k == eo.PageCount)
+					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && scannedPages == eo.PageCount)
 					{
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					}
@@ -1199,7 +1199,7 @@ namespace Gartavan.ImageKit
 			scriptRes = co.getImageLayout(ref twFrame);
 
 			// The frame is restored only when the UI is suppressed, the feeder is in use, no paper
-			// size is set and em is true.
+			// size is set and hasArea is true.
 			if (eo.UserInterface != ScanUserInterface.Suppress)
 			{
 				return Error.Ok;
@@ -1212,7 +1212,7 @@ namespace Gartavan.ImageKit
 			{
 				return Error.Ok;
 			}
-			if (!em)
+			if (!hasArea)
 			{
 				return Error.Ok;
 			}
@@ -1265,7 +1265,7 @@ namespace Gartavan.ImageKit
 
 			if (isChanged)
 			{
-				co.setImageLayout(eo.Left, eo.Top, eo.Right, eo.Bottom, em);
+				co.setImageLayout(eo.Left, eo.Top, eo.Right, eo.Bottom, hasArea);
 				scriptRes = co.dsEntry(TwDG.Image, TwDAT.ImageInfo, TwMsg.Get, twImgInformation);
 				scriptRes = co.getImageLayout(ref twFrame);
 			}

@@ -8,14 +8,14 @@ namespace Gartavan.ImageKit
         // Fields the parts use under their short names; the comment names the property.
         private WiaTwain co;
         // True once the DSM library is loaded.
-        private bool cp;
+        private bool dsmLoaded;
         // State of one Execute: status, page counter, settings, scan area flag, done flag, event buffer.
         private Error el;
-        private int k;
+        private int scannedPages;
         private ScanSettings eo;
-        private bool em;
-        private bool en;
-        private TW_EVENT ep;
+        private bool hasArea;
+        private bool sessionDone;
+        private TW_EVENT sourceEvent;
         private int A; // Highlight
         private int B; // MoireFilter
         private int C; // RotateBack
