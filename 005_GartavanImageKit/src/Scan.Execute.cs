@@ -256,7 +256,7 @@ namespace Gartavan.ImageKit
                             // A session without SetOnly, or one that ended in error, stops here. A
                             // successful SetOnly session still has to write the settings out to
                             // the file named in the path before it stops.
-                            if ((this.dc != ScanUserInterface.SetOnly) || (this.el != Error.Success))
+                            if ((this.dc != ScanUserInterface.SetOnly) || (this.sessionStatus != Error.Success))
                             {
                                 break;
                             }
@@ -268,7 +268,7 @@ namespace Gartavan.ImageKit
                     // recorded while the messages were pumped.
                     if (status == Error.Success)
                     {
-                        this.cq = this.el;
+                        this.cq = this.sessionStatus;
                     }
                     else
                     {
@@ -279,7 +279,7 @@ namespace Gartavan.ImageKit
                     // successful scan, so a failed run leaves what the caller set unchanged.
                     if (this.cq == Error.Success)
                     {
-                        this.CopySettingsToProperties(this.eo);
+                        this.CopySettingsToProperties(this.sessionSettings);
                     }
                     // The unmanaged message buffer made for this session is freed on every path
                     // past a successful enable. The enable call and this free must stay paired.
@@ -765,10 +765,10 @@ namespace Gartavan.ImageKit
         private void StartSession(ScanSettings settings, bool hasArea)
         {
             this.scannedPages = 0;
-            this.eo = settings;
+            this.sessionSettings = settings;
             this.hasArea = hasArea;
             this.sessionDone = false;
-            this.el = Error.Success;
+            this.sessionStatus = Error.Success;
             this.sourceEvent = new TW_EVENT();
             // The buffer holds one MSG for the data source event call and must be freed by FreeEventBuffer.
             this.sourceEvent.pEvent = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
@@ -791,7 +791,7 @@ namespace Gartavan.ImageKit
             switch (((TwMsg) this.sourceEvent.TWMessage))
             {
                 case TwMsg.XferReady:
-                    switch (this.eo.Transfer)
+                    switch (this.sessionSettings.Transfer)
                     {
                         case ScanTransfer.Native:
                             this.ScanByNative();
@@ -807,7 +807,7 @@ namespace Gartavan.ImageKit
                     }
                     // With NoUi the session stays open after a transfer; in the other modes a
                     // completed transfer ends the loop.
-                    if (this.eo.UserInterface != ScanUserInterface.NoUi)
+                    if (this.sessionSettings.UserInterface != ScanUserInterface.NoUi)
                     {
                         this.sessionDone = true;
                     }
@@ -818,7 +818,7 @@ namespace Gartavan.ImageKit
                     // cancel, so no settings file is written.
                     if (this.dc == ScanUserInterface.SetOnly)
                     {
-                        this.el = Error.User;
+                        this.sessionStatus = Error.User;
                     }
                     this.sessionDone = true;
                     break;
@@ -840,20 +840,20 @@ namespace Gartavan.ImageKit
             IntPtr converted;
             TW_IMAGEINFO info = new TW_IMAGEINFO();
             TW_FRAME frame = default(TW_FRAME);
-            this.el = Error.Success;
+            this.sessionStatus = Error.Success;
             hDIB = converted = IntPtr.Zero;
             // Transfers one page per pass while the source reports more pages pending.
             do
             {
-                this.el = this.getImageInfo(info, ref frame);
-                if (this.el != Error.Success)
+                this.sessionStatus = this.getImageInfo(info, ref frame);
+                if (this.sessionStatus != Error.Success)
                 {
                     break;
                 }
                 if (this.RaiseBeforeScan(info.XResolution.ToFloat(), info.YResolution.ToFloat(), info.ImageWidth, info.ImageLength, (int) info.BitsPerPixel, (ScanPixelType) info.PixelType, (ScanCompression) info.Compression, this.scannedPages + 1))
                 {
                     cancelled = true;
-                    this.el = Error.User;
+                    this.sessionStatus = Error.User;
                     // A Reset is sent only while pages remain, so that the rest of the batch is
                     // discarded.
                     if (pending.Count != 0)
@@ -875,17 +875,17 @@ namespace Gartavan.ImageKit
                         hDIB = IntPtr.Zero;
                         handle = IntPtr.Zero;
                     }
-                    this.el = this.co.GetErrorByTwainReturnCode(rc);
+                    this.sessionStatus = this.co.GetErrorByTwainReturnCode(rc);
                 }
                 else if (rc == TwRC.XferDone)
                 {
                     hDIB = handle;
-                    this.el = Error.Success;
+                    this.sessionStatus = Error.Success;
                     this.ReversalBmp(hDIB, (ScanPixelType) info.PixelType, info.BitsPerPixel, ScanTransfer.Native);
                 }
                 else
                 {
-                    this.el = this.co.GetErrorByTwainReturnCode(rc);
+                    this.sessionStatus = this.co.GetErrorByTwainReturnCode(rc);
                 }
                 // EndXfer must follow every transfer attempt; it also updates the pending count
                 // that the loop tests.
@@ -900,7 +900,7 @@ namespace Gartavan.ImageKit
                     bool dispose;
                     // Returns either a second converted image, the original handle, or zero. Each
                     // case decides which bitmap is first and which is second.
-                    converted = this.GetBmpHandle(hDIB, info, out num, this.eo);
+                    converted = this.GetBmpHandle(hDIB, info, out num, this.sessionSettings);
                     if (converted != IntPtr.Zero)
                     {
                         secondHandle = hDIB;
@@ -924,7 +924,7 @@ namespace Gartavan.ImageKit
                     second = this.DIB_To_Bitmap(secondHandle, (ScanPixelType) info.PixelType);
                     if ((first == null) && (second == null))
                     {
-                        this.el = Error.ImageConvert;
+                        this.sessionStatus = Error.ImageConvert;
                         if (hDIB != IntPtr.Zero)
                         {
                             this.co.GlobalFree(hDIB);
@@ -966,7 +966,7 @@ namespace Gartavan.ImageKit
                             }
                         }
                         cancelled = true;
-                        this.el = Error.User;
+                        this.sessionStatus = Error.User;
                         if (pending.Count != 0)
                         {
                             this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
@@ -986,7 +986,7 @@ namespace Gartavan.ImageKit
                     }
                     // In Suppress mode the batch stops once the requested page count is reached;
                     // with a count of -1 this never matches.
-                    if ((pending.Count != 0) && (this.eo.UserInterface == ScanUserInterface.Suppress) && (this.scannedPages == this.eo.PageCount))
+                    if ((pending.Count != 0) && (this.sessionSettings.UserInterface == ScanUserInterface.Suppress) && (this.scannedPages == this.sessionSettings.PageCount))
                     {
                         this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }

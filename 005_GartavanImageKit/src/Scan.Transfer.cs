@@ -77,7 +77,7 @@ namespace Gartavan.ImageKit
 				isForceRgb = true;
 			}
 
-			el = Error.Ok;
+			sessionStatus = Error.Ok;
 
 			NativeMethods.BITMAPINFOHEADER biHed;
 			NativeMethods.RGBQUAD[] rgbquad = new NativeMethods.RGBQUAD[1];
@@ -93,14 +93,14 @@ namespace Gartavan.ImageKit
 
 			do
 			{
-				el = getImageInfo(twImgInf, ref twFrame);
-				if (el != Error.Ok)
+				sessionStatus = getImageInfo(twImgInf, ref twFrame);
+				if (sessionStatus != Error.Ok)
 				{
 					break;
 				}
 
-				el = checkTiff(twImgInf);
-				if (el != Error.Ok)
+				sessionStatus = checkTiff(twImgInf);
+				if (sessionStatus != Error.Ok)
 				{
 					break;
 				}
@@ -146,7 +146,7 @@ namespace Gartavan.ImageKit
 						}
 						catch
 						{
-							el = Error.LowMemory;
+							sessionStatus = Error.LowMemory;
 							pBuf = IntPtr.Zero;
 							break;
 						}
@@ -201,7 +201,7 @@ namespace Gartavan.ImageKit
 				if (hNewDIB == IntPtr.Zero)
 				{
 					// DIB の作成に失敗
-					el = Error.LowMemory;
+					sessionStatus = Error.LowMemory;
 					break;
 				}
 				hDIBInf = co.GlobalLock(hNewDIB);
@@ -210,7 +210,7 @@ namespace Gartavan.ImageKit
 					co.GlobalFree(hNewDIB);
 
 					// DIB の作成に失敗
-					el = Error.LowMemory;
+					sessionStatus = Error.LowMemory;
 					break;
 				}
 
@@ -383,7 +383,7 @@ namespace Gartavan.ImageKit
 					co.GlobalUnlock(hNewDIB);
 					co.GlobalFree(hNewDIB);
 					hNewDIB = IntPtr.Zero;
-					el = co.toError(twRC);
+					sessionStatus = co.toError(twRC);
 					break;
 				}
 
@@ -402,7 +402,7 @@ namespace Gartavan.ImageKit
 					co.GlobalFree(hNewDIB);
 					hNewDIB = IntPtr.Zero;
 					bCancel = true;
-					el = Error.Cancel;
+					sessionStatus = Error.Cancel;
 					if (twPending.Count == 0)
 					{
 						break;
@@ -421,7 +421,7 @@ namespace Gartavan.ImageKit
 					co.GlobalUnlock(hNewDIB);
 					co.GlobalFree(hNewDIB);
 					hNewDIB = IntPtr.Zero;
-					el = Error.LowMemory;
+					sessionStatus = Error.LowMemory;
 					break;
 				}
 
@@ -432,7 +432,7 @@ namespace Gartavan.ImageKit
 					co.GlobalUnlock(hNewDIB);
 					co.GlobalFree(hNewDIB);
 					hNewDIB = IntPtr.Zero;
-					el = Error.LowMemory;
+					sessionStatus = Error.LowMemory;
 					break;
 				}
 
@@ -473,7 +473,7 @@ namespace Gartavan.ImageKit
 							co.GlobalFree(hNewDIB);
 							bCancel = true;
 							hNewDIB = IntPtr.Zero;
-							el = Error.Cancel;
+							sessionStatus = Error.Cancel;
 							co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, twPending);
 							if (twPending.Count != 0)
 							{
@@ -549,7 +549,7 @@ namespace Gartavan.ImageKit
 							co.GlobalFree(hNewDIB);
 							bCancel = true;
 							hNewDIB = IntPtr.Zero;
-							el = Error.Cancel;
+							sessionStatus = Error.Cancel;
 							co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, twPending);
 							if (twPending.Count != 0)
 							{
@@ -601,14 +601,14 @@ namespace Gartavan.ImageKit
 								}
 								twRC = TwRC.Cancel;
 								bCancel = true;
-								el = Error.LowMemory;
+								sessionStatus = Error.LowMemory;
 								break;
 							}
 							twMemXfer.Memory.TheMem = pMem;
 
 							// The page is complete; the DIB header is unlocked so it can be
 							// reallocated or handed to createDIBSection.
-							el = Error.Ok;
+							sessionStatus = Error.Ok;
 							co.GlobalUnlock(hNewDIB);
 							if (twMemXfer.Compression == 0)
 							{
@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit
 							}
 							else
 							{
-								byListData = FlushListData(ref listData, eo.SavePath, scannedPages + 1);
+								byListData = FlushListData(ref listData, sessionSettings.SavePath, scannedPages + 1);
 							}
 
 							// EndXfer updates twPending.Count, which the outer loop uses to decide
@@ -687,7 +687,7 @@ namespace Gartavan.ImageKit
 						}
 						break;
 					case TwRC.Cancel:
-						el = co.toError(twRC);
+						sessionStatus = co.toError(twRC);
 						if (pBuf != IntPtr.Zero)
 						{
 							Marshal.FreeHGlobal(pBuf);
@@ -700,7 +700,7 @@ namespace Gartavan.ImageKit
 						hNewDIB = IntPtr.Zero;
 						break;
 					default:
-						el = co.toError(twRC);
+						sessionStatus = co.toError(twRC);
 						if (pBuf != IntPtr.Zero)
 						{
 							Marshal.FreeHGlobal(pBuf);
@@ -726,7 +726,7 @@ namespace Gartavan.ImageKit
 				if (hNewDIB != IntPtr.Zero)
 				{
 					int nSize;
-					IntPtr hDIB = createDIBSection(co, hNewDIB, pBuf, twImgInf, out nSize, eo);
+					IntPtr hDIB = createDIBSection(co, hNewDIB, pBuf, twImgInf, out nSize, sessionSettings);
 					if (twImgInf.nCompression == 0)
 					{
 						if (hDIB == IntPtr.Zero)
@@ -757,7 +757,7 @@ namespace Gartavan.ImageKit
 							{
 								Marshal.FreeHGlobal(hDIB);
 							}
-							el = Error.LowMemory;
+							sessionStatus = Error.LowMemory;
 							if (twPending.Count == 0)
 							{
 								break;
@@ -802,7 +802,7 @@ namespace Gartavan.ImageKit
 							Marshal.FreeHGlobal(hDIB);
 						}
 						bCancel = true;
-						el = Error.Cancel;
+						sessionStatus = Error.Cancel;
 						if (twPending.Count == 0)
 						{
 							break;
@@ -832,7 +832,7 @@ namespace Gartavan.ImageKit
 					}
 					// With the UI suppressed, once the requested page count is reached the
 					// remaining pages are discarded so the loop ends.
-					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && scannedPages == eo.PageCount)
+					if (twPending.Count != 0 && sessionSettings.UserInterface == ScanUserInterface.Suppress && scannedPages == sessionSettings.PageCount)
 					{
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					}
@@ -959,10 +959,10 @@ namespace Gartavan.ImageKit
 			string str;
 			StringBuilder sb = new StringBuilder();
 
-			el = Error.Ok;
+			sessionStatus = Error.Ok;
 
-			path = eo.SavePath;
-			IsolatePathnameAndExt(eo.SavePath, out path2, out str, true);
+			path = sessionSettings.SavePath;
+			IsolatePathnameAndExt(sessionSettings.SavePath, out path2, out str, true);
 
 			bCancel = false;
 			bool lowFatal = false;
@@ -971,14 +971,14 @@ namespace Gartavan.ImageKit
 			{
 				#region 転送方法確認
 
-				el = getImageInfo(twImgInf, ref twFrame);
-				if (el != Error.Ok)
+				sessionStatus = getImageInfo(twImgInf, ref twFrame);
+				if (sessionStatus != Error.Ok)
 				{
 					break;
 				}
 
-				el = checkTiff(twImgInf);
-				if (el != Error.Ok)
+				sessionStatus = checkTiff(twImgInf);
+				if (sessionStatus != Error.Ok)
 				{
 					break;
 				}
@@ -989,7 +989,7 @@ namespace Gartavan.ImageKit
 				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, scannedPages + 1))
 				{
 					bCancel = true;
-					el = Error.Cancel;
+					sessionStatus = Error.Cancel;
 					if (twPending.Count == 0)
 					{
 						break;
@@ -1001,9 +1001,9 @@ namespace Gartavan.ImageKit
 				#region 保存先ファイル名整形
 				// A page number is put in front of the extension for single-page formats, unless
 				// exactly one page is scanned with the UI suppressed.
-				if (eo.UserInterface != ScanUserInterface.Suppress || eo.PageCount != 1)
+				if (sessionSettings.UserInterface != ScanUserInterface.Suppress || sessionSettings.PageCount != 1)
 				{
-					if ((eo.ImgFormat != ScanFileFormat.TiffMulti) && (eo.ImgFormat != ScanFileFormat.Pdf) && (eo.ImgFormat != ScanFileFormat.PdfA) && (eo.ImgFormat != ScanFileFormat.PdfA2))
+					if ((sessionSettings.ImgFormat != ScanFileFormat.TiffMulti) && (sessionSettings.ImgFormat != ScanFileFormat.Pdf) && (sessionSettings.ImgFormat != ScanFileFormat.PdfA) && (sessionSettings.ImgFormat != ScanFileFormat.PdfA2))
 					{
 						sb.Length = 0;
 						sb.Append(path2);
@@ -1019,12 +1019,12 @@ namespace Gartavan.ImageKit
 				#region ファイルオープン
 				// Multi-page formats open the file only for the first page, so later pages add to
 				// the same file.
-				if (((eo.ImgFormat != ScanFileFormat.TiffMulti) && (eo.ImgFormat != ScanFileFormat.Pdf) && (eo.ImgFormat != ScanFileFormat.PdfA) && (eo.ImgFormat != ScanFileFormat.PdfA2)) || (scannedPages == 0))
+				if (((sessionSettings.ImgFormat != ScanFileFormat.TiffMulti) && (sessionSettings.ImgFormat != ScanFileFormat.Pdf) && (sessionSettings.ImgFormat != ScanFileFormat.PdfA) && (sessionSettings.ImgFormat != ScanFileFormat.PdfA2)) || (scannedPages == 0))
 				{
 					System.IO.FileStream fs = null;
 					try
 					{
-						if ((eo.ImgFormat == ScanFileFormat.TiffMulti) || (eo.ImgFormat == ScanFileFormat.Pdf) || (eo.ImgFormat == ScanFileFormat.PdfA) || (eo.ImgFormat == ScanFileFormat.PdfA2))
+						if ((sessionSettings.ImgFormat == ScanFileFormat.TiffMulti) || (sessionSettings.ImgFormat == ScanFileFormat.Pdf) || (sessionSettings.ImgFormat == ScanFileFormat.PdfA) || (sessionSettings.ImgFormat == ScanFileFormat.PdfA2))
 						{
 							fs = new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.Write);
 						}
@@ -1035,7 +1035,7 @@ namespace Gartavan.ImageKit
 					}
 					catch
 					{
-						el = Error.FileOpen;
+						sessionStatus = Error.FileOpen;
 						return;
 					}
 
@@ -1053,14 +1053,14 @@ namespace Gartavan.ImageKit
 				if (twRC == TwRC.Success)
 				{
 					twSetup.FileName = path;
-					if ((co.IsDrScanner && (eo.ImgFormat == ScanFileFormat.TiffMulti)) & lowFatal)
+					if ((co.IsDrScanner && (sessionSettings.ImgFormat == ScanFileFormat.TiffMulti)) & lowFatal)
 					{
 						twSetup.Format = 0;
 						lowFatal = false;
 					}
 					else
 					{
-						twSetup.Format = (ushort)eo.ImgFormat;
+						twSetup.Format = (ushort)sessionSettings.ImgFormat;
 					}
 
 					#region 機器毎機能独自対応
@@ -1070,7 +1070,7 @@ namespace Gartavan.ImageKit
 					// depth 1.
 					if (twImgInf.nCompression == 0)
 					{
-						switch (eo.ImgFormat)
+						switch (sessionSettings.ImgFormat)
 						{
 						case ScanFileFormat.Tiff:
 						case ScanFileFormat.Bmp:
@@ -1122,12 +1122,12 @@ namespace Gartavan.ImageKit
 				{
 				case TwRC.Cancel:
 					bCancel = true;
-					el = co.toError(twRC);
+					sessionStatus = co.toError(twRC);
 					break;
 				case TwRC.XferDone:
 					break;
 				default:
-					el = co.toError(twRC);
+					sessionStatus = co.toError(twRC);
 					break;
 				}
 
@@ -1145,7 +1145,7 @@ namespace Gartavan.ImageKit
 					if (RaiseAfterScan(null, null, null, scannedPages, tiffPageCnt, path, out bLowMem))
 					{
 						bCancel = true;
-						el = Error.Cancel;
+						sessionStatus = Error.Cancel;
 						if (twPending.Count == 0)
 						{
 							break;
@@ -1153,7 +1153,7 @@ namespace Gartavan.ImageKit
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 						break;
 					}
-					if (twPending.Count != 0 && eo.UserInterface == ScanUserInterface.Suppress && scannedPages == eo.PageCount)
+					if (twPending.Count != 0 && sessionSettings.UserInterface == ScanUserInterface.Suppress && scannedPages == sessionSettings.PageCount)
 					{
 						co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					}
@@ -1200,15 +1200,15 @@ namespace Gartavan.ImageKit
 
 			// The frame is restored only when the UI is suppressed, the feeder is in use, no paper
 			// size is set and hasArea is true.
-			if (eo.UserInterface != ScanUserInterface.Suppress)
+			if (sessionSettings.UserInterface != ScanUserInterface.Suppress)
 			{
 				return Error.Ok;
 			}
-			if (eo.ADF != ScanMode.ADFOneSide && eo.ADF != ScanMode.ADFBothSide)
+			if (sessionSettings.ADF != ScanMode.ADFOneSide && sessionSettings.ADF != ScanMode.ADFBothSide)
 			{
 				return Error.Ok;
 			}
-			if ((int)eo.PaperSize != 0)
+			if ((int)sessionSettings.PaperSize != 0)
 			{
 				return Error.Ok;
 			}
@@ -1217,13 +1217,13 @@ namespace Gartavan.ImageKit
 				return Error.Ok;
 			}
 
-			int left = (int)eo.Left;
+			int left = (int)sessionSettings.Left;
 			int frameLeft = (int)twFrame.Left.ToFloat();
-			int top = (int)eo.Top;
+			int top = (int)sessionSettings.Top;
 			int frameTop = (int)twFrame.Top.ToFloat();
-			int right = (int)eo.Right;
+			int right = (int)sessionSettings.Right;
 			int frameRight = (int)twFrame.Right.ToFloat();
-			int bottom = (int)eo.Bottom;
+			int bottom = (int)sessionSettings.Bottom;
 			int frameBottom = (int)twFrame.Bottom.ToFloat();
 
 			// A requested frame outside the current one is left alone; only a frame lying inside
@@ -1265,7 +1265,7 @@ namespace Gartavan.ImageKit
 
 			if (isChanged)
 			{
-				co.setImageLayout(eo.Left, eo.Top, eo.Right, eo.Bottom, hasArea);
+				co.setImageLayout(sessionSettings.Left, sessionSettings.Top, sessionSettings.Right, sessionSettings.Bottom, hasArea);
 				scriptRes = co.dsEntry(TwDG.Image, TwDAT.ImageInfo, TwMsg.Get, twImgInformation);
 				scriptRes = co.getImageLayout(ref twFrame);
 			}
@@ -1279,13 +1279,13 @@ namespace Gartavan.ImageKit
 		void storeParameters(TW_IMAGEINFO twImgInf, TW_FRAME twFrame, ushort fileFormat)
 		{
 			int depth = twImgInf.nDepth;
-			eo.Pix = (ScanPixelType)twImgInf.nPixelType;
-			eo.XResolution = (int)twImgInf.nXResolution.ToFloat();
-			eo.YResolution = (int)twImgInf.nYResolution.ToFloat();
-			eo.Left = twFrame.Left.ToFloat();
-			eo.Top = twFrame.Top.ToFloat();
-			eo.Right = twFrame.Right.ToFloat();
-			eo.Bottom = twFrame.Bottom.ToFloat();
+			sessionSettings.Pix = (ScanPixelType)twImgInf.nPixelType;
+			sessionSettings.XResolution = (int)twImgInf.nXResolution.ToFloat();
+			sessionSettings.YResolution = (int)twImgInf.nYResolution.ToFloat();
+			sessionSettings.Left = twFrame.Left.ToFloat();
+			sessionSettings.Top = twFrame.Top.ToFloat();
+			sessionSettings.Right = twFrame.Right.ToFloat();
+			sessionSettings.Bottom = twFrame.Bottom.ToFloat();
 
 			if (twImgInf.nDepth == 16 && twImgInf.nPixelType == (int)ScanPixelType.Gray)
 			{
@@ -1293,32 +1293,32 @@ namespace Gartavan.ImageKit
 				// 0x112B; a 48-bit value under 24 is treated as bits per channel and multiplied by
 				// 3.
 				co.getCapability((ushort)TwICap.BitDepth, TwMsg.GetCurrent, ref depth);
-				eo.iBit = depth;
+				sessionSettings.iBit = depth;
 			}
 			else if (twImgInf.nDepth == 48 && twImgInf.nPixelType == (int)ScanPixelType.RGB)
 			{
 				co.getCapability((ushort)TwICap.BitDepth, TwMsg.GetCurrent, ref depth);
 				if (depth < 24)
 				{
-					eo.iBit = depth * 3;
+					sessionSettings.iBit = depth * 3;
 				}
 				else
 				{
-					eo.iBit = depth;
+					sessionSettings.iBit = depth;
 				}
 			}
 			else
 			{
-				eo.iBit = twImgInf.nDepth;
+				sessionSettings.iBit = twImgInf.nDepth;
 			}
 
 			int unit = 0;
 			co.getCapability(0x0102, TwMsg.GetCurrent, ref unit);
-			eo.Unit = (ScanUnit)unit;
-			eo.Compression = (ScanCompression)twImgInf.nCompression;
+			sessionSettings.Unit = (ScanUnit)unit;
+			sessionSettings.Compression = (ScanCompression)twImgInf.nCompression;
 			if (fileFormat != 1000)
 			{
-				eo.ImgFormat = (ScanFileFormat)fileFormat;
+				sessionSettings.ImgFormat = (ScanFileFormat)fileFormat;
 			}
 		}
 

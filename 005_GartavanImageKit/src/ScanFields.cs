@@ -10,9 +10,9 @@ namespace Gartavan.ImageKit
         // True once the DSM library is loaded.
         private bool dsmLoaded;
         // State of one Execute: status, page counter, settings, scan area flag, done flag, event buffer.
-        private Error el;
+        private Error sessionStatus;
         private int scannedPages;
-        private ScanSettings eo;
+        private ScanSettings sessionSettings;
         private bool hasArea;
         private bool sessionDone;
         private TW_EVENT sourceEvent;
