@@ -23,15 +23,15 @@ namespace Gartavan.ImageKit
 
             // Transfer and pixel type are set before the depths are read, because the source
             // reports depths for its current settings. A failure to set the transfer is ignored.
-            co.le((ushort)259, TwTy.Uint16, (int)transfer);
+            co.SetCapabilityOneValue((ushort)TwICap.XferMech, TwTy.Uint16, (int)transfer);
 
             // Without the requested pixel type, the depths read next would belong to another type.
-            if (!co.le((ushort)257, TwTy.Uint16, (int)pixelType))
+            if (!co.SetCapabilityOneValue(CapabilityId.PixelType, TwTy.Uint16, (int)pixelType))
                 return null;
 
             uint defaultValue = 0;
             uint currentValue = 0;
-            int[] pixelDepthes = co.le((ushort)4395, ref nextMsg, ref defaultValue, ref currentValue);
+            int[] pixelDepthes = co.GetCapability((ushort)TwICap.BitDepth, ref nextMsg, ref defaultValue, ref currentValue);
 
             if (null == pixelDepthes)
                 return null;
@@ -173,7 +173,7 @@ namespace Gartavan.ImageKit
 
             var manufacturer = co.ManufacturerNumber;
 
-            if (capability == 61444)
+            if (capability == (ushort)ScanCapability.Sharpness)
             {
                 isText = true;
                 name = 1;
@@ -194,7 +194,7 @@ namespace Gartavan.ImageKit
                         break;
                 }
             }
-            else if (capability == 61451)
+            else if (capability == (ushort)ScanCapability.SkipBlankPage)
             {
                 name = 2;
                 switch (manufacturer)
@@ -207,7 +207,7 @@ namespace Gartavan.ImageKit
                         }
                         else
                         {
-                            capability = 4404;
+                            capability = CapabilityId.AutoDiscardBlankPages;
                         }
                         break;
                     case ManufacturerNumber.Panasonic:
@@ -221,11 +221,11 @@ namespace Gartavan.ImageKit
                     // Makers other than Canon, Panasonic and Epson use 4404, which also covers
                     // Canon scanners that are not DR.
                     default:
-                        capability = 4404;
+                        capability = CapabilityId.AutoDiscardBlankPages;
                         break;
                 }
             }
-            else if (capability == 61453)
+            else if (capability == (ushort)ScanCapability.FocusPosition)
             {
                 isText = true;
                 name = 3;
@@ -237,25 +237,25 @@ namespace Gartavan.ImageKit
 
             // These two are only read after 258 has been set to 0 and the pixel type prepared. If
             // that write fails, itemType becomes 0 and cq takes the source's condition code.
-            if (capability == 4376 || capability == 4377)
+            if (capability == CapabilityId.XResolution || capability == CapabilityId.YResolution)
             {
-                if (!co.le((ushort)258, TwTy.Uint16, 0))
+                if (!co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, 0))
                 {
                     itemType = 0;
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     return null;
                 }
 
                 PrepareCapability(capability, pixelType, 255);
             }
-            else if (capability == 4387)
+            else if (capability == (ushort)TwICap.Threshold)
             {
                 PrepareCapability(capability, pixelType, 255);
             }
 
             // On success, itemType and range are filled in by the source; the per-maker
             // adjustments below may replace them.
-            if (co.le(capability, ref itemType, ref range))
+            if (co.GetCapability(capability, ref itemType, ref range))
             {
                 cq = Error.ImageKitSuccess;
 
@@ -266,11 +266,11 @@ namespace Gartavan.ImageKit
                         {
                             // Epson builds the range from its own capability 32782 on top of the
                             // one just read. A null result turns into not supported.
-                            range = eu((ushort)32782, itemType, range, 0);
+                            range = SetCapabilityRange((ushort)32782, itemType, range, 0);
                         }
                         else if (manufacturer == ManufacturerNumber.PFU)
                         {
-                            range = eu(0, itemType, range);
+                            range = AdjustSharpnessRange(0, itemType, range);
                         }
                         if (null == range)
                             cq = Error.ImageKitNotSupported;
@@ -282,9 +282,9 @@ namespace Gartavan.ImageKit
                             // Panasonic overwrites the item type and these three range fields with
                             // fixed values, whatever the source reported.
                             itemType = 6;
-                            range.cb = 1f;
-                            range.ca = -1f;
-                            range.bz = -2f;
+                            range.step = 1f;
+                            range.maxValue = -1f;
+                            range.minValue = -2f;
                         }
                         break;
                 }
@@ -295,7 +295,7 @@ namespace Gartavan.ImageKit
                 // read fails.
                 if (name == 1 && manufacturer == ManufacturerNumber.Epson)
                 {
-                    range = eu((ushort)32782, itemType, (CapabilityRange)null, 0);
+                    range = SetCapabilityRange((ushort)32782, itemType, (CapabilityRange)null, 0);
                     if (null != range)
                     {
                         cq = Error.ImageKitSuccess;
@@ -307,7 +307,7 @@ namespace Gartavan.ImageKit
             }
             else
             {
-                cq = co.le(TwRC.CustomBase);
+                cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                 range = null;
             }
             return range;
@@ -375,14 +375,14 @@ namespace Gartavan.ImageKit
                 case ScanCapability.UndefinedImageSize:
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        // A positive result from f counts as supported without touching the
+                        // A positive result from QuerySupport counts as supported without touching the
                         // source.
-                        if (0 < co.f(4438))
+                        if (0 < co.QuerySupport((int)TwICap.AutoSize))
                         {
                             ret = true;
                             // Support is probed with the feeder off and on; see GetMergedState for
                             // the meaning of 1, 2 and 3.
-                            GetMergedState((ushort)4438, TwTy.Uint16, ref state);
+                            GetMergedState((ushort)TwICap.AutoSize, TwTy.Uint16, ref state);
                         }
                         else
                         {
@@ -391,7 +391,7 @@ namespace Gartavan.ImageKit
                     }
                     else
                     {
-                        if (0 < co.f((int)capability))
+                        if (0 < co.QuerySupport((int)capability))
                         {
                             ret = true;
                             state = 1;
@@ -409,7 +409,7 @@ namespace Gartavan.ImageKit
                     break;
 
                 case ScanCapability.BorderDetection:
-                    if (0 < co.f((int)capability))
+                    if (0 < co.QuerySupport((int)capability))
                     {
                         ret = true;
                         state = 1;
@@ -420,11 +420,11 @@ namespace Gartavan.ImageKit
                         int flag = 0;
                         // Canon scanners that are not DR need 4432 to be readable first. state
                         // stays 0 unless writing true to it succeeds.
-                        ret = co.le((ushort)4432, TwMsg.Get, ref flag);
+                        ret = co.GetCapabilityOneValue(CapabilityId.AutomaticBorderDetection, TwMsg.Get, ref flag);
                         if (ret)
                         {
                             state = 0;
-                            ret = co.le((ushort)4432, TwTy.Bool, 1);
+                            ret = co.SetCapabilityOneValue(CapabilityId.AutomaticBorderDetection, TwTy.Bool, 1);
                             if (ret)
                                 state = 1;
                         }
@@ -434,10 +434,10 @@ namespace Gartavan.ImageKit
                         state = 0;
                         // Other makers must accept 4397 being turned on before 4432 is tried.
                         // state is 1 only when both writes succeed.
-                        ret = co.le((ushort)4397, TwTy.Bool, 1);
+                        ret = co.SetCapabilityOneValue(CapabilityId.UndefinedImageSize, TwTy.Bool, 1);
                         if (ret)
                         {
-                            ret = co.le((ushort)4432, TwTy.Bool, 1);
+                            ret = co.SetCapabilityOneValue(CapabilityId.AutomaticBorderDetection, TwTy.Bool, 1);
                             if (ret)
                                 state = 1;
                         }
@@ -467,15 +467,15 @@ namespace Gartavan.ImageKit
                         int value = 0;
                         // This one-argument call is made before the read, and its result is
                         // ignored.
-                        co.le((ushort)4398);
-                        ret = co.le((ushort)4398, TwMsg.Get, ref value);
+                        co.ResetCapability((ushort)TwICap.ImageDataSet);
+                        ret = co.GetCapabilityOneValue((ushort)TwICap.ImageDataSet, TwMsg.Get, ref value);
                         if (ret)
                         {
                             // When the first read gives 0, the current value is read as well, and
                             // state takes that value.
                             if (value == 0)
                             {
-                                ret = co.le((ushort)4398, TwMsg.GetCurrent, ref value);
+                                ret = co.GetCapabilityOneValue((ushort)TwICap.ImageDataSet, TwMsg.GetCurrent, ref value);
                             }
                             state = value;
                         }
@@ -496,7 +496,7 @@ namespace Gartavan.ImageKit
                     isText = true;
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        ret = eu((ushort)32779, TwTy.Fix32, ref state);
+                        ret = GetImageSicesIndex((ushort)32779, TwTy.Fix32, ref state);
                     }
                     break;
 
@@ -504,12 +504,12 @@ namespace Gartavan.ImageKit
                     isText = true;
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        ret = eu((ushort)32795, TwTy.Bool, ref state);
+                        ret = GetImageSicesIndex((ushort)32795, TwTy.Bool, ref state);
                     }
                     else if (manufacturer == ManufacturerNumber.Canon
                         && co.IsDrScanner)
                     {
-                        ret = eu((ushort)32829, ref state);
+                        ret = CapOpenFeeder((ushort)32829, ref state);
                     }
                     break;
 
@@ -522,9 +522,9 @@ namespace Gartavan.ImageKit
                     else if (manufacturer == ManufacturerNumber.Canon)
                     {
                         if (co.IsDrScanner)
-                            ret = eu((ushort)32876, ref state);
+                            ret = CapOpenFeeder((ushort)32876, ref state);
                         else
-                            ret = GetBoolValue((ushort)4441, false, ref state);
+                            ret = GetBoolValue((ushort)TwICap.AutomaticColorEnabled, false, ref state);
                     }
                     else if (manufacturer == ManufacturerNumber.Epson)
                     {
@@ -541,7 +541,7 @@ namespace Gartavan.ImageKit
                         }
                     }
                     else
-                        ret = GetBoolValue((ushort)4441, false, ref state);
+                        ret = GetBoolValue((ushort)TwICap.AutomaticColorEnabled, false, ref state);
                     break;
 
                 case ScanCapability.MultiStream:
@@ -567,15 +567,15 @@ namespace Gartavan.ImageKit
                         // On DR scanners 32876 is cleared, and 32929 is too when f reports 1,
                         // before the range of 32841 is read. These writes stay in effect. Support
                         // means a maximum above 1.
-                        co.le((ushort)32876, TwTy.Int32, 0);
-                        if (co.f(32929) == 1)
+                        co.SetCapabilityOneValue((ushort)32876, TwTy.Int32, 0);
+                        if (co.QuerySupport(32929) == 1)
                         {
-                            co.le((ushort)32929, TwTy.Int32, 0);
+                            co.SetCapabilityOneValue((ushort)32929, TwTy.Int32, 0);
                         }
 
                         CapabilityRange ss = new CapabilityRange();
                         int d = 0;
-                        ret = co.le((ushort)32841, ref d, ref ss);
+                        ret = co.GetCapability((ushort)32841, ref d, ref ss);
                         if (ret && 1 < ss.Maximum)
                         {
                             state = 1;
@@ -588,14 +588,14 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Canon)
                     {
                         if (co.IsDrScanner)
-                            ret = eu((ushort)32827, ref state);
+                            ret = CapOpenFeeder((ushort)32827, ref state);
                         // If the DR read fails or the scanner is not DR, the generic capability is
                         // used, and failure then reports the source's condition code instead of
                         // not supported.
                         if (!ret)
                         {
                             isText = false;
-                            ret = GetBoolValue((ushort)4434, false, ref state);
+                            ret = GetBoolValue(CapabilityId.AutomaticRotate, false, ref state);
                         }
                     }
                     else if (manufacturer == ManufacturerNumber.Panasonic)
@@ -605,7 +605,7 @@ namespace Gartavan.ImageKit
                     else
                     {
                         isText = false;
-                        ret = GetBoolValue((ushort)4434, false, ref state);
+                        ret = GetBoolValue(CapabilityId.AutomaticRotate, false, ref state);
                     }
                     break;
 
@@ -629,7 +629,7 @@ namespace Gartavan.ImageKit
                     {
                         // PFU support comes only from f returning exactly 1; the source is not
                         // queried.
-                        ret = (co.f(33009) == 1);
+                        ret = (co.QuerySupport(33009) == 1);
                         if (ret)
                             state = 1;
                     }
@@ -652,7 +652,7 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
                         // Epson counts as supported when f is positive or when 32775 can be read.
-                        if (0 < co.f(32775))
+                        if (0 < co.QuerySupport(32775))
                         {
                             ret = true;
                             state = 1;
@@ -660,7 +660,7 @@ namespace Gartavan.ImageKit
                         else
                         {
                             int value = 0;
-                            ret = co.le((ushort)32775, TwMsg.Get, ref value);
+                            ret = co.GetCapabilityOneValue((ushort)32775, TwMsg.Get, ref value);
                             if (ret)
                             {
                                 state = 1;
@@ -681,7 +681,7 @@ namespace Gartavan.ImageKit
                 if (isText)
                     cq = Error.ImageKitNotSupported;
                 else
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
             }
 
             return ret;
@@ -755,23 +755,23 @@ namespace Gartavan.ImageKit
                         if (capability == ScanCapability.DropoutColor)
                         {
                             // Canon's own capability is tried first for these two, and its values
-                            // are converted by eu or ev. If that yields nothing, the generic
+                            // are converted by CheckImageBits or DecImage. If that yields nothing, the generic
                             // capability is read below.
-                            values = co.lq(32776, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32776, ref valueType, ref currentValue, ref defaultValue);
                             if (null != values)
-                                eu(ref values);
+                                CheckImageBits(ref values);
                         }
                         else if (capability == ScanCapability.Orientation)
                         {
-                            values = co.lq(32873, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32873, ref valueType, ref currentValue, ref defaultValue);
                             if (null != values)
-                                ev(ref values);
+                                DecImage(ref values);
                         }
 
                         if (null != values)
                             break;
                     }
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.Brightness:
@@ -788,25 +788,25 @@ namespace Gartavan.ImageKit
                     // These ranges depend on the current pixel type or transfer, so they are
                     // prepared first.
                     PrepareCapability((ushort)capability, pixelType, transfer);
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.JpegQuality:
                     // JPEG quality is read without preparing the pixel type or transfer.
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.ImageMerge:
-                    // The feeder must accept being enabled, and ew(true) is called, before 4115 is
+                    // The feeder must accept being enabled, and SetFrameWindow(true) is called, before 4115 is
                     // switched on. Only then are the values read, so any failed step leaves values
                     // null.
-                    if (co.le((ushort)4098, TwTy.Bool, 1))
+                    if (co.SetCapabilityOneValue(CapabilityId.FeederEnabled, TwTy.Bool, 1))
                     {
-                        ew(true);
+                        SetFrameWindow(true);
 
-                        if (co.le((ushort)4115, TwTy.Bool, 1))
+                        if (co.SetCapabilityOneValue((ushort)TwCap.DuplexEnabled, TwTy.Bool, 1))
                         {
-                            values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                         }
                     }
                     break;
@@ -822,22 +822,22 @@ namespace Gartavan.ImageKit
                 case ScanCapability.BorderDetection:
                 case ScanCapability.AutomaticRotate:
                 case ScanCapability.AutomaticColorEnabled:
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.AutoSize:
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.Deskew:
-                    values = co.lq((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                    values = co.GetCapabilityFloats((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
                     // For Panasonic, a plain on/off list gains a third value, 2, for automatic
                     // when 33298 is readable. A current or default of 1 becomes 2 when the
                     // automatic capability also reports 1.
                     if (manufacturer == ManufacturerNumber.Panasonic && null != values && values.Length == 2)
                     {
                         int autoType = 0, autoCurrent = 0, autoDefault = 0;
-                        if (null != co.lq(33298, ref autoType, ref autoCurrent, ref autoDefault) && values.Length == 2)
+                        if (null != co.GetCapabilityFloats(33298, ref autoType, ref autoCurrent, ref autoDefault) && values.Length == 2)
                         {
                             values = new float[] { values[0], values[1], (float)2 };
                             if (currentValue == 1 && 1 == autoType)
@@ -849,8 +849,8 @@ namespace Gartavan.ImageKit
                     break;
 
                 case ScanCapability.Filter:
-                    // Filter is read as an array rather than through lq.
-                    values = co.le((ushort)capability, TwOn.Array, ref valueType, ref currentValue, ref defaultValue);
+                    // Filter is read as an array rather than through GetCapabilityFloats.
+                    values = co.GetCapabilityFloats((ushort)capability, TwOn.Array, ref valueType, ref currentValue, ref defaultValue);
                     break;
 
                 case ScanCapability.ScanningSpeed:
@@ -858,10 +858,10 @@ namespace Gartavan.ImageKit
                     switch (manufacturer)
                     {
                         case ManufacturerNumber.Epson:
-                            values = eu((ushort)32772, ref valueType, ref currentValue, ref defaultValue);
+                            values = TwoGetBits((ushort)32772, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
-                            values = co.lq(33068, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(33068, ref valueType, ref currentValue, ref defaultValue);
                             break;
                     }
                     break;
@@ -871,13 +871,13 @@ namespace Gartavan.ImageKit
                     switch (manufacturer)
                     {
                         case ManufacturerNumber.Epson:
-                            values = eu((ushort)32778, (ushort)32800, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetImageSize((ushort)32778, (ushort)32800, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Canon:
-                            values = co.lq(32880, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32880, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.PFU:
-                            values = eu(1, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetSharpnessValues(1, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             // Panasonic's moire filter is on/off only, so it is presented as the
@@ -894,19 +894,19 @@ namespace Gartavan.ImageKit
                     switch (manufacturer)
                     {
                         case ManufacturerNumber.Epson:
-                            values = eu((ushort)32782, (ushort)32804, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetImageSize((ushort)32782, (ushort)32804, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             // Panasonic's sharpness depends on the pixel type being reset, as done
                             // in PrepareCapability.
                             PrepareCapability((ushort)33280, pixelType, transfer);
-                            values = co.lq(33280, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(33280, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Canon:
-                            values = co.lq(32777, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32777, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.PFU:
-                            values = eu(0, ref valueType, ref currentValue, ref defaultValue);
+                            values = GetSharpnessValues(0, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         default:
                             break;
@@ -917,7 +917,7 @@ namespace Gartavan.ImageKit
                     isText = true;
                     if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        values = co.lq(32783, ref valueType, ref currentValue, ref defaultValue);
+                        values = co.GetCapabilityFloats(32783, ref valueType, ref currentValue, ref defaultValue);
                     }
                     break;
 
@@ -926,7 +926,7 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Panasonic)
                     {
                         PrepareCapability((ushort)33291, pixelType, transfer);
-                        values = co.lq(33291, ref valueType, ref currentValue, ref defaultValue);
+                        values = co.GetCapabilityFloats(33291, ref valueType, ref currentValue, ref defaultValue);
                     }
                     break;
 
@@ -940,23 +940,23 @@ namespace Gartavan.ImageKit
                             if (co.IsDrScanner)
                             {
                                 isText = true;
-                                values = co.lq(32769, ref valueType, ref currentValue, ref defaultValue);
+                                values = co.GetCapabilityFloats(32769, ref valueType, ref currentValue, ref defaultValue);
                             }
                             else
                             {
-                                values = co.lq(4404, ref valueType, ref currentValue, ref defaultValue);
+                                values = co.GetCapabilityFloats(CapabilityId.AutoDiscardBlankPages, ref valueType, ref currentValue, ref defaultValue);
                             }
                             break;
                         case ManufacturerNumber.Epson:
                             isText = true;
-                            values = co.lq(32851, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(32851, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         case ManufacturerNumber.Panasonic:
                             isText = true;
-                            values = co.lq(33302, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(33302, ref valueType, ref currentValue, ref defaultValue);
                             break;
                         default:
-                            values = co.lq(4404, ref valueType, ref currentValue, ref defaultValue);
+                            values = co.GetCapabilityFloats(CapabilityId.AutoDiscardBlankPages, ref valueType, ref currentValue, ref defaultValue);
                             break;
                     }
                     break;
@@ -966,11 +966,11 @@ namespace Gartavan.ImageKit
                     if (manufacturer == ManufacturerNumber.Canon)
                     {
                         // The trailing 0 and 1 are passed only for Canon.
-                        values = eu((ushort)32809, (ushort)32861, ref valueType, ref currentValue, ref defaultValue, 0, 1);
+                        values = GetBits((ushort)32809, (ushort)32861, ref valueType, ref currentValue, ref defaultValue, 0, 1);
                     }
                     else if (manufacturer == ManufacturerNumber.Epson)
                     {
-                        values = eu((ushort)32835, (ushort)32865, ref valueType, ref currentValue, ref defaultValue);
+                        values = GetImageSize((ushort)32835, (ushort)32865, ref valueType, ref currentValue, ref defaultValue);
                     }
                     break;
             }
@@ -985,7 +985,7 @@ namespace Gartavan.ImageKit
                 if (isText)
                     cq = Error.ImageKitNotSupported;
                 else
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
             }
 
             return values;
@@ -1003,7 +1003,7 @@ namespace Gartavan.ImageKit
             {
                 PrepareCapability((ushort)capability, 255, 255);
 
-                values = co.le((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
+                values = co.GetCapability((ushort)capability, ref valueType, ref currentValue, ref defaultValue);
 
                 if ((null != values) && 0 < values.Length)
                 {
@@ -1011,7 +1011,7 @@ namespace Gartavan.ImageKit
                 }
                 else
                 {
-                    cq = co.le(TwRC.CustomBase);
+                    cq = co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                 }
             }
 
@@ -1099,21 +1099,21 @@ namespace Gartavan.ImageKit
             int newFileFormat = -1;
             switch (capability)
             {
-                case 4396:
+                case (ushort)TwICap.BitDepthReduction:
                     newPixelType = 0;
                     break;
 
-                case 4361:
+                case (ushort)TwICap.Halftones:
                     newPixelType = 0;
                     newReduction = 1;
                     break;
 
-                case 4387:
+                case (ushort)TwICap.Threshold:
                     newPixelType = 0;
                     newReduction = 0;
                     break;
 
-                case 4424:
+                case CapabilityId.NoiseFilter:
                     newPixelType = 0;
                     newReduction = 1;
                     applyDefaultHalftone = true;
@@ -1128,12 +1128,12 @@ namespace Gartavan.ImageKit
                     newPixelType = 0;
                     break;
 
-                case 4376:
-                case 4377:
+                case CapabilityId.XResolution:
+                case CapabilityId.YResolution:
                     newPixelType = pixelType;
                     break;
 
-                case 256:
+                case (ushort)TwICap.Compression:
                     // On DR scanners the file format is only set when transfer equals 1, using cz.
                     if (co.IsDrScanner)
                     {
@@ -1144,7 +1144,7 @@ namespace Gartavan.ImageKit
                     newTransfer = transfer;
                     break;
 
-                case 4364:
+                case (ushort)TwICap.ImageFileFormat:
                     if (co.IsDrScanner)
                     {
                         newPixelType = pixelType;
@@ -1153,12 +1153,12 @@ namespace Gartavan.ImageKit
                     newTransfer = 1;
                     break;
 
-                case 4366:
+                case CapabilityId.LightSource:
                     if (co.IsDrScanner)
                     {
                         // On DR scanners 32876 is cleared before the pixel type is reset. This
                         // write is made even though it is outside the ordered steps below.
-                        co.le((ushort)32876, TwTy.Int32, 0);
+                        co.SetCapabilityOneValue((ushort)32876, TwTy.Int32, 0);
                         newPixelType = 0;
                     }
                     break;
@@ -1168,17 +1168,17 @@ namespace Gartavan.ImageKit
             // applied against the earlier ones.
             if (255 != newTransfer)
             {
-                co.le((ushort)259, TwTy.Uint16, newTransfer);
+                co.SetCapabilityOneValue((ushort)TwICap.XferMech, TwTy.Uint16, newTransfer);
             }
 
             if (255 != newPixelType)
             {
-                co.le((ushort)257, TwTy.Uint16, newPixelType);
+                co.SetCapabilityOneValue(CapabilityId.PixelType, TwTy.Uint16, newPixelType);
             }
 
             if (-1 != newFileFormat)
             {
-                co.le((ushort)4364, TwTy.Uint16, newFileFormat);
+                co.SetCapabilityOneValue((ushort)TwICap.ImageFileFormat, TwTy.Uint16, newFileFormat);
             }
 
             // The reduction and halftone steps only run when the pixel type was changed.
@@ -1186,24 +1186,24 @@ namespace Gartavan.ImageKit
                 return;
 
             if (resetLevel)
-                co.le((ushort)33291, TwTy.Uint16, 0);
+                co.SetCapabilityOneValue((ushort)33291, TwTy.Uint16, 0);
 
             if (255 == newReduction)
                 return;
 
             // The reduction is set only after the pixel type, and only for the cases that named
             // one.
-            co.le((ushort)4396, TwTy.Uint16, newReduction);
+            co.SetCapabilityOneValue((ushort)TwICap.BitDepthReduction, TwTy.Uint16, newReduction);
 
             if (!applyDefaultHalftone)
                 return;
 
             // The halftone is set back to the source's default by reading the default and writing
             // it back. If the read returns null, nothing is written.
-            byte[] temp = co.le((ushort)4361, TwMsg.GetDefault);
+            byte[] temp = co.GetCapabilityOneValue((ushort)TwICap.Halftones, TwMsg.GetDefault);
             if (null != temp)
             {
-                co.le((ushort)4361, TwTy.Str32, temp);
+                co.SetCapabilityOneValue((ushort)TwICap.Halftones, TwTy.Str32, temp);
             }
         }
 
@@ -1218,7 +1218,7 @@ namespace Gartavan.ImageKit
 
             state = tempValue = 0;
 
-            if (!co.le(capability, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue(capability, TwMsg.Get, ref tempValue))
                 return false;
 
             if (reverse)
@@ -1236,14 +1236,14 @@ namespace Gartavan.ImageKit
             {
                 int temp = 1;
 
-                if (co.le(capability, TwTy.Bool, temp))
+                if (co.SetCapabilityOneValue(capability, TwTy.Bool, temp))
                 {
                     // The earlier value is written back so the probe leaves the setting as it was,
                     // except for 4433, which stays true.
-                    if (capability != 4433
+                    if (capability != CapabilityId.AutomaticDeskew
                         && tempValue != temp)
                     {
-                        co.le(capability, TwTy.Bool, tempValue);
+                        co.SetCapabilityOneValue(capability, TwTy.Bool, tempValue);
                     }
                     state = 1;
                 }
@@ -1261,7 +1261,7 @@ namespace Gartavan.ImageKit
         private bool GetCurrentValue(ushort capability, ref int state)
         {
             int tempValue = 0;
-            if (!co.le(capability, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue(capability, TwMsg.Get, ref tempValue))
                 return false;
 
             state = tempValue;
@@ -1279,7 +1279,7 @@ namespace Gartavan.ImageKit
 
             int value = 0;
 
-            if (!co.le((ushort)4098, TwMsg.Get, ref value))
+            if (!co.GetCapabilityOneValue(CapabilityId.FeederEnabled, TwMsg.Get, ref value))
                 return false;
 
             if (value == 0)
@@ -1287,9 +1287,9 @@ namespace Gartavan.ImageKit
                 tempValue = 1;
                 // The feeder must be on before anything else here. A refusal is itself the answer
                 // for 4098, so that path still returns true.
-                if (!co.le((ushort)4098, TwTy.Bool, tempValue))
+                if (!co.SetCapabilityOneValue(CapabilityId.FeederEnabled, TwTy.Bool, tempValue))
                 {
-                    if (capability == 4098)
+                    if (capability == CapabilityId.FeederEnabled)
                     {
                         state = 0;
                         return true;
@@ -1298,11 +1298,11 @@ namespace Gartavan.ImageKit
                 }
             }
 
-            if (capability == 4098)
+            if (capability == CapabilityId.FeederEnabled)
             {
                 tempValue = 0;
                 // Writing false is the probe. If it succeeds the feeder is left off.
-                if (co.le((ushort)4098, TwTy.Bool, tempValue))
+                if (co.SetCapabilityOneValue(CapabilityId.FeederEnabled, TwTy.Bool, tempValue))
                 {
                     state = 2;
                 }
@@ -1313,9 +1313,9 @@ namespace Gartavan.ImageKit
                 return true;
             }
 
-            ew(true);
+            SetFrameWindow(true);
 
-            if (!co.le((ushort)4099, TwMsg.Get, ref tempValue))
+            if (!co.GetCapabilityOneValue((ushort)TwCap.FeederLoaded, TwMsg.Get, ref tempValue))
                 return false;
 
             if (tempValue != 0)
@@ -1340,16 +1340,16 @@ namespace Gartavan.ImageKit
             {
                 if (manufacturer == ManufacturerNumber.Canon)
                 {
-                    ret = eu((ushort)32768, ref state);
+                    ret = CapOpenFeeder((ushort)32768, ref state);
                 }
                 else if (manufacturer == ManufacturerNumber.Epson)
                 {
-                    ret = eu((ushort)32785, TwTy.Bool, ref state);
+                    ret = GetImageSicesIndex((ushort)32785, TwTy.Bool, ref state);
                     if (!ret)
                     {
                         int value = 0;
                         // For Epson, a readable 32848 counts as support, reported as 2.
-                        if (co.le((ushort)32848, TwMsg.Get, ref value))
+                        if (co.GetCapabilityOneValue((ushort)32848, TwMsg.Get, ref value))
                         {
                             ret = true;
                             state = 2;
@@ -1362,7 +1362,7 @@ namespace Gartavan.ImageKit
                 if (manufacturer == ManufacturerNumber.Panasonic)
                 {
                     int value = 0;
-                    ret = co.le((ushort)33298, TwMsg.Get, ref value);
+                    ret = co.GetCapabilityOneValue((ushort)33298, TwMsg.Get, ref value);
                     if (ret)
                     {
                         state = 2;
@@ -1380,25 +1380,25 @@ namespace Gartavan.ImageKit
         /// </summary>
         private bool GetMergedState(ushort capability, TwTy type, ref int state)
         {
-            ushort toggleCapability = 4098;
+            ushort toggleCapability = CapabilityId.FeederEnabled;
 
             int current = 0;
             int enable;
 
             state = current = 0;
 
-            co.le(toggleCapability, TwMsg.Get, ref current);
+            co.GetCapabilityOneValue(toggleCapability, TwMsg.Get, ref current);
             if (current == 0)
             {
                 enable = 1;
-                if (co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(capability, type, enable))
                 {
                     state = 1;
                 }
 
                 // Both the feeder write and the capability write must succeed for the second
                 // setting to count.
-                if (co.le(toggleCapability, TwTy.Bool, enable) && co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(toggleCapability, TwTy.Bool, enable) && co.SetCapabilityOneValue(capability, type, enable))
                 {
                     if (state == 1)
                     {
@@ -1413,12 +1413,12 @@ namespace Gartavan.ImageKit
             else
             {
                 enable = 1;
-                if (co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(capability, type, enable))
                 {
                     state = 2;
                 }
 
-                if (co.le(toggleCapability, TwTy.Bool, 0) && co.le(capability, type, enable))
+                if (co.SetCapabilityOneValue(toggleCapability, TwTy.Bool, 0) && co.SetCapabilityOneValue(capability, type, enable))
                 {
                     if (state == 2)
                     {
@@ -1446,7 +1446,7 @@ namespace Gartavan.ImageKit
             // valueType is reset to 0 so a failed read leaves no stale type.
             valueType = 0;
 
-            if (!co.le(capability, TwMsg.Get, ref value))
+            if (!co.GetCapabilityOneValue(capability, TwMsg.Get, ref value))
                 return null;
 
             float[] values = new float[] { 0.0f, 1.0f };
@@ -1488,7 +1488,7 @@ namespace Gartavan.ImageKit
             {
                 n = count;
             }
-            if (co.le((ushort)1, TwTy.Int16, n))
+            if (co.SetCapabilityOneValue((ushort)TwCap.XferCount, TwTy.Int16, n))
             {
                 return true;
             }
@@ -1496,7 +1496,7 @@ namespace Gartavan.ImageKit
             // If the source rejects the count, -1 is tried as a fallback, and that write decides
             // the result.
             n = -1;
-            return co.le((ushort)1, TwTy.Int16, n);
+            return co.SetCapabilityOneValue((ushort)TwCap.XferCount, TwTy.Int16, n);
         }
     }
 }

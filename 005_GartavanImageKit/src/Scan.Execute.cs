@@ -12,7 +12,7 @@ namespace Gartavan.ImageKit
         {
             NativeMethods.MSG msg;
             ushort capability = 0;
-            bool cancel = false;
+            bool hasArea = false;
             Error error;
             ManufacturerNumber mn;
             ScanSettings arg = new ScanSettings();
@@ -23,45 +23,45 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!this.cp)
+            if (!this.dsmLoaded)
             {
                 this.cq = Error.NotInitialized;
                 return false;
             }
-            this.ev(ref arg);
-            if ((arg.nb < ScanUserInterface.NoUi) || (arg.nb > ScanUserInterface.SetOnly))
+            this.CopyPropertiesToSettings(ref arg);
+            if ((arg.UserInterface < ScanUserInterface.NoUi) || (arg.UserInterface > ScanUserInterface.SetOnly))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if ((arg.nf < ScanTransfer.Native) || (arg.nf > ScanTransfer.Memory))
+            if ((arg.Transfer < ScanTransfer.Native) || (arg.Transfer > ScanTransfer.Memory))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if (!this.eu(arg.nf, arg.nm))
+            if (!this.IsFileNameValid(arg.Transfer, arg.FileName))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
             // SetOnly, and Suppress with InformationFile, both need a settings-file path; it must
             // be non-empty and shorter than 260 characters.
-            if (((arg.nb == ScanUserInterface.SetOnly) || ((arg.nb == ScanUserInterface.Suppress) && (arg.mz == ScanMode.InformationFile))) && (string.IsNullOrEmpty(arg.nv) || (arg.nv.Length >= 260)))
+            if (((arg.UserInterface == ScanUserInterface.SetOnly) || ((arg.UserInterface == ScanUserInterface.Suppress) && (arg.Mode == ScanMode.InformationFile))) && (string.IsNullOrEmpty(arg.InformationFileName) || (arg.InformationFileName.Length >= 260)))
             {
                 this.cq = Error.ParameterInvalid;
                 return false;
             }
-            if (arg.nb == ScanUserInterface.Suppress)
+            if (arg.UserInterface == ScanUserInterface.Suppress)
             {
                 // InformationFile sits outside the contiguous ScanMode range and is accepted as
                 // its own case.
-                if ((arg.mz < ScanMode.NoImage) || ((arg.mz > ScanMode.IBMFExtendfFormat) && (arg.mz != ScanMode.InformationFile)))
+                if ((arg.Mode < ScanMode.NoImage) || ((arg.Mode > ScanMode.IBMFExtendfFormat) && (arg.Mode != ScanMode.InformationFile)))
                 {
                     this.cq = Error.ParameterInvalid;
                     return false;
                 }
                 // Above RGB only the three combined or automatic pixel types are accepted.
-                if ((arg.mi < ScanPixelType.BW) || ((arg.mi > ScanPixelType.RGB) && ((arg.mi != ScanPixelType.Automation) && ((arg.mi != ScanPixelType.GrayAndBW) && (arg.mi != ScanPixelType.RGBAndBW)))))
+                if ((arg.PixelType < ScanPixelType.BW) || ((arg.PixelType > ScanPixelType.RGB) && ((arg.PixelType != ScanPixelType.Automation) && ((arg.PixelType != ScanPixelType.GrayAndBW) && (arg.PixelType != ScanPixelType.RGBAndBW)))))
                 {
                     this.cq = Error.ParameterInvalid;
                     return false;
@@ -69,29 +69,29 @@ namespace Gartavan.ImageKit
                 // The user-defined area is checked only for modes outside the
                 // DocumentPlateEx..ADFDuplexFlatbed range, the same modes for which the area is
                 // later sent.
-                if ((arg.nh == ScanPaperSize.UserSize) && ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile))))
+                if ((arg.PaperSize == ScanPaperSize.UserSize) && ((arg.Mode < ScanMode.DocumentPlateEx) || ((arg.Mode > ScanMode.ADFDuplexFlatbed) && (arg.Mode != ScanMode.InformationFile))))
                 {
                     // Left must not exceed right and top must not exceed bottom; a zero-width or
                     // zero-height area still passes.
-                    if ((arg.mj > arg.ml) || (arg.mk > arg.mm))
+                    if ((arg.Left > arg.Right) || (arg.Top > arg.Bottom))
                     {
                         this.cq = Error.ParameterInvalid;
                         return false;
                     }
                 }
-                if ((arg.mi == ScanPixelType.BW) && (arg.ni == ScanBitDepthReduction.CustomHalftone))
+                if ((arg.PixelType == ScanPixelType.BW) && (arg.BitDepthReduction == ScanBitDepthReduction.CustomHalftone))
                 {
                     this.cq = Error.ParameterInvalid;
                     return false;
                 }
             }
-            if (!this.co.AppId.mf)
+            if (!this.co.AppId.IsIdUsed)
             {
                 this.cq = Error.ScannerNotOpen;
                 return false;
             }
             bool open = false;
-            if (!this.eu(arg.na, ref open))
+            if (!this.OpenDataSourceIfClosed(arg.DataSourceName, ref open))
             {
                 return false;
             }
@@ -99,76 +99,76 @@ namespace Gartavan.ImageKit
             drScanner = this.co.IsDrScanner;
             // Three set-up paths: Suppress with an information file, Suppress with explicit
             // settings, and every other UI mode.
-            if (arg.nb == ScanUserInterface.Suppress)
+            if (arg.UserInterface == ScanUserInterface.Suppress)
             {
-                if (arg.mz == ScanMode.InformationFile)
+                if (arg.Mode == ScanMode.InformationFile)
                 {
-                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    if (!this.SetTransferAndFormat(arg.Transfer, arg.Compression, arg.JpegQuality, arg.FileFormat, arg.PixelType, false, capability))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
-                    else if (!this.co.le(258, TwTy.Uint16, (int) arg.nc))
+                    else if (!this.co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, (int) arg.Unit))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        this.cq = this.co.lg(arg.nv);
+                        this.cq = this.co.FileDestToSrc(arg.InformationFileName);
                         if (this.cq == Error.Success)
                         {
                             // A page count below 1 is sent as -1.
-                            this.eu(arg.mz, (arg.nd < 1) ? -1 : arg.nd, false);
+                            this.SetTransferCount(arg.Mode, (arg.PageCount < 1) ? -1 : arg.PageCount, false);
                             ready = true;
                         }
                     }
                 }
-                else if (((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)) && ((mn != ManufacturerNumber.Panasonic) && (mn != ManufacturerNumber.PFU) && !drScanner && (mn != ManufacturerNumber.Epson)))
+                else if (((arg.PixelType == ScanPixelType.GrayAndBW) || (arg.PixelType == ScanPixelType.RGBAndBW)) && ((mn != ManufacturerNumber.Panasonic) && (mn != ManufacturerNumber.PFU) && !drScanner && (mn != ManufacturerNumber.Epson)))
                 {
                     this.cq = Error.NotSupported;
                 }
                 else
                 {
-                    this.eu(ref arg, out cancel, mn, drScanner);
+                    this.NormalizeSettings(ref arg, out hasArea, mn, drScanner);
                     bool bothImages = false;
-                    if (((mn == ManufacturerNumber.PFU) || drScanner || (mn == ManufacturerNumber.Epson)) && ((arg.mi == ScanPixelType.GrayAndBW) || (arg.mi == ScanPixelType.RGBAndBW)))
+                    if (((mn == ManufacturerNumber.PFU) || drScanner || (mn == ManufacturerNumber.Epson)) && ((arg.PixelType == ScanPixelType.GrayAndBW) || (arg.PixelType == ScanPixelType.RGBAndBW)))
                     {
                         bothImages = true;
                     }
                     // Mode and page count are sent after normalisation, so the count is already
                     // rounded to an even number for duplex and two-image scans.
-                    this.eu(arg.mz, arg.nd, bothImages);
+                    this.SetTransferCount(arg.Mode, arg.PageCount, bothImages);
                     bool all = false;
-                    if ((arg.mz < ScanMode.DocumentPlateEx) || ((arg.mz > ScanMode.ADFDuplexFlatbed) && (arg.mz != ScanMode.InformationFile)))
+                    if ((arg.Mode < ScanMode.DocumentPlateEx) || ((arg.Mode > ScanMode.ADFDuplexFlatbed) && (arg.Mode != ScanMode.InformationFile)))
                     {
                         all = true;
                     }
-                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, all, capability))
+                    if (!this.SetTransferAndFormat(arg.Transfer, arg.Compression, arg.JpegQuality, arg.FileFormat, arg.PixelType, all, capability))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        // For DR scanners with D equal to -1 or 1, the area is sent before the
+                        // For DR scanners with SkipBlankPage equal to -1 or 1, the area is sent before the
                         // image settings and is not sent again afterwards.
-                        bool group = drScanner && ((arg.D == -1) || (arg.D == 1));
-                        if (group && !this.fe(arg, cancel))
+                        bool group = drScanner && ((arg.SkipBlankPage == -1) || (arg.SkipBlankPage == 1));
+                        if (group && !this.SendScanArea(arg, hasArea))
                         {
-                            this.cq = this.co.le(TwRC.CustomBase);
+                            this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                         }
                         else
                         {
-                            error = this.eu(ref arg, index);
+                            error = this.ApplySettings(ref arg, index);
                             if (error != Error.Success)
                             {
                                 this.cq = error;
                             }
-                            else if (((arg.mz >= ScanMode.DocumentPlateEx) && ((arg.mz <= ScanMode.ADFDuplexFlatbed) || (arg.mz == ScanMode.InformationFile))) || group || this.fe(arg, cancel))
+                            else if (((arg.Mode >= ScanMode.DocumentPlateEx) && ((arg.Mode <= ScanMode.ADFDuplexFlatbed) || (arg.Mode == ScanMode.InformationFile))) || group || this.SendScanArea(arg, hasArea))
                             {
                                 ready = true;
                             }
                             else
                             {
-                                this.cq = this.co.le(TwRC.CustomBase);
+                                this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                             }
                         }
                     }
@@ -177,30 +177,30 @@ namespace Gartavan.ImageKit
             else
             {
                 // Capability 0x102 is set to 0 before the UI modes, and its result is ignored.
-                this.co.le(0x102, TwTy.Uint16, 0);
+                this.co.SetCapabilityOneValue(CapabilityId.Units, TwTy.Uint16, 0);
                 bool prepared = true;
                 if (mn == ManufacturerNumber.Epson)
                 {
                     int pVal = 0;
                     // The Epson value is written only when the driver answers a read of 0x800f, so
                     // drivers without that capability do not fail the scan.
-                    if (this.co.le(0x800f, TwMsg.Get, ref pVal) && !this.co.le(0x800f, TwTy.Uint16, arg.C))
+                    if (this.co.GetCapabilityOneValue(0x800f, TwMsg.Get, ref pVal) && !this.co.SetCapabilityOneValue(0x800f, TwTy.Uint16, arg.ExtendedUserInterface))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                         prepared = false;
                     }
                 }
                 else if (drScanner)
                 {
-                    this.co.le(0x8049, TwTy.Int32, 1);
-                    this.co.le(0x804a, TwTy.Int32, 1);
+                    this.co.SetCapabilityOneValue(0x8049, TwTy.Int32, 1);
+                    this.co.SetCapabilityOneValue(0x804a, TwTy.Int32, 1);
                 }
-                else if ((mn == ManufacturerNumber.PFU) && ((arg.nf != ScanTransfer.Native) && (arg.ng != ScanCompression.None)))
+                else if ((mn == ManufacturerNumber.PFU) && ((arg.Transfer != ScanTransfer.Native) && (arg.Compression != ScanCompression.None)))
                 {
                     int num4 = 0;
-                    if (this.co.le(0x80f2, TwMsg.Get, ref num4) && (num4 != 0))
+                    if (this.co.GetCapabilityOneValue(0x80f2, TwMsg.Get, ref num4) && (num4 != 0))
                     {
-                        this.co.le(0x80f2, TwTy.Uint16, 0);
+                        this.co.SetCapabilityOneValue(0x80f2, TwTy.Uint16, 0);
                     }
                 }
                 if (prepared)
@@ -208,21 +208,21 @@ namespace Gartavan.ImageKit
                     // In the UI modes the capability value is 1. It selects a different settings
                     // path and is also passed when the source is enabled.
                     capability = 1;
-                    if (!this.eu(arg.nf, arg.ng, arg.nl, arg.nk, arg.mi, false, capability))
+                    if (!this.SetTransferAndFormat(arg.Transfer, arg.Compression, arg.JpegQuality, arg.FileFormat, arg.PixelType, false, capability))
                     {
-                        this.cq = this.co.le(TwRC.CustomBase);
+                        this.cq = this.co.GetErrorByTwainReturnCode(TwRC.CustomBase);
                     }
                     else
                     {
-                        if (arg.nb == ScanUserInterface.SetOnly)
+                        if (arg.UserInterface == ScanUserInterface.SetOnly)
                         {
                             if (mn == ManufacturerNumber.PFU)
                             {
-                                this.co.le(0xa01d, TwTy.Uint32, 0);
+                                this.co.SetCapabilityOneValue(0xa01d, TwTy.Uint32, 0);
                             }
                             // The result of loading the settings file is ignored here, unlike the
                             // Suppress path.
-                            this.co.lg(arg.nv);
+                            this.co.FileDestToSrc(arg.InformationFileName);
                         }
                         ready = true;
                     }
@@ -230,7 +230,7 @@ namespace Gartavan.ImageKit
             }
             if (ready)
             {
-                if (!this.co.le(capability, this.dc == ScanUserInterface.SetOnly))
+                if (!this.co.EnableDs(capability, this.dc == ScanUserInterface.SetOnly))
                 {
                     this.cq = this.co.ErrorStatus;
                 }
@@ -238,29 +238,29 @@ namespace Gartavan.ImageKit
                 {
                     msg = new NativeMethods.MSG();
                     Error status = Error.Success;
-                    this.oy(arg, cancel);
+                    this.StartSession(arg, hasArea);
                     // Pumps window messages for the whole session; the loop ends only when a
                     // handler sets the done flag or GetMessage returns false on WM_QUIT.
                     while (NativeMethods.GetMessage(ref msg, IntPtr.Zero, 0, 0))
                     {
                         // Every message goes to the data source first; only messages it does not
                         // claim are translated and dispatched as ordinary window messages.
-                        if (!this.eu(ref msg))
+                        if (!this.ProcessSourceEvent(ref msg))
                         {
                             NativeMethods.TranslateMessage(ref msg);
                             NativeMethods.DispatchMessage(ref msg);
                         }
-                        if (this.en)
+                        if (this.sessionDone)
                         {
-                            this.co.lp();
+                            this.co.DisableDs();
                             // A session without SetOnly, or one that ended in error, stops here. A
                             // successful SetOnly session still has to write the settings out to
                             // the file named in the path before it stops.
-                            if ((this.dc != ScanUserInterface.SetOnly) || (this.el != Error.Success))
+                            if ((this.dc != ScanUserInterface.SetOnly) || (this.sessionStatus != Error.Success))
                             {
                                 break;
                             }
-                            status = this.co.pb(arg.nv);
+                            status = this.co.FileSrcToDest(arg.InformationFileName);
                             break;
                         }
                     }
@@ -268,27 +268,27 @@ namespace Gartavan.ImageKit
                     // recorded while the messages were pumped.
                     if (status == Error.Success)
                     {
-                        this.cq = this.el;
+                        this.cq = this.sessionStatus;
                     }
                     else
                     {
                         this.cq = status;
                     }
-                    this.de = this.k;
+                    this.de = this.scannedPages;
                     // The adjusted settings are copied back into the properties only after a
                     // successful scan, so a failed run leaves what the caller set unchanged.
                     if (this.cq == Error.Success)
                     {
-                        this.pa(this.eo);
+                        this.CopySettingsToProperties(this.sessionSettings);
                     }
                     // The unmanaged message buffer made for this session is freed on every path
                     // past a successful enable. The enable call and this free must stay paired.
-                    this.fa();
+                    this.FreeEventBuffer();
                 }
             }
             // The source is closed only when this call opened it; a source that was already open
             // is left open for the caller.
-            this.a(open);
+            this.CloseDataSourceIf(open);
             return (this.cq == Error.Success);
         }
 
@@ -351,12 +351,12 @@ namespace Gartavan.ImageKit
             this.ek = false;
         }
 
-        private bool eu(string sourceName, ref bool opened)
+        private bool OpenDataSourceIfClosed(string sourceName, ref bool opened)
         {
             bool flag = true;
-            if (!this.co.SrcId.mf)
+            if (!this.co.SrcId.IsIdUsed)
             {
-                flag = this.co.c(sourceName);
+                flag = this.co.OpenSrc(sourceName);
                 if (!flag)
                 {
                     this.cq = this.co.ErrorStatus;
@@ -369,86 +369,86 @@ namespace Gartavan.ImageKit
             return flag;
         }
 
-        private void a(bool close)
+        private void CloseDataSourceIf(bool close)
         {
             if (close)
             {
-                this.co.G(false);
+                this.co.CloseSrc(false);
             }
         }
 
-        private void eu(ref ScanSettings settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
+        private void NormalizeSettings(ref ScanSettings settings, out bool hasArea, ManufacturerNumber manufacturer, bool drScanner)
         {
             // Values below -1 are clamped to -1, and scale factors below 0.001 become 1, so a zero
             // or negative scale never reaches the driver.
-            if (settings.mn < -1)
+            if (settings.XResolution < -1)
             {
-                settings.mn = -1;
+                settings.XResolution = -1;
             }
-            if (settings.mo < -1)
+            if (settings.YResolution < -1)
             {
-                settings.mo = -1;
+                settings.YResolution = -1;
             }
-            if (settings.mp < 0.001)
+            if (settings.XScaling < 0.001)
             {
-                settings.mp = 1f;
+                settings.XScaling = 1f;
             }
-            if (settings.mq < 0.001)
+            if (settings.YScaling < 0.001)
             {
-                settings.mq = 1f;
+                settings.YScaling = 1f;
             }
-            if ((settings.mz >= ScanMode.DocumentPlateEx) && (settings.mz <= ScanMode.ADFDuplexFlatbed))
+            if ((settings.Mode >= ScanMode.DocumentPlateEx) && (settings.Mode <= ScanMode.ADFDuplexFlatbed))
             {
                 // The DocumentPlateEx..ADFDuplexFlatbed modes force both values to 0.
-                settings.mn = settings.mo = 0;
+                settings.XResolution = settings.YResolution = 0;
             }
-            if (settings.nd < 1)
+            if (settings.PageCount < 1)
             {
-                settings.nd = -1;
+                settings.PageCount = -1;
             }
-            else if ((settings.mi == ScanPixelType.GrayAndBW) || (settings.mi == ScanPixelType.RGBAndBW))
+            else if ((settings.PixelType == ScanPixelType.GrayAndBW) || (settings.PixelType == ScanPixelType.RGBAndBW))
             {
                 if (manufacturer == ManufacturerNumber.Panasonic)
                 {
-                    settings.nd = -1;
+                    settings.PageCount = -1;
                 }
-                else if ((settings.nd % 2) != 0)
+                else if ((settings.PageCount % 2) != 0)
                 {
-                    settings.nd++;
+                    settings.PageCount++;
                 }
             }
-            else if ((settings.mz == ScanMode.ADFBothSide) && ((settings.nd % 2) != 0))
+            else if ((settings.Mode == ScanMode.ADFBothSide) && ((settings.PageCount % 2) != 0))
             {
-                settings.nd++;
+                settings.PageCount++;
             }
             // Values outside -1000..1000 are reset to 0, not clamped; for example 1200 becomes 0.
-            if ((settings.ms < -1000) || (settings.ms > 0x3e8))
+            if ((settings.Brightness < -1000) || (settings.Brightness > 0x3e8))
             {
-                settings.ms = 0;
+                settings.Brightness = 0;
             }
-            if ((settings.mt < -1000) || (settings.mt > 0x3e8))
+            if ((settings.Contrast < -1000) || (settings.Contrast > 0x3e8))
             {
-                settings.mt = 0;
+                settings.Contrast = 0;
             }
             // Out-of-range 0..255 values fall back to each field's ClearProperty default: 255, 128
             // and 0.
-            if ((settings.mv < 0) || (settings.mv > 0xff))
+            if ((settings.Highlight < 0) || (settings.Highlight > 0xff))
             {
-                settings.mv = 0xff;
+                settings.Highlight = 0xff;
             }
-            if ((settings.mw < 0) || (settings.mw > 0xff))
+            if ((settings.Threshold < 0) || (settings.Threshold > 0xff))
             {
-                settings.mw = 0x80;
+                settings.Threshold = 0x80;
             }
-            if ((settings.mx < 0) || (settings.mx > 0xff))
+            if ((settings.Shadow < 0) || (settings.Shadow > 0xff))
             {
-                settings.mx = 0;
+                settings.Shadow = 0;
             }
-            if (settings.nh == ScanPaperSize.UndefinedSize)
+            if (settings.PaperSize == ScanPaperSize.UndefinedSize)
             {
                 hasArea = false;
             }
-            else if ((settings.mj < 0.0001) && (settings.mk < 0.0001) && (settings.ml < 0.0001) && (settings.mm < 0.0001))
+            else if ((settings.Left < 0.0001) && (settings.Top < 0.0001) && (settings.Right < 0.0001) && (settings.Bottom < 0.0001))
             {
                 hasArea = false;
             }
@@ -457,38 +457,38 @@ namespace Gartavan.ImageKit
                 hasArea = true;
             }
             // A bit depth of 0 is passed on unchanged.
-            if (settings.mr == 0)
+            if (settings.BitDepth == 0)
             {
                 return;
             }
-            switch (settings.mi)
+            switch (settings.PixelType)
             {
                 case ScanPixelType.BW:
-                    settings.mr = 1;
+                    settings.BitDepth = 1;
                     break;
 
                 // Gray depths are rounded up to 4, 8, 12, 14 or 16; for example 10 becomes 12 and
                 // 13 becomes 14.
                 case ScanPixelType.Gray:
-                    if (settings.mr <= 4)
+                    if (settings.BitDepth <= 4)
                     {
-                        settings.mr = 4;
+                        settings.BitDepth = 4;
                     }
-                    else if (settings.mr >= 0x10)
+                    else if (settings.BitDepth >= 0x10)
                     {
-                        settings.mr = 0x10;
+                        settings.BitDepth = 0x10;
                     }
-                    else if (settings.mr > 12)
+                    else if (settings.BitDepth > 12)
                     {
-                        settings.mr = 14;
+                        settings.BitDepth = 14;
                     }
-                    else if (settings.mr > 8)
+                    else if (settings.BitDepth > 8)
                     {
-                        settings.mr = 12;
+                        settings.BitDepth = 12;
                     }
                     else
                     {
-                        settings.mr = 8;
+                        settings.BitDepth = 8;
                     }
                     break;
 
@@ -497,49 +497,49 @@ namespace Gartavan.ImageKit
                     // becomes 16, 42 becomes 14, 36 becomes 12 and anything less becomes 8.
                     if (((manufacturer == ManufacturerNumber.Epson) || (manufacturer == ManufacturerNumber.Canon)) && !this.co.Wia)
                     {
-                        if (settings.mr >= 0x30)
+                        if (settings.BitDepth >= 0x30)
                         {
-                            settings.mr = 0x10;
+                            settings.BitDepth = 0x10;
                         }
-                        else if (settings.mr >= 0x2a)
+                        else if (settings.BitDepth >= 0x2a)
                         {
-                            settings.mr = 14;
+                            settings.BitDepth = 14;
                         }
-                        else if (settings.mr >= 0x24)
+                        else if (settings.BitDepth >= 0x24)
                         {
-                            settings.mr = 12;
+                            settings.BitDepth = 12;
                         }
                         else
                         {
-                            settings.mr = 8;
+                            settings.BitDepth = 8;
                         }
                     }
-                    else if (settings.mr >= 0x30)
+                    else if (settings.BitDepth >= 0x30)
                     {
-                        settings.mr = 0x30;
+                        settings.BitDepth = 0x30;
                     }
-                    else if (settings.mr >= 0x2a)
+                    else if (settings.BitDepth >= 0x2a)
                     {
-                        settings.mr = 0x2a;
+                        settings.BitDepth = 0x2a;
                     }
-                    else if (settings.mr >= 0x24)
+                    else if (settings.BitDepth >= 0x24)
                     {
-                        settings.mr = 0x24;
+                        settings.BitDepth = 0x24;
                     }
                     else
                     {
-                        settings.mr = 0x18;
+                        settings.BitDepth = 0x18;
                     }
                     break;
 
                 case ScanPixelType.Palette:
-                    if (settings.mr < 4)
+                    if (settings.BitDepth < 4)
                     {
-                        settings.mr = 4;
+                        settings.BitDepth = 4;
                     }
-                    else if (settings.mr > 8)
+                    else if (settings.BitDepth > 8)
                     {
-                        settings.mr = 8;
+                        settings.BitDepth = 8;
                     }
                     break;
             }
@@ -549,7 +549,7 @@ namespace Gartavan.ImageKit
         /// Converts to inches. A pixel value needs a positive resolution; with 0 it is left
         /// unchanged. For example 254 mm gives 10 inches, and 600 pixels at 300 dpi gives 2 inches.
         /// </summary>
-        private void eu(ref float value, ScanUnit unit, int resolution)
+        private void ToInches(ref float value, ScanUnit unit, int resolution)
         {
             if (unit != ScanUnit.Inch)
             {
@@ -589,7 +589,7 @@ namespace Gartavan.ImageKit
         /// Converts from inches, the inverse of the conversion above. Pixels are rounded half up,
         /// so 2.5 inches at 300 dpi gives 750.5, stored as a float that is not truncated.
         /// </summary>
-        private void ev(ref float value, ScanUnit unit, int resolution)
+        private void FromInches(ref float value, ScanUnit unit, int resolution)
         {
             if (unit != ScanUnit.Inch)
             {
@@ -622,7 +622,7 @@ namespace Gartavan.ImageKit
             }
         }
 
-        private bool eu(ScanTransfer transfer, string fileName)
+        private bool IsFileNameValid(ScanTransfer transfer, string fileName)
         {
             if (transfer != ScanTransfer.File)
             {
@@ -640,86 +640,86 @@ namespace Gartavan.ImageKit
             return true;
         }
 
-        private void ev(ref ScanSettings settings)
+        private void CopyPropertiesToSettings(ref ScanSettings settings)
         {
-            settings.nf = this.cw;
-            settings.ng = this.cx;
-            settings.nm = this.cy;
-            settings.nk = this.cz;
-            settings.nc = this.da;
-            settings.nb = this.dc;
-            settings.mi = this.dd;
-            settings.mr = this.df;
-            settings.ni = this.dh;
-            settings.nq = this.di;
-            settings.ms = this.dj;
-            settings.nr = this.dk;
-            settings.mt = this.dl;
-            settings.a = this.dm;
-            settings.np = this.dn;
-            settings.d = this.dp;
-            settings.C = this.dq;
-            settings.mu = this.dr;
-            settings.nj = this.ds;
-            settings.mv = this.A;
-            settings.ns = this.dt;
-            settings.nn = this.du;
-            settings.my = this.dv;
-            settings.nl = this.b;
-            settings.b = this.B;
-            settings.no = this.dw;
-            settings.ne = this.dx;
-            settings.nd = this.c;
-            settings.nh = this.dy;
-            settings.mj = this.dz.Left;
-            settings.mk = this.dz.Top;
-            settings.ml = this.dz.Right;
-            settings.mm = this.dz.Bottom;
-            settings.c = this.C;
-            settings.mz = this.db;
-            settings.na = this.cs;
-            settings.A = this.d;
-            settings.mx = this.ea;
-            settings.B = this.eb;
-            settings.mw = this.ec;
-            settings.mn = this.f;
-            settings.mo = this.F;
-            settings.mp = this.ed;
-            settings.mq = this.ee;
-            settings.nt = this.ef;
-            settings.D = this.g;
-            settings.nu = this.eg;
-            settings.e = this.G;
-            settings.E = this.h;
-            settings.f = this.H;
-            settings.F = this.i;
-            settings.nv = this.ei;
-            settings.g = this.I;
-            settings.G = this.j;
-            settings.h = this.J;
-            settings.nw = this.ej;
+            settings.Transfer = this.cw;
+            settings.Compression = this.cx;
+            settings.FileName = this.cy;
+            settings.FileFormat = this.cz;
+            settings.Unit = this.da;
+            settings.UserInterface = this.dc;
+            settings.PixelType = this.dd;
+            settings.BitDepth = this.df;
+            settings.BitDepthReduction = this.dh;
+            settings.BorderDetection = this.di;
+            settings.Brightness = this.dj;
+            settings.ColorBWRatio = this.dk;
+            settings.Contrast = this.dl;
+            settings.Deskew = this.dm;
+            settings.DropoutColor = this.dn;
+            settings.DynamicThreshold = this.dp;
+            settings.ExtendedUserInterface = this.dq;
+            settings.Gamma = this.dr;
+            settings.Halftone = this.ds;
+            settings.Highlight = this.A;
+            settings.IgnoreBackColor = this.dt;
+            settings.ImageFilter = this.du;
+            settings.Indicator = this.dv;
+            settings.JpegQuality = this.b;
+            settings.MoireFilter = this.B;
+            settings.NoiseFilter = this.dw;
+            settings.Orientation = this.dx;
+            settings.PageCount = this.c;
+            settings.PaperSize = this.dy;
+            settings.Left = this.dz.Left;
+            settings.Top = this.dz.Top;
+            settings.Right = this.dz.Right;
+            settings.Bottom = this.dz.Bottom;
+            settings.RotateBack = this.C;
+            settings.Mode = this.db;
+            settings.DataSourceName = this.cs;
+            settings.ScanningSpeed = this.d;
+            settings.Shadow = this.ea;
+            settings.Sharpness = this.eb;
+            settings.Threshold = this.ec;
+            settings.XResolution = this.f;
+            settings.YResolution = this.F;
+            settings.XScaling = this.ed;
+            settings.YScaling = this.ee;
+            settings.OverScan = this.ef;
+            settings.SkipBlankPage = this.g;
+            settings.SkipBlankThreshold = this.eg;
+            settings.RemoveHole = this.G;
+            settings.AdjustGamma = this.h;
+            settings.FocusPosition = this.H;
+            settings.Rotation = this.i;
+            settings.InformationFileName = this.ei;
+            settings.TextEnhancement = this.I;
+            settings.Border = this.j;
+            settings.BorderColor = this.J;
+            settings.ImageMerge = this.ej;
         }
 
-        private void pa(ScanSettings settings)
+        private void CopySettingsToProperties(ScanSettings settings)
         {
-            this.dd = settings.mi;
-            this.f = settings.mn;
-            this.F = settings.mo;
-            this.dz = RectangleF.FromLTRB(settings.mj, settings.mk, settings.ml, settings.mm);
-            this.df = settings.mr;
-            this.da = settings.nc;
-            this.cx = settings.ng;
-            this.cz = settings.nk;
+            this.dd = settings.PixelType;
+            this.f = settings.XResolution;
+            this.F = settings.YResolution;
+            this.dz = RectangleF.FromLTRB(settings.Left, settings.Top, settings.Right, settings.Bottom);
+            this.df = settings.BitDepth;
+            this.da = settings.Unit;
+            this.cx = settings.Compression;
+            this.cz = settings.FileFormat;
         }
 
-        private bool eu(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
+        private bool RaiseBeforeScan(float xResolution, float yResolution, int width, int height, int bitDepth, ScanPixelType pixelType, ScanCompression compression, int page)
         {
             BeforeScanEventArgs e = new BeforeScanEventArgs(xResolution, yResolution, width, height, bitDepth, pixelType, compression, page);
             this.OnBeforeScan(e);
             return e.Cancel;
         }
 
-        private bool eu(uint done, uint current, int total)
+        private bool RaiseScanning(uint done, uint current, int total)
         {
             // A total of -1 means no progress is reported. A total of 0 reports 0%, and the result
             // is capped at 100%.
@@ -743,7 +743,7 @@ namespace Gartavan.ImageKit
             return e.Cancel;
         }
 
-        private bool eu(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose)
+        private bool RaiseAfterScan(Bitmap image, Bitmap secondImage, byte[] data, int page, int bitDepth, string fileName, out bool dispose)
         {
             AfterScanEventArgs e = new AfterScanEventArgs(image, secondImage, data, page, bitDepth, fileName);
             this.OnAfterScan(e);
@@ -762,54 +762,54 @@ namespace Gartavan.ImageKit
             return true;
         }
 
-        private void oy(ScanSettings settings, bool hasArea)
+        private void StartSession(ScanSettings settings, bool hasArea)
         {
-            this.k = 0;
-            this.eo = settings;
-            this.em = hasArea;
-            this.en = false;
-            this.el = Error.Success;
-            this.ep = new TW_EVENT();
-            // The buffer holds one MSG for the data source event call and must be freed by fa.
-            this.ep.hf = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
+            this.scannedPages = 0;
+            this.sessionSettings = settings;
+            this.hasArea = hasArea;
+            this.sessionDone = false;
+            this.sessionStatus = Error.Success;
+            this.sourceEvent = new TW_EVENT();
+            // The buffer holds one MSG for the data source event call and must be freed by FreeEventBuffer.
+            this.sourceEvent.pEvent = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.MSG)));
         }
 
-        private void fa()
+        private void FreeEventBuffer()
         {
-            Marshal.FreeHGlobal(this.ep.hf);
-            this.ep.hf = IntPtr.Zero;
+            Marshal.FreeHGlobal(this.sourceEvent.pEvent);
+            this.sourceEvent.pEvent = IntPtr.Zero;
         }
 
-        private bool eu(ref NativeMethods.MSG message)
+        private bool ProcessSourceEvent(ref NativeMethods.MSG message)
         {
             TwRC rc = TwRC.NotDSEvent;
             // The message field is cleared first, so a leftover value from an earlier event is
             // never acted on.
-            this.ep.hg = 0;
-            Marshal.StructureToPtr(message, this.ep.hf, false);
-            rc = this.co.le(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.ep);
-            switch (((TwMsg) this.ep.hg))
+            this.sourceEvent.TWMessage = 0;
+            Marshal.StructureToPtr(message, this.sourceEvent.pEvent, false);
+            rc = this.co.DSMEntry(TwDG.Control, TwDAT.Event, TwMsg.ProcessEvent, this.sourceEvent);
+            switch (((TwMsg) this.sourceEvent.TWMessage))
             {
                 case TwMsg.XferReady:
-                    switch (this.eo.nf)
+                    switch (this.sessionSettings.Transfer)
                     {
                         case ScanTransfer.Native:
-                            this.fb();
+                            this.ScanByNative();
                             break;
 
                         case ScanTransfer.File:
-                            this.fd();
+                            this.ScanByFile();
                             break;
 
                         case ScanTransfer.Memory:
-                            this.fc();
+                            this.ScanByMemory();
                             break;
                     }
                     // With NoUi the session stays open after a transfer; in the other modes a
                     // completed transfer ends the loop.
-                    if (this.eo.nb != ScanUserInterface.NoUi)
+                    if (this.sessionSettings.UserInterface != ScanUserInterface.NoUi)
                     {
-                        this.en = true;
+                        this.sessionDone = true;
                     }
                     break;
 
@@ -818,19 +818,19 @@ namespace Gartavan.ImageKit
                     // cancel, so no settings file is written.
                     if (this.dc == ScanUserInterface.SetOnly)
                     {
-                        this.el = Error.User;
+                        this.sessionStatus = Error.User;
                     }
-                    this.en = true;
+                    this.sessionDone = true;
                     break;
 
                 case TwMsg.CloseDSOK:
-                    this.en = true;
+                    this.sessionDone = true;
                     break;
             }
             return (rc == TwRC.DSEvent);
         }
 
-        private void fb()
+        private void ScanByNative()
         {
             TW_PENDINGXFERS pending = new TW_PENDINGXFERS();
             TwRC rc;
@@ -840,29 +840,29 @@ namespace Gartavan.ImageKit
             IntPtr converted;
             TW_IMAGEINFO info = new TW_IMAGEINFO();
             TW_FRAME frame = default(TW_FRAME);
-            this.el = Error.Success;
+            this.sessionStatus = Error.Success;
             hDIB = converted = IntPtr.Zero;
             // Transfers one page per pass while the source reports more pages pending.
             do
             {
-                this.el = this.eu(info, ref frame);
-                if (this.el != Error.Success)
+                this.sessionStatus = this.getImageInfo(info, ref frame);
+                if (this.sessionStatus != Error.Success)
                 {
                     break;
                 }
-                if (this.eu(info.hp.gy(), info.hq.gy(), info.hr, info.hs, (int) info.hv, (ScanPixelType) info.hx, (ScanCompression) info.hy, this.k + 1))
+                if (this.RaiseBeforeScan(info.XResolution.ToFloat(), info.YResolution.ToFloat(), info.ImageWidth, info.ImageLength, (int) info.BitsPerPixel, (ScanPixelType) info.PixelType, (ScanCompression) info.Compression, this.scannedPages + 1))
                 {
                     cancelled = true;
-                    this.el = Error.User;
+                    this.sessionStatus = Error.User;
                     // A Reset is sent only while pages remain, so that the rest of the batch is
                     // discarded.
-                    if (pending.ir != 0)
+                    if (pending.Count != 0)
                     {
-                        this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                        this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }
                     break;
                 }
-                rc = this.co.le(TwDG.Image, TwDAT.ImageNativeXfer, TwMsg.Get, ref handle);
+                rc = this.co.DSMEntry(TwDG.Image, TwDAT.ImageNativeXfer, TwMsg.Get, ref handle);
                 if (rc == TwRC.Cancel)
                 {
                     cancelled = true;
@@ -871,25 +871,25 @@ namespace Gartavan.ImageKit
                     {
                         // A cancelled transfer may still return a handle; it is released so that
                         // it does not leak.
-                        this.co.le(hDIB);
+                        this.co.GlobalFree(hDIB);
                         hDIB = IntPtr.Zero;
                         handle = IntPtr.Zero;
                     }
-                    this.el = this.co.le(rc);
+                    this.sessionStatus = this.co.GetErrorByTwainReturnCode(rc);
                 }
                 else if (rc == TwRC.XferDone)
                 {
                     hDIB = handle;
-                    this.el = Error.Success;
-                    this.eu(hDIB, (ScanPixelType) info.hx, info.hv, ScanTransfer.Native);
+                    this.sessionStatus = Error.Success;
+                    this.ReversalBmp(hDIB, (ScanPixelType) info.PixelType, info.BitsPerPixel, ScanTransfer.Native);
                 }
                 else
                 {
-                    this.el = this.co.le(rc);
+                    this.sessionStatus = this.co.GetErrorByTwainReturnCode(rc);
                 }
                 // EndXfer must follow every transfer attempt; it also updates the pending count
                 // that the loop tests.
-                this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, pending);
+                this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.EndXfer, pending);
                 if (hDIB != IntPtr.Zero)
                 {
                     IntPtr firstHandle;
@@ -900,7 +900,7 @@ namespace Gartavan.ImageKit
                     bool dispose;
                     // Returns either a second converted image, the original handle, or zero. Each
                     // case decides which bitmap is first and which is second.
-                    converted = this.eu(hDIB, info, out num, this.eo);
+                    converted = this.GetBmpHandle(hDIB, info, out num, this.sessionSettings);
                     if (converted != IntPtr.Zero)
                     {
                         secondHandle = hDIB;
@@ -919,24 +919,24 @@ namespace Gartavan.ImageKit
                         secondHandle = converted;
                     }
                     // The page number is increased only after a handle was actually received.
-                    this.k++;
-                    first = this.eu(firstHandle, (ScanPixelType) info.hx);
-                    second = this.eu(secondHandle, (ScanPixelType) info.hx);
+                    this.scannedPages++;
+                    first = this.DIB_To_Bitmap(firstHandle, (ScanPixelType) info.PixelType);
+                    second = this.DIB_To_Bitmap(secondHandle, (ScanPixelType) info.PixelType);
                     if ((first == null) && (second == null))
                     {
-                        this.el = Error.ImageConvert;
+                        this.sessionStatus = Error.ImageConvert;
                         if (hDIB != IntPtr.Zero)
                         {
-                            this.co.le(hDIB);
+                            this.co.GlobalFree(hDIB);
                         }
                         if (converted != IntPtr.Zero)
                         {
-                            this.co.le(converted);
+                            this.co.GlobalFree(converted);
                         }
                         hDIB = converted = IntPtr.Zero;
-                        if (pending.ir != 0)
+                        if (pending.Count != 0)
                         {
-                            this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                            this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                         }
                         break;
                     }
@@ -944,15 +944,15 @@ namespace Gartavan.ImageKit
                     // event, so event handlers own only the managed bitmaps.
                     if (hDIB != IntPtr.Zero)
                     {
-                        this.co.le(hDIB);
+                        this.co.GlobalFree(hDIB);
                     }
                     if (converted != IntPtr.Zero)
                     {
-                        this.co.le(converted);
+                        this.co.GlobalFree(converted);
                     }
                     hDIB = converted = IntPtr.Zero;
                     handle = IntPtr.Zero;
-                    if (this.eu(first, second, null, this.k, num, "", out dispose))
+                    if (this.RaiseAfterScan(first, second, null, this.scannedPages, num, "", out dispose))
                     {
                         if (dispose)
                         {
@@ -966,10 +966,10 @@ namespace Gartavan.ImageKit
                             }
                         }
                         cancelled = true;
-                        this.el = Error.User;
-                        if (pending.ir != 0)
+                        this.sessionStatus = Error.User;
+                        if (pending.Count != 0)
                         {
-                            this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                            this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                         }
                         break;
                     }
@@ -986,9 +986,9 @@ namespace Gartavan.ImageKit
                     }
                     // In Suppress mode the batch stops once the requested page count is reached;
                     // with a count of -1 this never matches.
-                    if ((pending.ir != 0) && (this.eo.nb == ScanUserInterface.Suppress) && (this.k == this.eo.nd))
+                    if ((pending.Count != 0) && (this.sessionSettings.UserInterface == ScanUserInterface.Suppress) && (this.scannedPages == this.sessionSettings.PageCount))
                     {
-                        this.co.le(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
+                        this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     }
                 }
                 else if (cancelled)
@@ -996,9 +996,9 @@ namespace Gartavan.ImageKit
                     break;
                 }
             }
-            while (pending.ir != 0);
+            while (pending.Count != 0);
             // This always runs after the loop, whatever way the loop ended.
-            this.eu(info, frame, 0x3e8);
+            this.storeParameters(info, frame, 0x3e8);
         }
     }
 }

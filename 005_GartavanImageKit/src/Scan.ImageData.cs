@@ -21,19 +21,19 @@ namespace Gartavan.ImageKit
         /// <param name="order">バイト順序</param>
         private IntPtr To24bit16(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
-            // Source stride in bytes for one row, from width times source bit depth (hv) through
-            // E. If E pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
+            // Source stride in bytes for one row, from width times source bit depth (BitsPerPixel) through
+            // GetLineBytes. If GetLineBytes pads to a 4-byte boundary, as DIB rows are, a width of 3 at 16 bits gives 48
             // bits, which is 6 bytes padded to 8.
-            int lineByte16 = E(info.hr * info.hv);
+            int lineByte16 = GetLineBytes(info.ImageWidth * info.BitsPerPixel);
             // Destination stride for the same width at 24 bits per pixel, so a width of 3 gives 9
             // bytes padded to 12. The output is always 24-bit however deep the source is.
-            int lineByte24 = E(info.hr * 24);
+            int lineByte24 = GetLineBytes(info.ImageWidth * 24);
             IntPtr dest;
             try
             {
                 // The caller owns this buffer. Any exception during allocation or copying is
                 // caught below and IntPtr.Zero is returned, so callers must check for zero.
-                dest = Marshal.AllocHGlobal(lineByte24 * info.hs);
+                dest = Marshal.AllocHGlobal(lineByte24 * info.ImageLength);
 
                 // Row offsets advance by stride, not by pixel count, so any padding bytes at the
                 // end of each row are skipped in both buffers.
@@ -44,11 +44,11 @@ namespace Gartavan.ImageKit
                 byte data8;
                 byte[] data24 = new byte[3];
                 int i16, i24, w, h, c;
-                for (h = 0; h < info.hs; h++)
+                for (h = 0; h < info.ImageLength; h++)
                 {
                     i16 = srcLineTop;
                     i24 = destLineTop;
-                    for (w = 0; w < info.hr; w++)
+                    for (w = 0; w < info.ImageWidth; w++)
                     {
                         // Each gray sample is 2 bytes. ReadInt16 uses machine order, so which byte
                         // holds the high 8 bits depends on the TWAIN byte order (order) handled
@@ -96,12 +96,12 @@ namespace Gartavan.ImageKit
         private IntPtr To16bit(IntPtr source, TW_IMAGEINFO info, TwBO order)
         {
             // Source stride for 48-bit data, 6 bytes per pixel before padding.
-            int lineByte48 = E(info.hr * info.hv);
-            int lineByte24 = E(info.hr * 24);
+            int lineByte48 = GetLineBytes(info.ImageWidth * info.BitsPerPixel);
+            int lineByte24 = GetLineBytes(info.ImageWidth * 24);
             IntPtr dest;
             try
             {
-                dest = Marshal.AllocHGlobal(lineByte24 * info.hs);
+                dest = Marshal.AllocHGlobal(lineByte24 * info.ImageLength);
 
                 int srcLineTop = 0;
                 int destLineTop = 0;
@@ -111,11 +111,11 @@ namespace Gartavan.ImageKit
                 // of a pixel together.
                 short[] data16 = new short[3];
                 int i16, i24, w, h;
-                for (h = 0; h < info.hs; h++)
+                for (h = 0; h < info.ImageLength; h++)
                 {
                     i16 = srcLineTop;
                     i24 = destLineTop;
-                    for (w = 0; w < info.hr; w++)
+                    for (w = 0; w < info.ImageWidth; w++)
                     {
                         Marshal.Copy(source + i16, data16, 0, 3);
                         int c;
@@ -162,12 +162,12 @@ namespace Gartavan.ImageKit
         {
             IntPtr p, s;
             IntPtr dummy = IntPtr.Zero;
-            int w = info.hr;
+            int w = info.ImageWidth;
             // The absolute value is taken because a negative DIB height marks top-down row order.
             // The number of rows is the same either way.
-            int h = Math.Abs(info.hs);
+            int h = Math.Abs(info.ImageLength);
             int times;
-            int lineByte = E(w * info.hv);
+            int lineByte = GetLineBytes(w * info.BitsPerPixel);
 
             p = source;
             // s starts at the last row. Rows are swapped in pairs from the two ends, moving toward
@@ -201,7 +201,7 @@ namespace Gartavan.ImageKit
 
             // After the flip, RGB data also has its first and third channels swapped in every
             // pixel. This changes RGB order into the BGR order a DIB uses, or back again.
-            if ((ScanPixelType)info.hx == ScanPixelType.RGB)
+            if ((ScanPixelType)info.PixelType == ScanPixelType.RGB)
             {
                 int c, j;
                 int top = 0, pos = 0;
@@ -214,7 +214,7 @@ namespace Gartavan.ImageKit
                     {
                         // 48-bit pixels swap 16-bit channels; every other depth is handled as 3
                         // bytes per pixel.
-                        if (info.hv == 48)
+                        if (info.BitsPerPixel == 48)
                         {
                             Marshal.Copy(source + pos, data16, 0, 3);
                             short wk = data16[0];
@@ -264,18 +264,18 @@ namespace Gartavan.ImageKit
             // When the depths differ, only destLineByte bytes are copied from each source row,
             // while the source pointer still advances by its own wider stride. This packs the rows
             // to the destination stride.
-            if (srcInfo.hv != destInfo.hv)
+            if (srcInfo.BitsPerPixel != destInfo.BitsPerPixel)
             {
                 IntPtr src, dst;
                 uint line;
-                int destLineByte = E(width * destInfo.hv);
-                int srcLineByte = E(width * srcInfo.hv);
+                int destLineByte = GetLineBytes(width * destInfo.BitsPerPixel);
+                int srcLineByte = GetLineBytes(width * srcInfo.BitsPerPixel);
 
                 src = source;
                 dst = dest;
-                // The loop runs for destInfo.hs rows, so the destination height is assumed to be
+                // The loop runs for destInfo.ImageLength rows, so the destination height is assumed to be
                 // positive.
-                for (line = 0; line < destInfo.hs; line++)
+                for (line = 0; line < destInfo.ImageLength; line++)
                 {
                     NativeMethods.CopyMemory(dst, src, (uint)destLineByte);
                     src += srcLineByte;
@@ -304,9 +304,9 @@ namespace Gartavan.ImageKit
         private IntPtr CreateDIB(IntPtr hdib, TW_IMAGEINFO info, uint imageSize)
         {
             IntPtr hNew, pSrc;
-            // co.pf is used as the lock step that gives a pointer for the handle. If it fails,
+            // co.GlobalLock is used as the lock step that gives a pointer for the handle. If it fails,
             // hdib is left untouched.
-            if ((pSrc = co.pf(hdib)) == IntPtr.Zero)
+            if ((pSrc = co.GlobalLock(hdib)) == IntPtr.Zero)
             {
                 return IntPtr.Zero;
             }
@@ -321,17 +321,17 @@ namespace Gartavan.ImageKit
             uint entries = 0;
             // Palette size depends on depth: 1-bit BW uses 2 entries, 8-bit gray 256, 16-bit gray
             // and RGB none, and any other gray depth 16, which is the 4-bit case.
-            switch ((ScanPixelType)info.hx)
+            switch ((ScanPixelType)info.PixelType)
             {
                 case ScanPixelType.BW:
                     entries = 2;
                     break;
                 case ScanPixelType.Gray:
-                    if (info.hv == 16)
+                    if (info.BitsPerPixel == 16)
                     {
                         entries = 0;
                     }
-                    else if (info.hv == 8)
+                    else if (info.BitsPerPixel == 8)
                     {
                         entries = 256;
                     }
@@ -351,19 +351,19 @@ namespace Gartavan.ImageKit
             // The new block holds only the header and the color table. The pixel data is kept
             // apart and its size is recorded in biSizeImage.
             size = (uint)(Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER)) + entries * quadLength);
-            if ((hNew = co.le(size)) == IntPtr.Zero)
+            if ((hNew = co.GlobalAlloc(size)) == IntPtr.Zero)
             {
                 // On failure the source DIB is still released, so ownership of hdib always passes
                 // to this method.
-                co.lg(hdib);
-                co.le(hdib);
+                co.GlobalUnlock(hdib);
+                co.GlobalFree(hdib);
                 return IntPtr.Zero;
             }
-            if ((pNew = co.pf(hNew)) == IntPtr.Zero)
+            if ((pNew = co.GlobalLock(hNew)) == IntPtr.Zero)
             {
-                co.lg(hdib);
-                co.le(hdib);
-                co.le(hNew);
+                co.GlobalUnlock(hdib);
+                co.GlobalFree(hdib);
+                co.GlobalFree(hNew);
                 return IntPtr.Zero;
             }
 
@@ -372,11 +372,11 @@ namespace Gartavan.ImageKit
             // biSize is copied from the source header, and the color table is written at that
             // offset below, right after the header.
             header.biSize = srcHeader.biSize;
-            header.biWidth = info.hr;
-            // The height is passed through with its sign, so a negative hs keeps top-down order.
-            header.biHeight = info.hs;
+            header.biWidth = info.ImageWidth;
+            // The height is passed through with its sign, so a negative ImageLength keeps top-down order.
+            header.biHeight = info.ImageLength;
             header.biPlanes = 1;
-            header.biBitCount = (ushort)info.hv;
+            header.biBitCount = (ushort)info.BitsPerPixel;
             header.biCompression = 0;
             header.biSizeImage = imageSize;
 
@@ -386,7 +386,7 @@ namespace Gartavan.ImageKit
             {
                 quads = new NativeMethods.RGBQUAD[entries];
             }
-            switch ((ScanPixelType)info.hx)
+            switch ((ScanPixelType)info.PixelType)
             {
                 case ScanPixelType.BW:
                     // quads[0] stays black because new array elements start at zero; rgbRed is not
@@ -400,7 +400,7 @@ namespace Gartavan.ImageKit
                     quads[1].rgbReserved = 0;
                     break;
                 case ScanPixelType.Gray:
-                    if (info.hv == 8)
+                    if (info.BitsPerPixel == 8)
                     {
                         for (i = 0; i < entries; i++)
                         {
@@ -410,7 +410,7 @@ namespace Gartavan.ImageKit
                             quads[i].rgbReserved = 0;
                         }
                     }
-                    else if (info.hv == 4)
+                    else if (info.BitsPerPixel == 4)
                     {
                         for (i = 0; i < entries; i++)
                         {
@@ -447,9 +447,9 @@ namespace Gartavan.ImageKit
 
             // Unlock and release the source DIB, then unlock the new one, which stays allocated
             // and now belongs to the caller.
-            co.lg(hdib);
-            co.le(hdib);
-            co.lg(hNew);
+            co.GlobalUnlock(hdib);
+            co.GlobalFree(hdib);
+            co.GlobalUnlock(hNew);
             return hNew;
         }
 
@@ -459,7 +459,7 @@ namespace Gartavan.ImageKit
         /// <param name="data">イメージデータ（処理後に空にする）</param>
         /// <param name="fileName">保存先のファイル名</param>
         /// <param name="page">ページ番号</param>
-        private byte[] IRGBROT(ref List<byte> data, string fileName, int page)
+        private byte[] FlushListData(ref List<byte> data, string fileName, int page)
         {
             // The bytes are copied out before the list is cleared, so the returned array stays
             // valid.
@@ -469,8 +469,8 @@ namespace Gartavan.ImageKit
                 string path, ext;
                 // The file name is split into a stem and an extension, and the page number goes
                 // between them. For example, with a stem of scan and an extension of .tif, page 3
-                // gives scan3.tif, with digits formatted by bk.ob().
-                eu(fileName, out path, out ext, true);
+                // gives scan3.tif, with digits formatted by CultureHelper.GetCulture().
+                IsolatePathnameAndExt(fileName, out path, out ext, true);
                 StringBuilder sb = new StringBuilder() { Length = 0 };
                 sb.Append(path);
                 sb.Append(page.ToString(CultureHelper.GetCulture()));
@@ -500,14 +500,14 @@ namespace Gartavan.ImageKit
         /// <param name="pixelType">イメージの色</param>
         /// <param name="bitDepth">実際のビット深度</param>
         /// <returns>元イメージハンドルから生成したビットマップ</returns>
-        private Bitmap IBMDIB2(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth)
+        private Bitmap CreateBitmap(IntPtr hbmp, IntPtr bits, ScanPixelType pixelType, int bitDepth)
         {
             if (hbmp == IntPtr.Zero)
             {
                 return null;
             }
 
-            IntPtr hdib = co.pf(hbmp);
+            IntPtr hdib = co.GlobalLock(hbmp);
             if (hdib == IntPtr.Zero)
             {
                 return null;
@@ -515,7 +515,7 @@ namespace Gartavan.ImageKit
 
             NativeMethods.BITMAPINFOHEADER bmih = (NativeMethods.BITMAPINFOHEADER)Marshal.PtrToStructure(hdib, typeof(NativeMethods.BITMAPINFOHEADER));
             // イメージデータは伏せてるので１ラインの byte 数はサイズから算出
-            int lineByte = E(bmih.biWidth * bitDepth);
+            int lineByte = GetLineBytes(bmih.biWidth * bitDepth);
 
             IntPtr top;
             // A positive biHeight means bottom-up rows. The read starts at the last row and the
@@ -551,10 +551,10 @@ namespace Gartavan.ImageKit
                     }
                     else
                     {
-                        // For 16-bit color, eu reads the DIB color masks. Types 1 and 3 map to
+                        // For 16-bit color, Is16bpp reads the DIB color masks. Types 1 and 3 map to
                         // 555, and 2 maps to 565. Any other value leaves PixelFormat.Gdi, which
                         // the Bitmap constructor may reject.
-                        int maskType = eu(hdib, bmih);
+                        int maskType = Is16bpp(hdib, bmih);
                         if (maskType == 1 || maskType == 3)
                         {
                             format = PixelFormat.Format16bppRgb555;
@@ -584,14 +584,14 @@ namespace Gartavan.ImageKit
             catch
             {
                 // If the Bitmap cannot be created, the handle is unlocked before null is returned.
-                co.lg(hbmp);
+                co.GlobalUnlock(hbmp);
                 return null;
             }
-            // DIB resolution is given in pixels per meter; e converts it to the dots per inch that
+            // DIB resolution is given in pixels per meter; PelsPerMeterToDpi converts it to the dots per inch that
             // SetResolution expects.
-            if (e(bmih.biXPelsPerMeter) > 0 && e(bmih.biYPelsPerMeter) > 0)
+            if (PelsPerMeterToDpi(bmih.biXPelsPerMeter) > 0 && PelsPerMeterToDpi(bmih.biYPelsPerMeter) > 0)
             {
-                bmp.SetResolution((float)e(bmih.biXPelsPerMeter), (float)e(bmih.biYPelsPerMeter));
+                bmp.SetResolution((float)PelsPerMeterToDpi(bmih.biXPelsPerMeter), (float)PelsPerMeterToDpi(bmih.biYPelsPerMeter));
             }
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
             if (lineByte > 0)
@@ -657,7 +657,7 @@ namespace Gartavan.ImageKit
             }
 
             // This only unlocks hbmp; it does not free it.
-            co.lg(hbmp);
+            co.GlobalUnlock(hbmp);
             return bmp;
         }
 
@@ -676,17 +676,17 @@ namespace Gartavan.ImageKit
         ~Scan()
         {
             // データソースがいれば閉じる
-            if (co.SrcId.mf)
+            if (co.SrcId.IsIdUsed)
             {
-                co.G(false);
+                co.CloseSrc(false);
             }
             // アプリケーションがいれば切る
-            if (co.AppId.mf)
+            if (co.AppId.IsIdUsed)
             {
-                co.ln();
+                co.CloseDsm();
             }
             // OS 固有の後片付け
-            co.ll();
+            co.Unload();
         }
 
         #region プロパティ
@@ -1095,28 +1095,28 @@ namespace Gartavan.ImageKit
                 {
                     // Changing the DLL first tears down any session with the loaded one, so no
                     // source or application handle is left behind that refers to the old DLL.
-                    if (co.lj())
+                    if (co.ValidateDsmLibHandle())
                     {
-                        if (co.SrcId.mf)
+                        if (co.SrcId.IsIdUsed)
                         {
-                            co.G(false);
+                            co.CloseSrc(false);
                         }
-                        if (co.AppId.mf)
+                        if (co.AppId.IsIdUsed)
                         {
-                            co.ln();
+                            co.CloseDsm();
                         }
-                        co.ll();
+                        co.Unload();
                     }
 
-                    // Loading a new DLL updates cp. The entry points are resolved only if the load
+                    // Loading a new DLL updates dsmLoaded. The entry points are resolved only if the load
                     // succeeded.
-                    cp = co.B(value);
-                    if (cp)
+                    dsmLoaded = co.LoadDsmLibrary(value);
+                    if (dsmLoaded)
                     {
-                        co.lk();
+                        co.LoadDsm();
                     }
                 }
-                // The new name is stored even if the load failed. cp then records the failure.
+                // The new name is stored even if the load failed. dsmLoaded then records the failure.
                 eh = value;
             }
         }
@@ -1226,14 +1226,14 @@ namespace Gartavan.ImageKit
             }
 
             // DLL がロードできていなければ
-            if (!co.lj())
+            if (!co.ValidateDsmLibHandle())
             {
                 // If the DLL is not loaded yet, the name stored in DllFileName is used.
-                cp = co.B(eh);
+                dsmLoaded = co.LoadDsmLibrary(eh);
                 // 取り敢えず、DLL のロードだけは行っておく
-                if (cp)
+                if (dsmLoaded)
                 {
-                    if (!co.lk())
+                    if (!co.LoadDsm())
                     {
                         // DLL のエントリ・ポイントが見付からなかった
                         cq = Error.StillImageDllMissing;
@@ -1249,18 +1249,18 @@ namespace Gartavan.ImageKit
             }
 
             // アプリケーションは初期化済みかどうか
-            if (co.AppId.mf)
+            if (co.AppId.IsIdUsed)
             {
                 cq = Error.Success;
                 return true;
             }
 
             // アプリケーションを TWAIN DSM に登録する
-            co.le(hWnd, (ushort)majorNumber, (ushort)minorNumber, versionInfomation, manufacturer, productFamily, productName);
+            co.OpenDsm(hWnd, (ushort)majorNumber, (ushort)minorNumber, versionInfomation, manufacturer, productFamily, productName);
             cq = co.ErrorStatus;
 
             // アプリケーションが登録できたかどうか
-            return co.AppId.mf;
+            return co.AppId.IsIdUsed;
         }
 
         /// <summary>
@@ -1273,21 +1273,21 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            // Each entry point checks in the same order: the state from ez, the DLL loaded (cp),
+            // Each entry point checks in the same order: the state from ez, the DLL loaded (dsmLoaded),
             // then the application registered. Calling out of order sets OperationSequenceError.
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
             }
 
             // データソースの選択を開始する
-            DataSourceInformation info = co.pc();
+            DataSourceInformation info = co.SelectSrcId();
             cq = co.ErrorStatus;
 
             // 呼び出し元で値がわかるようにして返す
@@ -1305,21 +1305,21 @@ namespace Gartavan.ImageKit
                 return null;
             }
             // ct is reset before the checks so that an early return leaves no earlier index in
-            // place. co.le then fills in the current source index.
+            // place. co.GetSources then fills in the current source index.
             ct = -1;
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
             }
 
             // データソースの一覧取得開始する
-            DataSourceInformation[] info = co.le(ref ct);
+            DataSourceInformation[] info = co.GetSources(ref ct);
             cq = co.ErrorStatus;
 
             // 呼び出し元で値がわかるようにして返す
@@ -1337,13 +1337,13 @@ namespace Gartavan.ImageKit
                 return null;
             }
             // DLL がロードされていなければ
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
 
-            DataSourceInformation info = co.pd();
+            DataSourceInformation info = co.GetDefaultSrcId();
             cq = co.ErrorStatus;
             return info;
         }
@@ -1357,19 +1357,19 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
             // 既に開いていたら
-            if (co.SrcId.mf)
+            if (co.SrcId.IsIdUsed)
             {
                 cq = Error.Success;
                 return true;
@@ -1377,7 +1377,7 @@ namespace Gartavan.ImageKit
 
             // The source is opened by the name in DataSourceName. Unlike other paths, cq is not
             // set here from co.ErrorStatus.
-            return co.c(cs);
+            return co.OpenSrc(cs);
         }
 
         /// <summary>
@@ -1390,19 +1390,19 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
             cq = Error.Success;
-            return co.SrcId.mf;
+            return co.SrcId.IsIdUsed;
         }
 
         /// <summary>
@@ -1411,18 +1411,18 @@ namespace Gartavan.ImageKit
         public bool CloseDataSource()
         {
             // There is no ez check here, so closing still works from any state.
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
-            bool ret = co.G(true);
+            bool ret = co.CloseSrc(true);
             cq = co.ErrorStatus;
             return ret;
         }
@@ -1432,34 +1432,34 @@ namespace Gartavan.ImageKit
         /// </summary>
         public bool Terminate()
         {
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
 
             // Terminating while a source is open is refused. The source must be closed first.
-            if (co.SrcId.mf)
+            if (co.SrcId.IsIdUsed)
             {
                 cq = Error.SequenceError;
                 return false;
             }
 
-            bool ret = co.ln();
+            bool ret = co.CloseDsm();
             cq = co.ErrorStatus;
             // OS cleanup runs even when unregistering fails. cq holds the result of the
             // unregister.
-            co.ll();
+            co.Unload();
             return ret;
         }
 
         /// <summary>
-        /// Passing 0 for both resolutions lets eu choose the resolution.
+        /// Passing 0 for both resolutions lets SetDisplayWidthAndHeight choose the resolution.
         /// </summary>
         public SizeF GetPhysicalSize()
         {
@@ -1478,12 +1478,12 @@ namespace Gartavan.ImageKit
             {
                 return retVal;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return retVal;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return retVal;
@@ -1500,21 +1500,21 @@ namespace Gartavan.ImageKit
             }
 
             retDs = false;
-            // eu opens the source if it is not already open. retDs records that, and a(retDs)
+            // OpenDataSourceIfClosed opens the source if it is not already open. retDs records that, and CloseDataSourceIf(retDs)
             // closes only a source opened here, keeping the caller's open state.
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return retVal;
             }
-            if (eu(db, da, dpiX, dpiY, ref retVal))
+            if (SetDisplayWidthAndHeight(db, da, dpiX, dpiY, ref retVal))
             {
                 cq = Error.Success;
             }
             else
             {
-                cq = co.le(TwRC.Failure);
+                cq = co.GetErrorByTwainReturnCode(TwRC.Failure);
             }
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
@@ -1536,12 +1536,12 @@ namespace Gartavan.ImageKit
             {
                 return retVal;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return retVal;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return retVal;
@@ -1557,20 +1557,20 @@ namespace Gartavan.ImageKit
             }
 
             retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return retVal;
             }
-            if (ev(db, da, dpiX, dpiY, ref retVal))
+            if (GetMinimumSize(db, da, dpiX, dpiY, ref retVal))
             {
                 cq = Error.Success;
             }
             else
             {
-                cq = co.le(TwRC.Failure);
+                cq = co.GetErrorByTwainReturnCode(TwRC.Failure);
             }
 
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
@@ -1584,12 +1584,12 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
@@ -1604,22 +1604,22 @@ namespace Gartavan.ImageKit
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
 
-            int[] array = eu(dd, cw);
+            int[] array = GetSupportedBitDepths(dd, cw);
             if (array != null)
             {
                 cq = Error.Success;
             }
             else
             {
-                cq = co.le(TwRC.Failure);
+                cq = co.GetErrorByTwainReturnCode(TwRC.Failure);
             }
 
-            a(retDs);
+            CloseDataSourceIf(retDs);
 
             return array;
         }
@@ -1636,29 +1636,29 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
             }
-            if (!eu(capability))
+            if (!IsRangeCapability(capability))
             {
                 cq = Error.ParameterError;
                 return null;
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
-            CapabilityRange range = eu((ushort)capability, ref cr, (int)dd);
-            a(retDs);
+            CapabilityRange range = GetCapabilityRange((ushort)capability, ref cr, (int)dd);
+            CloseDataSourceIf(retDs);
 
             return range;
         }
@@ -1676,29 +1676,29 @@ namespace Gartavan.ImageKit
             {
                 return false;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return false;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return false;
             }
-            if (!ev(capability))
+            if (!IsBoolCapability(capability))
             {
                 cq = Error.ParameterError;
                 return false;
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return false;
             }
-            bool flag = eu(capability, ref cv);
-            a(retDs);
+            bool flag = GetBoolCapability(capability, ref cv);
+            CloseDataSourceIf(retDs);
 
             return flag;
         }
@@ -1715,31 +1715,31 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
             }
             // The second argument marks the capability as numeric (true) or string-valued (false).
             // The string version passes false.
-            if (!eu(capability, true))
+            if (!IsListCapability(capability, true))
             {
                 cq = Error.ParameterError;
                 return null;
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
-            float[] retVal = eu(capability, ref cr, ref ct, ref cu, (int)dd, (int)cw);
-            a(retDs);
+            float[] retVal = GetCapabilityValues(capability, ref cr, ref ct, ref cu, (int)dd, (int)cw);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
@@ -1755,29 +1755,29 @@ namespace Gartavan.ImageKit
             {
                 return null;
             }
-            if (!cp)
+            if (!dsmLoaded)
             {
                 cq = Error.StillImageDllMissing;
                 return null;
             }
-            if (!co.AppId.mf)
+            if (!co.AppId.IsIdUsed)
             {
                 cq = Error.OperationSequenceError;
                 return null;
             }
-            if (!eu(capability, false))
+            if (!IsListCapability(capability, false))
             {
                 cq = Error.ParameterError;
                 return null;
             }
 
             bool retDs = false;
-            if (!eu(cs, ref retDs))
+            if (!OpenDataSourceIfClosed(cs, ref retDs))
             {
                 return null;
             }
-            string[] retVal = eu(capability, ref cr, ref ct, ref cu);
-            a(retDs);
+            string[] retVal = GetHalftoneValues(capability, ref cr, ref ct, ref cu);
+            CloseDataSourceIf(retDs);
 
             return retVal;
         }
