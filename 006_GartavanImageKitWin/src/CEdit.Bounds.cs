@@ -374,7 +374,7 @@ namespace Gartavan.ImageKit.Win
             tp.ou = Error.Normal;
             // The open check comes before the backup check, so an unopened control always reports
             // Not_open_yet.
-            if (tp.v != 1)
+            if (tp.ImageState != 1)
             {
                 tp.ou = Error.Not_open_yet;
                 return false;

@@ -117,7 +117,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Burns objects into the image: the selected ones when acj is set, otherwise all of them.
-        /// Returns false and sets tp.ou on failure, and tp.W is restored on every exit except the
+        /// Returns false and sets tp.ou on failure, and tp.m_nIndex is restored on every exit except the
         /// outer catch. Images of 8 bits or less are drawn on a cropped true-colour copy, then
         /// converted back and layered in at (ug, ui).
         /// </summary>
@@ -130,18 +130,18 @@ namespace Gartavan.ImageKit.Win
                 // the burned result carries no selection handles.
                 this.DeselectObjects();
             }
-            if (this.tp.v != ImageStatus.Loaded)
+            if (this.tp.ImageState != ImageStatus.Loaded)
             {
                 this.tp.ou = Error.ImageNotLoaded;
                 return false;
             }
-            int savedW = this.tp.W;
-            // tp.W is set to -1 while drawing and is put back to savedW on every return path
+            int savedW = this.tp.m_nIndex;
+            // tp.m_nIndex is set to -1 while drawing and is put back to savedW on every return path
             // listed below.
-            this.tp.W = -1;
+            this.tp.m_nIndex = -1;
             this.vx = true;
             this.wj = false;
-            int bitCount = this.tp.T;
+            int bitCount = this.tp.BitCount;
             // Images of 8 bits or less are flagged (wj) so drawing happens on a full-colour crop
             // that is converted back afterwards.
             if (bitCount <= 8)
@@ -251,7 +251,7 @@ namespace Gartavan.ImageKit.Win
                         // taken from the cropper.
                         this.tp.Image = original;
                         this.tp.ou = this.tp.mt.ajs.ErrorStatus;
-                        this.tp.W = savedW;
+                        this.tp.m_nIndex = savedW;
                         return false;
                     }
                     this.tp.mt.SourceMask = null;
@@ -264,7 +264,7 @@ namespace Gartavan.ImageKit.Win
                     {
                         this.tp.Image = original;
                         this.tp.ou = Error.MemoryLacked;
-                        this.tp.W = savedW;
+                        this.tp.m_nIndex = savedW;
                         this.tp.Refresh();
                         return false;
                     }
@@ -306,7 +306,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             original.Dispose();
                         }
-                        this.tp.W = savedW;
+                        this.tp.m_nIndex = savedW;
                         return false;
                     }
                     // The converted image is pasted over the original at the crop offset (ug, ui).
@@ -338,7 +338,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 layerImage.Dispose();
                             }
-                            this.tp.W = savedW;
+                            this.tp.m_nIndex = savedW;
                             return false;
                         }
                     }
@@ -364,7 +364,7 @@ namespace Gartavan.ImageKit.Win
             {
                 original.Dispose();
             }
-            this.tp.W = savedW;
+            this.tp.m_nIndex = savedW;
             return true;
         }
 

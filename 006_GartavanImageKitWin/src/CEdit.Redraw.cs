@@ -18,7 +18,7 @@ namespace Gartavan.ImageKit.Win
 
             // Nothing is drawn in this state when the size mode is FitPage or higher and lr is
             // set.
-            if (tp.oz && tp.v != 0)
+            if (tp.oz && tp.ImageState != 0)
             {
                 if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
@@ -318,7 +318,7 @@ namespace Gartavan.ImageKit.Win
             float cx = 0;
             float cy = 0;
 
-            if (tp.oz && tp.v != 0)
+            if (tp.oz && tp.ImageState != 0)
             {
                 if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
@@ -480,7 +480,7 @@ namespace Gartavan.ImageKit.Win
 
             editObject = tx[ur[index]];
 
-            if (tp.oz && tp.v != 0)
+            if (tp.oz && tp.ImageState != 0)
             {
                 if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;

@@ -447,7 +447,7 @@ namespace Gartavan.ImageKit.Win
 
 			// With imageKit.v above 1 this returns false without setting imageKit.ou or reporting
 			// a status.
-			if(imageKit.v>1)
+			if(imageKit.ImageState>1)
 			{
 				return false;
 			}
@@ -621,7 +621,7 @@ namespace Gartavan.ImageKit.Win
 
 			// No PrepareSource here: the image edited since StartBitmapAccess must stay in
 			// effect.SourceImage so UpdateSourceImage can copy it back.
-			flg=effect.EndBitmapAccess(imageKit.W);
+			flg=effect.EndBitmapAccess(imageKit.m_nIndex);
 			imageKit.ou=effect.ErrorStatus;
 
 			// The method returns effect's own result, not the value UpdateSourceImage returns.
@@ -651,7 +651,7 @@ namespace Gartavan.ImageKit.Win
 
 			// Pixel reads skip PrepareSource, so the kit image is neither replaced nor disposed by
 			// a read.
-			bool flg=effect.GetBitmapPixel(imageKit.W,x,y,ref palette,ref red,ref green,ref blue);
+			bool flg=effect.GetBitmapPixel(imageKit.m_nIndex,x,y,ref palette,ref red,ref green,ref blue);
 			imageKit.ou=effect.ErrorStatus;		
 
 			return flg;
@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// Unlike the six-argument overload, this one leaves imageKit.ou unchanged.
-			return effect.GetBitmapPixel(imageKit.W,x,y,ref palette,ref alpha,ref red,ref green,ref blue);
+			return effect.GetBitmapPixel(imageKit.m_nIndex,x,y,ref palette,ref alpha,ref red,ref green,ref blue);
 		}
 
 
@@ -1314,7 +1314,7 @@ namespace Gartavan.ImageKit.Win
 
 			// Nothing here writes back to the kit or updates imageKit.ou. In this class only
 			// EndBitmapAccess copies effect.SourceImage back.
-			return effect.SetBitmapPixel(imageKit.W,x,y,palette,red,green,blue);
+			return effect.SetBitmapPixel(imageKit.m_nIndex,x,y,palette,red,green,blue);
 		}
 
 
@@ -1338,7 +1338,7 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// As with the other overload, there is no status update and no copy back.
-			return effect.SetBitmapPixel(imageKit.W,x,y,palette,alpha,red,green,blue);
+			return effect.SetBitmapPixel(imageKit.m_nIndex,x,y,palette,alpha,red,green,blue);
 		}
 
 
@@ -1387,7 +1387,7 @@ namespace Gartavan.ImageKit.Win
 
 			// As in CheckSecretImage, imageKit.v above 1 returns false with no status set or
 			// reported.
-			if(imageKit.v>1)
+			if(imageKit.ImageState>1)
 			{
 				return false;
 			}
@@ -1478,7 +1478,7 @@ namespace Gartavan.ImageKit.Win
 			// through PrepareSource, and EndBitmapAccess then copies back that newer image instead
 			// of this one.
 			PrepareSource();			
-			bool flg=effect.StartBitmapAccess(imageKit.W);
+			bool flg=effect.StartBitmapAccess(imageKit.m_nIndex);
 			imageKit.ou=effect.ErrorStatus;
 
 			// The status is reported only on failure. A successful start reports nothing.
@@ -1712,7 +1712,7 @@ namespace Gartavan.ImageKit.Win
 			
 			// With imageKit.v above 1 no source is assigned and imageKit.ou keeps its previous
 			// value, so the effect call that follows runs with a null SourceImage.
-			if(imageKit.v>1)
+			if(imageKit.ImageState>1)
 			{
 				effect.SourceImage=null;
 			}
@@ -1721,15 +1721,15 @@ namespace Gartavan.ImageKit.Win
 				// The status is reset to Success before each effect, so UpdateImage reports
 				// Success unless the effect fails and ErrorStatus is copied in.
 				imageKit.ou=Error.Success;
-				// A W of -1 selects imageKit.ow. Any other value is used as an index into
-				// imageKit.na, so it must be a valid index there.
-				if(imageKit.W==-1)
+				// An m_nIndex of -1 selects imageKit.ow. Any other value is used as an index into
+				// imageKit.mi_Image, so it must be a valid index there.
+				if(imageKit.m_nIndex==-1)
 				{
 					effect.SourceImage=imageKit.ow;
 				}
 				else
 				{
-					effect.SourceImage=imageKit.na[imageKit.W];
+					effect.SourceImage=imageKit.mi_Image[imageKit.m_nIndex];
 				}				
 			}
 		}
@@ -1750,18 +1750,18 @@ namespace Gartavan.ImageKit.Win
 			{
 				if(destinationAsImageKitImage)
 				{
-					// For example, with W = 2 the result goes through imageKit.sw(result, 2), and
-					// a failure sets imageKit.na[2] to null.
-					if(imageKit.W==-1)
+					// For example, with m_nIndex = 2 the result goes through imageKit.sw(result, 2), and
+					// a failure sets imageKit.mi_Image[2] to null.
+					if(imageKit.m_nIndex==-1)
 					{
-						// imageKit.li is cleared only on the W == -1 path, before the result is
+						// imageKit.li is cleared only on the m_nIndex == -1 path, before the result is
 						// handed to imageKit.bqy.
 						imageKit.li=false;
 						bl=imageKit.bqy(effect.DestinationImage);
 					}
 					else
 					{
-						bl=imageKit.sw(effect.DestinationImage,imageKit.W);
+						bl=imageKit.sw(effect.DestinationImage,imageKit.m_nIndex);
 					}
 					// A copy kept from an earlier detached run is disposed once a result goes into
 					// the kit, so DestinationImage then returns null. Callers who need that image
@@ -1791,13 +1791,13 @@ namespace Gartavan.ImageKit.Win
 				// old image.
 				if(destinationAsImageKitImage)
 				{
-					if(imageKit.W==-1)
+					if(imageKit.m_nIndex==-1)
 					{
 						imageKit.bqy(null);
 					}
 					else
 					{
-						imageKit.na[imageKit.W]=null;
+						imageKit.mi_Image[imageKit.m_nIndex]=null;
 					}
 				}
 				else
@@ -1834,7 +1834,7 @@ namespace Gartavan.ImageKit.Win
 			{
 				if(destinationAsImageKitImage)
 				{
-					if(imageKit.W==-1)
+					if(imageKit.m_nIndex==-1)
 					{
 						// Cloned so the kit slot holds its own image, independent of the one
 						// effect still holds.
@@ -1846,8 +1846,8 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						imageKit.na[imageKit.W]=(Image)effect.SourceImage.Clone();
-						if(imageKit.na[imageKit.W]!=null)
+						imageKit.mi_Image[imageKit.m_nIndex]=(Image)effect.SourceImage.Clone();
+						if(imageKit.mi_Image[imageKit.m_nIndex]!=null)
 						{
 							bl=true;
 						}
@@ -1875,13 +1875,13 @@ namespace Gartavan.ImageKit.Win
 				if(destinationAsImageKitImage)
 				{
 					// As in UpdateImage, a failure clears the target slot.
-					if(imageKit.W==-1)
+					if(imageKit.m_nIndex==-1)
 					{
 						imageKit.bqy(null);
 					}
 					else
 					{
-						imageKit.na[imageKit.W]=null;
+						imageKit.mi_Image[imageKit.m_nIndex]=null;
 					}
 				}
 				else
@@ -1894,11 +1894,11 @@ namespace Gartavan.ImageKit.Win
 			}
 
 
-			// This step runs only after a successful copy, and only when imageKit.oc is non-zero
+			// This step runs only after a successful copy, and only when imageKit.PWHandle is non-zero
 			// and imageKit.mx is visible.
-			if(bl && imageKit.oc!=IntPtr.Zero && imageKit.mx.Visible)
+			if(bl && imageKit.PWHandle!=IntPtr.Zero && imageKit.mx.Visible)
 			{
-				imageKit.lz=true;
+				imageKit.IsSaveBackImage=true;
 				imageKit.mx.PWDraw();
 			}
 

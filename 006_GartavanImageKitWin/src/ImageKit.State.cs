@@ -33,10 +33,8 @@ namespace Gartavan.ImageKit.Win
 		/// 0 = no image, 1 = an image is shown.
 		/// </summary>
 		internal int ImageState { get { return ow == null ? 0 : 1; } }
-		internal int v { get { return ImageState; } }
 
 		internal int BitCount { get { return ow == null ? 0 : Image.GetPixelFormatSize(ow.PixelFormat); } }
-		internal int T { get { return BitCount; } }
 
 		/// <summary>
 		/// Whether the layout has an image to place (a picture with both sides above zero).
@@ -56,10 +54,8 @@ namespace Gartavan.ImageKit.Win
 		/// Current page, −1 = the main image.
 		/// </summary>
 		internal int m_nIndex = -1;
-		internal int W { get { return m_nIndex; } set { m_nIndex = value; } }
 		internal int PageIndex { get { return m_nIndex; } }
 		internal Image[] mi_Image = new Image[0];
-		internal Image[] na { get { return mi_Image; } }
 		internal int[] mi_ImageMemLocated = new int[0];
 		internal int[] mi_MultiPageWidth = new int[0];
 		internal int[] mi_MultiPageHeight = new int[0];
@@ -251,15 +247,7 @@ namespace Gartavan.ImageKit.Win
 		internal HScrollBar lh;
 		internal double ll { get { return fZoomRatioX; } }
 		internal double lm { get { return fZoomRatioY; } }
-		internal double lj { get { return fZoomRatioX; } }
-		internal double lk { get { return fZoomRatioY; } }
 		internal Rectangle ln { get { return Panel_rect; } }
-		internal int j { get { return DrawImgWidth; } }
-		internal int J { get { return DrawImgHeight; } }
-		internal int pm { get { return PreDisplayPositX; } set { PreDisplayPositX = value; } }
-		internal int pn { get { return PreDisplayPositY; } set { PreDisplayPositY = value; } }
-		internal bool ls { get { return HScrollBar_Bol; } set { HScrollBar_Bol = value; } }
-		internal bool lt { get { return VScrollBar_Bol; } set { VScrollBar_Bol = value; } }
 		internal int Z = 10;
 		internal int pi = 10;
 		internal int m = 50;
@@ -307,8 +295,6 @@ namespace Gartavan.ImageKit.Win
 		internal ImageKit rm;
 		internal double ro = 1;
 		internal bool li;
-		internal bool lz { get { return IsSaveBackImage; } set { IsSaveBackImage = value; } }
-		internal IntPtr oc { get { return PWHandle; } }
 
 		/// <summary>
 		/// Tooltip unit and resolution (dots per inch) used for mm and inch.

@@ -241,7 +241,7 @@ namespace CropTools
 			int x = 0;
 			int y = 0;
 
-			if (imageKit.oz && imageKit.v != 0 && (int)imageKit.om >= 3)
+			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3)
 			{
 				imageKit.Cursor = imageKit.pg;
 				return;
@@ -333,10 +333,10 @@ namespace CropTools
 							this.roiJumped = true;
 
 							imageKit.rl.lr = false;
-							// The new offset is the mapped point minus half of lf.ch scaled by lj,
-							// truncated. Example: mapped 400, width 200, lj 1.5 gives 250.
-							imageKit.rl.pm = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.lj);
-							imageKit.rl.pn = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.lk);
+							// The new offset is the mapped point minus half of lf.ch scaled by fZoomRatioX,
+							// truncated. Example: mapped 400, width 200, fZoomRatioX 1.5 gives 250.
+							imageKit.rl.PreDisplayPositX = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.fZoomRatioX);
+							imageKit.rl.PreDisplayPositY = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.fZoomRatioY);
 							imageKit.p = ImageKitEnumState.ROI;
 
 							imageKit.rl.Refresh();
@@ -574,7 +574,7 @@ namespace CropTools
 			Rectangle image = imageKit.lf.ch;
 
 			// This repeats the early exit of HandleMouseDown, adding lr; nothing is drawn then.
-			if (imageKit.oz && imageKit.v != 0 && (int)imageKit.om >= 3 && imageKit.lr)
+			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3 && imageKit.lr)
 				return;
 
 			if ((imageKit.pb || imageKit.rn) && imageKit.X != imageKit.Y && imageKit.y != imageKit.z)
@@ -585,15 +585,15 @@ namespace CropTools
 				y2 = mapper.bx(imageKit.z);
 
 
-				// The far edges are clipped to ln only when pm or pn is at or past the scaled
+				// The far edges are clipped to ln only when PreDisplayPositX or PreDisplayPositY is at or past the scaled
 				// image extent minus lf.cg.
-				if (imageKit.pm >= ((int)(imageKit.i * imageKit.lj - imageKit.lf.cg.Width)))
+				if (imageKit.PreDisplayPositX >= ((int)(imageKit.i * imageKit.fZoomRatioX - imageKit.lf.cg.Width)))
 				{
 					if (x2 > r.Right)
 						x2 = r.Right;
 				}
 
-				if (imageKit.pn >= ((int)(imageKit.I * imageKit.lk - imageKit.lf.cg.Height)))
+				if (imageKit.PreDisplayPositY >= ((int)(imageKit.I * imageKit.fZoomRatioY - imageKit.lf.cg.Height)))
 				{
 					if (y2 > r.Bottom)
 						y2 = r.Bottom;	
@@ -998,10 +998,10 @@ namespace CropTools
 		/// <returns></returns>
 		private int ToRoiX(int px)
 		{
-			// The value is divided by ro and scaled by lj, and Convert.ToInt32 rounds half to
-			// even. Example: 300, ro=2, lj=1.5 gives 225.
+			// The value is divided by ro and scaled by fZoomRatioX, and Convert.ToInt32 rounds half to
+			// even. Example: 300, ro=2, fZoomRatioX=1.5 gives 225.
 			if (imageKit.ro > 0 && imageKit.rl!=null)
-				return Convert.ToInt32(((float)px * 1 / imageKit.ro) * imageKit.rl.lj);
+				return Convert.ToInt32(((float)px * 1 / imageKit.ro) * imageKit.rl.fZoomRatioX);
 			else
 				return 0;
 		}
@@ -1014,7 +1014,7 @@ namespace CropTools
 		{
 
 			if (imageKit.ro > 0 && imageKit.rl != null)
-				return Convert.ToInt32(((float)py * 1 / imageKit.ro) * imageKit.rl.lk);
+				return Convert.ToInt32(((float)py * 1 / imageKit.ro) * imageKit.rl.fZoomRatioY);
 			else
 				return 0;
 		}

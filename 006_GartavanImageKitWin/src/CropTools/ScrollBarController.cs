@@ -90,38 +90,38 @@ namespace CropTools
 		{
 			Rectangle imageRect = imageKit.lf.cg;
 
-			// When j is less than the view width the horizontal bar is hidden and its value reset
-			// to 0. The vertical block below follows the same rule with J.
-			if (imageKit.j < imageRect.Width)
+			// When DrawImgWidth is less than the view width the horizontal bar is hidden and its value reset
+			// to 0. The vertical block below follows the same rule with DrawImgHeight.
+			if (imageKit.DrawImgWidth < imageRect.Width)
 			{
-				if (imageKit.ls)
+				if (imageKit.HScrollBar_Bol)
 					imageKit.lh.Hide();
-				imageKit.ls = false;
+				imageKit.HScrollBar_Bol = false;
 				imageKit.lh.Value = 0;
 			}
 
-			if (imageKit.J < imageRect.Height)
+			if (imageKit.DrawImgHeight < imageRect.Height)
 			{
-				if (imageKit.lt)
+				if (imageKit.VScrollBar_Bol)
 					imageKit.lg.Hide();
-				imageKit.lt = false;
+				imageKit.VScrollBar_Bol = false;
 				imageKit.lg.Value = 0;
 			}
 
-			int tempX = imageKit.pm;
-			int tempY = imageKit.pn;
+			int tempX = imageKit.PreDisplayPositX;
+			int tempY = imageKit.PreDisplayPositY;
 
-			if (imageKit.ls)
+			if (imageKit.HScrollBar_Bol)
 			{
 				// Maximum adds Z*5 - 1 so that, once LargeChange is Z*5, the highest value a user
-				// can reach (Maximum - LargeChange + 1) equals j minus the view width. Example:
-				// j=1000, width 600, Z=10 gives Maximum 449, LargeChange 50, top value 400.
-				imageKit.lh.Maximum = imageKit.j - imageRect.Width + (imageKit.Z * 5) - 1;
-				// pm is written back and the bar moved only when the old position still fits under
-				// the new Maximum. A larger position leaves both pm and Value as they were.
+				// can reach (Maximum - LargeChange + 1) equals DrawImgWidth minus the view width. Example:
+				// DrawImgWidth=1000, width 600, Z=10 gives Maximum 449, LargeChange 50, top value 400.
+				imageKit.lh.Maximum = imageKit.DrawImgWidth - imageRect.Width + (imageKit.Z * 5) - 1;
+				// PreDisplayPositX is written back and the bar moved only when the old position still fits under
+				// the new Maximum. A larger position leaves both PreDisplayPositX and Value as they were.
 				if (tempX <= imageKit.lh.Maximum)
 				{
-					imageKit.pm = tempX;
+					imageKit.PreDisplayPositX = tempX;
 					if (tempX < 0)
 						imageKit.lh.Value = 0;
 					else if (tempX > imageKit.lh.Maximum)
@@ -144,12 +144,12 @@ namespace CropTools
 				imageKit.lh.SmallChange = 10;
 
 
-			if (imageKit.lt)
+			if (imageKit.VScrollBar_Bol)
 			{
-				imageKit.lg.Maximum = imageKit.J - imageRect.Height + (imageKit.pi * 5) - 1;
+				imageKit.lg.Maximum = imageKit.DrawImgHeight - imageRect.Height + (imageKit.pi * 5) - 1;
 				if (tempY <= imageKit.lg.Maximum)
 				{
-					imageKit.pn = tempY;
+					imageKit.PreDisplayPositY = tempY;
 					if (tempY < 0)
 						imageKit.lg.Value = 0;
 					else if (tempY > imageKit.lg.Maximum)
@@ -170,7 +170,7 @@ namespace CropTools
 
 
 			// This pulls Value down into the range a user can reach by dragging, which can be
-			// smaller than Maximum. pm and pn are not updated here.
+			// smaller than Maximum. PreDisplayPositX and PreDisplayPositY are not updated here.
 			if (imageKit.lh.Value > imageKit.lh.Maximum - imageKit.lh.LargeChange + 1)
 				imageKit.lh.Value = imageKit.lh.Maximum - imageKit.lh.LargeChange + 1;
 			if (imageKit.lg.Value > imageKit.lg.Maximum - imageKit.lg.LargeChange + 1)
@@ -184,10 +184,10 @@ namespace CropTools
 		internal void ScrollVertical(int style)
 		{
 			int size = 0;
-			imageKit.lt = true;
+			imageKit.VScrollBar_Bol = true;
 
 			// 1 steps back by pi and -1 steps forward by pi. 2 and 3 page forward and back by m.
-			// Any other value leaves the bar where it is but still syncs pn and repaints.
+			// Any other value leaves the bar where it is but still syncs PreDisplayPositY and repaints.
 			switch (style)
 			{
 				case 1:
@@ -222,8 +222,8 @@ namespace CropTools
 					break;
 			}
 
-			// pn is copied from the bar after clamping, so it never leaves the bar's range.
-			imageKit.pn = imageKit.lg.Value;
+			// PreDisplayPositY is copied from the bar after clamping, so it never leaves the bar's range.
+			imageKit.PreDisplayPositY = imageKit.lg.Value;
 			imageKit.Refresh();
 		}
 
@@ -235,7 +235,7 @@ namespace CropTools
 		internal void ScrollHorizontal(int style)
 		{
 			int size = 0;
-			imageKit.ls = true;
+			imageKit.HScrollBar_Bol = true;
 
 			// Same step rules as ScrollVertical, using Z for single steps and M for pages.
 			switch (style)
@@ -270,7 +270,7 @@ namespace CropTools
 					break;
 			}
 
-			imageKit.pm = imageKit.lh.Value;
+			imageKit.PreDisplayPositX = imageKit.lh.Value;
 			imageKit.Refresh();
 		}
 
@@ -282,8 +282,8 @@ namespace CropTools
 		internal void ScrollDiagonal(int accuracy)
 		{
 			int size = 0;
-			imageKit.ls = true;
-			imageKit.lt = true;
+			imageKit.HScrollBar_Bol = true;
+			imageKit.VScrollBar_Bol = true;
 			// -1 steps both bars forward. Any other value steps both back.
 			if (accuracy == -1)
 			{
@@ -314,8 +314,8 @@ namespace CropTools
 					imageKit.lh.Value = size;
 			}
 
-			imageKit.pm = imageKit.lh.Value;
-			imageKit.pn = imageKit.lg.Value;
+			imageKit.PreDisplayPositX = imageKit.lh.Value;
+			imageKit.PreDisplayPositY = imageKit.lg.Value;
 			imageKit.Refresh();
 		}
 
@@ -327,8 +327,8 @@ namespace CropTools
 		internal void ScrollAntiDiagonal(int accuracy)
 		{
 			int size = 0;
-			imageKit.ls = true;
-			imageKit.lt = true;
+			imageKit.HScrollBar_Bol = true;
+			imageKit.VScrollBar_Bol = true;
 
 			// -1 steps vertically forward and horizontally back. Any other value does the reverse.
 			if (accuracy == -1)
@@ -360,8 +360,8 @@ namespace CropTools
 					imageKit.lh.Value = size;
 			}
 
-			imageKit.pm = imageKit.lh.Value;
-			imageKit.pn = imageKit.lg.Value;
+			imageKit.PreDisplayPositX = imageKit.lh.Value;
+			imageKit.PreDisplayPositY = imageKit.lg.Value;
 			imageKit.Refresh();
 		}
 

@@ -103,7 +103,7 @@ namespace CropTools
 		{
 
 			// Reading Control.Handle creates the window handle if none exists yet.
-			if (imageKit.Handle == System.IntPtr.Zero || imageKit.v==0)
+			if (imageKit.Handle == System.IntPtr.Zero || imageKit.ImageState==0)
 				return;
 			
 
@@ -144,7 +144,7 @@ namespace CropTools
 
 			Rectangle r = imageKit.ln;
 
-			if (toolTip == null || imageKit.v==0)
+			if (toolTip == null || imageKit.ImageState==0)
 				return;
 
 			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Undefine)
