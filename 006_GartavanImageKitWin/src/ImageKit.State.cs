@@ -121,8 +121,8 @@ namespace Gartavan.ImageKit.Win
 		internal object TransparentBlue = 255;
 		internal bool AnimationModeVsCode;
 		internal bool AnimationVCode;
-		internal HScrollBar HScrollControl { get { return lh; } }
-		internal VScrollBar VScrollControl { get { return lg; } }
+		internal HScrollBar HScrollControl { get { return hScrollBar; } }
+		internal VScrollBar VScrollControl { get { return vScrollBar; } }
 
 		/// <summary>
 		/// Drag and wheel state of the scrolling modes.
@@ -243,15 +243,15 @@ namespace Gartavan.ImageKit.Win
 		#region obfuscated names of the crop tools and of CEffect
 
 		internal ViewGeometry lf;
-		internal VScrollBar lg;
-		internal HScrollBar lh;
+		internal VScrollBar vScrollBar;
+		internal HScrollBar hScrollBar;
 		internal double ll { get { return fZoomRatioX; } }
 		internal double lm { get { return fZoomRatioY; } }
 		internal Rectangle ln { get { return Panel_rect; } }
-		internal int Z = 10;
-		internal int pi = 10;
-		internal int m = 50;
-		internal int M = 50;
+		internal int hScrollStep = 10;
+		internal int vScrollStep = 10;
+		internal int vScrollPage = 50;
+		internal int hScrollPage = 50;
 
 		/// <summary>
 		/// Crop rectangle in image pixels: X left, Y right, y top, z bottom.

@@ -89,16 +89,16 @@ namespace Gartavan.ImageKit.Win
 			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw, true);
 			this.BackColor = SystemColors.Control;
 
-			lh = new HScrollBar();
-			lg = new VScrollBar();
-			lh.Dock = DockStyle.Bottom;
-			lg.Dock = DockStyle.Right;
-			lh.Visible = false;
-			lg.Visible = false;
-			lh.Scroll += new ScrollEventHandler(OnHScroll);
-			lg.Scroll += new ScrollEventHandler(OnVScroll);
-			this.Controls.Add(lh);
-			this.Controls.Add(lg);
+			hScrollBar = new HScrollBar();
+			vScrollBar = new VScrollBar();
+			hScrollBar.Dock = DockStyle.Bottom;
+			vScrollBar.Dock = DockStyle.Right;
+			hScrollBar.Visible = false;
+			vScrollBar.Visible = false;
+			hScrollBar.Scroll += new ScrollEventHandler(OnHScroll);
+			vScrollBar.Scroll += new ScrollEventHandler(OnVScroll);
+			this.Controls.Add(hScrollBar);
+			this.Controls.Add(vScrollBar);
 
 			lf = new ViewGeometry(this);
 			wpLook = new EditLook(this);
@@ -434,8 +434,8 @@ namespace Gartavan.ImageKit.Win
 				else
 				{
 					canvas.CalculateLayout();
-					SetScrollRange(lh, Convert.ToInt32(X_LEN * ZoomRatioX), canvas.ViewArea.Width);
-					SetScrollRange(lg, Convert.ToInt32(Y_LEN * ZoomRatioY), canvas.ViewArea.Height);
+					SetScrollRange(hScrollBar, Convert.ToInt32(X_LEN * ZoomRatioX), canvas.ViewArea.Width);
+					SetScrollRange(vScrollBar, Convert.ToInt32(Y_LEN * ZoomRatioY), canvas.ViewArea.Height);
 				}
 			}
 			canvas.PaintImage(e);
@@ -593,7 +593,7 @@ namespace Gartavan.ImageKit.Win
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
 			base.OnMouseWheel(e);
-			if (!lg.Visible) return;
+			if (!vScrollBar.Visible) return;
 			scrollController.ScrollVertical(e.Delta > 0 ? 1 : -1);
 		}
 
@@ -611,12 +611,12 @@ namespace Gartavan.ImageKit.Win
 			base.OnKeyDown(e);
 			switch (e.KeyCode)
 			{
-				case Keys.Up: if (lg.Visible) scrollController.ScrollVertical(1); break;
-				case Keys.Down: if (lg.Visible) scrollController.ScrollVertical(-1); break;
-				case Keys.PageDown: if (lg.Visible) scrollController.ScrollVertical(2); break;
-				case Keys.PageUp: if (lg.Visible) scrollController.ScrollVertical(3); break;
-				case Keys.Left: if (lh.Visible) scrollController.ScrollHorizontal(1); break;
-				case Keys.Right: if (lh.Visible) scrollController.ScrollHorizontal(-1); break;
+				case Keys.Up: if (vScrollBar.Visible) scrollController.ScrollVertical(1); break;
+				case Keys.Down: if (vScrollBar.Visible) scrollController.ScrollVertical(-1); break;
+				case Keys.PageDown: if (vScrollBar.Visible) scrollController.ScrollVertical(2); break;
+				case Keys.PageUp: if (vScrollBar.Visible) scrollController.ScrollVertical(3); break;
+				case Keys.Left: if (hScrollBar.Visible) scrollController.ScrollHorizontal(1); break;
+				case Keys.Right: if (hScrollBar.Visible) scrollController.ScrollHorizontal(-1); break;
 			}
 		}
 

@@ -95,17 +95,17 @@ namespace CropTools
 			if (imageKit.DrawImgWidth < imageRect.Width)
 			{
 				if (imageKit.HScrollBar_Bol)
-					imageKit.lh.Hide();
+					imageKit.hScrollBar.Hide();
 				imageKit.HScrollBar_Bol = false;
-				imageKit.lh.Value = 0;
+				imageKit.hScrollBar.Value = 0;
 			}
 
 			if (imageKit.DrawImgHeight < imageRect.Height)
 			{
 				if (imageKit.VScrollBar_Bol)
-					imageKit.lg.Hide();
+					imageKit.vScrollBar.Hide();
 				imageKit.VScrollBar_Bol = false;
-				imageKit.lg.Value = 0;
+				imageKit.vScrollBar.Value = 0;
 			}
 
 			int tempX = imageKit.PreDisplayPositX;
@@ -113,68 +113,68 @@ namespace CropTools
 
 			if (imageKit.HScrollBar_Bol)
 			{
-				// Maximum adds Z*5 - 1 so that, once LargeChange is Z*5, the highest value a user
+				// Maximum adds hScrollStep*5 - 1 so that, once LargeChange is hScrollStep*5, the highest value a user
 				// can reach (Maximum - LargeChange + 1) equals DrawImgWidth minus the view width. Example:
-				// DrawImgWidth=1000, width 600, Z=10 gives Maximum 449, LargeChange 50, top value 400.
-				imageKit.lh.Maximum = imageKit.DrawImgWidth - imageRect.Width + (imageKit.Z * 5) - 1;
+				// DrawImgWidth=1000, width 600, hScrollStep=10 gives Maximum 449, LargeChange 50, top value 400.
+				imageKit.hScrollBar.Maximum = imageKit.DrawImgWidth - imageRect.Width + (imageKit.hScrollStep * 5) - 1;
 				// PreDisplayPositX is written back and the bar moved only when the old position still fits under
 				// the new Maximum. A larger position leaves both PreDisplayPositX and Value as they were.
-				if (tempX <= imageKit.lh.Maximum)
+				if (tempX <= imageKit.hScrollBar.Maximum)
 				{
 					imageKit.PreDisplayPositX = tempX;
 					if (tempX < 0)
-						imageKit.lh.Value = 0;
-					else if (tempX > imageKit.lh.Maximum)
-						imageKit.lh.Value = imageKit.lh.Maximum;
+						imageKit.hScrollBar.Value = 0;
+					else if (tempX > imageKit.hScrollBar.Maximum)
+						imageKit.hScrollBar.Value = imageKit.hScrollBar.Maximum;
 					else
-						imageKit.lh.Value = tempX;
+						imageKit.hScrollBar.Value = tempX;
 				}
 			}
 
-			// LargeChange is kept between 1 and Maximum. SmallChange falls back to 10 when Z is
+			// LargeChange is kept between 1 and Maximum. SmallChange falls back to 10 when hScrollStep is
 			// not positive.
-			imageKit.lh.LargeChange = imageKit.Z * 5;
-			if (imageKit.lh.LargeChange <= 0)
-				imageKit.lh.LargeChange = 1;
-			if (imageKit.lh.LargeChange > imageKit.lh.Maximum)
-				imageKit.lh.LargeChange = imageKit.lh.Maximum;
-			if (imageKit.Z > 0)
-				imageKit.lh.SmallChange = imageKit.Z;
+			imageKit.hScrollBar.LargeChange = imageKit.hScrollStep * 5;
+			if (imageKit.hScrollBar.LargeChange <= 0)
+				imageKit.hScrollBar.LargeChange = 1;
+			if (imageKit.hScrollBar.LargeChange > imageKit.hScrollBar.Maximum)
+				imageKit.hScrollBar.LargeChange = imageKit.hScrollBar.Maximum;
+			if (imageKit.hScrollStep > 0)
+				imageKit.hScrollBar.SmallChange = imageKit.hScrollStep;
 			else
-				imageKit.lh.SmallChange = 10;
+				imageKit.hScrollBar.SmallChange = 10;
 
 
 			if (imageKit.VScrollBar_Bol)
 			{
-				imageKit.lg.Maximum = imageKit.DrawImgHeight - imageRect.Height + (imageKit.pi * 5) - 1;
-				if (tempY <= imageKit.lg.Maximum)
+				imageKit.vScrollBar.Maximum = imageKit.DrawImgHeight - imageRect.Height + (imageKit.vScrollStep * 5) - 1;
+				if (tempY <= imageKit.vScrollBar.Maximum)
 				{
 					imageKit.PreDisplayPositY = tempY;
 					if (tempY < 0)
-						imageKit.lg.Value = 0;
-					else if (tempY > imageKit.lg.Maximum)
-						imageKit.lg.Value = imageKit.lg.Maximum;
+						imageKit.vScrollBar.Value = 0;
+					else if (tempY > imageKit.vScrollBar.Maximum)
+						imageKit.vScrollBar.Value = imageKit.vScrollBar.Maximum;
 					else
-						imageKit.lg.Value = tempY;
+						imageKit.vScrollBar.Value = tempY;
 				}
 			}
-			imageKit.lg.LargeChange = imageKit.pi * 5;
-			if (imageKit.lg.LargeChange <= 0)
-				imageKit.lg.LargeChange = 1;
-			if (imageKit.lg.LargeChange > imageKit.lg.Maximum)
-				imageKit.lg.LargeChange = imageKit.lg.Maximum;
-			if (imageKit.pi > 0)
-				imageKit.lg.SmallChange = imageKit.pi;
+			imageKit.vScrollBar.LargeChange = imageKit.vScrollStep * 5;
+			if (imageKit.vScrollBar.LargeChange <= 0)
+				imageKit.vScrollBar.LargeChange = 1;
+			if (imageKit.vScrollBar.LargeChange > imageKit.vScrollBar.Maximum)
+				imageKit.vScrollBar.LargeChange = imageKit.vScrollBar.Maximum;
+			if (imageKit.vScrollStep > 0)
+				imageKit.vScrollBar.SmallChange = imageKit.vScrollStep;
 			else
-				imageKit.lg.SmallChange = 10;
+				imageKit.vScrollBar.SmallChange = 10;
 
 
 			// This pulls Value down into the range a user can reach by dragging, which can be
 			// smaller than Maximum. PreDisplayPositX and PreDisplayPositY are not updated here.
-			if (imageKit.lh.Value > imageKit.lh.Maximum - imageKit.lh.LargeChange + 1)
-				imageKit.lh.Value = imageKit.lh.Maximum - imageKit.lh.LargeChange + 1;
-			if (imageKit.lg.Value > imageKit.lg.Maximum - imageKit.lg.LargeChange + 1)
-				imageKit.lg.Value = imageKit.lg.Maximum - imageKit.lg.LargeChange + 1;
+			if (imageKit.hScrollBar.Value > imageKit.hScrollBar.Maximum - imageKit.hScrollBar.LargeChange + 1)
+				imageKit.hScrollBar.Value = imageKit.hScrollBar.Maximum - imageKit.hScrollBar.LargeChange + 1;
+			if (imageKit.vScrollBar.Value > imageKit.vScrollBar.Maximum - imageKit.vScrollBar.LargeChange + 1)
+				imageKit.vScrollBar.Value = imageKit.vScrollBar.Maximum - imageKit.vScrollBar.LargeChange + 1;
 		}
 
 		/// <summary>
@@ -186,44 +186,44 @@ namespace CropTools
 			int size = 0;
 			imageKit.VScrollBar_Bol = true;
 
-			// 1 steps back by pi and -1 steps forward by pi. 2 and 3 page forward and back by m.
+			// 1 steps back by vScrollStep and -1 steps forward by vScrollStep. 2 and 3 page forward and back by vScrollPage.
 			// Any other value leaves the bar where it is but still syncs PreDisplayPositY and repaints.
 			switch (style)
 			{
 				case 1:
-					size = imageKit.lg.Value - imageKit.pi;
+					size = imageKit.vScrollBar.Value - imageKit.vScrollStep;
 					// Every step is clamped to Minimum and Maximum because ScrollBar.Value throws
 					// ArgumentOutOfRangeException outside that range.
-					if (size < imageKit.lg.Minimum)
-						imageKit.lg.Value = imageKit.lg.Minimum;
+					if (size < imageKit.vScrollBar.Minimum)
+						imageKit.vScrollBar.Value = imageKit.vScrollBar.Minimum;
 					else
-						imageKit.lg.Value = size;
+						imageKit.vScrollBar.Value = size;
 					break;
 				case -1:
-					size = imageKit.lg.Value + imageKit.pi;
-					if (size > imageKit.lg.Maximum)
-						imageKit.lg.Value = imageKit.lg.Maximum;
+					size = imageKit.vScrollBar.Value + imageKit.vScrollStep;
+					if (size > imageKit.vScrollBar.Maximum)
+						imageKit.vScrollBar.Value = imageKit.vScrollBar.Maximum;
 					else
-						imageKit.lg.Value = size;
+						imageKit.vScrollBar.Value = size;
 					break;
 				case 2:
-					size = imageKit.lg.Value + imageKit.m;
-					if (size > imageKit.lg.Maximum)
-						imageKit.lg.Value = imageKit.lg.Maximum;
+					size = imageKit.vScrollBar.Value + imageKit.vScrollPage;
+					if (size > imageKit.vScrollBar.Maximum)
+						imageKit.vScrollBar.Value = imageKit.vScrollBar.Maximum;
 					else
-						imageKit.lg.Value = size;
+						imageKit.vScrollBar.Value = size;
 					break;
 				case 3:
-					size = imageKit.lg.Value - imageKit.m;
-					if (size < imageKit.lg.Minimum)
-						imageKit.lg.Value = imageKit.lg.Minimum;
+					size = imageKit.vScrollBar.Value - imageKit.vScrollPage;
+					if (size < imageKit.vScrollBar.Minimum)
+						imageKit.vScrollBar.Value = imageKit.vScrollBar.Minimum;
 					else
-						imageKit.lg.Value = size;
+						imageKit.vScrollBar.Value = size;
 					break;
 			}
 
 			// PreDisplayPositY is copied from the bar after clamping, so it never leaves the bar's range.
-			imageKit.PreDisplayPositY = imageKit.lg.Value;
+			imageKit.PreDisplayPositY = imageKit.vScrollBar.Value;
 			imageKit.Refresh();
 		}
 
@@ -237,40 +237,40 @@ namespace CropTools
 			int size = 0;
 			imageKit.HScrollBar_Bol = true;
 
-			// Same step rules as ScrollVertical, using Z for single steps and M for pages.
+			// Same step rules as ScrollVertical, using hScrollStep for single steps and hScrollPage for pages.
 			switch (style)
 			{
 				case 1:
-					size = imageKit.lh.Value - imageKit.Z;
-					if (size < imageKit.lh.Minimum)
-						imageKit.lh.Value = imageKit.lh.Minimum;
+					size = imageKit.hScrollBar.Value - imageKit.hScrollStep;
+					if (size < imageKit.hScrollBar.Minimum)
+						imageKit.hScrollBar.Value = imageKit.hScrollBar.Minimum;
 					else
-						imageKit.lh.Value = size;
+						imageKit.hScrollBar.Value = size;
 					break;
 				case -1:
-					size = imageKit.lh.Value + imageKit.Z;
-					if (size > imageKit.lh.Maximum)
-						imageKit.lh.Value = imageKit.lh.Maximum;
+					size = imageKit.hScrollBar.Value + imageKit.hScrollStep;
+					if (size > imageKit.hScrollBar.Maximum)
+						imageKit.hScrollBar.Value = imageKit.hScrollBar.Maximum;
 					else
-						imageKit.lh.Value = size;
+						imageKit.hScrollBar.Value = size;
 					break;
 				case 2:
-					size = imageKit.lh.Value + imageKit.M;
-					if (size > imageKit.lh.Maximum)
-						imageKit.lh.Value = imageKit.lh.Maximum;
+					size = imageKit.hScrollBar.Value + imageKit.hScrollPage;
+					if (size > imageKit.hScrollBar.Maximum)
+						imageKit.hScrollBar.Value = imageKit.hScrollBar.Maximum;
 					else
-						imageKit.lh.Value = size;
+						imageKit.hScrollBar.Value = size;
 					break;
 				case 3:
-					size = imageKit.lh.Value - imageKit.M;
-					if (size < imageKit.lh.Minimum)
-						imageKit.lh.Value = imageKit.lh.Minimum;
+					size = imageKit.hScrollBar.Value - imageKit.hScrollPage;
+					if (size < imageKit.hScrollBar.Minimum)
+						imageKit.hScrollBar.Value = imageKit.hScrollBar.Minimum;
 					else
-						imageKit.lh.Value = size;
+						imageKit.hScrollBar.Value = size;
 					break;
 			}
 
-			imageKit.PreDisplayPositX = imageKit.lh.Value;
+			imageKit.PreDisplayPositX = imageKit.hScrollBar.Value;
 			imageKit.Refresh();
 		}
 
@@ -287,35 +287,35 @@ namespace CropTools
 			// -1 steps both bars forward. Any other value steps both back.
 			if (accuracy == -1)
 			{
-				size = imageKit.lg.Value + imageKit.pi;
-				if (size > imageKit.lg.Maximum)
-					imageKit.lg.Value = imageKit.lg.Maximum;
+				size = imageKit.vScrollBar.Value + imageKit.vScrollStep;
+				if (size > imageKit.vScrollBar.Maximum)
+					imageKit.vScrollBar.Value = imageKit.vScrollBar.Maximum;
 				else
-					imageKit.lg.Value = size;
+					imageKit.vScrollBar.Value = size;
 
-				size = imageKit.lh.Value + imageKit.Z;
-				if (size > imageKit.lh.Maximum)
-					imageKit.lh.Value = imageKit.lh.Maximum;
+				size = imageKit.hScrollBar.Value + imageKit.hScrollStep;
+				if (size > imageKit.hScrollBar.Maximum)
+					imageKit.hScrollBar.Value = imageKit.hScrollBar.Maximum;
 				else
-					imageKit.lh.Value = size;
+					imageKit.hScrollBar.Value = size;
 			}
 			else
 			{
-				size = imageKit.lg.Value - imageKit.pi;
-				if (size < imageKit.lg.Minimum)
-					imageKit.lg.Value = imageKit.lg.Minimum;
+				size = imageKit.vScrollBar.Value - imageKit.vScrollStep;
+				if (size < imageKit.vScrollBar.Minimum)
+					imageKit.vScrollBar.Value = imageKit.vScrollBar.Minimum;
 				else
-					imageKit.lg.Value = size;
+					imageKit.vScrollBar.Value = size;
 
-				size = imageKit.lh.Value - imageKit.Z;
-				if (size < imageKit.lh.Minimum)
-					imageKit.lh.Value = imageKit.lh.Minimum;
+				size = imageKit.hScrollBar.Value - imageKit.hScrollStep;
+				if (size < imageKit.hScrollBar.Minimum)
+					imageKit.hScrollBar.Value = imageKit.hScrollBar.Minimum;
 				else
-					imageKit.lh.Value = size;
+					imageKit.hScrollBar.Value = size;
 			}
 
-			imageKit.PreDisplayPositX = imageKit.lh.Value;
-			imageKit.PreDisplayPositY = imageKit.lg.Value;
+			imageKit.PreDisplayPositX = imageKit.hScrollBar.Value;
+			imageKit.PreDisplayPositY = imageKit.vScrollBar.Value;
 			imageKit.Refresh();
 		}
 
@@ -333,35 +333,35 @@ namespace CropTools
 			// -1 steps vertically forward and horizontally back. Any other value does the reverse.
 			if (accuracy == -1)
 			{
-				size = imageKit.lg.Value + imageKit.pi;
-				if (size > imageKit.lg.Maximum)
-					imageKit.lg.Value = imageKit.lg.Maximum;
+				size = imageKit.vScrollBar.Value + imageKit.vScrollStep;
+				if (size > imageKit.vScrollBar.Maximum)
+					imageKit.vScrollBar.Value = imageKit.vScrollBar.Maximum;
 				else
-					imageKit.lg.Value = size;
+					imageKit.vScrollBar.Value = size;
 
-				size = imageKit.lh.Value - imageKit.Z;
-				if (size < imageKit.lh.Minimum)
-					imageKit.lh.Value = imageKit.lh.Minimum;
+				size = imageKit.hScrollBar.Value - imageKit.hScrollStep;
+				if (size < imageKit.hScrollBar.Minimum)
+					imageKit.hScrollBar.Value = imageKit.hScrollBar.Minimum;
 				else
-					imageKit.lh.Value = size;
+					imageKit.hScrollBar.Value = size;
 			}
 			else
 			{
-				size = imageKit.lg.Value - imageKit.pi;
-				if (size < imageKit.lg.Minimum)
-					imageKit.lg.Value = imageKit.lg.Minimum;
+				size = imageKit.vScrollBar.Value - imageKit.vScrollStep;
+				if (size < imageKit.vScrollBar.Minimum)
+					imageKit.vScrollBar.Value = imageKit.vScrollBar.Minimum;
 				else
-					imageKit.lg.Value = size;
+					imageKit.vScrollBar.Value = size;
 
-				size = imageKit.lh.Value + imageKit.Z;
-				if (size > imageKit.lh.Maximum)
-					imageKit.lh.Value = imageKit.lh.Maximum;
+				size = imageKit.hScrollBar.Value + imageKit.hScrollStep;
+				if (size > imageKit.hScrollBar.Maximum)
+					imageKit.hScrollBar.Value = imageKit.hScrollBar.Maximum;
 				else
-					imageKit.lh.Value = size;
+					imageKit.hScrollBar.Value = size;
 			}
 
-			imageKit.PreDisplayPositX = imageKit.lh.Value;
-			imageKit.PreDisplayPositY = imageKit.lg.Value;
+			imageKit.PreDisplayPositX = imageKit.hScrollBar.Value;
+			imageKit.PreDisplayPositY = imageKit.vScrollBar.Value;
 			imageKit.Refresh();
 		}
 
