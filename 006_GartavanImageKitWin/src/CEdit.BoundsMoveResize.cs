@@ -435,10 +435,10 @@ namespace Gartavan.ImageKit.Win
 
 			//允许鼠标拖动图元区域在视口范围内下移一个图元高度和横移一个图元宽度的空间
 			//因单位是逻辑单位，所以有可能是小数
-			int minLeft = ts.bu(viewport.Left) - (width - tp.P);
-			int maxRight = ts.bu(viewport.Right) + tp.P;
-			int minTop = ts.bv(viewport.Top) - (height - tp.q);
-			int maxBottom = ts.bv(viewport.Bottom) + tp.q;
+			int minLeft = ts.bu(viewport.Left) - (width - tp.dragOffsetX);
+			int maxRight = ts.bu(viewport.Right) + tp.dragOffsetX;
+			int minTop = ts.bv(viewport.Top) - (height - tp.dragOffsetY);
+			int maxBottom = ts.bv(viewport.Bottom) + tp.dragOffsetY;
 			if (minLeft < offsetX)
 			{
 				minLeft = System.Convert.ToInt32(offsetX);
@@ -454,9 +454,9 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			//允许图元区域稍稍位于视口边缘之外
-			int newRight = ts.bu(x) + tp.P;
+			int newRight = ts.bu(x) + tp.dragOffsetX;
 			int newLeft = newRight - width;
-			int newBottom = ts.bv(y) + tp.q;
+			int newBottom = ts.bv(y) + tp.dragOffsetY;
 			int newTop = newBottom - height;
 			//考虑放大图元，不能超出视口的边界，并且图元区域大小不能变换过快看不出图元变化端倪
 			//批量修改与单个修改区域处理方式略有不同

@@ -874,7 +874,7 @@ namespace Gartavan.ImageKit.Win
                 tp.Refresh();
             }
             tp.Refresh();
-            tp.Cursor = tp.oo;
+            tp.Cursor = tp.defaultCursor;
             EventArgs e = new EventArgs();
             tp.__n6b86b273ff34fce19d6b804e(e);
             // A successful draw reports success even if the cleanup steps changed the error.

@@ -30,8 +30,8 @@ namespace Gartavan.ImageKit.Win
             // The offsets are taken from the bottom-right corner of the object's bounding box
             // relative to the drag start, so the grabbed point keeps its distance from the cursor
             // while moving.
-            _ik.P = rightDownMostPointX - this.startX;
-            _ik.q = rightDownMostPointY - this.startY;
+            _ik.dragOffsetX = rightDownMostPointX - this.startX;
+            _ik.dragOffsetY = rightDownMostPointY - this.startY;
 
             List<Point> drawPoints = new List<Point>();
             int leftX = rightDownMostPointX - leftUpMostPointX;
@@ -40,14 +40,14 @@ namespace Gartavan.ImageKit.Win
             // The new bottom-right corner is the cursor position in image units plus the stored
             // offset; the top-left is derived from it by subtracting the box size, so the size
             // never changes during a move.
-            int left = ts.GetWidthX(X) + _ik.P;
+            int left = ts.GetWidthX(X) + _ik.dragOffsetX;
 
             // For example, a box from (10,20) to (60,50) with the cursor mapping to 100 and an
             // offset of 5 gives left 105, so the new X range is 55..105.
             int leftUpMostNewPoint = left - leftX;
             int rightDownMostNewPoint = left;
 
-            int top = ts.GetHeightY(Y) + _ik.q;
+            int top = ts.GetHeightY(Y) + _ik.dragOffsetY;
 
             int leftUpNewPoint = top - leftY;
             int rightDownNewPoint = top;

@@ -72,7 +72,7 @@ namespace Gartavan.ImageKit.Win
         /// <summary>Cuts the image to the crop rectangle, then ends cropping.</summary>
         private void CtxtApplyCrop(object sender, EventArgs e)
         {
-            Rectangle rect = Rectangle.FromLTRB(Math.Min(tp.X, tp.Y), Math.Min(tp.y, tp.z), Math.Max(tp.X, tp.Y), Math.Max(tp.y, tp.z));
+            Rectangle rect = Rectangle.FromLTRB(Math.Min(tp.cropLeft, tp.cropRight), Math.Min(tp.cropTop, tp.cropBottom), Math.Max(tp.cropLeft, tp.cropRight), Math.Max(tp.cropTop, tp.cropBottom));
             if (rect.Width > 0 && rect.Height > 0)
             {
                 tp.mt.Rect = rect;

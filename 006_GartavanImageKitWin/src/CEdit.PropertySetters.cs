@@ -967,7 +967,7 @@ namespace Gartavan.ImageKit.Win {
 			adl = false;
 			adm = false;
 			// The cursor is restored last, after every flag has been cleared.
-			tp.Cursor = tp.oo;
+			tp.Cursor = tp.defaultCursor;
 		}
 
 		internal void ClearTextFileAndPoints()

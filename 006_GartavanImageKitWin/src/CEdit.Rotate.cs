@@ -635,8 +635,8 @@ namespace Gartavan.ImageKit.Win
             agr(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
             // The offset from the grab point to the member's right and bottom edges is stored for
             // the resize helpers.
-            tp.P = right - uv;
-            tp.q = bottom - uw;
+            tp.dragOffsetX = right - uv;
+            tp.dragOffsetY = bottom - uw;
             switch (editObject.Kind)
             {
                 case KindOfEdit.Line:

@@ -497,7 +497,7 @@ namespace Gartavan.ImageKit.Win
             {
                 if (agr(i, (float)x, (float)y, tx[i].Kind, false))
                 {
-                    tp.Cursor = this.tp.pg;
+                    tp.Cursor = this.tp.moveCursor;
                     this.selectedObject.Kind = tx[i].Kind;
                     this.xp = i + 1;
                     if (!isMark && this.ux == 99)
@@ -508,7 +508,7 @@ namespace Gartavan.ImageKit.Win
                     return;
                 }
                 else
-                    tp.Cursor = this.tp.oo;
+                    tp.Cursor = this.tp.defaultCursor;
             }
         }
 

@@ -735,7 +735,7 @@ namespace Gartavan.ImageKit.Win
             // leave ux unchanged.
             if (x < bounds.Left - 6 || y < bounds.Top - 6 || x > bounds.Right + 6 || y > bounds.Bottom + 6)
             {
-                tp.Cursor = tp.oo;
+                tp.Cursor = tp.defaultCursor;
                 return;
             }
             // A box with zero width or height yields no handles, so no zone is tested.
@@ -957,7 +957,7 @@ namespace Gartavan.ImageKit.Win
                         (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && HitTestRotatedEllipse(xp - 1, x, y)))
                     )
             {
-                tp.Cursor = tp.pg;
+                tp.Cursor = tp.moveCursor;
                 if (mouseDown || ux != 99)
                 {
                     ux = 1;
@@ -965,7 +965,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                tp.Cursor = tp.oo;
+                tp.Cursor = tp.defaultCursor;
                 if (mouseDown || ux != 99)
                 {
                     ux = 0;

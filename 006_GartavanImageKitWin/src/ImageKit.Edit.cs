@@ -124,8 +124,8 @@ namespace Gartavan.ImageKit.Win
 					// A move, resize or rotation of the selected object starts: the drag offsets
 					// keep the grabbed point under the pointer.
 					ed.uy = true;
-					P = ed.uc - p.X;
-					q = ed.ue - p.Y;
+					dragOffsetX = ed.uc - p.X;
+					dragOffsetY = ed.ue - p.Y;
 					editFrame = Rectangle.FromLTRB(ed.ub, ed.ud, ed.uc, ed.ue);
 				}
 				else
@@ -280,7 +280,7 @@ namespace Gartavan.ImageKit.Win
 		internal bool actAsAnnotationTool;
 		internal bool viewMode;
 		internal bool viewContextMenuDisable;
-		internal Cursor currentActualCursor { get { return oo; } }
+		internal Cursor currentActualCursor { get { return defaultCursor; } }
 
 		/// <summary>
 		/// The names ImageKit.Win.CEdit.cs uses for rn, ll, lm, ro and the pan window.

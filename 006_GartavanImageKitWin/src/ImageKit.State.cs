@@ -254,36 +254,42 @@ namespace Gartavan.ImageKit.Win
 		internal int hScrollPage = 50;
 
 		/// <summary>
-		/// Crop rectangle in image pixels: X left, Y right, y top, z bottom.
+		/// Crop rectangle in image pixels.
 		/// </summary>
-		internal int X;
-		internal int Y;
-		internal int y;
-		internal int z;
-		internal int P;
-		internal int q;
-		internal ImageKitEnumState p = ImageKitEnumState.Free;
-		internal bool pb;
+		internal int cropLeft;
+		internal int cropRight;
+		internal int cropTop;
+		internal int cropBottom;
+		/// <summary>
+		/// Offset from the pointer to the right and bottom edge of the rectangle or object a drag moves.
+		/// </summary>
+		internal int dragOffsetX;
+		internal int dragOffsetY;
+		internal ImageKitEnumState cropState = ImageKitEnumState.Free;
+		internal bool cropEnabled;
 		internal bool pc;
 		internal bool mb;
-		internal bool mc;
+		internal bool cropDrawn;
 		internal bool nw;
 		internal bool oa;
 		internal bool rj;
 		internal bool oz;
 		internal bool lr;
-		internal float pd;
+		/// <summary>
+		/// Height per width the crop rectangle keeps while resized; 0 = free.
+		/// </summary>
+		internal float cropAspect;
 		internal int rp;
 		internal int rq;
 		internal Point lo;
 		internal Point lp;
 		internal Rectangle lq;
 		internal SizeMode om;
-		internal Cursor oo;
-		internal Cursor pg;
-		internal Color nx = Color.Red;
-		internal Color pe = Color.Black;
-		internal Color pf = Color.White;
+		internal Cursor defaultCursor;
+		internal Cursor moveCursor;
+		internal Color roiFrameColor = Color.Red;
+		internal Color cropDashColor = Color.Black;
+		internal Color cropGapColor = Color.White;
 
 		/// <summary>
 		/// Linked view: rn is set on a view that shows a region of rl, and rl.rm points back.

@@ -117,8 +117,8 @@ namespace Gartavan.ImageKit.Win
 			layers = new CLayer[mcATTR_COUNT];
 			mx = new CPanWindow(this);
 			magnifier = new CMagnifier(this);
-			oo = Cursors.Default;
-			pg = Cursors.SizeAll;
+			defaultCursor = Cursors.Default;
+			moveCursor = Cursors.SizeAll;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -502,10 +502,10 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public bool CropEnabled
 		{
-			get { return pb; }
+			get { return cropEnabled; }
 			set
 			{
-				pb = value;
+				cropEnabled = value;
 				cropController.ResetCropState();
 				Invalidate();
 			}
@@ -516,7 +516,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public Rectangle CropRectangle
 		{
-			get { return Rectangle.FromLTRB(Math.Min(X, Y), Math.Min(y, z), Math.Max(X, Y), Math.Max(y, z)); }
+			get { return Rectangle.FromLTRB(Math.Min(cropLeft, cropRight), Math.Min(cropTop, cropBottom), Math.Max(cropLeft, cropRight), Math.Max(cropTop, cropBottom)); }
 		}
 
 		#endregion
@@ -528,13 +528,13 @@ namespace Gartavan.ImageKit.Win
 			base.OnMouseDown(e);
 			Focus();
 			lo = e.Location;
-			if (ow != null && (pb || rn))
+			if (ow != null && (cropEnabled || rn))
 			{
 				cropController.HandleMouseDown(e.X, e.Y);
-				if (p == ImageKitEnumState.ROI)
+				if (cropState == ImageKitEnumState.ROI)
 				{
-					P = Y - lc.bu(e.X);
-					q = z - lc.bv(e.Y);
+					dragOffsetX = cropRight - lc.bu(e.X);
+					dragOffsetY = cropBottom - lc.bv(e.Y);
 				}
 				Invalidate();
 			}
@@ -545,17 +545,17 @@ namespace Gartavan.ImageKit.Win
 		{
 			base.OnMouseMove(e);
 			CurrentPoint = e.Location;
-			if (ow != null && (pb || rn))
+			if (ow != null && (cropEnabled || rn))
 			{
 				if (e.Button == MouseButtons.Left)
 				{
-					switch (p)
+					switch (cropState)
 					{
 						case ImageKitEnumState.Select:
 							int cx = 0, cy = 0;
 							cropController.ClampPointToImage(e.X, e.Y, ref cx, ref cy);
-							Y = lc.bu(cx);
-							z = lc.bv(cy);
+							cropRight = lc.bu(cx);
+							cropBottom = lc.bv(cy);
 							break;
 						case ImageKitEnumState.ROI:
 							cropController.MoveCropArea(e.X, e.Y);
@@ -579,12 +579,12 @@ namespace Gartavan.ImageKit.Win
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
-			if (ow != null && (pb || rn) && p != ImageKitEnumState.Free)
+			if (ow != null && (cropEnabled || rn) && cropState != ImageKitEnumState.Free)
 			{
 				// A finished selection is normalised so each pair ascends.
-				if (Y < X) { int t = X; X = Y; Y = t; }
-				if (z < y) { int t = y; y = z; z = t; }
-				p = ImageKitEnumState.Free;
+				if (cropRight < cropLeft) { int t = cropLeft; cropLeft = cropRight; cropRight = t; }
+				if (cropBottom < cropTop) { int t = cropTop; cropTop = cropBottom; cropBottom = t; }
+				cropState = ImageKitEnumState.Free;
 				Invalidate();
 			}
 			OnMouseUp(new MouseButtonEventArgs(ButtonCode(e.Button), ShiftCode(), e.X, e.Y));

@@ -109,15 +109,15 @@ namespace CropTools
 		internal void ResetCropState()
 		{
 			imageKit.lp = new Point(0, 0);
-			imageKit.X = 0;
-			imageKit.y = 0;
-			imageKit.Y = 0;
-			imageKit.z = 0;
+			imageKit.cropLeft = 0;
+			imageKit.cropTop = 0;
+			imageKit.cropRight = 0;
+			imageKit.cropBottom = 0;
 
 			// The state stays ROI only when rn and nw are both set and it is already ROI;
 			// otherwise it becomes Free.
-			if ((imageKit.rn && imageKit.nw && imageKit.p == ImageKitEnumState.ROI) == false)
-				imageKit.p = ImageKitEnumState.Free;
+			if ((imageKit.rn && imageKit.nw && imageKit.cropState == ImageKitEnumState.ROI) == false)
+				imageKit.cropState = ImageKitEnumState.Free;
 		}
 
 		/// <summary>
@@ -130,20 +130,20 @@ namespace CropTools
 			Rectangle r = imageKit.ln;
 			int temp;
 
-			// A point outside any side returns false after reordering X/Y and y/z. Sides are
+			// A point outside any side returns false after reordering cropLeft/cropRight and cropTop/cropBottom. Sides are
 			// tested left, top, right, bottom, and only the first match acts.
 			if (px < r.Left)
 			{
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					imageKit.Y = imageKit.X;
-					imageKit.X = 0;
+					imageKit.cropRight = imageKit.cropLeft;
+					imageKit.cropLeft = 0;
 				}
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					temp = imageKit.y;
-					imageKit.y = imageKit.z;
-					imageKit.z = temp;
+					temp = imageKit.cropTop;
+					imageKit.cropTop = imageKit.cropBottom;
+					imageKit.cropBottom = temp;
 				}
 
 				return false;
@@ -151,16 +151,16 @@ namespace CropTools
 
 			if (py < r.Top)
 			{
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					imageKit.z = imageKit.y;
-					imageKit.y = 0;
+					imageKit.cropBottom = imageKit.cropTop;
+					imageKit.cropTop = 0;
 				}
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					temp = imageKit.X;
-					imageKit.X = imageKit.Y;
-					imageKit.Y = temp;
+					temp = imageKit.cropLeft;
+					imageKit.cropLeft = imageKit.cropRight;
+					imageKit.cropRight = temp;
 				}
 
 				return false;
@@ -168,17 +168,17 @@ namespace CropTools
 
 			if (px > r.Right)
 			{
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					temp = imageKit.Y;
-					imageKit.Y = imageKit.X;
-					imageKit.X = temp;
+					temp = imageKit.cropRight;
+					imageKit.cropRight = imageKit.cropLeft;
+					imageKit.cropLeft = temp;
 				}
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					temp = imageKit.y;
-					imageKit.y = imageKit.z;
-					imageKit.z = temp;
+					temp = imageKit.cropTop;
+					imageKit.cropTop = imageKit.cropBottom;
+					imageKit.cropBottom = temp;
 				}
 				
 				return false;
@@ -186,17 +186,17 @@ namespace CropTools
 
 			if (py > r.Bottom)
 			{
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					temp = imageKit.z;
-					imageKit.z = imageKit.y;
-					imageKit.y = temp;
+					temp = imageKit.cropBottom;
+					imageKit.cropBottom = imageKit.cropTop;
+					imageKit.cropTop = temp;
 				}
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					temp = imageKit.X;
-					imageKit.X = imageKit.Y;
-					imageKit.Y = temp;
+					temp = imageKit.cropLeft;
+					imageKit.cropLeft = imageKit.cropRight;
+					imageKit.cropRight = temp;
 				}
 
 				return false;
@@ -243,11 +243,11 @@ namespace CropTools
 
 			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3)
 			{
-				imageKit.Cursor = imageKit.pg;
+				imageKit.Cursor = imageKit.moveCursor;
 				return;
 			}
 
-			if (imageKit.pb || imageKit.rn)//设置矩形区
+			if (imageKit.cropEnabled || imageKit.rn)//设置矩形区
 			{
 				if (imageKit.oz == false)
 				{
@@ -255,9 +255,9 @@ namespace CropTools
 					{
 						// In rn mode, an ln no larger than rp+1 by rq+1 ends the press unless the
 						// state is already ROI.
-						if (imageKit.p != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
+						if (imageKit.cropState != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
 						{
-							imageKit.p = ImageKitEnumState.Free;
+							imageKit.cropState = ImageKitEnumState.Free;
 							imageKit.mb = true;
 							return;
 						}
@@ -266,7 +266,7 @@ namespace CropTools
 					{
 						if (px < r.Left || py < r.Top || px > r.Right || py > r.Bottom)
 						{
-							imageKit.p = ImageKitEnumState.Free;
+							imageKit.cropState = ImageKitEnumState.Free;
 							imageKit.mb = true;
 							return;
 						}
@@ -296,17 +296,17 @@ namespace CropTools
 
 
 					// A press counts as inside only when it is more than the tolerance past every
-					// bound. Example: X=100, Y=200, dx=3 accepts x from 104 to 196.
-					if (x > imageKit.X + dx && y > imageKit.y + dy && x < imageKit.Y - dx && y < imageKit.z - dy)
+					// bound. Example: cropLeft=100, cropRight=200, dx=3 accepts x from 104 to 196.
+					if (x > imageKit.cropLeft + dx && y > imageKit.cropTop + dy && x < imageKit.cropRight - dx && y < imageKit.cropBottom - dy)
 					{
-						imageKit.p = ImageKitEnumState.ROI;
+						imageKit.cropState = ImageKitEnumState.ROI;
 
 						// The rectangle is recorded as origin plus width and height taken from the
 						// current bounds.
-						this.clipBeforeStretch.X = imageKit.X;
-						this.clipBeforeStretch.Y = imageKit.y;
-						this.clipBeforeStretch.Width = imageKit.Y - imageKit.X;
-						this.clipBeforeStretch.Height = imageKit.z - imageKit.y;
+						this.clipBeforeStretch.X = imageKit.cropLeft;
+						this.clipBeforeStretch.Y = imageKit.cropTop;
+						this.clipBeforeStretch.Width = imageKit.cropRight - imageKit.cropLeft;
+						this.clipBeforeStretch.Height = imageKit.cropBottom - imageKit.cropTop;
 
 						if (imageKit.rn)
 						{
@@ -319,7 +319,7 @@ namespace CropTools
 							imageKit.rl.oz = true;
 						}
 						else
-							imageKit.Cursor = imageKit.pg;
+							imageKit.Cursor = imageKit.moveCursor;
 
 					}
 					else
@@ -337,23 +337,23 @@ namespace CropTools
 							// truncated. Example: mapped 400, width 200, fZoomRatioX 1.5 gives 250.
 							imageKit.rl.PreDisplayPositX = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.fZoomRatioX);
 							imageKit.rl.PreDisplayPositY = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.fZoomRatioY);
-							imageKit.p = ImageKitEnumState.ROI;
+							imageKit.cropState = ImageKitEnumState.ROI;
 
 							imageKit.rl.Refresh();
 						}
-						else if (imageKit.pc == false && x >= imageKit.X - dx && y >= imageKit.y - dy && x <= imageKit.Y + dx && y <= imageKit.z + dy)		//在拉伸范围内
+						else if (imageKit.pc == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)		//在拉伸范围内
 						{
-							imageKit.p = ImageKitEnumState.Strich;
+							imageKit.cropState = ImageKitEnumState.Strich;
 
-							if (x >= (imageKit.X - dx) && x <= imageKit.X + dx)
+							if (x >= (imageKit.cropLeft - dx) && x <= imageKit.cropLeft + dx)
 							{
-								if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+								if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 								{
 									this.stretchHandle = CAL_IDTopLeft;
 									return;
 								}
 
-								if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+								if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 								{
 									this.stretchHandle = CAL_IDBottomLeft;
 									return;
@@ -363,14 +363,14 @@ namespace CropTools
 								return;
 							}
 
-							if (x >= imageKit.Y - dx && x <= imageKit.Y + dx)
+							if (x >= imageKit.cropRight - dx && x <= imageKit.cropRight + dx)
 							{
-								if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+								if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 								{
 									this.stretchHandle = CAL_IDTopRight;
 									return;
 								}
-								if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+								if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 								{
 									this.stretchHandle = CAL_IDBottomRight;
 									return;
@@ -380,12 +380,12 @@ namespace CropTools
 								return;
 							}
 
-							if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+							if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 							{
 								this.stretchHandle = CAL_IDTop;
 								return;
 							}
-							if (y >= imageKit.z - dy && y <= (imageKit.z + dy))
+							if (y >= imageKit.cropBottom - dy && y <= (imageKit.cropBottom + dy))
 							{
 								this.stretchHandle = CAL_IDBottom;
 								return;
@@ -393,12 +393,12 @@ namespace CropTools
 						}
 						else if (imageKit.rn == false)//框选一个新截区
 						{
-							// A new selection anchors X and y at the pressed point.
-							imageKit.p = ImageKitEnumState.Select;
+							// A new selection anchors cropLeft and cropTop at the pressed point.
+							imageKit.cropState = ImageKitEnumState.Select;
 							imageKit.mb = false;
 
-							imageKit.X = mapper.bu(px);
-							imageKit.y = mapper.bv(py);
+							imageKit.cropLeft = mapper.bu(px);
+							imageKit.cropTop = mapper.bv(py);
 						}
 					}
 				}
@@ -418,10 +418,10 @@ namespace CropTools
 
 			if (imageKit.rn)
 			{
-				if (imageKit.p != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
+				if (imageKit.cropState != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
 				{
-					imageKit.p = ImageKitEnumState.Free;
-					imageKit.Cursor = imageKit.oo;
+					imageKit.cropState = ImageKitEnumState.Free;
+					imageKit.Cursor = imageKit.defaultCursor;
 					return;
 				}
 			}
@@ -429,19 +429,19 @@ namespace CropTools
 			{
 				if (px < r.Left || py < r.Top || px > r.Right || py > r.Bottom)
 				{
-					imageKit.p = ImageKitEnumState.Free;
-					imageKit.Cursor = imageKit.oo;
+					imageKit.cropState = ImageKitEnumState.Free;
+					imageKit.Cursor = imageKit.defaultCursor;
 					return;
 				}
 			}
 
 			// A rectangle with no width or height has no handles, so the state drops to Free and
-			// mc is cleared.
-			if (imageKit.X == imageKit.Y || imageKit.y == imageKit.z)
+			// cropDrawn is cleared.
+			if (imageKit.cropLeft == imageKit.cropRight || imageKit.cropTop == imageKit.cropBottom)
 			{
-				imageKit.mc = false;
-				imageKit.p = ImageKitEnumState.Free;
-				imageKit.Cursor = imageKit.oo;
+				imageKit.cropDrawn = false;
+				imageKit.cropState = ImageKitEnumState.Free;
+				imageKit.Cursor = imageKit.defaultCursor;
 				return;
 			}
 
@@ -468,7 +468,7 @@ namespace CropTools
 			// During an ROI drag the current point is tracked in rl coordinates. The repaint is
 			// skipped right after a jump, and that first move resets the start point and clears
 			// roiJumped.
-			if (imageKit.rl != null && imageKit.rj && imageKit.rn && imageKit.p == ImageKitEnumState.ROI)				//ROI框区框选
+			if (imageKit.rl != null && imageKit.rj && imageKit.rn && imageKit.cropState == ImageKitEnumState.ROI)				//ROI框区框选
 			{
 				imageKit.Cursor = imageKit.mx.RectMouseCursor;
 				imageKit.rl.lr = true;
@@ -490,27 +490,27 @@ namespace CropTools
 			}
 			else
 			{
-				// p < Strich relies on the declared order of ImageKitEnumState.
-				if (imageKit.p < ImageKitEnumState.Strich && x > imageKit.X + dx && y > imageKit.y + dy && x < imageKit.Y - dx && y < imageKit.z - dy)
+				// cropState < Strich relies on the declared order of ImageKitEnumState.
+				if (imageKit.cropState < ImageKitEnumState.Strich && x > imageKit.cropLeft + dx && y > imageKit.cropTop + dy && x < imageKit.cropRight - dx && y < imageKit.cropBottom - dy)
 				{
 					if (imageKit.rn)
 						imageKit.Cursor = imageKit.mx.RectMouseCursor;
 					else
-						imageKit.Cursor = imageKit.pg;
+						imageKit.Cursor = imageKit.moveCursor;
 				}
-				else if (imageKit.rn == false && imageKit.pc == false && x >= imageKit.X - dx && y >= imageKit.y - dy && x <= imageKit.Y + dx && y <= imageKit.z + dy)//在拉伸范围内
+				else if (imageKit.rn == false && imageKit.pc == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)//在拉伸范围内
 				{
 					// The cursor choice mirrors the handle order in HandleMouseDown: top-left and
 					// bottom-right use NWSE, the other corners NESW.
-					if (x >= (imageKit.X - dx) && x <= imageKit.X + dx)
+					if (x >= (imageKit.cropLeft - dx) && x <= imageKit.cropLeft + dx)
 					{
-						if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+						if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNWSE;
 							return;
 						}
 
-						if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+						if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNESW;
 							return;
@@ -520,14 +520,14 @@ namespace CropTools
 						return;
 					}
 
-					if (x >= imageKit.Y - dx && x <= imageKit.Y + dx)
+					if (x >= imageKit.cropRight - dx && x <= imageKit.cropRight + dx)
 					{
-						if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+						if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNESW;
 							return;
 						}
-						if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+						if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNWSE;
 							return;
@@ -537,20 +537,20 @@ namespace CropTools
 						return;
 					}
 
-					if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+					if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 					{
 						imageKit.Cursor = Cursors.SizeNS;
 						return;
 					}
-					if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+					if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 					{
 						imageKit.Cursor = Cursors.SizeNS;
 						return;
 					}
 				}
-				else if (imageKit.p == ImageKitEnumState.Free)
+				else if (imageKit.cropState == ImageKitEnumState.Free)
 				{
-					imageKit.Cursor = imageKit.oo;
+					imageKit.Cursor = imageKit.defaultCursor;
 				}
 			}
 		}
@@ -577,12 +577,12 @@ namespace CropTools
 			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3 && imageKit.lr)
 				return;
 
-			if ((imageKit.pb || imageKit.rn) && imageKit.X != imageKit.Y && imageKit.y != imageKit.z)
+			if ((imageKit.cropEnabled || imageKit.rn) && imageKit.cropLeft != imageKit.cropRight && imageKit.cropTop != imageKit.cropBottom)
 			{
-				x1 = mapper.bw(imageKit.X);
-				y1 = mapper.bx(imageKit.y);
-				x2 = mapper.bw(imageKit.Y);
-				y2 = mapper.bx(imageKit.z);
+				x1 = mapper.bw(imageKit.cropLeft);
+				y1 = mapper.bx(imageKit.cropTop);
+				x2 = mapper.bw(imageKit.cropRight);
+				y2 = mapper.bx(imageKit.cropBottom);
 
 
 				// The far edges are clipped to ln only when PreDisplayPositX or PreDisplayPositY is at or past the scaled
@@ -633,21 +633,21 @@ namespace CropTools
 				{
 					if (imageKit.mx.RectReverse == false)
 					{
-						Pen p = new Pen(imageKit.nx, 1);
+						Pen p = new Pen(imageKit.roiFrameColor, 1);
 						g.DrawRectangle(p, rectClip);
 						p.Dispose();
 					}
 				}
 				else
 				{
-					Pen p = new Pen(imageKit.pe, 1);
+					Pen p = new Pen(imageKit.cropDashColor, 1);
 					p.DashStyle = System.Drawing.Drawing2D.DashStyle.Custom;//设置线虚线样式
 					p.DashPattern = new float[] { 5.0f, 5.0f };
 
-					Pen pr = new Pen(imageKit.pf, 1);
+					Pen pr = new Pen(imageKit.cropGapColor, 1);
 					pr.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
 					// The solid pen is drawn first and the 5-on, 5-off dashes over it, so the gaps
-					// show the pf colour.
+					// show the cropGapColor colour.
 					if (imageKit.b())
 					{
 						g.DrawRectangle(pr, rectClip);
@@ -657,12 +657,12 @@ namespace CropTools
 					pr.Dispose();
 				}
 
-				// mc records whether a non-empty rectangle existed on this paint.
-				imageKit.mc = true;
+				// cropDrawn records whether a non-empty rectangle existed on this paint.
+				imageKit.cropDrawn = true;
 			}
 			else
 			{
-				imageKit.mc = false;
+				imageKit.cropDrawn = false;
 			}
 		}
 		
@@ -681,10 +681,10 @@ namespace CropTools
 			int dtm = 0;
 
 			// The slope of the cursor from the fixed corner decides which axis leads. At or below
-			// pd, x follows the cursor and y is derived; otherwise y leads. A zero horizontal
+			// cropAspect, x follows the cursor and y is derived; otherwise y leads. A zero horizontal
 			// distance gives infinity or NaN in float, which fails the test and takes the y
 			// branch.
-			if ((float)Math.Abs(ny - mapper.bx(py)) / (float)Math.Abs(nx - mapper.bw(px)) <= imageKit.pd)
+			if ((float)Math.Abs(ny - mapper.bx(py)) / (float)Math.Abs(nx - mapper.bw(px)) <= imageKit.cropAspect)
 			{
 				tx = mapper.bu(nx);
 				dtm = tx - px;
@@ -692,9 +692,9 @@ namespace CropTools
 				// cursor does relative to the fixed corner.
 				if ((ny < mapper.bx(py) && dtm > 0) || (ny > mapper.bx(py) && dtm < 0))
 					dtm = -dtm;
-				ty = (int)(py + dtm * imageKit.pd);
+				ty = (int)(py + dtm * imageKit.cropAspect);
 				// If the derived value leaves 0..I, it is pinned and the leading value recomputed
-				// to keep the ratio. Example: py=100, pd=0.5, cursor right of px=200 gives ty=0
+				// to keep the ratio. Example: py=100, cropAspect=0.5, cursor right of px=200 gives ty=0
 				// and tx=200+100/0.5=400.
 				if (ty < 0)
 				{
@@ -702,7 +702,7 @@ namespace CropTools
 					dtm = ty - py;
 					if (nx > mapper.bw(px))
 						dtm = -dtm;
-					tx = (int)(px + (float)(dtm) / imageKit.pd);
+					tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				}
 				if (ty > imageKit.I)
 				{
@@ -710,7 +710,7 @@ namespace CropTools
 					dtm = ty - py;
 					if (nx < mapper.bw(px))
 						dtm = -dtm;
-					tx = (int)(px + (float)(dtm) / imageKit.pd);
+					tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				}
 			}
 			else
@@ -719,14 +719,14 @@ namespace CropTools
 				dtm = ty - py;
 				if ((nx < mapper.bw(px) && dtm > 0) || (nx > mapper.bw(px) && dtm < 0))
 					dtm = -dtm;
-				tx = (int)(px + (float)(dtm) / imageKit.pd);
+				tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				if (tx < 0)
 				{
 					tx = 0;
 					dtm = tx - px;
 					if (ny > mapper.bx(py))
 						dtm = -dtm;
-					ty = (int)(py + dtm * imageKit.pd);
+					ty = (int)(py + dtm * imageKit.cropAspect);
 				}
 				if (tx > imageKit.i)
 				{
@@ -734,7 +734,7 @@ namespace CropTools
 					dtm = tx - px;
 					if (ny < mapper.bx(py))
 						dtm = -dtm;
-					ty = (int)(py + dtm * imageKit.pd);
+					ty = (int)(py + dtm * imageKit.cropAspect);
 				}
 			}
 
@@ -749,20 +749,20 @@ namespace CropTools
 			switch (temp)
 			{
 				case 1:
-					imageKit.X = tx;
-					imageKit.y = ty;
+					imageKit.cropLeft = tx;
+					imageKit.cropTop = ty;
 					break;
 				case 2:
-					imageKit.X = tx;
-					imageKit.z = ty;
+					imageKit.cropLeft = tx;
+					imageKit.cropBottom = ty;
 					break;
 				case 3:
-					imageKit.Y = tx;
-					imageKit.y = ty;
+					imageKit.cropRight = tx;
+					imageKit.cropTop = ty;
 					break;
 				case 4:
-					imageKit.Y = tx;
-					imageKit.z = ty;
+					imageKit.cropRight = tx;
+					imageKit.cropBottom = ty;
 					break;
 			}
 		}
@@ -785,70 +785,70 @@ namespace CropTools
 			// a press lands on a handle.
 			switch (this.stretchHandle)
 			{
-				// With pd set, each edge handle drives the adjacent side as width times pd. On
+				// With cropAspect set, each edge handle drives the adjacent side as width times cropAspect. On
 				// overflow past I (or i) the derived side is pinned and the dragged side pulled
-				// back. Example: y=0, pd=0.75, width 400 gives z=300; with I=250, z=250 and
-				// X=(int)(Y-333.3).
+				// back. Example: cropTop=0, cropAspect=0.75, width 400 gives cropBottom=300; with I=250, cropBottom=250 and
+				// cropLeft=(int)(cropRight-333.3).
 				case CAL_IDLeft:
 
-					imageKit.X = (int)(mapper.bu(px));
-					if (imageKit.pd != 0)
+					imageKit.cropLeft = (int)(mapper.bu(px));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.Y - imageKit.X);
-						imageKit.z = (int)(imageKit.y + w * imageKit.pd);
-						if (imageKit.z > imageKit.I)
+						w = Math.Abs(imageKit.cropRight - imageKit.cropLeft);
+						imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
+						if (imageKit.cropBottom > imageKit.I)
 						{
-							imageKit.z = imageKit.I;
-							w = imageKit.z - imageKit.y;
-							imageKit.X = (int)(imageKit.Y - w / imageKit.pd);
+							imageKit.cropBottom = imageKit.I;
+							w = imageKit.cropBottom - imageKit.cropTop;
+							imageKit.cropLeft = (int)(imageKit.cropRight - w / imageKit.cropAspect);
 						}
 					}
 
 					break;
 				case CAL_IDTop:
 
-					imageKit.y = (int)(mapper.bv(py));
-					if (imageKit.pd != 0)
+					imageKit.cropTop = (int)(mapper.bv(py));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.z - imageKit.y);
-						imageKit.Y = (int)(imageKit.X + ((float)w) / imageKit.pd);
-						if (imageKit.Y > imageKit.i)
+						w = Math.Abs(imageKit.cropBottom - imageKit.cropTop);
+						imageKit.cropRight = (int)(imageKit.cropLeft + ((float)w) / imageKit.cropAspect);
+						if (imageKit.cropRight > imageKit.i)
 						{
-							imageKit.Y = imageKit.i;
-							w = imageKit.Y - imageKit.X;
-							imageKit.y = (int)(imageKit.z - w * imageKit.pd);
+							imageKit.cropRight = imageKit.i;
+							w = imageKit.cropRight - imageKit.cropLeft;
+							imageKit.cropTop = (int)(imageKit.cropBottom - w * imageKit.cropAspect);
 						}
 					}
 
 					break;
 				case CAL_IDRight:
 
-					imageKit.Y = (int)(mapper.bu(px));
-					if (imageKit.pd != 0)
+					imageKit.cropRight = (int)(mapper.bu(px));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.Y - imageKit.X);
-						imageKit.z = (int)(imageKit.y + w * imageKit.pd);
-						if (imageKit.z > imageKit.I)
+						w = Math.Abs(imageKit.cropRight - imageKit.cropLeft);
+						imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
+						if (imageKit.cropBottom > imageKit.I)
 						{
-							imageKit.z = imageKit.I;
-							w = imageKit.z - imageKit.y;
-							imageKit.Y = (int)(imageKit.X + (float)(w) / imageKit.pd);
+							imageKit.cropBottom = imageKit.I;
+							w = imageKit.cropBottom - imageKit.cropTop;
+							imageKit.cropRight = (int)(imageKit.cropLeft + (float)(w) / imageKit.cropAspect);
 						}
 					}
 
 					break;
 				case CAL_IDBottom:
 
-					imageKit.z = (int)(mapper.bv(py));
-					if (imageKit.pd != 0)
+					imageKit.cropBottom = (int)(mapper.bv(py));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.z - imageKit.y);
-						imageKit.Y = (int)(imageKit.X + w / imageKit.pd);
-						if (imageKit.Y > imageKit.i)
+						w = Math.Abs(imageKit.cropBottom - imageKit.cropTop);
+						imageKit.cropRight = (int)(imageKit.cropLeft + w / imageKit.cropAspect);
+						if (imageKit.cropRight > imageKit.i)
 						{
-							imageKit.Y = imageKit.i;
-							w = imageKit.Y - imageKit.X;
-							imageKit.z = (int)(imageKit.y + w * imageKit.pd);
+							imageKit.cropRight = imageKit.i;
+							w = imageKit.cropRight - imageKit.cropLeft;
+							imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
 						}
 					}
 
@@ -856,66 +856,66 @@ namespace CropTools
 				case CAL_IDTopLeft:
 
 					// Each corner passes the opposite corner as the fixed point.
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.Y, py, imageKit.z, 1);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropRight, py, imageKit.cropBottom, 1);
 					else
 					{
-						imageKit.X = (int)(mapper.bu(px));
-						imageKit.y = (int)(mapper.bv(py));
+						imageKit.cropLeft = (int)(mapper.bu(px));
+						imageKit.cropTop = (int)(mapper.bv(py));
 					}
 
 					break;
 				case CAL_IDBottomLeft:
 
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.Y, py, imageKit.y, 2);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropRight, py, imageKit.cropTop, 2);
 					else
 					{
-						imageKit.X = (int)(mapper.bu(px));
-						imageKit.z = (int)(mapper.bv(py));
+						imageKit.cropLeft = (int)(mapper.bu(px));
+						imageKit.cropBottom = (int)(mapper.bv(py));
 					}
 
 					break;
 				case CAL_IDTopRight:
 
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.X, py, imageKit.z, 3);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropLeft, py, imageKit.cropBottom, 3);
 					else
 					{
-						imageKit.Y = (int)(mapper.bu(px));
-						imageKit.y = (int)(mapper.bv(py));
+						imageKit.cropRight = (int)(mapper.bu(px));
+						imageKit.cropTop = (int)(mapper.bv(py));
 					}
 
 					break;
 				case CAL_IDBottomRight:
 
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.X, py, imageKit.y, 4);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropLeft, py, imageKit.cropTop, 4);
 					else
 					{
-						imageKit.Y = (int)(mapper.bu(px));
-						imageKit.z = (int)(mapper.bv(py));
+						imageKit.cropRight = (int)(mapper.bu(px));
+						imageKit.cropBottom = (int)(mapper.bv(py));
 					}
 
 					break;
 			}
 
 			// A finished selection is normalised so each pair ascends, then returns to Free.
-			if (imageKit.p == ImageKitEnumState.SelectFinished)
+			if (imageKit.cropState == ImageKitEnumState.SelectFinished)
 			{
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					int temp = imageKit.X;
-					imageKit.X = imageKit.Y;
-					imageKit.Y = temp;
+					int temp = imageKit.cropLeft;
+					imageKit.cropLeft = imageKit.cropRight;
+					imageKit.cropRight = temp;
 				}
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					int temp = imageKit.y;
-					imageKit.y = imageKit.z;
-					imageKit.z = temp;
+					int temp = imageKit.cropTop;
+					imageKit.cropTop = imageKit.cropBottom;
+					imageKit.cropBottom = temp;
 				}
-				imageKit.p = ImageKitEnumState.Free;
+				imageKit.cropState = ImageKitEnumState.Free;
 			}
 		}
 
@@ -931,64 +931,64 @@ namespace CropTools
 
 			UpdateHoverCursor(px, py);
 
-			int dxm = imageKit.Y - imageKit.X;
-			int dyim = imageKit.z - imageKit.y;
+			int dxm = imageKit.cropRight - imageKit.cropLeft;
+			int dyim = imageKit.cropBottom - imageKit.cropTop;
 
-			// Movement is bounded by the visible area widened by the rectangle size and by P or q,
+			// Movement is bounded by the visible area widened by the rectangle size and by dragOffsetX or dragOffsetY,
 			// never beyond 0..i or 0..I.
-			int iw1 = mapper.bu(r.Left) - (dxm - imageKit.P);
+			int iw1 = mapper.bu(r.Left) - (dxm - imageKit.dragOffsetX);
 			if (iw1 < 0)
 				iw1 = 0;
-			int iw2 = mapper.bu(r.Right) + imageKit.P;
+			int iw2 = mapper.bu(r.Right) + imageKit.dragOffsetX;
 			if (iw2 > imageKit.i)
 				iw2 = imageKit.i;
-			int ih1 = mapper.bv(r.Top) - (dyim - imageKit.q);
+			int ih1 = mapper.bv(r.Top) - (dyim - imageKit.dragOffsetY);
 			if (ih1 < 0)
 				ih1 = 0;
-			int ih2 = mapper.bv(r.Bottom) + imageKit.q;
+			int ih2 = mapper.bv(r.Bottom) + imageKit.dragOffsetY;
 			if (ih2 > imageKit.I)
 				ih2 = imageKit.I;
 
-			// The cursor plus P or q gives the far side; the near side is that minus the kept
+			// The cursor plus dragOffsetX or dragOffsetY gives the far side; the near side is that minus the kept
 			// size.
-			int nowdx = mapper.bu(px) + imageKit.P;
+			int nowdx = mapper.bu(px) + imageKit.dragOffsetX;
 			int nowx = nowdx - dxm;
-			int nowdy = mapper.bv(py) + imageKit.q;
+			int nowdy = mapper.bv(py) + imageKit.dragOffsetY;
 			int nowy = nowdy - dyim;
 
 			// Each axis is handled independently. A blocked rectangle is pinned to the bound with
-			// its size kept. Example: dxm=100, iw1=0, nowx=-20 gives X=0, Y=100.
+			// its size kept. Example: dxm=100, iw1=0, nowx=-20 gives cropLeft=0, cropRight=100.
 			if (nowx < iw1)
 			{
-				imageKit.X = iw1;
-				imageKit.Y = iw1 + dxm;
+				imageKit.cropLeft = iw1;
+				imageKit.cropRight = iw1 + dxm;
 			}
 			else if (nowdx > iw2)
 			{
-				imageKit.Y = iw2;
-				imageKit.X = iw2 - dxm;
+				imageKit.cropRight = iw2;
+				imageKit.cropLeft = iw2 - dxm;
 			}
 			else
 			{
-				imageKit.X = nowx;
-				imageKit.Y = nowdx;
+				imageKit.cropLeft = nowx;
+				imageKit.cropRight = nowdx;
 			}
 
 
 			if (nowy < ih1)
 			{
-				imageKit.y = ih1;
-				imageKit.z = ih1 + dyim;
+				imageKit.cropTop = ih1;
+				imageKit.cropBottom = ih1 + dyim;
 			}
 			else if (nowdy > ih2)
 			{
-				imageKit.z = ih2;
-				imageKit.y = ih2 - dyim;
+				imageKit.cropBottom = ih2;
+				imageKit.cropTop = ih2 - dyim;
 			}
 			else
 			{
-				imageKit.y = nowy;
-				imageKit.z = nowdy;
+				imageKit.cropTop = nowy;
+				imageKit.cropBottom = nowdy;
 			}
 		}
 		
