@@ -227,7 +227,7 @@ namespace Gartavan.ImageKit.Win
             AnnotationDrawEventArgs drawArgs;
             // The count passed here is the 1-based position of the object just added.
             drawArgs = new AnnotationDrawEventArgs(tx.Count, editObject.DrawPoints);
-            tp.__n6b86b273ff34fce19d6b804e(drawArgs);
+            tp.OnAnnotationChanged(drawArgs);
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace Gartavan.ImageKit.Win
 
             AnnotationDrawEventArgs drawArgs;
             drawArgs = new AnnotationDrawEventArgs(tx.Count, editObject.DrawPoints);
-            tp.__n6b86b273ff34fce19d6b804e(drawArgs);
+            tp.OnAnnotationChanged(drawArgs);
         }
 
         /// <summary>
@@ -783,7 +783,7 @@ namespace Gartavan.ImageKit.Win
 
             AnnotationDrawEventArgs drawArgs;
             drawArgs = new AnnotationDrawEventArgs(tx.Count, editObject.DrawPoints);
-            tp.__n6b86b273ff34fce19d6b804e(drawArgs);
+            tp.OnAnnotationChanged(drawArgs);
         }
 
         /// <summary>

@@ -171,7 +171,7 @@ namespace Gartavan.ImageKit.Win
             if (bRead)
             {
                 EventArgs e = new EventArgs();
-                tp.__n6b86b273ff34fce19d6b804e(e);
+                tp.OnAnnotationChanged(e);
             }
             tp.Refresh();
             return bRead;
@@ -214,7 +214,7 @@ namespace Gartavan.ImageKit.Win
             vb = false;
             tp.Refresh();
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             return true;
         }
         private void DeleteMultipleObjectsPart1()
@@ -390,7 +390,7 @@ namespace Gartavan.ImageKit.Win
             if (wn !=0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -440,7 +440,7 @@ namespace Gartavan.ImageKit.Win
             if (wn != 0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -482,7 +482,7 @@ namespace Gartavan.ImageKit.Win
             if (wn != 0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -526,7 +526,7 @@ namespace Gartavan.ImageKit.Win
             if (wn != 0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -638,7 +638,7 @@ namespace Gartavan.ImageKit.Win
             ux = 0;
             if (wb != null) n();
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             return true;
         }
 
@@ -685,7 +685,7 @@ namespace Gartavan.ImageKit.Win
             m();
             if (wb != null) n();
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             return true;
         }
         /// <summary>
@@ -834,7 +834,7 @@ namespace Gartavan.ImageKit.Win
             if (tx.Count > 0)
             {
                 AnnotationDrawEventArgs e = new AnnotationDrawEventArgs(tx.Count, tx[tx.Count - 1].DrawPoints);
-                tp.__n6b86b273ff34fce19d6b804e (e);
+                tp.OnAnnotationChanged (e);
             }
             return flag;
         }
@@ -876,7 +876,7 @@ namespace Gartavan.ImageKit.Win
             tp.Refresh();
             tp.Cursor = tp.defaultCursor;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             // A successful draw reports success even if the cleanup steps changed the error.
             if (flag) tp.ou = Error.Success;
             return flag;

@@ -119,7 +119,7 @@ namespace Gartavan.ImageKit.Win
             EventArgs e = new EventArgs();
             // The begin-draw event is raised after the object is stored and the creating flags are
             // cleared, so handlers see the committed state.
-            _ik.__n6b86b273ff34fce19d6b804e(e); 
+            _ik.OnAnnotationChanged(e); 
         }
 
 
@@ -721,7 +721,7 @@ namespace Gartavan.ImageKit.Win
             // them see the same value.
             pointsChanged = false;
             EventArgs e = new EventArgs();
-            _ik.__n6b86b273ff34fce19d6b804e(e); 
+            _ik.OnAnnotationChanged(e); 
         }
         #endregion
 

@@ -3197,7 +3197,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     _BackupCount = xp;
                     EventArgs EventT = new System.EventArgs();
-                    _ik.__n4e07408562bedb8b60ce05c1(EventT);
+                    _ik.OnSelectionChanged(EventT);
                 }
 
                 return true;
@@ -3291,7 +3291,7 @@ namespace Gartavan.ImageKit.Win
 
                 EventArgs EventT = new System.EventArgs();
                 // The event fires only when at least one object ended up selected.
-                _ik.__n4e07408562bedb8b60ce05c1(EventT);
+                _ik.OnSelectionChanged(EventT);
                 return true;
             }
             else

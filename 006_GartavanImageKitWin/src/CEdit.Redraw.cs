@@ -605,7 +605,7 @@ namespace Gartavan.ImageKit.Win
         private void i(object sender, EventArgs e)
         {
             EventArgs e1 = new EventArgs();
-            tp.sv(e1);
+            tp.OnTextBoxClick(e1);
         }
 
         private void agr(object sender, MouseEventArgs e)

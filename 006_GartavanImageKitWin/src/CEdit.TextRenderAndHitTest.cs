@@ -639,7 +639,7 @@ namespace Gartavan.ImageKit.Win
 
             this.aft = true;
             EventArgs e1 = new EventArgs();
-            this.tp.sw(e1);
+            this.tp.OnAnnotationChanged(e1);
         }
 
         private void ags(object sender, MouseEventArgs e)

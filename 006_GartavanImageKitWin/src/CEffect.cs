@@ -44,7 +44,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			imageKit=ik;
 			effect=new ijkEffect.Effect();
-			// Progress events from effect are forwarded to imageKit.sw. The handler is never
+			// Progress events from effect are forwarded to imageKit.OnProgress. The handler is never
 			// detached in this class.
 			effect.Progress += new ijkEffect.ProgressEventHandler(OnProgress);
 		}
@@ -1484,7 +1484,7 @@ namespace Gartavan.ImageKit.Win
 			// The status is reported only on failure. A successful start reports nothing.
 			if(!flg)
 			{
-				imageKit.sw(imageKit.ou);
+				imageKit.OnError(imageKit.ou);
 			}
 
 			return flg;
@@ -1693,7 +1693,7 @@ namespace Gartavan.ImageKit.Win
 		private void OnProgress(object sender,ijkEffect.ProgressEventArgs args)
 		{
 			// Passes each progress event's arguments straight on, unchanged.
-			imageKit.sw(args);
+			imageKit.OnProgress(args);
 		}
 
 
@@ -1743,14 +1743,14 @@ namespace Gartavan.ImageKit.Win
 		{
 			// Moves a finished effect result to the place DestinationAsImageKitImage selects, or
 			// clears that place when flg is false. In every case the final status is passed to
-			// imageKit.sw.
+			// imageKit.OnError.
 			bool bl=false;
 			
 			if(flg==true)
 			{
 				if(destinationAsImageKitImage)
 				{
-					// For example, with m_nIndex = 2 the result goes through imageKit.sw(result, 2), and
+					// For example, with m_nIndex = 2 the result goes through imageKit.StoreMultiImage(result, 2), and
 					// a failure sets imageKit.mi_Image[2] to null.
 					if(imageKit.m_nIndex==-1)
 					{
@@ -1761,7 +1761,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						bl=imageKit.sw(effect.DestinationImage,imageKit.m_nIndex);
+						bl=imageKit.StoreMultiImage(effect.DestinationImage,imageKit.m_nIndex);
 					}
 					// A copy kept from an earlier detached run is disposed once a result goes into
 					// the kit, so DestinationImage then returns null. Callers who need that image
@@ -1812,7 +1812,7 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// The status is reported after success and failure alike.
-			imageKit.sw(imageKit.ou);
+			imageKit.OnError(imageKit.ou);
 
 
 			return bl;
@@ -1905,10 +1905,10 @@ namespace Gartavan.ImageKit.Win
 			// This step runs whether or not the copy succeeded.
 			if(imageKit.rm!=null && imageKit.rm.rn)
 			{
-				imageKit.rm.sw(imageKit,true);
+				imageKit.rm.RedrawLinkedView(imageKit,true);
 			}
 
-			imageKit.sw(imageKit.ou);
+			imageKit.OnError(imageKit.ou);
 
 
 			return bl;

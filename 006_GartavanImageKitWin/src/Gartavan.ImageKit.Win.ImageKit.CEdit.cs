@@ -208,7 +208,7 @@ namespace Gartavan.ImageKit.Win
                                 if (ur.Count > 0 && ux == 0 && uz)
                                 {
                                     System.EventArgs args = new System.EventArgs();
-                                    tp.__n4e07408562bedb8b60ce05c1(args);
+                                    tp.OnSelectionChanged(args);
                                     uz = false;
                                 }
                             }
@@ -656,12 +656,12 @@ namespace Gartavan.ImageKit.Win
             {
                 we = tp.ow.Height;
             }
-            // Moves (1), resizes and rotations (21..54) and state 99 raise tp.sw before the drag
+            // Moves (1), resizes and rotations (21..54) and state 99 raise tp.OnAnnotationChanged before the drag
             // starts.
             if (ux == 1 || (ux > 20 && ux < 55) || ux == 99)
             {
                 EventArgs args = new EventArgs();
-                tp.sw(args);
+                tp.OnAnnotationChanged(args);
             }
             if (brm(selectedObject.Kind))
             {

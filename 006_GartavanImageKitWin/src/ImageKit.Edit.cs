@@ -248,7 +248,7 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// Raises "annotation drawn" (with its points) or "annotation changed".
 		/// </summary>
-		internal void __n6b86b273ff34fce19d6b804e(EventArgs e)
+		internal void OnAnnotationChanged(EventArgs e)
 		{
 			mg = true;
 			AnnotationDrawEventArgs a = e as AnnotationDrawEventArgs;
@@ -259,11 +259,10 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// Raises "selection changed".
 		/// </summary>
-		internal void __n4e07408562bedb8b60ce05c1(EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
+		internal void OnSelectionChanged(EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
 
-		internal void sw(EventArgs e) { __n6b86b273ff34fce19d6b804e(e); }
 		internal void OnUndoLimitChanged(EventArgs e) { if (UndoLimitChanged != null) UndoLimitChanged(this, e); }
-		internal void sv(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
+		internal void OnTextBoxClick(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
 
 		/// <summary>
 		/// Editor flags: mj editing on, mk/ml selection state, mp pointer pressed, ms multi-select,

@@ -206,12 +206,10 @@ namespace Gartavan.ImageKit.Win
 		internal void SetErrorStatus(AfterScanEventArgs e) { if (AfterScan != null) AfterScan(this, e); }
 		internal void RenderScanningScheduleHandle(ProgressEventArgs e) { if (Scanning != null) Scanning(this, e); }
 
-		internal void sw(Error e) { OnError(e); }
-		internal void sw(ProgressEventArgs e) { OnProgress(e); }
 		/// <summary>
 		/// Redraws this linked view from its source control.
 		/// </summary>
-		internal void sw(ImageKit source, bool redraw) { if (redraw) Refresh(); }
+		internal void RedrawLinkedView(ImageKit source, bool redraw) { if (redraw) Refresh(); }
 
 		internal void OnProgress(ProgressEventArgs e) { if (Progress != null) Progress(this, e); }
 		internal void OnFileLoad(FileEventArgs e) { if (FileLoad != null) FileLoad(this, e); }
@@ -304,7 +302,6 @@ namespace Gartavan.ImageKit.Win
 			mi_MultiPageHeight = new int[mcMAX_PAGE];
 		}
 
-		internal bool sw(Image img, int index) { return StoreMultiImage(img, index); }
 
 		internal bool StoreMultiImage(Image img, int index)
 		{
