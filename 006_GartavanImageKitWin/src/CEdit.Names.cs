@@ -249,7 +249,7 @@ namespace Gartavan.ImageKit.Win
         internal bool z;
 
         /// <summary>Coordinate mapping between the control and the image: the control's own mapper.</summary>
-        internal CoordinateMapper ts { get { return _ik.lc; } }
+        internal CoordinateMapper ts { get { return _ik.mapper; } }
 
         /// <summary>Annotation XML writer/reader, line property dialog.</summary>
         internal EditXmlSerializer tr

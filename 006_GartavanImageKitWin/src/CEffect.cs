@@ -1755,9 +1755,9 @@ namespace Gartavan.ImageKit.Win
 					if(imageKit.m_nIndex==-1)
 					{
 						// imageKit.li is cleared only on the m_nIndex == -1 path, before the result is
-						// handed to imageKit.bqy.
+						// handed to imageKit.ReplaceImage.
 						imageKit.li=false;
-						bl=imageKit.bqy(effect.DestinationImage);
+						bl=imageKit.ReplaceImage(effect.DestinationImage);
 					}
 					else
 					{
@@ -1793,7 +1793,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					if(imageKit.m_nIndex==-1)
 					{
-						imageKit.bqy(null);
+						imageKit.ReplaceImage(null);
 					}
 					else
 					{
@@ -1877,7 +1877,7 @@ namespace Gartavan.ImageKit.Win
 					// As in UpdateImage, a failure clears the target slot.
 					if(imageKit.m_nIndex==-1)
 					{
-						imageKit.bqy(null);
+						imageKit.ReplaceImage(null);
 					}
 					else
 					{

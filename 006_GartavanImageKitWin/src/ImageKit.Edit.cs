@@ -84,10 +84,10 @@ namespace Gartavan.ImageKit.Win
 		private void EditMouseDown(object sender, MouseEventArgs e)
 		{
 			// A right press opens the menu: its point is where a paste lands; the items follow the state.
-			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.s(); }
+			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(mapper.bu(e.X), mapper.bv(e.Y)); edit.s(); }
 			if (!EditActive || e.Button != MouseButtons.Left) return;
 			CEdit ed = edit;
-			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
+			Point p = new Point(mapper.bu(e.X), mapper.bv(e.Y));
 			KindOfEdit kind = ed.wq;
 			if (kind == KindOfEdit.Line || kind == KindOfEdit.Pen || IsBoxKind(kind))
 			{
@@ -145,7 +145,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			if (!EditActive) return;
 			CEdit ed = edit;
-			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
+			Point p = new Point(mapper.bu(e.X), mapper.bv(e.Y));
 			if (e.Button != MouseButtons.Left)
 			{
 				if (ed.xp > 0) ed.ags(e.X, e.Y);

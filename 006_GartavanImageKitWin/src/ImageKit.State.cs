@@ -234,7 +234,7 @@ namespace Gartavan.ImageKit.Win
 		private bool animating;
 		private void OnFrameChanged(object sender, EventArgs e) { Invalidate(); }
 
-		internal void PDFpageImageSetEdit(Image img) { bqy(img); }
+		internal void PDFpageImageSetEdit(Image img) { ReplaceImage(img); }
 
 		internal void RefreshDrawRedaction(bool redraw) { }
 
@@ -305,18 +305,18 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// Tooltip unit and resolution (dots per inch) used for mm and inch.
 		/// </summary>
-		internal LengthUnit pp = LengthUnit.None;
-		internal double k { get { return ow == null ? 0 : ow.HorizontalResolution; } }
-		internal double K { get { return ow == null ? 0 : ow.VerticalResolution; } }
-		internal LengthUnit ToolTip { get { return pp; } }
+		internal LengthUnit toolTipUnit = LengthUnit.None;
+		internal double DpiX { get { return ow == null ? 0 : ow.HorizontalResolution; } }
+		internal double DpiY { get { return ow == null ? 0 : ow.VerticalResolution; } }
+		internal LengthUnit ToolTip { get { return toolTipUnit; } }
 
 		/// <summary>
 		/// Unit of the coordinate tooltip; None shows none.
 		/// </summary>
 		public LengthUnit ToolTipUnit
 		{
-			get { return pp; }
-			set { pp = value; }
+			get { return toolTipUnit; }
+			set { toolTipUnit = value; }
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace Gartavan.ImageKit.Win
 		internal ScrollBarController scrollController;
 		internal TooltipController tooltipController;
 		internal ImageCanvas canvas;
-		internal CoordinateMapper lc;
+		internal CoordinateMapper mapper;
 
 		/// <summary>
 		/// The one error store. ErrorStatus, er_ErrorStatus, errstatus, ou and setError all read
@@ -104,7 +104,7 @@ namespace Gartavan.ImageKit.Win
 			wpLook = new EditLook(this);
 			rect_sml = new MarkerRect(this);
 			ImageMask = new MaskPainter(this);
-			lc = new CoordinateMapper(this);
+			mapper = new CoordinateMapper(this);
 			canvas = new ImageCanvas(this);
 			cropController = new CropController(this);
 			scrollController = new ScrollBarController(this);
@@ -258,14 +258,14 @@ namespace Gartavan.ImageKit.Win
 			get { return ow == null ? null : (Image)ow.Clone(); }
 			set
 			{
-				bqy(value == null ? null : (Image)value.Clone());
+				ReplaceImage(value == null ? null : (Image)value.Clone());
 			}
 		}
 
 		/// <summary>
 		/// Replaces the current image and redraws.
 		/// </summary>
-		internal bool bqy(Image img)
+		internal bool ReplaceImage(Image img)
 		{
 			// The old image is not disposed here: CEffect and CFile still hold it and dispose it
 			// themselves.
@@ -290,7 +290,7 @@ namespace Gartavan.ImageKit.Win
 		internal bool StoreMemImage(Image img)
 		{
 			// CFile disposes the image it stores after a plane load: the control keeps its own copy.
-			bqy(img == null ? null : (Image)img.Clone());
+			ReplaceImage(img == null ? null : (Image)img.Clone());
 			return img != null;
 		}
 
@@ -530,8 +530,8 @@ namespace Gartavan.ImageKit.Win
 				cropController.HandleMouseDown(e.X, e.Y);
 				if (cropState == ImageKitEnumState.ROI)
 				{
-					dragOffsetX = cropRight - lc.bu(e.X);
-					dragOffsetY = cropBottom - lc.bv(e.Y);
+					dragOffsetX = cropRight - mapper.bu(e.X);
+					dragOffsetY = cropBottom - mapper.bv(e.Y);
 				}
 				Invalidate();
 			}
@@ -551,8 +551,8 @@ namespace Gartavan.ImageKit.Win
 						case ImageKitEnumState.Select:
 							int cx = 0, cy = 0;
 							cropController.ClampPointToImage(e.X, e.Y, ref cx, ref cy);
-							cropRight = lc.bu(cx);
-							cropBottom = lc.bv(cy);
+							cropRight = mapper.bu(cx);
+							cropBottom = mapper.bv(cy);
 							break;
 						case ImageKitEnumState.ROI:
 							cropController.MoveCropArea(e.X, e.Y);

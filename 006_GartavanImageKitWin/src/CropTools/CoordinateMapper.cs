@@ -43,9 +43,8 @@ namespace CropTools
 		/// <summary>
 		/// 函数：像素 → 毫米 / 英寸（dpi 为 0 时按 96）
 		/// </summary>
-		internal double bqp(int x, double dpi) { return x * 25.4 / (dpi > 0 ? dpi : 96); }
-		internal double bu(int y, double dpi) { return bqp(y, dpi); }
-		internal double bv(int x, double dpi) { return x / (dpi > 0 ? dpi : 96); }
+		internal double PixelsToMillimetres(int x, double dpi) { return x * 25.4 / (dpi > 0 ? dpi : 96); }
+		internal double PixelsToInches(int x, double dpi) { return x / (dpi > 0 ? dpi : 96); }
 
 		internal int ToImageX(int x) { return bu(x); }
 		internal int ToImageY(int y) { return bv(y); }

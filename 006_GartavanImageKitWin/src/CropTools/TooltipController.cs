@@ -112,7 +112,7 @@ namespace CropTools
 			if (this.toolTip != null)
 				return;
 			
-			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Undefine)
+			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Undefine)
 				return;
 			
 			toolTip = new System.Windows.Forms.ToolTip();
@@ -147,7 +147,7 @@ namespace CropTools
 			if (toolTip == null || imageKit.ImageState==0)
 				return;
 
-			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Undefine)
+			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Undefine)
 				return;
 
 			//屏幕转换系数：保证鼠标在显示区时才计算
@@ -173,20 +173,20 @@ namespace CropTools
 			if (y > imageKit.I - 1)
 				y = imageKit.I - 1;
 
-			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Pixel)
+			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Pixel)
 			{
 				str = Convert.ToString(x) + UiStrings.bqb() + Convert.ToString(y) + UiStrings.bqc();
 			}
-			else if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.mm)
+			else if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.mm)
 			{
-				dx = imageKit.lc.bu(x, imageKit.k);
-				dy = imageKit.lc.bu(y, imageKit.K);
+				dx = imageKit.mapper.PixelsToMillimetres(x, imageKit.DpiX);
+				dy = imageKit.mapper.PixelsToMillimetres(y, imageKit.DpiY);
 				str = dx.ToString(UiStrings.bqd()) + UiStrings.bqb() + dy.ToString(UiStrings.bqd()) + UiStrings.bqe();
 			}
-			else if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Inch)
+			else if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Inch)
 			{
-				dx = imageKit.lc.bv(x, imageKit.k);
-				dy = imageKit.lc.bv(y, imageKit.K);
+				dx = imageKit.mapper.PixelsToInches(x, imageKit.DpiX);
+				dy = imageKit.mapper.PixelsToInches(y, imageKit.DpiY);
 				str = dx.ToString(UiStrings.bqd()) + UiStrings.bqb() + dy.ToString(UiStrings.bqd()) + UiStrings.bqf();
 			}
 
