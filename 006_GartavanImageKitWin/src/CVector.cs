@@ -6,17 +6,17 @@ namespace Gartavan.ImageKit.Win
 {
 	public class CVector
 	{
-		private ImageKit r;
-		private IkFile hk = new IkFile();	// its own, so that no report also reaches the kit through CFile
+		private ImageKit kit;
+		private IkFile converter = new IkFile();	// its own, so that no report also reaches the kit through CFile
 
 
 
 		public CVector(ImageKit ik)
 		{
-			r=ik;
+			kit=ik;
             // This handler stays subscribed for the life of the converter it attaches to, and it
             // keeps this object reachable for that long.
-            hk.Progress += new ProgressEventHandler(file_Progress);
+            converter.Progress += new ProgressEventHandler(file_Progress);
 		}
 
 		#region - 成员 -
@@ -63,23 +63,23 @@ namespace Gartavan.ImageKit.Win
         private bool DoRasterToVector(bool BlackOnWhite, int Tolerance, int TimeOutSeconds)
         {
             EventArgs e = new EventArgs();
-            r.OnStartRasterToVector(e);
+            kit.OnStartRasterToVector(e);
 
-            Image bm = hk.RasterToVector(IntPtr.Zero, BlackOnWhite, Tolerance, TimeOutSeconds);
+            Image bm = converter.RasterToVector(IntPtr.Zero, BlackOnWhite, Tolerance, TimeOutSeconds);
 
             if (bm != null)
             {
                 // A negative page index means the result replaces the main image; otherwise it
                 // replaces the page at that index.
-                if (r.m_nIndex < 0)
+                if (kit.m_nIndex < 0)
                 {
-                    r.Image = bm;
+                    kit.Image = bm;
                 }
                 else
                 {
-                    r.mi_Image[r.m_nIndex] = bm;
+                    kit.mi_Image[kit.m_nIndex] = bm;
                 }
-                hk.m_IkDllExist = true;
+                converter.m_IkDllExist = true;
                 return true;
             }
             else
@@ -91,27 +91,27 @@ namespace Gartavan.ImageKit.Win
         private bool DoVectorToRaster(int BitCount, bool DxfBlack, int BackRed, int BackGreen, int BackBlue)
         {
             EventArgs e = new EventArgs();
-            r.OnStartVectorToRaster(e);
+            kit.OnStartVectorToRaster(e);
 
             // The casts to byte are unchecked by default, so channel values outside 0-255 wrap
             // rather than clamp; for example 300 becomes 44 and -1 becomes 255.
-            Image bm = hk.VectorToRaster(IntPtr.Zero, BitCount, DxfBlack, (byte)BackRed, (byte)BackGreen, (byte)BackBlue);
+            Image bm = converter.VectorToRaster(IntPtr.Zero, BitCount, DxfBlack, (byte)BackRed, (byte)BackGreen, (byte)BackBlue);
 
             if (bm != null)
             {
                 // For an int this is the same test as the one in the raster-to-vector path, so
                 // both directions store the result the same way.
-                if (r.m_nIndex <= -1)
+                if (kit.m_nIndex <= -1)
                 {
-                    r.Image = bm;
+                    kit.Image = bm;
                 }
                 else
                 {
-                    r.mi_Image[r.m_nIndex] = bm;
+                    kit.mi_Image[kit.m_nIndex] = bm;
                 }
                 // The end event is raised only on success; when the conversion returns null,
                 // callers see the start event with no matching end.
-                r.OnEndVectorToRaster(e);
+                kit.OnEndVectorToRaster(e);
                 return true;
             }
             else
@@ -123,7 +123,7 @@ namespace Gartavan.ImageKit.Win
         //进度
         private void file_Progress(object sender, ProgressEventArgs e)
         {
-            r.OnProgress(e);
+            kit.OnProgress(e);
         }
 		#endregion
 
