@@ -244,17 +244,17 @@ namespace Gartavan.ImageKit.Win
                     {
                         this.uj = this.tp.ow.Height;
                     }
-                    this.tp.mt.Rect = new Rectangle(this.ug, this.ui, this.uh - this.ug, this.uj - this.ui);
-                    if (!this.tp.mt.CutRectImage())
+                    this.tp.Effect.Rect = new Rectangle(this.ug, this.ui, this.uh - this.ug, this.uj - this.ui);
+                    if (!this.tp.Effect.CutRectImage())
                     {
                         // When the crop fails, the original image is put back and the error is
                         // taken from the cropper.
                         this.tp.Image = original;
-                        this.tp.ou = this.tp.mt.ajs.ErrorStatus;
+                        this.tp.ou = this.tp.Effect.effect.ErrorStatus;
                         this.tp.m_nIndex = savedW;
                         return false;
                     }
-                    this.tp.mt.SourceMask = null;
+                    this.tp.Effect.SourceMask = null;
                     // The crop is round-tripped through a JPEG stream, so tp.ow is replaced with a
                     // decoded JPEG copy.
                     MemoryStream stream = new MemoryStream();
@@ -292,7 +292,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     // The drawn result is converted back to the original bit count. On failure the
                     // original image is restored.
-                    if (!this.tp.mt.ConvertColor(bitCount, false, false, 0x80))
+                    if (!this.tp.Effect.ConvertColor(bitCount, false, false, 0x80))
                     {
                         try
                         {
@@ -320,7 +320,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             this.tp.Image = null;
                         }
-                        if (!this.tp.mt.Layer(this.tp.ow, layerImage, 0xff, false, 0, 0, 0, 0, 0, 0, this.ug, this.ui, false, false))
+                        if (!this.tp.Effect.Layer(this.tp.ow, layerImage, 0xff, false, 0, 0, 0, 0, 0, 0, this.ug, this.ui, false, false))
                         {
                             try
                             {

@@ -52,7 +52,7 @@ namespace Gartavan.ImageKit.Win
                     foreach (string cr in sc) wg = cr;
                     // The file must exist and also pass the annotation read check; otherwise the
                     // stored path is reset so later calls do not reuse a stale file.
-                    if (!File.Exists(wg) || !tr.ajm(wg, true, true))
+                    if (!File.Exists(wg) || !tr.ReadDocument(wg, true, true))
                     {
                         wg = "";
                         return false;
@@ -93,8 +93,8 @@ namespace Gartavan.ImageKit.Win
             
             // The file is read a second time here; the result decides the return value and whether
             // the change event is raised.
-            bool bRead = tr.ajm (wg, true, false);
-            agr(tr.aji, yo || yt);
+            bool bRead = tr.ReadDocument(wg, true, false);
+            agr(tr.LoadedObjects, yo || yt);
             #region SHIFT
             // The paste offset is the distance from the requested position to the current left and
             // top bounds.
@@ -106,12 +106,12 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                if (tr.aji.Count == 1)
+                if (tr.LoadedObjects.Count == 1)
                 {
                     wq = EditKind = KindOfEdit.None;
                     
                 }
-                else if (tr.aji.Count > 1)
+                else if (tr.LoadedObjects.Count > 1)
                 {
                     wq = EditKind = KindOfEdit.Select;
                     
@@ -133,16 +133,16 @@ namespace Gartavan.ImageKit.Win
             // object gets tx.Count + 1.
             int id = tx.Count + 1;
             System.Collections.Generic.List<int> duplicategroup = new List<int> ();
-            for (int i = 0; i < tr.aji.Count; i++)
+            for (int i = 0; i < tr.LoadedObjects.Count; i++)
             {
-                for (int j = 0; j < tr.aji[i].DrawPoints.Length; j++)
+                for (int j = 0; j < tr.LoadedObjects[i].DrawPoints.Length; j++)
                 {
-                    tr.aji[i].DrawPoints[j].X = tr.aji[i].DrawPoints[j].X +extrax;
-                    tr.aji[i].DrawPoints[j].Y = tr.aji[i].DrawPoints[j].Y + extray;
+                    tr.LoadedObjects[i].DrawPoints[j].X = tr.LoadedObjects[i].DrawPoints[j].X +extrax;
+                    tr.LoadedObjects[i].DrawPoints[j].Y = tr.LoadedObjects[i].DrawPoints[j].Y + extray;
                 }
-                tx.Add(tr.aji[i]);
+                tx.Add(tr.LoadedObjects[i]);
 
-                ags(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                ags(tr.LoadedObjects[i].Kind, tr.LoadedObjects[i].ImageFileName, tr.LoadedObjects[i].DrawPoints);
                 // Every pasted object is added to the selection by its 0-based index.
                 ur.Add(tx.Count - 1);
                 if (adf)
@@ -164,7 +164,7 @@ namespace Gartavan.ImageKit.Win
             
             // A single pasted object is selected on its own, using the 1-based position of the
             // last object.
-            if (tr.aji.Count == 1)
+            if (tr.LoadedObjects.Count == 1)
             {
                 SelectObject(tx.Count);
             }
@@ -801,7 +801,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.ReadOnlyImage;
                 return false;
             }
-            return tr.ajm(wv, false);
+            return tr.WriteDocument(wv, false);
         }
         /// <summary>
         /// Loads previously saved edited_objects from filename exists at ImageKit.AnnotationFile and adds them to the edited objects
@@ -822,12 +822,12 @@ namespace Gartavan.ImageKit.Win
 
             tp.mg = true;
             moused_on_control = new System.Drawing.Point(-99999, -99999);
-            bool flag = tr.ajm (wv, false, false);
+            bool flag = tr.ReadDocument(wv, false, false);
             // Loaded objects are appended to the existing ones, not used to replace them.
-            for (int i = 0; i < tr.aji.Count; i++)
+            for (int i = 0; i < tr.LoadedObjects.Count; i++)
             {
-                tx.Add(tr.aji[i]);
-                ags(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                tx.Add(tr.LoadedObjects[i]);
+                ags(tr.LoadedObjects[i].Kind, tr.LoadedObjects[i].ImageFileName, tr.LoadedObjects[i].DrawPoints);
             }
 
             tp.Refresh();

@@ -3106,9 +3106,9 @@ namespace Gartavan.ImageKit.Win
 
 			// The file type is checked before any state changes, so an unreadable file leaves the
 			// current kind and _Bmpfile untouched.
-			bool IfGetFormatType = _ik.mu.ame.GetImageFileType(fname, 0);
+			bool IfGetFormatType = _ik.ImageFile.nativeFile.GetImageFileType(fname, 0);
 
-			_ik.OnError(_ik.mu.ame.ErrorStatus);
+			_ik.OnError(_ik.ImageFile.nativeFile.ErrorStatus);
 
 			if (!IfGetFormatType)
 			{

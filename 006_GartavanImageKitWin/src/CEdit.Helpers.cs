@@ -75,8 +75,8 @@ namespace Gartavan.ImageKit.Win
             Rectangle rect = Rectangle.FromLTRB(Math.Min(tp.cropLeft, tp.cropRight), Math.Min(tp.cropTop, tp.cropBottom), Math.Max(tp.cropLeft, tp.cropRight), Math.Max(tp.cropTop, tp.cropBottom));
             if (rect.Width > 0 && rect.Height > 0)
             {
-                tp.mt.Rect = rect;
-                tp.mt.CutRectImage();
+                tp.Effect.Rect = rect;
+                tp.Effect.CutRectImage();
             }
             ResetCrop();
             tp.Refresh();

@@ -17,10 +17,6 @@ namespace Gartavan.ImageKit.Win
 		private ImageKit imageKit;
 		internal ijkEffect.Effect effect;
 		/// <summary>
-		/// The effect worker under the name the annotation burn-in reads its error from.
-		/// </summary>
-		internal ijkEffect.Effect ajs { get { return effect; } }
-		/// <summary>
 		/// Holds a result only after a run with DestinationAsImageKitImage false. It is disposed
 		/// and cleared once a later run writes into the kit.
 		/// </summary>

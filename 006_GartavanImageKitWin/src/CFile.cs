@@ -28,10 +28,6 @@ namespace Gartavan.ImageKit.Win
 
         internal ImageKit kit;
         internal IkFile nativeFile;
-        /// <summary>
-        /// The file layer under the name the editor and its dialogs use for file-type checks.
-        /// </summary>
-        internal IkFile ame { get { return nativeFile; } }
         
         private Effect m_Effect;
         private Http m_Http;

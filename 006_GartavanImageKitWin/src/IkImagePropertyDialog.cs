@@ -179,11 +179,11 @@ namespace Gartavan.ImageKit.Win
 				// The chosen path is put in the box only when GetImageFileType accepts it. The
 				// probe's status is reported, and the progress event raised with 0 whatever the
 				// result, even when the file dialog is cancelled.
-				if( imageKit.mu.ame.GetImageFileType( dlg.FileName, 0 ) )
+				if( imageKit.ImageFile.nativeFile.GetImageFileType( dlg.FileName, 0 ) )
 				{
 					ikEditImageFile.Text = dlg.FileName;
 				}
-				imageKit.OnError(imageKit.mu.ame.ErrorStatus);
+				imageKit.OnError(imageKit.ImageFile.nativeFile.ErrorStatus);
 			}
 			ProgressEventArgs	e2 = new ProgressEventArgs( 0 );
 			imageKit.OnProgress( e2 );

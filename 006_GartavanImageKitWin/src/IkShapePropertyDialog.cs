@@ -631,11 +631,11 @@ namespace Gartavan.ImageKit.Win
             dlg.Filter = Language.GetString(Message.IDS_Format_Image_Select);
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                if (iik.mu.ame.GetImageFileType(dlg.FileName, 0) == true)
+                if (iik.ImageFile.nativeFile.GetImageFileType(dlg.FileName, 0) == true)
                 {
                     _RichTextBox_ImageFile.Text = dlg.FileName;
                 }
-                iik.OnError(iik.mu.ame.ErrorStatus);
+                iik.OnError(iik.ImageFile.nativeFile.ErrorStatus);
             }
         }
 

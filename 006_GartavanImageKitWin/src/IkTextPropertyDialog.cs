@@ -1285,12 +1285,12 @@ namespace Gartavan.ImageKit.Win
             if(ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // 画像ファイルかどうかを確認
-                if ( this.m_ik.mu.ame.GetImageFileType(ofd.FileName,0) ==  true )
+                if ( this.m_ik.ImageFile.nativeFile.GetImageFileType(ofd.FileName,0) ==  true )
                 {
                     // 画像ファイルのフルパスデータを代入
                     this.richTextBox3.Text = ofd.FileName;
                 }
-                this.m_ik.OnError(this.m_ik.mu.ame.ErrorStatus);
+                this.m_ik.OnError(this.m_ik.ImageFile.nativeFile.ErrorStatus);
             }
         }
         

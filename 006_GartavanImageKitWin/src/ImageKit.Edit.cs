@@ -289,15 +289,5 @@ namespace Gartavan.ImageKit.Win
 		internal double m_dyRatio { get { return lm; } }
 		internal double m_dSpinRatio { get { return ro; } }
 		internal CPanWindow m_g_jnFrame { get { return mx; } }
-
-		/// <summary>
-		/// File-type check of the property dialogs: mu.ame.GetImageFileType(path, 0).
-		/// </summary>
-		internal CFile mu { get { return file; } }
-
-		/// <summary>
-		/// Effect object the annotation burn-in crops and converts with.
-		/// </summary>
-		internal CEffect mt { get { return effect; } }
 	}
 }

@@ -68,10 +68,6 @@ namespace CropTools
 
         //파일에서 읽어들인 EDIT_OBJECT 구조체 List
         internal List<Gartavan.ImageKit.Win.EDIT_OBJECT> LoadedObjects;
-        //CEdit에서 사용하는 이름
-        internal List<Gartavan.ImageKit.Win.EDIT_OBJECT> aji { get { return LoadedObjects; } }
-        internal bool ajm(string filePath, bool useTempPath) { return WriteDocument(filePath, useTempPath); }
-        internal bool ajm(string filePath, bool useTempPath, bool keepExisting) { return ReadDocument(filePath, useTempPath, keepExisting); }
 
         //기계에서 읽을 수 있는 객체 파일 저장에서 이미지 객체일 경우 이미지 파일명을 저장할 List 객체 인스턴스 변수
         private List<string> copiedImagePaths;

@@ -1379,12 +1379,12 @@ namespace aa
             {
                 // Only files accepted by GetImageFileType replace the text box. A rejected file
                 // leaves the previous entry.
-                if (mParent.mu.ame.GetImageFileType(ofd.FileName, 0))
+                if (mParent.ImageFile.nativeFile.GetImageFileType(ofd.FileName, 0))
                 {
                     this.txtFillImageFile.Text = ofd.FileName;
                 }
 
-                mParent.OnError(mParent.mu.ame.ErrorStatus);
+                mParent.OnError(mParent.ImageFile.nativeFile.ErrorStatus);
             }
         }
 
