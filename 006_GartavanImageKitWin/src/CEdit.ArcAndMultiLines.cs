@@ -113,7 +113,7 @@ namespace Gartavan.ImageKit.Win
 				{
 					if (scaled)
 					{
-						center = new PointF(this.ts.bw(this.acn.X, this.tp.mx.aow), this.ts.bx(this.acn.Y, this.tp.mx.aow));
+						center = new PointF(this.ts.bw(this.acn.X, this.tp.panWindow.RatioOfSize), this.ts.bx(this.acn.Y, this.tp.panWindow.RatioOfSize));
 					}
 					else
 					{
@@ -429,7 +429,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						scaleX = (scaleY = (double)this.tp.mx.aow);
+						scaleX = (scaleY = (double)this.tp.panWindow.RatioOfSize);
 					}
 				}
 				else if (!this.vx)

@@ -1182,10 +1182,10 @@ namespace Gartavan.ImageKit.Win
             // the default one.
             if (refresh == true)
             {
-                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.mx.aow);
-                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.mx.aow);
-                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.mx.aow);
-                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.mx.aow);
+                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.panWindow.RatioOfSize);
+                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.panWindow.RatioOfSize);
+                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.panWindow.RatioOfSize);
+                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.panWindow.RatioOfSize);
             }
             else
             {

@@ -33,7 +33,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    scale = this._ik.mx.aow;
+                    scale = this._ik.panWindow.RatioOfSize;
                 }
             }
             Font font = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, scale);
@@ -796,8 +796,8 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            points[i].X = this.ts.bw(this.tempCurvePoints[i].X, this._ik.mx.aow);
-                            points[i].Y = this.ts.bx(this.tempCurvePoints[i].Y, this._ik.mx.aow);
+                            points[i].X = this.ts.bw(this.tempCurvePoints[i].X, this._ik.panWindow.RatioOfSize);
+                            points[i].Y = this.ts.bx(this.tempCurvePoints[i].Y, this._ik.panWindow.RatioOfSize);
                         }
                     }
                     else

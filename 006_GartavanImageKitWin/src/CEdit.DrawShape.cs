@@ -35,7 +35,7 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    scaleX = scaleY = tp.mx.aow;
+                    scaleX = scaleY = tp.panWindow.RatioOfSize;
                 }
             }
             else 

@@ -793,7 +793,7 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 else
                                 {
-                                    w = (w2 = (float)this.tp.mx.aow);
+                                    w = (w2 = (float)this.tp.panWindow.RatioOfSize);
                                 }
                             }
                             else

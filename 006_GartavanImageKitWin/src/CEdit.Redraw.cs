@@ -38,10 +38,10 @@ namespace Gartavan.ImageKit.Win
 
                     if (useOutputScale)
                     {
-                        pt[0].X = ts.bw(ub, tp.mx.aow);
-                        pt[0].Y = ts.bx(ud, tp.mx.aow);
-                        pt[1].X = ts.bw(uc, tp.mx.aow);
-                        pt[1].Y = ts.bx(ue, tp.mx.aow);
+                        pt[0].X = ts.bw(ub, tp.panWindow.RatioOfSize);
+                        pt[0].Y = ts.bx(ud, tp.panWindow.RatioOfSize);
+                        pt[1].X = ts.bw(uc, tp.panWindow.RatioOfSize);
+                        pt[1].Y = ts.bx(ue, tp.panWindow.RatioOfSize);
                     }
                     else
                     {
@@ -274,7 +274,7 @@ namespace Gartavan.ImageKit.Win
                             if (useOutputScale)
                             {
                                 // When rn is set, output coordinates are the image coordinates
-                                // scaled by ro and then converted with bw/bx, not with the aow
+                                // scaled by ro and then converted with bw/bx, not with the RatioOfSize
                                 // overloads.
                                 if (tp.rn)
                                 {
@@ -283,8 +283,8 @@ namespace Gartavan.ImageKit.Win
                                 }
                                 else
                                 {
-                                    pt[i].X = ts.bw(tz[index][i].X, tp.mx.aow);
-                                    pt[i].Y = ts.bx(tz[index][i].Y, tp.mx.aow);
+                                    pt[i].X = ts.bw(tz[index][i].X, tp.panWindow.RatioOfSize);
+                                    pt[i].Y = ts.bx(tz[index][i].Y, tp.panWindow.RatioOfSize);
                                 }
                             }
 
@@ -350,10 +350,10 @@ namespace Gartavan.ImageKit.Win
 
                     else
                     {
-                        ix = ts.bw(((ub) + offset), tp.mx.aow);
-                        iy = ts.bx(((ud) + offset), tp.mx.aow);
-                        ex = ts.bw(((uc) + offset), tp.mx.aow);
-                        ey = ts.bx(((ue) + offset), tp.mx.aow);
+                        ix = ts.bw(((ub) + offset), tp.panWindow.RatioOfSize);
+                        iy = ts.bx(((ud) + offset), tp.panWindow.RatioOfSize);
+                        ex = ts.bw(((uc) + offset), tp.panWindow.RatioOfSize);
+                        ey = ts.bx(((ue) + offset), tp.panWindow.RatioOfSize);
                     }
                 }
                 else
@@ -508,10 +508,10 @@ namespace Gartavan.ImageKit.Win
 
                         else
                         {
-                            ix = ts.bw((tz[index][0].X + offset), tp.mx.aow);
-                            iy = ts.bx((tz[index][0].Y + offset), tp.mx.aow);
-                            ex = ts.bw((tz[index][1].X + offset), tp.mx.aow);
-                            ey = ts.bx((tz[index][1].Y + offset), tp.mx.aow);
+                            ix = ts.bw((tz[index][0].X + offset), tp.panWindow.RatioOfSize);
+                            iy = ts.bx((tz[index][0].Y + offset), tp.panWindow.RatioOfSize);
+                            ex = ts.bw((tz[index][1].X + offset), tp.panWindow.RatioOfSize);
+                            ey = ts.bx((tz[index][1].Y + offset), tp.panWindow.RatioOfSize);
                         }
                     }
                     else
@@ -718,12 +718,12 @@ namespace Gartavan.ImageKit.Win
             agc = wb.Height;
 
 
-            // The font is scaled by lm on screen and by the output scale aow when rendering
+            // The font is scaled by lm on screen and by the output scale RatioOfSize when rendering
             // output.
             double ta = tp.lm;
 
             if (useOutputScale)
-                ta = tp.mx.aow;
+                ta = tp.panWindow.RatioOfSize;
             wb.Font = agr(xi, xj, xg, xh, xk, xl, ta);
 
             wb.Focus();
@@ -870,7 +870,7 @@ namespace Gartavan.ImageKit.Win
             double cm = tp.lm;
 
             if (useOutputScale)
-                cm = tp.mx.aow;
+                cm = tp.panWindow.RatioOfSize;
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
@@ -993,8 +993,8 @@ namespace Gartavan.ImageKit.Win
                     }
                     else
                     {
-                        pt[i].X = ts.bw(tx[index].DrawPoints[i].X, tp.mx.aow);
-                        pt[i].Y = ts.bx(tx[index].DrawPoints[i].Y, tp.mx.aow);
+                        pt[i].X = ts.bw(tx[index].DrawPoints[i].X, tp.panWindow.RatioOfSize);
+                        pt[i].Y = ts.bx(tx[index].DrawPoints[i].Y, tp.panWindow.RatioOfSize);
                     }
 
                 }
@@ -1044,10 +1044,10 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    ix = ts.bw((tx[index].DrawPoints[0].X + short_offset), tp.mx.aow);
-                    iy = ts.bx((tx[index].DrawPoints[0].Y + short_offset), tp.mx.aow);
-                    ex = ts.bw((tx[index].DrawPoints[1].X + short_offset), tp.mx.aow);
-                    ey = ts.bx((tx[index].DrawPoints[1].Y + short_offset), tp.mx.aow);
+                    ix = ts.bw((tx[index].DrawPoints[0].X + short_offset), tp.panWindow.RatioOfSize);
+                    iy = ts.bx((tx[index].DrawPoints[0].Y + short_offset), tp.panWindow.RatioOfSize);
+                    ex = ts.bw((tx[index].DrawPoints[1].X + short_offset), tp.panWindow.RatioOfSize);
+                    ey = ts.bx((tx[index].DrawPoints[1].Y + short_offset), tp.panWindow.RatioOfSize);
                 }
             }
             else if (vx)

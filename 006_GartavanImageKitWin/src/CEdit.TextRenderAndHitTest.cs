@@ -59,7 +59,7 @@ namespace Gartavan.ImageKit.Win
         private Bitmap agr(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
         {
             // Scale rule, repeated in every text render helper. Printing mode (vx) always uses 1.
-            // Auto-scaled rendering uses either the averaged zoom times tp.ro or tp.mx.aow.
+            // Auto-scaled rendering uses either the averaged zoom times tp.ro or tp.panWindow.RatioOfSize.
             // Otherwise the vertical factor tp.lm is used.
             double scale = tp.lm;
             if (this.vx)
@@ -76,7 +76,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						scale = this.tp.mx.aow;
+						scale = this.tp.panWindow.RatioOfSize;
 					}
                 }
             }
@@ -258,7 +258,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						scale = this.tp.mx.aow;
+						scale = this.tp.panWindow.RatioOfSize;
 					}
                 }
             }
@@ -358,7 +358,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					else
 					{
-						scale = this.tp.mx.aow;
+						scale = this.tp.panWindow.RatioOfSize;
 					}
                 }
             }
@@ -977,7 +977,7 @@ namespace Gartavan.ImageKit.Win
 				}
 				else
 				{
-					sx = sy = this.tp.mx.aow;
+					sx = sy = this.tp.panWindow.RatioOfSize;
 				}
 			}
 			else

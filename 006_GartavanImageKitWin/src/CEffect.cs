@@ -1891,11 +1891,11 @@ namespace Gartavan.ImageKit.Win
 
 
 			// This step runs only after a successful copy, and only when imageKit.PWHandle is non-zero
-			// and imageKit.mx is visible.
-			if(bl && imageKit.PWHandle!=IntPtr.Zero && imageKit.mx.Visible)
+			// and imageKit.panWindow is visible.
+			if(bl && imageKit.PWHandle!=IntPtr.Zero && imageKit.panWindow.Visible)
 			{
 				imageKit.IsSaveBackImage=true;
-				imageKit.mx.PWDraw();
+				imageKit.panWindow.PWDraw();
 			}
 
 			// This step runs whether or not the copy succeeded.

@@ -255,9 +255,9 @@ namespace Gartavan.ImageKit.Win
 				// refreshed.
 				mIK.mProgressDraw = true;
 				mIK.RefreshPanWindowAllImage(true);
-				if (mIK.mPanWindow != null && mIK.mPanWindow.Visible)
+				if (mIK.panWindow != null && mIK.panWindow.Visible)
 				{
-					mIK.mPanWindow.Show(true);
+					mIK.panWindow.Show(true);
 					mIK.Refresh();
 				}
 			}

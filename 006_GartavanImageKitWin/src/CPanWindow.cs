@@ -53,7 +53,6 @@ namespace Gartavan.ImageKit.Win {
 		/// <summary>
 		/// 注释编辑器在预览窗口上绘制时使用的缩放比率（即 RatioOfSize）
 		/// </summary>
-		internal double aow { get { return RatioOfSize; } }
 		internal double m_dSpinRatio { get { return RatioOfSize; } }
 
 		/// <summary>

@@ -288,6 +288,5 @@ namespace Gartavan.ImageKit.Win
 		internal double m_dxRatio { get { return ll; } }
 		internal double m_dyRatio { get { return lm; } }
 		internal double m_dSpinRatio { get { return ro; } }
-		internal CPanWindow m_g_jnFrame { get { return mx; } }
 	}
 }

@@ -15,9 +15,7 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// The pan (overview) window.
 		/// </summary>
-		internal CPanWindow mx;
-		internal CPanWindow mPanWindow { get { return mx; } }
-		internal CPanWindow Overview { get { return mx; } }
+		internal CPanWindow panWindow;
 		internal IntPtr PWHandle;
 		internal IntPtr OverviewHandle { get { return PWHandle; } }
 
@@ -83,7 +81,7 @@ namespace Gartavan.ImageKit.Win
 				}
 			}
 		}
-		internal bool IsWindowPan { get { return mx != null && mx.Visible; } }
+		internal bool IsWindowPan { get { return panWindow != null && panWindow.Visible; } }
 		internal Point WindowPan { get { return new Point(PreDisplayPositX, PreDisplayPositY); } }
 
 		/// <summary>
@@ -94,13 +92,13 @@ namespace Gartavan.ImageKit.Win
 			PreDisplayPositX = pan.X;
 			PreDisplayPositY = pan.Y;
 			Refresh();
-			if (redraw && IsWindowPan) mx.PWDraw();
+			if (redraw && IsWindowPan) panWindow.PWDraw();
 		}
 
 		internal void PWRectReverse()
 		{
 			IsSaveBackImage = true;
-			if (IsWindowPan) mx.PWDraw();
+			if (IsWindowPan) panWindow.PWDraw();
 		}
 
 		/// <summary>
@@ -113,18 +111,18 @@ namespace Gartavan.ImageKit.Win
 				OnError(Gartavan.ImageKit.Error.NoImage);
 				return false;
 			}
-			mx.SetWindowStyleBase();
+			panWindow.SetWindowStyleBase();
 			IsSaveBackImage = true;
 			if (show)
 			{
-				if (!mx.Visible) ((Control)mx).Show();
-				PWHandle = mx.Handle;
-				mx.PWDraw();
+				if (!panWindow.Visible) ((Control)panWindow).Show();
+				PWHandle = panWindow.Handle;
+				panWindow.PWDraw();
 			}
-			else if (mx.Visible)
+			else if (panWindow.Visible)
 			{
-				mx.CloseWindow();
-				mx = new CPanWindow(this);
+				panWindow.CloseWindow();
+				panWindow = new CPanWindow(this);
 			}
 			errorStatus = Gartavan.ImageKit.Error.Success;
 			return true;
@@ -133,7 +131,7 @@ namespace Gartavan.ImageKit.Win
 		internal void RefreshPanWindowAllImage(bool redraw)
 		{
 			IsSaveBackImage = true;
-			if (redraw && IsWindowPan) mx.PWDraw();
+			if (redraw && IsWindowPan) panWindow.PWDraw();
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Gartavan.ImageKit.Win
                     yRatio = tp.m_dyRatio * tp.m_dSpinRatio;
                 }
                 else
-                    xRatio = yRatio = tp.m_g_jnFrame.m_dSpinRatio;
+                    xRatio = yRatio = tp.panWindow.m_dSpinRatio;
             }
             else
             {
@@ -675,7 +675,7 @@ namespace Gartavan.ImageKit.Win
                     yRatio = tp.m_dyRatio * tp.m_dSpinRatio;
                 }
                 else
-                    xRatio = yRatio = tp.m_g_jnFrame.m_dSpinRatio;
+                    xRatio = yRatio = tp.panWindow.m_dSpinRatio;
             }
             else
             {
@@ -796,7 +796,7 @@ namespace Gartavan.ImageKit.Win
                     yRatio = tp.m_dyRatio * tp.m_dSpinRatio;
                 }
                 else
-                    xRatio = yRatio = tp.m_g_jnFrame.m_dSpinRatio;
+                    xRatio = yRatio = tp.panWindow.m_dSpinRatio;
             }
             else
             {

@@ -115,7 +115,7 @@ namespace Gartavan.ImageKit.Win
 			scan = new CScan(this);
 			vector = new CVector(this);
 			layers = new CLayer[mcATTR_COUNT];
-			mx = new CPanWindow(this);
+			panWindow = new CPanWindow(this);
 			magnifier = new CMagnifier(this);
 			defaultCursor = Cursors.Default;
 			moveCursor = Cursors.SizeAll;
@@ -134,7 +134,7 @@ namespace Gartavan.ImageKit.Win
 				if (file != null) file.Dispose();
 				if (effect != null) effect.Dispose();
 				if (scan != null) scan.Dispose();
-				if (mx != null) mx.Dispose();
+				if (panWindow != null) panWindow.Dispose();
 				if (magnifier != null) magnifier.Dispose();
 				canvas = null;
 				cropController = null;
@@ -151,7 +151,7 @@ namespace Gartavan.ImageKit.Win
 		public CScan Scan { get { return scan; } }
 		public CExif Exif { get { return file.Exif; } }
 		public CVector Vector { get { return vector; } }
-		public CPanWindow PanWindow { get { return mx; } }
+		public CPanWindow PanWindow { get { return panWindow; } }
 		public CMagnifier Magnifier { get { return magnifier; } }
 
 		/// <summary>
@@ -283,7 +283,7 @@ namespace Gartavan.ImageKit.Win
 			cropController.ResetCropState();
 			IsSaveBackImage = true;
 			Invalidate();
-			if (mx != null && mx.Visible) mx.PWDraw();
+			if (panWindow != null && panWindow.Visible) panWindow.PWDraw();
 			return true;
 		}
 
@@ -437,7 +437,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			canvas.PaintImage(e);
 			DrawLayers(e.Graphics);
-			if (IsWindowPan) mx.PWDraw();
+			if (IsWindowPan) panWindow.PWDraw();
 			base.OnPaint(e);
 		}
 

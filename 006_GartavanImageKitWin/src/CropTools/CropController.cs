@@ -310,7 +310,7 @@ namespace CropTools
 
 						if (imageKit.rn)
 						{
-							imageKit.Cursor = imageKit.mx.RectMouseCursor;
+							imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 							this.roiJumped = false;
 							// The start point is stored in rl coordinates. ToRoiX and ToRoiY give
 							// 0 when ro is not positive or rl is null.
@@ -470,7 +470,7 @@ namespace CropTools
 			// roiJumped.
 			if (imageKit.rl != null && imageKit.rj && imageKit.rn && imageKit.cropState == ImageKitEnumState.ROI)				//ROI框区框选
 			{
-				imageKit.Cursor = imageKit.mx.RectMouseCursor;
+				imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 				imageKit.rl.lr = true;
 
 				imageKit.rl.lo = new Point(ToRoiX(x), ToRoiY(y));
@@ -494,7 +494,7 @@ namespace CropTools
 				if (imageKit.cropState < ImageKitEnumState.Strich && x > imageKit.cropLeft + dx && y > imageKit.cropTop + dy && x < imageKit.cropRight - dx && y < imageKit.cropBottom - dy)
 				{
 					if (imageKit.rn)
-						imageKit.Cursor = imageKit.mx.RectMouseCursor;
+						imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 					else
 						imageKit.Cursor = imageKit.moveCursor;
 				}
@@ -631,7 +631,7 @@ namespace CropTools
 				
 				if (imageKit.rn && imageKit.rl!=null && imageKit.ow != null )
 				{
-					if (imageKit.mx.RectReverse == false)
+					if (imageKit.panWindow.RectReverse == false)
 					{
 						Pen p = new Pen(imageKit.roiFrameColor, 1);
 						g.DrawRectangle(p, rectClip);

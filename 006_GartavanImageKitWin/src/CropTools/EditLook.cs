@@ -194,7 +194,7 @@ namespace CropTools
 
 		private Rectangle ToPan(Rectangle r)
 		{
-			double s = owner.mx == null || owner.VWidth < 1 ? 1 : owner.mx.RatioOfSize;
+			double s = owner.panWindow == null || owner.VWidth < 1 ? 1 : owner.panWindow.RatioOfSize;
 			return new Rectangle((int)(r.X * s), (int)(r.Y * s), (int)(r.Width * s), (int)(r.Height * s));
 		}
 

@@ -2253,7 +2253,7 @@ namespace CropTools
             RefreshView();
             if (owner.OverviewHandle != IntPtr.Zero && owner.DisplayModeSize == DisplayMode.ActualSize)
             {
-                owner.Overview.Show(true);
+                owner.panWindow.Show(true);
             }
             return true;
         }
