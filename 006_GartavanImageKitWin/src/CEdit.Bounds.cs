@@ -1123,9 +1123,9 @@ namespace Gartavan.ImageKit.Win
                 this.r();
                 // The bounds start inverted (min = full size, max = 0), so any later min/max scan
                 // will replace them with real values.
-                this.ug = this.tp.ow.Width;
+                this.ug = this.tp.currentImage.Width;
                 this.uh = 0;
-                this.ui = this.tp.ow.Height;
+                this.ui = this.tp.currentImage.Height;
                 this.uj = 0;
                 this.ux = 59;
             }

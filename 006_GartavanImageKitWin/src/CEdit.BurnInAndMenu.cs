@@ -232,17 +232,17 @@ namespace Gartavan.ImageKit.Win
                     {
                         this.ug = 0;
                     }
-                    if (this.uh > this.tp.ow.Width)
+                    if (this.uh > this.tp.currentImage.Width)
                     {
-                        this.uh = this.tp.ow.Width;
+                        this.uh = this.tp.currentImage.Width;
                     }
                     if (this.ui < 0)
                     {
                         this.ui = 0;
                     }
-                    if (this.uj > this.tp.ow.Height)
+                    if (this.uj > this.tp.currentImage.Height)
                     {
-                        this.uj = this.tp.ow.Height;
+                        this.uj = this.tp.currentImage.Height;
                     }
                     this.tp.Effect.Rect = new Rectangle(this.ug, this.ui, this.uh - this.ug, this.uj - this.ui);
                     if (!this.tp.Effect.CutRectImage())
@@ -255,12 +255,12 @@ namespace Gartavan.ImageKit.Win
                         return false;
                     }
                     this.tp.Effect.SourceMask = null;
-                    // The crop is round-tripped through a JPEG stream, so tp.ow is replaced with a
+                    // The crop is round-tripped through a JPEG stream, so tp.currentImage is replaced with a
                     // decoded JPEG copy.
                     MemoryStream stream = new MemoryStream();
-                    this.tp.ow.Save(stream, ImageFormat.Jpeg);
-                    this.tp.ow = Image.FromStream(stream);
-                    if (this.tp.ow == null)
+                    this.tp.currentImage.Save(stream, ImageFormat.Jpeg);
+                    this.tp.currentImage = Image.FromStream(stream);
+                    if (this.tp.currentImage == null)
                     {
                         this.tp.Image = original;
                         this.tp.ou = Error.MemoryLacked;
@@ -320,7 +320,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             this.tp.Image = null;
                         }
-                        if (!this.tp.Effect.Layer(this.tp.ow, layerImage, 0xff, false, 0, 0, 0, 0, 0, 0, this.ug, this.ui, false, false))
+                        if (!this.tp.Effect.Layer(this.tp.currentImage, layerImage, 0xff, false, 0, 0, 0, 0, 0, 0, this.ug, this.ui, false, false))
                         {
                             try
                             {

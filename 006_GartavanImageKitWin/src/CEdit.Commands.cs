@@ -849,7 +849,7 @@ namespace Gartavan.ImageKit.Win
             // When acj is set, at least one object must be selected before drawing starts.
             if (tx.Count == 0 || (acj && xp == 0 && ur.Count == 0)) { tp.ou = Error.NoAnnotationFound; return false; }
             // This pixel format is refused before any drawing is tried.
-            if (tp.ow.PixelFormat == (PixelFormat)8207) { tp.ou = Error.Failure; return false; }
+            if (tp.currentImage.PixelFormat == (PixelFormat)8207) { tp.ou = Error.Failure; return false; }
             if (wb != null) n();
             tp.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool flag = false;

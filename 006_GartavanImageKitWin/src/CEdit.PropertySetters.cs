@@ -62,17 +62,17 @@ namespace Gartavan.ImageKit.Win {
 						// Example: bounds.Left = -5 gives offsetX = -5, and X = 10 becomes 15.
 						offsetX = bounds.Left;
 					}
-					else if (bounds.Right > tp.ow.Width) {
+					else if (bounds.Right > tp.currentImage.Width) {
 						// Example: Right = 820 with an image width of 800 gives offsetX = 20, so
 						// every X moves 20 pixels left.
-						offsetX = bounds.Right - tp.ow.Width;
+						offsetX = bounds.Right - tp.currentImage.Width;
 					}
 
 					if (bounds.Top < 0) {
 						offsetY = bounds.Y;
 					}
-					else if (bounds.Bottom > tp.ow.Height) {
-						offsetY = bounds.Bottom - tp.ow.Height;
+					else if (bounds.Bottom > tp.currentImage.Height) {
+						offsetY = bounds.Bottom - tp.currentImage.Height;
 					}
 
 					for (int i = 0; i < drawPoints.Length; i++) {
@@ -127,15 +127,15 @@ namespace Gartavan.ImageKit.Win {
 					if (bounds.Left < 0) {
 						offsetX = bounds.Left;
 					}
-					else if (bounds.Right > tp.ow.Width) {
-						offsetX = bounds.Right - tp.ow.Width;
+					else if (bounds.Right > tp.currentImage.Width) {
+						offsetX = bounds.Right - tp.currentImage.Width;
 					}
 
 					if (bounds.Top < 0) {
 						offsetY = bounds.Y;
 					}
-					else if (bounds.Bottom > tp.ow.Height) {
-						offsetY = bounds.Bottom - tp.ow.Height;
+					else if (bounds.Bottom > tp.currentImage.Height) {
+						offsetY = bounds.Bottom - tp.currentImage.Height;
 					}
 
 					// The correction starts again from the raw drawPoints, not from uc/ue. When an

@@ -99,7 +99,7 @@ namespace Gartavan.ImageKit.Win
 				System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             if (this.vx)
             {
-                imageBmp.SetResolution((float)tp.ow.HorizontalResolution, (float)tp.ow.VerticalResolution);
+                imageBmp.SetResolution((float)tp.currentImage.HorizontalResolution, (float)tp.currentImage.VerticalResolution);
             }
 
             Graphics imageG = Graphics.FromImage(imageBmp);
@@ -128,7 +128,7 @@ namespace Gartavan.ImageKit.Win
                     System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 if (this.vx)
                 {
-                    imageBmp.SetResolution((float)tp.ow.HorizontalResolution, (float)tp.ow.VerticalResolution);
+                    imageBmp.SetResolution((float)tp.currentImage.HorizontalResolution, (float)tp.currentImage.VerticalResolution);
                 }
                 imageG.Dispose();
                 imageG = Graphics.FromImage(imageBmp);
@@ -283,7 +283,7 @@ namespace Gartavan.ImageKit.Win
 
             if (this.vx)
             {
-                curText.SetResolution((float)tp.ow.HorizontalResolution, (float)tp.ow.VerticalResolution);
+                curText.SetResolution((float)tp.currentImage.HorizontalResolution, (float)tp.currentImage.VerticalResolution);
             }
 
             Graphics imageG = Graphics.FromImage(curText);

@@ -1717,11 +1717,11 @@ namespace Gartavan.ImageKit.Win
 				// The status is reset to Success before each effect, so UpdateImage reports
 				// Success unless the effect fails and ErrorStatus is copied in.
 				imageKit.ou=Error.Success;
-				// An m_nIndex of -1 selects imageKit.ow. Any other value is used as an index into
+				// An m_nIndex of -1 selects imageKit.currentImage. Any other value is used as an index into
 				// imageKit.mi_Image, so it must be a valid index there.
 				if(imageKit.m_nIndex==-1)
 				{
-					effect.SourceImage=imageKit.ow;
+					effect.SourceImage=imageKit.currentImage;
 				}
 				else
 				{
@@ -1834,8 +1834,8 @@ namespace Gartavan.ImageKit.Win
 					{
 						// Cloned so the kit slot holds its own image, independent of the one
 						// effect still holds.
-						imageKit.ow=(Image)effect.SourceImage.Clone();
-						if(imageKit.ow!=null)
+						imageKit.currentImage=(Image)effect.SourceImage.Clone();
+						if(imageKit.currentImage!=null)
 						{
 							bl=true;
 						}

@@ -433,16 +433,16 @@ namespace Gartavan.ImageKit.Win
             left = System.Convert.ToInt32(m_CursorBounds.Left);
             right = System.Convert.ToInt32(m_CursorBounds.Right);
             int width = right - left;
-            // The bounds are shifted, not clipped, to fit inside tp.ow while keeping their width;
+            // The bounds are shifted, not clipped, to fit inside tp.currentImage while keeping their width;
             // e.g. left -5 and right 45 in a 100-wide area become 0 and 50.
             if (left < 0)
             {
                 left = 0;
                 right = width;
             }
-            if (right > tp.ow.Width)
+            if (right > tp.currentImage.Width)
             {
-                right = tp.ow.Width;
+                right = tp.currentImage.Width;
                 left = right - width;
             }
             top = System.Convert.ToInt32(m_CursorBounds.Top);
@@ -453,9 +453,9 @@ namespace Gartavan.ImageKit.Win
                 top = 0;
                 bottom = height;
             }
-            if (bottom > tp.ow.Height)
+            if (bottom > tp.currentImage.Height)
             {
-                bottom = tp.ow.Height;
+                bottom = tp.currentImage.Height;
                 top = bottom - height;
             }
             // When vb is set every object counts as inside.
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Mouse-down handler: picks the action under the point, then pins the dragged edge for
-        /// side resizes (21/22 fix wd, 31/32 fix we) against the area tp.ow.
+        /// side resizes (21/22 fix wd, 31/32 fix we) against the area tp.currentImage.
         /// </summary>
         internal void agr(int x, int y)
         {
@@ -647,14 +647,14 @@ namespace Gartavan.ImageKit.Win
                 wd = 0;
             }else if (ux == 22)
             {
-                wd = tp.ow.Width;
+                wd = tp.currentImage.Width;
             }
             if (ux == 31)
             {
                 we = 0;
             }else if (ux == 32)
             {
-                we = tp.ow.Height;
+                we = tp.currentImage.Height;
             }
             // Moves (1), resizes and rotations (21..54) and state 99 raise tp.OnAnnotationChanged before the drag
             // starts.

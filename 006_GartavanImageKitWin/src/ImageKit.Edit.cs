@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private void PaintAnnotations(object sender, PaintEventArgs e)
 		{
-			if (edit == null || !edit.EditEnabled || ow == null) return;
+			if (edit == null || !edit.EditEnabled || currentImage == null) return;
 			edit.ags(e.Graphics, false);
 			if (editDrawing || edit.vy || edit.uy) edit.brk(e.Graphics, false);
 			if (edit.vz) edit.agr(e.Graphics, edit.wq, false);
@@ -69,7 +69,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private Rectangle editFrame;
 
-		private bool EditActive { get { return edit != null && edit.EditEnabled && ow != null && !rn; } }
+		private bool EditActive { get { return edit != null && edit.EditEnabled && currentImage != null && !rn; } }
 
 		private static bool IsBoxKind(KindOfEdit kind)
 		{
@@ -272,10 +272,10 @@ namespace Gartavan.ImageKit.Win
 		internal Point mo;
 		internal Point mi;
 		internal bool la;
-		internal bool Gray { get { return ow != null && ow.PixelFormat == System.Drawing.Imaging.PixelFormat.Format16bppGrayScale; } }
+		internal bool Gray { get { return currentImage != null && currentImage.PixelFormat == System.Drawing.Imaging.PixelFormat.Format16bppGrayScale; } }
 
 		internal DisplayMode dispmode_unactual { get { return DisplayModeSize; } set { DisplayModeSize = value; } }
-		internal bool IsDisplayed { get { return ow != null; } }
+		internal bool IsDisplayed { get { return currentImage != null; } }
 		internal bool actAsAnnotationTool;
 		internal bool viewMode;
 		internal bool viewContextMenuDisable;

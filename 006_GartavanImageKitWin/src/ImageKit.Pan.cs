@@ -106,7 +106,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		internal bool ShowPan(bool show)
 		{
-			if (ow == null)
+			if (currentImage == null)
 			{
 				OnError(Gartavan.ImageKit.Error.NoImage);
 				return false;

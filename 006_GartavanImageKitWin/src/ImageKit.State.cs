@@ -17,24 +17,24 @@ namespace Gartavan.ImageKit.Win
 
 		#region image size and status
 
-		internal int X_LEN { get { return ow == null ? 0 : ow.Width; } }
-		internal int Y_LEN { get { return ow == null ? 0 : ow.Height; } }
+		internal int X_LEN { get { return currentImage == null ? 0 : currentImage.Width; } }
+		internal int Y_LEN { get { return currentImage == null ? 0 : currentImage.Height; } }
 		internal int i { get { return X_LEN; } }
 		internal int I { get { return Y_LEN; } }
 		internal int mnWidth { get { return X_LEN; } }
 		internal int mnHeight { get { return Y_LEN; } }
-		internal Image srcImage { get { return ow; } }
-		internal Image mimgImage { get { return ow; } }
-		internal Image mi_MemImage { get { return ow == null ? null : (Image)ow.Clone(); } }	// the caller's to dispose
-		internal Image OriginalImage { get { return ow; } }
-		internal bool bImageExists { get { return ow != null; } }
+		internal Image srcImage { get { return currentImage; } }
+		internal Image mimgImage { get { return currentImage; } }
+		internal Image mi_MemImage { get { return currentImage == null ? null : (Image)currentImage.Clone(); } }	// the caller's to dispose
+		internal Image OriginalImage { get { return currentImage; } }
+		internal bool bImageExists { get { return currentImage != null; } }
 
 		/// <summary>
 		/// 0 = no image, 1 = an image is shown.
 		/// </summary>
-		internal int ImageState { get { return ow == null ? 0 : 1; } }
+		internal int ImageState { get { return currentImage == null ? 0 : 1; } }
 
-		internal int BitCount { get { return ow == null ? 0 : Image.GetPixelFormatSize(ow.PixelFormat); } }
+		internal int BitCount { get { return currentImage == null ? 0 : Image.GetPixelFormatSize(currentImage.PixelFormat); } }
 
 		/// <summary>
 		/// Whether the layout has an image to place (a picture with both sides above zero).
@@ -160,7 +160,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			if (index >= 1 && index <= LinkImages.Count)
 			{
-				ow = LinkImages[index - 1];
+				currentImage = LinkImages[index - 1];
 			}
 		}
 
@@ -224,9 +224,9 @@ namespace Gartavan.ImageKit.Win
 
 		internal void SetupAnimEventHandler()
 		{
-			if (!animating && ow != null && ImageAnimator.CanAnimate(ow))
+			if (!animating && currentImage != null && ImageAnimator.CanAnimate(currentImage))
 			{
-				ImageAnimator.Animate(ow, new EventHandler(OnFrameChanged));
+				ImageAnimator.Animate(currentImage, new EventHandler(OnFrameChanged));
 				animating = true;
 			}
 			AnimationVCode = animating;
@@ -306,8 +306,8 @@ namespace Gartavan.ImageKit.Win
 		/// Tooltip unit and resolution (dots per inch) used for mm and inch.
 		/// </summary>
 		internal LengthUnit toolTipUnit = LengthUnit.None;
-		internal double DpiX { get { return ow == null ? 0 : ow.HorizontalResolution; } }
-		internal double DpiY { get { return ow == null ? 0 : ow.VerticalResolution; } }
+		internal double DpiX { get { return currentImage == null ? 0 : currentImage.HorizontalResolution; } }
+		internal double DpiY { get { return currentImage == null ? 0 : currentImage.VerticalResolution; } }
 		internal LengthUnit ToolTip { get { return toolTipUnit; } }
 
 		/// <summary>

@@ -38,7 +38,7 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// The current image (page −1).
 		/// </summary>
-		internal Image ow;
+		internal Image currentImage;
 
 		#endregion
 
@@ -255,7 +255,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public Image Image
 		{
-			get { return ow == null ? null : (Image)ow.Clone(); }
+			get { return currentImage == null ? null : (Image)currentImage.Clone(); }
 			set
 			{
 				ReplaceImage(value == null ? null : (Image)value.Clone());
@@ -269,7 +269,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			// The old image is not disposed here: CEffect and CFile still hold it and dispose it
 			// themselves.
-			ow = img;
+			currentImage = img;
 			PreDisplayPositX = 0;
 			PreDisplayPositY = 0;
 			if (canvas != null)
@@ -456,7 +456,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private void DrawLayers(Graphics g)
 		{
-			if (ow == null) return;
+			if (currentImage == null) return;
 			Point o = ImageOrigin;
 			for (int i = 0; i < mcATTR_COUNT; i++)
 			{
@@ -525,7 +525,7 @@ namespace Gartavan.ImageKit.Win
 			base.OnMouseDown(e);
 			Focus();
 			lo = e.Location;
-			if (ow != null && (cropEnabled || rn))
+			if (currentImage != null && (cropEnabled || rn))
 			{
 				cropController.HandleMouseDown(e.X, e.Y);
 				if (cropState == ImageKitEnumState.ROI)
@@ -542,7 +542,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			base.OnMouseMove(e);
 			CurrentPoint = e.Location;
-			if (ow != null && (cropEnabled || rn))
+			if (currentImage != null && (cropEnabled || rn))
 			{
 				if (e.Button == MouseButtons.Left)
 				{
@@ -576,7 +576,7 @@ namespace Gartavan.ImageKit.Win
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
-			if (ow != null && (cropEnabled || rn) && cropState != ImageKitEnumState.Free)
+			if (currentImage != null && (cropEnabled || rn) && cropState != ImageKitEnumState.Free)
 			{
 				// A finished selection is normalised so each pair ascends.
 				if (cropRight < cropLeft) { int t = cropLeft; cropLeft = cropRight; cropRight = t; }

@@ -629,7 +629,7 @@ namespace CropTools
 				Rectangle rectClip = new Rectangle(iw, ih, px - iw - 1, py - ih - 1);
 
 				
-				if (imageKit.rn && imageKit.rl!=null && imageKit.ow != null )
+				if (imageKit.rn && imageKit.rl!=null && imageKit.currentImage != null )
 				{
 					if (imageKit.panWindow.RectReverse == false)
 					{
