@@ -417,7 +417,7 @@ namespace Gartavan.ImageKit.Win
 		private void agr(int x, int y, double slope)
 		{
 			//确定编辑视区即原始定界矩形的范围
-			Rectangle viewport = tp.ln;
+			Rectangle viewport = tp.Panel_rect;
 
 			ty.Clear();
 

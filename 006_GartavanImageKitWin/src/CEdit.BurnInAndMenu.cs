@@ -722,12 +722,12 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// These overloads test and clamp against the display rectangle tp.ln rather than against
+        /// These overloads test and clamp against the display rectangle tp.Panel_rect rather than against
         /// the image size.
         /// </summary>
         private bool agr(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if ((value >= (bounds.Left + margin)) && (value <= (bounds.Right - margin)))
             {
                 return true;
@@ -737,7 +737,7 @@ namespace Gartavan.ImageKit.Win
 
         private bool ags(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if ((value >= (bounds.Top + margin)) && (value <= (bounds.Bottom - margin)))
             {
                 return true;
@@ -747,7 +747,7 @@ namespace Gartavan.ImageKit.Win
 
         private int agx(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if (value < (bounds.Left + margin))
             {
                 return Convert.ToInt32((double) (bounds.Left + margin));
@@ -761,7 +761,7 @@ namespace Gartavan.ImageKit.Win
 
         private int agy(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if (value < (bounds.Top + margin))
             {
                 return Convert.ToInt32((double) (bounds.Top + margin));
@@ -813,8 +813,8 @@ namespace Gartavan.ImageKit.Win
             }
             else if ((((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp)) && !this.xn) || ((this.EditKind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Image) || ((this.ux >= 20) && (this.ux < 50))))
             {
-                marginX = this.tp.lf.cj;
-                marginY = this.tp.lf.cj;
+                marginX = this.tp.canvas.BorderWidth;
+                marginY = this.tp.canvas.BorderWidth;
             }
             else if ((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp))
             {
@@ -824,7 +824,7 @@ namespace Gartavan.ImageKit.Win
                     marginY = ((penWidth / 2.0) * this.tp.lm);
                 }
             }
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             // Clamping is skipped when no bound applies to the current mode, or when a handle
             // moves an object that is neither a picture nor a kind accepted by brm.
             if ((!this.yo && ((((this.ux == 0) && !this.yp) || ((this.ux == 1) && !this.yq)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.ys) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.brm(this.selectedObject.Kind))))

@@ -718,7 +718,7 @@ namespace Gartavan.ImageKit.Win
             }
             // The box depends on the tool: m_CursorBounds for a single shape, ub..ue for text and stamps, and
             // m_CursorRect for a multi-selection.
-            System.Drawing.Rectangle bounds = tp.ln; int imageX = 0; int imageY = 0; int left = System.Convert.ToInt32(m_CursorBounds.Left); int right = System.Convert.ToInt32(m_CursorBounds.Right); int top = System.Convert.ToInt32(m_CursorBounds.Top); int bottom = System.Convert.ToInt32(m_CursorBounds.Bottom);
+            System.Drawing.Rectangle bounds = tp.Panel_rect; int imageX = 0; int imageY = 0; int left = System.Convert.ToInt32(m_CursorBounds.Left); int right = System.Convert.ToInt32(m_CursorBounds.Right); int top = System.Convert.ToInt32(m_CursorBounds.Top); int bottom = System.Convert.ToInt32(m_CursorBounds.Bottom);
             if (wq == KindOfEdit.Text || wq == KindOfEdit.Stamp)
             {
                 left = System.Convert.ToInt32(ub); right = System.Convert.ToInt32(uc); top = System.Convert.ToInt32(ud); bottom = System.Convert.ToInt32(ue);
@@ -731,7 +731,7 @@ namespace Gartavan.ImageKit.Win
             double toleranceX, toleranceY;
             centerX = System.Convert.ToInt32(left + (right - left) / 2.0);
             centerY = System.Convert.ToInt32(top + (bottom - top) / 2.0);
-            // Points more than 6 units outside the view bounds tp.ln get the default cursor and
+            // Points more than 6 units outside the view bounds tp.Panel_rect get the default cursor and
             // leave ux unchanged.
             if (x < bounds.Left - 6 || y < bounds.Top - 6 || x > bounds.Right + 6 || y > bounds.Bottom + 6)
             {

@@ -242,12 +242,10 @@ namespace Gartavan.ImageKit.Win
 
 		#region obfuscated names of the crop tools and of CEffect
 
-		internal ViewGeometry lf;
 		internal VScrollBar vScrollBar;
 		internal HScrollBar hScrollBar;
 		internal double ll { get { return fZoomRatioX; } }
 		internal double lm { get { return fZoomRatioY; } }
-		internal Rectangle ln { get { return Panel_rect; } }
 		internal int hScrollStep = 10;
 		internal int vScrollStep = 10;
 		internal int vScrollPage = 50;
@@ -331,17 +329,5 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		#endregion
-	}
-
-	/// <summary>
-	/// View geometry: cg the view area, ch the image area on screen, cj the border width.
-	/// </summary>
-	internal class ViewGeometry
-	{
-		private ImageKit ik;
-		internal ViewGeometry(ImageKit ik) { this.ik = ik; }
-		internal Rectangle cg { get { return ik.canvas.ViewArea; } }
-		internal Rectangle ch { get { return ik.Panel_rect; } }
-		internal int cj { get { return ik.canvas.BorderWidth; } }
 	}
 }

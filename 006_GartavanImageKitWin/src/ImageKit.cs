@@ -100,7 +100,6 @@ namespace Gartavan.ImageKit.Win
 			this.Controls.Add(hScrollBar);
 			this.Controls.Add(vScrollBar);
 
-			lf = new ViewGeometry(this);
 			wpLook = new EditLook(this);
 			rect_sml = new MarkerRect(this);
 			ImageMask = new MaskPainter(this);

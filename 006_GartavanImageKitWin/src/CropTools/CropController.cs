@@ -127,7 +127,7 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal bool IsPointWithinImage(int px, int py)
 		{
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			int temp;
 
 			// A point outside any side returns false after reordering cropLeft/cropRight and cropTop/cropBottom. Sides are
@@ -215,8 +215,8 @@ namespace CropTools
 		internal void ClampPointToImage(int px, int py, ref int x, ref int y)
 		{
 			// Each axis is clamped separately, and the result may equal r.Right or r.Bottom.
-			// Example: ln (10,10,100,100) and point (5,200) give (10,110).
-			Rectangle r = imageKit.ln;
+			// Example: Panel_rect (10,10,100,100) and point (5,200) give (10,110).
+			Rectangle r = imageKit.Panel_rect;
 			x = px;
 			y = py;
 
@@ -237,7 +237,7 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal void HandleMouseDown(int px, int py)
 		{
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			int x = 0;
 			int y = 0;
 
@@ -253,7 +253,7 @@ namespace CropTools
 				{
 					if (imageKit.rn)//ROI区
 					{
-						// In rn mode, an ln no larger than rp+1 by rq+1 ends the press unless the
+						// In rn mode, a Panel_rect no larger than rp+1 by rq+1 ends the press unless the
 						// state is already ROI.
 						if (imageKit.cropState != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
 						{
@@ -315,7 +315,7 @@ namespace CropTools
 							// The start point is stored in rl coordinates. ToRoiX and ToRoiY give
 							// 0 when ro is not positive or rl is null.
 							imageKit.rl.lp = new Point(ToRoiX(x), ToRoiY(y));
-							imageKit.rl.lq = imageKit.rl.lf.ch;
+							imageKit.rl.lq = imageKit.rl.Panel_rect;
 							imageKit.rl.oz = true;
 						}
 						else
@@ -328,12 +328,12 @@ namespace CropTools
 						// then makes the next hover reset the drag start.
 						if (imageKit.rn && imageKit.oa)
 						{
-							Rectangle imgR = imageKit.rl.lf.ch;
+							Rectangle imgR = imageKit.rl.Panel_rect;
 							imageKit.rl.oz = true;
 							this.roiJumped = true;
 
 							imageKit.rl.lr = false;
-							// The new offset is the mapped point minus half of lf.ch scaled by fZoomRatioX,
+							// The new offset is the mapped point minus half of Panel_rect scaled by fZoomRatioX,
 							// truncated. Example: mapped 400, width 200, fZoomRatioX 1.5 gives 250.
 							imageKit.rl.PreDisplayPositX = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.fZoomRatioX);
 							imageKit.rl.PreDisplayPositY = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.fZoomRatioY);
@@ -412,7 +412,7 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal void UpdateHoverCursor(int px, int py)
 		{
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			int x = 0;
 			int y = 0;
 
@@ -483,7 +483,7 @@ namespace CropTools
 					if (this.roiJumped)
 					{
 						imageKit.rl.lp = new Point(ToRoiX(x), ToRoiY(y));
-						imageKit.rl.lq = imageKit.rl.lf.ch;
+						imageKit.rl.lq = imageKit.rl.Panel_rect;
 						this.roiJumped = false;
 					}
 				}
@@ -570,8 +570,8 @@ namespace CropTools
 			int iw;
 			int ih;
 
-			Rectangle r = imageKit.ln;
-			Rectangle image = imageKit.lf.ch;
+			Rectangle r = imageKit.Panel_rect;
+			Rectangle image = imageKit.Panel_rect;
 
 			// This repeats the early exit of HandleMouseDown, adding lr; nothing is drawn then.
 			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3 && imageKit.lr)
@@ -585,15 +585,15 @@ namespace CropTools
 				y2 = mapper.bx(imageKit.cropBottom);
 
 
-				// The far edges are clipped to ln only when PreDisplayPositX or PreDisplayPositY is at or past the scaled
-				// image extent minus lf.cg.
-				if (imageKit.PreDisplayPositX >= ((int)(imageKit.i * imageKit.fZoomRatioX - imageKit.lf.cg.Width)))
+				// The far edges are clipped to Panel_rect only when PreDisplayPositX or PreDisplayPositY is at or past the scaled
+				// image extent minus canvas.ViewArea.
+				if (imageKit.PreDisplayPositX >= ((int)(imageKit.i * imageKit.fZoomRatioX - imageKit.canvas.ViewArea.Width)))
 				{
 					if (x2 > r.Right)
 						x2 = r.Right;
 				}
 
-				if (imageKit.PreDisplayPositY >= ((int)(imageKit.I * imageKit.fZoomRatioY - imageKit.lf.cg.Height)))
+				if (imageKit.PreDisplayPositY >= ((int)(imageKit.I * imageKit.fZoomRatioY - imageKit.canvas.ViewArea.Height)))
 				{
 					if (y2 > r.Bottom)
 						y2 = r.Bottom;	
@@ -777,7 +777,7 @@ namespace CropTools
 			int w = 0;
 			//当鼠标按钮被点击，且鼠标位置在images上时进行相关操作
 
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			//设置裁剪区大小
 			UpdateHoverCursor(px, py);
 
@@ -927,7 +927,7 @@ namespace CropTools
 		internal void MoveCropArea(int px, int py)
 		{
 			var lastPoint = imageKit.lo;
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 
 			UpdateHoverCursor(px, py);
 

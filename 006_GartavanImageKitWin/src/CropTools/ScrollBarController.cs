@@ -88,7 +88,7 @@ namespace CropTools
 		/// </summary>
 		internal void SyncScrollBars()
 		{
-			Rectangle imageRect = imageKit.lf.cg;
+			Rectangle imageRect = imageKit.canvas.ViewArea;
 
 			// When DrawImgWidth is less than the view width the horizontal bar is hidden and its value reset
 			// to 0. The vertical block below follows the same rule with DrawImgHeight.

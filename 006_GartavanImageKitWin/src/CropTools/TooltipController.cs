@@ -142,7 +142,7 @@ namespace CropTools
 			double dx, dy;
 			string str = "";
 
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 
 			if (toolTip == null || imageKit.ImageState==0)
 				return;
@@ -153,7 +153,7 @@ namespace CropTools
 			//屏幕转换系数：保证鼠标在显示区时才计算
 			if (px < r.Left || px > r.Right || py < r.Top || py > r.Bottom)
 			{
-				// Outside ln the tooltip is only deactivated, so the same instance is reused when
+				// Outside Panel_rect the tooltip is only deactivated, so the same instance is reused when
 				// the cursor comes back.
 				toolTip.Active = false;
 				return;
