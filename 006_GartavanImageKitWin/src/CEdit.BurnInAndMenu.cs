@@ -569,12 +569,12 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Pastes at the point stored in tp.mi, then clears mouseBlockPoint so later pastes do not reuse that
+        /// Pastes at the point stored in tp.contextMenuPoint, then clears mouseBlockPoint so later pastes do not reuse that
         /// position.
         /// </summary>
         private void K(object sender, EventArgs e)
         {
-            this.mouseBlockPoint = this.tp.mi;
+            this.mouseBlockPoint = this.tp.contextMenuPoint;
             this.PasteCopiedObjects();
             this.mouseBlockPoint = Point.Empty;
         }

@@ -82,7 +82,7 @@ namespace Gartavan.ImageKit.Win
             vb = false;
             if (tp.la) wf.Items[0].Text = aa.ag.bjk();
             else wf.Items[0].Text = aa.ag.bjl();
-            tp.mg = true;
+            tp.annotationsModified = true;
 
             L();
             m();
@@ -820,7 +820,7 @@ namespace Gartavan.ImageKit.Win
             if (wb != null) n();
             vx = false;
 
-            tp.mg = true;
+            tp.annotationsModified = true;
             moused_on_control = new System.Drawing.Point(-99999, -99999);
             bool flag = tr.ReadDocument(wv, false, false);
             // Loaded objects are appended to the existing ones, not used to replace them.

@@ -84,7 +84,7 @@ namespace Gartavan.ImageKit.Win
 		private void EditMouseDown(object sender, MouseEventArgs e)
 		{
 			// A right press opens the menu: its point is where a paste lands; the items follow the state.
-			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(mapper.bu(e.X), mapper.bv(e.Y)); edit.s(); }
+			if (EditActive && e.Button == MouseButtons.Right) { contextMenuPoint = new Point(mapper.bu(e.X), mapper.bv(e.Y)); edit.s(); }
 			if (!EditActive || e.Button != MouseButtons.Left) return;
 			CEdit ed = edit;
 			Point p = new Point(mapper.bu(e.X), mapper.bv(e.Y));
@@ -250,7 +250,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		internal void OnAnnotationChanged(EventArgs e)
 		{
-			mg = true;
+			annotationsModified = true;
 			AnnotationDrawEventArgs a = e as AnnotationDrawEventArgs;
 			if (a != null) { if (AnnotationDraw != null) AnnotationDraw(this, a); }
 			else if (AnnotationChanged != null) AnnotationChanged(this, e);
@@ -266,11 +266,16 @@ namespace Gartavan.ImageKit.Win
 
 		/// <summary>
 		/// Editor flags: mj editing on, mk/ml selection state, mp pointer pressed, ms multi-select,
-		/// mg annotations changed since the last save, mr vector drawing.
+		/// annotationsModified set when the annotations changed since the last save, mr vector drawing.
 		/// </summary>
-		internal bool mj, mk, ml, mp, ms, mg, mr;
+		internal bool mj, mk, ml, mp, ms, annotationsModified, mr;
 		internal Point mo;
-		internal Point mi;
+
+		/// <summary>
+		/// Image point of the last right press, where a paste from the context menu lands.
+		/// </summary>
+		internal Point contextMenuPoint;
+
 		internal bool la;
 		internal bool Gray { get { return currentImage != null && currentImage.PixelFormat == System.Drawing.Imaging.PixelFormat.Format16bppGrayScale; } }
 
