@@ -241,12 +241,12 @@ namespace Gartavan.ImageKit.Win
             q();
 
             // When the drag went leftward, X is swapped after the square constraint so ub stays
-            // the left edge. With tp.mj set, the shorter side is matched to the longer one.
+            // the left edge. With tp.constrainDrag set, the shorter side is matched to the longer one.
             // Example: width 50 and height 30 makes the height 50 in the direction of the drag.
             if (uc < ub)
             {
 
-                if (tp.mj == true)
+                if (tp.constrainDrag == true)
                 {
                     if (ub - uc >= System.Math.Abs(ue - ud))
                     {
@@ -265,7 +265,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                if (tp.mj == true)
+                if (tp.constrainDrag == true)
                 {
                     if (uc - ub >= System.Math.Abs(ue - ud))
                     {
@@ -282,7 +282,7 @@ namespace Gartavan.ImageKit.Win
             // For an image kept at its aspect ratio, the selection is shrunk to fit the picture's
             // proportions and centred. Example: a 200x100 box with a 4:1 picture gives offset (100
             // - 200/4)/2 = 25, so the height becomes 50.
-            if (kind == KindOfEdit.Image && xe && tp.mj == false)
+            if (kind == KindOfEdit.Image && xe && tp.constrainDrag == false)
             {
                 //image size changing...
                 double imageRatio = 0;

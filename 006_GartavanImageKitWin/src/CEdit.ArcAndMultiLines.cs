@@ -454,7 +454,7 @@ namespace Gartavan.ImageKit.Win
 					// Rectangular mode, where the lines are spaced perpendicular to the baseline.
 					// The other branch forms a parallelogram whose far corner is the drag point
 					// (uc, ue).
-					if (this.acx || this.tp.mj)
+					if (this.acx || this.tp.constrainDrag)
 					{
 						double angle = 1.5707963267948966;
 						double slope = 0.0;
@@ -621,7 +621,7 @@ namespace Gartavan.ImageKit.Win
 						angle = Math.Atan(Math.Abs(slope));
 					}
 					this.ComputeLineSpacing(this.ty, new Point(this.uc, this.ue), slope, angle);
-					if (this.acx || this.tp.mj)
+					if (this.acx || this.tp.constrainDrag)
 					{
 						float stepX = this.ada;
 						float stepY = 0f;
@@ -699,7 +699,7 @@ namespace Gartavan.ImageKit.Win
 					if (this.acw > 0)
 					{
 						List<Point> corners = new List<Point>();
-						if (this.acx || this.tp.mj)
+						if (this.acx || this.tp.constrainDrag)
 						{
 							double angle = 1.5707963267948966;
 							double slope = 0.0;
@@ -812,7 +812,7 @@ namespace Gartavan.ImageKit.Win
 					else
 					{
 						List<Point> basePoints = new List<Point>();
-						if (this.acx || this.tp.mj)
+						if (this.acx || this.tp.constrainDrag)
 						{
 							double angle = 1.5707963267948966;
 							double slope = 0.0;

@@ -672,7 +672,7 @@ namespace Gartavan.ImageKit.Win
                 //既上下调整图形又左右调整图形
                 case 41:
                     //对角点是点击时所觉得一个点,来画矩形
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)anchor.X) - ts.bu((float)x)) * (abz / (abz + 1)) + (ts.bv((float)anchor.Y) - ts.bv((float)y)) * (1 - abz / (abz + 1));
@@ -755,7 +755,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     break;
                 case 42:
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)anchor.X) - ts.bu((float)x)) * (abz / (abz + 1)) + (ts.bv((float)y) - ts.bv((float)anchor.Y)) * (1 - abz / (abz + 1));
@@ -831,7 +831,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     break;
                 case 43:
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)x) - ts.bu((float)anchor.X)) * (abz / (abz + 1)) + (ts.bv((float)anchor.Y) - ts.bv((float)y)) * (1 - abz / (abz + 1));
@@ -907,7 +907,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     break;
                 case 44:
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)x) - ts.bu((float)anchor.X)) * (abz / (abz + 1)) + (ts.bv((float)y) - ts.bv((float)anchor.Y)) * (1 - abz / (abz + 1));
@@ -990,7 +990,7 @@ namespace Gartavan.ImageKit.Win
                 //超出视口的编辑恢复到编辑前的定界矩形
                 RectangleF bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
                 //90度倍数的角度逐边处理
-                if (ve % 90 == 0 && (xe == false || tp.mj == false))
+                if (ve % 90 == 0 && (xe == false || tp.constrainDrag == false))
                 {
                     if (bounds.Left < 0)
                     {

@@ -775,7 +775,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Adjusts a dragged point (x, y): it is clamped inside the display rectangle, inset by
-        /// half the pen width, and for constrained drags (tp.mj) it is snapped so the shape stays
+        /// half the pen width, and for constrained drags (tp.constrainDrag) it is snapped so the shape stays
         /// square or the line stays at 0, 45 or 90 degrees.
         /// </summary>
         internal void agr(int x, int y, ref int adjustedX, ref int adjustedY)
@@ -848,7 +848,7 @@ namespace Gartavan.ImageKit.Win
             {
                 rotated = true;
             }
-            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.xm && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
+            if (this.tp.constrainDrag && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.xm && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
             {
                 if (this.wq.Equals(KindOfEdit.Edit))
                 {

@@ -590,10 +590,10 @@ namespace Gartavan.ImageKit.Win
                 case 41:
                     if ((isRotated && !selectedObject.AspectRatio))
                     {
-                        // When tp.mj is true the corner drag forces a square. The larger of the
+                        // When tp.constrainDrag is true the corner drag forces a square. The larger of the
                         // horizontal and vertical drag distances is applied to both top and left,
                         // and right is set from left plus the height.
-                        if (tp.mj == true)
+                        if (tp.constrainDrag == true)
                         {
                             if (origin.X - x >= origin.Y - y)
                             {
@@ -614,7 +614,7 @@ namespace Gartavan.ImageKit.Win
                         }
                         else
                         {
-                            // Without tp.mj, each drag component is split in half across both
+                            // Without tp.constrainDrag, each drag component is split in half across both
                             // opposite edges, so the frame grows about its centre on both axes.
                             top = backScreenRect.Top - (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
                             bottom = backScreenRect.Bottom + (ts.bu(origin.X) - ts.bu(x)) / 2.0D;
@@ -829,7 +829,7 @@ namespace Gartavan.ImageKit.Win
                 case 42:
                     if ((isRotated && !selectedObject.AspectRatio))
                     {
-                        if (tp.mj == true)
+                        if (tp.constrainDrag == true)
                         {
                             // Mirror of the square-forcing case for a handle that grows downward
                             // and to the left. The fixed edge is top rather than bottom.
@@ -1044,7 +1044,7 @@ namespace Gartavan.ImageKit.Win
                 case 43:
                     if ((isRotated && !selectedObject.AspectRatio))
                     {
-                        if (tp.mj == true)
+                        if (tp.constrainDrag == true)
                         {
                             // The square-forcing case for the upper-right handle. Right grows and
                             // left is set back by the height.
@@ -1255,7 +1255,7 @@ namespace Gartavan.ImageKit.Win
                 case 44:
                     if ((isRotated && !selectedObject.AspectRatio))
                     {
-                        if (tp.mj == true)
+                        if (tp.constrainDrag == true)
                         {
                             // The square-forcing case for the lower-right handle. Top stays fixed,
                             // and bottom and right grow by the larger drag distance.

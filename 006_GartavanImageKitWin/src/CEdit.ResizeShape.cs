@@ -99,9 +99,9 @@ namespace Gartavan.ImageKit.Win
 							pointX = Convert.ToInt32(backScreenRect.Right - (backScreenRect.Right - drawPoints[i].X) / (backScreenRect.Width * 1.0) * (backScreenRect.Right - ub));
 						}
 
-						// For a line with tp.mj set, every point gets the mean Y of the first two
+						// For a line with tp.constrainDrag set, every point gets the mean Y of the first two
 						// points, which keeps it level; this needs at least two points.
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(pointX, Convert.ToInt32((drawPoints[0].Y + drawPoints[1].Y) / 2.0)));
 						}
@@ -143,7 +143,7 @@ namespace Gartavan.ImageKit.Win
 							// 40.
 							pointX = Convert.ToInt32((drawPoints[i].X - backScreenRect.Left) / (backScreenRect.Width * 1.0) * (uc - backScreenRect.Left) + backScreenRect.Left);
 						}
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(pointX, Convert.ToInt32((drawPoints[0].Y + drawPoints[1].Y) / 2.0)));
 						}
@@ -183,9 +183,9 @@ namespace Gartavan.ImageKit.Win
 							pointY = Convert.ToInt32(backScreenRect.Bottom - (backScreenRect.Bottom - drawPoints[i].Y) / (backScreenRect.Height * 1.0) * (backScreenRect.Bottom - ud));
 						}
 
-						// A tp.mj line keeps every X at the mean of the first two points, so it
+						// A tp.constrainDrag line keeps every X at the mean of the first two points, so it
 						// stays vertical.
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(Convert.ToInt32((drawPoints[0].X + drawPoints[1].X) / 2.0), pointY));
 						}
@@ -223,7 +223,7 @@ namespace Gartavan.ImageKit.Win
 						{
 							pointY = Convert.ToInt32((drawPoints[i].Y - backScreenRect.Top) / (backScreenRect.Height * 1.0) * (ue - backScreenRect.Top) + backScreenRect.Top);
 						}
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(Convert.ToInt32((drawPoints[0].X + drawPoints[1].X) / 2.0), pointY));
 						}

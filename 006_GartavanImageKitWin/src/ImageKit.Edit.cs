@@ -265,10 +265,11 @@ namespace Gartavan.ImageKit.Win
 		internal void OnTextBoxClick(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
 
 		/// <summary>
-		/// Editor flags: mj editing on, mk/ml selection state, mp pointer pressed, ms multi-select,
+		/// Editor flags: constrainDrag keeps drawn and resized shapes square and lines at 0, 45 or 90 degrees,
+		/// mk/ml selection state, mp pointer pressed, ms multi-select,
 		/// annotationsModified set when the annotations changed since the last save, mr vector drawing.
 		/// </summary>
-		internal bool mj, mk, ml, mp, ms, annotationsModified, mr;
+		internal bool constrainDrag, mk, ml, mp, ms, annotationsModified, mr;
 		internal Point mo;
 
 		/// <summary>
