@@ -18,7 +18,7 @@ namespace Gartavan.ImageKit.Win
 			this.ik = ik;
 			scan = new Scan();
 			// Progress reports go to ik for display. The before and after scan events pass their
-			// arguments to ik.SetErrorStatus.
+			// arguments to ik.OnBeforeScan and ik.OnAfterScan.
 			scan.BeforeScan += new BeforeScanEventHandler(scan_BeforeScan);
 			scan.Scanning += new ProgressEventHandler(scan_Scanning);
 			scan.AfterScan += new AfterScanEventHandler(scan_AfterScan);
@@ -479,13 +479,13 @@ namespace Gartavan.ImageKit.Win
 			ik.SetErrorStatus(ik.errstatus);
 		}
 		private void scan_BeforeScan(object sender,BeforeScanEventArgs e)
-		{	ik.SetErrorStatus(e);
+		{	ik.OnBeforeScan(e);
 		}
 		private void scan_Scanning(object sender,ProgressEventArgs e)
-		{	ik.RenderScanningScheduleHandle(e);
+		{	ik.OnScanning(e);
 		}
 		private void scan_AfterScan(object sender,AfterScanEventArgs e)
-		{	ik.SetErrorStatus(e);
+		{	ik.OnAfterScan(e);
 		}
 	}
 }

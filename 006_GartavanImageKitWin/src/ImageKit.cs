@@ -201,9 +201,9 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		internal void SetErrorStatus(Error e) { OnError(e); }
-		internal void SetErrorStatus(BeforeScanEventArgs e) { if (BeforeScan != null) BeforeScan(this, e); }
-		internal void SetErrorStatus(AfterScanEventArgs e) { if (AfterScan != null) AfterScan(this, e); }
-		internal void RenderScanningScheduleHandle(ProgressEventArgs e) { if (Scanning != null) Scanning(this, e); }
+		internal void OnBeforeScan(BeforeScanEventArgs e) { if (BeforeScan != null) BeforeScan(this, e); }
+		internal void OnAfterScan(AfterScanEventArgs e) { if (AfterScan != null) AfterScan(this, e); }
+		internal void OnScanning(ProgressEventArgs e) { if (Scanning != null) Scanning(this, e); }
 
 		/// <summary>
 		/// Redraws this linked view from its source control.
