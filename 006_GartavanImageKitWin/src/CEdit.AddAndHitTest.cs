@@ -459,7 +459,7 @@ namespace Gartavan.ImageKit.Win
         /// <summary>
         /// Creates a Text or Stamp object (kind taken from wq) for the string xf. Empty text adds
         /// nothing. The box is grown to fit the text and, when yo or yp is set, moved to stay
-        /// inside the image bounds tp.i by tp.I.
+        /// inside the image bounds tp.X_LEN by tp.Y_LEN.
         /// </summary>
         internal void AddTextObject()
         {
@@ -564,9 +564,9 @@ namespace Gartavan.ImageKit.Win
                 // pinned at 0.
                 if (yo || yp)
                 {
-                    if (uc + offset > tp.i)
+                    if (uc + offset > tp.X_LEN)
                     {
-                        uc = tp.i - offset;
+                        uc = tp.X_LEN - offset;
                         ub = uc - boxWidth;
                     }
 
@@ -578,9 +578,9 @@ namespace Gartavan.ImageKit.Win
 
                     // The bottom clamp here applies only when a border is drawn, and it allows for
                     // half the pen width that extends past the edge.
-                    if (xn == true && System.Convert.ToSingle(ue + wr * 0.5) > tp.I)
+                    if (xn == true && System.Convert.ToSingle(ue + wr * 0.5) > tp.Y_LEN)
                     {
-                        ue = System.Convert.ToInt32(tp.I - wr * 0.5);
+                        ue = System.Convert.ToInt32(tp.Y_LEN - wr * 0.5);
                         ud = ue - boxHeight;
                     }
 
@@ -614,9 +614,9 @@ namespace Gartavan.ImageKit.Win
 
                 if (yo || yp)
                 {
-                    if (uc > tp.i)
+                    if (uc > tp.X_LEN)
                     {
-                        uc = tp.i;
+                        uc = tp.X_LEN;
                         if (xn == true)
                             uc = System.Convert.ToInt32(uc - wr * 0.5);
                         // After clamping the right edge, the left edge is recomputed from the
@@ -632,9 +632,9 @@ namespace Gartavan.ImageKit.Win
                         uc = (int)(ub + textSize.Width) + (xn == true ? wr : 0);
                     }
 
-                    if (ue > tp.I)
+                    if (ue > tp.Y_LEN)
                     {
-                        ue = tp.I;
+                        ue = tp.Y_LEN;
                         if (xn == true)
                             ue = System.Convert.ToInt32(ue - wr * 0.5);
                         ud = System.Convert.ToInt32(ue - font.Height * xf.Split(new char[1] { '\n' }).Length - wr);

@@ -442,15 +442,15 @@ namespace Gartavan.ImageKit.Win
 			if (minLeft < offsetX)
 			{
 				minLeft = System.Convert.ToInt32(offsetX);
-			} if (maxRight > tp.i - offsetX)
+			} if (maxRight > tp.X_LEN - offsetX)
 			{
-				maxRight = System.Convert.ToInt32(tp.i - offsetX);
+				maxRight = System.Convert.ToInt32(tp.X_LEN - offsetX);
 			} if (minTop < offsetY)
 			{
 				minTop = System.Convert.ToInt32(offsetY);
-			} if (maxBottom > tp.I - offsetY)
+			} if (maxBottom > tp.Y_LEN - offsetY)
 			{
-				maxBottom = System.Convert.ToInt32(tp.I - offsetY);
+				maxBottom = System.Convert.ToInt32(tp.Y_LEN - offsetY);
 			}
 
 			//允许图元区域稍稍位于视口边缘之外
@@ -998,7 +998,7 @@ namespace Gartavan.ImageKit.Win
                         if (uc < ub)
                         { uc = oldRight; }
                     }
-                    if (bounds.Right > tp.i)
+                    if (bounds.Right > tp.X_LEN)
                     {
                         uc = oldRight;
                         if (ub > uc)
@@ -1010,7 +1010,7 @@ namespace Gartavan.ImageKit.Win
                         if (ue < ud)
                         { ue = oldBottom; }
                     }
-                    if (bounds.Bottom > tp.I)
+                    if (bounds.Bottom > tp.Y_LEN)
                     {
                         ue = oldBottom;
                         if (ud > ue)
@@ -1021,7 +1021,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     // At any other angle, or in ratio mode, the rotated box does not map onto
                     // single edges, so the whole box is reverted.
-                    if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.i || bounds.Bottom > tp.I)
+                    if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.X_LEN || bounds.Bottom > tp.Y_LEN)
                     {
                         ub = oldLeft; uc = oldRight; ud = oldTop; ue = oldBottom;
                     }

@@ -615,7 +615,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Tests an x value against 0..tp.i shrunk by margin on each side. When neither yo nor
+        /// Tests an x value against 0..tp.X_LEN shrunk by margin on each side. When neither yo nor
         /// force is set, every value passes.
         /// </summary>
         private bool agr(double value, double margin, bool force)
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
             {
                 return true;
             }
-            if ((value >= margin) && (value <= (this.tp.i - margin)))
+            if ((value >= margin) && (value <= (this.tp.X_LEN - margin)))
             {
                 return true;
             }
@@ -632,7 +632,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// The same test for y against tp.I.
+        /// The same test for y against tp.Y_LEN.
         /// </summary>
         private bool ags(double value, double margin, bool force)
         {
@@ -640,7 +640,7 @@ namespace Gartavan.ImageKit.Win
             {
                 return true;
             }
-            if ((value >= margin) && (value <= (this.tp.I - margin)))
+            if ((value >= margin) && (value <= (this.tp.Y_LEN - margin)))
             {
                 return true;
             }
@@ -649,7 +649,7 @@ namespace Gartavan.ImageKit.Win
 
         private bool agr(double value, double margin)
         {
-            if ((value >= margin) && (value <= (this.tp.i - margin)))
+            if ((value >= margin) && (value <= (this.tp.X_LEN - margin)))
             {
                 return true;
             }
@@ -658,7 +658,7 @@ namespace Gartavan.ImageKit.Win
 
         private bool ags(double value, double margin)
         {
-            if ((value >= margin) && (value <= (this.tp.I - margin)))
+            if ((value >= margin) && (value <= (this.tp.Y_LEN - margin)))
             {
                 return true;
             }
@@ -666,7 +666,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Clamps x into margin..tp.i-margin. If the margin is wider than half the range, the lower
+        /// Clamps x into margin..tp.X_LEN-margin. If the margin is wider than half the range, the lower
         /// bound is returned.
         /// </summary>
         private int agq(int value, double margin)
@@ -675,9 +675,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return Convert.ToInt32(margin);
             }
-            if (value > (this.tp.i - margin))
+            if (value > (this.tp.X_LEN - margin))
             {
-                return Convert.ToInt32((double) (this.tp.i - margin));
+                return Convert.ToInt32((double) (this.tp.X_LEN - margin));
             }
             return value;
         }
@@ -688,9 +688,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return Convert.ToInt32(margin);
             }
-            if (value > (this.tp.I - margin))
+            if (value > (this.tp.Y_LEN - margin))
             {
-                return Convert.ToInt32((double) (this.tp.I - margin));
+                return Convert.ToInt32((double) (this.tp.Y_LEN - margin));
             }
             return value;
         }
@@ -701,9 +701,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return margin;
             }
-            if (value > (this.tp.i - margin))
+            if (value > (this.tp.X_LEN - margin))
             {
-                return (this.tp.i - margin);
+                return (this.tp.X_LEN - margin);
             }
             return value;
         }
@@ -714,9 +714,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return margin;
             }
-            if (value > (this.tp.I - margin))
+            if (value > (this.tp.Y_LEN - margin))
             {
-                return (this.tp.I - margin);
+                return (this.tp.Y_LEN - margin);
             }
             return value;
         }
@@ -1371,17 +1371,17 @@ namespace Gartavan.ImageKit.Win
                     offsetX = -minX;
                 }
                 // If the points stick out on both sides, the shift for the high edge wins.
-                if (maxX > this.tp.i)
+                if (maxX > this.tp.X_LEN)
                 {
-                    offsetX = this.tp.i - maxX;
+                    offsetX = this.tp.X_LEN - maxX;
                 }
                 if (minY < 0)
                 {
                     offsetY = -minY;
                 }
-                if (maxY > this.tp.I)
+                if (maxY > this.tp.Y_LEN)
                 {
-                    offsetY = this.tp.I - maxY;
+                    offsetY = this.tp.Y_LEN - maxY;
                 }
                 if ((offsetX != 0) || (offsetY != 0))
                 {
@@ -1425,9 +1425,9 @@ namespace Gartavan.ImageKit.Win
                     this.ub = Convert.ToInt32(halfPen);
                     this.uc = this.ub + rect.Width;
                 }
-                if (this.uc > this.tp.i)
+                if (this.uc > this.tp.X_LEN)
                 {
-                    this.uc = Convert.ToInt32((double) (this.tp.i - halfPen));
+                    this.uc = Convert.ToInt32((double) (this.tp.X_LEN - halfPen));
                     this.ub = this.uc - rect.Width;
                 }
                 if ((this.ud - halfPen) < 0.0)
@@ -1435,9 +1435,9 @@ namespace Gartavan.ImageKit.Win
                     this.ud = Convert.ToInt32(halfPen);
                     this.ue = this.ud + rect.Height;
                 }
-                if (this.ue > this.tp.I)
+                if (this.ue > this.tp.Y_LEN)
                 {
-                    this.ue = Convert.ToInt32((double) (this.tp.I - halfPen));
+                    this.ue = Convert.ToInt32((double) (this.tp.Y_LEN - halfPen));
                     this.ud = this.ue - rect.Height;
                 }
             }

@@ -125,9 +125,9 @@ namespace Gartavan.ImageKit.Win
             if (yo || yt)
             {
                 if (ug + extrax < 0) extrax = -ug;
-                if (uh + extrax > tp.i) extrax = tp.i - uh;
+                if (uh + extrax > tp.X_LEN) extrax = tp.X_LEN - uh;
                 if (ui + extray < 0) extray = -ui;
-                if (uj + extray > tp.I) extray = tp.I - uj;
+                if (uj + extray > tp.Y_LEN) extray = tp.Y_LEN - uj;
             }
             // Group ids are 1-based and continue after the existing objects, so the first pasted
             // object gets tx.Count + 1.

@@ -916,14 +916,14 @@ namespace Gartavan.ImageKit.Win
 
                     // A text that would run past the image edge is moved back so it ends at the
                     // edge while keeping its measured size.
-                    if (maxX > _ik.i)
+                    if (maxX > _ik.X_LEN)
                     {
-                        maxX = _ik.i;
+                        maxX = _ik.X_LEN;
                         minX = (int)(maxX - sf.Width);
                     }
-                    if (maxY > _ik.I)
+                    if (maxY > _ik.Y_LEN)
                     {
-                        maxY = _ik.I;
+                        maxY = _ik.Y_LEN;
                         // The height here counts lines of the current object's text, not of the
                         // selected object's text.
                         minY = maxY - f_temp.Height * selectedObject.Text.Split('\n').Length;

@@ -542,9 +542,9 @@ namespace Gartavan.ImageKit.Win
 
             if (yo || yr)
             {
-                // tp.i and tp.I are the limits that Right and Bottom are compared with. Crossing
+                // tp.X_LEN and tp.Y_LEN are the limits that Right and Bottom are compared with. Crossing
                 // any edge rejects the whole change.
-                if (scrNewLine.Left < 0 || scrNewLine.Top < 0 || scrNewLine.Right > tp.i || scrNewLine.Bottom > tp.I)
+                if (scrNewLine.Left < 0 || scrNewLine.Top < 0 || scrNewLine.Right > tp.X_LEN || scrNewLine.Bottom > tp.Y_LEN)
                 {
                     ub = nSaveStartX;
                     uc = nSaveEndX;
@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit.Win
                 // size.
                 if (yo || yr)
                 {
-                    if (NewLine.Left < 0 || NewLine.Top < 0 || NewLine.Right > tp.i || NewLine.Bottom > tp.I)
+                    if (NewLine.Left < 0 || NewLine.Top < 0 || NewLine.Right > tp.X_LEN || NewLine.Bottom > tp.Y_LEN)
                     {
                         ub = nTempStartX;
                         uc = nTempEndX;

@@ -643,7 +643,7 @@ namespace Gartavan.ImageKit.Win
         private void agr(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
         {
             // Does nothing unless vz is set. Corners are swapped into order and, when yo or yp is
-            // set, clamped to the image bounds (tp.i wide, tp.I high).
+            // set, clamped to the image bounds (tp.X_LEN wide, tp.Y_LEN high).
             if (!this.vz)
                 return;
 
@@ -697,13 +697,13 @@ namespace Gartavan.ImageKit.Win
                 // right edge is left as it is.
                 if (ts.bu(x1i) < 0)
                     x1i = ts.bw(0);
-                else if (ts.bu(x2i) > tp.i)
-                    x2i = ts.bw(tp.i);
+                else if (ts.bu(x2i) > tp.X_LEN)
+                    x2i = ts.bw(tp.X_LEN);
 
                 if (ts.bv(y1i) < 0)
                     y1i = ts.bx(0);
-                else if (ts.bv(y2i) > tp.I)
-                    y2i = ts.bx(tp.I);
+                else if (ts.bv(y2i) > tp.Y_LEN)
+                    y2i = ts.bx(tp.Y_LEN);
             }
 
             wb.Location = new Point(x1i, y1i);
@@ -842,13 +842,13 @@ namespace Gartavan.ImageKit.Win
             {
                 if (ts.bu(x1i) < 0)
                     x1i = ts.bw(0);
-                else if (ts.bu(x2i) > tp.i)
-                    x2i = ts.bw(tp.i);
+                else if (ts.bu(x2i) > tp.X_LEN)
+                    x2i = ts.bw(tp.X_LEN);
 
                 if (ts.bv(y1i) < 0)
                     y1i = ts.bx(0);
-                else if (ts.bv(y2i) > tp.I)
-                    y2i = ts.bx(tp.I);
+                else if (ts.bv(y2i) > tp.Y_LEN)
+                    y2i = ts.bx(tp.Y_LEN);
             }
 
             // The ordered rectangle is kept in selectedRect after drawing.

@@ -1039,7 +1039,7 @@ namespace Gartavan.ImageKit.Win
 					break;
 			}
 
-			// With yo or yr set, the new bounds from agr must stay within 0..tp.i and 0..tp.I. At
+			// With yo or yr set, the new bounds from agr must stay within 0..tp.X_LEN and 0..tp.Y_LEN. At
 			// multiples of 180 degrees each overflowing edge reverts by itself, and its partner
 			// reverts too if they would cross. At any other angle, any overflow restores all four
 			// edges.
@@ -1056,7 +1056,7 @@ namespace Gartavan.ImageKit.Win
 							uc = oldRight;
 					}
 
-					if (bounds.Right > tp.i)
+					if (bounds.Right > tp.X_LEN)
 					{
 						uc = oldRight;
 						if (ub > uc)
@@ -1070,7 +1070,7 @@ namespace Gartavan.ImageKit.Win
 							ue = oldBottom;
 					}
 
-					if (bounds.Bottom > tp.I)
+					if (bounds.Bottom > tp.Y_LEN)
 					{
 						ue = oldBottom;
 						if (ud > ue)
@@ -1080,7 +1080,7 @@ namespace Gartavan.ImageKit.Win
 				else
 				{
 
-					if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.i || bounds.Bottom > tp.I)
+					if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.X_LEN || bounds.Bottom > tp.Y_LEN)
 					{
 						ub = oldLeft;
 						uc = oldRight;

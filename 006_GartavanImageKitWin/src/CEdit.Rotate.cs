@@ -101,8 +101,8 @@ namespace Gartavan.ImageKit.Win
                 {
                     bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
                 }
-                // tp.i and tp.I are used as the right and bottom image limits.
-                if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.i || bounds.Bottom > tp.I)
+                // tp.X_LEN and tp.Y_LEN are used as the right and bottom image limits.
+                if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.X_LEN || bounds.Bottom > tp.Y_LEN)
                 {
                     vf = previousDelta;
                 }
@@ -212,7 +212,7 @@ namespace Gartavan.ImageKit.Win
             double halfPen = selectedObject.PenWidth / 2;
             if (yo || ys)
             {
-                if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.i || Convert.ToDouble(uj) + halfPen > tp.I)
+                if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.X_LEN || Convert.ToDouble(uj) + halfPen > tp.Y_LEN)
                 {
                     ty.Clear();
                     // The list saved before clearing is restored when any rotated point plus half
@@ -397,7 +397,7 @@ namespace Gartavan.ImageKit.Win
             if (yo || ys)
             {
                 // Unlike RotatePoints, the pen width is not included in this edge test.
-                if (ug < 0 || ui < 0 || uh > tp.i || uj > tp.I)
+                if (ug < 0 || ui < 0 || uh > tp.X_LEN || uj > tp.Y_LEN)
                 {
                     ty.Clear();
                     ty = original;
@@ -519,18 +519,18 @@ namespace Gartavan.ImageKit.Win
                         {
                             mouseX = ts.bw(width - offsetX);
                         }
-                        if (mouseX > ts.bw((int)Convert.ToDouble(tp.i - offsetX)))
+                        if (mouseX > ts.bw((int)Convert.ToDouble(tp.X_LEN - offsetX)))
                         {
-                            mouseX = ts.bw((int)Convert.ToDouble(tp.i - offsetX));
+                            mouseX = ts.bw((int)Convert.ToDouble(tp.X_LEN - offsetX));
                         }
                         mouseY = agy(mouseY, Convert.ToDouble(0));
                         if (mouseY < ts.bx(height - offsetY))
                         {
                             mouseY = ts.bx(height - offsetY);
                         }
-                        if (mouseY > ts.bx((int)Convert.ToDouble(tp.I - offsetY)))
+                        if (mouseY > ts.bx((int)Convert.ToDouble(tp.Y_LEN - offsetY)))
                         {
-                            mouseY = ts.bx((int)Convert.ToDouble(tp.I - offsetY));
+                            mouseY = ts.bx((int)Convert.ToDouble(tp.Y_LEN - offsetY));
                         }
                     }
                     for (int i = 0; i < ur.Count; i++)

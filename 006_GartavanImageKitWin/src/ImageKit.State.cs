@@ -19,8 +19,6 @@ namespace Gartavan.ImageKit.Win
 
 		internal int X_LEN { get { return currentImage == null ? 0 : currentImage.Width; } }
 		internal int Y_LEN { get { return currentImage == null ? 0 : currentImage.Height; } }
-		internal int i { get { return X_LEN; } }
-		internal int I { get { return Y_LEN; } }
 		internal int mnWidth { get { return X_LEN; } }
 		internal int mnHeight { get { return Y_LEN; } }
 		internal Image srcImage { get { return currentImage; } }

@@ -587,13 +587,13 @@ namespace CropTools
 
 				// The far edges are clipped to Panel_rect only when PreDisplayPositX or PreDisplayPositY is at or past the scaled
 				// image extent minus canvas.ViewArea.
-				if (imageKit.PreDisplayPositX >= ((int)(imageKit.i * imageKit.fZoomRatioX - imageKit.canvas.ViewArea.Width)))
+				if (imageKit.PreDisplayPositX >= ((int)(imageKit.X_LEN * imageKit.fZoomRatioX - imageKit.canvas.ViewArea.Width)))
 				{
 					if (x2 > r.Right)
 						x2 = r.Right;
 				}
 
-				if (imageKit.PreDisplayPositY >= ((int)(imageKit.I * imageKit.fZoomRatioY - imageKit.canvas.ViewArea.Height)))
+				if (imageKit.PreDisplayPositY >= ((int)(imageKit.Y_LEN * imageKit.fZoomRatioY - imageKit.canvas.ViewArea.Height)))
 				{
 					if (y2 > r.Bottom)
 						y2 = r.Bottom;	
@@ -693,7 +693,7 @@ namespace CropTools
 				if ((ny < mapper.bx(py) && dtm > 0) || (ny > mapper.bx(py) && dtm < 0))
 					dtm = -dtm;
 				ty = (int)(py + dtm * imageKit.cropAspect);
-				// If the derived value leaves 0..I, it is pinned and the leading value recomputed
+				// If the derived value leaves 0..Y_LEN, it is pinned and the leading value recomputed
 				// to keep the ratio. Example: py=100, cropAspect=0.5, cursor right of px=200 gives ty=0
 				// and tx=200+100/0.5=400.
 				if (ty < 0)
@@ -704,9 +704,9 @@ namespace CropTools
 						dtm = -dtm;
 					tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				}
-				if (ty > imageKit.I)
+				if (ty > imageKit.Y_LEN)
 				{
-					ty = imageKit.I;
+					ty = imageKit.Y_LEN;
 					dtm = ty - py;
 					if (nx < mapper.bw(px))
 						dtm = -dtm;
@@ -728,9 +728,9 @@ namespace CropTools
 						dtm = -dtm;
 					ty = (int)(py + dtm * imageKit.cropAspect);
 				}
-				if (tx > imageKit.i)
+				if (tx > imageKit.X_LEN)
 				{
-					tx = imageKit.i;
+					tx = imageKit.X_LEN;
 					dtm = tx - px;
 					if (ny < mapper.bx(py))
 						dtm = -dtm;
@@ -739,10 +739,10 @@ namespace CropTools
 			}
 
 			// Only upper bounds are rechecked here.
-			if (tx > imageKit.i)
-				tx = imageKit.i;
-			if (ty > imageKit.I)
-				ty = imageKit.I;
+			if (tx > imageKit.X_LEN)
+				tx = imageKit.X_LEN;
+			if (ty > imageKit.Y_LEN)
+				ty = imageKit.Y_LEN;
 
 			// 1 to 4 select the corner written, as passed by HandleMouseDrag for top-left,
 			// bottom-left, top-right and bottom-right. Any other value writes nothing.
@@ -786,8 +786,8 @@ namespace CropTools
 			switch (this.stretchHandle)
 			{
 				// With cropAspect set, each edge handle drives the adjacent side as width times cropAspect. On
-				// overflow past I (or i) the derived side is pinned and the dragged side pulled
-				// back. Example: cropTop=0, cropAspect=0.75, width 400 gives cropBottom=300; with I=250, cropBottom=250 and
+				// overflow past Y_LEN (or X_LEN) the derived side is pinned and the dragged side pulled
+				// back. Example: cropTop=0, cropAspect=0.75, width 400 gives cropBottom=300; with Y_LEN=250, cropBottom=250 and
 				// cropLeft=(int)(cropRight-333.3).
 				case CAL_IDLeft:
 
@@ -796,9 +796,9 @@ namespace CropTools
 					{
 						w = Math.Abs(imageKit.cropRight - imageKit.cropLeft);
 						imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
-						if (imageKit.cropBottom > imageKit.I)
+						if (imageKit.cropBottom > imageKit.Y_LEN)
 						{
-							imageKit.cropBottom = imageKit.I;
+							imageKit.cropBottom = imageKit.Y_LEN;
 							w = imageKit.cropBottom - imageKit.cropTop;
 							imageKit.cropLeft = (int)(imageKit.cropRight - w / imageKit.cropAspect);
 						}
@@ -812,9 +812,9 @@ namespace CropTools
 					{
 						w = Math.Abs(imageKit.cropBottom - imageKit.cropTop);
 						imageKit.cropRight = (int)(imageKit.cropLeft + ((float)w) / imageKit.cropAspect);
-						if (imageKit.cropRight > imageKit.i)
+						if (imageKit.cropRight > imageKit.X_LEN)
 						{
-							imageKit.cropRight = imageKit.i;
+							imageKit.cropRight = imageKit.X_LEN;
 							w = imageKit.cropRight - imageKit.cropLeft;
 							imageKit.cropTop = (int)(imageKit.cropBottom - w * imageKit.cropAspect);
 						}
@@ -828,9 +828,9 @@ namespace CropTools
 					{
 						w = Math.Abs(imageKit.cropRight - imageKit.cropLeft);
 						imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
-						if (imageKit.cropBottom > imageKit.I)
+						if (imageKit.cropBottom > imageKit.Y_LEN)
 						{
-							imageKit.cropBottom = imageKit.I;
+							imageKit.cropBottom = imageKit.Y_LEN;
 							w = imageKit.cropBottom - imageKit.cropTop;
 							imageKit.cropRight = (int)(imageKit.cropLeft + (float)(w) / imageKit.cropAspect);
 						}
@@ -844,9 +844,9 @@ namespace CropTools
 					{
 						w = Math.Abs(imageKit.cropBottom - imageKit.cropTop);
 						imageKit.cropRight = (int)(imageKit.cropLeft + w / imageKit.cropAspect);
-						if (imageKit.cropRight > imageKit.i)
+						if (imageKit.cropRight > imageKit.X_LEN)
 						{
-							imageKit.cropRight = imageKit.i;
+							imageKit.cropRight = imageKit.X_LEN;
 							w = imageKit.cropRight - imageKit.cropLeft;
 							imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
 						}
@@ -935,19 +935,19 @@ namespace CropTools
 			int dyim = imageKit.cropBottom - imageKit.cropTop;
 
 			// Movement is bounded by the visible area widened by the rectangle size and by dragOffsetX or dragOffsetY,
-			// never beyond 0..i or 0..I.
+			// never beyond 0..X_LEN or 0..Y_LEN.
 			int iw1 = mapper.bu(r.Left) - (dxm - imageKit.dragOffsetX);
 			if (iw1 < 0)
 				iw1 = 0;
 			int iw2 = mapper.bu(r.Right) + imageKit.dragOffsetX;
-			if (iw2 > imageKit.i)
-				iw2 = imageKit.i;
+			if (iw2 > imageKit.X_LEN)
+				iw2 = imageKit.X_LEN;
 			int ih1 = mapper.bv(r.Top) - (dyim - imageKit.dragOffsetY);
 			if (ih1 < 0)
 				ih1 = 0;
 			int ih2 = mapper.bv(r.Bottom) + imageKit.dragOffsetY;
-			if (ih2 > imageKit.I)
-				ih2 = imageKit.I;
+			if (ih2 > imageKit.Y_LEN)
+				ih2 = imageKit.Y_LEN;
 
 			// The cursor plus dragOffsetX or dragOffsetY gives the far side; the near side is that minus the kept
 			// size.

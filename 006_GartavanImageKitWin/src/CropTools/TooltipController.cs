@@ -162,16 +162,16 @@ namespace CropTools
 			x = mapper.bu(px);
 			y = mapper.bv(py);
 
-			// Coordinates are clamped to 0..i-1 and 0..I-1. Example: with i=640 the shown x never
+			// Coordinates are clamped to 0..X_LEN-1 and 0..Y_LEN-1. Example: with X_LEN=640 the shown x never
 			// exceeds 639.
 			if (x < 0)
 				x = 0;
 			if (y < 0)
 				y = 0;
-			if (x > imageKit.i - 1)
-				x = imageKit.i - 1;
-			if (y > imageKit.I - 1)
-				y = imageKit.I - 1;
+			if (x > imageKit.X_LEN - 1)
+				x = imageKit.X_LEN - 1;
+			if (y > imageKit.Y_LEN - 1)
+				y = imageKit.Y_LEN - 1;
 
 			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Pixel)
 			{
