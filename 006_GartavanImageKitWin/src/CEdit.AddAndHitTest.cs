@@ -1167,14 +1167,14 @@ namespace Gartavan.ImageKit.Win
             halfX = 0.5f;
             halfY = 0.5f;
 
-            // Odd pen widths are shifted half a unit perpendicular to the line, scaled by tp.ll
-            // and tp.lm, matching how an odd-width pen centres on a pixel.
+            // Odd pen widths are shifted half a unit perpendicular to the line, scaled by tp.fZoomRatioX
+            // and tp.fZoomRatioY, matching how an odd-width pen centres on a pixel.
             if (tx[index].PenWidth % 2 != 0)
             {
-                x1 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.ll);
-                y1 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.lm);
-                x2 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.ll);
-                y2 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.lm);
+                x1 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.fZoomRatioX);
+                y1 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.fZoomRatioY);
+                x2 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.fZoomRatioX);
+                y2 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.fZoomRatioY);
             }
 
             // The half-width is split into X and Y parts along the normal. Example: width 4 at 45
@@ -1190,8 +1190,8 @@ namespace Gartavan.ImageKit.Win
                 halfY = System.Math.Abs(Convert.ToSingle(System.Math.Cos(angle) * (tx[index].PenWidth / 2D)));
             }
 
-            halfX = Convert.ToSingle(halfX * tp.ll);
-            halfY = Convert.ToSingle(halfY * tp.lm);
+            halfX = Convert.ToSingle(halfX * tp.fZoomRatioX);
+            halfY = Convert.ToSingle(halfY * tp.fZoomRatioY);
 
             // A minimum half-width of 1 keeps hairlines clickable.
             if (halfX < 1) halfX = 1;

@@ -354,9 +354,9 @@ namespace Gartavan.ImageKit.Win
                             // drag counts both axes in proportion. Example: Width=200, Height=100,
                             // zoom 1, a drag of 30 left and 15 up. This gives 30*2/3 + 15*1/3 =
                             // 25.
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             // The new width is the old width plus the weighted drag, for example
                             // 200 + 25 = 225. The height is derived from it (225/2 = 112.5 at
@@ -403,9 +403,9 @@ namespace Gartavan.ImageKit.Win
 
                             sideX = this.ts.bw(calcX - 10);
                             sideY = this.ts.bx(calcY - 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             // In this branch adjdtedWdith holds the new height and adjustHeightTmp
                             // the new width (height * ratio). The names do not match their roles
@@ -552,11 +552,11 @@ namespace Gartavan.ImageKit.Win
                             }
                             sideX = this.ts.bw(calcX - 10);
                             sideY = this.ts.bx(calcY + 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
                             // The Y drag is measured as sideY minus the old point, because here
                             // growth in Y is downward. The X term keeps the left-handle sign.
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
@@ -599,9 +599,9 @@ namespace Gartavan.ImageKit.Win
                             }
                             sideX = this.ts.bw(calcX - 10);
                             sideY = this.ts.bx(calcY + 10);
-                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (oldCtrlPoint.X - sideX) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 
@@ -742,9 +742,9 @@ namespace Gartavan.ImageKit.Win
 
                             // The X drag is sideX minus the old point, so moving right grows the
                             // object. The Y drag keeps the top-handle sign.
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
@@ -787,9 +787,9 @@ namespace Gartavan.ImageKit.Win
                             sideX = this.ts.bw(calcX + 10);
                             sideY = this.ts.bx(calcY - 10);
 
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (oldCtrlPoint.Y - sideY) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
                             adjustHeightTmp = (float)(adjdtedWdith * this.aci);
@@ -926,9 +926,9 @@ namespace Gartavan.ImageKit.Win
 
                             // Both drag terms are positive when moving right and down, which is
                             // the growth direction for this corner.
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Width + calcOffSetX + calcOffSetY;
 
@@ -972,9 +972,9 @@ namespace Gartavan.ImageKit.Win
                             sideX = this.ts.bw(calcX + 10);
                             sideY = this.ts.bx(calcY + 10);
 
-                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.ll * (acb.Width * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetX = (sideX - oldCtrlPoint.X) / tp.fZoomRatioX * (acb.Width * 1.0 / (acb.Width + acb.Height));
 
-                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.lm * (acb.Height * 1.0 / (acb.Width + acb.Height));
+                            calcOffSetY = (sideY - oldCtrlPoint.Y) / tp.fZoomRatioY * (acb.Height * 1.0 / (acb.Width + acb.Height));
 
                             adjdtedWdith = acb.Height + calcOffSetX + calcOffSetY;
 

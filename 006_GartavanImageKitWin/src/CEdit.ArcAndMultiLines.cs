@@ -424,8 +424,8 @@ namespace Gartavan.ImageKit.Win
 				{
 					if (this.tp.rn)
 					{
-						scaleX = this.tp.ll * this.tp.ro;
-						scaleY = this.tp.lm * this.tp.ro;
+						scaleX = this.tp.fZoomRatioX * this.tp.ro;
+						scaleY = this.tp.fZoomRatioY * this.tp.ro;
 					}
 					else
 					{
@@ -434,8 +434,8 @@ namespace Gartavan.ImageKit.Win
 				}
 				else if (!this.vx)
 				{
-					scaleX = this.tp.ll;
-					scaleY = this.tp.lm;
+					scaleX = this.tp.fZoomRatioX;
+					scaleY = this.tp.fZoomRatioY;
 				}
 				// The pen width follows the average of the X and Y zoom, then is rounded to a
 				// whole number of pixels.

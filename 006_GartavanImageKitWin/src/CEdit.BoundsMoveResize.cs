@@ -33,7 +33,7 @@ namespace Gartavan.ImageKit.Win
 			float padX = 1.0f;
 			float padY = 1.0f;
 			//考虑笔宽，定界矩形加上笔宽
-			if (tp.ll > 0 && tp.lm > 0)
+			if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
 			{
 				if (kind != KindOfEdit.Image)//不是封包图元
 				{
@@ -41,8 +41,8 @@ namespace Gartavan.ImageKit.Win
 					// borderless one draws no stroke outside its box. Image never gets it.
 					if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || selectedObject.Border == true)
 					{
-						padX += (float)(penWidth / 2.0 * tp.ll);
-						padY += (float)(penWidth / 2.0 * tp.lm);
+						padX += (float)(penWidth / 2.0 * tp.fZoomRatioX);
+						padY += (float)(penWidth / 2.0 * tp.fZoomRatioY);
 					}
 				}
 			}
@@ -249,14 +249,14 @@ namespace Gartavan.ImageKit.Win
 			// 笔画宽度作用下的定界矩形
 			float offsetX = (float)0.5;
 			float offsetY = (float)0.5;
-			// Odd pen widths move both ends half a unit across the line, scaled by tp.ll and
-			// tp.lm, to match the half-pixel placement of the stroke.
+			// Odd pen widths move both ends half a unit across the line, scaled by tp.fZoomRatioX and
+			// tp.fZoomRatioY, to match the half-pixel placement of the stroke.
 			if (penWidth % 2 != 0)
 			{
-				startX += (float)(offsetX * Math.Sin(lineAngle) * tp.ll);
-				startY += (float)(offsetY * Math.Cos(lineAngle) * tp.lm);
-				endX += (float)(offsetX * Math.Sin(lineAngle) * tp.ll);
-				endY += (float)(offsetY * Math.Cos(lineAngle) * tp.lm);
+				startX += (float)(offsetX * Math.Sin(lineAngle) * tp.fZoomRatioX);
+				startY += (float)(offsetY * Math.Cos(lineAngle) * tp.fZoomRatioY);
+				endX += (float)(offsetX * Math.Sin(lineAngle) * tp.fZoomRatioX);
+				endY += (float)(offsetY * Math.Cos(lineAngle) * tp.fZoomRatioY);
 			};
 			offsetX = (float)(penWidth / 2.0);
 			offsetY = 0;
@@ -268,8 +268,8 @@ namespace Gartavan.ImageKit.Win
 				offsetX = Math.Abs((float)(Math.Sin(lineAngle) * (penWidth / 2.0)));
 				offsetY = Math.Abs((float)(Math.Cos(lineAngle) * (penWidth / 2.0)));
 			};
-			offsetX = (float)(offsetX * tp.ll);
-			offsetY = (float)(offsetY * tp.lm);
+			offsetX = (float)(offsetX * tp.fZoomRatioX);
+			offsetY = (float)(offsetY * tp.fZoomRatioY);
 			// Each pad is at least 1 unit, so a thin line still yields a box that has area and can
 			// be hit.
 			if (offsetX < 1)
@@ -550,12 +550,12 @@ namespace Gartavan.ImageKit.Win
             float penHalfX = 0;
             float penHalfY = 0;
             //考虑笔宽，定界矩形加上笔宽
-            if (tp.ll > 0 && tp.lm > 0)
+            if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
             {
                 //宽度
-                penHalfX = (float)(selectedObject.PenWidth / 2.0 * tp.ll);
+                penHalfX = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioX);
                 //高度
-                penHalfY = (float)(selectedObject.PenWidth / 2.0 * tp.lm);
+                penHalfY = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioY);
             }
             //修改宽度左右鼠标拖动产生的量
             double dragX = ub - (m_CursorBounds.Left + penHalfX);

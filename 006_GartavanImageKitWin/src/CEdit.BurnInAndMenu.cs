@@ -787,12 +787,12 @@ namespace Gartavan.ImageKit.Win
             }
             double marginX = 0.0;
             double marginY = 0.0;
-            // The half-pen inset is converted to display units by the scale factors ll and lm. If
+            // The half-pen inset is converted to display units by the scale factors fZoomRatioX and fZoomRatioY. If
             // either factor is not positive, no inset is used.
-            if ((this.tp.ll > 0.0) && (this.tp.lm > 0.0))
+            if ((this.tp.fZoomRatioX > 0.0) && (this.tp.fZoomRatioY > 0.0))
             {
-                marginX = ((penWidth / 2.0) * this.tp.ll);
-                marginY = ((penWidth / 2.0) * this.tp.lm);
+                marginX = ((penWidth / 2.0) * this.tp.fZoomRatioX);
+                marginY = ((penWidth / 2.0) * this.tp.fZoomRatioY);
             }
             // When drawing a new line, the inset is split by the line's slope, so only the part of
             // the stroke perpendicular to the line is kept inside.
@@ -807,8 +807,8 @@ namespace Gartavan.ImageKit.Win
                 else
                 {
                     double angle = Math.Atan((double) ((1.0 * (this.ue - this.ud)) / ((double) (this.uc - this.ub))));
-                    marginX = Math.Abs((float) (Math.Sin(angle) * (this.wr / 2.0))) * this.tp.ll;
-                    marginY = Math.Abs((float) (Math.Cos(angle) * (this.wr / 2.0))) * this.tp.lm;
+                    marginX = Math.Abs((float) (Math.Sin(angle) * (this.wr / 2.0))) * this.tp.fZoomRatioX;
+                    marginY = Math.Abs((float) (Math.Cos(angle) * (this.wr / 2.0))) * this.tp.fZoomRatioY;
                 }
             }
             else if ((((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp)) && !this.xn) || ((this.EditKind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Image) || ((this.ux >= 20) && (this.ux < 50))))
@@ -820,8 +820,8 @@ namespace Gartavan.ImageKit.Win
             {
                 if (this.xn)
                 {
-                    marginX = ((penWidth / 2.0) * this.tp.ll);
-                    marginY = ((penWidth / 2.0) * this.tp.lm);
+                    marginX = ((penWidth / 2.0) * this.tp.fZoomRatioX);
+                    marginY = ((penWidth / 2.0) * this.tp.fZoomRatioY);
                 }
             }
             Rectangle bounds = this.tp.Panel_rect;

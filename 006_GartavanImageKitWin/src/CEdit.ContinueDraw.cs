@@ -1008,10 +1008,10 @@ namespace Gartavan.ImageKit.Win
                 float opposite1 = 0.5F;
                 float adjoin1 = 0.5F;
 
-                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ll);
-                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.lm);
-                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ll);
-                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.lm);
+                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.fZoomRatioX);
+                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.fZoomRatioY);
+                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.fZoomRatioX);
+                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.fZoomRatioY);
             }
 
             // The half-width is split across the line's angle: for a 45-degree line of width 10,
@@ -1025,8 +1025,8 @@ namespace Gartavan.ImageKit.Win
                 adjoin = Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0)));
             }
 
-            opposite = (float)(opposite * _ik.ll);
-            adjoin = (float)(adjoin * _ik.lm);
+            opposite = (float)(opposite * _ik.fZoomRatioX);
+            adjoin = (float)(adjoin * _ik.fZoomRatioY);
             // At least one screen pixel is added on each side, so even a thin or axis-aligned line
             // gets a frame with some width.
             if (opposite < 1)
@@ -1154,15 +1154,15 @@ namespace Gartavan.ImageKit.Win
                 // at all vertically.
                 if (X1 == X2)
                 {
-                    opposite = (float)(objectWidth / 2.0 * _ik.ll + 1);
+                    opposite = (float)(objectWidth / 2.0 * _ik.fZoomRatioX + 1);
                     adjoin = 0;
                 }
                 else
                 {
                     double lineAngle = Math.Atan((Y2 - Y1) * 1.0 / (X2 - X1));
 
-                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.ll);
-                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.lm);
+                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.fZoomRatioX);
+                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.fZoomRatioY);
                 }
                 #endregion
             }
@@ -1172,8 +1172,8 @@ namespace Gartavan.ImageKit.Win
                 // do.
                 if ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || selectedObject.Border == true)
                 {
-                    opposite += (float)(objectWidth / 2.0 * _ik.ll);
-                    adjoin += (float)(objectWidth / 2.0 * _ik.lm);
+                    opposite += (float)(objectWidth / 2.0 * _ik.fZoomRatioX);
+                    adjoin += (float)(objectWidth / 2.0 * _ik.fZoomRatioY);
                 }
             }
             #endregion

@@ -20,7 +20,7 @@ namespace Gartavan.ImageKit.Win
             // Original-size output uses 1.0. A synchronized preview uses the mean of the two zooms
             // times the sync scale; for example ZoomX 2, ZoomY 1 and SyncScale 0.5 give (2 + 1) /
             // 2 * 0.5 = 0.75.
-            double scale = this._ik.lm;
+            double scale = this._ik.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1.0;
@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win
             {
                 if (this._ik.rn)
                 {
-                    scale = (this._ik.ll + this._ik.lm) / 2.0 * this._ik.ro;
+                    scale = (this._ik.fZoomRatioX + this._ik.fZoomRatioY) / 2.0 * this._ik.ro;
                 }
                 else
                 {

@@ -30,8 +30,8 @@ namespace Gartavan.ImageKit.Win
             {
                 if (tp.rn)
                 {
-                    scaleX = tp.ll * tp.ro;
-                    scaleY = tp.lm * tp.ro;
+                    scaleX = tp.fZoomRatioX * tp.ro;
+                    scaleY = tp.fZoomRatioY * tp.ro;
                 }
                 else
                 {
@@ -42,8 +42,8 @@ namespace Gartavan.ImageKit.Win
             {
                 if (!vx)
                 {
-                    scaleX = tp.ll;
-                    scaleY = tp.lm;
+                    scaleX = tp.fZoomRatioX;
+                    scaleY = tp.fZoomRatioY;
                 }
             }
 

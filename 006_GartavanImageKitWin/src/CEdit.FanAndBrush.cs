@@ -288,7 +288,7 @@ namespace Gartavan.ImageKit.Win
             List<int> lineNumbers = new List<int>();
             // Opacity 0..100 is mapped to alpha 0..255 (50 gives 127), and the pen width follows
             // the horizontal zoom so the preview looks like the final line.
-            using (Pen pen = new Pen(Color.FromArgb((int)(255 * xt / 100d), (int)wt.R, (int)wt.G, (int)wt.B), (float)Convert.ToInt32(wr * this.tp.ll)))
+            using (Pen pen = new Pen(Color.FromArgb((int)(255 * xt / 100d), (int)wt.R, (int)wt.G, (int)wt.B), (float)Convert.ToInt32(wr * this.tp.fZoomRatioX)))
             {
                 pen.DashStyle = ya;
                 pen.StartCap = yc;
@@ -783,13 +783,13 @@ namespace Gartavan.ImageKit.Win
                         // rendering uses 1:1, and on-screen drawing uses the picture box scales.
                         if (textureBrush != null)
                         {
-                            float w = (float)this.tp.ll;
-                            float w2 = (float)this.tp.lm;
+                            float w = (float)this.tp.fZoomRatioX;
+                            float w2 = (float)this.tp.fZoomRatioY;
                             if (isForTestFillMode)
                             {
                                 if (this.tp.rn)
                                 {
-                                    w = (w2 = (float)(this.tp.ll * this.tp.ro));
+                                    w = (w2 = (float)(this.tp.fZoomRatioX * this.tp.ro));
                                 }
                                 else
                                 {

@@ -56,9 +56,9 @@ namespace Gartavan.ImageKit.Win
 				{
 					// A vertical line gives a zero x-difference, so it gets a plain half-pen pad
 					// instead of the angle formula, which would divide by zero.
-					if (this.tp.ll > 0.0 && this.tx[index].DrawPoints[0].X == this.tx[index].DrawPoints[1].X)
+					if (this.tp.fZoomRatioX > 0.0 && this.tx[index].DrawPoints[0].X == this.tx[index].DrawPoints[1].X)
 					{
-						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
+						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioX + 1.0);
 						padY = 0f;
 					}
 					else
@@ -66,14 +66,14 @@ namespace Gartavan.ImageKit.Win
 						// The stroke's half-width is split along the line's normal. For pen width
 						// 4 at 45 degrees and a scale of 1, both pads are about 1.41.
 						double lineAngle = Math.Atan((this.tx[index].DrawPoints[1].Y - this.tx[index].DrawPoints[0].Y) * 1.0 / (this.tx[index].DrawPoints[1].X - this.tx[index].DrawPoints[0].X));
-						padX = (float)((double)Math.Abs((float)(Math.Sin(lineAngle) * (this.tx[index].PenWidth / 2.0))) * this.tp.ll);
-						padY = (float)((double)Math.Abs((float)(Math.Cos(lineAngle) * (this.tx[index].PenWidth / 2.0))) * this.tp.lm);
+						padX = (float)((double)Math.Abs((float)(Math.Sin(lineAngle) * (this.tx[index].PenWidth / 2.0))) * this.tp.fZoomRatioX);
+						padY = (float)((double)Math.Abs((float)(Math.Cos(lineAngle) * (this.tx[index].PenWidth / 2.0))) * this.tp.fZoomRatioY);
 					}
 				}
-				else if (kind != KindOfEdit.Image && this.tp.ll > 0.0 && this.tp.lm > 0.0 && ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || this.tx[index].Border))
+				else if (kind != KindOfEdit.Image && this.tp.fZoomRatioX > 0.0 && this.tp.fZoomRatioY > 0.0 && ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || this.tx[index].Border))
 				{
-					padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
-					padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
+					padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioX + 1.0);
+					padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioY + 1.0);
 				}
 				left -= padX;
 				top -= padY;
@@ -227,10 +227,10 @@ namespace Gartavan.ImageKit.Win
 				bottom = this.ts.bx((float)(this.tx[index].DrawPoints[1].Y + offset));
 				float padX = 0f;
 				float padY = 0f;
-				if (this.tp.ll > 0.0 && this.tp.lm > 0.0)
+				if (this.tp.fZoomRatioX > 0.0 && this.tp.fZoomRatioY > 0.0)
 				{
-					padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
-					padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
+					padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioX + 1.0);
+					padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioY + 1.0);
 				}
 				// A borderless stamp gets no pad. Every other shape gets at least 3 units each
 				// way, so thin outlines can still be picked.
@@ -238,8 +238,8 @@ namespace Gartavan.ImageKit.Win
 				{
 					if (this.tx[index].Border)
 					{
-						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
-						padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
+						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioX + 1.0);
+						padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioY + 1.0);
 					}
 					else
 					{
@@ -381,10 +381,10 @@ namespace Gartavan.ImageKit.Win
 				bottom = this.ts.bx((float)(this.tx[index].DrawPoints[1].Y + offset));
 				float padX = 0f;
 				float padY = 0f;
-				if (this.tp.ll > 0.0 && this.tp.lm > 0.0)
+				if (this.tp.fZoomRatioX > 0.0 && this.tp.fZoomRatioY > 0.0)
 				{
-					padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
-					padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
+					padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioX + 1.0);
+					padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioY + 1.0);
 				}
 				// Stamps and filled ellipses (brush not Pen) are padded by exactly half the pen. A
 				// filled ellipse is always padded, and a stamp only with a border. Other shapes
@@ -393,8 +393,8 @@ namespace Gartavan.ImageKit.Win
 				{
 					if (this.tx[index].Border || (this.tx[index].Kind == KindOfEdit.Ellipse && this.tx[index].BrushKind != KindOfBrush.None))
 					{
-						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.ll + 1.0);
-						padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.lm + 1.0);
+						padX = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioX + 1.0);
+						padY = (float)(this.tx[index].PenWidth / 2.0 * this.tp.fZoomRatioY + 1.0);
 					}
 					else
 					{

@@ -148,7 +148,7 @@ namespace Gartavan.ImageKit.Win
             // at points[0].
             Point pt = new Point();
 
-            float fScale = (float)(tp.ll + tp.lm) / 2;
+            float fScale = (float)(tp.fZoomRatioX + tp.fZoomRatioY) / 2;
             int endDoub = editObject.DoubleLineWidth2;
             // The two double-line width percentages together are capped at 90; for example 60 and
             // 50 become 60 and 30, so the wider of the two used below is 60.
@@ -718,9 +718,9 @@ namespace Gartavan.ImageKit.Win
             agc = wb.Height;
 
 
-            // The font is scaled by lm on screen and by the output scale RatioOfSize when rendering
+            // The font is scaled by fZoomRatioY on screen and by the output scale RatioOfSize when rendering
             // output.
-            double ta = tp.lm;
+            double ta = tp.fZoomRatioY;
 
             if (useOutputScale)
                 ta = tp.panWindow.RatioOfSize;
@@ -867,7 +867,7 @@ namespace Gartavan.ImageKit.Win
                 ot.Dispose();
             ot = null;
 
-            double cm = tp.lm;
+            double cm = tp.fZoomRatioY;
 
             if (useOutputScale)
                 cm = tp.panWindow.RatioOfSize;

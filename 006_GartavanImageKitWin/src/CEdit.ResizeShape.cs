@@ -29,12 +29,12 @@ namespace Gartavan.ImageKit.Win
 			float istx = 0;
 			float isty = 0;
 
-			// The half pen width is added only when both tp.ll and tp.lm are positive; otherwise
-			// the cursor is used unshifted. Example: PenWidth 4 and tp.ll 1.5 give istx = 3.
-			if (tp.ll > 0 && tp.lm > 0)
+			// The half pen width is added only when both tp.fZoomRatioX and tp.fZoomRatioY are positive; otherwise
+			// the cursor is used unshifted. Example: PenWidth 4 and tp.fZoomRatioX 1.5 give istx = 3.
+			if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
 			{
-				istx = (float)(selectedObject.PenWidth / 2.0 * tp.ll);
-				isty = (float)(selectedObject.PenWidth / 2.0 * tp.lm);
+				istx = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioX);
+				isty = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioY);
 			}
 
 			// ty is cleared before the switch, so handles 45-48 end with an empty list.

@@ -60,8 +60,8 @@ namespace Gartavan.ImageKit.Win
         {
             // Scale rule, repeated in every text render helper. Printing mode (vx) always uses 1.
             // Auto-scaled rendering uses either the averaged zoom times tp.ro or tp.panWindow.RatioOfSize.
-            // Otherwise the vertical factor tp.lm is used.
-            double scale = tp.lm;
+            // Otherwise the vertical factor tp.fZoomRatioY is used.
+            double scale = tp.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1;
@@ -72,7 +72,7 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.ll + this.tp.lm) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.ro;
 					}
 					else
 					{
@@ -243,7 +243,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private Bitmap agr(EDIT_OBJECT eo, Font tmpFont, RectangleF rect, System.Drawing.StringFormat format, bool autoScale)
         {
-            double scale = tp.lm;
+            double scale = tp.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1;
@@ -254,7 +254,7 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.ll + this.tp.lm) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.ro;
 					}
 					else
 					{
@@ -343,7 +343,7 @@ namespace Gartavan.ImageKit.Win
 			Point offsetPoint = new Point(eo.TextShadowOffsetX, eo.TextShadowOffsetY);
 			Color shadowColor = eo.TextShadowColor;
 			int shadowBlur = eo.TextShadowBlur;
-            double scale = tp.lm;
+            double scale = tp.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1;
@@ -354,7 +354,7 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.ll + this.tp.lm) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.ro;
 					}
 					else
 					{
@@ -593,7 +593,7 @@ namespace Gartavan.ImageKit.Win
                 return;
             }
 
-			double scale = tp.lm;
+			double scale = tp.fZoomRatioY;
 			this.wb = new RichTextBox();
             this.wb.ImeModeChanged += new System.EventHandler(this.H);
             this.wb.Click += new System.EventHandler(this.i);
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
                 }
             }
 
-			// The font is built with tp.lm, so the editor text matches the on-screen zoom.
+			// The font is built with tp.fZoomRatioY, so the editor text matches the on-screen zoom.
 			this.wb.Font = this.agr(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
 			this.wb.Text = this.selectedObject.Text;
 
@@ -972,8 +972,8 @@ namespace Gartavan.ImageKit.Win
 			{
 				if (tp.rn)
 				{
-					sx = this.tp.ll * tp.ro;
-					sy = this.tp.lm * tp.ro;
+					sx = this.tp.fZoomRatioX * tp.ro;
+					sy = this.tp.fZoomRatioY * tp.ro;
 				}
 				else
 				{
@@ -984,8 +984,8 @@ namespace Gartavan.ImageKit.Win
 			{
 				if (!this.vx)
 				{
-					sx = this.tp.ll;
-					sy = this.tp.lm;
+					sx = this.tp.fZoomRatioX;
+					sy = this.tp.fZoomRatioY;
 				}
 			}
 

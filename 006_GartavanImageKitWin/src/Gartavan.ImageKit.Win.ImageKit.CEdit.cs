@@ -748,17 +748,17 @@ namespace Gartavan.ImageKit.Win
             toleranceX = 0; toleranceY = 0;
             // The tolerance is 3 screen units (4 while ade is set) divided by the scale, with a
             // floor of 0.6 image units; e.g. scale 2 gives 1.5.
-            if (tp.ll > 0 && tp.lm > 0)
+            if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
             {
-                toleranceX = 3.0 / tp.ll;
+                toleranceX = 3.0 / tp.fZoomRatioX;
                 if (ade)
                 {
-                    toleranceX = 4.0 / tp.ll;
+                    toleranceX = 4.0 / tp.fZoomRatioX;
                 }
-                toleranceY = 3.0 / tp.lm;
+                toleranceY = 3.0 / tp.fZoomRatioY;
                 if (ade)
                 {
-                    toleranceY = 4.0 / tp.lm;
+                    toleranceY = 4.0 / tp.fZoomRatioY;
                 }
             }
             if (toleranceX < 0.6)
@@ -774,14 +774,14 @@ namespace Gartavan.ImageKit.Win
             if (!tp.mp)
             {
                 toleranceX = 10;
-                if (tp.ll < 1)
+                if (tp.fZoomRatioX < 1)
                 {
-                    toleranceX = toleranceX / tp.ll;
+                    toleranceX = toleranceX / tp.fZoomRatioX;
                 }
                 toleranceY = 10;
-                if (tp.lm < 1)
+                if (tp.fZoomRatioY < 1)
                 {
-                    toleranceY = toleranceY / tp.lm;
+                    toleranceY = toleranceY / tp.fZoomRatioY;
                 }
             }
             // Individual vertex handles of the current shape are tested before anything else; a

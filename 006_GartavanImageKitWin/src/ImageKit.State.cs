@@ -242,8 +242,6 @@ namespace Gartavan.ImageKit.Win
 
 		internal VScrollBar vScrollBar;
 		internal HScrollBar hScrollBar;
-		internal double ll { get { return fZoomRatioX; } }
-		internal double lm { get { return fZoomRatioY; } }
 		internal int hScrollStep = 10;
 		internal int vScrollStep = 10;
 		internal int vScrollPage = 50;

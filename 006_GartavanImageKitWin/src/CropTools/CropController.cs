@@ -275,17 +275,17 @@ namespace CropTools
 					imageKit.mb = false;
 					x = mapper.bu(px);
 					y = mapper.bv(py);
-					// The grab tolerance is 3/ll and 3/lm, but never below 3. Example: ll=0.5
-					// gives 6, ll=2 gives 1.5, which is raised to 3.
+					// The grab tolerance is 3/fZoomRatioX and 3/fZoomRatioY, but never below 3. Example: fZoomRatioX=0.5
+					// gives 6, fZoomRatioX=2 gives 1.5, which is raised to 3.
 					double dx = 3;
 					double dy = 3;
-					if (imageKit.ll > 0 && imageKit.lm > 0)
+					if (imageKit.fZoomRatioX > 0 && imageKit.fZoomRatioY > 0)
 					{
-						dx = 3 / imageKit.ll;
+						dx = 3 / imageKit.fZoomRatioX;
 						if (dx < 3)
 							dx = 3;
 
-						dy = 3 / imageKit.lm;
+						dy = 3 / imageKit.fZoomRatioY;
 						if (dy < 3)
 							dy = 3;
 					}
@@ -450,13 +450,13 @@ namespace CropTools
 
 			double dx = 3;
 			double dy = 3;
-			if (imageKit.ll > 0 && imageKit.lm > 0)
+			if (imageKit.fZoomRatioX > 0 && imageKit.fZoomRatioY > 0)
 			{
-				dx = 3 / imageKit.ll;
+				dx = 3 / imageKit.fZoomRatioX;
 				if (dx < 3)
 					dx = 3;
 
-				dy = 3 / imageKit.lm;
+				dy = 3 / imageKit.fZoomRatioY;
 				if (dy < 3)
 					dy = 3;
 			}
