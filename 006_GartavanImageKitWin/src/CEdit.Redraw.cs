@@ -20,7 +20,7 @@ namespace Gartavan.ImageKit.Win
             // set.
             if (tp.oz && tp.ImageState != 0)
             {
-                if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
+                if (tp.sizeMode >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
             }
 
@@ -320,7 +320,7 @@ namespace Gartavan.ImageKit.Win
 
             if (tp.oz && tp.ImageState != 0)
             {
-                if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
+                if (tp.sizeMode >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
             }
 
@@ -482,7 +482,7 @@ namespace Gartavan.ImageKit.Win
 
             if (tp.oz && tp.ImageState != 0)
             {
-                if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
+                if (tp.sizeMode >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
             }
 

@@ -278,7 +278,7 @@ namespace Gartavan.ImageKit.Win
 		internal Point lo;
 		internal Point lp;
 		internal Rectangle lq;
-		internal SizeMode om;
+		internal SizeMode sizeMode;
 		internal Cursor defaultCursor;
 		internal Cursor moveCursor;
 		internal Color roiFrameColor = Color.Red;

@@ -241,7 +241,7 @@ namespace CropTools
 			int x = 0;
 			int y = 0;
 
-			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3)
+			if (imageKit.oz && imageKit.ImageState != 0 && imageKit.sizeMode >= ImageKit.SizeMode.FitPage)
 			{
 				imageKit.Cursor = imageKit.moveCursor;
 				return;
@@ -574,7 +574,7 @@ namespace CropTools
 			Rectangle image = imageKit.Panel_rect;
 
 			// This repeats the early exit of HandleMouseDown, adding lr; nothing is drawn then.
-			if (imageKit.oz && imageKit.ImageState != 0 && (int)imageKit.om >= 3 && imageKit.lr)
+			if (imageKit.oz && imageKit.ImageState != 0 && imageKit.sizeMode >= ImageKit.SizeMode.FitPage && imageKit.lr)
 				return;
 
 			if ((imageKit.cropEnabled || imageKit.rn) && imageKit.cropLeft != imageKit.cropRight && imageKit.cropTop != imageKit.cropBottom)
