@@ -968,9 +968,9 @@ namespace Gartavan.ImageKit.Win
                     return;
                 }
             }
-            else if (tp.rl != null && tp.rn && (tp.rl.mz.ux == 10 || tp.rl.mz.ux == 20 || (tp.rl.mz.uy && tp.rl.mz.ux != 0)))
+            else if (tp.sourceView != null && tp.rn && (tp.sourceView.mz.ux == 10 || tp.sourceView.mz.ux == 20 || (tp.sourceView.mz.uy && tp.sourceView.mz.ux != 0)))
             {
-                kind = tp.rl.mz.uk.Kind;
+                kind = tp.sourceView.mz.uk.Kind;
 
                 if (kind == KindOfEdit.Line || kind == KindOfEdit.Polyline || kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen)
                 {

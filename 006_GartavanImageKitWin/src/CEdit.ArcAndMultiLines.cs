@@ -102,12 +102,12 @@ namespace Gartavan.ImageKit.Win
 			bool result;
 			// Rotation applies only when the angle is nonzero and ux is in [50, 60), either on
 			// this editor or, when tp.rn is set, on the linked one.
-			if (this.acq && ((this.ux >= 50 && this.ux < 60 && this.acm != 0.0) || (this.tp.rl != null && this.tp.rn && this.tp.rl.mz.ux >= 50 && this.tp.rl.mz.ux < 60 && this.tp.rl.mz.acm != 0.0)))
+			if (this.acq && ((this.ux >= 50 && this.ux < 60 && this.acm != 0.0) || (this.tp.sourceView != null && this.tp.rn && this.tp.sourceView.mz.ux >= 50 && this.tp.sourceView.mz.ux < 60 && this.tp.sourceView.mz.acm != 0.0)))
 			{
-				if (this.tp.rl != null && this.tp.rn)
+				if (this.tp.sourceView != null && this.tp.rn)
 				{
-					center = new PointF(this.ts.bw((float)((double)this.tp.rl.mz.acn.X * this.tp.ro)), this.ts.bx((float)((double)this.tp.rl.mz.acn.Y * this.tp.ro)));
-					angle = (float)this.tp.rl.mz.acm;
+					center = new PointF(this.ts.bw((float)((double)this.tp.sourceView.mz.acn.X * this.tp.linkScale)), this.ts.bx((float)((double)this.tp.sourceView.mz.acn.Y * this.tp.linkScale)));
+					angle = (float)this.tp.sourceView.mz.acm;
 				}
 				else
 				{
@@ -424,8 +424,8 @@ namespace Gartavan.ImageKit.Win
 				{
 					if (this.tp.rn)
 					{
-						scaleX = this.tp.fZoomRatioX * this.tp.ro;
-						scaleY = this.tp.fZoomRatioY * this.tp.ro;
+						scaleX = this.tp.fZoomRatioX * this.tp.linkScale;
+						scaleY = this.tp.fZoomRatioY * this.tp.linkScale;
 					}
 					else
 					{

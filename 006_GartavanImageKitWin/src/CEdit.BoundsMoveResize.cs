@@ -315,20 +315,20 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		/// <summary>
-		/// Entry point for a pointer position. When tp.rl is set and tp.rn is true, the edit state
-		/// is copied from tp.rl.mz and nothing is recomputed; otherwise the selected shape's state
+		/// Entry point for a pointer position. When tp.sourceView is set and tp.rn is true, the edit state
+		/// is copied from tp.sourceView.mz and nothing is recomputed; otherwise the selected shape's state
 		/// is rebuilt and the work is routed on ux.
 		/// </summary>
 		internal void a(int x, int y )
 		{
-			if (tp.rl != null && tp.rn == true) {
+			if (tp.sourceView != null && tp.rn == true) {
 				//EO对象的属性值
-				xp = tp.rl.mz.xp;
-				ub = tp.rl.mz.ub;
-				uc = tp.rl.mz.uc;
-				ud = tp.rl.mz.ud;
-				ue = tp.rl.mz.ue;
-				ve = tp.rl.mz.ve;
+				xp = tp.sourceView.mz.xp;
+				ub = tp.sourceView.mz.ub;
+				uc = tp.sourceView.mz.uc;
+				ud = tp.sourceView.mz.ud;
+				ue = tp.sourceView.mz.ue;
+				ve = tp.sourceView.mz.ve;
 			} else {
 				//未建立图元，以下代码仍有必要，许多与编辑相关的对象需初始化
 				if (xp == 0) { return;}

@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win
             {
                 if (this._ik.rn)
                 {
-                    scale = (this._ik.fZoomRatioX + this._ik.fZoomRatioY) / 2.0 * this._ik.ro;
+                    scale = (this._ik.fZoomRatioX + this._ik.fZoomRatioY) / 2.0 * this._ik.linkScale;
                 }
                 else
                 {
@@ -151,7 +151,7 @@ namespace Gartavan.ImageKit.Win
             Color foreColor2 = Color.FromArgb((int)(255 * editObject.ForeColorOpacity / 100.0), (int)editObject.ForeColor2.R, (int)editObject.ForeColor2.G, (int)editObject.ForeColor2.B);
             // A gradient text brush is used only when the two fore colours differ. In a preview,
             // the sync source's aeq setting also counts.
-            if ((this.aeq && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this._ik.rl != null && this._ik.rl.mz.aeq && editObject.ForeColor != editObject.ForeColor2))
+            if ((this.aeq && editObject.ForeColor != editObject.ForeColor2) || (isPreview && this._ik.sourceView != null && this._ik.sourceView.mz.aeq && editObject.ForeColor != editObject.ForeColor2))
             {
                 textBrush = new LinearGradientBrush(fillRect, foreColor, foreColor2, editObject.TextLinearGradientMode);
             }
@@ -275,7 +275,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     layoutRectangle = new RectangleF(left + offsetX - verticalShift, top + offsetY, width + 5f, height);
                 }
-                if (this.aeq || (isPreview && this._ik.rl != null && this._ik.rl.mz.aeq))
+                if (this.aeq || (isPreview && this._ik.sourceView != null && this._ik.sourceView.mz.aeq))
                 {
                     Color textBorderColor = Color.FromArgb((int)(255 * editObject.TextBorderColorOpacity / 100.0), (int)editObject.TextBorderColor.R, (int)editObject.TextBorderColor.G, (int)editObject.TextBorderColor.B);
                     GraphicsPath textPath = new GraphicsPath();
@@ -351,14 +351,14 @@ namespace Gartavan.ImageKit.Win
                     // Path rendering is used while an object is being modified, when it is forced,
                     // or when drawTextAsPath is set, unless ux is 20. Otherwise the
                     // effect renderer draws the text and its image may be cached.
-                    if ((this.drawTextAsPath && this.ux != 20) || this.uy || this.forceTextPath || (isPreview && this._ik.rl != null && (this._ik.rl.mz.drawTextAsPath || this.uy || this.forceTextPath)))
+                    if ((this.drawTextAsPath && this.ux != 20) || this.uy || this.forceTextPath || (isPreview && this._ik.sourceView != null && (this._ik.sourceView.mz.drawTextAsPath || this.uy || this.forceTextPath)))
                     {
                         if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
                             // A blurred shadow bitmap is drawn first, so the text lands on top of
                             // it. This happens only when path mode comes from modifying or forcing
                             // rather than from drawTextAsPath.
-                            if (!this.drawTextAsPath || (isPreview && this._ik.rl != null && !this._ik.rl.mz.drawTextAsPath))
+                            if (!this.drawTextAsPath || (isPreview && this._ik.sourceView != null && !this._ik.sourceView.mz.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
                                 using (Bitmap shadowBitmap = this.agr(g, editObject, font, shadowRect, stringFormat, isPreview))
@@ -454,7 +454,7 @@ namespace Gartavan.ImageKit.Win
                     stringFormat.Alignment = StringAlignment.Near;
                     stringFormat.LineAlignment = StringAlignment.Near;
                 }
-                if (this.aeq || (isPreview && this._ik.rl != null && this._ik.rl.mz.aeq))
+                if (this.aeq || (isPreview && this._ik.sourceView != null && this._ik.sourceView.mz.aeq))
                 {
                     Font baseFont = this.CreateScaledFont(editObject.FontName, editObject.FontSize, editObject.FontBold, editObject.FontItalic, editObject.FontStrikeout, editObject.FontUnderline, 1.0);
                     SizeF textSize = g.MeasureString(editObject.Text, baseFont);
@@ -473,11 +473,11 @@ namespace Gartavan.ImageKit.Win
                     GraphicsPath textPath = new GraphicsPath();
                     g.SmoothingMode = SmoothingMode.AntiAlias;
                     RectangleF effectRect = new RectangleF(textRect.X, textRect.Y, textRect.Width + shadowX, textRect.Height + shadowY);
-                    if ((this.drawTextAsPath && this.ux != 20) || this.forceTextPath || (isPreview && this._ik.rl != null && (this._ik.rl.mz.drawTextAsPath || this.uy || this.forceTextPath)))
+                    if ((this.drawTextAsPath && this.ux != 20) || this.forceTextPath || (isPreview && this._ik.sourceView != null && (this._ik.sourceView.mz.drawTextAsPath || this.uy || this.forceTextPath)))
                     {
                         if (editObject.TextShadowOffsetX != 0 || editObject.TextShadowOffsetY != 0)
                         {
-                            if (!this.drawTextAsPath || (isPreview && this._ik.rl != null && !this._ik.rl.mz.drawTextAsPath))
+                            if (!this.drawTextAsPath || (isPreview && this._ik.sourceView != null && !this._ik.sourceView.mz.drawTextAsPath))
                             {
                                 Rectangle shadowRect = Rectangle.Round(new RectangleF(textRect.Left + shadowX, textRect.Top + shadowY, textRect.Width, textRect.Height));
                                 using (Bitmap shadowBitmap = this.agr(g, editObject, font, shadowRect, stringFormat, isPreview))
@@ -767,15 +767,15 @@ namespace Gartavan.ImageKit.Win
             // Tracks always scale with the view, so any original-size setting from earlier drawing
             // is cleared.
             this.vx = false;
-            if ((this._ik.rl != null && this._ik.rn) || (!this._ik.oz && (this.isPenDrawing || this.vy || this.uy) && this.tempCurvePoints.Count >= 2))
+            if ((this._ik.sourceView != null && this._ik.rn) || (!this._ik.oz && (this.isPenDrawing || this.vy || this.uy) && this.tempCurvePoints.Count >= 2))
             {
-                if (this._ik.rl != null && this._ik.rn)
+                if (this._ik.sourceView != null && this._ik.rn)
                 {
                     // A synchronized view shares the source editor's point list and modified
                     // object by reference, and the array is resized to match.
-                    this.tempCurvePoints = this._ik.rl.mz.ty;
+                    this.tempCurvePoints = this._ik.sourceView.mz.ty;
                     points = new Point[this.tempCurvePoints.Count];
-                    this.tempObject = this._ik.rl.mz.tempObject;
+                    this.tempObject = this._ik.sourceView.mz.tempObject;
                 }
                 for (int i = 0; i < this.tempCurvePoints.Count; i++)
                 {
@@ -787,8 +787,8 @@ namespace Gartavan.ImageKit.Win
                             // leaves that point at (0,0).
                             try
                             {
-                                points[i].X = this.ts.bw(Convert.ToInt32(this.tempCurvePoints[i].X * this._ik.ro));
-                                points[i].Y = this.ts.bx(Convert.ToInt32(this.tempCurvePoints[i].Y * this._ik.ro));
+                                points[i].X = this.ts.bw(Convert.ToInt32(this.tempCurvePoints[i].X * this._ik.linkScale));
+                                points[i].Y = this.ts.bx(Convert.ToInt32(this.tempCurvePoints[i].Y * this._ik.linkScale));
                             }
                             catch
                             {

@@ -30,8 +30,8 @@ namespace Gartavan.ImageKit.Win
             {
                 if (tp.rn)
                 {
-                    scaleX = tp.fZoomRatioX * tp.ro;
-                    scaleY = tp.fZoomRatioY * tp.ro;
+                    scaleX = tp.fZoomRatioX * tp.linkScale;
+                    scaleY = tp.fZoomRatioY * tp.linkScale;
                 }
                 else
                 {

@@ -789,7 +789,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 if (this.tp.rn)
                                 {
-                                    w = (w2 = (float)(this.tp.fZoomRatioX * this.tp.ro));
+                                    w = (w2 = (float)(this.tp.fZoomRatioX * this.tp.linkScale));
                                 }
                                 else
                                 {

@@ -93,9 +93,9 @@ namespace Gartavan.ImageKit.Win
 		{
 			ago = true;
 			uy = true;
-			if( tp.rm != null && tp.rm.rn )
+			if( tp.linkedView != null && tp.linkedView.rn )
 			{
-				tp.rm.mz.uy = true;
+				tp.linkedView.mz.uy = true;
 			}
 			ux = 49;		
 		}

@@ -274,12 +274,12 @@ namespace Gartavan.ImageKit.Win
                             if (useOutputScale)
                             {
                                 // When rn is set, output coordinates are the image coordinates
-                                // scaled by ro and then converted with bw/bx, not with the RatioOfSize
+                                // scaled by linkScale and then converted with bw/bx, not with the RatioOfSize
                                 // overloads.
                                 if (tp.rn)
                                 {
-                                    pt[i].X = ts.bw(System.Convert.ToInt32(tz[index][i].X * tp.ro));
-                                    pt[i].Y = ts.bx(System.Convert.ToInt32(tz[index][i].Y * tp.ro));
+                                    pt[i].X = ts.bw(System.Convert.ToInt32(tz[index][i].X * tp.linkScale));
+                                    pt[i].Y = ts.bx(System.Convert.ToInt32(tz[index][i].Y * tp.linkScale));
                                 }
                                 else
                                 {
@@ -334,7 +334,7 @@ namespace Gartavan.ImageKit.Win
                     offset = 0.5f;
             }
 
-            if ((tp.rl != null && tp.rn) || (!tp.oz && (ua || vz || uy)))
+            if ((tp.sourceView != null && tp.rn) || (!tp.oz && (ua || vz || uy)))
             {
                 vx = false;
 
@@ -342,10 +342,10 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rn)
                     {
-                        ix = ts.bw((float)((ub + offset) * tp.ro));
-                        iy = ts.bx((float)((ud + offset) * tp.ro));
-                        ex = ts.bw((float)((uc + offset) * tp.ro));
-                        ey = ts.bx((float)((ue + offset) * tp.ro));
+                        ix = ts.bw((float)((ub + offset) * tp.linkScale));
+                        iy = ts.bx((float)((ud + offset) * tp.linkScale));
+                        ex = ts.bw((float)((uc + offset) * tp.linkScale));
+                        ey = ts.bx((float)((ue + offset) * tp.linkScale));
                     }
 
                     else
@@ -394,14 +394,14 @@ namespace Gartavan.ImageKit.Win
 
                 acq = false;
 
-                // While rl is active with rn set, the shape, its angle and its kind all come from
-                // rl.mz instead of from this instance.
-                if ((tp.rl != null && tp.rn))
+                // While sourceView is active with rn set, the shape, its angle and its kind all come from
+                // sourceView.mz instead of from this instance.
+                if ((tp.sourceView != null && tp.rn))
                 {
-                    angle = tp.rl.mz.ve;
-                    tempObject = tp.rl.mz.uk;
+                    angle = tp.sourceView.mz.ve;
+                    tempObject = tp.sourceView.mz.uk;
 
-                    switch (tp.rl.mz.uk.Kind)
+                    switch (tp.sourceView.mz.uk.Kind)
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
@@ -500,10 +500,10 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (tp.rn)
                         {
-                            ix = ts.bw((float)((tz[index][0].X + offset) * tp.ro));
-                            iy = ts.bx((float)((tz[index][0].Y + offset) * tp.ro));
-                            ex = ts.bw((float)((tz[index][1].X + offset) * tp.ro));
-                            ey = ts.bx((float)((tz[index][1].Y + offset) * tp.ro));
+                            ix = ts.bw((float)((tz[index][0].X + offset) * tp.linkScale));
+                            iy = ts.bx((float)((tz[index][0].Y + offset) * tp.linkScale));
+                            ex = ts.bw((float)((tz[index][1].X + offset) * tp.linkScale));
+                            ey = ts.bx((float)((tz[index][1].Y + offset) * tp.linkScale));
                         }
 
                         else
@@ -550,10 +550,10 @@ namespace Gartavan.ImageKit.Win
                             if (tp.rn)
                             {
                                 // For ux between 21 and 49 (the resize handles), the font size is
-                                // taken from the per-object list acg in rl.mz, so text follows the
+                                // taken from the per-object list acg in sourceView.mz, so text follows the
                                 // resized box.
-                                if (tp.rl.mz.ux > 20 && tp.rl.mz.ux < 50)
-                                    editObject.FontSize = tp.rl.mz.acg[ur[index]];
+                                if (tp.sourceView.mz.ux > 20 && tp.sourceView.mz.ux < 50)
+                                    editObject.FontSize = tp.sourceView.mz.acg[ur[index]];
 
                                 agt(g, editObject, ix, ex, iy, ey, editObject.Angle, true, ur[index]);
                             }
@@ -881,11 +881,11 @@ namespace Gartavan.ImageKit.Win
             // == 10 disables the skipping.
             bool sel = false;
 
-            if (tp.rl != null && tp.rn)
+            if (tp.sourceView != null && tp.rn)
             {
-                adw = tp.rl.mz.adw;
+                adw = tp.sourceView.mz.adw;
                 if (adw)
-                    wk = tp.rl.mz.wk;
+                    wk = tp.sourceView.mz.wk;
               
             }
 
@@ -893,7 +893,7 @@ namespace Gartavan.ImageKit.Win
             {
                 sel = false;
 
-                if (wq == KindOfEdit.MultiSelect || (tp.rl != null && tp.rn && tp.rl.mz.wq == KindOfEdit.MultiSelect))
+                if (wq == KindOfEdit.MultiSelect || (tp.sourceView != null && tp.rn && tp.sourceView.mz.wq == KindOfEdit.MultiSelect))
                 {
                     for (int i = 0; i < ur.Count; i++)
                     {
@@ -905,9 +905,9 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
 
-                if (tp.rl != null && tp.rn)
+                if (tp.sourceView != null && tp.rn)
                 {
-                    if (tp.rl.mz.ux == 10 || !(tp.rl.mz.uy && tp.rl.mz.ux != 0 && (index == tp.rl.mz.xp - 1 || sel)))
+                    if (tp.sourceView.mz.ux == 10 || !(tp.sourceView.mz.uy && tp.sourceView.mz.ux != 0 && (index == tp.sourceView.mz.xp - 1 || sel)))
                     {
                         // brm decides whether a kind is drawn from its full point list (agr) or as
                         // a two-point box (ags).
@@ -988,8 +988,8 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rn)
                     {
-                        pt[i].X = System.Convert.ToInt32(ts.bw((float)(tx[index].DrawPoints[i].X * tp.ro)));
-                        pt[i].Y = System.Convert.ToInt32(ts.bx((float)(tx[index].DrawPoints[i].Y * tp.ro)));
+                        pt[i].X = System.Convert.ToInt32(ts.bw((float)(tx[index].DrawPoints[i].X * tp.linkScale)));
+                        pt[i].Y = System.Convert.ToInt32(ts.bx((float)(tx[index].DrawPoints[i].Y * tp.linkScale)));
                     }
                     else
                     {
@@ -1037,10 +1037,10 @@ namespace Gartavan.ImageKit.Win
             {
                 if (tp.rn)
                 {
-                    ix = ts.bw((float)((tx[index].DrawPoints[0].X + short_offset) * tp.ro));
-                    iy = ts.bx((float)((tx[index].DrawPoints[0].Y + short_offset) * tp.ro));
-                    ex = ts.bw((float)((tx[index].DrawPoints[1].X + short_offset) * tp.ro));
-                    ey = ts.bx((float)((tx[index].DrawPoints[1].Y + short_offset) * tp.ro));
+                    ix = ts.bw((float)((tx[index].DrawPoints[0].X + short_offset) * tp.linkScale));
+                    iy = ts.bx((float)((tx[index].DrawPoints[0].Y + short_offset) * tp.linkScale));
+                    ex = ts.bw((float)((tx[index].DrawPoints[1].X + short_offset) * tp.linkScale));
+                    ey = ts.bx((float)((tx[index].DrawPoints[1].Y + short_offset) * tp.linkScale));
                 }
                 else
                 {
@@ -1100,8 +1100,8 @@ namespace Gartavan.ImageKit.Win
                     agt(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Image:
-                    if (tp.rl != null && tp.rn)
-                        wk = tp.rl.mz.wk;
+                    if (tp.sourceView != null && tp.rn)
+                        wk = tp.sourceView.mz.wk;
 
                     agr(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
                     break;

@@ -483,12 +483,12 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal void TransformSelection(int mouseX, int mouseY)
         {
-            // When tp.rl is active and tp.rn is set, the selection and points are copied from it
+            // When tp.sourceView is active and tp.rn is set, the selection and points are copied from it
             // instead of being computed.
-            if (tp.rl != null && tp.rn)
+            if (tp.sourceView != null && tp.rn)
             {
-                ur = tp.rl.mz.ur;
-                tz = tp.rl.mz.tz;
+                ur = tp.sourceView.mz.ur;
+                tz = tp.sourceView.mz.tz;
                 return;
             }
             Point start = tp.lo;

@@ -59,7 +59,7 @@ namespace Gartavan.ImageKit.Win
         private Bitmap agr(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
         {
             // Scale rule, repeated in every text render helper. Printing mode (vx) always uses 1.
-            // Auto-scaled rendering uses either the averaged zoom times tp.ro or tp.panWindow.RatioOfSize.
+            // Auto-scaled rendering uses either the averaged zoom times tp.linkScale or tp.panWindow.RatioOfSize.
             // Otherwise the vertical factor tp.fZoomRatioY is used.
             double scale = tp.fZoomRatioY;
             if (this.vx)
@@ -72,7 +72,7 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.linkScale;
 					}
 					else
 					{
@@ -254,7 +254,7 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.linkScale;
 					}
 					else
 					{
@@ -316,7 +316,7 @@ namespace Gartavan.ImageKit.Win
             Color color2 = Color.FromArgb((int)(255 * eo.ForeColorOpacity / 100.0), (int)eo.ForeColor2.R, (int)eo.ForeColor2.G, (int)eo.ForeColor2.B);
 			// A gradient is used only when gradient mode is on and the two colours differ. With
 			// equal colours, the solid brush is kept.
-			if (this.aeq || autoScale && this.tp.rl != null && this.tp.rl.mz.aeq)
+			if (this.aeq || autoScale && this.tp.sourceView != null && this.tp.sourceView.mz.aeq)
 			{
 				if (eo.ForeColor != eo.ForeColor2)
 				{
@@ -354,7 +354,7 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.linkScale;
 					}
 					else
 					{
@@ -972,8 +972,8 @@ namespace Gartavan.ImageKit.Win
 			{
 				if (tp.rn)
 				{
-					sx = this.tp.fZoomRatioX * tp.ro;
-					sy = this.tp.fZoomRatioY * tp.ro;
+					sx = this.tp.fZoomRatioX * tp.linkScale;
+					sy = this.tp.fZoomRatioY * tp.linkScale;
 				}
 				else
 				{

@@ -1899,9 +1899,9 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// This step runs whether or not the copy succeeded.
-			if(imageKit.rm!=null && imageKit.rm.rn)
+			if(imageKit.linkedView!=null && imageKit.linkedView.rn)
 			{
-				imageKit.rm.RedrawLinkedView(imageKit,true);
+				imageKit.linkedView.RedrawLinkedView(imageKit,true);
 			}
 
 			imageKit.OnError(imageKit.ou);

@@ -56,7 +56,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                if (tp.rl != null && tp.rn && (tp.rl.mz.ux == 10 || tp.rl.mz.ux == 20 || (tp.rl.mz.uy && tp.rl.mz.ux != 0)))
+                if (tp.sourceView != null && tp.rn && (tp.sourceView.mz.ux == 10 || tp.sourceView.mz.ux == 20 || (tp.sourceView.mz.uy && tp.sourceView.mz.ux != 0)))
                 {
                     for (int index = 0; index < ur.Count; index++)
                     {

@@ -288,11 +288,11 @@ namespace Gartavan.ImageKit.Win
 		internal Cursor currentActualCursor { get { return defaultCursor; } }
 
 		/// <summary>
-		/// The names ImageKit.Win.CEdit.cs uses for rn, fZoomRatioX, fZoomRatioY, ro and the pan window.
+		/// The names ImageKit.Win.CEdit.cs uses for rn, fZoomRatioX, fZoomRatioY, linkScale and the pan window.
 		/// </summary>
 		internal bool m_bolChangeSpinRatio { get { return rn; } }
 		internal double m_dxRatio { get { return fZoomRatioX; } }
 		internal double m_dyRatio { get { return fZoomRatioY; } }
-		internal double m_dSpinRatio { get { return ro; } }
+		internal double m_dSpinRatio { get { return linkScale; } }
 	}
 }

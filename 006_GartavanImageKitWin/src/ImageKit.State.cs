@@ -286,14 +286,14 @@ namespace Gartavan.ImageKit.Win
 		internal Color cropGapColor = Color.White;
 
 		/// <summary>
-		/// Linked view: rn is set on a view that shows a region of rl, and rl.rm points back.
-		/// ro is the scale between the two.
+		/// Linked view: rn is set on a view that shows a region of sourceView, and sourceView.linkedView points back.
+		/// linkScale is the scale between the two.
 		/// </summary>
 		internal bool rn;
 		internal bool rr;
-		internal ImageKit rl;
-		internal ImageKit rm;
-		internal double ro = 1;
+		internal ImageKit sourceView;
+		internal ImageKit linkedView;
+		internal double linkScale = 1;
 		internal bool li;
 
 		/// <summary>

@@ -312,11 +312,11 @@ namespace CropTools
 						{
 							imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 							this.roiJumped = false;
-							// The start point is stored in rl coordinates. ToRoiX and ToRoiY give
-							// 0 when ro is not positive or rl is null.
-							imageKit.rl.lp = new Point(ToRoiX(x), ToRoiY(y));
-							imageKit.rl.lq = imageKit.rl.Panel_rect;
-							imageKit.rl.oz = true;
+							// The start point is stored in sourceView coordinates. ToRoiX and ToRoiY give
+							// 0 when linkScale is not positive or sourceView is null.
+							imageKit.sourceView.lp = new Point(ToRoiX(x), ToRoiY(y));
+							imageKit.sourceView.lq = imageKit.sourceView.Panel_rect;
+							imageKit.sourceView.oz = true;
 						}
 						else
 							imageKit.Cursor = imageKit.moveCursor;
@@ -324,22 +324,22 @@ namespace CropTools
 					}
 					else
 					{
-						// In rn mode with oa, a press outside the area centres rl on it. roiJumped
+						// In rn mode with oa, a press outside the area centres sourceView on it. roiJumped
 						// then makes the next hover reset the drag start.
 						if (imageKit.rn && imageKit.oa)
 						{
-							Rectangle imgR = imageKit.rl.Panel_rect;
-							imageKit.rl.oz = true;
+							Rectangle imgR = imageKit.sourceView.Panel_rect;
+							imageKit.sourceView.oz = true;
 							this.roiJumped = true;
 
-							imageKit.rl.lr = false;
+							imageKit.sourceView.lr = false;
 							// The new offset is the mapped point minus half of Panel_rect scaled by fZoomRatioX,
 							// truncated. Example: mapped 400, width 200, fZoomRatioX 1.5 gives 250.
-							imageKit.rl.PreDisplayPositX = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.fZoomRatioX);
-							imageKit.rl.PreDisplayPositY = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.fZoomRatioY);
+							imageKit.sourceView.PreDisplayPositX = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.sourceView.fZoomRatioX);
+							imageKit.sourceView.PreDisplayPositY = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.sourceView.fZoomRatioY);
 							imageKit.cropState = ImageKitEnumState.ROI;
 
-							imageKit.rl.Refresh();
+							imageKit.sourceView.Refresh();
 						}
 						else if (imageKit.pc == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)		//在拉伸范围内
 						{
@@ -465,25 +465,25 @@ namespace CropTools
 			if (imageKit.pc)
 				dx = dy = 0;
 
-			// During an ROI drag the current point is tracked in rl coordinates. The repaint is
+			// During an ROI drag the current point is tracked in sourceView coordinates. The repaint is
 			// skipped right after a jump, and that first move resets the start point and clears
 			// roiJumped.
-			if (imageKit.rl != null && imageKit.rj && imageKit.rn && imageKit.cropState == ImageKitEnumState.ROI)				//ROI框区框选
+			if (imageKit.sourceView != null && imageKit.rj && imageKit.rn && imageKit.cropState == ImageKitEnumState.ROI)				//ROI框区框选
 			{
 				imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
-				imageKit.rl.lr = true;
+				imageKit.sourceView.lr = true;
 
-				imageKit.rl.lo = new Point(ToRoiX(x), ToRoiY(y));
+				imageKit.sourceView.lo = new Point(ToRoiX(x), ToRoiY(y));
 
 				if (this.roiJumped == false)
-					imageKit.rl.Refresh();
+					imageKit.sourceView.Refresh();
 
 				if (imageKit.oa)
 				{
 					if (this.roiJumped)
 					{
-						imageKit.rl.lp = new Point(ToRoiX(x), ToRoiY(y));
-						imageKit.rl.lq = imageKit.rl.Panel_rect;
+						imageKit.sourceView.lp = new Point(ToRoiX(x), ToRoiY(y));
+						imageKit.sourceView.lq = imageKit.sourceView.Panel_rect;
 						this.roiJumped = false;
 					}
 				}
@@ -629,7 +629,7 @@ namespace CropTools
 				Rectangle rectClip = new Rectangle(iw, ih, px - iw - 1, py - ih - 1);
 
 				
-				if (imageKit.rn && imageKit.rl!=null && imageKit.currentImage != null )
+				if (imageKit.rn && imageKit.sourceView!=null && imageKit.currentImage != null )
 				{
 					if (imageKit.panWindow.RectReverse == false)
 					{
@@ -998,10 +998,10 @@ namespace CropTools
 		/// <returns></returns>
 		private int ToRoiX(int px)
 		{
-			// The value is divided by ro and scaled by fZoomRatioX, and Convert.ToInt32 rounds half to
-			// even. Example: 300, ro=2, fZoomRatioX=1.5 gives 225.
-			if (imageKit.ro > 0 && imageKit.rl!=null)
-				return Convert.ToInt32(((float)px * 1 / imageKit.ro) * imageKit.rl.fZoomRatioX);
+			// The value is divided by linkScale and scaled by fZoomRatioX, and Convert.ToInt32 rounds half to
+			// even. Example: 300, linkScale=2, fZoomRatioX=1.5 gives 225.
+			if (imageKit.linkScale > 0 && imageKit.sourceView!=null)
+				return Convert.ToInt32(((float)px * 1 / imageKit.linkScale) * imageKit.sourceView.fZoomRatioX);
 			else
 				return 0;
 		}
@@ -1013,8 +1013,8 @@ namespace CropTools
 		private int ToRoiY(int py)
 		{
 
-			if (imageKit.ro > 0 && imageKit.rl != null)
-				return Convert.ToInt32(((float)py * 1 / imageKit.ro) * imageKit.rl.fZoomRatioY);
+			if (imageKit.linkScale > 0 && imageKit.sourceView != null)
+				return Convert.ToInt32(((float)py * 1 / imageKit.linkScale) * imageKit.sourceView.fZoomRatioY);
 			else
 				return 0;
 		}
