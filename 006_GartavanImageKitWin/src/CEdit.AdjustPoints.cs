@@ -57,7 +57,7 @@ namespace Gartavan.ImageKit.Win
 
             // The handle position when the drag started, in canvas coordinates. The Shift branches
             // measure the drag distance from this point.
-            System.Drawing.Point oldCtrlPoint = tp.lo;
+            System.Drawing.Point oldCtrlPoint = tp.mouseDownPoint;
             double sideX = 0;
             double sideY = 0;
             double calcOffSetX = 0;

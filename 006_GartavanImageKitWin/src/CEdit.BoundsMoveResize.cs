@@ -576,7 +576,7 @@ namespace Gartavan.ImageKit.Win
             int mirrored = 0;
             int mirroredX = 0;
             int mirroredY = 0;
-            Point anchor = tp.lo;
+            Point anchor = tp.mouseDownPoint;
             //按宽高比计算时使用的中间值
             double projection = 0;
             double widthByRatio = 0;

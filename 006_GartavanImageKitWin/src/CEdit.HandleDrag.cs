@@ -21,7 +21,7 @@ namespace Gartavan.ImageKit.Win
             double right = 0.0D;
             double top = 0.0D;
             double bottom = 0.0D;
-            Point origin = tp.lo;
+            Point origin = tp.mouseDownPoint;
             // The ratio is read from the element at xp - 1, so xp must be at least 1.
             double ratio = wk[xp - 1].AspectRatio;
             bool isRotated = false;

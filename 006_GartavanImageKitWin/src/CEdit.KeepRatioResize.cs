@@ -15,7 +15,7 @@ namespace Gartavan.ImageKit.Win
             double dMdRight = 0.0f;
             double dMdLeft = 0.0f;
 
-            Point mpPointOut = tp.lo;
+            Point mpPointOut = tp.mouseDownPoint;
             // Width-to-height ratio of the box before this drag. Every branch derives the second
             // side from it so the proportions stay fixed. For example, 200 wide and 50 high gives
             // 4.0, and a new width of 120 then means a height of 30. A zero-height box makes this

@@ -735,7 +735,7 @@ namespace Gartavan.ImageKit.Win
             // Moves the edge or corner given by the handle code in ux to x,y. Codes 21/22 are
             // left/right, 31/32 top/bottom, and 41–44 the corners. Each edge is kept at least 1
             // pixel from the opposite edge, so the box never collapses or flips.
-            Point dm = tp.lo;
+            Point dm = tp.mouseDownPoint;
 
             // The rectangle as it was before this move, saved in backScreenRect.
             backScreenRect = new Rectangle(ub, ud, uc - ub, ue - ud);

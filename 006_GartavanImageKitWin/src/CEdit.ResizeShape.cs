@@ -521,7 +521,7 @@ namespace Gartavan.ImageKit.Win
 
 			float borderX = 0;
 			float borderY = 0;
-			var startPoint = tp.lo;
+			var startPoint = tp.mouseDownPoint;
 			double textLength = 0;
 
 			// The border allowance is the full pen width when word wrap is on, and half of it

@@ -12,7 +12,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void RotateSelected(int mouseX, int mouseY)
         {
-            Point start = tp.lo;
+            Point start = tp.mouseDownPoint;
             // Kept so that a rotation that would push the object outside the image can be undone
             // to the last accepted step.
             double previousDelta = vf;
@@ -146,7 +146,7 @@ namespace Gartavan.ImageKit.Win
                     original.Add(new Point(selectedObject.DrawPoints[i].X, selectedObject.DrawPoints[i].Y));
                 }
             }
-            Point start = tp.lo;
+            Point start = tp.mouseDownPoint;
             double distance = 0D;
             double pointAngle = 90D;
             float newX = 0F;
@@ -491,7 +491,7 @@ namespace Gartavan.ImageKit.Win
                 tz = tp.sourceView.mz.tz;
                 return;
             }
-            Point start = tp.lo;
+            Point start = tp.mouseDownPoint;
             // The modes 59, 111 and 234 keep the points accumulated in tz. Every other mode starts
             // from an empty list.
             if (ux != 59 && ux != 111 && ux != 234)

@@ -668,7 +668,7 @@ namespace Gartavan.ImageKit.Win
                 backScreenRect = new System.Drawing.Rectangle(ub, ud, uc - ub, ue - ud);
                 agz(xp - 1);
             }
-            Point location = tp.lo;
+            Point location = tp.mouseDownPoint;
             uv = ts.bu(location.X);
             uw = ts.bv(location.Y);
             // Marks wm when an image is resized with xe set and its box ratio, rounded to tenths,

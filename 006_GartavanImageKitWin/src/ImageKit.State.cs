@@ -261,7 +261,10 @@ namespace Gartavan.ImageKit.Win
 		internal int dragOffsetY;
 		internal ImageKitEnumState cropState = ImageKitEnumState.Free;
 		internal bool cropEnabled;
-		internal bool pc;
+		/// <summary>
+		/// The edges and corners of the crop rectangle take no drag, so it is not resized.
+		/// </summary>
+		internal bool cropSizeLocked;
 		internal bool mb;
 		internal bool cropDrawn;
 		internal bool nw;
@@ -275,9 +278,15 @@ namespace Gartavan.ImageKit.Win
 		internal float cropAspect;
 		internal int rp;
 		internal int rq;
-		internal Point lo;
-		internal Point lp;
-		internal Rectangle lq;
+		/// <summary>
+		/// Client point of the last mouse press; the edit drags measure from it.
+		/// </summary>
+		internal Point mouseDownPoint;
+		/// <summary>
+		/// Start point and Panel_rect a linked view records on its source view when an ROI drag starts.
+		/// </summary>
+		internal Point roiDragStart;
+		internal Rectangle roiDragArea;
 		internal SizeMode sizeMode;
 		internal Cursor defaultCursor;
 		internal Cursor moveCursor;

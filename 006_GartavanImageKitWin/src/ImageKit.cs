@@ -523,7 +523,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			base.OnMouseDown(e);
 			Focus();
-			lo = e.Location;
+			mouseDownPoint = e.Location;
 			if (currentImage != null && (cropEnabled || rn))
 			{
 				cropController.HandleMouseDown(e.X, e.Y);

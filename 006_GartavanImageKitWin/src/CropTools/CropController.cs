@@ -108,7 +108,7 @@ namespace CropTools
 		/// </summary>
 		internal void ResetCropState()
 		{
-			imageKit.lp = new Point(0, 0);
+			imageKit.roiDragStart = new Point(0, 0);
 			imageKit.cropLeft = 0;
 			imageKit.cropTop = 0;
 			imageKit.cropRight = 0;
@@ -289,9 +289,9 @@ namespace CropTools
 						if (dy < 3)
 							dy = 3;
 					}
-					// With pc or rn set the tolerance is 0, so the inner test is strict on the
+					// With cropSizeLocked or rn set the tolerance is 0, so the inner test is strict on the
 					// bounds and handles need exact hits.
-					if (imageKit.pc || imageKit.rn)
+					if (imageKit.cropSizeLocked || imageKit.rn)
 						dx = dy = 0;
 
 
@@ -314,8 +314,8 @@ namespace CropTools
 							this.roiJumped = false;
 							// The start point is stored in sourceView coordinates. ToRoiX and ToRoiY give
 							// 0 when linkScale is not positive or sourceView is null.
-							imageKit.sourceView.lp = new Point(ToRoiX(x), ToRoiY(y));
-							imageKit.sourceView.lq = imageKit.sourceView.Panel_rect;
+							imageKit.sourceView.roiDragStart = new Point(ToRoiX(x), ToRoiY(y));
+							imageKit.sourceView.roiDragArea = imageKit.sourceView.Panel_rect;
 							imageKit.sourceView.oz = true;
 						}
 						else
@@ -341,7 +341,7 @@ namespace CropTools
 
 							imageKit.sourceView.Refresh();
 						}
-						else if (imageKit.pc == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)		//在拉伸范围内
+						else if (imageKit.cropSizeLocked == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)		//在拉伸范围内
 						{
 							imageKit.cropState = ImageKitEnumState.Strich;
 
@@ -460,9 +460,9 @@ namespace CropTools
 				if (dy < 3)
 					dy = 3;
 			}
-			// Unlike a press, only pc zeroes the tolerance here. The stretch branch below excludes
+			// Unlike a press, only cropSizeLocked zeroes the tolerance here. The stretch branch below excludes
 			// rn anyway.
-			if (imageKit.pc)
+			if (imageKit.cropSizeLocked)
 				dx = dy = 0;
 
 			// During an ROI drag the current point is tracked in sourceView coordinates. The repaint is
@@ -473,7 +473,7 @@ namespace CropTools
 				imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 				imageKit.sourceView.lr = true;
 
-				imageKit.sourceView.lo = new Point(ToRoiX(x), ToRoiY(y));
+				imageKit.sourceView.mouseDownPoint = new Point(ToRoiX(x), ToRoiY(y));
 
 				if (this.roiJumped == false)
 					imageKit.sourceView.Refresh();
@@ -482,8 +482,8 @@ namespace CropTools
 				{
 					if (this.roiJumped)
 					{
-						imageKit.sourceView.lp = new Point(ToRoiX(x), ToRoiY(y));
-						imageKit.sourceView.lq = imageKit.sourceView.Panel_rect;
+						imageKit.sourceView.roiDragStart = new Point(ToRoiX(x), ToRoiY(y));
+						imageKit.sourceView.roiDragArea = imageKit.sourceView.Panel_rect;
 						this.roiJumped = false;
 					}
 				}
@@ -498,7 +498,7 @@ namespace CropTools
 					else
 						imageKit.Cursor = imageKit.moveCursor;
 				}
-				else if (imageKit.rn == false && imageKit.pc == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)//在拉伸范围内
+				else if (imageKit.rn == false && imageKit.cropSizeLocked == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)//在拉伸范围内
 				{
 					// The cursor choice mirrors the handle order in HandleMouseDown: top-left and
 					// bottom-right use NWSE, the other corners NESW.
@@ -926,7 +926,7 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal void MoveCropArea(int px, int py)
 		{
-			var lastPoint = imageKit.lo;
+			var lastPoint = imageKit.mouseDownPoint;
 			Rectangle r = imageKit.Panel_rect;
 
 			UpdateHoverCursor(px, py);
