@@ -238,7 +238,7 @@ namespace Gartavan.ImageKit.Win
 
 		#endregion
 
-		#region obfuscated names of the crop tools and of CEffect
+		#region crop tools, scroll bars and linked view
 
 		internal VScrollBar vScrollBar;
 		internal HScrollBar hScrollBar;
