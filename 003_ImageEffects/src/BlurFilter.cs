@@ -48,15 +48,15 @@ namespace ImageEffects
 			byte memAlpha = 1;
 
 			//	 Fill up the required objects
-			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.xc), ref MyBInf, HighFlags))
+			if (accessor.LockBitmapData(bmBmp = (Bitmap)(this.effect.sourceImage), ref MyBInf, HighFlags))
 			{
 				if (selector.CreateSelectionMask(ref bmDynWin, ref DyWinLR))
 				{
 					if (bmDynWin == null || accessor.LockBitmapData(bmDynWin, ref WinBInf, Flag1))
 					{
-						this.effect.xe = (Image)this.effect.xc.Clone();
+						this.effect.destinationImage = (Image)this.effect.sourceImage.Clone();
 
-						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.xe), ref DynBInf, HighFlags))
+						if (accessor.LockBitmapData(bmMywBmp = (Bitmap)(this.effect.destinationImage), ref DynBInf, HighFlags))
 						{
 							//	 Motion along the angle
 							if (mode == 0)
@@ -129,9 +129,9 @@ namespace ImageEffects
 									}
 
 									//	 Cancel the effect
-									if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
+									if (!this.effect.ReportProgress(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 									{
-										this.effect.xm = Error.UserBreak;
+										this.effect.errorStatus = Error.UserBreak;
 										goto SwingExit;
 									}
 								}
@@ -163,7 +163,7 @@ namespace ImageEffects
 								// (int)(4*0.5236*10+2) = 22.
 								if ((memPointCount = (int)(4 * (angle / 180.0 * Pi) * Math.Sqrt(hypLen) + 2)) == 1)
 								{
-									this.effect.xm = Error.Target;
+									this.effect.errorStatus = Error.Target;
 									goto SwingExit;
 								}
 
@@ -265,9 +265,9 @@ namespace ImageEffects
 										}
 									}
 									//	 Cancel the effect
-									if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
+									if (!this.effect.ReportProgress(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 									{
-										this.effect.xm = Error.UserBreak;
+										this.effect.errorStatus = Error.UserBreak;
 										goto SwingExit;
 									}
 								}
@@ -340,9 +340,9 @@ namespace ImageEffects
 										}
 									}
 									//	 Cancel the effect
-									if (!this.effect.xo(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
+									if (!this.effect.ReportProgress(y - DyWinLR.Top, DyWinLR.Height - 1, 0, 100))
 									{
-										this.effect.xm = Error.UserBreak;
+										this.effect.errorStatus = Error.UserBreak;
 										goto SwingExit;
 									}
 								}
@@ -366,10 +366,10 @@ namespace ImageEffects
 				bmDynWin.Dispose();
 			}
 
-			if (!bComplete && this.effect.xe != null)
+			if (!bComplete && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return bComplete;

@@ -36,12 +36,12 @@ namespace ImageEffects
 			byte[,] reds, greens, blues;
 			byte selected = 1;
 
-			if (this.pixels.LockBitmapData(source = (Bitmap) this.effect.xc, ref sourceInfo, LockData) && this.selector.CreateSelectionMask(ref mask, ref area))
+			if (this.pixels.LockBitmapData(source = (Bitmap) this.effect.sourceImage, ref sourceInfo, LockData) && this.selector.CreateSelectionMask(ref mask, ref area))
 			{
 				if (mask == null || this.pixels.LockBitmapData(mask, ref maskInfo, LockReadPixels))
 				{
-					this.effect.xe = (Image) this.effect.xc.Clone();
-					if (this.pixels.LockBitmapData(result = (Bitmap) this.effect.xe, ref resultInfo, LockData))
+					this.effect.destinationImage = (Image) this.effect.sourceImage.Clone();
+					if (this.pixels.LockBitmapData(result = (Bitmap) this.effect.destinationImage, ref resultInfo, LockData))
 					{
 						int column, coordinate, ringRow, sumRed, sumGreen, row, sumBlue, count;
 						int width = area.Width;
@@ -188,9 +188,9 @@ namespace ImageEffects
 
 							// Reports progress per row from 0 to 100; a false return marks the
 							// operation interrupted and stops.
-							if (!this.effect.xo(row - area.Top, area.Height - 0x01, 0x00, 0x64))
+							if (!this.effect.ReportProgress(row - area.Top, area.Height - 0x01, 0x00, 0x64))
 							{
-								this.effect.xm = Error.ERR_OP_INTERRUPTED;
+								this.effect.errorStatus = Error.ERR_OP_INTERRUPTED;
 								interrupted = true;
 								break;
 							}
@@ -211,10 +211,10 @@ namespace ImageEffects
 
 			// A failed or cancelled run drops the partial result, leaving the original image
 			// intact.
-			if (!success && this.effect.xe != null)
+			if (!success && this.effect.destinationImage != null)
 			{
-				this.effect.xe.Dispose();
-				this.effect.xe = null;
+				this.effect.destinationImage.Dispose();
+				this.effect.destinationImage = null;
 			}
 
 			return (success);

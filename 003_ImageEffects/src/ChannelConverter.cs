@@ -6,7 +6,7 @@ namespace ImageEffects
 {
     /// <summary>
     /// Splits a 32-bit picture into four 8-bit gray channel images and merges four such images back
-    /// into one 24-bit picture. Both directions report progress per row through effect.xo and stop
+    /// into one 24-bit picture. Both directions report progress per row through effect.ReportProgress and stop
     /// with Error.break_ when it returns false.
     /// </summary>
     class ChannelConverter
@@ -27,7 +27,7 @@ namespace ImageEffects
             effect = owner;
             pixels = new BitmapPixelAccessor(effect);
             areaSelector = new AreaSelector(effect);
-            // Progress runs from 0 to 100, the same range passed to effect.xo in both loops.
+            // Progress runs from 0 to 100, the same range passed to effect.ReportProgress in both loops.
             progress.Start = 0;
             progress.iEnd = 100;
         }
@@ -73,7 +73,7 @@ namespace ImageEffects
                 {
                     // An allocation failure jumps to cleanup. Channels already created before the
                     // throw are still non-null and get disposed there.
-                    effect.xm = Error.memory;
+                    effect.errorStatus = Error.memory;
                     goto L0;
                 }
 
@@ -170,9 +170,9 @@ namespace ImageEffects
                                     }
                                     // Progress is checked once per row. Cancelling leaves result
                                     // false, so the partial channels are discarded.
-                                    if (!effect.xo(y, sourceInfo.cyPixMax, 0, 100))
+                                    if (!effect.ReportProgress(y, sourceInfo.cyPixMax, 0, 100))
                                     {
-                                        effect.xm = Error.break_;
+                                        effect.errorStatus = Error.break_;
                                         goto L0;
                                     }
                                     y++;
@@ -262,7 +262,7 @@ namespace ImageEffects
                             if ((cyan.Width != magenta.Width) || (cyan.Width != yellow.Width) || (cyan.Width != black.Width) ||
                                 (cyan.Height != magenta.Height) || (cyan.Height != yellow.Height) || (cyan.Height != black.Height))
                             {
-                                effect.xm = Error.cmsg_comb;
+                                effect.errorStatus = Error.cmsg_comb;
                             }
                             else
                             {
@@ -272,7 +272,7 @@ namespace ImageEffects
                                 }
                                 catch
                                 {
-                                    effect.xm = Error.memory;
+                                    effect.errorStatus = Error.memory;
                                     goto L0;
                                 }
 
@@ -317,9 +317,9 @@ namespace ImageEffects
                                             x++;
 
                                         }
-                                        if (!effect.xo(y, targetInfo.cyPixMax, 0, 100))
+                                        if (!effect.ReportProgress(y, targetInfo.cyPixMax, 0, 100))
                                         {
-                                            effect.xm = Error.break_;
+                                            effect.errorStatus = Error.break_;
                                             goto L0;
                                         }
 

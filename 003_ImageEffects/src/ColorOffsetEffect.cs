@@ -19,7 +19,7 @@ namespace ImageEffects
 	class ColorOffsetEffect
 	{
 		/// <summary>
-		/// Only MaxSignedByte from this group is used, as the lock flag for the source and work
+		/// Only AcceptAllFormats from this group is used, as the lock flag for the source and work
 		/// bitmaps.
 		/// </summary>
 		private const byte FlagOne = 0x1;
@@ -31,7 +31,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 #pragma warning disable 169, 414
 		/// <summary>
@@ -65,7 +65,7 @@ namespace ImageEffects
 		/* コンストラクタです */
 		internal ColorOffsetEffect(Gartavan.ImageKit.Effect item)
 		{
-			// All helpers are bound to the same effect, so they share its xc, xe and xm state.
+			// All helpers are bound to the same effect, so they share its sourceImage, destinationImage and errorStatus state.
 			this.effect = item;
 			this.pixelAccessor = new BitmapPixelAccessor(this.effect);
 			this.areaSelector = new AreaSelector(this.effect);
@@ -105,16 +105,16 @@ namespace ImageEffects
             if (cbOffset > 255) cbOffset = 255; else if (cbOffset < -255) cbOffset = -255;
 
             /* 原画像をビットマップに変換出来るか */
-            if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+            if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
                 /* 処理範囲とマスクを取得出来るか */
                 if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
                     /* マスク情報をビットマップに変換出来るか */
                     if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
                         /* 処理ウインドウのバッファを作成します */
-                        effect.xe = (Image)effect.xc.Clone();
+                        effect.destinationImage = (Image)effect.sourceImage.Clone();
 
                         /* 処理画像をビットマップに変換出来るか */
-                        if (pixelAccessor.LockBitmapData(workBitmap = (Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+                        if (pixelAccessor.LockBitmapData(workBitmap = (Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
                             /* RGBからYUVへ変換するための各種行列を呼び出します */
                             colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -173,9 +173,9 @@ namespace ImageEffects
                                     workInfo.rgbPal[index].byGre = (byte)newGreen;
                                     workInfo.rgbPal[index].byBlu = (byte)newBlue;
 
-                                    // A false return from progress means cancel: xm is set and the
+                                    // A false return from progress means cancel: errorStatus is set and the
                                     // loop ends, leaving succeeded false.
-                                    if(effect.xo( index , sourceInfo.iPalCnt-1, 0,100 ) == false) { effect.xm = Error.FILTER_CANCEL; cancelled = true; break; }
+                                    if(effect.ReportProgress( index , sourceInfo.iPalCnt-1, 0,100 ) == false) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
                                 }
                             } else {
                                 /* 処理範囲の縦成分だけループします */
@@ -242,7 +242,7 @@ namespace ImageEffects
                                 }
                                     // Cancellation is checked once per row, after the row is
                                     // written.
-                                    if( effect.xo(y - area.Top, area.Height - 1, 0, 100) == false ) { effect.xm = Error.FILTER_CANCEL; cancelled = true; break; }
+                                    if( effect.ReportProgress(y - area.Top, area.Height - 1, 0, 100) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
                                 }
                             }
                             // Stays false when any lock fails or the user cancels.
@@ -262,10 +262,10 @@ namespace ImageEffects
                 maskBitmap.Dispose();
             }
 
-            // A failed or cancelled run discards the clone, so xe is never left half processed.
-            if (succeeded == false && effect.xe != null) {
-                effect.xe.Dispose();
-                effect.xe = null;
+            // A failed or cancelled run discards the clone, so destinationImage is never left half processed.
+            if (succeeded == false && effect.destinationImage != null) {
+                effect.destinationImage.Dispose();
+                effect.destinationImage = null;
             }
 
   	        return succeeded;

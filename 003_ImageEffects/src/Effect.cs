@@ -14,13 +14,13 @@ namespace Gartavan.ImageKit
 	{
 		#region state
 
-		internal Image xc;							// source image
-		internal Image xe;							// result image
-		internal Image xd;							// source mask
-		internal Image xf;							// result mask
-		internal Error xm = Error.ERR_OK;			// last error
-		internal Point[] xh;						// selection points
-		internal Rectangle xi;						// selection rectangle
+		internal Image sourceImage;	// source image
+		internal Image destinationImage;	// result image
+		internal Image sourceMask;	// source mask
+		internal Image destinationMask;	// result mask
+		internal Error errorStatus = Error.ERR_OK;	// last error
+		internal Point[] selectionPoints;	// selection points
+		internal Rectangle selectionRect;	// selection rectangle
 		private AreaSelectMode selectMode = AreaSelectMode.EffectAll;
 		private bool inside;
 
@@ -47,41 +47,41 @@ namespace Gartavan.ImageKit
 		#region public property
 
 		/// <summary>A copy of the image given: CEffect disposes the source it handed over before the next run.</summary>
-		public Image SourceImage { get { return xc; } set { xc = value == null ? null : (Image)value.Clone(); } }
-		public Image DestinationImage { get { return xe; } }
-		public Image SourceMask { get { return xd; } set { xd = value; } }
-		public Image DestinationMask { get { return xf; } set { xf = value; } }
+		public Image SourceImage { get { return sourceImage; } set { sourceImage = value == null ? null : (Image)value.Clone(); } }
+		public Image DestinationImage { get { return destinationImage; } }
+		public Image SourceMask { get { return sourceMask; } set { sourceMask = value; } }
+		public Image DestinationMask { get { return destinationMask; } set { destinationMask = value; } }
 		public AreaSelectMode SelectMode { get { return selectMode; } set { selectMode = value; } }
 		/// <summary>When true the effect works inside the selection's bounds only.</summary>
 		public bool Inside { get { return inside; } set { inside = value; } }
-		public Point[] Point { get { return xh; } set { xh = value; } }
-		public Rectangle Rect { get { return xi; } set { xi = value; } }
-		public Error ErrorStatus { get { return xm; } internal set { xm = value; } }
+		public Point[] Point { get { return selectionPoints; } set { selectionPoints = value; } }
+		public Rectangle Rect { get { return selectionRect; } set { selectionRect = value; } }
+		public Error ErrorStatus { get { return errorStatus; } internal set { errorStatus = value; } }
 
 		#endregion
 
 		#region names the workers use
 
-		internal Image ResultImage { get { return xe; } set { xe = value; } }
-		internal Image ResultBitmap { get { return xe; } set { xe = value; } }
-		internal Image Target { get { return xe; } set { xe = value; } }
-		internal Image WorkBitmap { get { return xc; } set { xc = value; } }
-		internal Image Source { get { return xc; } set { xc = value; } }
-		internal Image Mask { get { return xd; } set { xd = value; } }
-		internal Image MaskBitmap { get { return xd; } set { xd = value; } }
-		internal Image TargetAlpha { get { return xf; } set { xf = value; } }
-		internal Image ResultMask { get { return xf; } set { xf = value; } }
-		internal Error LastError { get { return xm; } set { xm = value; } }
-		internal Error Error { get { return xm; } set { xm = value; } }
-		internal Point[] PointS { get { return xh; } set { xh = value; } }
-		internal Rectangle Ellipse { get { return xi; } set { xi = value; } }
+		internal Image ResultImage { get { return destinationImage; } set { destinationImage = value; } }
+		internal Image ResultBitmap { get { return destinationImage; } set { destinationImage = value; } }
+		internal Image Target { get { return destinationImage; } set { destinationImage = value; } }
+		internal Image WorkBitmap { get { return sourceImage; } set { sourceImage = value; } }
+		internal Image Source { get { return sourceImage; } set { sourceImage = value; } }
+		internal Image Mask { get { return sourceMask; } set { sourceMask = value; } }
+		internal Image MaskBitmap { get { return sourceMask; } set { sourceMask = value; } }
+		internal Image TargetAlpha { get { return destinationMask; } set { destinationMask = value; } }
+		internal Image ResultMask { get { return destinationMask; } set { destinationMask = value; } }
+		internal Error LastError { get { return errorStatus; } set { errorStatus = value; } }
+		internal Error Error { get { return errorStatus; } set { errorStatus = value; } }
+		internal Point[] PointS { get { return selectionPoints; } set { selectionPoints = value; } }
+		internal Rectangle Ellipse { get { return selectionRect; } set { selectionRect = value; } }
 		internal bool IsTracking { get { return inside; } set { inside = value; } }
 
 		/// <summary>
 		/// Reports row current of max as a percent within start..end (a worker may own only part
 		/// of the range) and returns false when the handler cancels.
 		/// </summary>
-		internal bool xo(int current, int max, int start, int end)
+		internal bool ReportProgress(int current, int max, int start, int end)
 		{
 			ProgressEventHandler handler = Progress;
 			if (handler == null)
@@ -94,9 +94,8 @@ namespace Gartavan.ImageKit
 			return !e.Cancel;
 		}
 
-		internal bool ReportProgress(int current, int max, int start, int end) { return xo(current, max, start, end); }
-		internal bool Process(int current, int max, int start, int end) { return xo(current, max, start, end); }
-		internal bool DoEvents(int current, int max, int start, int end) { return xo(current, max, start, end); }
+		internal bool Process(int current, int max, int start, int end) { return ReportProgress(current, max, start, end); }
+		internal bool DoEvents(int current, int max, int start, int end) { return ReportProgress(current, max, start, end); }
 
 		#endregion
 
@@ -106,9 +105,9 @@ namespace Gartavan.ImageKit
 		/// </summary>
 		private void Begin()
 		{
-			xm = Error.ERR_OK;
-			xe = null;
-			xf = null;
+			errorStatus = Error.ERR_OK;
+			destinationImage = null;
+			destinationMask = null;
 		}
 
 		#region colour
@@ -240,33 +239,33 @@ namespace Gartavan.ImageKit
 		/// <summary>Locks SourceImage for GetBitmapPixel/SetBitmapPixel until EndBitmapAccess.</summary>
 		public bool StartBitmapAccess(int index)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap != null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			accessInfo = new BMPINFO();
-			if (!access.LockBitmapData((Bitmap)xc, ref accessInfo, 0x7F))
+			if (!access.LockBitmapData((Bitmap)sourceImage, ref accessInfo, 0x7F))
 			{
-				access.UnlockBitmapData((Bitmap)xc, ref accessInfo);
+				access.UnlockBitmapData((Bitmap)sourceImage, ref accessInfo);
 				return false;
 			}
-			accessBitmap = (Bitmap)xc;
+			accessBitmap = (Bitmap)sourceImage;
 			return true;
 		}
 
 		public bool EndBitmapAccess(int index)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap == null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			// A source replaced since the start (CEffect disposes the old one first) leaves nothing to
 			// unlock; the newer source is the result.
-			bool result = accessBitmap != xc || access.UnlockBitmapData(accessBitmap, ref accessInfo);
+			bool result = accessBitmap != sourceImage || access.UnlockBitmapData(accessBitmap, ref accessInfo);
 			accessBitmap = null;
 			return result;
 		}
@@ -280,10 +279,10 @@ namespace Gartavan.ImageKit
 		/// <summary>Alpha is 255 for images without an alpha channel.</summary>
 		public bool GetBitmapPixel(int index, int x, int y, ref byte palette, ref byte alpha, ref byte red, ref byte green, ref byte blue)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap == null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			accessInfo.bPalRgb = true;
@@ -313,10 +312,10 @@ namespace Gartavan.ImageKit
 
 		private bool SetPixel(int x, int y, byte palette, byte alpha, byte red, byte green, byte blue, bool keepAlpha)
 		{
-			xm = Error.ERR_OK;
+			errorStatus = Error.ERR_OK;
 			if (accessBitmap == null)
 			{
-				xm = Error.SequenceError;
+				errorStatus = Error.SequenceError;
 				return false;
 			}
 			accessInfo.bPalRgb = false;

@@ -19,7 +19,7 @@ namespace ImageEffects
 	class MaskedChannelInvertEffect
 	{
 		/// <summary>
-		/// Only MaxSignedByte here is used, as the lock flag.
+		/// Only AcceptAllFormats here is used, as the lock flag.
 		/// </summary>
 		private const byte FlagOne = 0x1;
 		private const byte FlagTwo = 0x2;
@@ -30,7 +30,7 @@ namespace ImageEffects
 		private const byte FlagSixtyFour = 0x40;
 		private const byte LowThreeBitsMask = 0x7;
 		private const byte MidBitsMask = 0x78;
-		private const byte MaxSignedByte = 0x7F;
+		private const byte AcceptAllFormats = 0x7F;
 
 		/// <summary>
 		/// Kept for reference; the tables come from BuildYCbCrTables.
@@ -108,17 +108,17 @@ namespace ImageEffects
 			double[] cbBlue = new double[256];
 
 			/* 原画像をBITMAPに変換出来るか */
-			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.xc, ref sourceInfo, MaxSignedByte)) {
+			if (pixelAccessor.LockBitmapData(sourceBitmap = (System.Drawing.Bitmap)effect.sourceImage, ref sourceInfo, AcceptAllFormats)) {
 				/* 処理範囲とマスクを取得出来るか */
 				if (areaSelector.CreateSelectionMask(ref maskBitmap, ref area)) {
 					/* マスク情報をBITMAPに変換出来るか */
 					if (maskBitmap == null || pixelAccessor.LockBitmapData(maskBitmap, ref maskInfo, maskValue)) {
 						/* 処理ウインドウのバッファを作成します */
-						effect.xe = (System.Drawing.Image)effect.xc.Clone();
+						effect.destinationImage = (System.Drawing.Image)effect.sourceImage.Clone();
 
 						/* 画像をBITMAPに変換出来るか */
 
-						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.xe, ref workInfo, MaxSignedByte)) {
+						if (pixelAccessor.LockBitmapData(workBitmap = (System.Drawing.Bitmap)effect.destinationImage, ref workInfo, AcceptAllFormats)) {
 
 							/* RGBからYUVへ変換するため各種行列を初期化します */
 							colorConverter.BuildYCbCrTables(ref yRed, ref yGreen, ref yBlue, ref crRed, ref crGreen, ref crBlue, ref cbRed, ref cbGreen, ref cbBlue);
@@ -174,7 +174,7 @@ namespace ImageEffects
 
 										// If the curve build above fails, processing never starts
 										// and succeeded stays false.
-										if( effect.xo(index,sourceInfo.iPalCnt - 1, 0, 100 ) == false ) { effect.xm = Error.FILTER_CANCEL; cancelled = true; break; }
+										if( effect.ReportProgress(index,sourceInfo.iPalCnt - 1, 0, 100 ) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
 									}
 								} else {
 									/* 処理範囲の縦成分だけループします */
@@ -235,7 +235,7 @@ namespace ImageEffects
 										}
 
 										// Cancellation is checked once per finished row.
-										if( effect.xo(y - area.Top,(area.Height - 1),0,100 ) == false ) { effect.xm = Error.FILTER_CANCEL; cancelled = true; break; }
+										if( effect.ReportProgress(y - area.Top,(area.Height - 1),0,100 ) == false ) { effect.errorStatus = Error.FILTER_CANCEL; cancelled = true; break; }
 									}
 								}
 								// Set only after a successful curve build, and false on cancel.
@@ -256,10 +256,10 @@ namespace ImageEffects
 				maskBitmap.Dispose();
 			}
 
-			// On failure the clone is disposed and xe cleared.
-			if (succeeded == false && effect.xe != null) {
-				effect.xe.Dispose();
-				effect.xe = null;
+			// On failure the clone is disposed and destinationImage cleared.
+			if (succeeded == false && effect.destinationImage != null) {
+				effect.destinationImage.Dispose();
+				effect.destinationImage = null;
 			}
 
 			return succeeded;

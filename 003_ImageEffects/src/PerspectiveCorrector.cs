@@ -102,10 +102,10 @@ namespace ImageEffects
         /// <summary>
         /// 图像处理方法
         /// </summary>
-        /// <param name="imgek">图像处理指针</param>
-        internal PerspectiveCorrector(Effect imgek)
+        /// <param name="effect">图像处理指针</param>
+        internal PerspectiveCorrector(Effect effect)
         {
-            this.effect = imgek;
+            this.effect = effect;
             this.pixelAccessor = new BitmapPixelAccessor(this.effect);
             this.areaSelector = new AreaSelector(this.effect);
         }
@@ -116,10 +116,10 @@ namespace ImageEffects
         /// <returns>校正结果</returns>
         internal bool WarpQuadrilateral()
         {
-            // WarpQuadrilateral reads the source from effect.xc and the four picked corners from
-            // effect.xh, and leaves the upright result in effect.xe; on any failure it returns
-            // false, sets effect.xm where the check is made here, and disposes and clears
-            // effect.xe.
+            // WarpQuadrilateral reads the source from effect.sourceImage and the four picked corners from
+            // effect.selectionPoints, and leaves the upright result in effect.destinationImage; on any failure it returns
+            // false, sets effect.errorStatus where the check is made here, and disposes and clears
+            // effect.destinationImage.
             Bitmap bmpStart = null;
             Bitmap bmpDest = null;
             BMPINFO ciInf = new BMPINFO();
@@ -132,17 +132,17 @@ namespace ImageEffects
             try
             {
                 // 取得原图像信息
-                if (!pixelAccessor.LockBitmapData(bmpStart = (Bitmap)effect.xc, ref ciInf, ALL_COLORS))
+                if (!pixelAccessor.LockBitmapData(bmpStart = (Bitmap)effect.sourceImage, ref ciInf, ALL_COLORS))
                     return bResult;
 
                 // 校验四边形顶点
-                if (effect.xh.Length < 4 || effect.xh.Length < 4)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                if (effect.selectionPoints.Length < 4 || effect.selectionPoints.Length < 4)
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 校正四边形顶点坐标
                 for (int iArr = 0; iArr < 4; iArr++)
                 {
-                    ptsXY[iArr] = effect.xh[iArr];
+                    ptsXY[iArr] = effect.selectionPoints[iArr];
                     // Each corner is clamped into the source bitmap, so a corner picked outside
                     // the image is pulled onto its edge rather than rejected.
                     ptsXY[iArr].X = ptsXY[iArr].X < 0 ? 0 : ptsXY[iArr].X > ciInf.cxPixMax ? ciInf.cxPixMax : ptsXY[iArr].X;
@@ -183,14 +183,14 @@ namespace ImageEffects
 
                 // 四边形范围错误
                 if (cxCopy <= 2 || cyCopy <= 2)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // 建立图像对象
-                try { effect.xe = new Bitmap(cxCopy, cyCopy, effect.xc.PixelFormat); }
-                catch { effect.xm = Error.LOW_MEM; return bResult; }
+                try { effect.destinationImage = new Bitmap(cxCopy, cyCopy, effect.sourceImage.PixelFormat); }
+                catch { effect.errorStatus = Error.LOW_MEM; return bResult; }
 
                 // 取得目的图像信息
-                if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.xe, ref cdInf, ALL_COLORS))
+                if (!pixelAccessor.LockBitmapData(bmpDest = (Bitmap)effect.destinationImage, ref cdInf, ALL_COLORS))
                     return bResult;
 
                 // 原图像精度
@@ -226,7 +226,7 @@ namespace ImageEffects
                 // edges are parallel or one is empty, which would divide by zero below.
                 if ((fAreaAll = (ptsXY[3].X - ptsXY[0].X) * (ptsXY[1].Y - ptsXY[0].Y)
                               - (ptsXY[3].Y - ptsXY[0].Y) * (ptsXY[1].X - ptsXY[0].X)) == 0)
-                    { effect.xm = Error.PAR_ERR; return bResult; }
+                    { effect.errorStatus = Error.PAR_ERR; return bResult; }
 
                 // fAreaDx and fAreaDy are corner 2 written in the frame of edges 0→3 and 0→1; both
                 // are 1 only when the shape is a parallelogram.
@@ -308,8 +308,8 @@ namespace ImageEffects
                     }
 
                     // 报告进度
-                    if (!effect.xo(cy - yMin, yMax - yMin - 1, 0, 100))
-                        { effect.xm = Error.CANCEL; return bResult; }
+                    if (!effect.ReportProgress(cy - yMin, yMax - yMin - 1, 0, 100))
+                        { effect.errorStatus = Error.CANCEL; return bResult; }
                 }
 
                 // 完成操作
@@ -322,8 +322,8 @@ namespace ImageEffects
                 pixelAccessor.UnlockBitmapData(bmpStart, ref ciInf);
 
                 // 失败时释放目的图片
-                if (!bResult && effect.xe != null)
-                    { effect.xe.Dispose(); effect.xe = null; }
+                if (!bResult && effect.destinationImage != null)
+                    { effect.destinationImage.Dispose(); effect.destinationImage = null; }
             }
 
             return bResult;

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using Aze=System.Drawing.Image;
-
 namespace ImageEffects
 {
 		internal class WaveFilter
@@ -60,10 +58,10 @@ namespace ImageEffects
 						byte maskValue = 1;
 						try {
 						if (direction != 0 && direction != 1) {
-								effect.xm = Gartavan.ImageKit.Error.Parameter;
+								effect.errorStatus = Gartavan.ImageKit.Error.Parameter;
 						} else { if (pattern != 0 && pattern != 1) {
-								effect.xm = Gartavan.ImageKit.Error.Parameter;
-						} else { if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.xc, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(
+								effect.errorStatus = Gartavan.ImageKit.Error.Parameter;
+						} else { if (pixelAccessor.LockBitmapData(sourceBitmap = (Bitmap)effect.sourceImage, ref sourceInfo, FormatDirect) && areaSelector.CreateSelectionMask(
 								ref maskBitmap, 
 								ref area
 						)) {
@@ -74,8 +72,8 @@ namespace ImageEffects
 						)) {
 						// The result starts as a full copy of the source, so pixels outside the
 						// area and outside the mask stay unchanged.
-						effect.xe = (Aze)effect.xc.Clone();
-						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.xe, ref resultInfo, FormatDirect)) {
+						effect.destinationImage = (Image)effect.sourceImage.Clone();
+						if (pixelAccessor.LockBitmapData(resultBitmap = (Bitmap)effect.destinationImage, ref resultInfo, FormatDirect)) {
 						// A wavelength below 1 would divide by zero in the wave formulas, so it is
 						// raised to 1; a negative amplitude is treated as 0.
 						wavelength = wavelength < 1 ? 1 : wavelength;
@@ -289,13 +287,13 @@ namespace ImageEffects
 						}
 						// Reports progress once per row; a false return cancels the run, and the
 						// finally block then disposes the partial result.
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y - area.Top, 
 								area.Height - 1, 
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						y++;
@@ -456,13 +454,13 @@ namespace ImageEffects
 						}
 						x++;
 						}
-						if (effect.xo(
+						if (effect.ReportProgress(
 								y - area.Top, 
 								area.Height - 1, 
 								0, 
 								100
 						) == false) {
-						effect.xm = Gartavan.ImageKit.Error.Cancel;
+						effect.errorStatus = Gartavan.ImageKit.Error.Cancel;
 						return false;
 						}
 						y++;
@@ -485,10 +483,10 @@ namespace ImageEffects
 						maskBitmap.Dispose();
 						}
 						// On failure or cancel, the partial result is disposed so that the caller
-						// never sees a half-built image in xe.
-						if (success == false && effect.xe != null) {
-						effect.xe.Dispose();
-						effect.xe = null;
+						// never sees a half-built image in destinationImage.
+						if (success == false && effect.destinationImage != null) {
+						effect.destinationImage.Dispose();
+						effect.destinationImage = null;
 						}
 						}
 						return (success);

@@ -580,9 +580,9 @@ namespace Gartavan.ImageKit.Win
 				}
 				marginX = ub - (m_CursorBounds.Left + borderX);
 				marginY = ud - (m_CursorBounds.Top + borderY);
-				// Without wrap and with xr, the margin is halved and made non-negative before it
+				// Without wrap and with resizeTextOnCenter, the margin is halved and made non-negative before it
 				// is used as an offset.
-				if (!selectedObject.WordWrap && xr)
+				if (!selectedObject.WordWrap && resizeTextOnCenter)
 				{
 					marginX = (float)System.Math.Abs(marginX / 2.0);
 					marginY = (float)System.Math.Abs(marginY / 2.0);
@@ -593,7 +593,7 @@ namespace Gartavan.ImageKit.Win
 			var lineHeight = 1;
 			if (selectedObject.WordWrap)
 			{
-				var font = agr(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0);
+				var font = GetFont(selectedObject.FontName, selectedObject.FontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0);
 				using (var graphics = tp.CreateGraphics())
 				{
 					// wc is the width of the first character only, which sets the narrowest the
@@ -626,9 +626,9 @@ namespace Gartavan.ImageKit.Win
 			switch (ux)
 			{
 				case 21:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
-						// Without wrap and with xr, the handle sets the text length, not the box.
+						// Without wrap and with resizeTextOnCenter, the handle sets the text length, not the box.
 						// The distance from workPointF1 to the cursor is floored at 1.2 and projected along
 						// the baseline angle vk. Example: distance 50 at vk 60 gives length 100.
 						distance = workPointF1.X - ts.bu(x + borderX) - marginX;
@@ -637,7 +637,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Cos(vk * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -650,7 +650,7 @@ namespace Gartavan.ImageKit.Win
 						// on workPointF1.Y.
 						if (top < bottom - (lineHeight + borderY + effectY))
 						{
-							if (ve % 90 == 0 && agr(left, 0.0) || ve % 90 != 0 && ags(top, marginY) && ags(bottom, marginY))
+							if (ve % 90 == 0 && IsXInImage(left, 0.0) || ve % 90 != 0 && IsYInImage(top, marginY) && IsYInImage(bottom, marginY))
 							{
 								ud = Convert.ToInt32(top);
 								ue = Convert.ToInt32(bottom);
@@ -676,7 +676,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 22:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						distance = ts.bu(x - borderX) - workPointF1.X - marginX;
 						if (distance < 1.2)
@@ -684,7 +684,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Cos(vk * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -692,7 +692,7 @@ namespace Gartavan.ImageKit.Win
 						bottom = backScreenRect.Bottom + (ts.bu((float)x) - ts.bu((float)startPoint.X)) / 2.0;
 						if (top < bottom - (lineHeight + borderY + effectY))
 						{
-							if (ve % 90 == 0 && agr(right, 0.0) || ve % 90 != 0 && ags(top, marginY) && ags(bottom, marginY))
+							if (ve % 90 == 0 && IsXInImage(right, 0.0) || ve % 90 != 0 && IsYInImage(top, marginY) && IsYInImage(bottom, marginY))
 							{
 								ud = Convert.ToInt32(top);
 								ue = Convert.ToInt32(bottom);
@@ -716,7 +716,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 31:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						// Vertical counterpart: the projection uses sin of vl instead of cos of
 						// vk.
@@ -726,7 +726,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -734,7 +734,7 @@ namespace Gartavan.ImageKit.Win
 						right = backScreenRect.Right + (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						if (left < right - (wc + borderX + effectX))
 						{
-							if (ve % 90 == 0 && ags(top, 0.0) || ve % 90 != 0 && agr(left, marginX) && agr(right, marginX))
+							if (ve % 90 == 0 && IsYInImage(top, 0.0) || ve % 90 != 0 && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 							{
 								ub = Convert.ToInt32(left);
 								uc = Convert.ToInt32(right);
@@ -758,7 +758,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 32:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						distance = ts.bv(y - borderY) - workPointF1.Y - marginY;
 						if (distance < 1.2)
@@ -766,7 +766,7 @@ namespace Gartavan.ImageKit.Win
 							distance = 1.2;
 						}
 						textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -774,7 +774,7 @@ namespace Gartavan.ImageKit.Win
 						right = backScreenRect.Right + (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						if (left < right - (wc + borderX + effectX))
 						{
-							if (ve % 90 == 0 && ags(bottom, 0.0) || ve % 90 != 0 && agr(left, marginX) && agr(right, marginX))
+							if (ve % 90 == 0 && IsYInImage(bottom, 0.0) || ve % 90 != 0 && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 							{
 								ub = Convert.ToInt32(left);
 								uc = Convert.ToInt32(right);
@@ -798,7 +798,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 41:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						// On a corner, whichever axis the cursor moved further along from
 						// startPoint drives the text length.
@@ -820,13 +820,13 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
 						// The horizontal drag grows the height and shifts the box. The vertical
 						// drag then widens it and moves the top, with height preserved. All four
-						// edges are committed only if both minimum sizes and the ags/agr margin
+						// edges are committed only if both minimum sizes and the IsYInImage/IsXInImage margin
 						// checks pass.
 						top = backScreenRect.Top - (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
 						bottom = backScreenRect.Bottom + (ts.bu((float)startPoint.X) - ts.bu((float)x)) / 2.0;
@@ -837,7 +837,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						top -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						bottom = top + height;
-						if (top < bottom - (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && left < right - (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (top < bottom - (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && left < right - (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -860,7 +860,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 42:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						if (startPoint.X - x >= y - startPoint.Y)
 						{
@@ -880,7 +880,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -893,7 +893,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						bottom += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						top = bottom - height;
-						if (bottom > top + (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && left < right - (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (bottom > top + (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && left < right - (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -916,7 +916,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 43:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						if (x - startPoint.X >= startPoint.Y - y)
 						{
@@ -936,7 +936,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -949,7 +949,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						top -= (ts.bv((float)startPoint.Y) - ts.bv((float)y)) / 2.0;
 						bottom = top + height;
-						if (top < bottom - (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && right > left + (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (top < bottom - (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && right > left + (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -972,7 +972,7 @@ namespace Gartavan.ImageKit.Win
 					}
 					break;
 				case 44:
-					if (!selectedObject.WordWrap && xr)
+					if (!selectedObject.WordWrap && resizeTextOnCenter)
 					{
 						if (x - startPoint.X >= y - startPoint.Y)
 						{
@@ -992,7 +992,7 @@ namespace Gartavan.ImageKit.Win
 							}
 							textLength = distance / System.Math.Sin(vl * System.Math.PI / 180);
 						}
-						agr(textLength);
+						FitFontSizeToLength(textLength);
 					}
 					else if (sideways)
 					{
@@ -1005,7 +1005,7 @@ namespace Gartavan.ImageKit.Win
 						right += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						bottom += (ts.bv((float)y) - ts.bv((float)startPoint.Y)) / 2.0;
 						top = bottom - height;
-						if (bottom > top + (lineHeight + borderY + effectY) && ags(top, marginY) && ags(bottom, marginY) && right > left + (wc + borderX + effectX) && agr(left, marginX) && agr(right, marginX))
+						if (bottom > top + (lineHeight + borderY + effectY) && IsYInImage(top, marginY) && IsYInImage(bottom, marginY) && right > left + (wc + borderX + effectX) && IsXInImage(left, marginX) && IsXInImage(right, marginX))
 						{
 							ud = Convert.ToInt32(top);
 							ue = Convert.ToInt32(bottom);
@@ -1039,13 +1039,13 @@ namespace Gartavan.ImageKit.Win
 					break;
 			}
 
-			// With yo or yr set, the new bounds from agr must stay within 0..tp.X_LEN and 0..tp.Y_LEN. At
+			// With yo or yr set, the new bounds from GetRotatedBounds must stay within 0..tp.X_LEN and 0..tp.Y_LEN. At
 			// multiples of 180 degrees each overflowing edge reverts by itself, and its partner
 			// reverts too if they would cross. At any other angle, any overflow restores all four
 			// edges.
 			if (yo || yr)
 			{
-				var bounds = agr(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
+				var bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
 
 				if (ve % 180 == 0)
 				{

@@ -9,22 +9,22 @@ namespace Gartavan.ImageKit.Win
     {
         #region private user methods
 
-        private bool ags(LinearGradientMode mode)
+        private bool SetTextGradientMode(LinearGradientMode mode)
         {
-            if (!this.D()) return false;
-            this.I();
+            if (!this.CheckSelectedObject()) return false;
+            this.SaveUndoState();
 
             if (this.selectedObject.TextLinearGradientMode != mode)
             {
                 this.selectedObject.TextLinearGradientMode = mode;
-                this.j();
+                this.UpdateSelectedObject();
             }
             return true;
         }
 
-        private bool B(int shadow)
+        private bool SetTextShadowBlur(int shadow)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
             if (this.selectedObject.Kind != KindOfEdit.Text && this.selectedObject.Kind != KindOfEdit.Stamp)
             {
@@ -32,7 +32,7 @@ namespace Gartavan.ImageKit.Win
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.TextShadowBlur != shadow)
             {
@@ -46,7 +46,7 @@ namespace Gartavan.ImageKit.Win
                 }
 
                 this.selectedObject.TextShadowBlur = shadow;
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
@@ -56,7 +56,7 @@ namespace Gartavan.ImageKit.Win
         /// every non-transparent pixel to the shadow colour and opacity. It returns null if pixel
         /// access fails. The caller owns the returned bitmap.
         /// </summary>
-        private Bitmap agr(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
+        private Bitmap RenderTextSilhouette(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
         {
             // Scale rule, repeated in every text render helper. Printing mode (vx) always uses 1.
             // Auto-scaled rendering uses either the averaged zoom times tp.linkScale or tp.panWindow.RatioOfSize.
@@ -205,16 +205,16 @@ namespace Gartavan.ImageKit.Win
         /// m_NewRect. On any failure, afy falls back to the no-image resource and the method
         /// returns false.
         /// </summary>
-        private bool agr(Graphics g, EDIT_OBJECT eo, Font tmpFont, System.Drawing.StringFormat format, RectangleF m_NewRect, RectangleF rect, bool autoScale)
+        private bool DrawTextAndKeepCopy(Graphics g, EDIT_OBJECT eo, Font tmpFont, System.Drawing.StringFormat format, RectangleF m_NewRect, RectangleF rect, bool autoScale)
         {
             bool res = false;
             try
             {
-                using (Bitmap curText = this.agr(eo, tmpFont, m_NewRect, format, autoScale))
+                using (Bitmap curText = this.RenderTextBitmap(eo, tmpFont, m_NewRect, format, autoScale))
                 {
                     if (eo.TextShadowOffsetX != 0 || eo.TextShadowOffsetY != 0)
                     {
-                        using (Bitmap shadowBmp = this.agr(curText, eo, autoScale))
+                        using (Bitmap shadowBmp = this.AddDropShadow(curText, eo, autoScale))
                         {
                             g.DrawImage(shadowBmp, rect);
                             this.afy = (Image)shadowBmp.Clone();
@@ -241,7 +241,7 @@ namespace Gartavan.ImageKit.Win
         /// Renders the coloured text with its border and fill into a new bitmap sized to rect. The
         /// caller must dispose the result.
         /// </summary>
-        private Bitmap agr(EDIT_OBJECT eo, Font tmpFont, RectangleF rect, System.Drawing.StringFormat format, bool autoScale)
+        private Bitmap RenderTextBitmap(EDIT_OBJECT eo, Font tmpFont, RectangleF rect, System.Drawing.StringFormat format, bool autoScale)
         {
             double scale = tp.fZoomRatioY;
             if (this.vx)
@@ -264,7 +264,7 @@ namespace Gartavan.ImageKit.Win
             }
             // This call is made only for its side effect on font state. Its return value is
             // discarded.
-            this.agr(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, scale);
+            this.GetFont(eo.FontName, eo.FontSize, eo.FontBold, eo.FontItalic, eo.FontStrikeout, eo.FontUnderline, scale);
 
             // Both dimensions are kept at 2 pixels or more, because Bitmap rejects a zero size.
             if(rect.Width < 2)
@@ -338,7 +338,7 @@ namespace Gartavan.ImageKit.Win
 		/// box-blurred, moved by the scaled shadow offset and tinted with the shadow colour. The
 		/// text is then drawn over it at its own place.
 		/// </summary>
-		private unsafe Bitmap agr(Bitmap curText, EDIT_OBJECT eo, bool autoScale)
+		private unsafe Bitmap AddDropShadow(Bitmap curText, EDIT_OBJECT eo, bool autoScale)
 		{
 			Point offsetPoint = new Point(eo.TextShadowOffsetX, eo.TextShadowOffsetY);
 			Color shadowColor = eo.TextShadowColor;
@@ -487,15 +487,15 @@ namespace Gartavan.ImageKit.Win
         /// a 99 state (ux) and no mark flag, the hit is ignored past the loop. Otherwise it selects
         /// the hit object (xp is 1-based) and sets ux to 1.
         /// </summary>
-        private void ags(int x, int y, bool isMark)
+        private void SelectObjectAt(int x, int y, bool isMark)
         {
             if (this.aft == true) return;
-            L();
-            J();
+            ClearSelection();
+            ClearEditObject();
 
             for (int i = tx.Count - 1; i >= 0; i--)
             {
-                if (agr(i, (float)x, (float)y, tx[i].Kind, false))
+                if (HitTestByKind(i, (float)x, (float)y, tx[i].Kind, false))
                 {
                     tp.Cursor = this.tp.moveCursor;
                     this.selectedObject.Kind = tx[i].Kind;
@@ -517,7 +517,7 @@ namespace Gartavan.ImageKit.Win
         /// use the ellipse test. On a miss, the cached hit data (ub..ue, m_CursorBounds) is cleared so stale
         /// values are not reused.
         /// </summary>
-        private bool agr(int index, float x, float y, KindOfEdit type, bool checkOnly)
+        private bool HitTestByKind(int index, float x, float y, KindOfEdit type, bool checkOnly)
         {
             if (this.tp.oz)
             {
@@ -535,13 +535,13 @@ namespace Gartavan.ImageKit.Win
                 case KindOfEdit.Text:
                 case KindOfEdit.Image:
                 case KindOfEdit.RoundRectangle:
-                    if (agr(index, x, y, type))
+                    if (IsInRectangle(index, x, y, type))
                     {
                         result = true;
                     }
                     break;
                 case KindOfEdit.Ellipse:
-                    if (this.agt(index, x, y))
+                    if (this.HitTestRotatedEllipse(index, x, y))
                     {
                         result = true;
                     }
@@ -551,14 +551,14 @@ namespace Gartavan.ImageKit.Win
 
                     if (tx[index].BorderShape == Shape.Ellipse)
                     {
-                        if (this.agt(index, x, y))
+                        if (this.HitTestRotatedEllipse(index, x, y))
                         {
                             result = true;
                         }
                     }
                     else
                     {
-                        if (agr(index, x, y, type))
+                        if (IsInRectangle(index, x, y, type))
                         {
                             result = true;
                         }
@@ -586,7 +586,7 @@ namespace Gartavan.ImageKit.Win
         /// sits at the object's first draw point, converted to screen coordinates. Its starting
         /// size is stored in agb/agc as the minimum for later resizing.
         /// </summary>
-        internal void U()
+        internal void OpenTextBoxOnSelected()
         {
             if (this.xp == 0 || (this.selectedObject.Kind != KindOfEdit.Text && this.selectedObject.Kind != KindOfEdit.Stamp))
             {
@@ -595,15 +595,15 @@ namespace Gartavan.ImageKit.Win
 
 			double scale = tp.fZoomRatioY;
 			this.wb = new RichTextBox();
-            this.wb.ImeModeChanged += new System.EventHandler(this.H);
-            this.wb.Click += new System.EventHandler(this.i);
-            this.wb.MouseUp += new System.Windows.Forms.MouseEventHandler(this.agt);
-            this.wb.TextChanged += new System.EventHandler(this.O);
-            this.wb.MouseMove += new MouseEventHandler(this.ags);
+            this.wb.ImeModeChanged += new System.EventHandler(this.TextBoxImeModeChanged);
+            this.wb.Click += new System.EventHandler(this.TextBoxClick);
+            this.wb.MouseUp += new System.Windows.Forms.MouseEventHandler(this.EditTextBoxMouseUp);
+            this.wb.TextChanged += new System.EventHandler(this.TextBoxTextChanged);
+            this.wb.MouseMove += new MouseEventHandler(this.TextBoxMouseMove);
             this.wb.BorderStyle = BorderStyle.None;
             this.wb.ScrollBars = RichTextBoxScrollBars.None;
             this.wb.Location = new Point(this.ts.bw(this.selectedObject.DrawPoints[0].X), this.ts.bx(this.selectedObject.DrawPoints[0].Y));
-			this.wb.ImeMode = this.wx;
+			this.wb.ImeMode = this.imeMode;
 
             this.wb.WordWrap = false;
             if (this.afz != Color.Empty)
@@ -620,15 +620,15 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    this.wb.BackColor = bre(this.selectedObject.ForeColor);
+                    this.wb.BackColor = InvertColor(this.selectedObject.ForeColor);
                 }
             }
 
 			// The font is built with tp.fZoomRatioY, so the editor text matches the on-screen zoom.
-			this.wb.Font = this.agr(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.xl, scale);
+			this.wb.Font = this.GetFont(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.fontUnderline, scale);
 			this.wb.Text = this.selectedObject.Text;
 
-			this.wb.Size = this.brz(this.wb.Text);
+			this.wb.Size = this.FitTextBoxSize(this.wb.Text);
 
 			this.agb = wb.Width;
 			this.agc = wb.Height;
@@ -642,7 +642,7 @@ namespace Gartavan.ImageKit.Win
             this.tp.OnAnnotationChanged(e1);
         }
 
-        private void ags(object sender, MouseEventArgs e)
+        private void TextBoxMouseMove(object sender, MouseEventArgs e)
         {
             if (this.wq == KindOfEdit.Text || this.wq == KindOfEdit.Stamp)
             {
@@ -654,9 +654,9 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        private void O(object sender, EventArgs e)
+        private void TextBoxTextChanged(object sender, EventArgs e)
         {
-            wb.Size = brz(wb.Text);
+            wb.Size = FitTextBoxSize(wb.Text);
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace Gartavan.ImageKit.Win
         /// measured with a placeholder string, so the box never collapses. Any error keeps the
         /// starting size.
         /// </summary>
-        private Size brz(string txt)
+        private Size FitTextBoxSize(string txt)
         {
             try
             {
@@ -703,12 +703,12 @@ namespace Gartavan.ImageKit.Win
             }
         }
 
-        private void agt(object sender, MouseEventArgs e)
+        private void EditTextBoxMouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right && this.afx)
             {
                 this.SelectedObjectText = this.wb.Text;
-                p();
+                ReleaseTextBox();
             }
         }
         #endregion
@@ -784,7 +784,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			set
 			{
-				c(value);
+				SetDoubleLineWidth1(value);
 			}
 		}
 
@@ -796,7 +796,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			set
 			{
-				C(value);
+				SetDoubleLineWidth2(value);
 			}
 		}
 
@@ -804,17 +804,17 @@ namespace Gartavan.ImageKit.Win
         /// These setters on the selected object limit each width to 10..80 but do not enforce the
         /// 90 sum. Drawing enforces that limit instead.
         /// </summary>
-        private bool c(int tension)
+        private bool SetDoubleLineWidth1(int tension)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
-            if (!brm(this.selectedObject.Kind))
+            if (!IsLineKind(this.selectedObject.Kind))
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.DoubleLineWidth1 != tension)
             {
@@ -830,22 +830,22 @@ namespace Gartavan.ImageKit.Win
                 {
                     this.selectedObject.DoubleLineWidth1 = tension;
                 }
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
 
-        private bool C(int width)
+        private bool SetDoubleLineWidth2(int width)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
-            if (!brm(this.selectedObject.Kind))
+            if (!IsLineKind(this.selectedObject.Kind))
             {
                 this.tp.ou = Error.ParameterError;
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.DoubleLineWidth2 != width)
             {
@@ -861,7 +861,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     this.selectedObject.DoubleLineWidth2 = width;
                 }
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
@@ -899,7 +899,7 @@ namespace Gartavan.ImageKit.Win
 			}
 			set
 			{
-				d(value);
+				SetCurveTension(value);
 			}
 		}
 
@@ -907,21 +907,21 @@ namespace Gartavan.ImageKit.Win
         /// The tension is stored unclamped here. Drawing divides it by 10, so 0..10 maps to GDI+
         /// curve tension 0..1.
         /// </summary>
-        private bool d(int tension)
+        private bool SetCurveTension(int tension)
         {
-            if (!this.D()) return false;
+            if (!this.CheckSelectedObject()) return false;
 
             if (this.selectedObject.Kind != KindOfEdit.Polyline)
             {
                 return false;
             }
 
-            this.I();
+            this.SaveUndoState();
 
             if (this.selectedObject.CurveTension != tension)
             {
                 this.selectedObject.CurveTension = tension;
-                j();
+                UpdateSelectedObject();
             }
             return true;
         }
@@ -963,7 +963,7 @@ namespace Gartavan.ImageKit.Win
 		/// then pulled back along the first segment, so the two strokes do not overlap the arrow.
 		/// This mutates the caller's array.
 		/// </summary>
-		private void agr(Graphics g, EDIT_OBJECT eo, System.Drawing.Point[] p, bool isPrint)
+		private void DrawLineCurve(Graphics g, EDIT_OBJECT eo, System.Drawing.Point[] p, bool isPrint)
 		{
 			double sx = 1.0;
 			double sy = 1.0;
@@ -1238,7 +1238,7 @@ namespace Gartavan.ImageKit.Win
 
 		/// <summary>
 		/// del_num is 1-based. The object keeps all points except that one. Deleting from a
-		/// single-point object yields an empty array, which is passed to agr as is.
+		/// single-point object yields an empty array, which is passed to SetDrawPoints as is.
 		/// </summary>
 		public bool DeletePolylinePoint(int del_num)
 		{
@@ -1246,7 +1246,7 @@ namespace Gartavan.ImageKit.Win
 			this.ua = false;
 			this.vy = false;
 			this.tp.ou = Error.OK;
-			if (this.xs == false || !this.agn || this.xp == 0 ||
+			if (this.editByPoint == false || !this.agn || this.xp == 0 ||
 				((this.selectedObject.Kind != KindOfEdit.Polyline &&
 				this.selectedObject.Kind != KindOfEdit.Polygon &&
 				this.selectedObject.Kind != KindOfEdit.Pen)))
@@ -1276,7 +1276,7 @@ namespace Gartavan.ImageKit.Win
 						ta[i - 1] = this.selectedObject.DrawPoints[i];
 					}
 				}
-				result = agr(ta);
+				result = SetDrawPoints(ta);
 			}
 			catch
 			{
@@ -1290,9 +1290,9 @@ namespace Gartavan.ImageKit.Win
         /// Copies the current points into ty and appends the new point after converting it from
         /// screen to image coordinates. The new point is always added at the end.
         /// </summary>
-        internal void G(int addX, int addY)
+        internal void AppendPolylinePoint(int addX, int addY)
         {
-            if (this.xs == false || !this.agn || this.xp == 0 ||
+            if (this.editByPoint == false || !this.agn || this.xp == 0 ||
                 ((this.selectedObject.Kind != KindOfEdit.Polyline &&
                 this.selectedObject.Kind != KindOfEdit.Polygon &&
                 this.selectedObject.Kind != KindOfEdit.Pen)))
@@ -1318,7 +1318,7 @@ namespace Gartavan.ImageKit.Win
         {
             bool result = false;
             this.tp.ou = Error.OK;
-            if (this.xs == false || !this.agn || this.xp == 0 ||
+            if (this.editByPoint == false || !this.agn || this.xp == 0 ||
                 ((this.selectedObject.Kind != KindOfEdit.Polyline &&
                 this.selectedObject.Kind != KindOfEdit.Polygon &&
                 this.selectedObject.Kind != KindOfEdit.Pen)))
@@ -1334,7 +1334,7 @@ namespace Gartavan.ImageKit.Win
             this.ux = 49;
             try
             {
-                G(addX, addY);
+                AppendPolylinePoint(addX, addY);
                 result = SetSelectedObjectDrawPoints(this.ty);
             }
             catch
