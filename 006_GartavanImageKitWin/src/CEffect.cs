@@ -441,7 +441,7 @@ namespace Gartavan.ImageKit.Win
 
 			bool flg=false;
 
-			// With imageKit.v above 1 this returns false without setting imageKit.ou or reporting
+			// With imageKit.ImageState above 1 this returns false without setting imageKit.ou or reporting
 			// a status.
 			if(imageKit.ImageState>1)
 			{
@@ -1381,7 +1381,7 @@ namespace Gartavan.ImageKit.Win
 
 			bool flg=false;
 
-			// As in CheckSecretImage, imageKit.v above 1 returns false with no status set or
+			// As in CheckSecretImage, imageKit.ImageState above 1 returns false with no status set or
 			// reported.
 			if(imageKit.ImageState>1)
 			{
@@ -1706,7 +1706,7 @@ namespace Gartavan.ImageKit.Win
 				effect.SourceImage.Dispose();
 			}
 			
-			// With imageKit.v above 1 no source is assigned and imageKit.ou keeps its previous
+			// With imageKit.ImageState above 1 no source is assigned and imageKit.ou keeps its previous
 			// value, so the effect call that follows runs with a null SourceImage.
 			if(imageKit.ImageState>1)
 			{
