@@ -227,7 +227,7 @@ namespace Gartavan.ImageKit.Win
             AnnotationDrawEventArgs drawArgs;
             // The count passed here is the 1-based position of the object just added.
             drawArgs = new AnnotationDrawEventArgs(tx.Count, editObject.DrawPoints);
-            tp.__n6b86b273ff34fce19d6b804e(drawArgs);
+            tp.OnAnnotationChanged(drawArgs);
         }
 
         /// <summary>
@@ -241,12 +241,12 @@ namespace Gartavan.ImageKit.Win
             PushUndoState();
 
             // When the drag went leftward, X is swapped after the square constraint so ub stays
-            // the left edge. With tp.mj set, the shorter side is matched to the longer one.
+            // the left edge. With tp.constrainDrag set, the shorter side is matched to the longer one.
             // Example: width 50 and height 30 makes the height 50 in the direction of the drag.
             if (uc < ub)
             {
 
-                if (tp.mj == true)
+                if (tp.constrainDrag == true)
                 {
                     if (ub - uc >= System.Math.Abs(ue - ud))
                     {
@@ -265,7 +265,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                if (tp.mj == true)
+                if (tp.constrainDrag == true)
                 {
                     if (uc - ub >= System.Math.Abs(ue - ud))
                     {
@@ -282,7 +282,7 @@ namespace Gartavan.ImageKit.Win
             // For an image kept at its aspect ratio, the selection is shrunk to fit the picture's
             // proportions and centred. Example: a 200x100 box with a 4:1 picture gives offset (100
             // - 200/4)/2 = 25, so the height becomes 50.
-            if (kind == KindOfEdit.Image && xe && tp.mj == false)
+            if (kind == KindOfEdit.Image && xe && tp.constrainDrag == false)
             {
                 //image size changing...
                 double imageRatio = 0;
@@ -453,13 +453,13 @@ namespace Gartavan.ImageKit.Win
 
             AnnotationDrawEventArgs drawArgs;
             drawArgs = new AnnotationDrawEventArgs(tx.Count, editObject.DrawPoints);
-            tp.__n6b86b273ff34fce19d6b804e(drawArgs);
+            tp.OnAnnotationChanged(drawArgs);
         }
 
         /// <summary>
         /// Creates a Text or Stamp object (kind taken from wq) for the string xf. Empty text adds
         /// nothing. The box is grown to fit the text and, when yo or movePositionToInsideClip_Draw is set, moved to stay
-        /// inside the image bounds tp.i by tp.I.
+        /// inside the image bounds tp.X_LEN by tp.Y_LEN.
         /// </summary>
         internal void AddTextObject()
         {
@@ -564,9 +564,9 @@ namespace Gartavan.ImageKit.Win
                 // pinned at 0.
                 if (yo || movePositionToInsideClip_Draw)
                 {
-                    if (uc + offset > tp.i)
+                    if (uc + offset > tp.X_LEN)
                     {
-                        uc = tp.i - offset;
+                        uc = tp.X_LEN - offset;
                         ub = uc - boxWidth;
                     }
 
@@ -578,9 +578,9 @@ namespace Gartavan.ImageKit.Win
 
                     // The bottom clamp here applies only when a border is drawn, and it allows for
                     // half the pen width that extends past the edge.
-                    if (xn == true && System.Convert.ToSingle(ue + wr * 0.5) > tp.I)
+                    if (xn == true && System.Convert.ToSingle(ue + wr * 0.5) > tp.Y_LEN)
                     {
-                        ue = System.Convert.ToInt32(tp.I - wr * 0.5);
+                        ue = System.Convert.ToInt32(tp.Y_LEN - wr * 0.5);
                         ud = ue - boxHeight;
                     }
 
@@ -614,9 +614,9 @@ namespace Gartavan.ImageKit.Win
 
                 if (yo || movePositionToInsideClip_Draw)
                 {
-                    if (uc > tp.i)
+                    if (uc > tp.X_LEN)
                     {
-                        uc = tp.i;
+                        uc = tp.X_LEN;
                         if (xn == true)
                             uc = System.Convert.ToInt32(uc - wr * 0.5);
                         // After clamping the right edge, the left edge is recomputed from the
@@ -632,9 +632,9 @@ namespace Gartavan.ImageKit.Win
                         uc = (int)(ub + textSize.Width) + (xn == true ? wr : 0);
                     }
 
-                    if (ue > tp.I)
+                    if (ue > tp.Y_LEN)
                     {
-                        ue = tp.I;
+                        ue = tp.Y_LEN;
                         if (xn == true)
                             ue = System.Convert.ToInt32(ue - wr * 0.5);
                         ud = System.Convert.ToInt32(ue - font.Height * xf.Split(new char[1] { '\n' }).Length - wr);
@@ -783,7 +783,7 @@ namespace Gartavan.ImageKit.Win
 
             AnnotationDrawEventArgs drawArgs;
             drawArgs = new AnnotationDrawEventArgs(tx.Count, editObject.DrawPoints);
-            tp.__n6b86b273ff34fce19d6b804e(drawArgs);
+            tp.OnAnnotationChanged(drawArgs);
         }
 
         /// <summary>
@@ -968,9 +968,9 @@ namespace Gartavan.ImageKit.Win
                     return;
                 }
             }
-            else if (tp.rl != null && tp.rn && (tp.rl.mz.ux == 10 || tp.rl.mz.ux == 20 || (tp.rl.mz.uy && tp.rl.mz.ux != 0)))
+            else if (tp.sourceView != null && tp.rn && (tp.sourceView.mz.ux == 10 || tp.sourceView.mz.ux == 20 || (tp.sourceView.mz.uy && tp.sourceView.mz.ux != 0)))
             {
-                kind = tp.rl.mz.uk.Kind;
+                kind = tp.sourceView.mz.uk.Kind;
 
                 if (kind == KindOfEdit.Line || kind == KindOfEdit.Polyline || kind == KindOfEdit.Polygon || kind == KindOfEdit.Pen)
                 {
@@ -1167,14 +1167,14 @@ namespace Gartavan.ImageKit.Win
             halfX = 0.5f;
             halfY = 0.5f;
 
-            // Odd pen widths are shifted half a unit perpendicular to the line, scaled by tp.ll
-            // and tp.lm, matching how an odd-width pen centres on a pixel.
+            // Odd pen widths are shifted half a unit perpendicular to the line, scaled by tp.fZoomRatioX
+            // and tp.fZoomRatioY, matching how an odd-width pen centres on a pixel.
             if (tx[index].PenWidth % 2 != 0)
             {
-                x1 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.ll);
-                y1 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.lm);
-                x2 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.ll);
-                y2 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.lm);
+                x1 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.fZoomRatioX);
+                y1 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.fZoomRatioY);
+                x2 += Convert.ToSingle(halfX * System.Math.Sin(angle) * tp.fZoomRatioX);
+                y2 += Convert.ToSingle(halfY * System.Math.Cos(angle) * tp.fZoomRatioY);
             }
 
             // The half-width is split into X and Y parts along the normal. Example: width 4 at 45
@@ -1190,8 +1190,8 @@ namespace Gartavan.ImageKit.Win
                 halfY = System.Math.Abs(Convert.ToSingle(System.Math.Cos(angle) * (tx[index].PenWidth / 2D)));
             }
 
-            halfX = Convert.ToSingle(halfX * tp.ll);
-            halfY = Convert.ToSingle(halfY * tp.lm);
+            halfX = Convert.ToSingle(halfX * tp.fZoomRatioX);
+            halfY = Convert.ToSingle(halfY * tp.fZoomRatioY);
 
             // A minimum half-width of 1 keeps hairlines clickable.
             if (halfX < 1) halfX = 1;

@@ -102,18 +102,18 @@ namespace Gartavan.ImageKit.Win
 			bool result;
 			// Rotation applies only when the angle is nonzero and ux is in [50, 60), either on
 			// this editor or, when tp.rn is set, on the linked one.
-			if (this.acq && ((this.ux >= 50 && this.ux < 60 && this.acm != 0.0) || (this.tp.rl != null && this.tp.rn && this.tp.rl.mz.ux >= 50 && this.tp.rl.mz.ux < 60 && this.tp.rl.mz.acm != 0.0)))
+			if (this.acq && ((this.ux >= 50 && this.ux < 60 && this.acm != 0.0) || (this.tp.sourceView != null && this.tp.rn && this.tp.sourceView.mz.ux >= 50 && this.tp.sourceView.mz.ux < 60 && this.tp.sourceView.mz.acm != 0.0)))
 			{
-				if (this.tp.rl != null && this.tp.rn)
+				if (this.tp.sourceView != null && this.tp.rn)
 				{
-					center = new PointF(this.ts.bw((float)((double)this.tp.rl.mz.acn.X * this.tp.ro)), this.ts.bx((float)((double)this.tp.rl.mz.acn.Y * this.tp.ro)));
-					angle = (float)this.tp.rl.mz.acm;
+					center = new PointF(this.ts.bw((float)((double)this.tp.sourceView.mz.acn.X * this.tp.linkScale)), this.ts.bx((float)((double)this.tp.sourceView.mz.acn.Y * this.tp.linkScale)));
+					angle = (float)this.tp.sourceView.mz.acm;
 				}
 				else
 				{
 					if (scaled)
 					{
-						center = new PointF(this.ts.bw(this.acn.X, this.tp.mx.aow), this.ts.bx(this.acn.Y, this.tp.mx.aow));
+						center = new PointF(this.ts.bw(this.acn.X, this.tp.panWindow.RatioOfSize), this.ts.bx(this.acn.Y, this.tp.panWindow.RatioOfSize));
 					}
 					else
 					{
@@ -424,18 +424,18 @@ namespace Gartavan.ImageKit.Win
 				{
 					if (this.tp.rn)
 					{
-						scaleX = this.tp.ll * this.tp.ro;
-						scaleY = this.tp.lm * this.tp.ro;
+						scaleX = this.tp.fZoomRatioX * this.tp.linkScale;
+						scaleY = this.tp.fZoomRatioY * this.tp.linkScale;
 					}
 					else
 					{
-						scaleX = (scaleY = (double)this.tp.mx.aow);
+						scaleX = (scaleY = (double)this.tp.panWindow.RatioOfSize);
 					}
 				}
 				else if (!this.vx)
 				{
-					scaleX = this.tp.ll;
-					scaleY = this.tp.lm;
+					scaleX = this.tp.fZoomRatioX;
+					scaleY = this.tp.fZoomRatioY;
 				}
 				// The pen width follows the average of the X and Y zoom, then is rounded to a
 				// whole number of pixels.
@@ -454,7 +454,7 @@ namespace Gartavan.ImageKit.Win
 					// Rectangular mode, where the lines are spaced perpendicular to the baseline.
 					// The other branch forms a parallelogram whose far corner is the drag point
 					// (uc, ue).
-					if (this.acx || this.tp.mj)
+					if (this.acx || this.tp.constrainDrag)
 					{
 						double angle = 1.5707963267948966;
 						double slope = 0.0;
@@ -621,7 +621,7 @@ namespace Gartavan.ImageKit.Win
 						angle = Math.Atan(Math.Abs(slope));
 					}
 					this.ComputeLineSpacing(this.ty, new Point(this.uc, this.ue), slope, angle);
-					if (this.acx || this.tp.mj)
+					if (this.acx || this.tp.constrainDrag)
 					{
 						float stepX = this.ada;
 						float stepY = 0f;
@@ -699,7 +699,7 @@ namespace Gartavan.ImageKit.Win
 					if (this.acw > 0)
 					{
 						List<Point> corners = new List<Point>();
-						if (this.acx || this.tp.mj)
+						if (this.acx || this.tp.constrainDrag)
 						{
 							double angle = 1.5707963267948966;
 							double slope = 0.0;
@@ -812,7 +812,7 @@ namespace Gartavan.ImageKit.Win
 					else
 					{
 						List<Point> basePoints = new List<Point>();
-						if (this.acx || this.tp.mj)
+						if (this.acx || this.tp.constrainDrag)
 						{
 							double angle = 1.5707963267948966;
 							double slope = 0.0;

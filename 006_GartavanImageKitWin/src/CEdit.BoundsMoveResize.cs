@@ -33,7 +33,7 @@ namespace Gartavan.ImageKit.Win
 			float padX = 1.0f;
 			float padY = 1.0f;
 			//考虑笔宽，定界矩形加上笔宽
-			if (tp.ll > 0 && tp.lm > 0)
+			if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
 			{
 				if (kind != KindOfEdit.Image)//不是封包图元
 				{
@@ -41,8 +41,8 @@ namespace Gartavan.ImageKit.Win
 					// borderless one draws no stroke outside its box. Image never gets it.
 					if (kind != KindOfEdit.Text && kind != KindOfEdit.Stamp || selectedObject.Border == true)
 					{
-						padX += (float)(penWidth / 2.0 * tp.ll);
-						padY += (float)(penWidth / 2.0 * tp.lm);
+						padX += (float)(penWidth / 2.0 * tp.fZoomRatioX);
+						padY += (float)(penWidth / 2.0 * tp.fZoomRatioY);
 					}
 				}
 			}
@@ -249,14 +249,14 @@ namespace Gartavan.ImageKit.Win
 			// 笔画宽度作用下的定界矩形
 			float offsetX = (float)0.5;
 			float offsetY = (float)0.5;
-			// Odd pen widths move both ends half a unit across the line, scaled by tp.ll and
-			// tp.lm, to match the half-pixel placement of the stroke.
+			// Odd pen widths move both ends half a unit across the line, scaled by tp.fZoomRatioX and
+			// tp.fZoomRatioY, to match the half-pixel placement of the stroke.
 			if (penWidth % 2 != 0)
 			{
-				startX += (float)(offsetX * Math.Sin(lineAngle) * tp.ll);
-				startY += (float)(offsetY * Math.Cos(lineAngle) * tp.lm);
-				endX += (float)(offsetX * Math.Sin(lineAngle) * tp.ll);
-				endY += (float)(offsetY * Math.Cos(lineAngle) * tp.lm);
+				startX += (float)(offsetX * Math.Sin(lineAngle) * tp.fZoomRatioX);
+				startY += (float)(offsetY * Math.Cos(lineAngle) * tp.fZoomRatioY);
+				endX += (float)(offsetX * Math.Sin(lineAngle) * tp.fZoomRatioX);
+				endY += (float)(offsetY * Math.Cos(lineAngle) * tp.fZoomRatioY);
 			};
 			offsetX = (float)(penWidth / 2.0);
 			offsetY = 0;
@@ -268,8 +268,8 @@ namespace Gartavan.ImageKit.Win
 				offsetX = Math.Abs((float)(Math.Sin(lineAngle) * (penWidth / 2.0)));
 				offsetY = Math.Abs((float)(Math.Cos(lineAngle) * (penWidth / 2.0)));
 			};
-			offsetX = (float)(offsetX * tp.ll);
-			offsetY = (float)(offsetY * tp.lm);
+			offsetX = (float)(offsetX * tp.fZoomRatioX);
+			offsetY = (float)(offsetY * tp.fZoomRatioY);
 			// Each pad is at least 1 unit, so a thin line still yields a box that has area and can
 			// be hit.
 			if (offsetX < 1)
@@ -315,20 +315,20 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		/// <summary>
-		/// Entry point for a pointer position. When tp.rl is set and tp.rn is true, the edit state
-		/// is copied from tp.rl.mz and nothing is recomputed; otherwise the selected shape's state
+		/// Entry point for a pointer position. When tp.sourceView is set and tp.rn is true, the edit state
+		/// is copied from tp.sourceView.mz and nothing is recomputed; otherwise the selected shape's state
 		/// is rebuilt and the work is routed on ux.
 		/// </summary>
 		internal void DragSelectedTo(int x, int y )
 		{
-			if (tp.rl != null && tp.rn == true) {
+			if (tp.sourceView != null && tp.rn == true) {
 				//EO对象的属性值
-				xp = tp.rl.mz.xp;
-				ub = tp.rl.mz.ub;
-				uc = tp.rl.mz.uc;
-				ud = tp.rl.mz.ud;
-				ue = tp.rl.mz.ue;
-				ve = tp.rl.mz.ve;
+				xp = tp.sourceView.mz.xp;
+				ub = tp.sourceView.mz.ub;
+				uc = tp.sourceView.mz.uc;
+				ud = tp.sourceView.mz.ud;
+				ue = tp.sourceView.mz.ue;
+				ve = tp.sourceView.mz.ve;
 			} else {
 				//未建立图元，以下代码仍有必要，许多与编辑相关的对象需初始化
 				if (xp == 0) { return;}
@@ -417,7 +417,7 @@ namespace Gartavan.ImageKit.Win
 		private void MoveShapeTo(int x, int y, double slope)
 		{
 			//确定编辑视区即原始定界矩形的范围
-			Rectangle viewport = tp.ln;
+			Rectangle viewport = tp.Panel_rect;
 
 			ty.Clear();
 
@@ -435,28 +435,28 @@ namespace Gartavan.ImageKit.Win
 
 			//允许鼠标拖动图元区域在视口范围内下移一个图元高度和横移一个图元宽度的空间
 			//因单位是逻辑单位，所以有可能是小数
-			int minLeft = ts.bu(viewport.Left) - (width - tp.P);
-			int maxRight = ts.bu(viewport.Right) + tp.P;
-			int minTop = ts.bv(viewport.Top) - (height - tp.q);
-			int maxBottom = ts.bv(viewport.Bottom) + tp.q;
+			int minLeft = ts.bu(viewport.Left) - (width - tp.dragOffsetX);
+			int maxRight = ts.bu(viewport.Right) + tp.dragOffsetX;
+			int minTop = ts.bv(viewport.Top) - (height - tp.dragOffsetY);
+			int maxBottom = ts.bv(viewport.Bottom) + tp.dragOffsetY;
 			if (minLeft < offsetX)
 			{
 				minLeft = System.Convert.ToInt32(offsetX);
-			} if (maxRight > tp.i - offsetX)
+			} if (maxRight > tp.X_LEN - offsetX)
 			{
-				maxRight = System.Convert.ToInt32(tp.i - offsetX);
+				maxRight = System.Convert.ToInt32(tp.X_LEN - offsetX);
 			} if (minTop < offsetY)
 			{
 				minTop = System.Convert.ToInt32(offsetY);
-			} if (maxBottom > tp.I - offsetY)
+			} if (maxBottom > tp.Y_LEN - offsetY)
 			{
-				maxBottom = System.Convert.ToInt32(tp.I - offsetY);
+				maxBottom = System.Convert.ToInt32(tp.Y_LEN - offsetY);
 			}
 
 			//允许图元区域稍稍位于视口边缘之外
-			int newRight = ts.bu(x) + tp.P;
+			int newRight = ts.bu(x) + tp.dragOffsetX;
 			int newLeft = newRight - width;
-			int newBottom = ts.bv(y) + tp.q;
+			int newBottom = ts.bv(y) + tp.dragOffsetY;
 			int newTop = newBottom - height;
 			//考虑放大图元，不能超出视口的边界，并且图元区域大小不能变换过快看不出图元变化端倪
 			//批量修改与单个修改区域处理方式略有不同
@@ -550,12 +550,12 @@ namespace Gartavan.ImageKit.Win
             float penHalfX = 0;
             float penHalfY = 0;
             //考虑笔宽，定界矩形加上笔宽
-            if (tp.ll > 0 && tp.lm > 0)
+            if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
             {
                 //宽度
-                penHalfX = (float)(selectedObject.PenWidth / 2.0 * tp.ll);
+                penHalfX = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioX);
                 //高度
-                penHalfY = (float)(selectedObject.PenWidth / 2.0 * tp.lm);
+                penHalfY = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioY);
             }
             //修改宽度左右鼠标拖动产生的量
             double dragX = ub - (m_CursorBounds.Left + penHalfX);
@@ -576,7 +576,7 @@ namespace Gartavan.ImageKit.Win
             int mirrored = 0;
             int mirroredX = 0;
             int mirroredY = 0;
-            Point anchor = tp.lo;
+            Point anchor = tp.mouseDownPoint;
             //按宽高比计算时使用的中间值
             double projection = 0;
             double widthByRatio = 0;
@@ -672,7 +672,7 @@ namespace Gartavan.ImageKit.Win
                 //既上下调整图形又左右调整图形
                 case 41:
                     //对角点是点击时所觉得一个点,来画矩形
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)anchor.X) - ts.bu((float)x)) * (abz / (abz + 1)) + (ts.bv((float)anchor.Y) - ts.bv((float)y)) * (1 - abz / (abz + 1));
@@ -755,7 +755,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     break;
                 case 42:
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)anchor.X) - ts.bu((float)x)) * (abz / (abz + 1)) + (ts.bv((float)y) - ts.bv((float)anchor.Y)) * (1 - abz / (abz + 1));
@@ -831,7 +831,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     break;
                 case 43:
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)x) - ts.bu((float)anchor.X)) * (abz / (abz + 1)) + (ts.bv((float)anchor.Y) - ts.bv((float)y)) * (1 - abz / (abz + 1));
@@ -907,7 +907,7 @@ namespace Gartavan.ImageKit.Win
                     }
                     break;
                 case 44:
-                    if (xe == true && tp.mj == true)
+                    if (xe == true && tp.constrainDrag == true)
                     {
                         //cross of point X = point P + (tangent of point P * point X)
                         projection = (ts.bu((float)x) - ts.bu((float)anchor.X)) * (abz / (abz + 1)) + (ts.bv((float)y) - ts.bv((float)anchor.Y)) * (1 - abz / (abz + 1));
@@ -990,7 +990,7 @@ namespace Gartavan.ImageKit.Win
                 //超出视口的编辑恢复到编辑前的定界矩形
                 RectangleF bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
                 //90度倍数的角度逐边处理
-                if (ve % 90 == 0 && (xe == false || tp.mj == false))
+                if (ve % 90 == 0 && (xe == false || tp.constrainDrag == false))
                 {
                     if (bounds.Left < 0)
                     {
@@ -998,7 +998,7 @@ namespace Gartavan.ImageKit.Win
                         if (uc < ub)
                         { uc = oldRight; }
                     }
-                    if (bounds.Right > tp.i)
+                    if (bounds.Right > tp.X_LEN)
                     {
                         uc = oldRight;
                         if (ub > uc)
@@ -1010,7 +1010,7 @@ namespace Gartavan.ImageKit.Win
                         if (ue < ud)
                         { ue = oldBottom; }
                     }
-                    if (bounds.Bottom > tp.I)
+                    if (bounds.Bottom > tp.Y_LEN)
                     {
                         ue = oldBottom;
                         if (ud > ue)
@@ -1021,7 +1021,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     // At any other angle, or in ratio mode, the rotated box does not map onto
                     // single edges, so the whole box is reverted.
-                    if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.i || bounds.Bottom > tp.I)
+                    if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.X_LEN || bounds.Bottom > tp.Y_LEN)
                     {
                         ub = oldLeft; uc = oldRight; ud = oldTop; ue = oldBottom;
                     }

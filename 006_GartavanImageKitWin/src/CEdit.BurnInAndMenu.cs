@@ -117,7 +117,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Burns objects into the image: the selected ones when acj is set, otherwise all of them.
-        /// Returns false and sets tp.ou on failure, and tp.W is restored on every exit except the
+        /// Returns false and sets tp.ou on failure, and tp.m_nIndex is restored on every exit except the
         /// outer catch. Images of 8 bits or less are drawn on a cropped true-colour copy, then
         /// converted back and layered in at (ug, ui).
         /// </summary>
@@ -130,18 +130,18 @@ namespace Gartavan.ImageKit.Win
                 // the burned result carries no selection handles.
                 this.DeselectObjects();
             }
-            if (this.tp.v != ImageStatus.Loaded)
+            if (this.tp.ImageState != ImageStatus.Loaded)
             {
                 this.tp.ou = Error.ImageNotLoaded;
                 return false;
             }
-            int savedW = this.tp.W;
-            // tp.W is set to -1 while drawing and is put back to savedW on every return path
+            int savedW = this.tp.m_nIndex;
+            // tp.m_nIndex is set to -1 while drawing and is put back to savedW on every return path
             // listed below.
-            this.tp.W = -1;
+            this.tp.m_nIndex = -1;
             this.vx = true;
             this.wj = false;
-            int bitCount = this.tp.T;
+            int bitCount = this.tp.BitCount;
             // Images of 8 bits or less are flagged (wj) so drawing happens on a full-colour crop
             // that is converted back afterwards.
             if (bitCount <= 8)
@@ -232,39 +232,39 @@ namespace Gartavan.ImageKit.Win
                     {
                         this.ug = 0;
                     }
-                    if (this.uh > this.tp.ow.Width)
+                    if (this.uh > this.tp.currentImage.Width)
                     {
-                        this.uh = this.tp.ow.Width;
+                        this.uh = this.tp.currentImage.Width;
                     }
                     if (this.ui < 0)
                     {
                         this.ui = 0;
                     }
-                    if (this.uj > this.tp.ow.Height)
+                    if (this.uj > this.tp.currentImage.Height)
                     {
-                        this.uj = this.tp.ow.Height;
+                        this.uj = this.tp.currentImage.Height;
                     }
-                    this.tp.mt.Rect = new Rectangle(this.ug, this.ui, this.uh - this.ug, this.uj - this.ui);
-                    if (!this.tp.mt.CutRectImage())
+                    this.tp.Effect.Rect = new Rectangle(this.ug, this.ui, this.uh - this.ug, this.uj - this.ui);
+                    if (!this.tp.Effect.CutRectImage())
                     {
                         // When the crop fails, the original image is put back and the error is
                         // taken from the cropper.
                         this.tp.Image = original;
-                        this.tp.ou = this.tp.mt.ajs.ErrorStatus;
-                        this.tp.W = savedW;
+                        this.tp.ou = this.tp.Effect.effect.ErrorStatus;
+                        this.tp.m_nIndex = savedW;
                         return false;
                     }
-                    this.tp.mt.SourceMask = null;
-                    // The crop is round-tripped through a JPEG stream, so tp.ow is replaced with a
+                    this.tp.Effect.SourceMask = null;
+                    // The crop is round-tripped through a JPEG stream, so tp.currentImage is replaced with a
                     // decoded JPEG copy.
                     MemoryStream stream = new MemoryStream();
-                    this.tp.ow.Save(stream, ImageFormat.Jpeg);
-                    this.tp.ow = Image.FromStream(stream);
-                    if (this.tp.ow == null)
+                    this.tp.currentImage.Save(stream, ImageFormat.Jpeg);
+                    this.tp.currentImage = Image.FromStream(stream);
+                    if (this.tp.currentImage == null)
                     {
                         this.tp.Image = original;
                         this.tp.ou = Error.MemoryLacked;
-                        this.tp.W = savedW;
+                        this.tp.m_nIndex = savedW;
                         this.tp.Refresh();
                         return false;
                     }
@@ -292,7 +292,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     // The drawn result is converted back to the original bit count. On failure the
                     // original image is restored.
-                    if (!this.tp.mt.ConvertColor(bitCount, false, false, 0x80))
+                    if (!this.tp.Effect.ConvertColor(bitCount, false, false, 0x80))
                     {
                         try
                         {
@@ -306,7 +306,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             original.Dispose();
                         }
-                        this.tp.W = savedW;
+                        this.tp.m_nIndex = savedW;
                         return false;
                     }
                     // The converted image is pasted over the original at the crop offset (ug, ui).
@@ -320,7 +320,7 @@ namespace Gartavan.ImageKit.Win
                         {
                             this.tp.Image = null;
                         }
-                        if (!this.tp.mt.Layer(this.tp.ow, layerImage, 0xff, false, 0, 0, 0, 0, 0, 0, this.ug, this.ui, false, false))
+                        if (!this.tp.Effect.Layer(this.tp.currentImage, layerImage, 0xff, false, 0, 0, 0, 0, 0, 0, this.ug, this.ui, false, false))
                         {
                             try
                             {
@@ -338,7 +338,7 @@ namespace Gartavan.ImageKit.Win
                             {
                                 layerImage.Dispose();
                             }
-                            this.tp.W = savedW;
+                            this.tp.m_nIndex = savedW;
                             return false;
                         }
                     }
@@ -364,7 +364,7 @@ namespace Gartavan.ImageKit.Win
             {
                 original.Dispose();
             }
-            this.tp.W = savedW;
+            this.tp.m_nIndex = savedW;
             return true;
         }
 
@@ -569,12 +569,12 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Pastes at the point stored in tp.mi, then clears mouseBlockPoint so later pastes do not reuse that
+        /// Pastes at the point stored in tp.contextMenuPoint, then clears mouseBlockPoint so later pastes do not reuse that
         /// position.
         /// </summary>
         private void PasteClick(object sender, EventArgs e)
         {
-            this.mouseBlockPoint = this.tp.mi;
+            this.mouseBlockPoint = this.tp.contextMenuPoint;
             this.PasteCopiedObjects();
             this.mouseBlockPoint = Point.Empty;
         }
@@ -615,7 +615,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Tests an x value against 0..tp.i shrunk by margin on each side. When neither yo nor
+        /// Tests an x value against 0..tp.X_LEN shrunk by margin on each side. When neither yo nor
         /// force is set, every value passes.
         /// </summary>
         private bool IsXInImage(double value, double margin, bool force)
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
             {
                 return true;
             }
-            if ((value >= margin) && (value <= (this.tp.i - margin)))
+            if ((value >= margin) && (value <= (this.tp.X_LEN - margin)))
             {
                 return true;
             }
@@ -632,7 +632,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// The same test for y against tp.I.
+        /// The same test for y against tp.Y_LEN.
         /// </summary>
         private bool IsYInImage(double value, double margin, bool force)
         {
@@ -640,7 +640,7 @@ namespace Gartavan.ImageKit.Win
             {
                 return true;
             }
-            if ((value >= margin) && (value <= (this.tp.I - margin)))
+            if ((value >= margin) && (value <= (this.tp.Y_LEN - margin)))
             {
                 return true;
             }
@@ -649,7 +649,7 @@ namespace Gartavan.ImageKit.Win
 
         private bool IsXInImage(double value, double margin)
         {
-            if ((value >= margin) && (value <= (this.tp.i - margin)))
+            if ((value >= margin) && (value <= (this.tp.X_LEN - margin)))
             {
                 return true;
             }
@@ -658,7 +658,7 @@ namespace Gartavan.ImageKit.Win
 
         private bool IsYInImage(double value, double margin)
         {
-            if ((value >= margin) && (value <= (this.tp.I - margin)))
+            if ((value >= margin) && (value <= (this.tp.Y_LEN - margin)))
             {
                 return true;
             }
@@ -666,7 +666,7 @@ namespace Gartavan.ImageKit.Win
         }
 
         /// <summary>
-        /// Clamps x into margin..tp.i-margin. If the margin is wider than half the range, the lower
+        /// Clamps x into margin..tp.X_LEN-margin. If the margin is wider than half the range, the lower
         /// bound is returned.
         /// </summary>
         private int ClampXToImage(int value, double margin)
@@ -675,9 +675,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return Convert.ToInt32(margin);
             }
-            if (value > (this.tp.i - margin))
+            if (value > (this.tp.X_LEN - margin))
             {
-                return Convert.ToInt32((double) (this.tp.i - margin));
+                return Convert.ToInt32((double) (this.tp.X_LEN - margin));
             }
             return value;
         }
@@ -688,9 +688,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return Convert.ToInt32(margin);
             }
-            if (value > (this.tp.I - margin))
+            if (value > (this.tp.Y_LEN - margin))
             {
-                return Convert.ToInt32((double) (this.tp.I - margin));
+                return Convert.ToInt32((double) (this.tp.Y_LEN - margin));
             }
             return value;
         }
@@ -701,9 +701,9 @@ namespace Gartavan.ImageKit.Win
             {
                 return margin;
             }
-            if (value > (this.tp.i - margin))
+            if (value > (this.tp.X_LEN - margin))
             {
-                return (this.tp.i - margin);
+                return (this.tp.X_LEN - margin);
             }
             return value;
         }
@@ -714,20 +714,20 @@ namespace Gartavan.ImageKit.Win
             {
                 return margin;
             }
-            if (value > (this.tp.I - margin))
+            if (value > (this.tp.Y_LEN - margin))
             {
-                return (this.tp.I - margin);
+                return (this.tp.Y_LEN - margin);
             }
             return value;
         }
 
         /// <summary>
-        /// These overloads test and clamp against the display rectangle tp.ln rather than against
+        /// These overloads test and clamp against the display rectangle tp.Panel_rect rather than against
         /// the image size.
         /// </summary>
         private bool IsXInDisplay(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if ((value >= (bounds.Left + margin)) && (value <= (bounds.Right - margin)))
             {
                 return true;
@@ -737,7 +737,7 @@ namespace Gartavan.ImageKit.Win
 
         private bool IsYInDisplay(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if ((value >= (bounds.Top + margin)) && (value <= (bounds.Bottom - margin)))
             {
                 return true;
@@ -747,7 +747,7 @@ namespace Gartavan.ImageKit.Win
 
         private int ClampXToDisplay(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if (value < (bounds.Left + margin))
             {
                 return Convert.ToInt32((double) (bounds.Left + margin));
@@ -761,7 +761,7 @@ namespace Gartavan.ImageKit.Win
 
         private int ClampYToDisplay(int value, double margin)
         {
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             if (value < (bounds.Top + margin))
             {
                 return Convert.ToInt32((double) (bounds.Top + margin));
@@ -775,7 +775,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Adjusts a dragged point (x, y): it is clamped inside the display rectangle, inset by
-        /// half the pen width, and for constrained drags (tp.mj) it is snapped so the shape stays
+        /// half the pen width, and for constrained drags (tp.constrainDrag) it is snapped so the shape stays
         /// square or the line stays at 0, 45 or 90 degrees.
         /// </summary>
         internal void AdjustDragPoint(int x, int y, ref int adjustedX, ref int adjustedY)
@@ -787,12 +787,12 @@ namespace Gartavan.ImageKit.Win
             }
             double marginX = 0.0;
             double marginY = 0.0;
-            // The half-pen inset is converted to display units by the scale factors ll and lm. If
+            // The half-pen inset is converted to display units by the scale factors fZoomRatioX and fZoomRatioY. If
             // either factor is not positive, no inset is used.
-            if ((this.tp.ll > 0.0) && (this.tp.lm > 0.0))
+            if ((this.tp.fZoomRatioX > 0.0) && (this.tp.fZoomRatioY > 0.0))
             {
-                marginX = ((penWidth / 2.0) * this.tp.ll);
-                marginY = ((penWidth / 2.0) * this.tp.lm);
+                marginX = ((penWidth / 2.0) * this.tp.fZoomRatioX);
+                marginY = ((penWidth / 2.0) * this.tp.fZoomRatioY);
             }
             // When drawing a new line, the inset is split by the line's slope, so only the part of
             // the stroke perpendicular to the line is kept inside.
@@ -807,24 +807,24 @@ namespace Gartavan.ImageKit.Win
                 else
                 {
                     double angle = Math.Atan((double) ((1.0 * (this.ue - this.ud)) / ((double) (this.uc - this.ub))));
-                    marginX = Math.Abs((float) (Math.Sin(angle) * (this.wr / 2.0))) * this.tp.ll;
-                    marginY = Math.Abs((float) (Math.Cos(angle) * (this.wr / 2.0))) * this.tp.lm;
+                    marginX = Math.Abs((float) (Math.Sin(angle) * (this.wr / 2.0))) * this.tp.fZoomRatioX;
+                    marginY = Math.Abs((float) (Math.Cos(angle) * (this.wr / 2.0))) * this.tp.fZoomRatioY;
                 }
             }
             else if ((((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp)) && !this.xn) || ((this.EditKind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Image) || ((this.ux >= 20) && (this.ux < 50))))
             {
-                marginX = this.tp.lf.cj;
-                marginY = this.tp.lf.cj;
+                marginX = this.tp.canvas.BorderWidth;
+                marginY = this.tp.canvas.BorderWidth;
             }
             else if ((this.EditKind == KindOfEdit.Text) || (this.EditKind == KindOfEdit.Stamp))
             {
                 if (this.xn)
                 {
-                    marginX = ((penWidth / 2.0) * this.tp.ll);
-                    marginY = ((penWidth / 2.0) * this.tp.lm);
+                    marginX = ((penWidth / 2.0) * this.tp.fZoomRatioX);
+                    marginY = ((penWidth / 2.0) * this.tp.fZoomRatioY);
                 }
             }
-            Rectangle bounds = this.tp.ln;
+            Rectangle bounds = this.tp.Panel_rect;
             // Clamping is skipped when no bound applies to the current mode, or when a handle
             // moves an object that is neither a picture nor a kind accepted by IsLineKind.
             if ((!this.yo && ((((this.ux == 0) && !this.movePositionToInsideClip_Draw) || ((this.ux == 1) && !this.movePositionToInsideClip_Move)) || ((((this.ux > 0x32) && (this.ux < 0x37)) && !this.movePositionToInsideClip_Rotate) || (((this.ux > 20) && (this.ux < 0x2d)) && !this.yr)))) || ((this.ux != 0) && ((this.selectedObject.Kind != KindOfEdit.Image) && !this.IsLineKind(this.selectedObject.Kind))))
@@ -848,7 +848,7 @@ namespace Gartavan.ImageKit.Win
             {
                 rotated = true;
             }
-            if (this.tp.mj && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.wordWrap && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
+            if (this.tp.constrainDrag && ((this.ua && ((((this.wq == KindOfEdit.Line) || (this.wq == KindOfEdit.Ellipse)) || (((this.wq == KindOfEdit.Rectangle) || (this.wq == KindOfEdit.RoundRectangle)) || (this.wq == KindOfEdit.Image))) || ((this.acu && this.wq.Equals(KindOfEdit.Polyline)) && !this.acy) || (this.wordWrap && ((this.wq == KindOfEdit.Text) || (this.wq == KindOfEdit.Stamp))))) || (((this.ux >= 0x29) && (this.ux <= 0x2c)) && ((this.selectedObject.Kind == KindOfEdit.Line) || ((((this.selectedObject.Kind == KindOfEdit.Ellipse) || (this.selectedObject.Kind == KindOfEdit.Rectangle)) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle)) && (!this.xe && !rotated)) || ((this.selectedObject.Kind == KindOfEdit.Image) && !rotated) || (this.selectedObject.WordWrap && ((this.selectedObject.Kind == KindOfEdit.Text) || (this.selectedObject.Kind == KindOfEdit.Stamp)))))))
             {
                 if (this.wq.Equals(KindOfEdit.Edit))
                 {
@@ -1371,17 +1371,17 @@ namespace Gartavan.ImageKit.Win
                     offsetX = -minX;
                 }
                 // If the points stick out on both sides, the shift for the high edge wins.
-                if (maxX > this.tp.i)
+                if (maxX > this.tp.X_LEN)
                 {
-                    offsetX = this.tp.i - maxX;
+                    offsetX = this.tp.X_LEN - maxX;
                 }
                 if (minY < 0)
                 {
                     offsetY = -minY;
                 }
-                if (maxY > this.tp.I)
+                if (maxY > this.tp.Y_LEN)
                 {
-                    offsetY = this.tp.I - maxY;
+                    offsetY = this.tp.Y_LEN - maxY;
                 }
                 if ((offsetX != 0) || (offsetY != 0))
                 {
@@ -1425,9 +1425,9 @@ namespace Gartavan.ImageKit.Win
                     this.ub = Convert.ToInt32(halfPen);
                     this.uc = this.ub + rect.Width;
                 }
-                if (this.uc > this.tp.i)
+                if (this.uc > this.tp.X_LEN)
                 {
-                    this.uc = Convert.ToInt32((double) (this.tp.i - halfPen));
+                    this.uc = Convert.ToInt32((double) (this.tp.X_LEN - halfPen));
                     this.ub = this.uc - rect.Width;
                 }
                 if ((this.ud - halfPen) < 0.0)
@@ -1435,9 +1435,9 @@ namespace Gartavan.ImageKit.Win
                     this.ud = Convert.ToInt32(halfPen);
                     this.ue = this.ud + rect.Height;
                 }
-                if (this.ue > this.tp.I)
+                if (this.ue > this.tp.Y_LEN)
                 {
-                    this.ue = Convert.ToInt32((double) (this.tp.I - halfPen));
+                    this.ue = Convert.ToInt32((double) (this.tp.Y_LEN - halfPen));
                     this.ud = this.ue - rect.Height;
                 }
             }

@@ -52,7 +52,7 @@ namespace Gartavan.ImageKit.Win
                     foreach (string cr in sc) wg = cr;
                     // The file must exist and also pass the annotation read check; otherwise the
                     // stored path is reset so later calls do not reuse a stale file.
-                    if (!File.Exists(wg) || !tr.ajm(wg, true, true))
+                    if (!File.Exists(wg) || !tr.ReadDocument(wg, true, true))
                     {
                         wg = "";
                         return false;
@@ -82,7 +82,7 @@ namespace Gartavan.ImageKit.Win
             multiSelectFlag = false;
             if (tp.la) wf.Items[0].Text = aa.ag.bjk();
             else wf.Items[0].Text = aa.ag.bjl();
-            tp.mg = true;
+            tp.annotationsModified = true;
 
             ClearSelection();
             ClearDrawPoints();
@@ -93,8 +93,8 @@ namespace Gartavan.ImageKit.Win
             
             // The file is read a second time here; the result decides the return value and whether
             // the change event is raised.
-            bool bRead = tr.ajm (wg, true, false);
-            GetBounds(tr.aji, yo || movePositionToInsideClip_Resize);
+            bool bRead = tr.ReadDocument(wg, true, false);
+            GetBounds(tr.LoadedObjects, yo || movePositionToInsideClip_Resize);
             #region SHIFT
             // The paste offset is the distance from the requested position to the current left and
             // top bounds.
@@ -106,12 +106,12 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                if (tr.aji.Count == 1)
+                if (tr.LoadedObjects.Count == 1)
                 {
                     wq = EditKind = KindOfEdit.None;
                     
                 }
-                else if (tr.aji.Count > 1)
+                else if (tr.LoadedObjects.Count > 1)
                 {
                     wq = EditKind = KindOfEdit.Select;
                     
@@ -125,24 +125,24 @@ namespace Gartavan.ImageKit.Win
             if (yo || movePositionToInsideClip_Resize)
             {
                 if (ug + extrax < 0) extrax = -ug;
-                if (uh + extrax > tp.i) extrax = tp.i - uh;
+                if (uh + extrax > tp.X_LEN) extrax = tp.X_LEN - uh;
                 if (ui + extray < 0) extray = -ui;
-                if (uj + extray > tp.I) extray = tp.I - uj;
+                if (uj + extray > tp.Y_LEN) extray = tp.Y_LEN - uj;
             }
             // Group ids are 1-based and continue after the existing objects, so the first pasted
             // object gets tx.Count + 1.
             int id = tx.Count + 1;
             System.Collections.Generic.List<int> duplicategroup = new List<int> ();
-            for (int i = 0; i < tr.aji.Count; i++)
+            for (int i = 0; i < tr.LoadedObjects.Count; i++)
             {
-                for (int j = 0; j < tr.aji[i].DrawPoints.Length; j++)
+                for (int j = 0; j < tr.LoadedObjects[i].DrawPoints.Length; j++)
                 {
-                    tr.aji[i].DrawPoints[j].X = tr.aji[i].DrawPoints[j].X +extrax;
-                    tr.aji[i].DrawPoints[j].Y = tr.aji[i].DrawPoints[j].Y + extray;
+                    tr.LoadedObjects[i].DrawPoints[j].X = tr.LoadedObjects[i].DrawPoints[j].X +extrax;
+                    tr.LoadedObjects[i].DrawPoints[j].Y = tr.LoadedObjects[i].DrawPoints[j].Y + extray;
                 }
-                tx.Add(tr.aji[i]);
+                tx.Add(tr.LoadedObjects[i]);
 
-                AddObjectImages(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                AddObjectImages(tr.LoadedObjects[i].Kind, tr.LoadedObjects[i].ImageFileName, tr.LoadedObjects[i].DrawPoints);
                 // Every pasted object is added to the selection by its 0-based index.
                 ur.Add(tx.Count - 1);
                 if (adf)
@@ -164,14 +164,14 @@ namespace Gartavan.ImageKit.Win
             
             // A single pasted object is selected on its own, using the 1-based position of the
             // last object.
-            if (tr.aji.Count == 1)
+            if (tr.LoadedObjects.Count == 1)
             {
                 SelectObject(tx.Count);
             }
             if (bRead)
             {
                 EventArgs e = new EventArgs();
-                tp.__n6b86b273ff34fce19d6b804e(e);
+                tp.OnAnnotationChanged(e);
             }
             tp.Refresh();
             return bRead;
@@ -214,7 +214,7 @@ namespace Gartavan.ImageKit.Win
             multiSelectFlag = false;
             tp.Refresh();
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             return true;
         }
         private void DeleteMultipleObjectsPart1()
@@ -390,7 +390,7 @@ namespace Gartavan.ImageKit.Win
             if (wn !=0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -440,7 +440,7 @@ namespace Gartavan.ImageKit.Win
             if (wn != 0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -482,7 +482,7 @@ namespace Gartavan.ImageKit.Win
             if (wn != 0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -526,7 +526,7 @@ namespace Gartavan.ImageKit.Win
             if (wn != 0) wn = xp;
             ux = 10;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             tp.Refresh();
             return true;
         }
@@ -638,7 +638,7 @@ namespace Gartavan.ImageKit.Win
             ux = 0;
             if (wb != null) EndTextEdit();
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             return true;
         }
 
@@ -685,7 +685,7 @@ namespace Gartavan.ImageKit.Win
             ClearDrawPoints();
             if (wb != null) EndTextEdit();
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             return true;
         }
         /// <summary>
@@ -801,7 +801,7 @@ namespace Gartavan.ImageKit.Win
                 tp.ou = Error.ReadOnlyImage;
                 return false;
             }
-            return tr.ajm(annotationFileName, false);
+            return tr.WriteDocument(annotationFileName, false);
         }
         /// <summary>
         /// Loads previously saved edited_objects from filename exists at ImageKit.AnnotationFile and adds them to the edited objects
@@ -820,21 +820,21 @@ namespace Gartavan.ImageKit.Win
             if (wb != null) EndTextEdit();
             vx = false;
 
-            tp.mg = true;
+            tp.annotationsModified = true;
             moused_on_control = new System.Drawing.Point(-99999, -99999);
-            bool flag = tr.ajm (annotationFileName, false, false);
+            bool flag = tr.ReadDocument(annotationFileName, false, false);
             // Loaded objects are appended to the existing ones, not used to replace them.
-            for (int i = 0; i < tr.aji.Count; i++)
+            for (int i = 0; i < tr.LoadedObjects.Count; i++)
             {
-                tx.Add(tr.aji[i]);
-                AddObjectImages(tr.aji[i].Kind, tr.aji[i].ImageFileName, tr.aji[i].DrawPoints);
+                tx.Add(tr.LoadedObjects[i]);
+                AddObjectImages(tr.LoadedObjects[i].Kind, tr.LoadedObjects[i].ImageFileName, tr.LoadedObjects[i].DrawPoints);
             }
 
             tp.Refresh();
             if (tx.Count > 0)
             {
                 AnnotationDrawEventArgs e = new AnnotationDrawEventArgs(tx.Count, tx[tx.Count - 1].DrawPoints);
-                tp.__n6b86b273ff34fce19d6b804e (e);
+                tp.OnAnnotationChanged (e);
             }
             return flag;
         }
@@ -849,7 +849,7 @@ namespace Gartavan.ImageKit.Win
             // When acj is set, at least one object must be selected before drawing starts.
             if (tx.Count == 0 || (acj && xp == 0 && ur.Count == 0)) { tp.ou = Error.NoAnnotationFound; return false; }
             // This pixel format is refused before any drawing is tried.
-            if (tp.ow.PixelFormat == (PixelFormat)8207) { tp.ou = Error.Failure; return false; }
+            if (tp.currentImage.PixelFormat == (PixelFormat)8207) { tp.ou = Error.Failure; return false; }
             if (wb != null) EndTextEdit();
             tp.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool flag = false;
@@ -874,9 +874,9 @@ namespace Gartavan.ImageKit.Win
                 tp.Refresh();
             }
             tp.Refresh();
-            tp.Cursor = tp.oo;
+            tp.Cursor = tp.defaultCursor;
             EventArgs e = new EventArgs();
-            tp.__n6b86b273ff34fce19d6b804e(e);
+            tp.OnAnnotationChanged(e);
             // A successful draw reports success even if the cleanup steps changed the error.
             if (flag) tp.ou = Error.Success;
             return flag;

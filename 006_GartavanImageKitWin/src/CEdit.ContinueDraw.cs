@@ -30,8 +30,8 @@ namespace Gartavan.ImageKit.Win
             // The offsets are taken from the bottom-right corner of the object's bounding box
             // relative to the drag start, so the grabbed point keeps its distance from the cursor
             // while moving.
-            _ik.P = rightDownMostPointX - this.startX;
-            _ik.q = rightDownMostPointY - this.startY;
+            _ik.dragOffsetX = rightDownMostPointX - this.startX;
+            _ik.dragOffsetY = rightDownMostPointY - this.startY;
 
             List<Point> drawPoints = new List<Point>();
             int leftX = rightDownMostPointX - leftUpMostPointX;
@@ -40,14 +40,14 @@ namespace Gartavan.ImageKit.Win
             // The new bottom-right corner is the cursor position in image units plus the stored
             // offset; the top-left is derived from it by subtracting the box size, so the size
             // never changes during a move.
-            int left = ts.GetWidthX(X) + _ik.P;
+            int left = ts.GetWidthX(X) + _ik.dragOffsetX;
 
             // For example, a box from (10,20) to (60,50) with the cursor mapping to 100 and an
             // offset of 5 gives left 105, so the new X range is 55..105.
             int leftUpMostNewPoint = left - leftX;
             int rightDownMostNewPoint = left;
 
-            int top = ts.GetHeightY(Y) + _ik.q;
+            int top = ts.GetHeightY(Y) + _ik.dragOffsetY;
 
             int leftUpNewPoint = top - leftY;
             int rightDownNewPoint = top;
@@ -119,7 +119,7 @@ namespace Gartavan.ImageKit.Win
             EventArgs e = new EventArgs();
             // The begin-draw event is raised after the object is stored and the creating flags are
             // cleared, so handlers see the committed state.
-            _ik.__n6b86b273ff34fce19d6b804e(e); 
+            _ik.OnAnnotationChanged(e); 
         }
 
 
@@ -721,7 +721,7 @@ namespace Gartavan.ImageKit.Win
             // them see the same value.
             pointsChanged = false;
             EventArgs e = new EventArgs();
-            _ik.__n6b86b273ff34fce19d6b804e(e); 
+            _ik.OnAnnotationChanged(e); 
         }
         #endregion
 
@@ -916,14 +916,14 @@ namespace Gartavan.ImageKit.Win
 
                     // A text that would run past the image edge is moved back so it ends at the
                     // edge while keeping its measured size.
-                    if (maxX > _ik.i)
+                    if (maxX > _ik.X_LEN)
                     {
-                        maxX = _ik.i;
+                        maxX = _ik.X_LEN;
                         minX = (int)(maxX - sf.Width);
                     }
-                    if (maxY > _ik.I)
+                    if (maxY > _ik.Y_LEN)
                     {
-                        maxY = _ik.I;
+                        maxY = _ik.Y_LEN;
                         // The height here counts lines of the current object's text, not of the
                         // selected object's text.
                         minY = maxY - f_temp.Height * selectedObject.Text.Split('\n').Length;
@@ -1008,10 +1008,10 @@ namespace Gartavan.ImageKit.Win
                 float opposite1 = 0.5F;
                 float adjoin1 = 0.5F;
 
-                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ll);
-                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.lm);
-                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.ll);
-                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.lm);
+                eleft += (float)(opposite1 * Math.Sin(lineAngle) * _ik.fZoomRatioX);
+                etop += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.fZoomRatioY);
+                eright += (float)(opposite1 * Math.Sin(lineAngle) * _ik.fZoomRatioX);
+                ebottom += (float)(adjoin1 * Math.Cos(lineAngle) * _ik.fZoomRatioY);
             }
 
             // The half-width is split across the line's angle: for a 45-degree line of width 10,
@@ -1025,8 +1025,8 @@ namespace Gartavan.ImageKit.Win
                 adjoin = Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0)));
             }
 
-            opposite = (float)(opposite * _ik.ll);
-            adjoin = (float)(adjoin * _ik.lm);
+            opposite = (float)(opposite * _ik.fZoomRatioX);
+            adjoin = (float)(adjoin * _ik.fZoomRatioY);
             // At least one screen pixel is added on each side, so even a thin or axis-aligned line
             // gets a frame with some width.
             if (opposite < 1)
@@ -1154,15 +1154,15 @@ namespace Gartavan.ImageKit.Win
                 // at all vertically.
                 if (X1 == X2)
                 {
-                    opposite = (float)(objectWidth / 2.0 * _ik.ll + 1);
+                    opposite = (float)(objectWidth / 2.0 * _ik.fZoomRatioX + 1);
                     adjoin = 0;
                 }
                 else
                 {
                     double lineAngle = Math.Atan((Y2 - Y1) * 1.0 / (X2 - X1));
 
-                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.ll);
-                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.lm);
+                    opposite = (float)(Math.Abs((float)(Math.Sin(lineAngle) * (objectWidth / 2.0))) * _ik.fZoomRatioX);
+                    adjoin = (float)(Math.Abs((float)(Math.Cos(lineAngle) * (objectWidth / 2.0))) * _ik.fZoomRatioY);
                 }
                 #endregion
             }
@@ -1172,8 +1172,8 @@ namespace Gartavan.ImageKit.Win
                 // do.
                 if ((kind != KindOfEdit.Text && kind != KindOfEdit.Stamp) || selectedObject.Border == true)
                 {
-                    opposite += (float)(objectWidth / 2.0 * _ik.ll);
-                    adjoin += (float)(objectWidth / 2.0 * _ik.lm);
+                    opposite += (float)(objectWidth / 2.0 * _ik.fZoomRatioX);
+                    adjoin += (float)(objectWidth / 2.0 * _ik.fZoomRatioY);
                 }
             }
             #endregion
@@ -1182,10 +1182,10 @@ namespace Gartavan.ImageKit.Win
             // the default one.
             if (refresh == true)
             {
-                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.mx.aow);
-                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.mx.aow);
-                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.mx.aow);
-                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.mx.aow);
+                eleft = ts.GetLeftX((float)(X1 + visionCorrection), _ik.panWindow.RatioOfSize);
+                eright = ts.GetLeftX((float)(X2 + visionCorrection), _ik.panWindow.RatioOfSize);
+                etop = ts.GetTopY((float)(Y1 + visionCorrection), _ik.panWindow.RatioOfSize);
+                ebottom = ts.GetTopY((float)(Y2 + visionCorrection), _ik.panWindow.RatioOfSize);
             }
             else
             {

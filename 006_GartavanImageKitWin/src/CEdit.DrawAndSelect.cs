@@ -3106,9 +3106,9 @@ namespace Gartavan.ImageKit.Win
 
 			// The file type is checked before any state changes, so an unreadable file leaves the
 			// current kind and _Bmpfile untouched.
-			bool IfGetFormatType = _ik.mu.ame.GetImageFileType(fname, 0);
+			bool IfGetFormatType = _ik.ImageFile.nativeFile.GetImageFileType(fname, 0);
 
-			_ik.OnError(_ik.mu.ame.ErrorStatus);
+			_ik.OnError(_ik.ImageFile.nativeFile.ErrorStatus);
 
 			if (!IfGetFormatType)
 			{
@@ -3197,7 +3197,7 @@ namespace Gartavan.ImageKit.Win
                 {
                     _BackupCount = xp;
                     EventArgs EventT = new System.EventArgs();
-                    _ik.__n4e07408562bedb8b60ce05c1(EventT);
+                    _ik.OnSelectionChanged(EventT);
                 }
 
                 return true;
@@ -3291,7 +3291,7 @@ namespace Gartavan.ImageKit.Win
 
                 EventArgs EventT = new System.EventArgs();
                 // The event fires only when at least one object ended up selected.
-                _ik.__n4e07408562bedb8b60ce05c1(EventT);
+                _ik.OnSelectionChanged(EventT);
                 return true;
             }
             else

@@ -30,20 +30,20 @@ namespace Gartavan.ImageKit.Win
             {
                 if (tp.rn)
                 {
-                    scaleX = tp.ll * tp.ro;
-                    scaleY = tp.lm * tp.ro;
+                    scaleX = tp.fZoomRatioX * tp.linkScale;
+                    scaleY = tp.fZoomRatioY * tp.linkScale;
                 }
                 else
                 {
-                    scaleX = scaleY = tp.mx.aow;
+                    scaleX = scaleY = tp.panWindow.RatioOfSize;
                 }
             }
             else 
             {
                 if (!vx)
                 {
-                    scaleX = tp.ll;
-                    scaleY = tp.lm;
+                    scaleX = tp.fZoomRatioX;
+                    scaleY = tp.fZoomRatioY;
                 }
             }
 

@@ -15,7 +15,7 @@ namespace Gartavan.ImageKit.Win
             double dMdRight = 0.0f;
             double dMdLeft = 0.0f;
 
-            Point mpPointOut = tp.lo;
+            Point mpPointOut = tp.mouseDownPoint;
             // Width-to-height ratio of the box before this drag. Every branch derives the second
             // side from it so the proportions stay fixed. For example, 200 wide and 50 high gives
             // 4.0, and a new width of 120 then means a height of 30. A zero-height box makes this
@@ -542,9 +542,9 @@ namespace Gartavan.ImageKit.Win
 
             if (yo || yr)
             {
-                // tp.i and tp.I are the limits that Right and Bottom are compared with. Crossing
+                // tp.X_LEN and tp.Y_LEN are the limits that Right and Bottom are compared with. Crossing
                 // any edge rejects the whole change.
-                if (scrNewLine.Left < 0 || scrNewLine.Top < 0 || scrNewLine.Right > tp.i || scrNewLine.Bottom > tp.I)
+                if (scrNewLine.Left < 0 || scrNewLine.Top < 0 || scrNewLine.Right > tp.X_LEN || scrNewLine.Bottom > tp.Y_LEN)
                 {
                     ub = nSaveStartX;
                     uc = nSaveEndX;
@@ -678,7 +678,7 @@ namespace Gartavan.ImageKit.Win
                 // size.
                 if (yo || yr)
                 {
-                    if (NewLine.Left < 0 || NewLine.Top < 0 || NewLine.Right > tp.i || NewLine.Bottom > tp.I)
+                    if (NewLine.Left < 0 || NewLine.Top < 0 || NewLine.Right > tp.X_LEN || NewLine.Bottom > tp.Y_LEN)
                     {
                         ub = nTempStartX;
                         uc = nTempEndX;

@@ -18,9 +18,9 @@ namespace Gartavan.ImageKit.Win
 
             // Nothing is drawn in this state when the size mode is FitPage or higher and lr is
             // set.
-            if (tp.oz && tp.v != 0)
+            if (tp.oz && tp.ImageState != 0)
             {
-                if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
+                if (tp.sizeMode >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
             }
 
@@ -38,10 +38,10 @@ namespace Gartavan.ImageKit.Win
 
                     if (useOutputScale)
                     {
-                        pt[0].X = ts.bw(ub, tp.mx.aow);
-                        pt[0].Y = ts.bx(ud, tp.mx.aow);
-                        pt[1].X = ts.bw(uc, tp.mx.aow);
-                        pt[1].Y = ts.bx(ue, tp.mx.aow);
+                        pt[0].X = ts.bw(ub, tp.panWindow.RatioOfSize);
+                        pt[0].Y = ts.bx(ud, tp.panWindow.RatioOfSize);
+                        pt[1].X = ts.bw(uc, tp.panWindow.RatioOfSize);
+                        pt[1].Y = ts.bx(ue, tp.panWindow.RatioOfSize);
                     }
                     else
                     {
@@ -148,7 +148,7 @@ namespace Gartavan.ImageKit.Win
             // at points[0].
             Point pt = new Point();
 
-            float fScale = (float)(tp.ll + tp.lm) / 2;
+            float fScale = (float)(tp.fZoomRatioX + tp.fZoomRatioY) / 2;
             int endDoub = editObject.DoubleLineWidth2;
             // The two double-line width percentages together are capped at 90; for example 60 and
             // 50 become 60 and 30, so the wider of the two used below is 60.
@@ -274,17 +274,17 @@ namespace Gartavan.ImageKit.Win
                             if (useOutputScale)
                             {
                                 // When rn is set, output coordinates are the image coordinates
-                                // scaled by ro and then converted with bw/bx, not with the aow
+                                // scaled by linkScale and then converted with bw/bx, not with the RatioOfSize
                                 // overloads.
                                 if (tp.rn)
                                 {
-                                    pt[i].X = ts.bw(System.Convert.ToInt32(tz[index][i].X * tp.ro));
-                                    pt[i].Y = ts.bx(System.Convert.ToInt32(tz[index][i].Y * tp.ro));
+                                    pt[i].X = ts.bw(System.Convert.ToInt32(tz[index][i].X * tp.linkScale));
+                                    pt[i].Y = ts.bx(System.Convert.ToInt32(tz[index][i].Y * tp.linkScale));
                                 }
                                 else
                                 {
-                                    pt[i].X = ts.bw(tz[index][i].X, tp.mx.aow);
-                                    pt[i].Y = ts.bx(tz[index][i].Y, tp.mx.aow);
+                                    pt[i].X = ts.bw(tz[index][i].X, tp.panWindow.RatioOfSize);
+                                    pt[i].Y = ts.bx(tz[index][i].Y, tp.panWindow.RatioOfSize);
                                 }
                             }
 
@@ -318,9 +318,9 @@ namespace Gartavan.ImageKit.Win
             float cx = 0;
             float cy = 0;
 
-            if (tp.oz && tp.v != 0)
+            if (tp.oz && tp.ImageState != 0)
             {
-                if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
+                if (tp.sizeMode >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
             }
 
@@ -334,7 +334,7 @@ namespace Gartavan.ImageKit.Win
                     offset = 0.5f;
             }
 
-            if ((tp.rl != null && tp.rn) || (!tp.oz && (ua || vz || uy)))
+            if ((tp.sourceView != null && tp.rn) || (!tp.oz && (ua || vz || uy)))
             {
                 vx = false;
 
@@ -342,18 +342,18 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rn)
                     {
-                        ix = ts.bw((float)((ub + offset) * tp.ro));
-                        iy = ts.bx((float)((ud + offset) * tp.ro));
-                        ex = ts.bw((float)((uc + offset) * tp.ro));
-                        ey = ts.bx((float)((ue + offset) * tp.ro));
+                        ix = ts.bw((float)((ub + offset) * tp.linkScale));
+                        iy = ts.bx((float)((ud + offset) * tp.linkScale));
+                        ex = ts.bw((float)((uc + offset) * tp.linkScale));
+                        ey = ts.bx((float)((ue + offset) * tp.linkScale));
                     }
 
                     else
                     {
-                        ix = ts.bw(((ub) + offset), tp.mx.aow);
-                        iy = ts.bx(((ud) + offset), tp.mx.aow);
-                        ex = ts.bw(((uc) + offset), tp.mx.aow);
-                        ey = ts.bx(((ue) + offset), tp.mx.aow);
+                        ix = ts.bw(((ub) + offset), tp.panWindow.RatioOfSize);
+                        iy = ts.bx(((ud) + offset), tp.panWindow.RatioOfSize);
+                        ex = ts.bw(((uc) + offset), tp.panWindow.RatioOfSize);
+                        ey = ts.bx(((ue) + offset), tp.panWindow.RatioOfSize);
                     }
                 }
                 else
@@ -394,14 +394,14 @@ namespace Gartavan.ImageKit.Win
 
                 acq = false;
 
-                // While rl is active with rn set, the shape, its angle and its kind all come from
-                // rl.mz instead of from this instance.
-                if ((tp.rl != null && tp.rn))
+                // While sourceView is active with rn set, the shape, its angle and its kind all come from
+                // sourceView.mz instead of from this instance.
+                if ((tp.sourceView != null && tp.rn))
                 {
-                    angle = tp.rl.mz.ve;
-                    tempObject = tp.rl.mz.uk;
+                    angle = tp.sourceView.mz.ve;
+                    tempObject = tp.sourceView.mz.uk;
 
-                    switch (tp.rl.mz.uk.Kind)
+                    switch (tp.sourceView.mz.uk.Kind)
                     {
                         case KindOfEdit.Rectangle:
                         case KindOfEdit.RoundRectangle:
@@ -480,9 +480,9 @@ namespace Gartavan.ImageKit.Win
 
             editObject = tx[ur[index]];
 
-            if (tp.oz && tp.v != 0)
+            if (tp.oz && tp.ImageState != 0)
             {
-                if (tp.om >= ImageKit.SizeMode.FitPage && tp.lr)
+                if (tp.sizeMode >= ImageKit.SizeMode.FitPage && tp.lr)
                     return;
             }
 
@@ -500,18 +500,18 @@ namespace Gartavan.ImageKit.Win
                     {
                         if (tp.rn)
                         {
-                            ix = ts.bw((float)((tz[index][0].X + offset) * tp.ro));
-                            iy = ts.bx((float)((tz[index][0].Y + offset) * tp.ro));
-                            ex = ts.bw((float)((tz[index][1].X + offset) * tp.ro));
-                            ey = ts.bx((float)((tz[index][1].Y + offset) * tp.ro));
+                            ix = ts.bw((float)((tz[index][0].X + offset) * tp.linkScale));
+                            iy = ts.bx((float)((tz[index][0].Y + offset) * tp.linkScale));
+                            ex = ts.bw((float)((tz[index][1].X + offset) * tp.linkScale));
+                            ey = ts.bx((float)((tz[index][1].Y + offset) * tp.linkScale));
                         }
 
                         else
                         {
-                            ix = ts.bw((tz[index][0].X + offset), tp.mx.aow);
-                            iy = ts.bx((tz[index][0].Y + offset), tp.mx.aow);
-                            ex = ts.bw((tz[index][1].X + offset), tp.mx.aow);
-                            ey = ts.bx((tz[index][1].Y + offset), tp.mx.aow);
+                            ix = ts.bw((tz[index][0].X + offset), tp.panWindow.RatioOfSize);
+                            iy = ts.bx((tz[index][0].Y + offset), tp.panWindow.RatioOfSize);
+                            ex = ts.bw((tz[index][1].X + offset), tp.panWindow.RatioOfSize);
+                            ey = ts.bx((tz[index][1].Y + offset), tp.panWindow.RatioOfSize);
                         }
                     }
                     else
@@ -550,10 +550,10 @@ namespace Gartavan.ImageKit.Win
                             if (tp.rn)
                             {
                                 // For ux between 21 and 49 (the resize handles), the font size is
-                                // taken from the per-object list acg in rl.mz, so text follows the
+                                // taken from the per-object list acg in sourceView.mz, so text follows the
                                 // resized box.
-                                if (tp.rl.mz.ux > 20 && tp.rl.mz.ux < 50)
-                                    editObject.FontSize = tp.rl.mz.acg[ur[index]];
+                                if (tp.sourceView.mz.ux > 20 && tp.sourceView.mz.ux < 50)
+                                    editObject.FontSize = tp.sourceView.mz.acg[ur[index]];
 
                                 DrawTextObject(g, editObject, ix, ex, iy, ey, editObject.Angle, true, ur[index]);
                             }
@@ -605,7 +605,7 @@ namespace Gartavan.ImageKit.Win
         private void TextBoxClick(object sender, EventArgs e)
         {
             EventArgs e1 = new EventArgs();
-            tp.sv(e1);
+            tp.OnTextBoxClick(e1);
         }
 
         private void NewTextBoxMouseUp(object sender, MouseEventArgs e)
@@ -643,7 +643,7 @@ namespace Gartavan.ImageKit.Win
         private void LayoutTextBox(Graphics g, Color foreColor, Color backColor, int x1i, int x2i, int y1i, int y2i, bool useBackColor, bool useOutputScale)
         {
             // Does nothing unless vz is set. Corners are swapped into order and, when yo or movePositionToInsideClip_Draw is
-            // set, clamped to the image bounds (tp.i wide, tp.I high).
+            // set, clamped to the image bounds (tp.X_LEN wide, tp.Y_LEN high).
             if (!this.vz)
                 return;
 
@@ -697,13 +697,13 @@ namespace Gartavan.ImageKit.Win
                 // right edge is left as it is.
                 if (ts.bu(x1i) < 0)
                     x1i = ts.bw(0);
-                else if (ts.bu(x2i) > tp.i)
-                    x2i = ts.bw(tp.i);
+                else if (ts.bu(x2i) > tp.X_LEN)
+                    x2i = ts.bw(tp.X_LEN);
 
                 if (ts.bv(y1i) < 0)
                     y1i = ts.bx(0);
-                else if (ts.bv(y2i) > tp.I)
-                    y2i = ts.bx(tp.I);
+                else if (ts.bv(y2i) > tp.Y_LEN)
+                    y2i = ts.bx(tp.Y_LEN);
             }
 
             wb.Location = new Point(x1i, y1i);
@@ -718,12 +718,12 @@ namespace Gartavan.ImageKit.Win
             agc = wb.Height;
 
 
-            // The font is scaled by lm on screen and by the output scale aow when rendering
+            // The font is scaled by fZoomRatioY on screen and by the output scale RatioOfSize when rendering
             // output.
-            double ta = tp.lm;
+            double ta = tp.fZoomRatioY;
 
             if (useOutputScale)
-                ta = tp.mx.aow;
+                ta = tp.panWindow.RatioOfSize;
             wb.Font = GetFont(fontName, fontSize, fontBold, fontItalic, fontStrikeout, fontUnderline, ta);
 
             wb.Focus();
@@ -735,7 +735,7 @@ namespace Gartavan.ImageKit.Win
             // Moves the edge or corner given by the handle code in ux to x,y. Codes 21/22 are
             // left/right, 31/32 top/bottom, and 41–44 the corners. Each edge is kept at least 1
             // pixel from the opposite edge, so the box never collapses or flips.
-            Point dm = tp.lo;
+            Point dm = tp.mouseDownPoint;
 
             // The rectangle as it was before this move, saved in backScreenRect.
             backScreenRect = new Rectangle(ub, ud, uc - ub, ue - ud);
@@ -842,13 +842,13 @@ namespace Gartavan.ImageKit.Win
             {
                 if (ts.bu(x1i) < 0)
                     x1i = ts.bw(0);
-                else if (ts.bu(x2i) > tp.i)
-                    x2i = ts.bw(tp.i);
+                else if (ts.bu(x2i) > tp.X_LEN)
+                    x2i = ts.bw(tp.X_LEN);
 
                 if (ts.bv(y1i) < 0)
                     y1i = ts.bx(0);
-                else if (ts.bv(y2i) > tp.I)
-                    y2i = ts.bx(tp.I);
+                else if (ts.bv(y2i) > tp.Y_LEN)
+                    y2i = ts.bx(tp.Y_LEN);
             }
 
             // The ordered rectangle is kept in selectedRect after drawing.
@@ -867,10 +867,10 @@ namespace Gartavan.ImageKit.Win
                 ot.Dispose();
             ot = null;
 
-            double cm = tp.lm;
+            double cm = tp.fZoomRatioY;
 
             if (useOutputScale)
-                cm = tp.mx.aow;
+                cm = tp.panWindow.RatioOfSize;
         }
 
         // 캡쳐 이미지에 편집 개체를 다시 그려주는 함수
@@ -881,11 +881,11 @@ namespace Gartavan.ImageKit.Win
             // == 10 disables the skipping.
             bool sel = false;
 
-            if (tp.rl != null && tp.rn)
+            if (tp.sourceView != null && tp.rn)
             {
-                adw = tp.rl.mz.adw;
+                adw = tp.sourceView.mz.adw;
                 if (adw)
-                    wk = tp.rl.mz.wk;
+                    wk = tp.sourceView.mz.wk;
               
             }
 
@@ -893,7 +893,7 @@ namespace Gartavan.ImageKit.Win
             {
                 sel = false;
 
-                if (wq == KindOfEdit.MultiSelect || (tp.rl != null && tp.rn && tp.rl.mz.wq == KindOfEdit.MultiSelect))
+                if (wq == KindOfEdit.MultiSelect || (tp.sourceView != null && tp.rn && tp.sourceView.mz.wq == KindOfEdit.MultiSelect))
                 {
                     for (int i = 0; i < ur.Count; i++)
                     {
@@ -905,9 +905,9 @@ namespace Gartavan.ImageKit.Win
                     }
                 }
 
-                if (tp.rl != null && tp.rn)
+                if (tp.sourceView != null && tp.rn)
                 {
-                    if (tp.rl.mz.ux == 10 || !(tp.rl.mz.uy && tp.rl.mz.ux != 0 && (index == tp.rl.mz.xp - 1 || sel)))
+                    if (tp.sourceView.mz.ux == 10 || !(tp.sourceView.mz.uy && tp.sourceView.mz.ux != 0 && (index == tp.sourceView.mz.xp - 1 || sel)))
                     {
                         // IsLineKind decides whether a kind is drawn from its full point list (DrawObjectPoints) or as
                         // a two-point box (DrawObjectBox).
@@ -988,13 +988,13 @@ namespace Gartavan.ImageKit.Win
                 {
                     if (tp.rn)
                     {
-                        pt[i].X = System.Convert.ToInt32(ts.bw((float)(tx[index].DrawPoints[i].X * tp.ro)));
-                        pt[i].Y = System.Convert.ToInt32(ts.bx((float)(tx[index].DrawPoints[i].Y * tp.ro)));
+                        pt[i].X = System.Convert.ToInt32(ts.bw((float)(tx[index].DrawPoints[i].X * tp.linkScale)));
+                        pt[i].Y = System.Convert.ToInt32(ts.bx((float)(tx[index].DrawPoints[i].Y * tp.linkScale)));
                     }
                     else
                     {
-                        pt[i].X = ts.bw(tx[index].DrawPoints[i].X, tp.mx.aow);
-                        pt[i].Y = ts.bx(tx[index].DrawPoints[i].Y, tp.mx.aow);
+                        pt[i].X = ts.bw(tx[index].DrawPoints[i].X, tp.panWindow.RatioOfSize);
+                        pt[i].Y = ts.bx(tx[index].DrawPoints[i].Y, tp.panWindow.RatioOfSize);
                     }
 
                 }
@@ -1037,17 +1037,17 @@ namespace Gartavan.ImageKit.Win
             {
                 if (tp.rn)
                 {
-                    ix = ts.bw((float)((tx[index].DrawPoints[0].X + short_offset) * tp.ro));
-                    iy = ts.bx((float)((tx[index].DrawPoints[0].Y + short_offset) * tp.ro));
-                    ex = ts.bw((float)((tx[index].DrawPoints[1].X + short_offset) * tp.ro));
-                    ey = ts.bx((float)((tx[index].DrawPoints[1].Y + short_offset) * tp.ro));
+                    ix = ts.bw((float)((tx[index].DrawPoints[0].X + short_offset) * tp.linkScale));
+                    iy = ts.bx((float)((tx[index].DrawPoints[0].Y + short_offset) * tp.linkScale));
+                    ex = ts.bw((float)((tx[index].DrawPoints[1].X + short_offset) * tp.linkScale));
+                    ey = ts.bx((float)((tx[index].DrawPoints[1].Y + short_offset) * tp.linkScale));
                 }
                 else
                 {
-                    ix = ts.bw((tx[index].DrawPoints[0].X + short_offset), tp.mx.aow);
-                    iy = ts.bx((tx[index].DrawPoints[0].Y + short_offset), tp.mx.aow);
-                    ex = ts.bw((tx[index].DrawPoints[1].X + short_offset), tp.mx.aow);
-                    ey = ts.bx((tx[index].DrawPoints[1].Y + short_offset), tp.mx.aow);
+                    ix = ts.bw((tx[index].DrawPoints[0].X + short_offset), tp.panWindow.RatioOfSize);
+                    iy = ts.bx((tx[index].DrawPoints[0].Y + short_offset), tp.panWindow.RatioOfSize);
+                    ex = ts.bw((tx[index].DrawPoints[1].X + short_offset), tp.panWindow.RatioOfSize);
+                    ey = ts.bx((tx[index].DrawPoints[1].Y + short_offset), tp.panWindow.RatioOfSize);
                 }
             }
             else if (vx)
@@ -1100,8 +1100,8 @@ namespace Gartavan.ImageKit.Win
                     DrawTextObject(g, tempObject, ix, ex, iy, ey, tempObject.Angle, useOutputScale, index);
                     break;
                 case KindOfEdit.Image:
-                    if (tp.rl != null && tp.rn)
-                        wk = tp.rl.mz.wk;
+                    if (tp.sourceView != null && tp.rn)
+                        wk = tp.sourceView.mz.wk;
 
                     DrawImageObject(g, tempObject, index, ix, ex, iy, ey, tempObject.Angle, useOutputScale);
                     break;

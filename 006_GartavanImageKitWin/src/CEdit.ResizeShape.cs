@@ -29,12 +29,12 @@ namespace Gartavan.ImageKit.Win
 			float istx = 0;
 			float isty = 0;
 
-			// The half pen width is added only when both tp.ll and tp.lm are positive; otherwise
-			// the cursor is used unshifted. Example: PenWidth 4 and tp.ll 1.5 give istx = 3.
-			if (tp.ll > 0 && tp.lm > 0)
+			// The half pen width is added only when both tp.fZoomRatioX and tp.fZoomRatioY are positive; otherwise
+			// the cursor is used unshifted. Example: PenWidth 4 and tp.fZoomRatioX 1.5 give istx = 3.
+			if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
 			{
-				istx = (float)(selectedObject.PenWidth / 2.0 * tp.ll);
-				isty = (float)(selectedObject.PenWidth / 2.0 * tp.lm);
+				istx = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioX);
+				isty = (float)(selectedObject.PenWidth / 2.0 * tp.fZoomRatioY);
 			}
 
 			// ty is cleared before the switch, so handles 45-48 end with an empty list.
@@ -99,9 +99,9 @@ namespace Gartavan.ImageKit.Win
 							pointX = Convert.ToInt32(backScreenRect.Right - (backScreenRect.Right - drawPoints[i].X) / (backScreenRect.Width * 1.0) * (backScreenRect.Right - ub));
 						}
 
-						// For a line with tp.mj set, every point gets the mean Y of the first two
+						// For a line with tp.constrainDrag set, every point gets the mean Y of the first two
 						// points, which keeps it level; this needs at least two points.
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(pointX, Convert.ToInt32((drawPoints[0].Y + drawPoints[1].Y) / 2.0)));
 						}
@@ -143,7 +143,7 @@ namespace Gartavan.ImageKit.Win
 							// 40.
 							pointX = Convert.ToInt32((drawPoints[i].X - backScreenRect.Left) / (backScreenRect.Width * 1.0) * (uc - backScreenRect.Left) + backScreenRect.Left);
 						}
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(pointX, Convert.ToInt32((drawPoints[0].Y + drawPoints[1].Y) / 2.0)));
 						}
@@ -183,9 +183,9 @@ namespace Gartavan.ImageKit.Win
 							pointY = Convert.ToInt32(backScreenRect.Bottom - (backScreenRect.Bottom - drawPoints[i].Y) / (backScreenRect.Height * 1.0) * (backScreenRect.Bottom - ud));
 						}
 
-						// A tp.mj line keeps every X at the mean of the first two points, so it
+						// A tp.constrainDrag line keeps every X at the mean of the first two points, so it
 						// stays vertical.
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(Convert.ToInt32((drawPoints[0].X + drawPoints[1].X) / 2.0), pointY));
 						}
@@ -223,7 +223,7 @@ namespace Gartavan.ImageKit.Win
 						{
 							pointY = Convert.ToInt32((drawPoints[i].Y - backScreenRect.Top) / (backScreenRect.Height * 1.0) * (ue - backScreenRect.Top) + backScreenRect.Top);
 						}
-						if ((selectedObject.Kind == KindOfEdit.Line) && tp.mj)
+						if ((selectedObject.Kind == KindOfEdit.Line) && tp.constrainDrag)
 						{
 							ty.Add(new System.Drawing.Point(Convert.ToInt32((drawPoints[0].X + drawPoints[1].X) / 2.0), pointY));
 						}
@@ -521,7 +521,7 @@ namespace Gartavan.ImageKit.Win
 
 			float borderX = 0;
 			float borderY = 0;
-			var startPoint = tp.lo;
+			var startPoint = tp.mouseDownPoint;
 			double textLength = 0;
 
 			// The border allowance is the full pen width when word wrap is on, and half of it
@@ -1039,7 +1039,7 @@ namespace Gartavan.ImageKit.Win
 					break;
 			}
 
-			// With yo or yr set, the new bounds from GetRotatedBounds must stay within 0..tp.i and 0..tp.I. At
+			// With yo or yr set, the new bounds from GetRotatedBounds must stay within 0..tp.X_LEN and 0..tp.Y_LEN. At
 			// multiples of 180 degrees each overflowing edge reverts by itself, and its partner
 			// reverts too if they would cross. At any other angle, any overflow restores all four
 			// edges.
@@ -1056,7 +1056,7 @@ namespace Gartavan.ImageKit.Win
 							uc = oldRight;
 					}
 
-					if (bounds.Right > tp.i)
+					if (bounds.Right > tp.X_LEN)
 					{
 						uc = oldRight;
 						if (ub > uc)
@@ -1070,7 +1070,7 @@ namespace Gartavan.ImageKit.Win
 							ue = oldBottom;
 					}
 
-					if (bounds.Bottom > tp.I)
+					if (bounds.Bottom > tp.Y_LEN)
 					{
 						ue = oldBottom;
 						if (ud > ue)
@@ -1080,7 +1080,7 @@ namespace Gartavan.ImageKit.Win
 				else
 				{
 
-					if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.i || bounds.Bottom > tp.I)
+					if (bounds.Left < 0 || bounds.Top < 0 || bounds.Right > tp.X_LEN || bounds.Bottom > tp.Y_LEN)
 					{
 						ub = oldLeft;
 						uc = oldRight;

@@ -12,7 +12,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private void RotateSelected(int mouseX, int mouseY)
         {
-            Point start = tp.lo;
+            Point start = tp.mouseDownPoint;
             // Kept so that a rotation that would push the object outside the image can be undone
             // to the last accepted step.
             double previousDelta = vf;
@@ -101,8 +101,8 @@ namespace Gartavan.ImageKit.Win
                 {
                     bounds = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve + Convert.ToSingle(vf), selectedObject.Kind);
                 }
-                // tp.i and tp.I are used as the right and bottom image limits.
-                if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.i || bounds.Bottom > tp.I)
+                // tp.X_LEN and tp.Y_LEN are used as the right and bottom image limits.
+                if (bounds.Left < 0f || bounds.Top < 0f || bounds.Right > tp.X_LEN || bounds.Bottom > tp.Y_LEN)
                 {
                     vf = previousDelta;
                 }
@@ -146,7 +146,7 @@ namespace Gartavan.ImageKit.Win
                     original.Add(new Point(selectedObject.DrawPoints[i].X, selectedObject.DrawPoints[i].Y));
                 }
             }
-            Point start = tp.lo;
+            Point start = tp.mouseDownPoint;
             double distance = 0D;
             double pointAngle = 90D;
             float newX = 0F;
@@ -212,7 +212,7 @@ namespace Gartavan.ImageKit.Win
             double halfPen = selectedObject.PenWidth / 2;
             if (yo || movePositionToInsideClip_Rotate)
             {
-                if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.i || Convert.ToDouble(uj) + halfPen > tp.I)
+                if (Convert.ToDouble(ug) - halfPen < 0D || Convert.ToDouble(ui) - halfPen < 0D || Convert.ToDouble(uh) + halfPen > tp.X_LEN || Convert.ToDouble(uj) + halfPen > tp.Y_LEN)
                 {
                     ty.Clear();
                     // The list saved before clearing is restored when any rotated point plus half
@@ -397,7 +397,7 @@ namespace Gartavan.ImageKit.Win
             if (yo || movePositionToInsideClip_Rotate)
             {
                 // Unlike RotatePoints, the pen width is not included in this edge test.
-                if (ug < 0 || ui < 0 || uh > tp.i || uj > tp.I)
+                if (ug < 0 || ui < 0 || uh > tp.X_LEN || uj > tp.Y_LEN)
                 {
                     ty.Clear();
                     ty = original;
@@ -483,15 +483,15 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         internal void TransformSelection(int mouseX, int mouseY)
         {
-            // When tp.rl is active and tp.rn is set, the selection and points are copied from it
+            // When tp.sourceView is active and tp.rn is set, the selection and points are copied from it
             // instead of being computed.
-            if (tp.rl != null && tp.rn)
+            if (tp.sourceView != null && tp.rn)
             {
-                ur = tp.rl.mz.ur;
-                tz = tp.rl.mz.tz;
+                ur = tp.sourceView.mz.ur;
+                tz = tp.sourceView.mz.tz;
                 return;
             }
-            Point start = tp.lo;
+            Point start = tp.mouseDownPoint;
             // The modes 59, 111 and 234 keep the points accumulated in tz. Every other mode starts
             // from an empty list.
             if (ux != 59 && ux != 111 && ux != 234)
@@ -519,18 +519,18 @@ namespace Gartavan.ImageKit.Win
                         {
                             mouseX = ts.bw(width - offsetX);
                         }
-                        if (mouseX > ts.bw((int)Convert.ToDouble(tp.i - offsetX)))
+                        if (mouseX > ts.bw((int)Convert.ToDouble(tp.X_LEN - offsetX)))
                         {
-                            mouseX = ts.bw((int)Convert.ToDouble(tp.i - offsetX));
+                            mouseX = ts.bw((int)Convert.ToDouble(tp.X_LEN - offsetX));
                         }
                         mouseY = ClampYToDisplay(mouseY, Convert.ToDouble(0));
                         if (mouseY < ts.bx(height - offsetY))
                         {
                             mouseY = ts.bx(height - offsetY);
                         }
-                        if (mouseY > ts.bx((int)Convert.ToDouble(tp.I - offsetY)))
+                        if (mouseY > ts.bx((int)Convert.ToDouble(tp.Y_LEN - offsetY)))
                         {
-                            mouseY = ts.bx((int)Convert.ToDouble(tp.I - offsetY));
+                            mouseY = ts.bx((int)Convert.ToDouble(tp.Y_LEN - offsetY));
                         }
                     }
                     for (int i = 0; i < ur.Count; i++)
@@ -635,8 +635,8 @@ namespace Gartavan.ImageKit.Win
             GetBounds(editObject.DrawPoints, ref left, ref right, ref top, ref bottom);
             // The offset from the grab point to the member's right and bottom edges is stored for
             // the resize helpers.
-            tp.P = right - moveOnMouseDownX;
-            tp.q = bottom - moveOnMouseDownY;
+            tp.dragOffsetX = right - moveOnMouseDownX;
+            tp.dragOffsetY = bottom - moveOnMouseDownY;
             switch (editObject.Kind)
             {
                 case KindOfEdit.Line:

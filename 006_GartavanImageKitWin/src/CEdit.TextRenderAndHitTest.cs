@@ -59,9 +59,9 @@ namespace Gartavan.ImageKit.Win
         private Bitmap RenderTextSilhouette(Graphics g, EDIT_OBJECT eo, Font tmpFont, Rectangle rect, System.Drawing.StringFormat format, bool autoScale)
         {
             // Scale rule, repeated in every text render helper. Printing mode (vx) always uses 1.
-            // Auto-scaled rendering uses either the averaged zoom times tp.ro or tp.mx.aow.
-            // Otherwise the vertical factor tp.lm is used.
-            double scale = tp.lm;
+            // Auto-scaled rendering uses either the averaged zoom times tp.linkScale or tp.panWindow.RatioOfSize.
+            // Otherwise the vertical factor tp.fZoomRatioY is used.
+            double scale = tp.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1;
@@ -72,11 +72,11 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.ll + this.tp.lm) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.linkScale;
 					}
 					else
 					{
-						scale = this.tp.mx.aow;
+						scale = this.tp.panWindow.RatioOfSize;
 					}
                 }
             }
@@ -99,7 +99,7 @@ namespace Gartavan.ImageKit.Win
 				System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             if (this.vx)
             {
-                imageBmp.SetResolution((float)tp.ow.HorizontalResolution, (float)tp.ow.VerticalResolution);
+                imageBmp.SetResolution((float)tp.currentImage.HorizontalResolution, (float)tp.currentImage.VerticalResolution);
             }
 
             Graphics imageG = Graphics.FromImage(imageBmp);
@@ -128,7 +128,7 @@ namespace Gartavan.ImageKit.Win
                     System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 if (this.vx)
                 {
-                    imageBmp.SetResolution((float)tp.ow.HorizontalResolution, (float)tp.ow.VerticalResolution);
+                    imageBmp.SetResolution((float)tp.currentImage.HorizontalResolution, (float)tp.currentImage.VerticalResolution);
                 }
                 imageG.Dispose();
                 imageG = Graphics.FromImage(imageBmp);
@@ -243,7 +243,7 @@ namespace Gartavan.ImageKit.Win
         /// </summary>
         private Bitmap RenderTextBitmap(EDIT_OBJECT eo, Font tmpFont, RectangleF rect, System.Drawing.StringFormat format, bool autoScale)
         {
-            double scale = tp.lm;
+            double scale = tp.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1;
@@ -254,11 +254,11 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.ll + this.tp.lm) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.linkScale;
 					}
 					else
 					{
-						scale = this.tp.mx.aow;
+						scale = this.tp.panWindow.RatioOfSize;
 					}
                 }
             }
@@ -283,7 +283,7 @@ namespace Gartavan.ImageKit.Win
 
             if (this.vx)
             {
-                curText.SetResolution((float)tp.ow.HorizontalResolution, (float)tp.ow.VerticalResolution);
+                curText.SetResolution((float)tp.currentImage.HorizontalResolution, (float)tp.currentImage.VerticalResolution);
             }
 
             Graphics imageG = Graphics.FromImage(curText);
@@ -316,7 +316,7 @@ namespace Gartavan.ImageKit.Win
             Color color2 = Color.FromArgb((int)(255 * eo.ForeColorOpacity / 100.0), (int)eo.ForeColor2.R, (int)eo.ForeColor2.G, (int)eo.ForeColor2.B);
 			// A gradient is used only when gradient mode is on and the two colours differ. With
 			// equal colours, the solid brush is kept.
-			if (this.aeq || autoScale && this.tp.rl != null && this.tp.rl.mz.aeq)
+			if (this.aeq || autoScale && this.tp.sourceView != null && this.tp.sourceView.mz.aeq)
 			{
 				if (eo.ForeColor != eo.ForeColor2)
 				{
@@ -343,7 +343,7 @@ namespace Gartavan.ImageKit.Win
 			Point offsetPoint = new Point(eo.TextShadowOffsetX, eo.TextShadowOffsetY);
 			Color shadowColor = eo.TextShadowColor;
 			int shadowBlur = eo.TextShadowBlur;
-            double scale = tp.lm;
+            double scale = tp.fZoomRatioY;
             if (this.vx)
             {
                 scale = 1;
@@ -354,11 +354,11 @@ namespace Gartavan.ImageKit.Win
                 {
 					if (this.tp.rn)
 					{
-						scale = (this.tp.ll + this.tp.lm) / 2.0 * this.tp.ro;
+						scale = (this.tp.fZoomRatioX + this.tp.fZoomRatioY) / 2.0 * this.tp.linkScale;
 					}
 					else
 					{
-						scale = this.tp.mx.aow;
+						scale = this.tp.panWindow.RatioOfSize;
 					}
                 }
             }
@@ -497,7 +497,7 @@ namespace Gartavan.ImageKit.Win
             {
                 if (HitTestByKind(i, (float)x, (float)y, tx[i].Kind, false))
                 {
-                    tp.Cursor = this.tp.pg;
+                    tp.Cursor = this.tp.moveCursor;
                     this.selectedObject.Kind = tx[i].Kind;
                     this.xp = i + 1;
                     if (!isMark && this.ux == 99)
@@ -508,7 +508,7 @@ namespace Gartavan.ImageKit.Win
                     return;
                 }
                 else
-                    tp.Cursor = this.tp.oo;
+                    tp.Cursor = this.tp.defaultCursor;
             }
         }
 
@@ -593,7 +593,7 @@ namespace Gartavan.ImageKit.Win
                 return;
             }
 
-			double scale = tp.lm;
+			double scale = tp.fZoomRatioY;
 			this.wb = new RichTextBox();
             this.wb.ImeModeChanged += new System.EventHandler(this.TextBoxImeModeChanged);
             this.wb.Click += new System.EventHandler(this.TextBoxClick);
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
                 }
             }
 
-			// The font is built with tp.lm, so the editor text matches the on-screen zoom.
+			// The font is built with tp.fZoomRatioY, so the editor text matches the on-screen zoom.
 			this.wb.Font = this.GetFont(this.selectedObject.FontName, this.selectedObject.FontSize, this.selectedObject.FontBold, this.selectedObject.FontItalic, this.selectedObject.FontStrikeout, this.fontUnderline, scale);
 			this.wb.Text = this.selectedObject.Text;
 
@@ -639,7 +639,7 @@ namespace Gartavan.ImageKit.Win
 
             this.aft = true;
             EventArgs e1 = new EventArgs();
-            this.tp.sw(e1);
+            this.tp.OnAnnotationChanged(e1);
         }
 
         private void TextBoxMouseMove(object sender, MouseEventArgs e)
@@ -972,20 +972,20 @@ namespace Gartavan.ImageKit.Win
 			{
 				if (tp.rn)
 				{
-					sx = this.tp.ll * tp.ro;
-					sy = this.tp.lm * tp.ro;
+					sx = this.tp.fZoomRatioX * tp.linkScale;
+					sy = this.tp.fZoomRatioY * tp.linkScale;
 				}
 				else
 				{
-					sx = sy = this.tp.mx.aow;
+					sx = sy = this.tp.panWindow.RatioOfSize;
 				}
 			}
 			else
 			{
 				if (!this.vx)
 				{
-					sx = this.tp.ll;
-					sy = this.tp.lm;
+					sx = this.tp.fZoomRatioX;
+					sy = this.tp.fZoomRatioY;
 				}
 			}
 

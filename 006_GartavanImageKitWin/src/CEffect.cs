@@ -17,10 +17,6 @@ namespace Gartavan.ImageKit.Win
 		private ImageKit imageKit;
 		internal ijkEffect.Effect effect;
 		/// <summary>
-		/// The effect worker under the name the annotation burn-in reads its error from.
-		/// </summary>
-		internal ijkEffect.Effect ajs { get { return effect; } }
-		/// <summary>
 		/// Holds a result only after a run with DestinationAsImageKitImage false. It is disposed
 		/// and cleared once a later run writes into the kit.
 		/// </summary>
@@ -44,7 +40,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			imageKit=ik;
 			effect=new ijkEffect.Effect();
-			// Progress events from effect are forwarded to imageKit.sw. The handler is never
+			// Progress events from effect are forwarded to imageKit.OnProgress. The handler is never
 			// detached in this class.
 			effect.Progress += new ijkEffect.ProgressEventHandler(OnProgress);
 		}
@@ -445,9 +441,9 @@ namespace Gartavan.ImageKit.Win
 
 			bool flg=false;
 
-			// With imageKit.v above 1 this returns false without setting imageKit.ou or reporting
+			// With imageKit.ImageState above 1 this returns false without setting imageKit.ou or reporting
 			// a status.
-			if(imageKit.v>1)
+			if(imageKit.ImageState>1)
 			{
 				return false;
 			}
@@ -621,7 +617,7 @@ namespace Gartavan.ImageKit.Win
 
 			// No PrepareSource here: the image edited since StartBitmapAccess must stay in
 			// effect.SourceImage so UpdateSourceImage can copy it back.
-			flg=effect.EndBitmapAccess(imageKit.W);
+			flg=effect.EndBitmapAccess(imageKit.m_nIndex);
 			imageKit.ou=effect.ErrorStatus;
 
 			// The method returns effect's own result, not the value UpdateSourceImage returns.
@@ -651,7 +647,7 @@ namespace Gartavan.ImageKit.Win
 
 			// Pixel reads skip PrepareSource, so the kit image is neither replaced nor disposed by
 			// a read.
-			bool flg=effect.GetBitmapPixel(imageKit.W,x,y,ref palette,ref red,ref green,ref blue);
+			bool flg=effect.GetBitmapPixel(imageKit.m_nIndex,x,y,ref palette,ref red,ref green,ref blue);
 			imageKit.ou=effect.ErrorStatus;		
 
 			return flg;
@@ -678,7 +674,7 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// Unlike the six-argument overload, this one leaves imageKit.ou unchanged.
-			return effect.GetBitmapPixel(imageKit.W,x,y,ref palette,ref alpha,ref red,ref green,ref blue);
+			return effect.GetBitmapPixel(imageKit.m_nIndex,x,y,ref palette,ref alpha,ref red,ref green,ref blue);
 		}
 
 
@@ -1314,7 +1310,7 @@ namespace Gartavan.ImageKit.Win
 
 			// Nothing here writes back to the kit or updates imageKit.ou. In this class only
 			// EndBitmapAccess copies effect.SourceImage back.
-			return effect.SetBitmapPixel(imageKit.W,x,y,palette,red,green,blue);
+			return effect.SetBitmapPixel(imageKit.m_nIndex,x,y,palette,red,green,blue);
 		}
 
 
@@ -1338,7 +1334,7 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// As with the other overload, there is no status update and no copy back.
-			return effect.SetBitmapPixel(imageKit.W,x,y,palette,alpha,red,green,blue);
+			return effect.SetBitmapPixel(imageKit.m_nIndex,x,y,palette,alpha,red,green,blue);
 		}
 
 
@@ -1385,9 +1381,9 @@ namespace Gartavan.ImageKit.Win
 
 			bool flg=false;
 
-			// As in CheckSecretImage, imageKit.v above 1 returns false with no status set or
+			// As in CheckSecretImage, imageKit.ImageState above 1 returns false with no status set or
 			// reported.
-			if(imageKit.v>1)
+			if(imageKit.ImageState>1)
 			{
 				return false;
 			}
@@ -1478,13 +1474,13 @@ namespace Gartavan.ImageKit.Win
 			// through PrepareSource, and EndBitmapAccess then copies back that newer image instead
 			// of this one.
 			PrepareSource();			
-			bool flg=effect.StartBitmapAccess(imageKit.W);
+			bool flg=effect.StartBitmapAccess(imageKit.m_nIndex);
 			imageKit.ou=effect.ErrorStatus;
 
 			// The status is reported only on failure. A successful start reports nothing.
 			if(!flg)
 			{
-				imageKit.sw(imageKit.ou);
+				imageKit.OnError(imageKit.ou);
 			}
 
 			return flg;
@@ -1693,7 +1689,7 @@ namespace Gartavan.ImageKit.Win
 		private void OnProgress(object sender,ijkEffect.ProgressEventArgs args)
 		{
 			// Passes each progress event's arguments straight on, unchanged.
-			imageKit.sw(args);
+			imageKit.OnProgress(args);
 		}
 
 
@@ -1710,9 +1706,9 @@ namespace Gartavan.ImageKit.Win
 				effect.SourceImage.Dispose();
 			}
 			
-			// With imageKit.v above 1 no source is assigned and imageKit.ou keeps its previous
+			// With imageKit.ImageState above 1 no source is assigned and imageKit.ou keeps its previous
 			// value, so the effect call that follows runs with a null SourceImage.
-			if(imageKit.v>1)
+			if(imageKit.ImageState>1)
 			{
 				effect.SourceImage=null;
 			}
@@ -1721,15 +1717,15 @@ namespace Gartavan.ImageKit.Win
 				// The status is reset to Success before each effect, so UpdateImage reports
 				// Success unless the effect fails and ErrorStatus is copied in.
 				imageKit.ou=Error.Success;
-				// A W of -1 selects imageKit.ow. Any other value is used as an index into
-				// imageKit.na, so it must be a valid index there.
-				if(imageKit.W==-1)
+				// An m_nIndex of -1 selects imageKit.currentImage. Any other value is used as an index into
+				// imageKit.mi_Image, so it must be a valid index there.
+				if(imageKit.m_nIndex==-1)
 				{
-					effect.SourceImage=imageKit.ow;
+					effect.SourceImage=imageKit.currentImage;
 				}
 				else
 				{
-					effect.SourceImage=imageKit.na[imageKit.W];
+					effect.SourceImage=imageKit.mi_Image[imageKit.m_nIndex];
 				}				
 			}
 		}
@@ -1743,25 +1739,25 @@ namespace Gartavan.ImageKit.Win
 		{
 			// Moves a finished effect result to the place DestinationAsImageKitImage selects, or
 			// clears that place when flg is false. In every case the final status is passed to
-			// imageKit.sw.
+			// imageKit.OnError.
 			bool bl=false;
 			
 			if(flg==true)
 			{
 				if(destinationAsImageKitImage)
 				{
-					// For example, with W = 2 the result goes through imageKit.sw(result, 2), and
-					// a failure sets imageKit.na[2] to null.
-					if(imageKit.W==-1)
+					// For example, with m_nIndex = 2 the result goes through imageKit.StoreMultiImage(result, 2), and
+					// a failure sets imageKit.mi_Image[2] to null.
+					if(imageKit.m_nIndex==-1)
 					{
-						// imageKit.li is cleared only on the W == -1 path, before the result is
-						// handed to imageKit.bqy.
+						// imageKit.li is cleared only on the m_nIndex == -1 path, before the result is
+						// handed to imageKit.ReplaceImage.
 						imageKit.li=false;
-						bl=imageKit.bqy(effect.DestinationImage);
+						bl=imageKit.ReplaceImage(effect.DestinationImage);
 					}
 					else
 					{
-						bl=imageKit.sw(effect.DestinationImage,imageKit.W);
+						bl=imageKit.StoreMultiImage(effect.DestinationImage,imageKit.m_nIndex);
 					}
 					// A copy kept from an earlier detached run is disposed once a result goes into
 					// the kit, so DestinationImage then returns null. Callers who need that image
@@ -1791,13 +1787,13 @@ namespace Gartavan.ImageKit.Win
 				// old image.
 				if(destinationAsImageKitImage)
 				{
-					if(imageKit.W==-1)
+					if(imageKit.m_nIndex==-1)
 					{
-						imageKit.bqy(null);
+						imageKit.ReplaceImage(null);
 					}
 					else
 					{
-						imageKit.na[imageKit.W]=null;
+						imageKit.mi_Image[imageKit.m_nIndex]=null;
 					}
 				}
 				else
@@ -1812,7 +1808,7 @@ namespace Gartavan.ImageKit.Win
 			}
 
 			// The status is reported after success and failure alike.
-			imageKit.sw(imageKit.ou);
+			imageKit.OnError(imageKit.ou);
 
 
 			return bl;
@@ -1834,20 +1830,20 @@ namespace Gartavan.ImageKit.Win
 			{
 				if(destinationAsImageKitImage)
 				{
-					if(imageKit.W==-1)
+					if(imageKit.m_nIndex==-1)
 					{
 						// Cloned so the kit slot holds its own image, independent of the one
 						// effect still holds.
-						imageKit.ow=(Image)effect.SourceImage.Clone();
-						if(imageKit.ow!=null)
+						imageKit.currentImage=(Image)effect.SourceImage.Clone();
+						if(imageKit.currentImage!=null)
 						{
 							bl=true;
 						}
 					}
 					else
 					{
-						imageKit.na[imageKit.W]=(Image)effect.SourceImage.Clone();
-						if(imageKit.na[imageKit.W]!=null)
+						imageKit.mi_Image[imageKit.m_nIndex]=(Image)effect.SourceImage.Clone();
+						if(imageKit.mi_Image[imageKit.m_nIndex]!=null)
 						{
 							bl=true;
 						}
@@ -1875,13 +1871,13 @@ namespace Gartavan.ImageKit.Win
 				if(destinationAsImageKitImage)
 				{
 					// As in UpdateImage, a failure clears the target slot.
-					if(imageKit.W==-1)
+					if(imageKit.m_nIndex==-1)
 					{
-						imageKit.bqy(null);
+						imageKit.ReplaceImage(null);
 					}
 					else
 					{
-						imageKit.na[imageKit.W]=null;
+						imageKit.mi_Image[imageKit.m_nIndex]=null;
 					}
 				}
 				else
@@ -1894,21 +1890,21 @@ namespace Gartavan.ImageKit.Win
 			}
 
 
-			// This step runs only after a successful copy, and only when imageKit.oc is non-zero
-			// and imageKit.mx is visible.
-			if(bl && imageKit.oc!=IntPtr.Zero && imageKit.mx.Visible)
+			// This step runs only after a successful copy, and only when imageKit.PWHandle is non-zero
+			// and imageKit.panWindow is visible.
+			if(bl && imageKit.PWHandle!=IntPtr.Zero && imageKit.panWindow.Visible)
 			{
-				imageKit.lz=true;
-				imageKit.mx.PWDraw();
+				imageKit.IsSaveBackImage=true;
+				imageKit.panWindow.PWDraw();
 			}
 
 			// This step runs whether or not the copy succeeded.
-			if(imageKit.rm!=null && imageKit.rm.rn)
+			if(imageKit.linkedView!=null && imageKit.linkedView.rn)
 			{
-				imageKit.rm.sw(imageKit,true);
+				imageKit.linkedView.RedrawLinkedView(imageKit,true);
 			}
 
-			imageKit.sw(imageKit.ou);
+			imageKit.OnError(imageKit.ou);
 
 
 			return bl;

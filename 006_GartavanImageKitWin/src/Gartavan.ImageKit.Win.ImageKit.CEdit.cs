@@ -56,7 +56,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                if (tp.rl != null && tp.rn && (tp.rl.mz.ux == 10 || tp.rl.mz.ux == 20 || (tp.rl.mz.uy && tp.rl.mz.ux != 0)))
+                if (tp.sourceView != null && tp.rn && (tp.sourceView.mz.ux == 10 || tp.sourceView.mz.ux == 20 || (tp.sourceView.mz.uy && tp.sourceView.mz.ux != 0)))
                 {
                     for (int index = 0; index < ur.Count; index++)
                     {
@@ -208,7 +208,7 @@ namespace Gartavan.ImageKit.Win
                                 if (ur.Count > 0 && ux == 0 && uz)
                                 {
                                     System.EventArgs args = new System.EventArgs();
-                                    tp.__n4e07408562bedb8b60ce05c1(args);
+                                    tp.OnSelectionChanged(args);
                                     uz = false;
                                 }
                             }
@@ -433,16 +433,16 @@ namespace Gartavan.ImageKit.Win
             left = System.Convert.ToInt32(m_CursorBounds.Left);
             right = System.Convert.ToInt32(m_CursorBounds.Right);
             int width = right - left;
-            // The bounds are shifted, not clipped, to fit inside tp.ow while keeping their width;
+            // The bounds are shifted, not clipped, to fit inside tp.currentImage while keeping their width;
             // e.g. left -5 and right 45 in a 100-wide area become 0 and 50.
             if (left < 0)
             {
                 left = 0;
                 right = width;
             }
-            if (right > tp.ow.Width)
+            if (right > tp.currentImage.Width)
             {
-                right = tp.ow.Width;
+                right = tp.currentImage.Width;
                 left = right - width;
             }
             top = System.Convert.ToInt32(m_CursorBounds.Top);
@@ -453,9 +453,9 @@ namespace Gartavan.ImageKit.Win
                 top = 0;
                 bottom = height;
             }
-            if (bottom > tp.ow.Height)
+            if (bottom > tp.currentImage.Height)
             {
-                bottom = tp.ow.Height;
+                bottom = tp.currentImage.Height;
                 top = bottom - height;
             }
             // When multiSelectFlag is set every object counts as inside.
@@ -624,7 +624,7 @@ namespace Gartavan.ImageKit.Win
 
         /// <summary>
         /// Mouse-down handler: picks the action under the point, then pins the dragged edge for
-        /// side resizes (21/22 fix wd, 31/32 fix we) against the area tp.ow.
+        /// side resizes (21/22 fix wd, 31/32 fix we) against the area tp.currentImage.
         /// </summary>
         internal void EditMouseDown(int x, int y)
         {
@@ -647,28 +647,28 @@ namespace Gartavan.ImageKit.Win
                 wd = 0;
             }else if (ux == 22)
             {
-                wd = tp.ow.Width;
+                wd = tp.currentImage.Width;
             }
             if (ux == 31)
             {
                 we = 0;
             }else if (ux == 32)
             {
-                we = tp.ow.Height;
+                we = tp.currentImage.Height;
             }
-            // Moves (1), resizes and rotations (21..54) and state 99 raise tp.sw before the drag
+            // Moves (1), resizes and rotations (21..54) and state 99 raise tp.OnAnnotationChanged before the drag
             // starts.
             if (ux == 1 || (ux > 20 && ux < 55) || ux == 99)
             {
                 EventArgs args = new EventArgs();
-                tp.sw(args);
+                tp.OnAnnotationChanged(args);
             }
             if (IsLineKind(selectedObject.Kind))
             {
                 backScreenRect = new System.Drawing.Rectangle(ub, ud, uc - ub, ue - ud);
                 GetObjectBounds(xp - 1);
             }
-            Point location = tp.lo;
+            Point location = tp.mouseDownPoint;
             moveOnMouseDownX = ts.bu(location.X);
             moveOnMouseDownY = ts.bv(location.Y);
             // Marks wm when an image is resized with xe set and its box ratio, rounded to tenths,
@@ -718,7 +718,7 @@ namespace Gartavan.ImageKit.Win
             }
             // The box depends on the tool: m_CursorBounds for a single shape, ub..ue for text and stamps, and
             // m_CursorRect for a multi-selection.
-            System.Drawing.Rectangle bounds = tp.ln; int imageX = 0; int imageY = 0; int left = System.Convert.ToInt32(m_CursorBounds.Left); int right = System.Convert.ToInt32(m_CursorBounds.Right); int top = System.Convert.ToInt32(m_CursorBounds.Top); int bottom = System.Convert.ToInt32(m_CursorBounds.Bottom);
+            System.Drawing.Rectangle bounds = tp.Panel_rect; int imageX = 0; int imageY = 0; int left = System.Convert.ToInt32(m_CursorBounds.Left); int right = System.Convert.ToInt32(m_CursorBounds.Right); int top = System.Convert.ToInt32(m_CursorBounds.Top); int bottom = System.Convert.ToInt32(m_CursorBounds.Bottom);
             if (wq == KindOfEdit.Text || wq == KindOfEdit.Stamp)
             {
                 left = System.Convert.ToInt32(ub); right = System.Convert.ToInt32(uc); top = System.Convert.ToInt32(ud); bottom = System.Convert.ToInt32(ue);
@@ -731,11 +731,11 @@ namespace Gartavan.ImageKit.Win
             double toleranceX, toleranceY;
             centerX = System.Convert.ToInt32(left + (right - left) / 2.0);
             centerY = System.Convert.ToInt32(top + (bottom - top) / 2.0);
-            // Points more than 6 units outside the view bounds tp.ln get the default cursor and
+            // Points more than 6 units outside the view bounds tp.Panel_rect get the default cursor and
             // leave ux unchanged.
             if (x < bounds.Left - 6 || y < bounds.Top - 6 || x > bounds.Right + 6 || y > bounds.Bottom + 6)
             {
-                tp.Cursor = tp.oo;
+                tp.Cursor = tp.defaultCursor;
                 return;
             }
             // A box with zero width or height yields no handles, so no zone is tested.
@@ -748,17 +748,17 @@ namespace Gartavan.ImageKit.Win
             toleranceX = 0; toleranceY = 0;
             // The tolerance is 3 screen units (4 while ade is set) divided by the scale, with a
             // floor of 0.6 image units; e.g. scale 2 gives 1.5.
-            if (tp.ll > 0 && tp.lm > 0)
+            if (tp.fZoomRatioX > 0 && tp.fZoomRatioY > 0)
             {
-                toleranceX = 3.0 / tp.ll;
+                toleranceX = 3.0 / tp.fZoomRatioX;
                 if (ade)
                 {
-                    toleranceX = 4.0 / tp.ll;
+                    toleranceX = 4.0 / tp.fZoomRatioX;
                 }
-                toleranceY = 3.0 / tp.lm;
+                toleranceY = 3.0 / tp.fZoomRatioY;
                 if (ade)
                 {
-                    toleranceY = 4.0 / tp.lm;
+                    toleranceY = 4.0 / tp.fZoomRatioY;
                 }
             }
             if (toleranceX < 0.6)
@@ -774,14 +774,14 @@ namespace Gartavan.ImageKit.Win
             if (!tp.mp)
             {
                 toleranceX = 10;
-                if (tp.ll < 1)
+                if (tp.fZoomRatioX < 1)
                 {
-                    toleranceX = toleranceX / tp.ll;
+                    toleranceX = toleranceX / tp.fZoomRatioX;
                 }
                 toleranceY = 10;
-                if (tp.lm < 1)
+                if (tp.fZoomRatioY < 1)
                 {
-                    toleranceY = toleranceY / tp.lm;
+                    toleranceY = toleranceY / tp.fZoomRatioY;
                 }
             }
             // Individual vertex handles of the current shape are tested before anything else; a
@@ -957,7 +957,7 @@ namespace Gartavan.ImageKit.Win
                         (selectedObject.Kind == KindOfEdit.Stamp && selectedObject.BorderShape == Shape.Ellipse)) && HitTestRotatedEllipse(xp - 1, x, y)))
                     )
             {
-                tp.Cursor = tp.pg;
+                tp.Cursor = tp.moveCursor;
                 if (mouseDown || ux != 99)
                 {
                     ux = 1;
@@ -965,7 +965,7 @@ namespace Gartavan.ImageKit.Win
             }
             else
             {
-                tp.Cursor = tp.oo;
+                tp.Cursor = tp.defaultCursor;
                 if (mouseDown || ux != 99)
                 {
                     ux = 0;

@@ -39,7 +39,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private void PaintAnnotations(object sender, PaintEventArgs e)
 		{
-			if (edit == null || !edit.EditEnabled || ow == null) return;
+			if (edit == null || !edit.EditEnabled || currentImage == null) return;
 			edit.DrawAllObjects(e.Graphics, false);
 			if (editDrawing || edit.vy || edit.uy) edit.DrawDraggedObject(e.Graphics, false);
 			if (edit.vz) edit.DrawRubberBandBox(e.Graphics, edit.wq, false);
@@ -69,7 +69,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private Rectangle editFrame;
 
-		private bool EditActive { get { return edit != null && edit.EditEnabled && ow != null && !rn; } }
+		private bool EditActive { get { return edit != null && edit.EditEnabled && currentImage != null && !rn; } }
 
 		private static bool IsBoxKind(KindOfEdit kind)
 		{
@@ -84,10 +84,10 @@ namespace Gartavan.ImageKit.Win
 		private void EditMouseDown(object sender, MouseEventArgs e)
 		{
 			// A right press opens the menu: its point is where a paste lands; the items follow the state.
-			if (EditActive && e.Button == MouseButtons.Right) { mi = new Point(lc.bu(e.X), lc.bv(e.Y)); edit.CtxtControl(); }
+			if (EditActive && e.Button == MouseButtons.Right) { contextMenuPoint = new Point(mapper.bu(e.X), mapper.bv(e.Y)); edit.CtxtControl(); }
 			if (!EditActive || e.Button != MouseButtons.Left) return;
 			CEdit ed = edit;
-			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
+			Point p = new Point(mapper.bu(e.X), mapper.bv(e.Y));
 			KindOfEdit kind = ed.wq;
 			if (kind == KindOfEdit.Line || kind == KindOfEdit.Pen || IsBoxKind(kind))
 			{
@@ -124,8 +124,8 @@ namespace Gartavan.ImageKit.Win
 					// A move, resize or rotation of the selected object starts: the drag offsets
 					// keep the grabbed point under the pointer.
 					ed.uy = true;
-					P = ed.uc - p.X;
-					q = ed.ue - p.Y;
+					dragOffsetX = ed.uc - p.X;
+					dragOffsetY = ed.ue - p.Y;
 					editFrame = Rectangle.FromLTRB(ed.ub, ed.ud, ed.uc, ed.ue);
 				}
 				else
@@ -145,7 +145,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			if (!EditActive) return;
 			CEdit ed = edit;
-			Point p = new Point(lc.bu(e.X), lc.bv(e.Y));
+			Point p = new Point(mapper.bu(e.X), mapper.bv(e.Y));
 			if (e.Button != MouseButtons.Left)
 			{
 				if (ed.xp > 0) ed.EditMouseMove(e.X, e.Y);
@@ -248,9 +248,9 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// Raises "annotation drawn" (with its points) or "annotation changed".
 		/// </summary>
-		internal void __n6b86b273ff34fce19d6b804e(EventArgs e)
+		internal void OnAnnotationChanged(EventArgs e)
 		{
-			mg = true;
+			annotationsModified = true;
 			AnnotationDrawEventArgs a = e as AnnotationDrawEventArgs;
 			if (a != null) { if (AnnotationDraw != null) AnnotationDraw(this, a); }
 			else if (AnnotationChanged != null) AnnotationChanged(this, e);
@@ -259,46 +259,40 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// Raises "selection changed".
 		/// </summary>
-		internal void __n4e07408562bedb8b60ce05c1(EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
+		internal void OnSelectionChanged(EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
 
-		internal void sw(EventArgs e) { __n6b86b273ff34fce19d6b804e(e); }
 		internal void OnUndoLimitChanged(EventArgs e) { if (UndoLimitChanged != null) UndoLimitChanged(this, e); }
-		internal void sv(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
+		internal void OnTextBoxClick(EventArgs e) { if (TextBoxClick != null) TextBoxClick(this, e); }
 
 		/// <summary>
-		/// Editor flags: mj editing on, mk/ml selection state, mp pointer pressed, ms multi-select,
-		/// mg annotations changed since the last save, mr vector drawing.
+		/// Editor flags: constrainDrag keeps drawn and resized shapes square and lines at 0, 45 or 90 degrees,
+		/// mk/ml selection state, mp pointer pressed, ms multi-select,
+		/// annotationsModified set when the annotations changed since the last save, mr vector drawing.
 		/// </summary>
-		internal bool mj, mk, ml, mp, ms, mg, mr;
+		internal bool constrainDrag, mk, ml, mp, ms, annotationsModified, mr;
 		internal Point mo;
-		internal Point mi;
+
+		/// <summary>
+		/// Image point of the last right press, where a paste from the context menu lands.
+		/// </summary>
+		internal Point contextMenuPoint;
+
 		internal bool la;
-		internal bool Gray { get { return ow != null && ow.PixelFormat == System.Drawing.Imaging.PixelFormat.Format16bppGrayScale; } }
+		internal bool Gray { get { return currentImage != null && currentImage.PixelFormat == System.Drawing.Imaging.PixelFormat.Format16bppGrayScale; } }
 
 		internal DisplayMode dispmode_unactual { get { return DisplayModeSize; } set { DisplayModeSize = value; } }
-		internal bool IsDisplayed { get { return ow != null; } }
+		internal bool IsDisplayed { get { return currentImage != null; } }
 		internal bool actAsAnnotationTool;
 		internal bool viewMode;
 		internal bool viewContextMenuDisable;
-		internal Cursor currentActualCursor { get { return oo; } }
+		internal Cursor currentActualCursor { get { return defaultCursor; } }
 
 		/// <summary>
-		/// The names ImageKit.Win.CEdit.cs uses for rn, ll, lm, ro and the pan window.
+		/// The names ImageKit.Win.CEdit.cs uses for rn, fZoomRatioX, fZoomRatioY, linkScale and the pan window.
 		/// </summary>
 		internal bool m_bolChangeSpinRatio { get { return rn; } }
-		internal double m_dxRatio { get { return ll; } }
-		internal double m_dyRatio { get { return lm; } }
-		internal double m_dSpinRatio { get { return ro; } }
-		internal CPanWindow m_g_jnFrame { get { return mx; } }
-
-		/// <summary>
-		/// File-type check of the property dialogs: mu.ame.GetImageFileType(path, 0).
-		/// </summary>
-		internal CFile mu { get { return file; } }
-
-		/// <summary>
-		/// Effect object the annotation burn-in crops and converts with.
-		/// </summary>
-		internal CEffect mt { get { return effect; } }
+		internal double m_dxRatio { get { return fZoomRatioX; } }
+		internal double m_dyRatio { get { return fZoomRatioY; } }
+		internal double m_dSpinRatio { get { return linkScale; } }
 	}
 }

@@ -17,26 +17,22 @@ namespace Gartavan.ImageKit.Win
 
 		#region image size and status
 
-		internal int X_LEN { get { return ow == null ? 0 : ow.Width; } }
-		internal int Y_LEN { get { return ow == null ? 0 : ow.Height; } }
-		internal int i { get { return X_LEN; } }
-		internal int I { get { return Y_LEN; } }
+		internal int X_LEN { get { return currentImage == null ? 0 : currentImage.Width; } }
+		internal int Y_LEN { get { return currentImage == null ? 0 : currentImage.Height; } }
 		internal int mnWidth { get { return X_LEN; } }
 		internal int mnHeight { get { return Y_LEN; } }
-		internal Image srcImage { get { return ow; } }
-		internal Image mimgImage { get { return ow; } }
-		internal Image mi_MemImage { get { return ow == null ? null : (Image)ow.Clone(); } }	// the caller's to dispose
-		internal Image OriginalImage { get { return ow; } }
-		internal bool bImageExists { get { return ow != null; } }
+		internal Image srcImage { get { return currentImage; } }
+		internal Image mimgImage { get { return currentImage; } }
+		internal Image mi_MemImage { get { return currentImage == null ? null : (Image)currentImage.Clone(); } }	// the caller's to dispose
+		internal Image OriginalImage { get { return currentImage; } }
+		internal bool bImageExists { get { return currentImage != null; } }
 
 		/// <summary>
 		/// 0 = no image, 1 = an image is shown.
 		/// </summary>
-		internal int ImageState { get { return ow == null ? 0 : 1; } }
-		internal int v { get { return ImageState; } }
+		internal int ImageState { get { return currentImage == null ? 0 : 1; } }
 
-		internal int BitCount { get { return ow == null ? 0 : Image.GetPixelFormatSize(ow.PixelFormat); } }
-		internal int T { get { return BitCount; } }
+		internal int BitCount { get { return currentImage == null ? 0 : Image.GetPixelFormatSize(currentImage.PixelFormat); } }
 
 		/// <summary>
 		/// Whether the layout has an image to place (a picture with both sides above zero).
@@ -56,10 +52,8 @@ namespace Gartavan.ImageKit.Win
 		/// Current page, −1 = the main image.
 		/// </summary>
 		internal int m_nIndex = -1;
-		internal int W { get { return m_nIndex; } set { m_nIndex = value; } }
 		internal int PageIndex { get { return m_nIndex; } }
 		internal Image[] mi_Image = new Image[0];
-		internal Image[] na { get { return mi_Image; } }
 		internal int[] mi_ImageMemLocated = new int[0];
 		internal int[] mi_MultiPageWidth = new int[0];
 		internal int[] mi_MultiPageHeight = new int[0];
@@ -125,8 +119,8 @@ namespace Gartavan.ImageKit.Win
 		internal object TransparentBlue = 255;
 		internal bool AnimationModeVsCode;
 		internal bool AnimationVCode;
-		internal HScrollBar HScrollControl { get { return lh; } }
-		internal VScrollBar VScrollControl { get { return lg; } }
+		internal HScrollBar HScrollControl { get { return hScrollBar; } }
+		internal VScrollBar VScrollControl { get { return vScrollBar; } }
 
 		/// <summary>
 		/// Drag and wheel state of the scrolling modes.
@@ -164,7 +158,7 @@ namespace Gartavan.ImageKit.Win
 		{
 			if (index >= 1 && index <= LinkImages.Count)
 			{
-				ow = LinkImages[index - 1];
+				currentImage = LinkImages[index - 1];
 			}
 		}
 
@@ -228,9 +222,9 @@ namespace Gartavan.ImageKit.Win
 
 		internal void SetupAnimEventHandler()
 		{
-			if (!animating && ow != null && ImageAnimator.CanAnimate(ow))
+			if (!animating && currentImage != null && ImageAnimator.CanAnimate(currentImage))
 			{
-				ImageAnimator.Animate(ow, new EventHandler(OnFrameChanged));
+				ImageAnimator.Animate(currentImage, new EventHandler(OnFrameChanged));
 				animating = true;
 			}
 			AnimationVCode = animating;
@@ -238,93 +232,94 @@ namespace Gartavan.ImageKit.Win
 		private bool animating;
 		private void OnFrameChanged(object sender, EventArgs e) { Invalidate(); }
 
-		internal void PDFpageImageSetEdit(Image img) { bqy(img); }
+		internal void PDFpageImageSetEdit(Image img) { ReplaceImage(img); }
 
 		internal void RefreshDrawRedaction(bool redraw) { }
 
 		#endregion
 
-		#region obfuscated names of the crop tools and of CEffect
+		#region crop tools, scroll bars and linked view
 
-		internal ViewGeometry lf;
-		internal VScrollBar lg;
-		internal HScrollBar lh;
-		internal double ll { get { return fZoomRatioX; } }
-		internal double lm { get { return fZoomRatioY; } }
-		internal double lj { get { return fZoomRatioX; } }
-		internal double lk { get { return fZoomRatioY; } }
-		internal Rectangle ln { get { return Panel_rect; } }
-		internal int j { get { return DrawImgWidth; } }
-		internal int J { get { return DrawImgHeight; } }
-		internal int pm { get { return PreDisplayPositX; } set { PreDisplayPositX = value; } }
-		internal int pn { get { return PreDisplayPositY; } set { PreDisplayPositY = value; } }
-		internal bool ls { get { return HScrollBar_Bol; } set { HScrollBar_Bol = value; } }
-		internal bool lt { get { return VScrollBar_Bol; } set { VScrollBar_Bol = value; } }
-		internal int Z = 10;
-		internal int pi = 10;
-		internal int m = 50;
-		internal int M = 50;
+		internal VScrollBar vScrollBar;
+		internal HScrollBar hScrollBar;
+		internal int hScrollStep = 10;
+		internal int vScrollStep = 10;
+		internal int vScrollPage = 50;
+		internal int hScrollPage = 50;
 
 		/// <summary>
-		/// Crop rectangle in image pixels: X left, Y right, y top, z bottom.
+		/// Crop rectangle in image pixels.
 		/// </summary>
-		internal int X;
-		internal int Y;
-		internal int y;
-		internal int z;
-		internal int P;
-		internal int q;
-		internal ImageKitEnumState p = ImageKitEnumState.Free;
-		internal bool pb;
-		internal bool pc;
+		internal int cropLeft;
+		internal int cropRight;
+		internal int cropTop;
+		internal int cropBottom;
+		/// <summary>
+		/// Offset from the pointer to the right and bottom edge of the rectangle or object a drag moves.
+		/// </summary>
+		internal int dragOffsetX;
+		internal int dragOffsetY;
+		internal ImageKitEnumState cropState = ImageKitEnumState.Free;
+		internal bool cropEnabled;
+		/// <summary>
+		/// The edges and corners of the crop rectangle take no drag, so it is not resized.
+		/// </summary>
+		internal bool cropSizeLocked;
 		internal bool mb;
-		internal bool mc;
+		internal bool cropDrawn;
 		internal bool nw;
 		internal bool oa;
 		internal bool rj;
 		internal bool oz;
 		internal bool lr;
-		internal float pd;
+		/// <summary>
+		/// Height per width the crop rectangle keeps while resized; 0 = free.
+		/// </summary>
+		internal float cropAspect;
 		internal int rp;
 		internal int rq;
-		internal Point lo;
-		internal Point lp;
-		internal Rectangle lq;
-		internal SizeMode om;
-		internal Cursor oo;
-		internal Cursor pg;
-		internal Color nx = Color.Red;
-		internal Color pe = Color.Black;
-		internal Color pf = Color.White;
+		/// <summary>
+		/// Client point of the last mouse press; the edit drags measure from it.
+		/// </summary>
+		internal Point mouseDownPoint;
+		/// <summary>
+		/// Start point and Panel_rect a linked view records on its source view when an ROI drag starts.
+		/// </summary>
+		internal Point roiDragStart;
+		internal Rectangle roiDragArea;
+		internal SizeMode sizeMode;
+		internal Cursor defaultCursor;
+		internal Cursor moveCursor;
+		internal Color roiFrameColor = Color.Red;
+		internal Color cropDashColor = Color.Black;
+		internal Color cropGapColor = Color.White;
 
 		/// <summary>
-		/// Linked view: rn is set on a view that shows a region of rl, and rl.rm points back.
-		/// ro is the scale between the two.
+		/// Linked view: rn is set on a view that shows a region of sourceView, and sourceView.linkedView points back.
+		/// linkScale is the scale between the two.
 		/// </summary>
 		internal bool rn;
 		internal bool rr;
-		internal ImageKit rl;
-		internal ImageKit rm;
-		internal double ro = 1;
+		internal ImageKit sourceView;
+		internal ImageKit linkedView;
+		internal double linkScale = 1;
 		internal bool li;
-		internal bool lz { get { return IsSaveBackImage; } set { IsSaveBackImage = value; } }
-		internal IntPtr oc { get { return PWHandle; } }
 
 		/// <summary>
 		/// Tooltip unit and resolution (dots per inch) used for mm and inch.
 		/// </summary>
-		internal LengthUnit pp = LengthUnit.None;
-		internal double k { get { return ow == null ? 0 : ow.HorizontalResolution; } }
-		internal double K { get { return ow == null ? 0 : ow.VerticalResolution; } }
-		internal LengthUnit ToolTip { get { return pp; } }
+		internal LengthUnit toolTipUnit = LengthUnit.None;
+		internal double DpiX { get { return currentImage == null ? 0 : currentImage.HorizontalResolution; } }
+		internal double DpiY { get { return currentImage == null ? 0 : currentImage.VerticalResolution; } }
+		internal LengthUnit ToolTip { get { return toolTipUnit; } }
 
 		/// <summary>
 		/// Unit of the coordinate tooltip; None shows none.
 		/// </summary>
 		public LengthUnit ToolTipUnit
 		{
-			get { return pp; }
-			set { pp = value; }
+			get { return toolTipUnit; }
+			set { toolTipUnit = value; }
 		}
 
 		/// <summary>
@@ -339,17 +334,5 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		#endregion
-	}
-
-	/// <summary>
-	/// View geometry: cg the view area, ch the image area on screen, cj the border width.
-	/// </summary>
-	internal class ViewGeometry
-	{
-		private ImageKit ik;
-		internal ViewGeometry(ImageKit ik) { this.ik = ik; }
-		internal Rectangle cg { get { return ik.canvas.ViewArea; } }
-		internal Rectangle ch { get { return ik.Panel_rect; } }
-		internal int cj { get { return ik.canvas.BorderWidth; } }
 	}
 }

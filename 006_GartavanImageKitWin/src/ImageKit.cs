@@ -27,7 +27,7 @@ namespace Gartavan.ImageKit.Win
 		internal ScrollBarController scrollController;
 		internal TooltipController tooltipController;
 		internal ImageCanvas canvas;
-		internal CoordinateMapper lc;
+		internal CoordinateMapper mapper;
 
 		/// <summary>
 		/// The one error store. ErrorStatus, er_ErrorStatus, errstatus, ou and setError all read
@@ -38,7 +38,7 @@ namespace Gartavan.ImageKit.Win
 		/// <summary>
 		/// The current image (page −1).
 		/// </summary>
-		internal Image ow;
+		internal Image currentImage;
 
 		#endregion
 
@@ -89,22 +89,21 @@ namespace Gartavan.ImageKit.Win
 			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw, true);
 			this.BackColor = SystemColors.Control;
 
-			lh = new HScrollBar();
-			lg = new VScrollBar();
-			lh.Dock = DockStyle.Bottom;
-			lg.Dock = DockStyle.Right;
-			lh.Visible = false;
-			lg.Visible = false;
-			lh.Scroll += new ScrollEventHandler(OnHScroll);
-			lg.Scroll += new ScrollEventHandler(OnVScroll);
-			this.Controls.Add(lh);
-			this.Controls.Add(lg);
+			hScrollBar = new HScrollBar();
+			vScrollBar = new VScrollBar();
+			hScrollBar.Dock = DockStyle.Bottom;
+			vScrollBar.Dock = DockStyle.Right;
+			hScrollBar.Visible = false;
+			vScrollBar.Visible = false;
+			hScrollBar.Scroll += new ScrollEventHandler(OnHScroll);
+			vScrollBar.Scroll += new ScrollEventHandler(OnVScroll);
+			this.Controls.Add(hScrollBar);
+			this.Controls.Add(vScrollBar);
 
-			lf = new ViewGeometry(this);
 			wpLook = new EditLook(this);
 			rect_sml = new MarkerRect(this);
 			ImageMask = new MaskPainter(this);
-			lc = new CoordinateMapper(this);
+			mapper = new CoordinateMapper(this);
 			canvas = new ImageCanvas(this);
 			cropController = new CropController(this);
 			scrollController = new ScrollBarController(this);
@@ -115,10 +114,10 @@ namespace Gartavan.ImageKit.Win
 			scan = new CScan(this);
 			vector = new CVector(this);
 			layers = new CLayer[mcATTR_COUNT];
-			mx = new CPanWindow(this);
+			panWindow = new CPanWindow(this);
 			magnifier = new CMagnifier(this);
-			oo = Cursors.Default;
-			pg = Cursors.SizeAll;
+			defaultCursor = Cursors.Default;
+			moveCursor = Cursors.SizeAll;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -134,7 +133,7 @@ namespace Gartavan.ImageKit.Win
 				if (file != null) file.Dispose();
 				if (effect != null) effect.Dispose();
 				if (scan != null) scan.Dispose();
-				if (mx != null) mx.Dispose();
+				if (panWindow != null) panWindow.Dispose();
 				if (magnifier != null) magnifier.Dispose();
 				canvas = null;
 				cropController = null;
@@ -151,7 +150,7 @@ namespace Gartavan.ImageKit.Win
 		public CScan Scan { get { return scan; } }
 		public CExif Exif { get { return file.Exif; } }
 		public CVector Vector { get { return vector; } }
-		public CPanWindow PanWindow { get { return mx; } }
+		public CPanWindow PanWindow { get { return panWindow; } }
 		public CMagnifier Magnifier { get { return magnifier; } }
 
 		/// <summary>
@@ -202,16 +201,14 @@ namespace Gartavan.ImageKit.Win
 		}
 
 		internal void SetErrorStatus(Error e) { OnError(e); }
-		internal void SetErrorStatus(BeforeScanEventArgs e) { if (BeforeScan != null) BeforeScan(this, e); }
-		internal void SetErrorStatus(AfterScanEventArgs e) { if (AfterScan != null) AfterScan(this, e); }
-		internal void RenderScanningScheduleHandle(ProgressEventArgs e) { if (Scanning != null) Scanning(this, e); }
+		internal void OnBeforeScan(BeforeScanEventArgs e) { if (BeforeScan != null) BeforeScan(this, e); }
+		internal void OnAfterScan(AfterScanEventArgs e) { if (AfterScan != null) AfterScan(this, e); }
+		internal void OnScanning(ProgressEventArgs e) { if (Scanning != null) Scanning(this, e); }
 
-		internal void sw(Error e) { OnError(e); }
-		internal void sw(ProgressEventArgs e) { OnProgress(e); }
 		/// <summary>
 		/// Redraws this linked view from its source control.
 		/// </summary>
-		internal void sw(ImageKit source, bool redraw) { if (redraw) Refresh(); }
+		internal void RedrawLinkedView(ImageKit source, bool redraw) { if (redraw) Refresh(); }
 
 		internal void OnProgress(ProgressEventArgs e) { if (Progress != null) Progress(this, e); }
 		internal void OnFileLoad(FileEventArgs e) { if (FileLoad != null) FileLoad(this, e); }
@@ -257,21 +254,21 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public Image Image
 		{
-			get { return ow == null ? null : (Image)ow.Clone(); }
+			get { return currentImage == null ? null : (Image)currentImage.Clone(); }
 			set
 			{
-				bqy(value == null ? null : (Image)value.Clone());
+				ReplaceImage(value == null ? null : (Image)value.Clone());
 			}
 		}
 
 		/// <summary>
 		/// Replaces the current image and redraws.
 		/// </summary>
-		internal bool bqy(Image img)
+		internal bool ReplaceImage(Image img)
 		{
 			// The old image is not disposed here: CEffect and CFile still hold it and dispose it
 			// themselves.
-			ow = img;
+			currentImage = img;
 			PreDisplayPositX = 0;
 			PreDisplayPositY = 0;
 			if (canvas != null)
@@ -285,14 +282,14 @@ namespace Gartavan.ImageKit.Win
 			cropController.ResetCropState();
 			IsSaveBackImage = true;
 			Invalidate();
-			if (mx != null && mx.Visible) mx.PWDraw();
+			if (panWindow != null && panWindow.Visible) panWindow.PWDraw();
 			return true;
 		}
 
 		internal bool StoreMemImage(Image img)
 		{
 			// CFile disposes the image it stores after a plane load: the control keeps its own copy.
-			bqy(img == null ? null : (Image)img.Clone());
+			ReplaceImage(img == null ? null : (Image)img.Clone());
 			return img != null;
 		}
 
@@ -304,7 +301,6 @@ namespace Gartavan.ImageKit.Win
 			mi_MultiPageHeight = new int[mcMAX_PAGE];
 		}
 
-		internal bool sw(Image img, int index) { return StoreMultiImage(img, index); }
 
 		internal bool StoreMultiImage(Image img, int index)
 		{
@@ -434,13 +430,13 @@ namespace Gartavan.ImageKit.Win
 				else
 				{
 					canvas.CalculateLayout();
-					SetScrollRange(lh, Convert.ToInt32(X_LEN * ZoomRatioX), canvas.ViewArea.Width);
-					SetScrollRange(lg, Convert.ToInt32(Y_LEN * ZoomRatioY), canvas.ViewArea.Height);
+					SetScrollRange(hScrollBar, Convert.ToInt32(X_LEN * ZoomRatioX), canvas.ViewArea.Width);
+					SetScrollRange(vScrollBar, Convert.ToInt32(Y_LEN * ZoomRatioY), canvas.ViewArea.Height);
 				}
 			}
 			canvas.PaintImage(e);
 			DrawLayers(e.Graphics);
-			if (IsWindowPan) mx.PWDraw();
+			if (IsWindowPan) panWindow.PWDraw();
 			base.OnPaint(e);
 		}
 
@@ -459,7 +455,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		private void DrawLayers(Graphics g)
 		{
-			if (ow == null) return;
+			if (currentImage == null) return;
 			Point o = ImageOrigin;
 			for (int i = 0; i < mcATTR_COUNT; i++)
 			{
@@ -502,10 +498,10 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public bool CropEnabled
 		{
-			get { return pb; }
+			get { return cropEnabled; }
 			set
 			{
-				pb = value;
+				cropEnabled = value;
 				cropController.ResetCropState();
 				Invalidate();
 			}
@@ -516,7 +512,7 @@ namespace Gartavan.ImageKit.Win
 		/// </summary>
 		public Rectangle CropRectangle
 		{
-			get { return Rectangle.FromLTRB(Math.Min(X, Y), Math.Min(y, z), Math.Max(X, Y), Math.Max(y, z)); }
+			get { return Rectangle.FromLTRB(Math.Min(cropLeft, cropRight), Math.Min(cropTop, cropBottom), Math.Max(cropLeft, cropRight), Math.Max(cropTop, cropBottom)); }
 		}
 
 		#endregion
@@ -527,14 +523,14 @@ namespace Gartavan.ImageKit.Win
 		{
 			base.OnMouseDown(e);
 			Focus();
-			lo = e.Location;
-			if (ow != null && (pb || rn))
+			mouseDownPoint = e.Location;
+			if (currentImage != null && (cropEnabled || rn))
 			{
 				cropController.HandleMouseDown(e.X, e.Y);
-				if (p == ImageKitEnumState.ROI)
+				if (cropState == ImageKitEnumState.ROI)
 				{
-					P = Y - lc.bu(e.X);
-					q = z - lc.bv(e.Y);
+					dragOffsetX = cropRight - mapper.bu(e.X);
+					dragOffsetY = cropBottom - mapper.bv(e.Y);
 				}
 				Invalidate();
 			}
@@ -545,17 +541,17 @@ namespace Gartavan.ImageKit.Win
 		{
 			base.OnMouseMove(e);
 			CurrentPoint = e.Location;
-			if (ow != null && (pb || rn))
+			if (currentImage != null && (cropEnabled || rn))
 			{
 				if (e.Button == MouseButtons.Left)
 				{
-					switch (p)
+					switch (cropState)
 					{
 						case ImageKitEnumState.Select:
 							int cx = 0, cy = 0;
 							cropController.ClampPointToImage(e.X, e.Y, ref cx, ref cy);
-							Y = lc.bu(cx);
-							z = lc.bv(cy);
+							cropRight = mapper.bu(cx);
+							cropBottom = mapper.bv(cy);
 							break;
 						case ImageKitEnumState.ROI:
 							cropController.MoveCropArea(e.X, e.Y);
@@ -579,12 +575,12 @@ namespace Gartavan.ImageKit.Win
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
-			if (ow != null && (pb || rn) && p != ImageKitEnumState.Free)
+			if (currentImage != null && (cropEnabled || rn) && cropState != ImageKitEnumState.Free)
 			{
 				// A finished selection is normalised so each pair ascends.
-				if (Y < X) { int t = X; X = Y; Y = t; }
-				if (z < y) { int t = y; y = z; z = t; }
-				p = ImageKitEnumState.Free;
+				if (cropRight < cropLeft) { int t = cropLeft; cropLeft = cropRight; cropRight = t; }
+				if (cropBottom < cropTop) { int t = cropTop; cropTop = cropBottom; cropBottom = t; }
+				cropState = ImageKitEnumState.Free;
 				Invalidate();
 			}
 			OnMouseUp(new MouseButtonEventArgs(ButtonCode(e.Button), ShiftCode(), e.X, e.Y));
@@ -593,7 +589,7 @@ namespace Gartavan.ImageKit.Win
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
 			base.OnMouseWheel(e);
-			if (!lg.Visible) return;
+			if (!vScrollBar.Visible) return;
 			scrollController.ScrollVertical(e.Delta > 0 ? 1 : -1);
 		}
 
@@ -611,12 +607,12 @@ namespace Gartavan.ImageKit.Win
 			base.OnKeyDown(e);
 			switch (e.KeyCode)
 			{
-				case Keys.Up: if (lg.Visible) scrollController.ScrollVertical(1); break;
-				case Keys.Down: if (lg.Visible) scrollController.ScrollVertical(-1); break;
-				case Keys.PageDown: if (lg.Visible) scrollController.ScrollVertical(2); break;
-				case Keys.PageUp: if (lg.Visible) scrollController.ScrollVertical(3); break;
-				case Keys.Left: if (lh.Visible) scrollController.ScrollHorizontal(1); break;
-				case Keys.Right: if (lh.Visible) scrollController.ScrollHorizontal(-1); break;
+				case Keys.Up: if (vScrollBar.Visible) scrollController.ScrollVertical(1); break;
+				case Keys.Down: if (vScrollBar.Visible) scrollController.ScrollVertical(-1); break;
+				case Keys.PageDown: if (vScrollBar.Visible) scrollController.ScrollVertical(2); break;
+				case Keys.PageUp: if (vScrollBar.Visible) scrollController.ScrollVertical(3); break;
+				case Keys.Left: if (hScrollBar.Visible) scrollController.ScrollHorizontal(1); break;
+				case Keys.Right: if (hScrollBar.Visible) scrollController.ScrollHorizontal(-1); break;
 			}
 		}
 

@@ -108,16 +108,16 @@ namespace CropTools
 		/// </summary>
 		internal void ResetCropState()
 		{
-			imageKit.lp = new Point(0, 0);
-			imageKit.X = 0;
-			imageKit.y = 0;
-			imageKit.Y = 0;
-			imageKit.z = 0;
+			imageKit.roiDragStart = new Point(0, 0);
+			imageKit.cropLeft = 0;
+			imageKit.cropTop = 0;
+			imageKit.cropRight = 0;
+			imageKit.cropBottom = 0;
 
 			// The state stays ROI only when rn and nw are both set and it is already ROI;
 			// otherwise it becomes Free.
-			if ((imageKit.rn && imageKit.nw && imageKit.p == ImageKitEnumState.ROI) == false)
-				imageKit.p = ImageKitEnumState.Free;
+			if ((imageKit.rn && imageKit.nw && imageKit.cropState == ImageKitEnumState.ROI) == false)
+				imageKit.cropState = ImageKitEnumState.Free;
 		}
 
 		/// <summary>
@@ -127,23 +127,23 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal bool IsPointWithinImage(int px, int py)
 		{
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			int temp;
 
-			// A point outside any side returns false after reordering X/Y and y/z. Sides are
+			// A point outside any side returns false after reordering cropLeft/cropRight and cropTop/cropBottom. Sides are
 			// tested left, top, right, bottom, and only the first match acts.
 			if (px < r.Left)
 			{
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					imageKit.Y = imageKit.X;
-					imageKit.X = 0;
+					imageKit.cropRight = imageKit.cropLeft;
+					imageKit.cropLeft = 0;
 				}
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					temp = imageKit.y;
-					imageKit.y = imageKit.z;
-					imageKit.z = temp;
+					temp = imageKit.cropTop;
+					imageKit.cropTop = imageKit.cropBottom;
+					imageKit.cropBottom = temp;
 				}
 
 				return false;
@@ -151,16 +151,16 @@ namespace CropTools
 
 			if (py < r.Top)
 			{
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					imageKit.z = imageKit.y;
-					imageKit.y = 0;
+					imageKit.cropBottom = imageKit.cropTop;
+					imageKit.cropTop = 0;
 				}
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					temp = imageKit.X;
-					imageKit.X = imageKit.Y;
-					imageKit.Y = temp;
+					temp = imageKit.cropLeft;
+					imageKit.cropLeft = imageKit.cropRight;
+					imageKit.cropRight = temp;
 				}
 
 				return false;
@@ -168,17 +168,17 @@ namespace CropTools
 
 			if (px > r.Right)
 			{
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					temp = imageKit.Y;
-					imageKit.Y = imageKit.X;
-					imageKit.X = temp;
+					temp = imageKit.cropRight;
+					imageKit.cropRight = imageKit.cropLeft;
+					imageKit.cropLeft = temp;
 				}
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					temp = imageKit.y;
-					imageKit.y = imageKit.z;
-					imageKit.z = temp;
+					temp = imageKit.cropTop;
+					imageKit.cropTop = imageKit.cropBottom;
+					imageKit.cropBottom = temp;
 				}
 				
 				return false;
@@ -186,17 +186,17 @@ namespace CropTools
 
 			if (py > r.Bottom)
 			{
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					temp = imageKit.z;
-					imageKit.z = imageKit.y;
-					imageKit.y = temp;
+					temp = imageKit.cropBottom;
+					imageKit.cropBottom = imageKit.cropTop;
+					imageKit.cropTop = temp;
 				}
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					temp = imageKit.X;
-					imageKit.X = imageKit.Y;
-					imageKit.Y = temp;
+					temp = imageKit.cropLeft;
+					imageKit.cropLeft = imageKit.cropRight;
+					imageKit.cropRight = temp;
 				}
 
 				return false;
@@ -215,8 +215,8 @@ namespace CropTools
 		internal void ClampPointToImage(int px, int py, ref int x, ref int y)
 		{
 			// Each axis is clamped separately, and the result may equal r.Right or r.Bottom.
-			// Example: ln (10,10,100,100) and point (5,200) give (10,110).
-			Rectangle r = imageKit.ln;
+			// Example: Panel_rect (10,10,100,100) and point (5,200) give (10,110).
+			Rectangle r = imageKit.Panel_rect;
 			x = px;
 			y = py;
 
@@ -237,27 +237,27 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal void HandleMouseDown(int px, int py)
 		{
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			int x = 0;
 			int y = 0;
 
-			if (imageKit.oz && imageKit.v != 0 && (int)imageKit.om >= 3)
+			if (imageKit.oz && imageKit.ImageState != 0 && imageKit.sizeMode >= ImageKit.SizeMode.FitPage)
 			{
-				imageKit.Cursor = imageKit.pg;
+				imageKit.Cursor = imageKit.moveCursor;
 				return;
 			}
 
-			if (imageKit.pb || imageKit.rn)//设置矩形区
+			if (imageKit.cropEnabled || imageKit.rn)//设置矩形区
 			{
 				if (imageKit.oz == false)
 				{
 					if (imageKit.rn)//ROI区
 					{
-						// In rn mode, an ln no larger than rp+1 by rq+1 ends the press unless the
+						// In rn mode, a Panel_rect no larger than rp+1 by rq+1 ends the press unless the
 						// state is already ROI.
-						if (imageKit.p != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
+						if (imageKit.cropState != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
 						{
-							imageKit.p = ImageKitEnumState.Free;
+							imageKit.cropState = ImageKitEnumState.Free;
 							imageKit.mb = true;
 							return;
 						}
@@ -266,7 +266,7 @@ namespace CropTools
 					{
 						if (px < r.Left || py < r.Top || px > r.Right || py > r.Bottom)
 						{
-							imageKit.p = ImageKitEnumState.Free;
+							imageKit.cropState = ImageKitEnumState.Free;
 							imageKit.mb = true;
 							return;
 						}
@@ -275,85 +275,85 @@ namespace CropTools
 					imageKit.mb = false;
 					x = mapper.bu(px);
 					y = mapper.bv(py);
-					// The grab tolerance is 3/ll and 3/lm, but never below 3. Example: ll=0.5
-					// gives 6, ll=2 gives 1.5, which is raised to 3.
+					// The grab tolerance is 3/fZoomRatioX and 3/fZoomRatioY, but never below 3. Example: fZoomRatioX=0.5
+					// gives 6, fZoomRatioX=2 gives 1.5, which is raised to 3.
 					double dx = 3;
 					double dy = 3;
-					if (imageKit.ll > 0 && imageKit.lm > 0)
+					if (imageKit.fZoomRatioX > 0 && imageKit.fZoomRatioY > 0)
 					{
-						dx = 3 / imageKit.ll;
+						dx = 3 / imageKit.fZoomRatioX;
 						if (dx < 3)
 							dx = 3;
 
-						dy = 3 / imageKit.lm;
+						dy = 3 / imageKit.fZoomRatioY;
 						if (dy < 3)
 							dy = 3;
 					}
-					// With pc or rn set the tolerance is 0, so the inner test is strict on the
+					// With cropSizeLocked or rn set the tolerance is 0, so the inner test is strict on the
 					// bounds and handles need exact hits.
-					if (imageKit.pc || imageKit.rn)
+					if (imageKit.cropSizeLocked || imageKit.rn)
 						dx = dy = 0;
 
 
 					// A press counts as inside only when it is more than the tolerance past every
-					// bound. Example: X=100, Y=200, dx=3 accepts x from 104 to 196.
-					if (x > imageKit.X + dx && y > imageKit.y + dy && x < imageKit.Y - dx && y < imageKit.z - dy)
+					// bound. Example: cropLeft=100, cropRight=200, dx=3 accepts x from 104 to 196.
+					if (x > imageKit.cropLeft + dx && y > imageKit.cropTop + dy && x < imageKit.cropRight - dx && y < imageKit.cropBottom - dy)
 					{
-						imageKit.p = ImageKitEnumState.ROI;
+						imageKit.cropState = ImageKitEnumState.ROI;
 
 						// The rectangle is recorded as origin plus width and height taken from the
 						// current bounds.
-						this.clipBeforeStretch.X = imageKit.X;
-						this.clipBeforeStretch.Y = imageKit.y;
-						this.clipBeforeStretch.Width = imageKit.Y - imageKit.X;
-						this.clipBeforeStretch.Height = imageKit.z - imageKit.y;
+						this.clipBeforeStretch.X = imageKit.cropLeft;
+						this.clipBeforeStretch.Y = imageKit.cropTop;
+						this.clipBeforeStretch.Width = imageKit.cropRight - imageKit.cropLeft;
+						this.clipBeforeStretch.Height = imageKit.cropBottom - imageKit.cropTop;
 
 						if (imageKit.rn)
 						{
-							imageKit.Cursor = imageKit.mx.RectMouseCursor;
+							imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 							this.roiJumped = false;
-							// The start point is stored in rl coordinates. ToRoiX and ToRoiY give
-							// 0 when ro is not positive or rl is null.
-							imageKit.rl.lp = new Point(ToRoiX(x), ToRoiY(y));
-							imageKit.rl.lq = imageKit.rl.lf.ch;
-							imageKit.rl.oz = true;
+							// The start point is stored in sourceView coordinates. ToRoiX and ToRoiY give
+							// 0 when linkScale is not positive or sourceView is null.
+							imageKit.sourceView.roiDragStart = new Point(ToRoiX(x), ToRoiY(y));
+							imageKit.sourceView.roiDragArea = imageKit.sourceView.Panel_rect;
+							imageKit.sourceView.oz = true;
 						}
 						else
-							imageKit.Cursor = imageKit.pg;
+							imageKit.Cursor = imageKit.moveCursor;
 
 					}
 					else
 					{
-						// In rn mode with oa, a press outside the area centres rl on it. roiJumped
+						// In rn mode with oa, a press outside the area centres sourceView on it. roiJumped
 						// then makes the next hover reset the drag start.
 						if (imageKit.rn && imageKit.oa)
 						{
-							Rectangle imgR = imageKit.rl.lf.ch;
-							imageKit.rl.oz = true;
+							Rectangle imgR = imageKit.sourceView.Panel_rect;
+							imageKit.sourceView.oz = true;
 							this.roiJumped = true;
 
-							imageKit.rl.lr = false;
-							// The new offset is the mapped point minus half of lf.ch scaled by lj,
-							// truncated. Example: mapped 400, width 200, lj 1.5 gives 250.
-							imageKit.rl.pm = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.rl.lj);
-							imageKit.rl.pn = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.rl.lk);
-							imageKit.p = ImageKitEnumState.ROI;
+							imageKit.sourceView.lr = false;
+							// The new offset is the mapped point minus half of Panel_rect scaled by fZoomRatioX,
+							// truncated. Example: mapped 400, width 200, fZoomRatioX 1.5 gives 250.
+							imageKit.sourceView.PreDisplayPositX = ToRoiX(x) - (int)(imgR.Width / 2d * imageKit.sourceView.fZoomRatioX);
+							imageKit.sourceView.PreDisplayPositY = ToRoiY(y) - (int)(imgR.Height / 2d * imageKit.sourceView.fZoomRatioY);
+							imageKit.cropState = ImageKitEnumState.ROI;
 
-							imageKit.rl.Refresh();
+							imageKit.sourceView.Refresh();
 						}
-						else if (imageKit.pc == false && x >= imageKit.X - dx && y >= imageKit.y - dy && x <= imageKit.Y + dx && y <= imageKit.z + dy)		//在拉伸范围内
+						else if (imageKit.cropSizeLocked == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)		//在拉伸范围内
 						{
-							imageKit.p = ImageKitEnumState.Strich;
+							imageKit.cropState = ImageKitEnumState.Strich;
 
-							if (x >= (imageKit.X - dx) && x <= imageKit.X + dx)
+							if (x >= (imageKit.cropLeft - dx) && x <= imageKit.cropLeft + dx)
 							{
-								if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+								if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 								{
 									this.stretchHandle = CAL_IDTopLeft;
 									return;
 								}
 
-								if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+								if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 								{
 									this.stretchHandle = CAL_IDBottomLeft;
 									return;
@@ -363,14 +363,14 @@ namespace CropTools
 								return;
 							}
 
-							if (x >= imageKit.Y - dx && x <= imageKit.Y + dx)
+							if (x >= imageKit.cropRight - dx && x <= imageKit.cropRight + dx)
 							{
-								if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+								if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 								{
 									this.stretchHandle = CAL_IDTopRight;
 									return;
 								}
-								if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+								if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 								{
 									this.stretchHandle = CAL_IDBottomRight;
 									return;
@@ -380,12 +380,12 @@ namespace CropTools
 								return;
 							}
 
-							if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+							if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 							{
 								this.stretchHandle = CAL_IDTop;
 								return;
 							}
-							if (y >= imageKit.z - dy && y <= (imageKit.z + dy))
+							if (y >= imageKit.cropBottom - dy && y <= (imageKit.cropBottom + dy))
 							{
 								this.stretchHandle = CAL_IDBottom;
 								return;
@@ -393,12 +393,12 @@ namespace CropTools
 						}
 						else if (imageKit.rn == false)//框选一个新截区
 						{
-							// A new selection anchors X and y at the pressed point.
-							imageKit.p = ImageKitEnumState.Select;
+							// A new selection anchors cropLeft and cropTop at the pressed point.
+							imageKit.cropState = ImageKitEnumState.Select;
 							imageKit.mb = false;
 
-							imageKit.X = mapper.bu(px);
-							imageKit.y = mapper.bv(py);
+							imageKit.cropLeft = mapper.bu(px);
+							imageKit.cropTop = mapper.bv(py);
 						}
 					}
 				}
@@ -412,16 +412,16 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal void UpdateHoverCursor(int px, int py)
 		{
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			int x = 0;
 			int y = 0;
 
 			if (imageKit.rn)
 			{
-				if (imageKit.p != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
+				if (imageKit.cropState != ImageKitEnumState.ROI && r.Width <= imageKit.rp + 1 && r.Height <= imageKit.rq + 1)
 				{
-					imageKit.p = ImageKitEnumState.Free;
-					imageKit.Cursor = imageKit.oo;
+					imageKit.cropState = ImageKitEnumState.Free;
+					imageKit.Cursor = imageKit.defaultCursor;
 					return;
 				}
 			}
@@ -429,19 +429,19 @@ namespace CropTools
 			{
 				if (px < r.Left || py < r.Top || px > r.Right || py > r.Bottom)
 				{
-					imageKit.p = ImageKitEnumState.Free;
-					imageKit.Cursor = imageKit.oo;
+					imageKit.cropState = ImageKitEnumState.Free;
+					imageKit.Cursor = imageKit.defaultCursor;
 					return;
 				}
 			}
 
 			// A rectangle with no width or height has no handles, so the state drops to Free and
-			// mc is cleared.
-			if (imageKit.X == imageKit.Y || imageKit.y == imageKit.z)
+			// cropDrawn is cleared.
+			if (imageKit.cropLeft == imageKit.cropRight || imageKit.cropTop == imageKit.cropBottom)
 			{
-				imageKit.mc = false;
-				imageKit.p = ImageKitEnumState.Free;
-				imageKit.Cursor = imageKit.oo;
+				imageKit.cropDrawn = false;
+				imageKit.cropState = ImageKitEnumState.Free;
+				imageKit.Cursor = imageKit.defaultCursor;
 				return;
 			}
 
@@ -450,67 +450,67 @@ namespace CropTools
 
 			double dx = 3;
 			double dy = 3;
-			if (imageKit.ll > 0 && imageKit.lm > 0)
+			if (imageKit.fZoomRatioX > 0 && imageKit.fZoomRatioY > 0)
 			{
-				dx = 3 / imageKit.ll;
+				dx = 3 / imageKit.fZoomRatioX;
 				if (dx < 3)
 					dx = 3;
 
-				dy = 3 / imageKit.lm;
+				dy = 3 / imageKit.fZoomRatioY;
 				if (dy < 3)
 					dy = 3;
 			}
-			// Unlike a press, only pc zeroes the tolerance here. The stretch branch below excludes
+			// Unlike a press, only cropSizeLocked zeroes the tolerance here. The stretch branch below excludes
 			// rn anyway.
-			if (imageKit.pc)
+			if (imageKit.cropSizeLocked)
 				dx = dy = 0;
 
-			// During an ROI drag the current point is tracked in rl coordinates. The repaint is
+			// During an ROI drag the current point is tracked in sourceView coordinates. The repaint is
 			// skipped right after a jump, and that first move resets the start point and clears
 			// roiJumped.
-			if (imageKit.rl != null && imageKit.rj && imageKit.rn && imageKit.p == ImageKitEnumState.ROI)				//ROI框区框选
+			if (imageKit.sourceView != null && imageKit.rj && imageKit.rn && imageKit.cropState == ImageKitEnumState.ROI)				//ROI框区框选
 			{
-				imageKit.Cursor = imageKit.mx.RectMouseCursor;
-				imageKit.rl.lr = true;
+				imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
+				imageKit.sourceView.lr = true;
 
-				imageKit.rl.lo = new Point(ToRoiX(x), ToRoiY(y));
+				imageKit.sourceView.mouseDownPoint = new Point(ToRoiX(x), ToRoiY(y));
 
 				if (this.roiJumped == false)
-					imageKit.rl.Refresh();
+					imageKit.sourceView.Refresh();
 
 				if (imageKit.oa)
 				{
 					if (this.roiJumped)
 					{
-						imageKit.rl.lp = new Point(ToRoiX(x), ToRoiY(y));
-						imageKit.rl.lq = imageKit.rl.lf.ch;
+						imageKit.sourceView.roiDragStart = new Point(ToRoiX(x), ToRoiY(y));
+						imageKit.sourceView.roiDragArea = imageKit.sourceView.Panel_rect;
 						this.roiJumped = false;
 					}
 				}
 			}
 			else
 			{
-				// p < Strich relies on the declared order of ImageKitEnumState.
-				if (imageKit.p < ImageKitEnumState.Strich && x > imageKit.X + dx && y > imageKit.y + dy && x < imageKit.Y - dx && y < imageKit.z - dy)
+				// cropState < Strich relies on the declared order of ImageKitEnumState.
+				if (imageKit.cropState < ImageKitEnumState.Strich && x > imageKit.cropLeft + dx && y > imageKit.cropTop + dy && x < imageKit.cropRight - dx && y < imageKit.cropBottom - dy)
 				{
 					if (imageKit.rn)
-						imageKit.Cursor = imageKit.mx.RectMouseCursor;
+						imageKit.Cursor = imageKit.panWindow.RectMouseCursor;
 					else
-						imageKit.Cursor = imageKit.pg;
+						imageKit.Cursor = imageKit.moveCursor;
 				}
-				else if (imageKit.rn == false && imageKit.pc == false && x >= imageKit.X - dx && y >= imageKit.y - dy && x <= imageKit.Y + dx && y <= imageKit.z + dy)//在拉伸范围内
+				else if (imageKit.rn == false && imageKit.cropSizeLocked == false && x >= imageKit.cropLeft - dx && y >= imageKit.cropTop - dy && x <= imageKit.cropRight + dx && y <= imageKit.cropBottom + dy)//在拉伸范围内
 				{
 					// The cursor choice mirrors the handle order in HandleMouseDown: top-left and
 					// bottom-right use NWSE, the other corners NESW.
-					if (x >= (imageKit.X - dx) && x <= imageKit.X + dx)
+					if (x >= (imageKit.cropLeft - dx) && x <= imageKit.cropLeft + dx)
 					{
-						if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+						if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNWSE;
 							return;
 						}
 
-						if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+						if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNESW;
 							return;
@@ -520,14 +520,14 @@ namespace CropTools
 						return;
 					}
 
-					if (x >= imageKit.Y - dx && x <= imageKit.Y + dx)
+					if (x >= imageKit.cropRight - dx && x <= imageKit.cropRight + dx)
 					{
-						if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+						if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNESW;
 							return;
 						}
-						if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+						if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 						{
 							imageKit.Cursor = Cursors.SizeNWSE;
 							return;
@@ -537,20 +537,20 @@ namespace CropTools
 						return;
 					}
 
-					if (y >= (imageKit.y - dy) && y <= (imageKit.y + dy))
+					if (y >= (imageKit.cropTop - dy) && y <= (imageKit.cropTop + dy))
 					{
 						imageKit.Cursor = Cursors.SizeNS;
 						return;
 					}
-					if (y >= (imageKit.z - dy) && y <= (imageKit.z + dy))
+					if (y >= (imageKit.cropBottom - dy) && y <= (imageKit.cropBottom + dy))
 					{
 						imageKit.Cursor = Cursors.SizeNS;
 						return;
 					}
 				}
-				else if (imageKit.p == ImageKitEnumState.Free)
+				else if (imageKit.cropState == ImageKitEnumState.Free)
 				{
-					imageKit.Cursor = imageKit.oo;
+					imageKit.Cursor = imageKit.defaultCursor;
 				}
 			}
 		}
@@ -570,30 +570,30 @@ namespace CropTools
 			int iw;
 			int ih;
 
-			Rectangle r = imageKit.ln;
-			Rectangle image = imageKit.lf.ch;
+			Rectangle r = imageKit.Panel_rect;
+			Rectangle image = imageKit.Panel_rect;
 
 			// This repeats the early exit of HandleMouseDown, adding lr; nothing is drawn then.
-			if (imageKit.oz && imageKit.v != 0 && (int)imageKit.om >= 3 && imageKit.lr)
+			if (imageKit.oz && imageKit.ImageState != 0 && imageKit.sizeMode >= ImageKit.SizeMode.FitPage && imageKit.lr)
 				return;
 
-			if ((imageKit.pb || imageKit.rn) && imageKit.X != imageKit.Y && imageKit.y != imageKit.z)
+			if ((imageKit.cropEnabled || imageKit.rn) && imageKit.cropLeft != imageKit.cropRight && imageKit.cropTop != imageKit.cropBottom)
 			{
-				x1 = mapper.bw(imageKit.X);
-				y1 = mapper.bx(imageKit.y);
-				x2 = mapper.bw(imageKit.Y);
-				y2 = mapper.bx(imageKit.z);
+				x1 = mapper.bw(imageKit.cropLeft);
+				y1 = mapper.bx(imageKit.cropTop);
+				x2 = mapper.bw(imageKit.cropRight);
+				y2 = mapper.bx(imageKit.cropBottom);
 
 
-				// The far edges are clipped to ln only when pm or pn is at or past the scaled
-				// image extent minus lf.cg.
-				if (imageKit.pm >= ((int)(imageKit.i * imageKit.lj - imageKit.lf.cg.Width)))
+				// The far edges are clipped to Panel_rect only when PreDisplayPositX or PreDisplayPositY is at or past the scaled
+				// image extent minus canvas.ViewArea.
+				if (imageKit.PreDisplayPositX >= ((int)(imageKit.X_LEN * imageKit.fZoomRatioX - imageKit.canvas.ViewArea.Width)))
 				{
 					if (x2 > r.Right)
 						x2 = r.Right;
 				}
 
-				if (imageKit.pn >= ((int)(imageKit.I * imageKit.lk - imageKit.lf.cg.Height)))
+				if (imageKit.PreDisplayPositY >= ((int)(imageKit.Y_LEN * imageKit.fZoomRatioY - imageKit.canvas.ViewArea.Height)))
 				{
 					if (y2 > r.Bottom)
 						y2 = r.Bottom;	
@@ -629,25 +629,25 @@ namespace CropTools
 				Rectangle rectClip = new Rectangle(iw, ih, px - iw - 1, py - ih - 1);
 
 				
-				if (imageKit.rn && imageKit.rl!=null && imageKit.ow != null )
+				if (imageKit.rn && imageKit.sourceView!=null && imageKit.currentImage != null )
 				{
-					if (imageKit.mx.RectReverse == false)
+					if (imageKit.panWindow.RectReverse == false)
 					{
-						Pen p = new Pen(imageKit.nx, 1);
+						Pen p = new Pen(imageKit.roiFrameColor, 1);
 						g.DrawRectangle(p, rectClip);
 						p.Dispose();
 					}
 				}
 				else
 				{
-					Pen p = new Pen(imageKit.pe, 1);
+					Pen p = new Pen(imageKit.cropDashColor, 1);
 					p.DashStyle = System.Drawing.Drawing2D.DashStyle.Custom;//设置线虚线样式
 					p.DashPattern = new float[] { 5.0f, 5.0f };
 
-					Pen pr = new Pen(imageKit.pf, 1);
+					Pen pr = new Pen(imageKit.cropGapColor, 1);
 					pr.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
 					// The solid pen is drawn first and the 5-on, 5-off dashes over it, so the gaps
-					// show the pf colour.
+					// show the cropGapColor colour.
 					if (imageKit.b())
 					{
 						g.DrawRectangle(pr, rectClip);
@@ -657,12 +657,12 @@ namespace CropTools
 					pr.Dispose();
 				}
 
-				// mc records whether a non-empty rectangle existed on this paint.
-				imageKit.mc = true;
+				// cropDrawn records whether a non-empty rectangle existed on this paint.
+				imageKit.cropDrawn = true;
 			}
 			else
 			{
-				imageKit.mc = false;
+				imageKit.cropDrawn = false;
 			}
 		}
 		
@@ -681,10 +681,10 @@ namespace CropTools
 			int dtm = 0;
 
 			// The slope of the cursor from the fixed corner decides which axis leads. At or below
-			// pd, x follows the cursor and y is derived; otherwise y leads. A zero horizontal
+			// cropAspect, x follows the cursor and y is derived; otherwise y leads. A zero horizontal
 			// distance gives infinity or NaN in float, which fails the test and takes the y
 			// branch.
-			if ((float)Math.Abs(ny - mapper.bx(py)) / (float)Math.Abs(nx - mapper.bw(px)) <= imageKit.pd)
+			if ((float)Math.Abs(ny - mapper.bx(py)) / (float)Math.Abs(nx - mapper.bw(px)) <= imageKit.cropAspect)
 			{
 				tx = mapper.bu(nx);
 				dtm = tx - px;
@@ -692,9 +692,9 @@ namespace CropTools
 				// cursor does relative to the fixed corner.
 				if ((ny < mapper.bx(py) && dtm > 0) || (ny > mapper.bx(py) && dtm < 0))
 					dtm = -dtm;
-				ty = (int)(py + dtm * imageKit.pd);
-				// If the derived value leaves 0..I, it is pinned and the leading value recomputed
-				// to keep the ratio. Example: py=100, pd=0.5, cursor right of px=200 gives ty=0
+				ty = (int)(py + dtm * imageKit.cropAspect);
+				// If the derived value leaves 0..Y_LEN, it is pinned and the leading value recomputed
+				// to keep the ratio. Example: py=100, cropAspect=0.5, cursor right of px=200 gives ty=0
 				// and tx=200+100/0.5=400.
 				if (ty < 0)
 				{
@@ -702,15 +702,15 @@ namespace CropTools
 					dtm = ty - py;
 					if (nx > mapper.bw(px))
 						dtm = -dtm;
-					tx = (int)(px + (float)(dtm) / imageKit.pd);
+					tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				}
-				if (ty > imageKit.I)
+				if (ty > imageKit.Y_LEN)
 				{
-					ty = imageKit.I;
+					ty = imageKit.Y_LEN;
 					dtm = ty - py;
 					if (nx < mapper.bw(px))
 						dtm = -dtm;
-					tx = (int)(px + (float)(dtm) / imageKit.pd);
+					tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				}
 			}
 			else
@@ -719,50 +719,50 @@ namespace CropTools
 				dtm = ty - py;
 				if ((nx < mapper.bw(px) && dtm > 0) || (nx > mapper.bw(px) && dtm < 0))
 					dtm = -dtm;
-				tx = (int)(px + (float)(dtm) / imageKit.pd);
+				tx = (int)(px + (float)(dtm) / imageKit.cropAspect);
 				if (tx < 0)
 				{
 					tx = 0;
 					dtm = tx - px;
 					if (ny > mapper.bx(py))
 						dtm = -dtm;
-					ty = (int)(py + dtm * imageKit.pd);
+					ty = (int)(py + dtm * imageKit.cropAspect);
 				}
-				if (tx > imageKit.i)
+				if (tx > imageKit.X_LEN)
 				{
-					tx = imageKit.i;
+					tx = imageKit.X_LEN;
 					dtm = tx - px;
 					if (ny < mapper.bx(py))
 						dtm = -dtm;
-					ty = (int)(py + dtm * imageKit.pd);
+					ty = (int)(py + dtm * imageKit.cropAspect);
 				}
 			}
 
 			// Only upper bounds are rechecked here.
-			if (tx > imageKit.i)
-				tx = imageKit.i;
-			if (ty > imageKit.I)
-				ty = imageKit.I;
+			if (tx > imageKit.X_LEN)
+				tx = imageKit.X_LEN;
+			if (ty > imageKit.Y_LEN)
+				ty = imageKit.Y_LEN;
 
 			// 1 to 4 select the corner written, as passed by HandleMouseDrag for top-left,
 			// bottom-left, top-right and bottom-right. Any other value writes nothing.
 			switch (temp)
 			{
 				case 1:
-					imageKit.X = tx;
-					imageKit.y = ty;
+					imageKit.cropLeft = tx;
+					imageKit.cropTop = ty;
 					break;
 				case 2:
-					imageKit.X = tx;
-					imageKit.z = ty;
+					imageKit.cropLeft = tx;
+					imageKit.cropBottom = ty;
 					break;
 				case 3:
-					imageKit.Y = tx;
-					imageKit.y = ty;
+					imageKit.cropRight = tx;
+					imageKit.cropTop = ty;
 					break;
 				case 4:
-					imageKit.Y = tx;
-					imageKit.z = ty;
+					imageKit.cropRight = tx;
+					imageKit.cropBottom = ty;
 					break;
 			}
 		}
@@ -777,7 +777,7 @@ namespace CropTools
 			int w = 0;
 			//当鼠标按钮被点击，且鼠标位置在images上时进行相关操作
 
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 			//设置裁剪区大小
 			UpdateHoverCursor(px, py);
 
@@ -785,70 +785,70 @@ namespace CropTools
 			// a press lands on a handle.
 			switch (this.stretchHandle)
 			{
-				// With pd set, each edge handle drives the adjacent side as width times pd. On
-				// overflow past I (or i) the derived side is pinned and the dragged side pulled
-				// back. Example: y=0, pd=0.75, width 400 gives z=300; with I=250, z=250 and
-				// X=(int)(Y-333.3).
+				// With cropAspect set, each edge handle drives the adjacent side as width times cropAspect. On
+				// overflow past Y_LEN (or X_LEN) the derived side is pinned and the dragged side pulled
+				// back. Example: cropTop=0, cropAspect=0.75, width 400 gives cropBottom=300; with Y_LEN=250, cropBottom=250 and
+				// cropLeft=(int)(cropRight-333.3).
 				case CAL_IDLeft:
 
-					imageKit.X = (int)(mapper.bu(px));
-					if (imageKit.pd != 0)
+					imageKit.cropLeft = (int)(mapper.bu(px));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.Y - imageKit.X);
-						imageKit.z = (int)(imageKit.y + w * imageKit.pd);
-						if (imageKit.z > imageKit.I)
+						w = Math.Abs(imageKit.cropRight - imageKit.cropLeft);
+						imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
+						if (imageKit.cropBottom > imageKit.Y_LEN)
 						{
-							imageKit.z = imageKit.I;
-							w = imageKit.z - imageKit.y;
-							imageKit.X = (int)(imageKit.Y - w / imageKit.pd);
+							imageKit.cropBottom = imageKit.Y_LEN;
+							w = imageKit.cropBottom - imageKit.cropTop;
+							imageKit.cropLeft = (int)(imageKit.cropRight - w / imageKit.cropAspect);
 						}
 					}
 
 					break;
 				case CAL_IDTop:
 
-					imageKit.y = (int)(mapper.bv(py));
-					if (imageKit.pd != 0)
+					imageKit.cropTop = (int)(mapper.bv(py));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.z - imageKit.y);
-						imageKit.Y = (int)(imageKit.X + ((float)w) / imageKit.pd);
-						if (imageKit.Y > imageKit.i)
+						w = Math.Abs(imageKit.cropBottom - imageKit.cropTop);
+						imageKit.cropRight = (int)(imageKit.cropLeft + ((float)w) / imageKit.cropAspect);
+						if (imageKit.cropRight > imageKit.X_LEN)
 						{
-							imageKit.Y = imageKit.i;
-							w = imageKit.Y - imageKit.X;
-							imageKit.y = (int)(imageKit.z - w * imageKit.pd);
+							imageKit.cropRight = imageKit.X_LEN;
+							w = imageKit.cropRight - imageKit.cropLeft;
+							imageKit.cropTop = (int)(imageKit.cropBottom - w * imageKit.cropAspect);
 						}
 					}
 
 					break;
 				case CAL_IDRight:
 
-					imageKit.Y = (int)(mapper.bu(px));
-					if (imageKit.pd != 0)
+					imageKit.cropRight = (int)(mapper.bu(px));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.Y - imageKit.X);
-						imageKit.z = (int)(imageKit.y + w * imageKit.pd);
-						if (imageKit.z > imageKit.I)
+						w = Math.Abs(imageKit.cropRight - imageKit.cropLeft);
+						imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
+						if (imageKit.cropBottom > imageKit.Y_LEN)
 						{
-							imageKit.z = imageKit.I;
-							w = imageKit.z - imageKit.y;
-							imageKit.Y = (int)(imageKit.X + (float)(w) / imageKit.pd);
+							imageKit.cropBottom = imageKit.Y_LEN;
+							w = imageKit.cropBottom - imageKit.cropTop;
+							imageKit.cropRight = (int)(imageKit.cropLeft + (float)(w) / imageKit.cropAspect);
 						}
 					}
 
 					break;
 				case CAL_IDBottom:
 
-					imageKit.z = (int)(mapper.bv(py));
-					if (imageKit.pd != 0)
+					imageKit.cropBottom = (int)(mapper.bv(py));
+					if (imageKit.cropAspect != 0)
 					{
-						w = Math.Abs(imageKit.z - imageKit.y);
-						imageKit.Y = (int)(imageKit.X + w / imageKit.pd);
-						if (imageKit.Y > imageKit.i)
+						w = Math.Abs(imageKit.cropBottom - imageKit.cropTop);
+						imageKit.cropRight = (int)(imageKit.cropLeft + w / imageKit.cropAspect);
+						if (imageKit.cropRight > imageKit.X_LEN)
 						{
-							imageKit.Y = imageKit.i;
-							w = imageKit.Y - imageKit.X;
-							imageKit.z = (int)(imageKit.y + w * imageKit.pd);
+							imageKit.cropRight = imageKit.X_LEN;
+							w = imageKit.cropRight - imageKit.cropLeft;
+							imageKit.cropBottom = (int)(imageKit.cropTop + w * imageKit.cropAspect);
 						}
 					}
 
@@ -856,66 +856,66 @@ namespace CropTools
 				case CAL_IDTopLeft:
 
 					// Each corner passes the opposite corner as the fixed point.
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.Y, py, imageKit.z, 1);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropRight, py, imageKit.cropBottom, 1);
 					else
 					{
-						imageKit.X = (int)(mapper.bu(px));
-						imageKit.y = (int)(mapper.bv(py));
+						imageKit.cropLeft = (int)(mapper.bu(px));
+						imageKit.cropTop = (int)(mapper.bv(py));
 					}
 
 					break;
 				case CAL_IDBottomLeft:
 
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.Y, py, imageKit.y, 2);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropRight, py, imageKit.cropTop, 2);
 					else
 					{
-						imageKit.X = (int)(mapper.bu(px));
-						imageKit.z = (int)(mapper.bv(py));
+						imageKit.cropLeft = (int)(mapper.bu(px));
+						imageKit.cropBottom = (int)(mapper.bv(py));
 					}
 
 					break;
 				case CAL_IDTopRight:
 
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.X, py, imageKit.z, 3);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropLeft, py, imageKit.cropBottom, 3);
 					else
 					{
-						imageKit.Y = (int)(mapper.bu(px));
-						imageKit.y = (int)(mapper.bv(py));
+						imageKit.cropRight = (int)(mapper.bu(px));
+						imageKit.cropTop = (int)(mapper.bv(py));
 					}
 
 					break;
 				case CAL_IDBottomRight:
 
-					if (imageKit.pd != 0)
-						ProjectEdgeToBoundary(px, imageKit.X, py, imageKit.y, 4);
+					if (imageKit.cropAspect != 0)
+						ProjectEdgeToBoundary(px, imageKit.cropLeft, py, imageKit.cropTop, 4);
 					else
 					{
-						imageKit.Y = (int)(mapper.bu(px));
-						imageKit.z = (int)(mapper.bv(py));
+						imageKit.cropRight = (int)(mapper.bu(px));
+						imageKit.cropBottom = (int)(mapper.bv(py));
 					}
 
 					break;
 			}
 
 			// A finished selection is normalised so each pair ascends, then returns to Free.
-			if (imageKit.p == ImageKitEnumState.SelectFinished)
+			if (imageKit.cropState == ImageKitEnumState.SelectFinished)
 			{
-				if (imageKit.Y < imageKit.X)
+				if (imageKit.cropRight < imageKit.cropLeft)
 				{
-					int temp = imageKit.X;
-					imageKit.X = imageKit.Y;
-					imageKit.Y = temp;
+					int temp = imageKit.cropLeft;
+					imageKit.cropLeft = imageKit.cropRight;
+					imageKit.cropRight = temp;
 				}
-				if (imageKit.z < imageKit.y)
+				if (imageKit.cropBottom < imageKit.cropTop)
 				{
-					int temp = imageKit.y;
-					imageKit.y = imageKit.z;
-					imageKit.z = temp;
+					int temp = imageKit.cropTop;
+					imageKit.cropTop = imageKit.cropBottom;
+					imageKit.cropBottom = temp;
 				}
-				imageKit.p = ImageKitEnumState.Free;
+				imageKit.cropState = ImageKitEnumState.Free;
 			}
 		}
 
@@ -926,69 +926,69 @@ namespace CropTools
 		/// <param name="py">屏幕绝对坐标值y</param>
 		internal void MoveCropArea(int px, int py)
 		{
-			var lastPoint = imageKit.lo;
-			Rectangle r = imageKit.ln;
+			var lastPoint = imageKit.mouseDownPoint;
+			Rectangle r = imageKit.Panel_rect;
 
 			UpdateHoverCursor(px, py);
 
-			int dxm = imageKit.Y - imageKit.X;
-			int dyim = imageKit.z - imageKit.y;
+			int dxm = imageKit.cropRight - imageKit.cropLeft;
+			int dyim = imageKit.cropBottom - imageKit.cropTop;
 
-			// Movement is bounded by the visible area widened by the rectangle size and by P or q,
-			// never beyond 0..i or 0..I.
-			int iw1 = mapper.bu(r.Left) - (dxm - imageKit.P);
+			// Movement is bounded by the visible area widened by the rectangle size and by dragOffsetX or dragOffsetY,
+			// never beyond 0..X_LEN or 0..Y_LEN.
+			int iw1 = mapper.bu(r.Left) - (dxm - imageKit.dragOffsetX);
 			if (iw1 < 0)
 				iw1 = 0;
-			int iw2 = mapper.bu(r.Right) + imageKit.P;
-			if (iw2 > imageKit.i)
-				iw2 = imageKit.i;
-			int ih1 = mapper.bv(r.Top) - (dyim - imageKit.q);
+			int iw2 = mapper.bu(r.Right) + imageKit.dragOffsetX;
+			if (iw2 > imageKit.X_LEN)
+				iw2 = imageKit.X_LEN;
+			int ih1 = mapper.bv(r.Top) - (dyim - imageKit.dragOffsetY);
 			if (ih1 < 0)
 				ih1 = 0;
-			int ih2 = mapper.bv(r.Bottom) + imageKit.q;
-			if (ih2 > imageKit.I)
-				ih2 = imageKit.I;
+			int ih2 = mapper.bv(r.Bottom) + imageKit.dragOffsetY;
+			if (ih2 > imageKit.Y_LEN)
+				ih2 = imageKit.Y_LEN;
 
-			// The cursor plus P or q gives the far side; the near side is that minus the kept
+			// The cursor plus dragOffsetX or dragOffsetY gives the far side; the near side is that minus the kept
 			// size.
-			int nowdx = mapper.bu(px) + imageKit.P;
+			int nowdx = mapper.bu(px) + imageKit.dragOffsetX;
 			int nowx = nowdx - dxm;
-			int nowdy = mapper.bv(py) + imageKit.q;
+			int nowdy = mapper.bv(py) + imageKit.dragOffsetY;
 			int nowy = nowdy - dyim;
 
 			// Each axis is handled independently. A blocked rectangle is pinned to the bound with
-			// its size kept. Example: dxm=100, iw1=0, nowx=-20 gives X=0, Y=100.
+			// its size kept. Example: dxm=100, iw1=0, nowx=-20 gives cropLeft=0, cropRight=100.
 			if (nowx < iw1)
 			{
-				imageKit.X = iw1;
-				imageKit.Y = iw1 + dxm;
+				imageKit.cropLeft = iw1;
+				imageKit.cropRight = iw1 + dxm;
 			}
 			else if (nowdx > iw2)
 			{
-				imageKit.Y = iw2;
-				imageKit.X = iw2 - dxm;
+				imageKit.cropRight = iw2;
+				imageKit.cropLeft = iw2 - dxm;
 			}
 			else
 			{
-				imageKit.X = nowx;
-				imageKit.Y = nowdx;
+				imageKit.cropLeft = nowx;
+				imageKit.cropRight = nowdx;
 			}
 
 
 			if (nowy < ih1)
 			{
-				imageKit.y = ih1;
-				imageKit.z = ih1 + dyim;
+				imageKit.cropTop = ih1;
+				imageKit.cropBottom = ih1 + dyim;
 			}
 			else if (nowdy > ih2)
 			{
-				imageKit.z = ih2;
-				imageKit.y = ih2 - dyim;
+				imageKit.cropBottom = ih2;
+				imageKit.cropTop = ih2 - dyim;
 			}
 			else
 			{
-				imageKit.y = nowy;
-				imageKit.z = nowdy;
+				imageKit.cropTop = nowy;
+				imageKit.cropBottom = nowdy;
 			}
 		}
 		
@@ -998,10 +998,10 @@ namespace CropTools
 		/// <returns></returns>
 		private int ToRoiX(int px)
 		{
-			// The value is divided by ro and scaled by lj, and Convert.ToInt32 rounds half to
-			// even. Example: 300, ro=2, lj=1.5 gives 225.
-			if (imageKit.ro > 0 && imageKit.rl!=null)
-				return Convert.ToInt32(((float)px * 1 / imageKit.ro) * imageKit.rl.lj);
+			// The value is divided by linkScale and scaled by fZoomRatioX, and Convert.ToInt32 rounds half to
+			// even. Example: 300, linkScale=2, fZoomRatioX=1.5 gives 225.
+			if (imageKit.linkScale > 0 && imageKit.sourceView!=null)
+				return Convert.ToInt32(((float)px * 1 / imageKit.linkScale) * imageKit.sourceView.fZoomRatioX);
 			else
 				return 0;
 		}
@@ -1013,8 +1013,8 @@ namespace CropTools
 		private int ToRoiY(int py)
 		{
 
-			if (imageKit.ro > 0 && imageKit.rl != null)
-				return Convert.ToInt32(((float)py * 1 / imageKit.ro) * imageKit.rl.lk);
+			if (imageKit.linkScale > 0 && imageKit.sourceView != null)
+				return Convert.ToInt32(((float)py * 1 / imageKit.linkScale) * imageKit.sourceView.fZoomRatioY);
 			else
 				return 0;
 		}

@@ -103,7 +103,7 @@ namespace CropTools
 		{
 
 			// Reading Control.Handle creates the window handle if none exists yet.
-			if (imageKit.Handle == System.IntPtr.Zero || imageKit.v==0)
+			if (imageKit.Handle == System.IntPtr.Zero || imageKit.ImageState==0)
 				return;
 			
 
@@ -112,7 +112,7 @@ namespace CropTools
 			if (this.toolTip != null)
 				return;
 			
-			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Undefine)
+			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Undefine)
 				return;
 			
 			toolTip = new System.Windows.Forms.ToolTip();
@@ -142,18 +142,18 @@ namespace CropTools
 			double dx, dy;
 			string str = "";
 
-			Rectangle r = imageKit.ln;
+			Rectangle r = imageKit.Panel_rect;
 
-			if (toolTip == null || imageKit.v==0)
+			if (toolTip == null || imageKit.ImageState==0)
 				return;
 
-			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Undefine)
+			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Undefine)
 				return;
 
 			//屏幕转换系数：保证鼠标在显示区时才计算
 			if (px < r.Left || px > r.Right || py < r.Top || py > r.Bottom)
 			{
-				// Outside ln the tooltip is only deactivated, so the same instance is reused when
+				// Outside Panel_rect the tooltip is only deactivated, so the same instance is reused when
 				// the cursor comes back.
 				toolTip.Active = false;
 				return;
@@ -162,31 +162,31 @@ namespace CropTools
 			x = mapper.bu(px);
 			y = mapper.bv(py);
 
-			// Coordinates are clamped to 0..i-1 and 0..I-1. Example: with i=640 the shown x never
+			// Coordinates are clamped to 0..X_LEN-1 and 0..Y_LEN-1. Example: with X_LEN=640 the shown x never
 			// exceeds 639.
 			if (x < 0)
 				x = 0;
 			if (y < 0)
 				y = 0;
-			if (x > imageKit.i - 1)
-				x = imageKit.i - 1;
-			if (y > imageKit.I - 1)
-				y = imageKit.I - 1;
+			if (x > imageKit.X_LEN - 1)
+				x = imageKit.X_LEN - 1;
+			if (y > imageKit.Y_LEN - 1)
+				y = imageKit.Y_LEN - 1;
 
-			if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Pixel)
+			if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Pixel)
 			{
 				str = Convert.ToString(x) + UiStrings.bqb() + Convert.ToString(y) + UiStrings.bqc();
 			}
-			else if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.mm)
+			else if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.mm)
 			{
-				dx = imageKit.lc.bu(x, imageKit.k);
-				dy = imageKit.lc.bu(y, imageKit.K);
+				dx = imageKit.mapper.PixelsToMillimetres(x, imageKit.DpiX);
+				dy = imageKit.mapper.PixelsToMillimetres(y, imageKit.DpiY);
 				str = dx.ToString(UiStrings.bqd()) + UiStrings.bqb() + dy.ToString(UiStrings.bqd()) + UiStrings.bqe();
 			}
-			else if (imageKit.pp == Gartavan.ImageKit.Win.LengthUnit.Inch)
+			else if (imageKit.toolTipUnit == Gartavan.ImageKit.Win.LengthUnit.Inch)
 			{
-				dx = imageKit.lc.bv(x, imageKit.k);
-				dy = imageKit.lc.bv(y, imageKit.K);
+				dx = imageKit.mapper.PixelsToInches(x, imageKit.DpiX);
+				dy = imageKit.mapper.PixelsToInches(y, imageKit.DpiY);
 				str = dx.ToString(UiStrings.bqd()) + UiStrings.bqb() + dy.ToString(UiStrings.bqd()) + UiStrings.bqf();
 			}
 
