@@ -11,7 +11,7 @@ namespace Gartavan.ImageKit.Win
     /// </summary>
     public partial class CEdit
     {
-        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTest, CEdit.FanAndBrush)
+        #region selected-object guard trio (CEdit.PropertySetters, CEdit.TextRenderAndHitTesting, CEdit.FanAndBrush)
 
         /// <summary>
         /// True when editing is on and an object is selected. No editing active is not an error, so
