@@ -1,4 +1,4 @@
-// STAND-IN: the business-card web service that ScanApp (010_ScanApp) talks to, which cannot be had here.
+// STAND-IN: the business-card web service that ScanApp (ScanApp) talks to, which cannot be had here.
 // A small HTTP server on 127.0.0.1 that does the work of each call ScanApp's HTTPSCommunications makes
 // (connect/URL list, company auth, user login, user/campaign/getter/kubun/category lists, user auth,
 // version check, lot start, front and back card upload, lot end) from a data folder:

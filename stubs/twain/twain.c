@@ -1,7 +1,7 @@
 /*
  * STAND-IN, not a real TWAIN driver: a TWAIN 2.x Data Source Manager with two scanner sources
  * ("Stand-in Flatbed", "Stand-in Duplex ADF"), written from the public TWAIN specification, plus
- * the few kernel32/user32 calls that the scan library (005) makes around it on Windows
+ * the few kernel32/user32 calls that the scan library (Gartavan.ImageKit.Scan) makes around it on Windows
  * (LoadLibrary/GetProcAddress/FreeLibrary, Global* memory, RtlMoveMemory, the message pump).
  * Mono reaches it through the dllmap in Gartavan.ImageKit.Scan.dll.config; LoadLibrary of a file
  * named TWAINDSM.DLL or TWAIN_32.DLL returns this library, whose DSM_Entry is the manager.

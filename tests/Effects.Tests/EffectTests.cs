@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 using Gartavan.ImageKit;
 using Xunit;
 
-// Each effect runs as 006's CEffect runs it: SourceImage set, one method called, the result read
+// Each effect runs as Gartavan.ImageKit.Win's CEffect runs it: SourceImage set, one method called, the result read
 // from DestinationImage and the status from ErrorStatus.
 public class EffectTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ScanDevice.Tests
 {
-    // Scans through 005's Scan class against the TWAIN stand-in (stubs/twain): its pages are the files of
+    // Scans through Gartavan.ImageKit.Scan's Scan class against the TWAIN stand-in (stubs/twain): its pages are the files of
     // a temporary folder, three PPM images (no resolution stored: the stand-in reads them at 100 dpi).
     public class ScanDeviceTests : IDisposable
     {
