@@ -213,6 +213,8 @@ namespace SAUpdate
                     {
                         FileInfo file = new FileInfo(copyck);
                         string p = copyck.Replace(path, "");
+                        //パッケージにだけあるサブフォルダはコピー先に作成する
+                        Directory.CreateDirectory(System.IO.Path.GetDirectoryName(myFilePath.ScanApp_AllUser_Folder + p));
                         file.CopyTo(myFilePath.ScanApp_AllUser_Folder + p, true);
                     }
                     blResult = true;
