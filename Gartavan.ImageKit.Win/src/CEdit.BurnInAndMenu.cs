@@ -844,7 +844,7 @@ namespace Gartavan.ImageKit.Win
             bool rotated = false;
             // A shape rotated near 90 or 270 degrees swaps its axes, so it is not given the square
             // constraint below.
-            if (((((this.selectedObject.Kind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Ellipse)) || ((this.selectedObject.Kind == KindOfEdit.Rectangle) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle))) && ((Math.Abs((float) (this.ve % 360f)) > 45f) && (Math.Abs((float) (this.ve % 360f)) < 135f))) || ((Math.Abs((float) (this.ve % 360f)) > 225f) && (Math.Abs((float) (this.ve % 360f)) < 315f)))
+            if ((((this.selectedObject.Kind == KindOfEdit.Image) || (this.selectedObject.Kind == KindOfEdit.Ellipse)) || ((this.selectedObject.Kind == KindOfEdit.Rectangle) || (this.selectedObject.Kind == KindOfEdit.RoundRectangle))) && (((Math.Abs((float) (this.ve % 360f)) > 45f) && (Math.Abs((float) (this.ve % 360f)) < 135f)) || ((Math.Abs((float) (this.ve % 360f)) > 225f) && (Math.Abs((float) (this.ve % 360f)) < 315f))))
             {
                 rotated = true;
             }

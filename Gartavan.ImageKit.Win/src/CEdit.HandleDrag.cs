@@ -29,7 +29,7 @@ namespace Gartavan.ImageKit.Win
             // the frame is handled as rotated, so dragging one edge grows the frame about its
             // centre in both directions. The modulo keeps the sign of ve, which is why Math.Abs is
             // applied before the range checks.
-            if (selectedObject.Kind == KindOfEdit.Image && Math.Abs(ve % 360.0F) > 45.0F && Math.Abs(ve % 360.0F) < 135.0F || Math.Abs(ve % 360.0F) > 225.0F && Math.Abs(ve % 360.0F) < 315.0F)
+            if (selectedObject.Kind == KindOfEdit.Image && (Math.Abs(ve % 360.0F) > 45.0F && Math.Abs(ve % 360.0F) < 135.0F || Math.Abs(ve % 360.0F) > 225.0F && Math.Abs(ve % 360.0F) < 315.0F))
             {
                 isRotated = true;
             }
