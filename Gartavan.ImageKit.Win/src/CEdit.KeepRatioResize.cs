@@ -57,9 +57,9 @@ namespace Gartavan.ImageKit.Win
             // its side, so horizontal mouse motion acts on the box's height. This flag picks the
             // delta-based formulas instead of the absolute-position ones.
             if ((dModify_mdAngle_New > 45 && dModify_mdAngle_New < 135) ||
-                (dModify_mdAngle_New > 225 && dModify_mdAngle_New < 295) ||
+                (dModify_mdAngle_New > 225 && dModify_mdAngle_New < 315) ||
                 (dModify_mdAngle_New < (-45) && dModify_mdAngle_New > (-135)) ||
-                (dModify_mdAngle_New < (-225) && dModify_mdAngle_New > (-295)))
+                (dModify_mdAngle_New < (-225) && dModify_mdAngle_New > (-315)))
                     bOnly2Out = true;
 
             switch (ux)

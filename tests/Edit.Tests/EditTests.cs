@@ -378,5 +378,40 @@ namespace Edit.Tests
             Assert.True(ed.DrawEditedObjectsToImage());
             Assert.True(DarkPixels(kit.Image) > 100);
         }
+
+        // Draws unwrapped text on a fresh control, turns it by angle and drags its left handle
+        // 19 pixels further left; returns the points before and after.
+        static Point[][] ResizeTurnedText(float angle)
+        {
+            using (Form f = new Form { ClientSize = new Size(200, 200) })
+            {
+                MouseKit k = new MouseKit { Dock = DockStyle.Fill };
+                f.Controls.Add(k);
+                f.Show();
+                k.Image = WhiteImage();
+                CEdit ed = k.Edit;
+                ed.EditEnabled = true;
+                ed.ResizeTextOnCenter = false;
+                ed.WordWrap = false;
+                ed.Text = "abc";
+                Assert.True(ed.DrawText(new Point(60, 60)));
+                ed.SelectObject(1);
+                Point[] drawn = ed.SelectedObjectDrawPoints;
+                ed.SelectedObjectAngle = angle;
+                ed.EditKind = KindOfEdit.Highlight;
+                k.Click(78, 72);
+                k.DragFromTo(59, 72, 40, 72);
+                ed.SelectObject(1);
+                return new[] { drawn, ed.SelectedObjectDrawPoints };
+            }
+        }
+
+        [Fact]
+        public void TextTurnedTo300DegreesResizesAsAtMinus60()
+        {
+            Point[][] minus60 = ResizeTurnedText(-60f);
+            Assert.NotEqual(minus60[0], minus60[1]);
+            Assert.Equal(minus60[1], ResizeTurnedText(300f)[1]);
+        }
     }
 }
