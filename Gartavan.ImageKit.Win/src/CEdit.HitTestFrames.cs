@@ -342,7 +342,7 @@ namespace Gartavan.ImageKit.Win
 					this.uc = this.tx[index].DrawPoints[1].X;
 					this.ud = this.tx[index].DrawPoints[0].Y;
 					this.ue = this.tx[index].DrawPoints[1].Y;
-					this.selectedObject.PenWidth = this.tx[index].PenWidth;
+					this.selectedObject = this.tx[index];
 					result = true;
 				}
 				else
@@ -503,7 +503,7 @@ namespace Gartavan.ImageKit.Win
 					this.uc = this.tx[index].DrawPoints[1].X;
 					this.ud = this.tx[index].DrawPoints[0].Y;
 					this.ue = this.tx[index].DrawPoints[1].Y;
-					this.selectedObject.PenWidth = this.tx[index].PenWidth;
+					this.selectedObject = this.tx[index];
 					result = true;
 				}
 				else

@@ -379,6 +379,20 @@ namespace Edit.Tests
             Assert.True(DarkPixels(kit.Image) > 100);
         }
 
+        [Fact]
+        public void ClickingAnEllipseSelectsItsOwnObject()
+        {
+            CEdit ed = kit.Edit;
+            Assert.True(ed.DrawRectangle(new Rectangle(20, 20, 50, 40)));
+            Assert.True(ed.DrawEllipse(new Rectangle(100, 100, 60, 40)));
+            ed.EditKind = KindOfEdit.Highlight;
+            kit.Click(45, 20);
+            Assert.Equal(1, ed.SelectedObjectNumber);
+            kit.Click(130, 120);
+            Assert.Equal(2, ed.SelectedObjectNumber);
+            Assert.Equal(new[] { new Point(100, 100), new Point(160, 140) }, ed.SelectedObjectDrawPoints);
+        }
+
         // Draws unwrapped text on a fresh control, turns it by angle and drags its left handle
         // 19 pixels further left; returns the points before and after.
         static Point[][] ResizeTurnedText(float angle)
