@@ -138,14 +138,13 @@ namespace Gartavan.ImageKit.Win {
 						offsetY = bounds.Bottom - tp.currentImage.Height;
 					}
 
-					// The correction starts again from the raw drawPoints, not from uc/ue. When an
-					// offset applies, it discards the end point that was adjusted for aspect ratio
-					// or text size above.
+					// The correction shifts the end point held in uc/ue, so an end point adjusted
+					// for aspect ratio or text size above is kept.
 					if (offsetX != 0 || offsetY != 0) {
 						ub = Convert.ToInt32(drawPoints[0].X - offsetX);
 						ud = Convert.ToInt32(drawPoints[0].Y - offsetY);
-						uc = Convert.ToInt32(drawPoints[1].X - offsetX);
-						ue = Convert.ToInt32(drawPoints[1].Y - offsetY);
+						uc = Convert.ToInt32(uc - offsetX);
+						ue = Convert.ToInt32(ue - offsetY);
 					}
 				}
 			}

@@ -393,6 +393,22 @@ namespace Edit.Tests
             Assert.Equal(new[] { new Point(100, 100), new Point(160, 140) }, ed.SelectedObjectDrawPoints);
         }
 
+        [Fact]
+        public void AspectLockedImageSetPastTheEdgeKeepsItsProportions()
+        {
+            CEdit ed = kit.Edit;
+            string file = Path.Combine(dir, "tall.bmp");
+            using (Bitmap tall = new Bitmap(100, 200)) tall.Save(file);
+            Assert.True(ed.PasteImage(file, new Rectangle(20, 20, 40, 80)));
+            ed.SelectObject(1);
+            Point[] before = ed.SelectedObjectDrawPoints;
+            ed.SelectedObjectDrawPoints = new[] { new Point(170, 20), new Point(210, 30) };
+            ed.SelectObject(1);
+            Point[] after = ed.SelectedObjectDrawPoints;
+            Assert.Equal(before[1].X - before[0].X, after[1].X - after[0].X);
+            Assert.Equal(before[1].Y - before[0].Y, after[1].Y - after[0].Y);
+        }
+
         // Draws unwrapped text on a fresh control, turns it by angle and drags its left handle
         // 19 pixels further left; returns the points before and after.
         static Point[][] ResizeTurnedText(float angle)
