@@ -992,16 +992,15 @@ namespace Gartavan.ImageKit.Win {
 			moused_on_control = new Point(-99999, -99999); // MouseDownPoint
 			m_CursorBounds = new RectangleF(); // imageRectangleF
 			m_CursorRect = new Rectangle(); // imageRectangle
-			// Kind is set to None before the text check below, so that check cannot succeed here.
-			// Pending text is not committed by this method.
-			selectedObject.Kind = KindOfEdit.None; // objectSelected
-			xp = 0; // count
+			// Pending typed text of a selected text or stamp is ended before Kind is reset to None.
 			if (selectedObject.Kind == KindOfEdit.Text || selectedObject.Kind == KindOfEdit.Stamp) {
 				if (wz && afs && wb != null)	// Key_Pressed && Set_TextChanged
 				{
 					EndTextEdit();
 				}
 			}
+			selectedObject.Kind = KindOfEdit.None; // objectSelected
+			xp = 0; // count
 			// The value 100 is kept. Any other value goes back to 0.
 			if (ux != 100) {
 				ux = 0; // checkState
