@@ -765,7 +765,11 @@ namespace Gartavan.ImageKit.Win
                         // select wk, and a negative index gives null.
                         if (adw && imageIndex == tx.Count)
                         {
-                            textureBrush = new TextureBrush(Image.FromFile(aec));
+                            // The brush keeps its own copy, so the loaded file image is disposed here.
+                            using (Image image = Image.FromFile(aec))
+                            {
+                                textureBrush = new TextureBrush(image);
+                            }
                         }
                         else
                         {
