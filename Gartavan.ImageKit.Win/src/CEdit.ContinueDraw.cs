@@ -328,14 +328,6 @@ namespace Gartavan.ImageKit.Win
             {
                 eo.RoundRectangleRadius = 0;
             }
-            if (eo.Kind == KindOfEdit.Image && pointsChanged
-                || (hasBackgroundImage && (ux == 20 || ux == 80)))
-            {
-                // The image is reloaded with the size of the object's previous corners, before
-                // DrawPoints is overwritten below.
-                ReloadObjectImage(index, eo.ImageFileName, eo.DrawPoints[1].X - eo.DrawPoints[0].X, eo.DrawPoints[1].Y - eo.DrawPoints[0].Y);
-            }
-
             // With a fixed aspect ratio, a wide picture takes its height from the width and a tall
             // one its width from the height, so the box grows on only one side.
             if (kind == KindOfEdit.Image && eo.AspectRatio)
@@ -357,6 +349,13 @@ namespace Gartavan.ImageKit.Win
             eo.DrawPoints[0].Y = ud;
             eo.DrawPoints[1].X = uc;
             eo.DrawPoints[1].Y = ue;
+
+            if (eo.Kind == KindOfEdit.Image && pointsChanged
+                || (hasBackgroundImage && (ux == 20 || ux == 80)))
+            {
+                // The image is reloaded with the size of the new corners just stored in DrawPoints.
+                ReloadObjectImage(index, eo.ImageFileName, eo.DrawPoints[1].X - eo.DrawPoints[0].X, eo.DrawPoints[1].Y - eo.DrawPoints[0].Y);
+            }
 
             editObjects.RemoveAt(index);
             editObjects.Insert(index, eo);
