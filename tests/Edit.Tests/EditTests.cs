@@ -378,5 +378,70 @@ namespace Edit.Tests
             Assert.True(ed.DrawEditedObjectsToImage());
             Assert.True(DarkPixels(kit.Image) > 100);
         }
+
+        [Fact]
+        public void ClickingAnEllipseSelectsItsOwnObject()
+        {
+            CEdit ed = kit.Edit;
+            Assert.True(ed.DrawRectangle(new Rectangle(20, 20, 50, 40)));
+            Assert.True(ed.DrawEllipse(new Rectangle(100, 100, 60, 40)));
+            ed.EditKind = KindOfEdit.Highlight;
+            kit.Click(45, 20);
+            Assert.Equal(1, ed.SelectedObjectNumber);
+            kit.Click(130, 120);
+            Assert.Equal(2, ed.SelectedObjectNumber);
+            Assert.Equal(new[] { new Point(100, 100), new Point(160, 140) }, ed.SelectedObjectDrawPoints);
+        }
+
+        [Fact]
+        public void AspectLockedImageSetPastTheEdgeKeepsItsProportions()
+        {
+            CEdit ed = kit.Edit;
+            string file = Path.Combine(dir, "tall.bmp");
+            using (Bitmap tall = new Bitmap(100, 200)) tall.Save(file);
+            Assert.True(ed.PasteImage(file, new Rectangle(20, 20, 40, 80)));
+            ed.SelectObject(1);
+            Point[] before = ed.SelectedObjectDrawPoints;
+            ed.SelectedObjectDrawPoints = new[] { new Point(170, 20), new Point(210, 30) };
+            ed.SelectObject(1);
+            Point[] after = ed.SelectedObjectDrawPoints;
+            Assert.Equal(before[1].X - before[0].X, after[1].X - after[0].X);
+            Assert.Equal(before[1].Y - before[0].Y, after[1].Y - after[0].Y);
+        }
+
+        // Draws unwrapped text on a fresh control, turns it by angle and drags its left handle
+        // 19 pixels further left; returns the points before and after.
+        static Point[][] ResizeTurnedText(float angle)
+        {
+            using (Form f = new Form { ClientSize = new Size(200, 200) })
+            {
+                MouseKit k = new MouseKit { Dock = DockStyle.Fill };
+                f.Controls.Add(k);
+                f.Show();
+                k.Image = WhiteImage();
+                CEdit ed = k.Edit;
+                ed.EditEnabled = true;
+                ed.ResizeTextOnCenter = false;
+                ed.WordWrap = false;
+                ed.Text = "abc";
+                Assert.True(ed.DrawText(new Point(60, 60)));
+                ed.SelectObject(1);
+                Point[] drawn = ed.SelectedObjectDrawPoints;
+                ed.SelectedObjectAngle = angle;
+                ed.EditKind = KindOfEdit.Highlight;
+                k.Click(78, 72);
+                k.DragFromTo(59, 72, 40, 72);
+                ed.SelectObject(1);
+                return new[] { drawn, ed.SelectedObjectDrawPoints };
+            }
+        }
+
+        [Fact]
+        public void TextTurnedTo300DegreesResizesAsAtMinus60()
+        {
+            Point[][] minus60 = ResizeTurnedText(-60f);
+            Assert.NotEqual(minus60[0], minus60[1]);
+            Assert.Equal(minus60[1], ResizeTurnedText(300f)[1]);
+        }
     }
 }
