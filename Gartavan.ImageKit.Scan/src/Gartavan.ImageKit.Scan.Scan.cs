@@ -503,15 +503,15 @@ namespace Gartavan.ImageKit
 
 					iTargetNum = TargetOffset + i_Offset + nTargetWritten;
 
-					// Each 16-bit sample is reduced to 8 bits using the high or the low byte,
-					// depending on the bit order. The byte is copied into all three channels to
-					// give gray as RGB.
+					// Each 16-bit sample (low byte first, as in a DIB) is reduced to 8 bits using
+					// its high byte, whatever the bit order. The byte is copied into all three
+					// channels to give gray as RGB.
 					shortTemp = (ushort)Marshal.ReadInt16(ToSource, iToSourceNum);
 
 					if (Order == TwBO.MSBFirst)
 						wPixelTemp[0] = (byte)(shortTemp >> 8);
 					else
-						wPixelTemp[0] = (byte)(shortTemp & 0xff);
+						wPixelTemp[0] = (byte)(shortTemp >> 8);
 
 					for (k = 0; k < 3; k++)
 					{
@@ -630,8 +630,8 @@ namespace Gartavan.ImageKit
 					iToSourceNum = Offset + i_Copy + nByteWritten;
 					iTargetNum = TargetOffset + i_Offset + nTargetWritten;
 
-					// Reads three 16-bit samples, which is 6 bytes per pixel. Each is cut to one
-					// byte by bit order, and channel order is kept.
+					// Reads three 16-bit samples, which is 6 bytes per pixel. Each is cut to its
+					// high byte whatever the bit order, and channel order is kept.
 					Marshal.Copy(IntPtr.Add(ToSource, iToSourceNum), SourceBmp, 0, 3);
 
 					if (Order == TwBO.MSBFirst)
@@ -642,7 +642,7 @@ namespace Gartavan.ImageKit
 					else
 					{
 						for (k = 0; k < 3; k++)
-							TargetBmp[k] = (byte)((ushort)SourceBmp[k] & 0xff);
+							TargetBmp[k] = (byte)((ushort)SourceBmp[k] >> 8);
 					}
 
 					Marshal.Copy(TargetBmp, 0, IntPtr.Add(Target, iTargetNum), 3);

@@ -50,19 +50,19 @@ namespace Gartavan.ImageKit
                     i24 = destLineTop;
                     for (w = 0; w < info.ImageWidth; w++)
                     {
-                        // Each gray sample is 2 bytes. ReadInt16 uses machine order, so which byte
-                        // holds the high 8 bits depends on the TWAIN byte order (order) handled
-                        // below.
+                        // Each gray sample is 2 bytes, low byte first as in a DIB, which ReadInt16
+                        // reads in machine order.
                         data16 = (ushort)Marshal.ReadInt16(source, i16);
-                        // The 16-bit value is cut to 8 bits by keeping one of its two bytes. With
-                        // MSBFirst that is the upper byte; otherwise it is the lower byte.
+                        // The 16-bit value is cut to 8 bits by keeping its upper byte. The bit
+                        // order (order) only tells how bits fill a byte, so both branches keep
+                        // the upper byte.
                         if (order == TwBO.MSBFirst)
                         {
                             data8 = (byte)(data16 >> 8);
                         }
                         else
                         {
-                            data8 = (byte)(data16 & 0xff);
+                            data8 = (byte)(data16 >> 8);
                         }
                         // The gray byte is written to all three channels, which makes a gray
                         // 24-bit RGB pixel.
@@ -123,8 +123,8 @@ namespace Gartavan.ImageKit
                         {
                             for (c = 0; c < 3; c++)
                             {
-                                // With MSBFirst the upper byte is kept. The cast to ushort comes
-                                // first so the shift is not sign-extended.
+                                // The upper byte is kept whatever the bit order. The cast to
+                                // ushort comes first so the shift is not sign-extended.
                                 data8[c] = (byte)((ushort)data16[c] >> 8);
                             }
                         }
@@ -132,7 +132,7 @@ namespace Gartavan.ImageKit
                         {
                             for (c = 0; c < 3; c++)
                             {
-                                data8[c] = (byte)((ushort)data16[c] & 0xff);
+                                data8[c] = (byte)((ushort)data16[c] >> 8);
                             }
                         }
                         Marshal.Copy(data8, 0, dest + i24, 3);
