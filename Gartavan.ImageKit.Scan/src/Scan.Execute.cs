@@ -899,7 +899,8 @@ namespace Gartavan.ImageKit
                     Bitmap second;
                     bool dispose;
                     // Returns either a second converted image, the original handle, or zero. Each
-                    // case decides which bitmap is first and which is second.
+                    // case decides which bitmap is first and which is second. The original handle
+                    // is freed once, as hDIB.
                     converted = this.GetBmpHandle(hDIB, info, out num, this.sessionSettings);
                     if (converted != IntPtr.Zero)
                     {
@@ -907,6 +908,7 @@ namespace Gartavan.ImageKit
                         if (converted == hDIB)
                         {
                             firstHandle = IntPtr.Zero;
+                            converted = IntPtr.Zero;
                         }
                         else
                         {
