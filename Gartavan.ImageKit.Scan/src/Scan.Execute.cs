@@ -854,12 +854,10 @@ namespace Gartavan.ImageKit
                 {
                     cancelled = true;
                     this.sessionStatus = Error.User;
-                    // A Reset is sent only while pages remain, so that the rest of the batch is
-                    // discarded.
-                    if (pending.Count != 0)
-                    {
-                        this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
-                    }
+                    // The page is still pending (state 6), so a Reset discards the rest of the
+                    // batch and returns the source to state 5, even on the first page, before
+                    // any EndXfer has filled in the pending count.
+                    this.co.DSMEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, pending);
                     break;
                 }
                 rc = this.co.DSMEntry(TwDG.Image, TwDAT.ImageNativeXfer, TwMsg.Get, ref handle);

@@ -390,7 +390,7 @@ namespace Gartavan.ImageKit
 				#endregion
 
 				// A true result from RaiseBeforeScan means the caller asked to stop; buffers are
-				// released and remaining pending pages are reset.
+				// released and the pending pages are reset, the first page's too (state 6 to 5).
 				if (RaiseBeforeScan(twImgInf.nXResolution.ToFloat(), twImgInf.nYResolution.ToFloat(), twImgInf.nWidth, twImgInf.nHeight, (int)twImgInf.nDepth, (ScanPixelType)(int)twImgInf.nPixelType, (ScanCompression)(int)twImgInf.nCompression, scannedPages + 1))
 				{
 					if (pBuf != IntPtr.Zero)
@@ -403,10 +403,6 @@ namespace Gartavan.ImageKit
 					hNewDIB = IntPtr.Zero;
 					bCancel = true;
 					sessionStatus = Error.Cancel;
-					if (twPending.Count == 0)
-					{
-						break;
-					}
 					co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					break;
 				}
@@ -990,10 +986,6 @@ namespace Gartavan.ImageKit
 				{
 					bCancel = true;
 					sessionStatus = Error.Cancel;
-					if (twPending.Count == 0)
-					{
-						break;
-					}
 					co.dsEntry(TwDG.Control, TwDAT.PendingXfers, TwMsg.Reset, twPending);
 					break;
 				}

@@ -189,6 +189,26 @@ namespace ScanDevice.Tests
             Assert.Equal(0, after);
         }
 
+        // A cancel on the first page resets the pending pages, so the source can be disabled, closed and scan again.
+        [Theory]
+        [InlineData(ScanTransfer.Native)]
+        [InlineData(ScanTransfer.File)]
+        [InlineData(ScanTransfer.Memory)]
+        public void AScanAfterACancelledFirstPageGetsEveryPage(ScanTransfer transfer)
+        {
+            Suppressed(transfer);
+            bool cancel = true;
+            int after = 0;
+            scan.BeforeScan += (s, e) => e.Cancel = cancel;
+            scan.AfterScan += (s, e) => after++;
+            Assert.False(scan.Execute());
+
+            cancel = false;
+            Assert.True(scan.Execute(), scan.ErrorStatus.ToString());
+
+            Assert.Equal(3, after);
+        }
+
         [Fact]
         public void ExecuteWithAMissingSourceReportsItsError()
         {
