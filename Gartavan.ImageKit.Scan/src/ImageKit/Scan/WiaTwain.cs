@@ -1112,14 +1112,14 @@ namespace Gartavan.ImageKit
                             m_SrcId.Id);
                     }
 
-                    // The walk stops at the first match or at the end of the list. A failure code
-                    // that is neither keeps the loop querying.
+                    // The walk stops at the first match, at the end of the list, or at any
+                    // failure code.
                     while (!fRet)
                     {
                         nRetVal2 = DSMEntry(m_AppId.Id, null, TwDG.Control,
                             TwDAT.Identity, TwMsg.GetNext,
                             SrcIdentityTmp);
-                        if (nRetVal2 == TwRC.EndOfList)
+                        if (nRetVal2 != TwRC.Success)
                         {
                             break;
                         }
