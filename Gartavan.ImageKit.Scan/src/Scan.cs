@@ -157,7 +157,7 @@ namespace Gartavan.ImageKit
 			ushort itemType = 0;
 			uint defaultIndex, currentIndex;
 			defaultIndex = currentIndex = 0;
-			int[] points = co.Invoke((ushort)32830, ref itemType, ref defaultIndex, ref currentIndex);
+			int[] points = co.Invoke((ushort)32830, ref itemType, ref currentIndex, ref defaultIndex);
 			if (points == null)
 			{
 				return;

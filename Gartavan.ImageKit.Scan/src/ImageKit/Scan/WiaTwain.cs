@@ -2161,8 +2161,8 @@ namespace Gartavan.ImageKit
                         }
                     }
 
-                    pnCurrentIndex = 3;
-                    pnDefaultIndex = 4;
+                    pnCurrentIndex = 4;
+                    pnDefaultIndex = 3;
 
                     break;
             }
