@@ -597,8 +597,8 @@ namespace Gartavan.ImageKit.Win
 				using (var graphics = tp.CreateGraphics())
 				{
 					// wc is the width of the first character only, which sets the narrowest the
-					// box may become.
-					if (selectedObject.Text.Length == 1)
+					// box may become. An empty Text is measured whole.
+					if (selectedObject.Text.Length <= 1)
 					{
 						wc = graphics.MeasureString(selectedObject.Text, font).Width;
 					}
