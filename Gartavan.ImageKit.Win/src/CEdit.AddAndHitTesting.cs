@@ -95,12 +95,13 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    // A vertical line would divide by zero in Atan, so it is set directly to +90
-                    // or -90 depending on which end is lower.
+                    // A vertical line would divide by zero in Atan, so it is set directly to -90
+                    // when it points up or +90 when it points down, as Atan gives on the screen's
+                    // downward Y axis.
                     if (editObject.DrawPoints[0].Y > editObject.DrawPoints[1].Y)
-                        angle = 90;
-                    else
                         angle = -90;
+                    else
+                        angle = 90;
                 }
             }
             else

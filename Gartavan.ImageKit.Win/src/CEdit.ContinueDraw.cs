@@ -767,15 +767,16 @@ namespace Gartavan.ImageKit.Win
                 }
                 else
                 {
-                    // Vertical lines pointing up get 90 here and downward ones -90, which is the
-                    // opposite of the signs used when a line is first committed.
+                    // Vertical lines pointing up get -90 and downward ones 90, the signs Atan
+                    // gives on the screen's downward Y axis and used when a line is first
+                    // committed.
                     if (eo.DrawPoints[0].Y > eo.DrawPoints[1].Y)
                     {
-                        eAngle = 90;
+                        eAngle = -90;
                     }
                     else
                     {
-                        eAngle = -90;
+                        eAngle = 90;
                     }
                 }
             }

@@ -88,5 +88,18 @@ namespace Edit.Tests
             kit.DragFromTo(120, 60, 150, 60);
             Assert.Equal(1, ed.NumberOfObjects);
         }
+
+        [Fact]
+        public void VerticalLinesGetTheAtanSignOfTheirAngle()
+        {
+            CEdit ed = kit.Edit;
+            // Atan on the downward Y axis: a line pointing up is at -90, one pointing down at 90.
+            Assert.True(ed.DrawLine(new[] { new Point(50, 150), new Point(50, 50) }));
+            Assert.True(ed.DrawLine(new[] { new Point(150, 50), new Point(150, 150) }));
+            ed.SelectObject(1);
+            Assert.Equal(-90f, ed.SelectedObjectAngle);
+            ed.SelectObject(2);
+            Assert.Equal(90f, ed.SelectedObjectAngle);
+        }
     }
 }
