@@ -1071,7 +1071,7 @@ namespace Gartavan.ImageKit.Win
             {
                 this.m_eo.CustomBrushColor1 = Color.FromArgb((int)(255*(int)this.nUDCustomBrushColorOpacity1.Value/100.0),this.labelCustomBrushColor1.BackColor);
             }
-            if ( this.m_ik.mz.DialogCustomBrushColor2Visible == true && this.m_ik.mz.DialogCustomBrushColor2Enabled == true )
+            if ( this.m_ik.mz.DialogCustomBrushVisible == true && this.m_ik.mz.DialogCustomBrushColor2Visible == true && this.m_ik.mz.DialogCustomBrushColor2Enabled == true )
             {
                 this.m_eo.CustomBrushColor2 = Color.FromArgb((int)(255*(int)this.nUDCustomBrushColorOpacity2.Value/100.0),this.labelCustomBrushColor2.BackColor);
             }

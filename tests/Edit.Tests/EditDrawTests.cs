@@ -64,6 +64,23 @@ namespace Edit.Tests
             return bm;
         }
 
+        // Runs ShowPropertyDialog and, once the dialog T is open, works it through act.
+        static bool ShowPropertyDialog<T>(CEdit ed, Action<T> act) where T : Form
+        {
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += delegate
+                {
+                    T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    act(dialog);
+                };
+                timer.Start();
+                return ed.ShowPropertyDialog();
+            }
+        }
+
         [Fact]
         public void WrappedTextWithEmptyTextCanBeResized()
         {
@@ -100,6 +117,23 @@ namespace Edit.Tests
             Assert.Equal(-90f, ed.SelectedObjectAngle);
             ed.SelectObject(2);
             Assert.Equal(90f, ed.SelectedObjectAngle);
+        }
+
+        [Fact]
+        public void TextDialogWithTheCustomBrushColumnHiddenKeepsTheSecondBrushColor()
+        {
+            CEdit ed = kit.Edit;
+            ed.CustomBrushColor1 = Color.Blue;
+            ed.CustomBrushColor2 = Color.Green;
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new Point(40, 40)));
+            ed.DialogCustomBrushVisible = false;
+            ed.SelectObject(1);
+            Assert.True(ShowPropertyDialog<IkTextPropertyDialog>(ed, dialog =>
+                ((Button)dialog.Controls.Find("button2", true)[0]).PerformClick()));
+            ed.SelectObject(1);
+            Assert.Equal(Color.Blue.ToArgb(), ed.SelectedObjectCustomBrushColor1.ToArgb());
+            Assert.Equal(Color.Green.ToArgb(), ed.SelectedObjectCustomBrushColor2.ToArgb());
         }
     }
 }
