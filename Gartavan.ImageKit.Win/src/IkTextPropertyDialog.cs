@@ -1172,36 +1172,18 @@ namespace Gartavan.ImageKit.Win
             this.comboBoxBrushKind.SelectedIndex = Convert.ToInt32(this.m_eo.BrushKind);
         }
 
+        /// <summary>
+        /// Items follow System.Drawing.Drawing2D.HatchStyle in value order, from Horizontal = 0 to
+        /// SolidDiamond = 52, because the list position is loaded and saved as the style.
+        /// </summary>
         private void setHatchStyle()
         {
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Horizontal);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Vertical);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.ForwardDiagonal);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.BackwardDiagonal);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Cross);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkDownwardDiagonal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkHorizontal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkUpwardDiagonal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkVertical);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedDownwardDiagonal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedHorizontal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedUpwardDiagonal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedVertical);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DiagonalBrick);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DiagonalCross);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Divot);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DottedDiamond);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DottedGrid);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.HorizontalBrick);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LargeCheckerBoard);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LargeConfetti);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LargeGrid);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightDownwardDiagonal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightHorizontal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightUpwardDiagonal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightVertical);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.NarrowHorizontal);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.NarrowVertical);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.OutlinedDiamond);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Percent05);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Percent10);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Percent20);
@@ -1214,19 +1196,41 @@ namespace Gartavan.ImageKit.Win
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Percent75);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Percent80);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Percent90);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Plaid);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Shingle);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SmallCheckerBoard);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SmallConfetti);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SmallGrid);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SolidDiamond);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Sphere);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Trellis);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Wave);
-            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Weave);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightDownwardDiagonal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightUpwardDiagonal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkDownwardDiagonal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkUpwardDiagonal);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.WideDownwardDiagonal);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.WideUpwardDiagonal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightVertical);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LightHorizontal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.NarrowVertical);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.NarrowHorizontal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkVertical);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DarkHorizontal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedDownwardDiagonal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedUpwardDiagonal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedHorizontal);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DashedVertical);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SmallConfetti);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LargeConfetti);
             this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.ZigZag);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Wave);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DiagonalBrick);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.HorizontalBrick);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Weave);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Plaid);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Divot);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DottedGrid);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.DottedDiamond);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Shingle);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Trellis);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.Sphere);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SmallGrid);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SmallCheckerBoard);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.LargeCheckerBoard);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.OutlinedDiamond);
+            this.comboBoxHatchStyle.Items.Add(Properties.ResourcesStr.SolidDiamond);
             // ハッチスタイルをセットアップ
             this.comboBoxHatchStyle.SelectedIndex = Convert.ToInt32(this.m_eo.HatchStyle);
         }
