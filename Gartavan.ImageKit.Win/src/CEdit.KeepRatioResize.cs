@@ -620,6 +620,8 @@ namespace Gartavan.ImageKit.Win
                 if (!selectedObject.WordWrap && dDiffX * 2 < ModifyFontSize.Width)
                 {
                     dDiffX = ModifyFontSize.Width / 2;
+                    ub = Convert.ToInt32(workPointF1.X - dDiffX);
+                    uc = Convert.ToInt32(ub + dDiffX * 2);
                 }
 
                 RectangleF NewLine;
