@@ -1028,7 +1028,7 @@ namespace Gartavan.ImageKit.Win
 					double radian = System.Math.Atan(b) * 180 / System.Math.PI;
 					double x0 = 0;
 					double y0 = 0;
-					if (p.Length == 2)
+					if (p.Length >= 2)
 					{
                         // The arrow stroke is one unit long, pointing from p[0] toward p[1]. It
                         // only serves to place a cap with the right direction.
