@@ -11,11 +11,10 @@ namespace Gartavan.ImageKit.Win
     internal struct LOGPALETTE
     {
         /// <summary>
-        /// Declared as int, not the 16-bit WORD of the native layout, so this does not match the
-        /// native palette header byte for byte.
+        /// 16-bit, as the WORD fields of the native palette header, so the entries start at byte 4.
         /// </summary>
-        internal int palVersion;
-        internal int palNumEntries;
+        internal ushort palVersion;
+        internal ushort palNumEntries;
         /// <summary>
         /// Always marshals 256 entries whatever palNumEntries says; the managed array must be
         /// exactly that long.
