@@ -443,5 +443,60 @@ namespace Edit.Tests
             Assert.NotEqual(minus60[0], minus60[1]);
             Assert.Equal(minus60[1], ResizeTurnedText(300f)[1]);
         }
+
+        [Fact]
+        public void WrappedTextWithEmptyTextCanBeResized()
+        {
+            CEdit ed = kit.Edit;
+            ed.WordWrap = true;
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new RectangleF(40, 40, 80, 40)));
+            string file = Path.GetTempFileName();
+            ed.AnnotationFileName = file;
+            Assert.True(ed.SaveAnnotationFile());
+            File.WriteAllText(file, File.ReadAllText(file).Replace(">abc<", "><"));
+            ed.SelectObject(1);
+            Assert.True(ed.DeleteSelectedObjects());
+            Assert.True(ed.LoadAnnotationFile());
+            File.Delete(file);
+            Assert.Equal(1, ed.NumberOfObjects);
+            ed.SelectObject(1);
+            Assert.Equal("", ed.SelectedObjectText);
+            ed.EditKind = KindOfEdit.Highlight;
+            kit.Click(80, 40);
+            // Dragging the right handle threw when the first character was cut off the empty text.
+            kit.DragFromTo(120, 60, 150, 60);
+            Assert.Equal(1, ed.NumberOfObjects);
+        }
+
+        [Fact]
+        public void VerticalLinesGetTheAtanSignOfTheirAngle()
+        {
+            CEdit ed = kit.Edit;
+            // Atan on the downward Y axis: a line pointing up is at -90, one pointing down at 90.
+            Assert.True(ed.DrawLine(new[] { new Point(50, 150), new Point(50, 50) }));
+            Assert.True(ed.DrawLine(new[] { new Point(150, 50), new Point(150, 150) }));
+            ed.SelectObject(1);
+            Assert.Equal(-90f, ed.SelectedObjectAngle);
+            ed.SelectObject(2);
+            Assert.Equal(90f, ed.SelectedObjectAngle);
+        }
+
+        [Fact]
+        public void TextDialogWithTheCustomBrushColumnHiddenKeepsTheSecondBrushColor()
+        {
+            CEdit ed = kit.Edit;
+            ed.CustomBrushColor1 = Color.Blue;
+            ed.CustomBrushColor2 = Color.Green;
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new Point(40, 40)));
+            ed.DialogCustomBrushVisible = false;
+            ed.SelectObject(1);
+            Assert.True(ShowPropertyDialog<IkTextPropertyDialog>(ed, dialog =>
+                ((Button)dialog.Controls.Find("button2", true)[0]).PerformClick()));
+            ed.SelectObject(1);
+            Assert.Equal(Color.Blue.ToArgb(), ed.SelectedObjectCustomBrushColor1.ToArgb());
+            Assert.Equal(Color.Green.ToArgb(), ed.SelectedObjectCustomBrushColor2.ToArgb());
+        }
     }
 }
