@@ -451,14 +451,13 @@ namespace Edit.Tests
             ed.WordWrap = true;
             ed.Text = "abc";
             Assert.True(ed.DrawText(new RectangleF(40, 40, 80, 40)));
-            string file = Path.GetTempFileName();
+            string file = Path.Combine(dir, "empty.xml");
             ed.AnnotationFileName = file;
             Assert.True(ed.SaveAnnotationFile());
             File.WriteAllText(file, File.ReadAllText(file).Replace(">abc<", "><"));
             ed.SelectObject(1);
             Assert.True(ed.DeleteSelectedObjects());
             Assert.True(ed.LoadAnnotationFile());
-            File.Delete(file);
             Assert.Equal(1, ed.NumberOfObjects);
             ed.SelectObject(1);
             Assert.Equal("", ed.SelectedObjectText);
