@@ -924,9 +924,7 @@ namespace Gartavan.ImageKit.Win
                     if (maxY > _ik.Y_LEN)
                     {
                         maxY = _ik.Y_LEN;
-                        // The height here counts lines of the current object's text, not of the
-                        // selected object's text.
-                        minY = maxY - f_temp.Height * selectedObject.Text.Split('\n').Length;
+                        minY = maxY - f_temp.Height * eo.Text.Split('\n').Length;
                     }
 
                     if (eo.Border == true)
