@@ -437,8 +437,8 @@ namespace Gartavan.ImageKit.Win
             }
             SaveUndoState();
             int cap = Math.Min(selectedObject.TextShadowOffsetX, selectedObject.TextShadowOffsetY);
-            if (blur < 0) blur = 0;
             if (blur > cap) blur = cap;
+            if (blur < 0) blur = 0;
             if (selectedObject.TextShadowBlur != blur)
             {
                 selectedObject.TextShadowBlur = blur;

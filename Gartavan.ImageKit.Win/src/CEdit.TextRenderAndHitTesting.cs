@@ -36,13 +36,13 @@ namespace Gartavan.ImageKit.Win
 
             if (this.selectedObject.TextShadowBlur != shadow)
             {
+                if (shadow > Math.Min(this.selectedObject.TextShadowOffsetX, this.selectedObject.TextShadowOffsetY))
+                {
+                    shadow = Math.Min(this.selectedObject.TextShadowOffsetX, this.selectedObject.TextShadowOffsetY);
+                }
                 if (shadow < 0)
                 {
                     shadow = 0;
-                }
-                else if (shadow > Math.Min(this.selectedObject.TextShadowOffsetX, this.selectedObject.TextShadowOffsetY))
-                {
-                    shadow = Math.Min(this.selectedObject.TextShadowOffsetX, this.selectedObject.TextShadowOffsetY);
                 }
 
                 this.selectedObject.TextShadowBlur = shadow;

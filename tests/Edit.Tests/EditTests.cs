@@ -497,5 +497,28 @@ namespace Edit.Tests
             Assert.Equal(Color.Blue.ToArgb(), ed.SelectedObjectCustomBrushColor1.ToArgb());
             Assert.Equal(Color.Green.ToArgb(), ed.SelectedObjectCustomBrushColor2.ToArgb());
         }
+
+        [Fact]
+        public void ShadowBlurOfATextLoadedWithANegativeOffsetIsNotNegative()
+        {
+            CEdit ed = kit.Edit;
+            ed.DesignedTextEnabled = true;
+            ed.TextShadowOffsetX = 37;
+            ed.TextShadowOffsetY = 5;
+            ed.Text = "abc";
+            Assert.True(ed.DrawText(new Point(40, 40)));
+            string file = Path.Combine(dir, "shadow.xml");
+            ed.AnnotationFileName = file;
+            Assert.True(ed.SaveAnnotationFile());
+            File.WriteAllText(file, File.ReadAllText(file).Replace(">37<", ">-37<"));
+            ed.SelectObject(1);
+            Assert.True(ed.DeleteSelectedObjects());
+            Assert.True(ed.LoadAnnotationFile());
+            ed.SelectObject(1);
+            Assert.Equal(-37, ed.SelectedObjectTextShadowOffsetX);
+            ed.SelectedObjectTextShadowBlur = 2;
+            ed.SelectObject(1);
+            Assert.Equal(0, ed.SelectedObjectTextShadowBlur);
+        }
     }
 }
