@@ -419,7 +419,10 @@ namespace Gartavan.ImageKit.Win
             {
                 Font ModifyFont = GetFont(selectedObject.FontName, FModify_NewFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
                 SizeF mdModify_TextSize = new Size();
-                mdModify_TextSize = this.tp.CreateGraphics().MeasureString(selectedObject.Text, ModifyFont);
+                using (Graphics g = this.tp.CreateGraphics())
+                {
+                    mdModify_TextSize = g.MeasureString(selectedObject.Text, ModifyFont);
+                }
 
                 // The border pen width is added once to both width and height.
                 double FModify_BorderWidth = 0;
@@ -532,6 +535,7 @@ namespace Gartavan.ImageKit.Win
                     default:
                         break;
                 }
+                ModifyFont.Dispose();
             }
 
             // Rounds to whole pixels and obtains the screen rectangle with pen width and rotation
@@ -614,7 +618,10 @@ namespace Gartavan.ImageKit.Win
 
                 Font font = GetFont(selectedObject.FontName, dFontSize, selectedObject.FontBold, selectedObject.FontItalic, selectedObject.FontStrikeout, selectedObject.FontUnderline, 1.0f);
                 SizeF ModifyFontSize = new Size();
-                ModifyFontSize = tp.CreateGraphics().MeasureString(selectedObject.Text, font);
+                using (Graphics g = tp.CreateGraphics())
+                {
+                    ModifyFontSize = g.MeasureString(selectedObject.Text, font);
+                }
 
                 //if we don't use auto wrap ,we should keep the text in one line
                 if (!selectedObject.WordWrap && dDiffX * 2 < ModifyFontSize.Width)
@@ -671,6 +678,7 @@ namespace Gartavan.ImageKit.Win
                     ud = Convert.ToInt32(change_LineCenterPoint.Y - nModify_Height / 2.0);
                     ue = Convert.ToInt32(change_LineCenterPoint.Y + nModify_Height / 2.0);
                 }
+                font.Dispose();
 
                 NewLine = GetRotatedBounds(ub, uc, ud, ue, selectedObject.PenWidth, ve, selectedObject.Kind);
 
