@@ -348,9 +348,9 @@ namespace Gartavan.ImageKit
                     break;
             }
 
-            // The new block holds only the header and the color table. The pixel data is kept
-            // apart and its size is recorded in biSizeImage.
-            size = (uint)(Marshal.SizeOf(typeof(NativeMethods.BITMAPINFOHEADER)) + entries * quadLength);
+            // The new block holds only the header, as long as the source's, and the color table.
+            // The pixel data is kept apart and its size is recorded in biSizeImage.
+            size = (uint)(srcHeader.biSize + entries * quadLength);
             if ((hNew = co.GlobalAlloc(size)) == IntPtr.Zero)
             {
                 // On failure the source DIB is still released, so ownership of hdib always passes
