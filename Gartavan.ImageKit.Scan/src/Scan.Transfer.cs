@@ -1153,8 +1153,11 @@ namespace Gartavan.ImageKit
 				else
 				{
 					// A file from a failed or cancelled transfer is deleted so no partial page
-					// remains on disk.
-					System.IO.File.Delete(path);
+					// remains on disk; a multi-page file that already holds earlier pages is kept.
+					if (((sessionSettings.ImgFormat != ScanFileFormat.TiffMulti) && (sessionSettings.ImgFormat != ScanFileFormat.Pdf) && (sessionSettings.ImgFormat != ScanFileFormat.PdfA) && (sessionSettings.ImgFormat != ScanFileFormat.PdfA2)) || (scannedPages == 0))
+					{
+						System.IO.File.Delete(path);
+					}
 					if (bCancel)
 					{
 						break;
