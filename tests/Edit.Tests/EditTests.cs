@@ -444,6 +444,19 @@ namespace Edit.Tests
             Assert.Equal(minus60[1], ResizeTurnedText(300f)[1]);
         }
 
+        // Saves the one drawn object to name in the fixture's folder, replaces from with to in the
+        // file, and loads it back in place of the object: values the editor itself never stores.
+        void ReloadEdited(CEdit ed, string name, string from, string to)
+        {
+            string file = Path.Combine(dir, name);
+            ed.AnnotationFileName = file;
+            Assert.True(ed.SaveAnnotationFile());
+            File.WriteAllText(file, File.ReadAllText(file).Replace(from, to));
+            ed.SelectObject(1);
+            Assert.True(ed.DeleteSelectedObjects());
+            Assert.True(ed.LoadAnnotationFile());
+        }
+
         [Fact]
         public void WrappedTextWithEmptyTextCanBeResized()
         {
@@ -451,13 +464,7 @@ namespace Edit.Tests
             ed.WordWrap = true;
             ed.Text = "abc";
             Assert.True(ed.DrawText(new RectangleF(40, 40, 80, 40)));
-            string file = Path.Combine(dir, "empty.xml");
-            ed.AnnotationFileName = file;
-            Assert.True(ed.SaveAnnotationFile());
-            File.WriteAllText(file, File.ReadAllText(file).Replace(">abc<", "><"));
-            ed.SelectObject(1);
-            Assert.True(ed.DeleteSelectedObjects());
-            Assert.True(ed.LoadAnnotationFile());
+            ReloadEdited(ed, "empty.xml", ">abc<", "><");
             Assert.Equal(1, ed.NumberOfObjects);
             ed.SelectObject(1);
             Assert.Equal("", ed.SelectedObjectText);
@@ -507,13 +514,7 @@ namespace Edit.Tests
             ed.TextShadowOffsetY = 5;
             ed.Text = "abc";
             Assert.True(ed.DrawText(new Point(40, 40)));
-            string file = Path.Combine(dir, "shadow.xml");
-            ed.AnnotationFileName = file;
-            Assert.True(ed.SaveAnnotationFile());
-            File.WriteAllText(file, File.ReadAllText(file).Replace(">37<", ">-37<"));
-            ed.SelectObject(1);
-            Assert.True(ed.DeleteSelectedObjects());
-            Assert.True(ed.LoadAnnotationFile());
+            ReloadEdited(ed, "shadow.xml", ">37<", ">-37<");
             ed.SelectObject(1);
             Assert.Equal(-37, ed.SelectedObjectTextShadowOffsetX);
             ed.SelectedObjectTextShadowBlur = 2;
